@@ -1,0 +1,17 @@
+using System.Diagnostics.CodeAnalysis;
+
+[assembly: SuppressMessage("Reliability", "CA2000:Dispose objects before losing scope", Justification = "it gets confused about returning a disposable")]
+[assembly: SuppressMessage("Style", "IDE0060:Remove unused parameter", Justification = "We have unimplemented code")]
+[assembly: SuppressMessage("Reliability", "CA2000:Dispose objects before losing scope", Justification = "because of functions that return an IDisposable")]
+[assembly: SuppressMessage("Design", "CA1062:Validate arguments of public methods", Justification = "We verified arguments are not null in OwnerDocument setter")]
+[assembly: SuppressMessage("Reliability", "CA2014:Do not use stackalloc in loops", Justification = "Checked for no loops")]
+[assembly: SuppressMessage("Performance", "CA1822:Mark members as static", Justification = "Shut the fuck up this isn't worth the work")]
+[assembly: SuppressMessage("Roslynator", "RCS1003:Add braces to if-else", Justification = "no thanks")]
+[assembly: SuppressMessage("Roslynator", "RCS1154:Sort enum members", Justification = "no thanks")]
+[assembly: SuppressMessage("Roslynator", "RCS1085:Use auto-implemented property", Justification = "no thanks")]
+[assembly: SuppressMessage("Roslynator", "RCS1205:Order named arguments according to the order of parameters", Justification = "no thanks")]
+[assembly: SuppressMessage("Reliability", "CA2000:Dispose objects before losing scope", Justification = "it gets confused about returning a disposable")]
+[assembly: SuppressMessage("Naming", "CA1716:Identifiers should not match keywords", Justification = "We match tham in case of alignment")]
+[assembly: SuppressMessage("Roslynator", "RCS1029:Use NotImplementedException", Justification = "no, dumb rule")]
+[assembly: SuppressMessage("Naming", "CA1711:Identifiers should not have incorrect suffix", Justification = "We need double analytics as separate names")]
+[assembly: SuppressMessage("Minor Code Smell", "S1168:Empty arrays and collections should be returned instead of null", Justification = "reason for null much longer term than 30 days")]

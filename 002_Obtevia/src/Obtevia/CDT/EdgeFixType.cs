@@ -1,0 +1,12 @@
+namespace Obtevia.CDT
+{
+    /// <summary>
+    /// Stored as a byte; NotFixed is 0, the default for new values.
+    /// </summary>
+    internal enum EdgeFixType : byte
+    {
+        NotFixed,
+        Grid,
+        Boundary
+    }
+}

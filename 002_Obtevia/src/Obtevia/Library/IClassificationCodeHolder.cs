@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using static Obtevia.Library.KeyTypeLibrary;
+
+namespace Obtevia.Library
+{
+    public interface IClassificationCodeHolder
+    {
+        /// <summary>
+        /// LibraryDataId resolves through the static import of KeyTypeLibrary.
+        /// </summary>
+        List<ClassificationCode> Children(LibraryDataId id);
+        ClassificationCode GetClassificationCode(LibraryDataId id);
+        ClassificationLibrary GetLibrary(LibraryDataId id);
+        IEnumerable<ClassificationCode> GetClassificationCodes();
+    }
+}

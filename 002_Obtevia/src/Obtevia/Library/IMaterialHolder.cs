@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using static Obtevia.Library.KeyTypeLibrary;
+
+namespace Obtevia.Library
+{
+    public interface IMaterialHolder
+    {
+        MaterialTable.Material GetMaterial(LibraryDataId id);
+        /// <summary>
+        /// Exposed only as IEnumerable; counting or indexing needs a full enumeration.
+        /// </summary>
+        IEnumerable<MaterialTable.Material> Materials { get; }
+    }
+}

@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using Obtevia.CalculationBasis;
+using Obtevia.MicroIfc.DeclarationTable;
+using Obtevia.MicroIfc.RelationTable;
+using Obtevia.MicroIfc.PropertyTable;
+using System.Threading.Tasks;
+using Obtevia.MicroIfc;
+using OblaVio;
+using RelationEnum = OblaVio.Serialization.Relation.RelationEnum;
+using System;
+using OblaVio.Tessellation;
+using Obtevia.MicroIfc.RepresentationTable;
+using QLib;
+using Obtevia.MicroIfc.Definition;
+using System.Linq;
+using Obtevia.MicroIfc.Jcomp;
+using Obtevia.SystemNumericsExtensions;
+using System.Numerics;
+using static Obtevia.Procs;
+
+namespace Obtevia
+{
+	public static partial class Procs
+	{
+		/// <summary>
+		/// Parameters for lifting parts; Meter is optional and defaults to 1 during validation.
+		/// </summary>
+		public class LiftPartsInput : ProcedureInput
+		{
+			public Parts Parts
+			{ 
+				get { return GetObject<Parts>(nameof(Parts)); }
+				set { Set(nameof(Parts), value); }
+			}
+			public double? Meter
+			{
+				get { return GetStruct<Double>(nameof(Meter)); }
+				set { Set(nameof(Meter), value); }
+			}
+
+			public override IReadOnlyList<(string ParameterName, Type ParameterType)> ParameterTypes => _inputTypes;
+			static List<(string ParameterName, Type ParameterType)> _inputTypes = new List<(string ParameterName, Type ParameterType)>
+				{ (nameof(Parts), typeof(Parts)),
+				  (nameof(Meter), typeof(double?)) };
+			protected override ProcedureInput GetEmpty() => new LiftPartsInput();
+		}
+	}
+
+	public static partial class Procs
+	{
+		partial class LiftPartsProcedure : Procs.Procedure
+		{
+			public LiftPartsProcedure() : base("LiftParts")
+			{ }
+
+			/// <summary>
+			/// A null input is replaced by an empty one so the missing-parts check reports it.
+			/// </summary>
+			public async override Task<ProcedureValidation> ValidateImplementation(ProcedureInput procedureInput, ScopeFilters scopeFilters, Func<Task<bool>> isCanceledWithYield)
+			{
+				if (procedureInput == null)
+					procedureInput = new LiftPartsInput();
+				var input = procedureInput as LiftPartsInput;
+
+				if (Session.Mode != SessionMode.Edit)
+					return new ProcedureValidation(input, false, "Model is not editable");
+
+				if (input.Parts == null || !input.Parts.Any())
+					return new ProcedureValidation(input, false, "No parts selected");
+
+				// The default is written back into the input so later steps always find Meter set.
+				if(!input.Meter.HasValue)
+					input.Meter = 1;
+
+				return new ProcedureValidation(input, true, "");
+			}
+
+			/// <summary>
+			/// Lifting supports a preview.
+			/// </summary>
+			public override bool CanGeneratePreview => true;
+		}
+	}
+}

@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace Obtevia.MicroIfc
+{
+    /// <summary>
+    /// Begin and End bound the defined enum values. Slot 0 of the table is left as default for the
+    /// zero value.
+    /// </summary>
+    public static class ObteviaObjectDefinitionEnumInfo
+    {
+        public const ushort Begin = 1;
+        public const ushort End = 4;
+
+        private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _g1 = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(
+            new DeclarationTable.PropertyGroup[]{new DeclarationTable.PropertyGroup(_all: new ReadOnlyCollection<FullPropertyPathId>(
+                new FullPropertyPathId[]{
+                    new FullPropertyPathId(ObteviaPropertyPathEnum.Reference)}),
+                    _inverse: default)
+                });
+
+        /// <summary>
+        /// The wall proxy also exposes QueryString, while the covering and door proxies share only
+        /// Reference.
+        /// </summary>
+        private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _g2 = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(
+            new DeclarationTable.PropertyGroup[]{new DeclarationTable.PropertyGroup(_all: new ReadOnlyCollection<FullPropertyPathId>(
+                new FullPropertyPathId[]{
+                    new FullPropertyPathId(ObteviaPropertyPathEnum.Reference),
+                    new FullPropertyPathId(ObteviaPropertyPathEnum.QueryString)}),
+                    _inverse: default)
+                });
+
+        /// <summary>
+        /// Indexed directly by the enum's numeric value, so entry order must match
+        /// ObteviaObjectDefinitionEnum. Values above End throw IndexOutOfRangeException.
+        /// </summary>
+        private static readonly DeclarationTable.ObjectDefInfo[] _lut = new[] {
+            default(DeclarationTable.ObjectDefInfo),
+            new DeclarationTable.ObjectDefInfo(_set: new HashSet<ObjectId>(){
+                new ObjectId(ObteviaObjectDefinitionEnum.ProxyIfcCovering)
+            }, _ifcSupport: default, _obteviaSupport: default, _properties: _g1),
+            new DeclarationTable.ObjectDefInfo(_set: new HashSet<ObjectId>(){
+                new ObjectId(ObteviaObjectDefinitionEnum.ProxyIfcDoor)
+            }, _ifcSupport: default, _obteviaSupport: default, _properties: _g1),
+            new DeclarationTable.ObjectDefInfo(_set: new HashSet<ObjectId>(){
+                new ObjectId(ObteviaObjectDefinitionEnum.ProxyIfcWall)
+            }, _ifcSupport: default, _obteviaSupport: default, _properties: _g2)
+        };
+
+        public static DeclarationTable.ObjectDefInfo Info(ObteviaObjectDefinitionEnum value)
+            => _lut[(ushort)value];
+    }
+}

@@ -1,0 +1,50 @@
+using GeometryTable;
+using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Surface;
+using Newtonsoft.Json;
+using Obtevia.CalculationBasis;
+using Obtevia.Library;
+using Obtevia.Library.AnsiEdm;
+using Obtevia.Library.BinaryFields;
+using Obtevia.Library.Datasystems;
+using Obtevia.Log.Obtevia;
+using Obtevia.Options;
+using OblaVio.BrepAnalysis;
+using OblaVio.BrepVariants;
+using OblaVio.SurfaceAnalysis;
+using OblaVio.Transformations;
+using System.Collections.Generic;
+using static Obtevia.Procedures.LayersConnectionHelper;
+using static OblaVio.BrepAnalysis.AnalyseDistance;
+using static OblaVio.BrepOperations.BooleanOperations;
+using static OblaVio.BrepOperations.TweakBrep;
+
+namespace Obtevia.Procedures
+{
+    public sealed partial class LayersConnectionHelper
+    {
+        private sealed partial class ProductStructureInformation
+        {
+            /// <summary>
+            /// Holds the maps and sorted layers that the connection step reads. The target flag is
+            /// true only for the L-connection type, where the target layers are ordered by the
+            /// source tweak direction.
+            /// </summary>
+            public ProductStructureInformation(
+                IReadOnlyDictionary<LibraryDataId, List<QGuid>> sourceMaterialToProducts,
+                IReadOnlyDictionary<LibraryDataId, List<QGuid>> targetMaterialToProducts,
+                IReadOnlyList<ComplexLayer> sourceLayersSorted,
+                IReadOnlyList<ComplexLayer> targetLayersSorted,
+                bool isTargetProductsCollectionSortedByDirection)
+            {
+                // The collections are stored as given, so later changes made through the original
+                // references are visible here.
+                SourceMaterialToProducts = sourceMaterialToProducts;
+                TargetMaterialToProducts = targetMaterialToProducts;
+                SourceLayersSorted = sourceLayersSorted;
+                TargetLayersSorted = targetLayersSorted;
+                IsTargetProductsCollectionSortedByDirection = isTargetProductsCollectionSortedByDirection;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obtevia
+{
+    public class UpdateWhatsNewMessageVersionProperties
+    {
+        public int Version { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using Teltazo.SolidsSharp.Core;
+
+namespace Teltazo.SolidsSharp.Brep
+{
+    public partial class IwBrep : IwAObject
+    {
+    }
+}

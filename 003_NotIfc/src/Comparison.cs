@@ -1,0 +1,5 @@
+using Obtevia;
+
+namespace NotIfc
+{
+}

@@ -1,0 +1,109 @@
+using Obtevia.MicroIfc;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace NotIfc
+{
+    /// <summary>
+    /// Bucket for IfcBase which maintains a one-to-one map of id to item
+    /// as well as an "reverse" one-to-exactly-one map of content hash to id.
+    /// </summary>
+    internal sealed class EntitySingleReverseBucket : IReverseBucket
+    {
+        private Dictionary<IfcId, IIfcBase> _forward;
+        private Dictionary<ContentWrap, IfcId> _reverse;
+
+        public int Size()
+        {
+            return _forward.Count;
+        }
+
+        public IEnumerable<IIfcBase> Items()
+        {
+            return _forward.Select(kvp => kvp.Value);
+        }
+
+        public EntitySingleReverseBucket(IIfcBase item)
+        {
+            IfcId ifcId = item.GetIfcId();
+            ContentWrap cw = new ContentWrap(item);
+
+            _forward = new Dictionary<IfcId, IIfcBase>() { { ifcId, item } };
+            _reverse = new Dictionary<ContentWrap, IfcId>() { { cw, ifcId } };
+        }
+
+        public void Add(IIfcBase item)
+        {
+            IfcId ifcId = item.GetIfcId();
+            ContentWrap cw = new ContentWrap(item);
+
+            // Dictionary.Add throws on a repeated id, so the id must be new; this runs before the
+            // reverse map is touched, so a failed add leaves both maps unchanged.
+            _forward.Add(ifcId, item);
+
+            if (_reverse.TryGetValue(cw, out var existingIfcId))
+            {
+                // Two items with equal content keep only the smaller id, so the reverse map always
+                // names the lowest id added for that content, whatever the order of adds.
+                _reverse[cw] = new IfcId(Math.Min(ifcId.Id, existingIfcId.Id));
+            }
+            else
+            {
+                _reverse.Add(cw, ifcId);
+            }
+        }
+
+        public bool Remove(IfcId ifcId)
+        {
+            if (_forward.TryGetValue(ifcId, out var item))
+            {
+                ContentWrap cw = new ContentWrap(item);
+                if (_reverse.TryGetValue(cw, out var otherIfcId))
+                {
+                    // Drop the content entry only when it names this id; if it names a lower id
+                    // that is still present, it stays. The entry is not recomputed, so after
+                    // removing the lowest id, later equal-content items are no longer found.
+                    if (otherIfcId == ifcId)
+                    {
+                        _reverse.Remove(cw);
+                    }
+                }
+
+                _forward.Remove(ifcId);
+
+                return true;
+            }
+
+            return false;
+        }
+
+        public IIfcBase Get(IfcId ifcId)
+        {
+            if (_forward.TryGetValue(ifcId, out var item))
+            {
+                return item;
+            }
+            else
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Returns null, not an empty sequence, when no item with equal content is held; otherwise
+        /// exactly one id.
+        /// </summary>
+        public IEnumerable<IfcId> HasContent(IIfcBase item)
+        {
+            ContentWrap cw = new ContentWrap(item);
+
+            if (_reverse.TryGetValue(cw, out var ifcId))
+            {
+                return new IfcId[] { ifcId };
+            }
+
+            return null;
+        }
+    }
+}

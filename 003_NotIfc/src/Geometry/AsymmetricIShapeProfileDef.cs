@@ -1,0 +1,132 @@
+namespace NotIfc.Geometry
+{
+    using NotIfc;
+    using NotIfc.IfcCommon;
+    using NotIfc.Geometry;
+    using Obtevia.MicroIfc;
+
+    /// <summary>
+    /// I-beam with independently sized top and bottom flanges. The fields are nullable because
+    /// optional attributes may be unset.
+    /// </summary>
+    public sealed class AsymmetricIShapeProfileDef : ParameterizedProfileDef
+    {
+        public readonly double? BottomFlangeWidth;
+        public readonly double? OverallDepth;
+        public readonly double? WebThickness;
+        public readonly double? BottomFlangeThickness;
+        public readonly double? BottomFlangeFilletRadius;
+        public readonly double? TopFlangeWidth;
+        public readonly double? TopFlangeThickness;
+        public readonly double? TopFlangeFilletRadius;
+        /// <summary>
+        /// The edge radii and slopes are kept on the object in every edition, even where the
+        /// written entity does not carry them.
+        /// </summary>
+        public readonly double? BottomFlangeEdgeRadius;
+        public readonly double? BottomFlangeSlope;
+        public readonly double? TopFlangeEdgeRadius;
+        public readonly double? TopFlangeSlope;
+
+        public override ProfileDefId ProfileDefId => ProfileDefId.AsymmetricIShapeProfileDef;
+
+        /// <summary>
+        /// Private, so instances come only from Spawn and always match an entity already written to
+        /// the database.
+        /// </summary>
+        private AsymmetricIShapeProfileDef(IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, string profileName,
+            IfcId position, double? bottomFlangeWidth, double? overallDepth, double? webThickness, double? bottomFlangeThickness,
+            double? bottomFlangeFilletRadius, double? topFlangeWidth, double? topFlangeThickness, double? topFlangeFilletRadius,
+            double? bottomFlangeEdgeRadius, double? bottomFlangeSlope, double? topFlangeEdgeRadius, double? topFlangeSlope) : base(version, ifcId, profileType, profileName, position)
+        {
+            BottomFlangeWidth = bottomFlangeWidth;
+            OverallDepth = overallDepth;
+            WebThickness = webThickness;
+            BottomFlangeThickness = bottomFlangeThickness;
+            BottomFlangeFilletRadius = bottomFlangeFilletRadius;
+            TopFlangeWidth = topFlangeWidth;
+            TopFlangeThickness = topFlangeThickness;
+            TopFlangeFilletRadius = topFlangeFilletRadius;
+            BottomFlangeEdgeRadius = bottomFlangeEdgeRadius;
+            BottomFlangeSlope = bottomFlangeSlope;
+            TopFlangeEdgeRadius = topFlangeEdgeRadius;
+            TopFlangeSlope = topFlangeSlope;
+        }
+
+        /// <summary>
+        /// Width, depth, web thickness, bottom flange thickness and top width are required; the
+        /// rest may be null. The object keeps every argument as given, whatever the edition writes.
+        /// Reading these four edge and slope properties back from the object after writing Ifc2x3
+        /// does not show what the file holds.
+        /// </summary>
+        public static AsymmetricIShapeProfileDef Spawn(Database db, IfcProfileTypeEnum profileType, string profileName,
+            IfcId position, double bottomFlangeWidth, double overallDepth, double webThickness, double bottomFlangeThickness,
+            double? bottomFlangeFilletRadius, double topFlangeWidth, double? topFlangeThickness, double? topFlangeFilletRadius,
+            double? bottomFlangeEdgeRadius, double? bottomFlangeSlope, double? topFlangeEdgeRadius, double? topFlangeSlope)
+        {
+            switch (db.Version)
+            {
+                // The Ifc2x3 entity has one fewer trailing optional slot than the later editions.
+                // The bottom edge radius, bottom slope, top edge radius and top slope are not
+                // written, and a single trailing slot is always left unset. Whatever the caller
+                // passes for those four values goes only onto the returned object.
+                case IfcVersion.Ifc2x3:
+                    {
+                        // Each optional double maps null to an unset attribute. Zero is written as
+                        // a real zero, so 0.0 and null stay distinct in the output.
+                        var item = Ifc2x3.IfcAsymmetricIShapeProfileDef.Spawn(db.Database2x3, profileType.ConvertTo2x3(),
+                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
+                            position.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(position), Datamanagement.Value(bottomFlangeWidth),
+                            Datamanagement.Value(overallDepth), Datamanagement.Value(webThickness), Datamanagement.Value(bottomFlangeThickness),
+                            bottomFlangeFilletRadius == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeFilletRadius.Value), Datamanagement.Value(topFlangeWidth),
+                            topFlangeThickness == null ? Datamanagement.Null<double>() : Datamanagement.Value(topFlangeThickness.Value), topFlangeFilletRadius == null ? Datamanagement.Null<double>()
+                            : Datamanagement.Value(topFlangeFilletRadius.Value), Datamanagement.Null<double>());
+
+                        return new AsymmetricIShapeProfileDef(db.Version, item.IfcId, profileType, profileName,
+                            position, bottomFlangeWidth, overallDepth, webThickness, bottomFlangeThickness, bottomFlangeFilletRadius,
+                            topFlangeWidth, topFlangeThickness, topFlangeFilletRadius, bottomFlangeEdgeRadius, bottomFlangeSlope,
+                            topFlangeEdgeRadius, topFlangeSlope);
+                    }
+                // Ifc4 and Ifc4x3Add2 write all four edge and slope values. Their argument lists
+                // are identical apart from the database and the enum conversion, so a change to
+                // one should be mirrored in the other.
+                case IfcVersion.Ifc4:
+                    {
+                        var item = Ifc4.IfcAsymmetricIShapeProfileDef.Spawn(db.Database4, profileType.ConvertTo4(),
+                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),
+                            position.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(position), Datamanagement.Value(bottomFlangeWidth),
+                            Datamanagement.Value(overallDepth), Datamanagement.Value(webThickness), Datamanagement.Value(bottomFlangeThickness),
+                            bottomFlangeFilletRadius == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeFilletRadius.Value), Datamanagement.Value(topFlangeWidth),
+                            topFlangeThickness == null ? Datamanagement.Null<double>() : Datamanagement.Value(topFlangeThickness.Value), topFlangeFilletRadius == null ? Datamanagement.Null<double>()
+                            : Datamanagement.Value(topFlangeFilletRadius.Value), bottomFlangeEdgeRadius == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeEdgeRadius.Value),
+                            bottomFlangeSlope == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeSlope.Value), topFlangeEdgeRadius == null ? Datamanagement.Null<double>() 
+                            : Datamanagement.Value(topFlangeEdgeRadius.Value), topFlangeSlope == null ? Datamanagement.Null<double>() : Datamanagement.Value(topFlangeSlope.Value));
+
+                        return new AsymmetricIShapeProfileDef(db.Version, item.IfcId, profileType, profileName,
+                            position, bottomFlangeWidth, overallDepth, webThickness, bottomFlangeThickness, bottomFlangeFilletRadius,
+                            topFlangeWidth, topFlangeThickness, topFlangeFilletRadius, bottomFlangeEdgeRadius, bottomFlangeSlope,
+                            topFlangeEdgeRadius, topFlangeSlope);
+                    }
+                case IfcVersion.Ifc4x3Add2:
+                    {
+                        var item = Ifc4x3Add2.IfcAsymmetricIShapeProfileDef.Spawn(db.Database4x3Add2, profileType.ConvertTo4x3Add2(),
+                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc4x3Add2.ObteviaString.Spawn(db.Database4x3Add2, profileName).IfcId),
+                            position.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(position), Datamanagement.Value(bottomFlangeWidth),
+                            Datamanagement.Value(overallDepth), Datamanagement.Value(webThickness), Datamanagement.Value(bottomFlangeThickness),
+                            bottomFlangeFilletRadius == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeFilletRadius.Value), Datamanagement.Value(topFlangeWidth),
+                            topFlangeThickness == null ? Datamanagement.Null<double>() : Datamanagement.Value(topFlangeThickness.Value), topFlangeFilletRadius == null ? Datamanagement.Null<double>()
+                            : Datamanagement.Value(topFlangeFilletRadius.Value), bottomFlangeEdgeRadius == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeEdgeRadius.Value),
+                            bottomFlangeSlope == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeSlope.Value), topFlangeEdgeRadius == null ? Datamanagement.Null<double>()
+                            : Datamanagement.Value(topFlangeEdgeRadius.Value), topFlangeSlope == null ? Datamanagement.Null<double>() : Datamanagement.Value(topFlangeSlope.Value));
+
+                        return new AsymmetricIShapeProfileDef(db.Version, item.IfcId, profileType, profileName,
+                            position, bottomFlangeWidth, overallDepth, webThickness, bottomFlangeThickness, bottomFlangeFilletRadius,
+                            topFlangeWidth, topFlangeThickness, topFlangeFilletRadius, bottomFlangeEdgeRadius, bottomFlangeSlope,
+                            topFlangeEdgeRadius, topFlangeSlope);
+                    }
+                // Any edition other than these three is rejected.
+                default: throw new System.NotImplementedException(db.Version.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using Obtevia.MicroIfc;
+using NotIfc;
+
+namespace NotIfc.Geometry
+{
+	public sealed class Block : CsgPrimitive3D
+	{
+		public readonly double? XLength;
+		public readonly double? YLength;
+		public readonly double? ZLength;
+		
+		public override RepresentationItemId RepresentationItemId
+		{ get { return RepresentationItemId.Block; } }
+		
+		// Common constructor
+		private Block(IfcVersion version, IfcId ifcId, IfcId position, double? xLength, double? yLength, double? zLength)
+			: base(version, ifcId, position)
+		{
+			this.XLength = xLength;
+			this.YLength = yLength;
+			this.ZLength = zLength;
+		}
+		
+		// Create a new
+		public static new Block Spawn(Database db, IfcId position, double xLength, double yLength, double zLength)
+		{
+			switch (db.Version)
+			{
+				case IfcVersion.Ifc2x3Tc1:
+				{
+					var entry = NotIfc.Ifc2x3.IfcBlock.Spawn(db.Database2x3, position.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), new Entry<double>(DataEntry.Value, xLength), new Entry<double>(DataEntry.Value, yLength), new Entry<double>(DataEntry.Value, zLength));
+					return new Block(IfcVersion.Ifc2x3Tc1, entry.IfcId, position, xLength, yLength, zLength);
+				}
+				case IfcVersion.Ifc4Add2Tc1:
+				{
+					var entry = NotIfc.Ifc4.IfcBlock.Spawn(db.Database4, position.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), new Entry<double>(DataEntry.Value, xLength), new Entry<double>(DataEntry.Value, yLength), new Entry<double>(DataEntry.Value, zLength));
+					return new Block(IfcVersion.Ifc4Add2Tc1, entry.IfcId, position, xLength, yLength, zLength);
+				}
+				case IfcVersion.Ifc4x3Add2:
+				{
+					var entry = NotIfc.Ifc4x3Add2.IfcBlock.Spawn(db.Database4x3Add2, position.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), new Entry<double>(DataEntry.Value, xLength), new Entry<double>(DataEntry.Value, yLength), new Entry<double>(DataEntry.Value, zLength));
+					return new Block(IfcVersion.Ifc4x3Add2, entry.IfcId, position, xLength, yLength, zLength);
+				}
+				default:
+					throw new NotImplementedException(db.Version.ToString());
+			}
+		}
+	}
+}

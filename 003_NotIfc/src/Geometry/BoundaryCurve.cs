@@ -1,0 +1,102 @@
+using System;
+using System.Collections.ObjectModel;
+using Obtevia.MicroIfc;
+
+namespace NotIfc.Geometry
+{
+   /// <summary>
+   /// A composite curve on a surface. It can be read from an existing IFC4 or IFC4x3 entity, or
+   /// written to the file through Spawn.
+   /// </summary>
+   public class BoundaryCurve : CompositeCurveOnSurface
+   {
+      public override RepresentationItemId RepresentationItemId => RepresentationItemId.BoundaryCurve;
+
+      /// <summary>
+      /// An attribute missing from the entity is read as null or LOGICAL.NULL. These are the same
+      /// markers Spawn turns into Null entries, so reading an item and writing it back keeps it
+      /// unset.
+      /// </summary>
+      public BoundaryCurve(Ifc4.IfcBoundaryCurve item)
+         : this(
+              IfcVersion.IFC4_ADD2_TC1,
+              item.IfcId,
+              item.Segments.HasValue ? item.Segments.Value : null,
+              item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL
+              )
+      {
+      }
+
+      public BoundaryCurve(Ifc4x3Add2.IfcBoundaryCurve item)
+        : this(
+              IfcVersion.IFC4X3_ADD2,
+              item.IfcId,
+              item.Segments.HasValue ? item.Segments.Value : null,
+              item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL
+              )
+      {
+      }
+
+      /// <summary>
+      /// Protected, so outside code obtains instances through the reading constructors or Spawn.
+      /// </summary>
+      protected BoundaryCurve(
+         IfcVersion version,
+         IfcId ifcId,
+         ReadOnlyCollection<IfcId> segments,
+         LOGICAL selfIntersect
+         )
+         : base(version, ifcId, segments, selfIntersect)
+      {
+      }
+
+      /// <summary>
+      /// Segments holds the ids of segment entities already in the file. A null list is written as
+      /// a Null entry.
+      /// </summary>
+      public static BoundaryCurve Spawn(
+         Database db,
+         ReadOnlyCollection<IfcId> segments,
+         LOGICAL selfIntersect
+         )
+      {
+         switch (db.Version)
+         {
+            case IfcVersion.IFC2X3_TC1:
+               // This version lacks the entity. The call fails before anything is written.
+               throw new Exception("Ifc2x3Tc1.IfcBoundaryCurve does not exist.");
+
+            case IfcVersion.IFC4_ADD2_TC1:
+               var curveIfc4 = Ifc4.IfcBoundaryCurve.Spawn(
+                  db.Database4,
+                  segments is null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, segments),
+                  selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect)
+                  );
+               return new BoundaryCurve(
+                  IfcVersion.IFC4_ADD2_TC1,
+                  curveIfc4.IfcId,
+                  segments,
+                  selfIntersect
+                  );
+
+            case IfcVersion.IFC4X3_ADD2:
+               // This mirrors the IFC4 case, writing into the 4x3 database.
+               var curveIfc4x3 = Ifc4x3Add2.IfcBoundaryCurve.Spawn(
+                  db.Database4x3Add2,
+                  segments is null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, segments),
+                  selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect)
+                  );
+               return new BoundaryCurve(
+                  IfcVersion.IFC4X3_ADD2,
+                  curveIfc4x3.IfcId,
+                  segments,
+                  selfIntersect
+                  );
+
+            // A version added to IfcVersion fails here until it gets its own case.
+            default:
+               throw new NotImplementedException(db.Version.ToString());
+         }
+      }
+   }
+}

@@ -1,0 +1,43 @@
+using System;
+using NotIfc.Ifc2x3;
+using IfcAlias2x3 = NotIfc.Ifc2x3.IfcAlias;
+using NotIfc.Ifc4;
+using IfcAlias4 = NotIfc.Ifc4.IfcAlias;
+using NotIfc.Ifc4x3Add2;
+using IfcAlias4x3Add2 = NotIfc.Ifc4x3Add2.IfcAlias;
+using Obtevia.MicroIfc;
+using NotIfc;
+using NotIfc.IfcCommon;
+using NotIfc.CommonResource;
+
+namespace NotIfc.Geometry
+{
+    /// <summary>
+    /// Abstract base for bounded curves. Its constructors only wrap existing items of the three
+    /// versions.
+    /// </summary>
+    public abstract class BoundedCurve : Curve
+    {
+        public override RepresentationItemId RepresentationItemId => RepresentationItemId.BoundedCurve;
+        public BoundedCurve(NotIfc.Ifc2x3.IfcBoundedCurve item) : this(IfcVersion.Ifc2x3, item.IfcId) { }
+        public BoundedCurve(NotIfc.Ifc4.IfcBoundedCurve item) : this(IfcVersion.Ifc4, item.IfcId) { }
+        public BoundedCurve(NotIfc.Ifc4x3Add2.IfcBoundedCurve item) : this(IfcVersion.Ifc4x3Add2, item.IfcId) { }
+
+        protected BoundedCurve(IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
+
+        /// <summary>
+        /// This never returns. The entity is abstract in every supported version, so every case
+        /// throws. Create a concrete subtype instead.
+        /// </summary>
+        public static BoundedCurve Spawn(Database db)
+        {
+            switch (db.Version)
+            {
+                case IfcVersion.Ifc2x3: throw new Exception("Ifc2x3Tc1.IfcBoundedCurve is abstract.");
+                case IfcVersion.Ifc4: throw new Exception("Ifc4Add2Tc1.IfcBoundedCurve is abstract.");
+                case IfcVersion.Ifc4x3Add2: throw new Exception("Ifc4x3Add2.IfcBoundedCurve is abstract.");
+                default: throw new NotImplementedException(db.Version.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using NotIfc.Ifc2x3;
+using IfcAlias2x3 = NotIfc.Ifc2x3.IfcAlias;
+using NotIfc.Ifc4;
+using IfcAlias4 = NotIfc.Ifc4.IfcAlias;
+using NotIfc.Ifc4x3Add2;
+using IfcAlias4x3Add2 = NotIfc.Ifc4x3Add2.IfcAlias;
+using Obtevia.MicroIfc;
+using NotIfc;
+using NotIfc.IfcCommon;
+using NotIfc.CommonResource;
+
+namespace NotIfc.Geometry
+{
+    /// <summary>
+    /// Not abstract, because Spawn can create a plain instance for Ifc2x3.
+    /// </summary>
+    public class BoundedSurface : Surface
+    {
+        public override RepresentationItemId RepresentationItemId => RepresentationItemId.BoundedSurface;
+        public BoundedSurface(NotIfc.Ifc2x3.IfcBoundedSurface item) : this(IfcVersion.Ifc2x3, item.IfcId) { }
+        public BoundedSurface(NotIfc.Ifc4.IfcBoundedSurface item) : this(IfcVersion.Ifc4, item.IfcId) { }
+        public BoundedSurface(NotIfc.Ifc4x3Add2.IfcBoundedSurface item) : this(IfcVersion.Ifc4x3Add2, item.IfcId) { }
+
+        protected BoundedSurface(IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
+
+        /// <summary>
+        /// Only Ifc2x3 writes an item. Ifc4 and Ifc4x3Add2 throw, since their messages state the
+        /// entity is abstract there. Any other version throws NotImplementedException.
+        /// </summary>
+        public static BoundedSurface Spawn(Database db)
+        {
+            switch (db.Version)
+            {
+                case IfcVersion.Ifc2x3: { var item = NotIfc.Ifc2x3.IfcBoundedSurface.Spawn(db.Database2x3); return new BoundedSurface(IfcVersion.Ifc2x3, item.IfcId); }
+                case IfcVersion.Ifc4: throw new Exception("Ifc4Add2Tc1.IfcBoundedSurface is abstract.");
+                case IfcVersion.Ifc4x3Add2: throw new Exception("Ifc4x3Add2.IfcBoundedSurface is abstract.");
+                default: throw new NotImplementedException(db.Version.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using NotIfc.Ifc2x3;
+using IfcAlias2x3 = NotIfc.Ifc2x3.IfcAlias;
+using NotIfc.Ifc4;
+using IfcAlias4 = NotIfc.Ifc4.IfcAlias;
+using NotIfc.Ifc4x3Add2;
+using IfcAlias4x3Add2 = NotIfc.Ifc4x3Add2.IfcAlias;
+using Obtevia.MicroIfc;
+using NotIfc;
+using NotIfc.IfcCommon;
+using NotIfc.CommonResource;
+
+namespace NotIfc.Geometry
+{
+    /// <summary>
+    /// Half-space solid that also carries an Enclosure id in addition to the base surface and
+    /// agreement flag.
+    /// </summary>
+    public sealed class BoxedHalfSpace : HalfSpaceSolid
+    {
+        public override RepresentationItemId RepresentationItemId => RepresentationItemId.BoxedHalfSpace;
+        public readonly IfcId Enclosure;
+
+        /// <summary>
+        /// The base class holds the flag as nullable. Instances made by Spawn always pass a value.
+        /// </summary>
+        private BoxedHalfSpace(IfcVersion version, IfcId ifcId, IfcId baseSurface, bool? agreementFlag, IfcId enclosure) : base(version, ifcId, baseSurface, agreementFlag) { Enclosure = enclosure; }
+
+        /// <summary>
+        /// Writes the item into the store for db.Version and wraps the id that store assigned.
+        /// baseSurface and enclosure are written as null entries when IsNull. agreementFlag is
+        /// always written as a value.
+        /// </summary>
+        public static BoxedHalfSpace Spawn(Database db, IfcId baseSurface, bool agreementFlag, IfcId enclosure)
+        {
+            switch (db.Version)
+            {
+                case IfcVersion.Ifc2x3:
+                    {
+                        var item = NotIfc.Ifc2x3.IfcBoxedHalfSpace.Spawn(db.Database2x3, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag), enclosure.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, enclosure));
+                        return new BoxedHalfSpace(IfcVersion.Ifc2x3, item.IfcId, baseSurface, agreementFlag, enclosure);
+                    }
+
+                case IfcVersion.Ifc4:
+                    {
+                        var item = NotIfc.Ifc4.IfcBoxedHalfSpace.Spawn(db.Database4, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag), enclosure.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, enclosure));
+                        return new BoxedHalfSpace(IfcVersion.Ifc4, item.IfcId, baseSurface, agreementFlag, enclosure);
+                    }
+
+                case IfcVersion.Ifc4x3Add2:
+                    {
+                        var item = NotIfc.Ifc4x3Add2.IfcBoxedHalfSpace.Spawn(db.Database4x3Add2, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag), enclosure.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, enclosure));
+                        return new BoxedHalfSpace(IfcVersion.Ifc4x3Add2, item.IfcId, baseSurface, agreementFlag, enclosure);
+                    }
+
+                // Versions outside the three handled cases throw NotImplementedException with the
+                // version name.
+                default: throw new NotImplementedException(db.Version.ToString());
+            }
+        }
+    }
+}

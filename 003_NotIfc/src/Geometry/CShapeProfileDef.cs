@@ -1,0 +1,88 @@
+namespace NotIfc.Geometry
+{
+    using NotIfc;
+    using NotIfc.IfcCommon;
+    using NotIfc.Geometry;
+    using Obtevia.MicroIfc;
+
+    /// <summary>
+    /// C-section defined by depth, width, wall thickness and girth, with an optional internal
+    /// fillet radius.
+    /// </summary>
+    public sealed class CShapeProfileDef : ParameterizedProfileDef
+    {
+        public readonly double? Depth;
+        public readonly double? Width;
+        public readonly double? WallThickness;
+        public readonly double? Girth;
+        public readonly double? InternalFilletRadius;
+
+        public override ProfileDefId ProfileDefId => ProfileDefId.CShapeProfileDef;
+
+        /// <summary>
+        /// Private, so instances are created only by Spawn after the entity has been written.
+        /// </summary>
+        private CShapeProfileDef(IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, string profileName,
+            IfcId position, double? depth, double? width, double? wallThickness, double? girth,
+            double? internalFilletRadius) : base(version, ifcId, profileType, profileName, position)
+        {
+            Depth = depth;
+            Width = width;
+            WallThickness = wallThickness;
+            Girth = girth;
+            InternalFilletRadius = internalFilletRadius;
+        }
+
+        /// <summary>
+        /// The four main dimensions are required and always written. Only the fillet radius may be
+        /// null, and null is written as unset rather than zero.
+        /// </summary>
+        public static CShapeProfileDef Spawn(Database db, IfcProfileTypeEnum profileType, string profileName,
+            IfcId position, double depth, double width, double wallThickness, double girth,
+            double? internalFilletRadius)
+        {
+            switch (db.Version)
+            {
+                // Ifc2x3 takes one extra trailing optional attribute, which is always left unset.
+                // The later editions end at the fillet radius, so this argument list must not be
+                // copied into them.
+                case IfcVersion.Ifc2x3:
+                    {
+                        var item = Ifc2x3.IfcCShapeProfileDef.Spawn(db.Database2x3, profileType.ConvertTo2x3(),
+                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
+                            position.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(position), Datamanagement.Value(depth), Datamanagement.Value(width),
+                            Datamanagement.Value(wallThickness), Datamanagement.Value(girth), internalFilletRadius == null ? Datamanagement.Null<double>() : 
+                            Datamanagement.Value(internalFilletRadius.Value), Datamanagement.Null<double>());
+
+                        return new CShapeProfileDef(db.Version, item.IfcId, profileType, profileName, position, depth,
+                            width, wallThickness, girth, internalFilletRadius);
+                    }
+                // Ifc4 and Ifc4x3Add2 share the same attribute layout.
+                case IfcVersion.Ifc4:
+                    {
+                        var item = Ifc4.IfcCShapeProfileDef.Spawn(db.Database4, profileType.ConvertTo4(),
+                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),
+                            position.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(position), Datamanagement.Value(depth), Datamanagement.Value(width),
+                            Datamanagement.Value(wallThickness), Datamanagement.Value(girth), internalFilletRadius == null ? Datamanagement.Null<double>() :
+                            Datamanagement.Value(internalFilletRadius.Value));
+
+                        return new CShapeProfileDef(db.Version, item.IfcId, profileType, profileName, position, depth,
+                            width, wallThickness, girth, internalFilletRadius);
+                    }
+                case IfcVersion.Ifc4x3Add2:
+                    {
+                        var item = Ifc4x3Add2.IfcCShapeProfileDef.Spawn(db.Database4x3Add2, profileType.ConvertTo4x3Add2(),
+                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc4x3Add2.ObteviaString.Spawn(db.Database4x3Add2, profileName).IfcId),
+                            position.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(position), Datamanagement.Value(depth), Datamanagement.Value(width),
+                            Datamanagement.Value(wallThickness), Datamanagement.Value(girth), internalFilletRadius == null ? Datamanagement.Null<double>() :
+                            Datamanagement.Value(internalFilletRadius.Value));
+
+                        return new CShapeProfileDef(db.Version, item.IfcId, profileType, profileName, position, depth,
+                            width, wallThickness, girth, internalFilletRadius);
+                    }
+                // Any edition other than these three is rejected.
+                default: throw new System.NotImplementedException(db.Version.ToString());
+            }
+        }
+    }
+}

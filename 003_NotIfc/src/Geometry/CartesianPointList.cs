@@ -1,0 +1,39 @@
+using Obtevia.MicroIfc;
+using System;
+
+namespace NotIfc.Geometry
+{
+    public abstract class CartesianPointList : GeometricRepresentationItem
+    {
+
+        public override RepresentationItemId RepresentationItemId => RepresentationItemId.CartesianPointList;
+
+        /// <summary>
+        /// The source item's type fixes the schema version; only its IfcId is passed on.
+        /// </summary>
+        public CartesianPointList(NotIfc.Ifc4.IfcCartesianPointList item) : this(IfcVersion.Ifc4Add2Tc1, item.IfcId) { }
+        public CartesianPointList(NotIfc.Ifc4x3Add2.IfcCartesianPointList item) : this(IfcVersion.Ifc4x3Add2, item.IfcId) { }
+        protected CartesianPointList(IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
+
+        /// <summary>
+        /// Never returns: every known schema version throws because the list is absent or abstract
+        /// there, and any other version throws NotImplementedException.
+        /// </summary>
+        public static CartesianPointList Spawn(Database db)
+        {
+            switch (db.Version)
+            {
+                case IfcVersion.Ifc2x3Tc1:
+                    throw new Exception($"Ifc2x3Tc1.IfcCartesianPointList does not exist.");
+                case IfcVersion.Ifc4Add2Tc1:
+                    throw new Exception($"Ifc4Add2Tc1.IfcCartesianPointList is abstract.");
+                case IfcVersion.Ifc4x3Add2:
+                    throw new Exception($"Ifc4x3Add2.IfcCartesianPointList is abstract.");
+                default:
+                    throw new NotImplementedException(db.Version.ToString());
+            }
+        }
+
+    }
+
+}

@@ -1,0 +1,56 @@
+using NotIfc.Ifc2x3;
+using Obtevia.MicroIfc;
+using System;
+
+namespace NotIfc.Geometry {
+    /// <summary>
+    /// Shared base for conics across the three schema versions. An absent Position is kept as
+    /// IfcId.Null rather than failing construction.
+    /// </summary>
+    public abstract class Conic : Curve {
+
+        public readonly IfcId Position;
+
+        public override RepresentationItemId RepresentationItemId => RepresentationItemId.Conic;
+
+        public Conic(IfcConic item)
+            : this(IfcVersion.Ifc2x3,
+                  item.IfcId,
+                  item.Position.HasValue?item.Position!.Value:IfcId.Null) {
+        }
+
+        public Conic(NotIfc.Ifc4.IfcConic item)
+            : this(IfcVersion.Ifc4,
+                  item.IfcId,
+                  item.Position.HasValue?item.Position!.Value:IfcId.Null) {
+        }
+
+        public Conic(NotIfc.Ifc4x3Add2.IfcConic item)
+            : this(IfcVersion.Ifc4x3Add2,
+                  item.IfcId,
+                  item.Position.HasValue?item.Position!.Value:IfcId.Null) {
+        }
+
+        protected Conic(IfcVersion version, IfcId ifcId, IfcId position)
+            : base(version, ifcId) {
+            Position = position;
+        }
+
+        /// <summary>
+        /// Always throws, because the conic is abstract in every supported version. Unknown
+        /// versions get NotImplementedException instead of a plain Exception.
+        /// </summary>
+        public static Conic Spawn(Database db, IfcId position) {
+            switch (db.Version) {
+                case IfcVersion.Ifc2x3:
+                    throw new Exception("Ifc2x3Tc1." + nameof(IfcConic) + " is abstract.");
+                case IfcVersion.Ifc4:
+                    throw new Exception("Ifc4Add2Tc1." + nameof(IfcConic) + " is abstract.");
+                case IfcVersion.Ifc4x3Add2:
+                    throw new Exception("Ifc4x3Add2." + nameof(IfcConic) + " is abstract.");
+                default:
+                    throw new NotImplementedException(db.Version.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using NotIfc.Ifc4x3Add2;
+using Obtevia.MicroIfc;
+using Obtevia.QExchange;
+using QExchange.Core;
+using QExchange.Core.Exceptions;
+using QExchange.Core.Export;
+using QExchange.Core.Import;
+using QExchange.Core.Utilities.Cleaning;
+using System;
+using System.Linq;
+using System.Text;
+using GProp = Obtevia.MicroIfc.Geometry.Properties;
+
+namespace NotIfc.Geometry
+{
+	/// <summary>
+	/// Definition from IAI: A directrix derived referenced swept area solid is a directrix defined swept area solid using a fixed reference for orientation of the swept profile along the directrix path.
+	/// </summary>
+	public sealed class DirectrixDerivedReferenceSweptAreaSolid : FixedReferenceSweptAreaSolid
+	{
+		public override RepresentationItemId RepresentationItemId => RepresentationItemId.DirectrixDerivedReferenceSweptAreaSolid;
+
+		/// <summary>
+		/// There is no constructor from an IfcDirectrixDerivedReferenceSweptAreaSolid item, so
+		/// instances of this wrapper come only from Spawn.
+		/// </summary>
+		private DirectrixDerivedReferenceSweptAreaSolid(IfcVersion version, IfcId ifcId, IfcId sweptArea, IfcId position, IfcId directrix, CurveMeasureSelect startParam, CurveMeasureSelect endParam, IfcId fixedReference) : base(version, ifcId, sweptArea, position, directrix, startParam, endParam, fixedReference)
+		{
+
+		}
+
+		/// <summary>
+		/// Writes the entity into the 4x3 database and wraps its new id; the wrapper keeps the
+		/// arguments as given, not values read back from the stored entity.
+		/// </summary>
+		public static DirectrixDerivedReferenceSweptAreaSolid Spawn(Database db, IfcId sweptArea, IfcId position, IfcId directrix, CurveMeasureSelect startParam, CurveMeasureSelect endParam, IfcId fixedReference)
+		{
+			switch (db.Version)
+			{
+				// Older schemas have no such entity, so the call fails instead of writing a
+				// substitute item.
+				case IfcVersion.Ifc2X3TC1: { throw new System.Exception("Ifc2x3Tc1.IfcDirectrixDerivedReferenceSweptAreaSolid does not exist."); }
+				case IfcVersion.Ifc4Add2: { throw new System.Exception("Ifc4Add2Tc1.IfcDirectrixDerivedReferenceSweptAreaSolid does not exist."); }
+				case IfcVersion.Ifc4X3Add2:
+					{
+						var ifcDB = db.Database4x3Add2;
+						// A null id becomes an explicit null entry rather than a reference, so
+						// optional attributes stay unset in the stored entity.
+						var ifc23 = IfcDirectrixDerivedReferenceSweptAreaSolid.Spawn(ifcDB, sweptArea.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptArea),
+							position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
+							directrix.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, directrix),
+							startParam.Convert(ifcDB),
+							endParam.Convert(ifcDB),
+							fixedReference.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, fixedReference));
+						return new DirectrixDerivedReferenceSweptAreaSolid(IfcVersion.Ifc4X3Add2, ifc23.IfcId, sweptArea, position, directrix, startParam, endParam, fixedReference);
+					}
+				// Any version not listed above throws, so adding a schema version means adding a
+				// case here.
+				default: { throw new System.NotImplementedException(db.Version.ToString()); }
+			}
+		}
+
+	}
+}

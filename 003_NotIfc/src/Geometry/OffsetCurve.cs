@@ -1,0 +1,53 @@
+using NotIfc.Ifc4x3Add2;
+using Obtevia.MicroIfc;
+using Obtevia.QExchange;
+using QExchange.Core;
+using QExchange.Core.Exceptions;
+using QExchange.Core.Export;
+using QExchange.Core.Import;
+using QExchange.Core.Utilities.Cleaning;
+using System;
+using System.Linq;
+using GProp = Obtevia.MicroIfc.Geometry.Properties;
+
+namespace NotIfc.Geometry
+{
+	/// <summary>
+	/// Definition from IAI: An offset curve is a curve which is offset from a basis curve.
+	/// </summary>
+	public abstract class OffsetCurve : Curve
+	{
+		public readonly IfcId BasisCurve;
+
+		public override RepresentationItemId RepresentationItemId => RepresentationItemId.OffsetCurve;
+
+		/// <summary>
+		/// A public constructor on an abstract type is reachable only through derived constructors,
+		/// which chain here when reading an item.
+		/// </summary>
+		public OffsetCurve(IfcOffsetCurve item) : this(IfcVersion.Ifc4X3Add2, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null)
+		{
+
+		}
+
+		protected OffsetCurve(IfcVersion version, IfcId ifcId, IfcId basisCurve) : base(version, ifcId)
+		{
+			BasisCurve = basisCurve;
+		}
+
+		/// <summary>
+		/// This never creates anything: every branch throws, because the entity is abstract in 4x3
+		/// and absent before it. Use a concrete subtype's Spawn instead.
+		/// </summary>
+		public static OffsetCurve Spawn(Database db, IfcId basisCurve)
+		{
+			switch (db.Version)
+			{
+				case IfcVersion.Ifc2X3TC1: { throw new System.Exception("Ifc2x3Tc1.IfcOffsetCurve does not exist."); }
+				case IfcVersion.Ifc4Add2: { throw new System.Exception("Ifc4Add2Tc1.IfcOffsetCurve does not exist."); }
+				case IfcVersion.Ifc4X3Add2: { throw new System.Exception("Ifc4x3Add2.IfcOffsetCurve is abstract."); }
+				default: { throw new System.NotImplementedException(db.Version.ToString()); }
+			}
+		}
+	}
+}

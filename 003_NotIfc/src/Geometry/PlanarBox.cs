@@ -1,0 +1,50 @@
+using Obtevia.MicroIfc;
+
+namespace NotIfc.Geometry
+{
+    /// <summary>
+    /// A planar extent that carries a placement of its own. 
+    /// </summary>
+    public sealed class PlanarBox : PlanarExtent
+    {
+        public readonly IfcId Placement;
+
+        public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.PlanarBox; } }
+
+        /// <summary>
+        /// Sizes stay nullable to match the base, but this class's Spawn always passes values.
+        /// </summary>
+        private PlanarBox(IfcVersion version, IfcId ifcId, double? sizeInX, double? sizeInY, IfcId placement) : base(version, ifcId, sizeInX, sizeInY) 
+        {
+            // The this. prefix makes the assignment read as the field, since Placement also names
+            // a type in this namespace.
+            this.Placement = placement;
+        }
+
+        /// <summary>
+        /// Both sizes are always written as values. A null placement id becomes a null entry, so
+        /// the record can exist without a placement reference. The wrapper keeps the same three
+        /// values the record receives.
+        /// </summary>
+        public static PlanarBox Spawn(Database db, double sizeInX, double sizeInY, IfcId placement)
+        {
+            switch (db.Version)
+            {
+                case IfcVersion.Ifc2x3:
+                    var item2x3 = NotIfc.Ifc2x3.IfcPlanarBox.Spawn(db.Database2x3, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY),
+                        placement.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement));
+                    return new NotIfc.Geometry.PlanarBox(IfcVersion.Ifc2x3, item2x3.IfcId, sizeInX, sizeInY, placement);
+                case IfcVersion.Ifc4:
+                    var item4 = NotIfc.Ifc4.IfcPlanarBox.Spawn(db.Database4, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY),
+                        placement.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement));
+                    return new NotIfc.Geometry.PlanarBox(IfcVersion.Ifc4, item4.IfcId, sizeInX, sizeInY, placement);
+                case IfcVersion.Ifc4x3:
+                    var item4x3 = NotIfc.Ifc4x3Add2.IfcPlanarBox.Spawn(db.Database4x3Add2, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY),
+                        placement.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement));
+                    return new NotIfc.Geometry.PlanarBox(IfcVersion.Ifc4x3, item4x3.IfcId, sizeInX, sizeInY, placement);
+                default:
+                    throw new System.NotImplementedException(db.Version.ToString());
+            }
+        }
+    }
+}

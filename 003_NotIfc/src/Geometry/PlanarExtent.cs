@@ -1,0 +1,49 @@
+using Obtevia.MicroIfc;
+using System;
+
+namespace NotIfc.Geometry
+{
+    /// <summary>
+    /// A planar surface described by limited sizes in the direction of the two axes of its local coordinate system. 
+    /// It is the base of planar boxes.
+    /// </summary>
+    public class PlanarExtent : GeometricRepresentationItem
+    {
+        public readonly double? SizeInX;
+        public readonly double? SizeInY;
+
+        /// <summary>
+        /// PlanarBox overrides this again, so the reported id names the most derived kind.
+        /// </summary>
+        public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.PlanarExtent; } }
+
+        protected PlanarExtent(IfcVersion version, IfcId ifcId, double? sizeInX, double? sizeInY) : base(version, ifcId)
+        {
+            SizeInX = sizeInX;
+            SizeInY = sizeInY;
+        }
+
+        /// <summary>
+        /// Unlike Placement and Point, this type has a record in each handled version, so Spawn
+        /// creates a real record. Both sizes are always written as values, so a null size cannot be
+        /// stored through this method. Neither size is checked for sign or zero.
+        /// </summary>
+        public static PlanarExtent Spawn(Database db, double sizeInX, double sizeInY)
+        {
+            switch (db.Version)
+            {
+                case IfcVersion.Ifc2x3:
+                    var item2x3 = NotIfc.Ifc2x3.IfcPlanarExtent.Spawn(db.Database2x3, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY));
+                    return new NotIfc.Geometry.PlanarExtent(IfcVersion.Ifc2x3, item2x3.IfcId, sizeInX, sizeInY);
+                case IfcVersion.Ifc4:
+                    var item4 = NotIfc.Ifc4.IfcPlanarExtent.Spawn(db.Database4, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY));
+                    return new NotIfc.Geometry.PlanarExtent(IfcVersion.Ifc4, item4.IfcId, sizeInX, sizeInY);
+                case IfcVersion.Ifc4x3:
+                    var item4x3 = NotIfc.Ifc4x3Add2.IfcPlanarExtent.Spawn(db.Database4x3Add2, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY));
+                    return new NotIfc.Geometry.PlanarExtent(IfcVersion.Ifc4x3, item4x3.IfcId, sizeInX, sizeInY);
+                default:
+                    throw new System.NotImplementedException(db.Version.ToString());
+            }
+        }
+    }
+}

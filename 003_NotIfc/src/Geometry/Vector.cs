@@ -1,0 +1,58 @@
+using System;
+
+namespace NotIfc.Geometry;
+
+public sealed class Vector : GeometricRepresentationItem
+{
+    public readonly IfcId Orientation;
+    /// <summary>
+    /// Nullable for the shared shape, but Spawn takes a plain double, so instances built here
+    /// always hold a value.
+    /// </summary>
+    public readonly double? Magnitude;
+
+    public override RepresentationItemId RepresentationItemId => RepresentationItemId.Vector;
+
+    private Vector(IfcVersion version, IfcId ifcId, IfcId orientation, double? magnitude)
+        : base(version, ifcId)
+    {
+        Orientation = orientation;
+        Magnitude = magnitude;
+    }
+
+    /// <summary>
+    /// A null orientation is written as a Null entry. Magnitude is always written as a value; zero,
+    /// negative or NaN pass through unchanged because nothing here checks them.
+    /// </summary>
+    public static Vector Spawn(Database db, IfcId orientation, double magnitude)
+    {
+        switch (db.Version)
+        {
+            case IfcVersion.IFC2X3_Final:
+                {
+                    var item = Ifc2x3.IfcVector.Spawn(db.Database2x3, 
+                        orientation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, orientation),
+                        new Entry<double>(DataEntry.Value, magnitude));
+                    // The wrapper keeps the arguments as passed. Only the id is taken from the
+                    // created record.
+                    return new Vector(IfcVersion.IFC2X3_Final, item.IfcId, orientation, magnitude);
+                }
+            case IfcVersion.IFC4_ADD2:
+                {
+                    var item = Ifc4.IfcVector.Spawn(db.Database4, 
+                        orientation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, orientation),
+                        new Entry<double>(DataEntry.Value, magnitude));
+                    return new Vector(IfcVersion.IFC4_ADD2, item.IfcId, orientation, magnitude);
+                }
+            case IfcVersion.IFC4323_ADD2:
+                {
+                    var item = Ifc4x3Add2.IfcVector.Spawn(db.Database4x3Add2, 
+                        orientation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, orientation),
+                        new Entry<double>(DataEntry.Value, magnitude));
+                    return new Vector(IfcVersion.IFC4323_ADD2, item.IfcId, orientation, magnitude);
+                }
+            default:
+                throw new NotImplementedException(db.Version.ToString());
+        }
+    }
+}

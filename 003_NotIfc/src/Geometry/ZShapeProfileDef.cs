@@ -1,0 +1,36 @@
+using Obtevia.MicroIfc;
+
+namespace NotIfc.Geometry
+{
+	public sealed partial class ZShapeProfileDef : ParameterizedProfileDef
+	{
+        /// <summary>
+        /// These are nullable to match the constructor. Spawn always supplies the four dimensions,
+        /// and only the two radii can be null, which means unset.
+        /// </summary>
+        public readonly double? Depth;
+        public readonly double? FlangeWidth;
+        public readonly double? WebThickness;
+        public readonly double? FlangeThickness;
+        public readonly double? FilletRadius;
+        public readonly double? EdgeRadius;
+
+        public override ProfileDefId ProfileDefId => ProfileDefId.ZShapeProfileDef;
+
+        /// <summary>
+        /// Private, so instances come from Spawn and always carry the IfcId of an entity already
+        /// written to the database.
+        /// </summary>
+        private ZShapeProfileDef(IfcVersion version, IfcId ifcId, IfcCommon.IfcProfileTypeEnum profileType, string? profileName, IfcId position, double? depth, double? flangeWidth, double? webThickness, double? flangeThickness, double? filletRadius, double? edgeRadius)
+        : base(version, ifcId, profileType, profileName, position)
+        {
+            Depth = depth;
+            FlangeWidth = flangeWidth;
+            WebThickness = webThickness;
+            FlangeThickness = flangeThickness;
+            FilletRadius = filletRadius;
+            EdgeRadius = edgeRadius;
+        }
+
+	}
+}

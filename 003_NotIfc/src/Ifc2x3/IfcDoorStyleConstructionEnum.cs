@@ -1,0 +1,17 @@
+namespace NotIfc.Ifc2x3 {
+	/// <summary>
+	/// Member names use underscores as stored; numbers 0 to 9 must not shift.
+	/// </summary>
+	public enum IfcDoorStyleConstructionEnum : byte {
+		NULL = 0,
+		ALUMINIUM = 1,
+		HIGH_GRADE_STEEL = 2,
+		STEEL = 3,
+		WOOD = 4,
+		ALUMINIUM_WOOD = 5,
+		ALUMINIUM_PLASTIC = 6,
+		PLASTIC = 7,
+		USERDEFINED = 8,
+		NOTDEFINED = 9,
+	}
+}

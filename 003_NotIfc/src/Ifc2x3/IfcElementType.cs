@@ -1,0 +1,34 @@
+using Obtevia;
+using System.Collections.Generic;
+
+// This file is generated, do not edit
+
+namespace NotIfc.Ifc2x3
+{
+    public abstract class IfcElementType : IfcTypeProduct
+    {
+        public readonly Entry<IfcId> ElementType;
+
+        protected IfcElementType
+            (IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, uint contentHash)
+            : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, contentHash)
+        {
+            ElementType = elementType_9;
+        }
+        public override IEnumerable<IfcId> ReferencedIfcIds()
+        {
+            foreach (var id in base.ReferencedIfcIds())
+            {
+                yield return id;
+            }
+            if (ElementType.Data == DataEntry.Value)
+            {
+                var v = ElementType.Value;
+                if (!v.IsNull) 
+                {
+                    yield return ElementType.Value;
+                }
+            }
+        }
+    }
+}

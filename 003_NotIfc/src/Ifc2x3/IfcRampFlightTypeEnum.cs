@@ -1,0 +1,13 @@
+namespace NotIfc.Ifc2x3;
+
+/// <summary>
+/// NULL is zero and the default; the other codes count up from one.
+/// </summary>
+public enum IfcRampFlightTypeEnum : byte
+{
+    NULL = 0,
+    STRAIGHT,
+    SPIRAL,
+    USERDEFINED,
+    NOTDEFINED,
+}

@@ -1,0 +1,33 @@
+namespace NotIfc.Ifc2x3;
+
+/// <summary>
+/// Has USERDEFINED but no NOTDEFINED. The COMISSIONINGENGINEER spelling is part of the member name,
+/// so renaming it breaks callers.
+/// </summary>
+public enum IfcRoleEnum : byte
+{
+    NULL = 0,
+    SUPPLIER,
+    MANUFACTURER,
+    CONTRACTOR,
+    SUBCONTRACTOR,
+    ARCHITECT,
+    STRUCTURALENGINEER,
+    COSTENGINEER,
+    CLIENT,
+    BUILDINGOWNER,
+    BUILDINGOPERATOR,
+    MECHANICALENGINEER,
+    ELECTRICALENGINEER,
+    PROJECTMANAGER,
+    FACILITIESMANAGER,
+    CIVILENGINEER,
+    COMISSIONINGENGINEER,
+    ENGINEER,
+    OWNER,
+    CONSULTANT,
+    CONSTRUCTIONMANAGER,
+    FIELDCONSTRUCTIONMANAGER,
+    RESELLER,
+    USERDEFINED,
+}

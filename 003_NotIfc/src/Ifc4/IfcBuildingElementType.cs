@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Obtevia;
+
+namespace NotIfc.Ifc4
+{
+    /// <summary>
+    /// Shared base for building element types; it adds no fields and passes the precomputed content
+    /// hash to IfcElementType unchanged.
+    /// </summary>
+    abstract public class IfcBuildingElementType : IfcElementType
+    {
+        protected IfcBuildingElementType(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, uint contentHash)
+            : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, contentHash)
+        {
+
+        }
+
+        /// <summary>
+        /// There are no extra references here, so the referenced ids are exactly those of the base
+        /// class.
+        /// </summary>
+        public override IEnumerable<IfcId> ReferencedIfcIds()
+        {
+            return base.ReferencedIfcIds();
+        }
+    }
+}

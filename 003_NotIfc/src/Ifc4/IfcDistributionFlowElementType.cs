@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace NotIfc.Ifc4
+{
+    /// <summary>
+    /// Ifc4 : IfcDistributionFlowElementType
+    /// </summary>
+    public abstract class IfcDistributionFlowElementType : IfcDistributionElementType
+    {
+        // Constructors
+        protected IfcDistributionFlowElementType(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9 ,uint contentHash) : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, contentHash)
+        {}
+        /// <summary>
+        /// This abstract type adds no references of its own; all of them come from the base type.
+        /// </summary>
+        public override IEnumerable<IfcId> ReferencedIfcIds()
+        {
+            return base.ReferencedIfcIds();
+        }
+    }
+}

@@ -1,0 +1,55 @@
+namespace NotIfc.Ifc4 {
+    /// <summary>
+    /// Forty-two specific systems are numbered 1 to 42 in alphabetical order, then USERDEFINED is
+    /// 43 and NOTDEFINED is 44. Some names also appear in other lists with other numbers (FUEL,
+    /// HEATING, LIGHTING, DATA), so a cast between enums picks the wrong member; convert by name
+    /// instead.
+    /// </summary>
+    public enum IfcDistributionSystemEnum : byte {
+        NULL = 0,
+        AIRCONDITIONING = 1,
+        AUDIOVISUAL = 2,
+        CHEMICAL = 3,
+        CHILLEDWATER = 4,
+        COMMUNICATION = 5,
+        COMPRESSEDAIR = 6,
+        CONDENSERWATER = 7,
+        CONTROL = 8,
+        CONVEYING = 9,
+        DATA = 10,
+        DISPOSAL = 11,
+        DOMESTICCOLDWATER = 12,
+        DOMESTICHOTWATER = 13,
+        DRAINAGE = 14,
+        EARTHING = 15,
+        ELECTRICAL = 16,
+        ELECTROACOUSTIC = 17,
+        EXHAUST = 18,
+        FIREPROTECTION = 19,
+        FUEL = 20,
+        GAS = 21,
+        HAZARDOUS = 22,
+        HEATING = 23,
+        LIGHTING = 24,
+        LIGHTNINGPROTECTION = 25,
+        MUNICIPALSOLIDWASTE = 26,
+        OIL = 27,
+        OPERATIONAL = 28,
+        POWERGENERATION = 29,
+        RAINWATER = 30,
+        REFRIGERATION = 31,
+        SECURITY = 32,
+        SEWAGE = 33,
+        SIGNAL = 34,
+        STORMWATER = 35,
+        TELEPHONE = 36,
+        TV = 37,
+        VACUUM = 38,
+        VENT = 39,
+        VENTILATION = 40,
+        WASTEWATER = 41,
+        WATERSUPPLY = 42,
+        USERDEFINED = 43,
+        NOTDEFINED = 44
+    }
+}

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using NotIfc.Utility;
+using Obtevia;
+
+namespace NotIfc.Ifc4;
+
+/// <summary>
+/// Abstract level with no attributes of its own. Every argument goes straight to the base, so the
+/// caller supplies the content hash already computed.
+/// </summary>
+public abstract class IfcFlowControllerType : IfcDistributionFlowElementType
+{
+    protected IfcFlowControllerType(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2,
+        Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5,
+        Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7,
+        Entry<IfcId> tag_8, Entry<IfcId> elementType_9, uint contentHash)
+        : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5,
+            hasPropertySets_6, representationMaps_7, tag_8, elementType_9, contentHash)
+    {
+    }
+
+    /// <summary>
+    /// Adds no references of its own, so the result is exactly the base's set.
+    /// </summary>
+    public override IEnumerable<IfcId> ReferencedIfcIds()
+    {
+        return base.ReferencedIfcIds();
+    }
+}

@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
+using Obtevia.MicroIfc;
+using static NotIfc.SharedExtensions;
+namespace NotIfc.Ifc4
+{public sealed class IfcIntegerCountRateMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IInteger
+{public readonly int Value;
+public override IfcClassId ClassId()=>IfcClassId.IfcIntegerCountRateMeasure;
+public DefinedTypeEnum DefinedType=>DefinedTypeEnum.IfcIntegerCountRateMeasure;
+public int GetData=>Value;
+/// <summary>
+/// Every int is accepted, including zero and negative rates.
+/// </summary>
+public static bool ValidData(IfcDatabase database,int value)
+=>true;
+internal IfcIntegerCountRateMeasure(IfcDatabase db,IfcId ifcId,int value)
+:this(db,ifcId,value,ImportIO.ContentHash(value)){AddToDatabase();}
+private IfcIntegerCountRateMeasure(IfcDatabase db,IfcId ifcId,int value,uint contentHash)
+:base(db,ifcId,contentHash){Value = value;}
+public static IfcIntegerCountRateMeasure Spawn(IfcDatabase db,int value)
+{var contentHash=ImportIO.ContentHash(value);
+// A probe with no database and a null id is used only to find an equal stored value.
+var existing=db.ExistingIfcId(new IfcIntegerCountRateMeasure(null,IfcId.Null,value,contentHash));
+if(existing!=null)return (IfcIntegerCountRateMeasure)db.GetObject(existing.First());
+// New values take an id one below the current minimum, so they never reuse an existing id.
+var ifcIntegerCountRateMeasure=new IfcIntegerCountRateMeasure(db,new IfcId(db.MinIfcId()-1),value,contentHash);
+ifcIntegerCountRateMeasure.AddToDatabase();
+return ifcIntegerCountRateMeasure;}
+public override IEnumerable<IfcId> ReferencedIfcIds()
+=>Enumerable.Empty<IfcId>();
+public override void AddCopyTo
+(Dictionary<IfcId,IfcId>map,IfcDatabase other)
+=>new IfcIntegerCountRateMeasure(other,IfcIdCopy(IfcId,map),Value);
+public override void SpawnDeepCopyTo(Dictionary<IfcId,IfcId>map,
+Dictionary<IfcId,List<IfcId>>thisAddOns,
+IfcDatabase target,Dictionary<IfcId,List<IfcId>>targetAddOns)
+{if(map.ContainsKey(IfcId))return;
+// Spawn reuses an equal rate already in the target, so several sources may map to one target id.
+var copy=Spawn(target,Value);
+map.Add(IfcId,copy.IfcId);}
+public override void SpawnAddOnTo(Dictionary<IfcId,IfcId>map,
+Dictionary<IfcId,List<IfcId>>thisAddOns, IfcDatabase target,
+Dictionary<IfcId,List<IfcId>>targetAddOns,IfcId hookId){}
+public override string ToString()
+=>"IFCINTEGERCOUNTRATEMEASURE("+Value.ToIfcString()+")";
+public override bool SameData(IIfcBase item)=>SameContent(item);
+public override bool SameContent(IIfcBase item) // IfcIntegerCountRateMeasure
+=>item is IfcIntegerCountRateMeasure q&&Value==q.Value;
+public override IEnumerable<IfcId>AddOnTo()=>Enumerable.Empty<IfcId>();
+public override uint DeepHash(Dictionary<IfcId,List<IfcId>>addOns,bool callAsAddOn)
+=>ContentHash;
+public override bool DeepEquals(Dictionary<IfcId,List<IfcId>>thisAddOns,
+IIfcBase item,Dictionary<IfcId, List<IfcId>> itemAddOns,bool callAsAddOn)
+=>SameContent(item);}}

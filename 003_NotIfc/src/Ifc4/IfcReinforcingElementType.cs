@@ -1,0 +1,23 @@
+using ImportIO = global::ImportIO;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Obtevia;
+namespace NotIfc.Ifc4;
+/// <summary>
+/// Abstract layer that adds no attributes; it exists only to place reinforcing types in the type
+/// hierarchy.
+/// </summary>
+public abstract class IfcReinforcingElementType : IfcElementComponentType {
+
+	protected IfcReinforcingElementType(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, uint contentHash)
+		: base(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, contentHash) {
+	}
+	/// <summary>
+	/// Passes through the parent references unchanged, since this layer has no references of its
+	/// own.
+	/// </summary>
+	public override IEnumerable<IfcId> ReferencedIfcIds() {
+		foreach (var id in base.ReferencedIfcIds()) yield return id;
+	}
+}

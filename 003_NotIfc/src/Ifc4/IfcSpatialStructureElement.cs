@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Obtevia;
+namespace NotIfc.Ifc4{
+/// <summary>
+/// Adds a composition type; it is an enum, so it adds no references.
+/// </summary>
+public abstract class IfcSpatialStructureElement:IfcSpatialElement{
+public readonly Entry<IfcElementCompositionEnum> CompositionType;
+protected IfcSpatialStructureElement(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> longName_8, Entry<IfcElementCompositionEnum> compositionType_9, uint contentHash)
+:base(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, longName_8, contentHash)
+{CompositionType=compositionType_9;}
+/// <summary>
+/// Only forwards to the base class, because the composition type holds no references.
+/// </summary>
+public override IEnumerable<IfcId> ReferencedIfcIds(){
+foreach (var item in base.ReferencedIfcIds()){yield return item;}
+}
+}}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Runtime.CompilerServices;
+using Obtevia;
+namespace NotIfc.Ifc4{
+/// <summary>
+/// Adds no fields; it exists so the spatial structure type hierarchy is complete.
+/// </summary>
+public abstract class IfcSpatialStructureElementType:IfcSpatialElementType{
+protected IfcSpatialStructureElementType(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, uint contentHash)
+:base(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, contentHash)
+{}
+/// <summary>
+/// Only forwards to the base class, because this class adds no fields.
+/// </summary>
+public override IEnumerable<IfcId> ReferencedIfcIds(){
+foreach (var item in base.ReferencedIfcIds()){yield return item;}
+}
+}}

@@ -1,0 +1,6 @@
+namespace NotIfc.Ifc4
+{
+    public static partial class MicroIfcConversion
+    {
+    }
+}

@@ -1,0 +1,146 @@
+/* Automatic Conversion by tools/generate_classes, do not edit */
+using System.Collections.Generic;
+using System.Linq;
+using Obtevia;
+
+
+namespace NotIfc.Ifc4x3Add2
+{
+	using static ImportIO;
+
+	/// 
+	/// see https://standards.buildingsmart.org/IFC/DEV/IFC4_3/RC2/HTML/schema/ifcgeometryresource/lexical/ifcaxis2placement2d.htm
+	/// 
+	public sealed class IfcAxis2Placement2D : IfcPlacement, IIfcAxis2Placement, IIfcBase, System.IEquatable<IIfcBase> // SUPERTYPE ONEOF IfcAxis2Placement
+	{
+		public readonly Entry<IfcId> /* IfcDirection */ RefDirection; // OPTIONAL
+	
+	
+		// override the ifc class id
+		public sealed override IfcClassId ClassId() => IfcClassId.IfcAxis2Placement2D;
+		
+		public IfcAxis2Placement2D(IfcDatabase database, IfcId id
+			, Entry<IfcId> /* (IfcCartesianPoint) */ location_1
+			, Entry<IfcId> /* (IfcDirection) */ refDirection_2
+		) : this(database, id
+			, location_1
+			, refDirection_2
+			, ComputeContentHash(location_1, refDirection_2)) 
+		{
+			AddToDatabase();
+		}
+	
+		private IfcAxis2Placement2D(IfcDatabase database, IfcId id
+			, Entry<IfcId> /* (IfcCartesianPoint) */ location_1
+			, Entry<IfcId> /* (IfcDirection) */ refDirection_2
+			, uint contentHash
+		) : base(database, id
+			, location_1
+			, contentHash) 
+		{ RefDirection = refDirection_2; }
+
+	
+		/// <summary>
+		/// Count is 2
+		/// </summary>
+		public static new IfcAxis2Placement2D Spawn(IfcDatabase db
+			, Entry<IfcId> /* (IfcCartesianPoint) */ location_1
+			, Entry<IfcId> /* (IfcDirection) */ refDirection_2
+		) 
+		{
+			var contentHash = ComputeContentHash(location_1, refDirection_2);
+			var alternatives = db.ExistingIfcId(new IfcAxis2Placement2D(null, IfcId.Null
+				, location_1
+				, refDirection_2
+				, contentHash));
+			if (alternatives != null)
+			{
+				return (IfcAxis2Placement2D)db.GetObject(new IfcId(alternatives.Select(x => x.Id).Min()));
+			}
+			else
+			{
+				var s = new IfcAxis2Placement2D(db, new IfcId(db.MaxIfcId() + 1)
+					, location_1
+					, refDirection_2
+					, contentHash);
+				// AddToDatabase must be called after the object is created
+				s.AddToDatabase();
+				return s;
+			}
+		}
+	
+		public static (bool Ok, IfcBase Value) TryAxis2Placement2DFromIfcString(IfcDatabase database, IfcId id, QGuid /* unused */ c, List<string> data)
+		{
+			string item;
+			var ok = true;
+			item = 0 < data.Count ?  data[0] : "$";  if (!TryFromIfcString(item, out Entry<IfcId> /* (IfcCartesianPoint) */ f0)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcAxis2Placement2D " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); f0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			item = 1 < data.Count ?  data[1] : "$";  if (!TryFromIfcString(item, out Entry<IfcId> /* (IfcDirection) */ f1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcAxis2Placement2D " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); f1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			return (ok, new IfcAxis2Placement2D(database, id, f0, f1));
+		}
+	
+		public override string ToString() => ToIfcString(IfcId) + "= IFCAXIS2PLACEMENT2D("
+				+ ToIfcString(Location) + "," // Entry#0:(IfcCartesianPoint)
+				+ ToIfcString(RefDirection) + ");" // Entry#1:(IfcDirection)
+			;
+		
+		public override IEnumerable<IfcId> ReferencedIfcIds() 
+		{
+			foreach (var base_i in base.ReferencedIfcIds()) yield return base_i;
+			if (RefDirection.Data == DataEntry.Value)
+			{
+				var value = RefDirection.Value;
+				if (!value.IsNull) yield return RefDirection.Value;
+			}
+		}
+	
+		public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
+		{
+			var idCopy = this.IfcId.IfcIdCopy(map);
+			var location_1 = Location.IfcIdCopy(map); // Entry#3:@Item0:(IfcCartesianPoint)
+			var refDirection_2 = RefDirection.IfcIdCopy(map); // Entry#3:@Item1:(IfcDirection)
+			new IfcAxis2Placement2D(other, idCopy
+				, location_1
+				, refDirection_2
+					);
+		}
+	
+		public override bool SameData(IIfcBase item) => SameContent(item);
+	
+		public override bool SameContent(IIfcBase item) => item is IfcAxis2Placement2D o
+			&& Location == o.Location // Entry#3:@Item0
+			&& RefDirection == o.RefDirection // Entry#3:@Item1
+			;
+	
+		static uint ComputeContentHash(Entry<IfcId> location_1, Entry<IfcId> refDirection_2)
+		{
+			var crc = new Crc32();
+			crc.Add(location_1); // Item0:(IfcCartesianPoint)
+			crc.Add(refDirection_2); // Item1:(IfcDirection)
+			return crc.Inverse;
+		}
+		
+		public override IEnumerable<IfcId> AddOnTo() => Enumerable.Empty<IfcId>();
+	
+		public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
+		{
+			var crc = new Crc32();
+			crc.AddDeepHash(Database, Location /* #0:@Item0:(IfcCartesianPoint) */, addOns); // Entry#3:@Item0:(IfcCartesianPoint)
+			crc.AddDeepHash(Database, RefDirection /* #1:@Item1:(IfcDirection) */, addOns); // Entry#3:@Item1:(IfcDirection)
+			var d = addOns != null && addOns.TryGetValue(this.IfcId, out var l) ? l : null;
+			crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, d, addOns, true));
+			return crc.Inverse;
+		}
+	
+		public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn)
+		{
+			if (item == null) return false;
+			if (!(item is IfcAxis2Placement2D o)) return false;
+			if (!ImportDeepComparison.DeepEquals(Database, Location /* #0:@Item0:(IfcCartesianPoint) */, thisAddOns, o.Database, o.Location /* #0:@Item0:(IfcCartesianPoint) */, itemAddOns)) return false; // Entry#3:@Item0:(IfcCartesianPoint)
+			if (!ImportDeepComparison.DeepEquals(Database, RefDirection /* #1:@Item1:(IfcDirection) */, thisAddOns, o.Database, o.RefDirection /* #1:@Item1:(IfcDirection) */, itemAddOns)) return false; // Entry#3:@Item1:(IfcDirection)
+			var d = thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out var l) ? l : null;
+			var e = itemAddOns != null && itemAddOns.TryGetValue(o.IfcId, out var m) ? m : null;
+				if (!SharedDeepComparison.DeepEqualsExpressSet(Database, d, thisAddOns, o.Database, e, itemAddOns, true)) return false;
+			return true;
+		}
+	}
+} // ns

@@ -1,0 +1,14 @@
+using NotIfc.CollectionUtils;
+using NotIfc.Ifc4;
+using NotIfc.Ifc4x3Add2;
+using NotIfc.Ifc4x4;
+using NotIfc.Ifc5;
+
+namespace NotIfc.Ifc4x3Add2 {
+	/// <summary>
+	/// NULL 0 is the unset default, and NOTDEFINED is 5 by position.
+	/// </summary>
+	public enum IfcAirTerminalBoxTypeEnum : byte {
+		NULL, CONSTANTFLOW, VARIABLEFLOWPRESSUREDEPENDANT, VARIABLEFLOWPRESSUREINDEPENDANT, USERDEFINED, NOTDEFINED
+	}
+}

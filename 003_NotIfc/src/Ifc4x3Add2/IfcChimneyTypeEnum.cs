@@ -1,0 +1,14 @@
+using NotIfc.CollectionUtils;
+using NotIfc.Ifc4;
+using NotIfc.Ifc4x3Add2;
+using NotIfc.Ifc4x4;
+using NotIfc.Ifc5;
+
+namespace NotIfc.Ifc4x3Add2 {
+	/// <summary>
+	/// There are no specific kinds: only NULL 0, USERDEFINED 1 and NOTDEFINED 2.
+	/// </summary>
+	public enum IfcChimneyTypeEnum : byte {
+		NULL, USERDEFINED, NOTDEFINED
+	}
+}

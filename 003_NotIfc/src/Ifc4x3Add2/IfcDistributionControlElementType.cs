@@ -1,0 +1,35 @@
+using NotIfc;
+using System.Collections.Generic;
+using Obtevia; // Crc32, Messages
+
+namespace NotIfc.Ifc4x3Add2
+{
+	/// <summary>
+	/// Abstract: only concrete control element types are created. It adds no attributes beyond its
+	/// base element type.
+	/// </summary>
+	public abstract class IfcDistributionControlElementType : IfcDistributionElementType
+	{
+		protected IfcDistributionControlElementType(
+			IfcDatabase database,
+			IfcId id,
+			QGuid globalId_1,
+			Entry<IfcId> ownerHistory_2,
+			Entry<IfcId> name_3,
+			Entry<IfcId> description_4,
+			Entry<IfcId> applicableOccurrence_5,
+			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6,
+			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7,
+			Entry<IfcId> tag_8,
+			Entry<IfcId> elementType_9,
+			uint contentHash) :
+		base(database,id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, contentHash) {
+		}
+		/// <summary>
+		/// Adds no references of its own. Every referenced id comes from the base type.
+		/// </summary>
+		public override IEnumerable<IfcId> ReferencedIfcIds() {
+			return base.ReferencedIfcIds();
+		}
+	} // ENTITY IfcDistributionControlElementType
+}// NAMESPACE Ifc4x3Add2

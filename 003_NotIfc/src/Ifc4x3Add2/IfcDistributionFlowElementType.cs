@@ -1,0 +1,26 @@
+// This file is generated from IfcDistributionFlowElementType.template.cs
+// Do not edit. Make changes to the derived class instead
+
+using NotIfc;
+using Obtevia;
+using System.Collections.Generic;
+using System.Linq;
+using System.Collections.ObjectModel;
+
+namespace NotIfc.Ifc4x3Add2
+{
+    public abstract class IfcDistributionFlowElementType : IfcDistributionElementType
+    {
+        
+        protected
+        IfcDistributionFlowElementType(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, uint contentHash)
+            : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, contentHash)
+        {
+        }
+        
+        public override IEnumerable<IfcId> ReferencedIfcIds()
+        {
+            return base.ReferencedIfcIds();
+        }
+    }
+}

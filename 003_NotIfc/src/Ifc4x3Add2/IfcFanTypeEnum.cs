@@ -1,0 +1,8 @@
+using Obtevia;
+
+namespace NotIfc.Ifc4x3Add2{
+  /// <summary>
+  /// Centrifugal kinds are 1 to 4 and axial ones 5 to 7; USERDEFINED is 8.
+  /// </summary>
+  public enum IfcFanTypeEnum:byte{NULL=0,CENTRIFUGALAIRFOIL,CENTRIFUGALBACKWARDINCLINEDCURVED,CENTRIFUGALFORWARDCURVED,CENTRIFUGALRADIAL,PROPELLORAXIAL,TUBEAXIAL,VANEAXIAL,USERDEFINED,NOTDEFINED}
+}

@@ -1,0 +1,34 @@
+using Obtevia;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+
+
+
+namespace NotIfc.Ifc4x3Add2
+{
+	/// <summary>
+	/// Abstract base for fitting types. It adds no attributes, and the content hash is supplied by
+	/// concrete subclasses.
+	/// </summary>
+	public abstract class IfcFlowFittingType : IfcDistributionFlowElementType
+	{
+			
+		protected IfcFlowFittingType(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, uint contentHash)
+			:
+			base(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, contentHash)
+		{
+			
+		}
+
+
+		/// <summary>
+		/// Adds no references beyond those of the base type.
+		/// </summary>
+		public override IEnumerable<IfcId> ReferencedIfcIds()
+		{
+			return base.ReferencedIfcIds();
+		}
+	}
+}

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using Obtevia;
+
+namespace NotIfc.Ifc4x3Add2 {
+	/// <summary>
+	/// Abstract base for transportation device occurrences; it adds no attributes and only passes
+	/// the content hash through.
+	/// </summary>
+	public abstract class IfcTransportationDevice : IfcElement {
+	// abstract because (1) : Abstract type without instances
+
+		// Full constructor from values
+		protected IfcTransportationDevice(
+				IfcDatabase database,
+				IfcId id,
+				QGuid globalId_1,
+				Entry<IfcId> ownerHistory_2,
+				Entry<IfcId> name_3,
+				Entry<IfcId> description_4,
+				Entry<IfcId> objectType_5,
+				Entry<IfcId> objectPlacement_6,
+				Entry<IfcId> representation_7,
+				Entry<IfcId> tag_8,
+				uint contentHash
+			) : base(
+				database,
+				id,
+				globalId_1,
+				ownerHistory_2,
+				name_3,
+				description_4,
+				objectType_5,
+				objectPlacement_6,
+				representation_7,
+				tag_8,
+				contentHash
+			) { }
+
+		public override IEnumerable<IfcId> ReferencedIfcIds()
+		{
+			return base.ReferencedIfcIds();
+		}
+	}
+}

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Obtevia;
+
+namespace NotIfc.Ifc4x3Add2 {
+	/// <summary>
+	/// Abstract base for transportation device types; it adds no attributes beyond IfcElementType
+	/// and passes the hash through unchanged.
+	/// </summary>
+	public abstract class IfcTransportationDeviceType : IfcElementType {
+	// abstract because (1) : Abstract type without instances
+
+		// Full constructor from values
+		protected IfcTransportationDeviceType(
+				IfcDatabase database,
+				IfcId id,
+				QGuid globalId_1,
+				Entry<IfcId> ownerHistory_2,
+				Entry<IfcId> name_3,
+				Entry<IfcId> description_4,
+				Entry<IfcId> applicableOccurrence_5,
+				Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6,
+				Entry<ReadOnlyCollection<IfcId>> representationMaps_7,
+				Entry<IfcId> tag_8,
+				Entry<IfcId> elementType_9,
+				uint contentHash
+			) : base(
+				database,
+				id,
+				globalId_1,
+				ownerHistory_2,
+				name_3,
+				description_4,
+				applicableOccurrence_5,
+				hasPropertySets_6,
+				representationMaps_7,
+				tag_8,
+				elementType_9,
+				contentHash
+			) { }
+
+		public override IEnumerable<IfcId> ReferencedIfcIds()
+		{
+			return base.ReferencedIfcIds();
+		}
+	}
+}

@@ -1,0 +1,195 @@
+namespace NotIfc.Ifc4x3Add2;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// Sealed variant of IfcWall with identical attributes, differing only in class id and record
+/// keyword.
+/// </summary>
+public sealed class IfcWallStandardCase : IfcWall {
+  public override IfcClassId ClassId() {
+    return IfcClassId.IfcWallStandardCase;
+  }
+
+  /// <summary>
+  /// Hashes with the same inputs as IfcWall, then registers; the base constructor it chains to does
+  /// not register, so registration happens once.
+  /// </summary>
+  public IfcWallStandardCase(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcWallTypeEnum> predefinedType_9) : this(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9,
+                                ComputeContentHash(name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9)) {
+    AddToDatabase();
+  }
+  IfcWallStandardCase(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcWallTypeEnum> predefinedType_9, uint contentHash) : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9, contentHash) {
+  }
+  /// <summary>
+  /// Next free id is one above the database maximum; an existing GlobalId throws.
+  /// </summary>
+  public static IfcWallStandardCase Spawn(IfcDatabase db, Obtevia.QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcWallTypeEnum> predefinedType_9) {
+    if(db.GetIfcIdForGuid(globalId_1).HasValue)
+      throw new Exception("IfcWallStandardCase.Spawn : database already contains guid " + globalId_1.IfcGuid );
+    return new IfcWallStandardCase(db, new IfcId(db.MaxIfcId() + 1), globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9);
+  }
+  /// <summary>
+  /// Same positional parsing as IfcWall: index 0 belongs to the caller, missing fields read as "$",
+  /// and failures become Null entries with the returned flag set false.
+  /// </summary>
+  public static (bool, IfcBase) TryWallStandardCaseFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, List<string> data) {
+    bool allOk = true;
+    string s = 1 < data.Count ? data[1] : "$";
+    if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
+      allOk = false;
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWallStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      ownerHistory_2 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
+    }
+    s = 2 < data.Count ? data[2] : "$";
+    if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
+      allOk = false;
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWallStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      name_3 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
+    }
+    s = 3 < data.Count ? data[3] : "$";
+    if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
+      allOk = false;
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWallStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      description_4 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
+    }
+    s = 4 < data.Count ? data[4] : "$";
+    if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {
+      allOk = false;
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWallStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      objectType_5 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
+    }
+    s = 5 < data.Count ? data[5] : "$";
+    if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) {
+      allOk = false;
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWallStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      objectPlacement_6 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
+    }
+    s = 6 < data.Count ? data[6] : "$";
+    if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) {
+      allOk = false;
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWallStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      representation_7 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
+    }
+    s = 7 < data.Count ? data[7] : "$";
+    if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) {
+      allOk = false;
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWallStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      tag_8 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
+    }
+    s = 8 < data.Count ? data[8] : "$";
+    if(!ImportIO.TryFromIfcString(s, out Entry<IfcWallTypeEnum> predefinedType_9)) {
+      allOk = false;
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWallStandardCase " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcWallTypeEnum> from " + s);
+      predefinedType_9 = new Entry<IfcWallTypeEnum> (DataEntry.Null, IfcWallTypeEnum.NULL);
+    }
+    return (allOk, new IfcWallStandardCase(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
+  }
+  /// <summary>
+  /// Field order must match the parse indices so written records read back unchanged.
+  /// </summary>
+  public override string ToString() {
+    return IfcId.ToIfcString() + "= IFCWALLSTANDARDCASE(" +
+                GlobalId.ToIfcString() + ","
+                + OwnerHistory.ToIfcString() + ","
+                + Name.SelectToIfcString(Database) + ","
+                + Description.SelectToIfcString(Database) + ","
+                + ObjectType.SelectToIfcString(Database) + ","
+                + ObjectPlacement.ToIfcString() + ","
+                + Representation.ToIfcString() + ","
+                + Tag.SelectToIfcString(Database) + ","
+                + PredefinedType.ToIfcString() + ");";
+  }
+  public override IEnumerable<IfcId> ReferencedIfcIds() {
+    return base.ReferencedIfcIds();
+  }
+  /// <summary>
+  /// Remaps every id through map into the other database; GlobalId and PredefinedType are copied
+  /// unchanged.
+  /// </summary>
+  public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other) {
+    var id = IfcId.IfcIdCopy(map);
+    var ownerHistory_2 = OwnerHistory.IfcIdCopy(map);
+    var name_3 = Name.IfcIdCopy(map);
+    var description_4 = Description.IfcIdCopy(map);
+    var objectType_5 = ObjectType.IfcIdCopy(map);
+    var objectPlacement_6 = ObjectPlacement.IfcIdCopy(map);
+    var representation_7 = Representation.IfcIdCopy(map);
+    var tag_8 = Tag.IfcIdCopy(map);
+    new IfcWallStandardCase(other, id, GlobalId, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, PredefinedType);
+  }
+  /// <summary>
+  /// The sealed type test means a plain IfcWall never counts as equal here.
+  /// </summary>
+  public override bool SameData(IIfcBase item) {
+    if (item == null) return false;
+    if (item is not IfcWallStandardCase a) return false;
+    return GlobalId == a.GlobalId && OwnerHistory == a.OwnerHistory && SameContent(a);
+  }
+  /// <summary>
+  /// No class id check is needed, because a sealed type leaves no subclass to tell apart.
+  /// </summary>
+  public override bool SameContent(IIfcBase item) {
+    if (item == null) return false;
+    if (item is not IfcWallStandardCase a) return false;
+    return Name == a.Name && Description == a.Description && ObjectType == a.ObjectType && ObjectPlacement == a.ObjectPlacement && Representation == a.Representation && Tag == a.Tag && PredefinedType == a.PredefinedType;
+  }
+  static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcWallTypeEnum> predefinedType_9) {
+    var crc32 = new Obtevia.Crc32();
+    crc32.Add(name_3);
+    crc32.Add(description_4);
+    crc32.Add(objectType_5);
+    crc32.Add(objectPlacement_6);
+    crc32.Add(representation_7);
+    crc32.Add(tag_8);
+    // The state byte always goes in and the enum byte only when a value is present, keeping Null
+    // apart from every value.
+    crc32.Add((byte)predefinedType_9.Data);
+    if(predefinedType_9.Data == DataEntry.Value) {
+      crc32.Add((byte)predefinedType_9.Value);
+    }
+    return crc32.Inverse;
+  }
+  public override IEnumerable<IfcId> AddOnTo() {
+    return Enumerable.Empty<IfcId>();
+  }
+  /// <summary>
+  /// Hashes the content of referenced records through the database rather than their ids, then the
+  /// add-on set under this id, with null when absent.
+  /// </summary>
+  public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn) {
+    var crc32 = new Obtevia.Crc32();
+    crc32.AddDeepHash(Database, Name, addOns);
+    crc32.AddDeepHash(Database, Description, addOns);
+    crc32.AddDeepHash(Database, ObjectType, addOns);
+    crc32.AddDeepHash(Database, ObjectPlacement, addOns);
+    crc32.AddDeepHash(Database, Representation, addOns);
+    crc32.AddDeepHash(Database, Tag, addOns);
+    crc32.Add((byte)PredefinedType.Data);
+    if(PredefinedType.Data == DataEntry.Value) {
+      crc32.Add((byte)PredefinedType.Value);
+    }
+    var addOnTo = addOns is not null && addOns.TryGetValue(IfcId, out var a) ? a : null;
+    crc32.Add(Database.DeepHashExpressSet(addOnTo, addOns, true));
+    return crc32.Inverse;
+  }
+  /// <summary>
+  /// Compares referenced records structurally across the two databases, then both add-on sets; null
+  /// maps or missing keys count as empty.
+  /// </summary>
+  public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn) {
+    if(item == null) return false;
+    if (item is not IfcWallStandardCase a) return false;
+    if (!Database.DeepEquals(Name, thisAddOns, a.Database, a.Name, itemAddOns)) return false;
+    if (!Database.DeepEquals(Description, thisAddOns, a.Database, a.Description, itemAddOns)) return false;
+    if (!Database.DeepEquals(ObjectType, thisAddOns, a.Database, a.ObjectType, itemAddOns)) return false;
+    if (!Database.DeepEquals(ObjectPlacement, thisAddOns, a.Database, a.ObjectPlacement, itemAddOns)) return false;
+    if (!Database.DeepEquals(Representation, thisAddOns, a.Database, a.Representation, itemAddOns)) return false;
+    if (!Database.DeepEquals(Tag, thisAddOns, a.Database, a.Tag, itemAddOns)) return false;
+    if (PredefinedType != a.PredefinedType) return false;
+    var ao = thisAddOns is not null && thisAddOns.TryGetValue(IfcId, out var t) ? t : null;
+    var ai = itemAddOns is not null && itemAddOns.TryGetValue(a.IfcId, out var i) ? i : null;
+    return Database.DeepEqualsExpressSet(ao, thisAddOns, a.Database, ai, itemAddOns, true);
+  }
+}

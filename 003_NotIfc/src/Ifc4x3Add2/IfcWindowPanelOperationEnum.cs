@@ -1,0 +1,25 @@
+namespace NotIfc.Ifc4x3Add2
+{
+	// NotIfc2 Codegen for type definitions
+	public enum IfcWindowPanelOperationEnum : byte
+	{
+		/// <summary>
+		/// There is no USERDEFINED. OTHEROPERATION sits at 3, and NOTDEFINED closes the list at 14.
+		/// </summary>
+		NULL,
+		BOTTOMHUNG,
+		FIXEDCASEMENT,
+		OTHEROPERATION,
+		PIVOTHORIZONTAL,
+		PIVOTVERTICAL,
+		REMOVABLECASEMENT,
+		SIDEHUNGLEFTHAND,
+		SIDEHUNGRIGHTHAND,
+		SLIDINGHORIZONTAL,
+		SLIDINGVERTICAL,
+		TILTANDTURNLEFTHAND,
+		TILTANDTURNRIGHTHAND,
+		TOPHUNG,
+		NOTDEFINED,
+	}
+}

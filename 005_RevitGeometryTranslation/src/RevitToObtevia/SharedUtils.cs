@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using Teltazo.SolidsSharp.Core;
+using OblaVio.MathUtilities;
+using OrientationType = Teltazo.SolidsSharp.Core.IwOrientationType;
+using DoubleCompare = OblaVio.MathUtilities.DoubleCompare;
+
+namespace RevitGeometryTranslation.RevitToObtevia
+{
+    /// <summary>
+    /// Helper methods common to surface and curve translations.
+    /// </summary>
+    public static class SharedUtils
+    {
+        /// <summary>
+        /// Collapses a flat knot list into distinct knots plus multiplicities, e.g. 0,0,0,1,2,2
+        /// becomes knots 0,1,2 with counts 3,1,2.
+        /// </summary>
+        public static (List<double> knotVector, List<int> weights)
+            GetKnots(IEnumerable<double> revitKnots)
+        {
+            var knots = new List<double>();
+            var weights = new List<int>();
+
+            const double tol = 1e-10;
+
+            foreach (var knot in revitKnots)
+            {
+                // Knots within 1e-10 of the previous distinct knot count as repeats; only adjacent
+                // values are compared, so the input must be sorted.
+                if (knots.Count == 0 || !DoubleCompare.Equal(knot, knots[knots.Count - 1], tol))
+                {
+                    knots.Add(knot);
+                    weights.Add(1);
+                }
+                else
+                {
+                    ++weights[weights.Count - 1];
+                }
+            }
+
+            return (knots, weights);
+        }
+
+        public static OrientationType InvertOrientation(this OrientationType orientation)
+        {
+            switch (orientation)
+            {
+                case OrientationType.Forward:
+                    return OrientationType.Reversed;
+                case OrientationType.Reversed:
+                    return OrientationType.Forward;
+            }
+
+            // Any value other than Forward or Reversed maps to Unknown.
+            return OrientationType.Unknown;
+        }
+    }
+}
