@@ -113,9 +113,7 @@ namespace NotIfc.ItfString
 			}
 			else {
 				var cp = 28591 + page;
-				// On .NET Core and later these code pages may need a registered encoding provider,
-				// otherwise GetEncoding throws.
-				encoding = Encoding.GetEncoding(cp);
+				encoding = CodePagesEncodingProvider.Instance.GetEncoding(cp);
 			}
 			return 3;
 		}
