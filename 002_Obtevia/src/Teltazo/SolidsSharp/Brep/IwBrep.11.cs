@@ -134,7 +134,7 @@ public partial class IwBrep : IwAObject
                     // The face's primary use is always the copy of whichever use is Forward. Its
                     // loops follow the same choice at 147, so the face and its loops name uses on
                     // the same side.
-                    if (pNewFU.m_eOrientation == IwOrientation.Forward)
+                    if (pNewFU.m_eOrientation == IwOrientationType.SameOrientation)
                     {
                         pNewFace.m_pFU = pNewFU;
                     }
@@ -162,7 +162,7 @@ public partial class IwBrep : IwAObject
                             pMergeLV.CopyNotification(pNewLV);
                         }
 
-                        if (pNewFU.m_eOrientation == IwOrientation.Forward)
+                        if (pNewFU.m_eOrientation == IwOrientationType.SameOrientation)
                         {
                             pNewLoop.m_pLU = pNewLU;
                         }

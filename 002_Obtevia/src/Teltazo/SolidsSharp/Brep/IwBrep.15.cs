@@ -76,7 +76,7 @@ namespace Teltazo.SolidsSharp.Brep
 
                 // The primary faceuse of a face always has Same orientation, and its mate must
                 // have the other orientation. Both must point back to the face and to each other.
-                if (pFU.m_eOrientation != IwOrientationType.Same)
+                if (pFU.m_eOrientation != IwOrientationType.SameOrientation)
                 {
                     IwAssert.Fails();
                 }
@@ -161,12 +161,12 @@ namespace Teltazo.SolidsSharp.Brep
                     // both of its loopuses must be OppositeOrientation.
                     if (j == 0)
                     {
-                        if (pLU.Orientation != IwOrientationType.Same)
+                        if (pLU.Orientation != IwOrientationType.SameOrientation)
                         {
                             IwAssert.Fails();
                         }
 
-                        if (pLUMate.Orientation != IwOrientationType.Same)
+                        if (pLUMate.Orientation != IwOrientationType.SameOrientation)
                         {
                             IwAssert.Fails();
                         }
@@ -314,7 +314,7 @@ namespace Teltazo.SolidsSharp.Brep
 
                 // The start vertex must equal pEdge.Vertex when the primary edgeuse is Same, and
                 // must equal the other vertex when it is OppositeOrientation.
-                if (!(((eOrient == IwOrientationType.Same) && (pStartV == pVert))
+                if (!(((eOrient == IwOrientationType.SameOrientation) && (pStartV == pVert))
                     || ((eOrient == IwOrientationType.OppositeOrientation) && (pStartV == pOtherV))))
                 {
                     IwAssert.Fails();
@@ -634,7 +634,7 @@ namespace Teltazo.SolidsSharp.Brep
                                 // reused and refilled for each faceuse.
                                 listFace2Item.GetFaceuses(out IwFaceuse pUpwardFaceuse, out IwFaceuse pDownwardFaceuse);
                                 pUpwardFaceuse.GetLoopuses(listLoopUse2);
-                                if (listLoopUse2[0].Orientation != IwOrientationType.Same)
+                                if (listLoopUse2[0].Orientation != IwOrientationType.SameOrientation)
                                 {
                                     IwAssert.Fails();
                                 }
@@ -646,7 +646,7 @@ namespace Teltazo.SolidsSharp.Brep
                                     }
                                 }
                                 pDownwardFaceuse.GetLoopuses(listLoopUse2);
-                                if (listLoopUse2[0].Orientation != IwOrientationType.Same)
+                                if (listLoopUse2[0].Orientation != IwOrientationType.SameOrientation)
                                 {
                                     IwAssert.Fails();
                                 }

@@ -240,7 +240,7 @@ namespace Teltazo.SolidsSharp.Brep
             // With consistent orientation and matching intervals, the curves are compared
             // directly. If they lie within a thousandth of the tolerance, and agree almost exactly
             // at one interior parameter, the trim curves are kept as well.
-            if (eRelativeOrientation == IwOrientationType.ConsistentOrientation)
+            if (eRelativeOrientation == IwOrientationType.SameOrientation)
             {
                 var si = pSurvivingEdgeArg.Interval;
                 var mi = pEdgeToDeleteArg.Interval;
@@ -440,7 +440,7 @@ namespace Teltazo.SolidsSharp.Brep
                 {
                     //try again and ignore orientation
                     pEdgeUseOut = pSurvivingEdgeArg.PrimaryEdgeuse;
-                    if (eUseV == IwOrientationType.ConsistentOrientation)
+                    if (eUseV == IwOrientationType.SameOrientation)
                     {
                         if (pEdgeUseOut.Orientation != pFrom.Orientation)
                             pEdgeUseOut = pEdgeUseOut.Mate;
@@ -866,7 +866,7 @@ namespace Teltazo.SolidsSharp.Brep
             // 0.001, length 2 and interval [0, 1] give an offset of 0.005.
             double dTransValue = dShift / dApprox * (crInterval.Max - crInterval.Min);
             double dTestU;
-            if (eOrientation == IwOrientationType.ConsistentOrientation)
+            if (eOrientation == IwOrientationType.SameOrientation)
                 dTestU = crInterval.Min + dTransValue;
             else
                 dTestU = crInterval.Max - dTransValue;

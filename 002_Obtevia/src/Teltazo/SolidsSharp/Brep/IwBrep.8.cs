@@ -484,7 +484,7 @@ namespace Teltazo.SolidsSharp.Brep
                 IwFaceuse pNextFaceuse;
                 pNewEU.CreateUVTrimCurve( out _, out IwCurve pSurfaceTrimCurve );
                 pNewEU.SetUVTrimCurve( pSurfaceTrimCurve, 0 );
-                if (pEdge.FindRadialSector( pNewEU, pRegion, IwOrientationType.SameOrientation, out pClosingEdgeuse, out pNextFaceuse, optCoincidenceCallback ) != IwStatus.OK)
+                if (pEdge.FindRadialSector( pNewEU, pRegion, IwOrientationType.SameOrientation, out pClosingEdgeuse, out pNextFaceuse, optCoincidenceCallback ) != IwStatus.Success)
                 {
                   IwAssert.Fails();
                 }

@@ -287,12 +287,12 @@ namespace Teltazo.SolidsSharp.Brep
                     useEdge0 = pEdge.PrimaryEdgeuse;
                     // Each edgeuse is switched to its mate unless its faceuse is Opposite, so both
                     // edges enter the blend with the same orientation choice.
-                    if (useEdge0.Faceuse.Orientation != IwOrientationType.Opposite)
+                    if (useEdge0.Faceuse.Orientation != IwOrientationType.OppositeOrientation)
                     {
                         useEdge0 = useEdge0.Mate;
                     }
                     useEdge1 = pClosestEdge.PrimaryEdgeuse;
-                    if (useEdge1.Faceuse.Orientation != IwOrientationType.Opposite)
+                    if (useEdge1.Faceuse.Orientation != IwOrientationType.OppositeOrientation)
                     {
                         useEdge1 = useEdge1.Mate;
                     }

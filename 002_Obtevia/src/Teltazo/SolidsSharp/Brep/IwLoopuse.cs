@@ -132,7 +132,7 @@ namespace Teltazo.SolidsSharp.Brep
                     {
                         var result = pEU.NormalizedEvaluate(0.0, true, out var t1);
                         var result2 = pEU.NormalizedEvaluate(1.0, true, out var t2);
-                        if (result != IwStatus.IW_SUCCESS || result2 != IwStatus.IW_SUCCESS)
+                        if (result != IwStatus.Success || result2 != IwStatus.Success)
                         {
                             success = false;
                             return;

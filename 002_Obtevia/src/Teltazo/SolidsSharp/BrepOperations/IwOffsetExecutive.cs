@@ -2081,7 +2081,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                                 continue;
                             }
 
-                            if (rStatus != IwStatus.IW_SUCCESS)
+                            if (rStatus != IwStatus.Success)
                             {
                                 continue;
                             }

@@ -262,8 +262,8 @@ namespace Teltazo.SolidsSharp.Construction
                 // Corner curves run in a fixed loop order: index 0 is R1, 1 is S1, 2 is R2 and 3
                 // is S2. R1 and S2 are reversed when forward, and S1 and R2 are reversed when not
                 // forward, so that all four end up running the same way around the blend.
-                if ((cur == lS2Index || cur == lR1Index) && crCurveOrients[cur] == IwOrientationType.Forward ||
-                    (cur == lS1Index || cur == lR2Index) && crCurveOrients[cur] != IwOrientationType.Forward)
+                if ((cur == lS2Index || cur == lR1Index) && crCurveOrients[cur] == IwOrientationType.SameOrientation ||
+                    (cur == lS1Index || cur == lR2Index) && crCurveOrients[cur] != IwOrientationType.SameOrientation)
                 {
                     // natUV is passed by ref, so the reversed interval it returns is what the UV
                     // curve below is reparameterised to. The 3D and UV curves then share one
@@ -290,8 +290,8 @@ namespace Teltazo.SolidsSharp.Construction
 
                 // This must use the same reversal rule as the 3D curve above, or the UV curve and
                 // the 3D curve would run in opposite directions.
-                if ((cur == lS2Index || cur == lR1Index) && crCurveOrients[cur] == IwOrientationType.Forward ||
-                    (cur == lS1Index || cur == lR2Index) && crCurveOrients[cur] != IwOrientationType.Forward)
+                if ((cur == lS2Index || cur == lR1Index) && crCurveOrients[cur] == IwOrientationType.SameOrientation ||
+                    (cur == lS1Index || cur == lR2Index) && crCurveOrients[cur] != IwOrientationType.SameOrientation)
                 {
                     aRevCrvUV.ReverseParameterization(natUV, ref natUV);
                 }

@@ -216,16 +216,16 @@ namespace Teltazo.SolidsSharp.Core
 
                 // When the split fails but still returns a vertex, that vertex is used. In this
                 // case no new edges are reported.
-                if (stat != IwStatus.IW_SUCCESS && pNewVertex != null)
+                if (stat != IwStatus.Success && pNewVertex != null)
                 {
                     m_pointClass = IwPointClassType.Vertexuse;
                     m_objectUsed = pNewVertex.PrimaryVertexuse;
                 }
-                else if (stat != IwStatus.IW_SUCCESS)
+                else if (stat != IwStatus.Success)
                 {
                     IwAssert.Fails();
                 }
-                if (pOptNewEdges != null && stat == IwStatus.IW_SUCCESS)
+                if (pOptNewEdges != null && stat == IwStatus.Success)
                 {
                     pOptNewEdges.Add(pNewEdge0);
                     pOptNewEdges.Add(pNewEdge1);
@@ -261,16 +261,16 @@ namespace Teltazo.SolidsSharp.Core
 
                 IwStatus stat = pBrep.MakeVertexSplitEdge(pEdge, dParam, out pNewEdge0, out pNewEdge1, out pNewVertex);
 
-                if (stat != IwStatus.IW_SUCCESS && pNewVertex != null)
+                if (stat != IwStatus.Success && pNewVertex != null)
                 {
                     m_pointClass = IwPointClassType.Vertex;
                     m_objectUsed = pNewVertex;
                 }
-                else if (stat != IwStatus.IW_SUCCESS)
+                else if (stat != IwStatus.Success)
                 {
                     IwAssert.Fails();
                 }
-                if (pOptNewEdges != null && stat == IwStatus.IW_SUCCESS)
+                if (pOptNewEdges != null && stat == IwStatus.Success)
                 {
                     pOptNewEdges.Add(pNewEdge0);
                     pOptNewEdges.Add(pNewEdge1);

@@ -714,7 +714,7 @@ namespace Teltazo.SolidsSharp.Curve
                 double dW = control.w;
 
                 // The non-rational form writes 2 values in 2D or 3 values in 3D, with no weight.
-                if (eCtrlPointForm == IwControlPointFormType.IW_CP_NON_RATIONAL)
+                if (eCtrlPointForm == IwControlPointFormType.NonRational)
                 {
                     if (bIsRat)
                     {

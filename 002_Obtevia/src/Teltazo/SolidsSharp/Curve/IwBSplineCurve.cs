@@ -541,7 +541,7 @@ namespace Teltazo.SolidsSharp.Curve
                 }
 
                 IwBSplineCurve curve = null;
-                if (CreateInterpolateHermiteCurve(p1, p2, out curve) != IwStatus.Ok)
+                if (CreateInterpolateHermiteCurve(p1, p2, out curve) != IwStatus.Success)
                 {
                     IwAssert.Fails();
                     return;

@@ -220,7 +220,7 @@ namespace Teltazo.SolidsSharp.Curve
 
             // Only a nearest-point search is supported here. Any other operation reports false so
             // the caller can fall back to another solver.
-            if (solverOperation != IwSolverOperationType.Minimize && solverOperation != IwSolverOperationType.NoOperation)
+            if (solverOperation != IwSolverOperationType.Minimize && solverOperation != IwSolverOperationType.None)
             {
                 return false;
             }

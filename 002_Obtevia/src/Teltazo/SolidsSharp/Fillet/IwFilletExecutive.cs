@@ -1810,13 +1810,13 @@ public class IwFilletExecutive : IwMerge
                                             List<IwLoop> loops = new List<IwLoop>(32);
                                             pvAdjFaces[0].GetLoops(loops);
                                             pvAdjFaces[0].ComputeLoopOrientation(loops[0], out var rLoopSum, out _);
-                                            if (rLoopSum != IwOrientationType.IW_ORIENT_PLUS)
+                                            if (rLoopSum != IwOrientationType.SameOrientation)
                                             {
                                                 pvAdjFaces[0].FlipFaceOrientation();
                                             }
                                             pvAdjFaces[1].GetLoops(loops);
                                             pvAdjFaces[1].ComputeLoopOrientation(loops[0], out rLoopSum, out _);
-                                            if (rLoopSum != IwOrientationType.IW_ORIENT_PLUS)
+                                            if (rLoopSum != IwOrientationType.SameOrientation)
                                             {
                                                 pvAdjFaces[1].FlipFaceOrientation();
                                             }

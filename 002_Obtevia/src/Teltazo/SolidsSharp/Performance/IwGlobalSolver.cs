@@ -386,7 +386,7 @@ namespace Teltazo.SolidsSharp.Performance
 
 			// If only the best solution is requested remove all
 			// the other sub optimal solution from the list
-			if (m_eSolutionRequested == IwSolutionRequestedType.One)
+			if (m_eSolutionRequested == IwSolutionRequestedType.Single)
 			{
 				// The list is sorted, so cutting it to one entry keeps the best candidate.
 				ArrayListUtils.SetSize(m_pSolutions, 1);

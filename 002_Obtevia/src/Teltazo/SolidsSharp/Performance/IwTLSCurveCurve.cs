@@ -110,13 +110,13 @@ namespace Teltazo.SolidsSharp.Performance
                 // The curve matching the first stored owner drives the solve, so the first
                 // parameter of each result belongs to the first stored object.
                 if (!m_bSwapOrder) {
-                    if (m_rTopologySolver.m_eSolverOperation == IwSolverOperation.Intersect)
+                    if (m_rTopologySolver.m_eSolverOperation == IwSolverOperationType.Intersect)
                         m_pCurve.GlobalCurveIntersect(m_vInterval, m_pCurve2, m_vInterval2, m_rTopologySolver.m_d3dTolerance, pvRealStarts);
                     else
                         m_pCurve.GlobalCurveSolve(m_vInterval, m_pCurve2, m_vInterval2, m_rTopologySolver.m_eSolverOperation, m_rTopologySolver.m_d3dTolerance, maxDistance: dMaxDistance, m_rTopologySolver.m_cpOptVectors, IwSolutionRequestedType.All, pvRealStarts);		
                 }
                 else {
-                    if (m_rTopologySolver.m_eSolverOperation == IwSolverOperation.Intersect)
+                    if (m_rTopologySolver.m_eSolverOperation == IwSolverOperationType.Intersect)
                         m_pCurve2.GlobalCurveIntersect(m_vInterval2, m_pCurve, m_vInterval, m_rTopologySolver.m_d3dTolerance, pvRealStarts);
                     else
                         m_pCurve2.GlobalCurveSolve(m_vInterval2, m_pCurve, m_vInterval, m_rTopologySolver.m_eSolverOperation, m_rTopologySolver.m_d3dTolerance, maxDistance: dMaxDistance, m_rTopologySolver.m_cpOptVectors, IwSolutionRequestedType.All, pvRealStarts);			

@@ -582,7 +582,7 @@ namespace Teltazo.SolidsSharp.Performance
 				}
 			}
 
-			if (m_eSolutionRequested == IwSolutionRequestedType.One)
+			if (m_eSolutionRequested == IwSolutionRequestedType.Single)
 			{
 				// Requesting one solution truncates to the first entry, which is the best under
 				// the sort order.

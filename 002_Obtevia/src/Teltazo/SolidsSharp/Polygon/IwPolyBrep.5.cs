@@ -469,7 +469,7 @@ namespace Teltazo.SolidsSharp.Polygon
 
       try
       {
-        if (eOrient == IwOrientationType.SameDir)
+        if (eOrient == IwOrientationType.SameOrientation)
         {
           // The vertex of pOtherEdge is reported as deleted only when it is a separate object.
           // When the two vertices are already the same, nothing is removed.

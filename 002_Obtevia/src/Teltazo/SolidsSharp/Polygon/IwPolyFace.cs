@@ -844,14 +844,14 @@ namespace Teltazo.SolidsSharp.Polygon
         // Loops with opposite or no orientation are dropped in preference, so the surviving loop
         // keeps the outer orientation. When both are equal, pC1Loop is dropped.
         if (pC0Loop.m_eOrientation == IwOrientationType.OppositeOrientation ||
-          pC1Loop.m_eOrientation == IwOrientationType.NoOrientation)
+          pC1Loop.m_eOrientation == IwOrientationType.UnknownOrientation)
         {
           LoopList.Remove(pC0Loop);
           pRemoveLoop = pC0Loop;
           pKeeperLoop = pC1Loop;
         }
         else if (pC1Loop.m_eOrientation == IwOrientationType.OppositeOrientation ||
-          pC0Loop.m_eOrientation == IwOrientationType.NoOrientation)
+          pC0Loop.m_eOrientation == IwOrientationType.UnknownOrientation)
         {
           LoopList.Remove(pC1Loop);
           pRemoveLoop = pC1Loop;
@@ -1031,7 +1031,7 @@ namespace Teltazo.SolidsSharp.Polygon
 
       // the loop created is very likely to have opposite orientation
       // however, if things are REALLY bad then we can do a sanity check...
-      if (pFirstLoop.m_eOrientation != IwOrientationType.NoOrientation)
+      if (pFirstLoop.m_eOrientation != IwOrientationType.UnknownOrientation)
       {
         IwOrientationType eSign;
         double dArea;
@@ -1072,7 +1072,7 @@ namespace Teltazo.SolidsSharp.Polygon
         IwPolyLoop pLoop = pLoops[iLoop];
         // Loops with no orientation are never transferred. Containment is tested with the first
         // vertex of each loop only.
-        if (pLoop.Orientation != IwOrientationType.NoOrientation)
+        if (pLoop.Orientation != IwOrientationType.UnknownOrientation)
         {
           IwPolyEdge pPE = pLoop.FirstPolyEdge;
           if (pPE != null)

@@ -629,7 +629,7 @@ public partial class IwSurfOfExtrusion
 
       solutions.RemoveAll(sol => !sol.m_vStart.m_dSolutionValue.Equal(solDist, distTol));
 
-      if (solutionRequested == IwSolutionRequestedType.First && solutions.Count > 1)
+      if (solutionRequested == IwSolutionRequestedType.Single && solutions.Count > 1)
       {
          solutions.RemoveRange(1, solutions.Count - 1);
       }

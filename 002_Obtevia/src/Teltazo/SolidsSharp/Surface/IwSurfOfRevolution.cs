@@ -952,7 +952,7 @@ namespace Teltazo.SolidsSharp.Surface
                 // A full turn joins its ends with tangent continuity; a partial turn is only C0
                 // there. The value is added once for each end knot.
                 minContinuityInSurfaceKnot = PeriodicUVDomain.UInterval.IsFullPeriod ?
-                  IwContinuityType.eTangentContinuous : IwContinuityType.eC0;
+                  IwContinuityType.GeometricContinuity1 : IwContinuityType.MathContinuity0;
 
                 continuitiesAtKnots.Add(minContinuityInSurfaceKnot);
                 continuitiesAtKnots.Add(minContinuityInSurfaceKnot);

@@ -931,7 +931,7 @@ namespace Teltazo.SolidsSharp.Surface
                 if (!tempCurve.IsDegenerate(dAbsoluteDistanceTol)) // Seam test for rational isoparams
                 {
                     if (tempCurve.TessellateByBisection(iter_ext, this, eSurfParam, edgeParam,
-                        dChordHeightTolerance, dAngleToleranceDeg, dMaximumSideLength, true, params1) != IwStatus.IW_SUCCESS
+                        dChordHeightTolerance, dAngleToleranceDeg, dMaximumSideLength, true, params1) != IwStatus.Success
                         || params1.Count > 100)
                     {
                         // The fallback for the min edge sits at 40 percent of the domain, just
@@ -942,7 +942,7 @@ namespace Teltazo.SolidsSharp.Surface
                         using (var co = IwIsoCurve.PooledCreate(this, eSurfParam, loc, true, out var crv2))
                         {
                             if (crv2!.TessellateByBisection(iter_ext, this, eSurfParam, loc,
-                                dChordHeightTolerance, dAngleToleranceDeg, dMaximumSideLength, true, params1) != IwStatus.IW_SUCCESS)
+                                dChordHeightTolerance, dAngleToleranceDeg, dMaximumSideLength, true, params1) != IwStatus.Success)
                             {
                                 ++iNumErrors;
                             }
@@ -957,7 +957,7 @@ namespace Teltazo.SolidsSharp.Surface
                     using (var co = IwIsoCurve.PooledCreate(this, eSurfParam, loc, true, out var crv2))
                     {
                         if (crv2!.TessellateByBisection(iter_ext, this, eSurfParam, loc,
-                            dChordHeightTolerance, dAngleToleranceDeg, dMaximumSideLength, true, params1) != IwStatus.IW_SUCCESS)
+                            dChordHeightTolerance, dAngleToleranceDeg, dMaximumSideLength, true, params1) != IwStatus.Success)
                         {
                             ++iNumErrors;
                         }
@@ -975,7 +975,7 @@ namespace Teltazo.SolidsSharp.Surface
                 if (!tempCurve.IsDegenerate(dAbsoluteDistanceTol)) // Seam test for rational isoparams
                 {
                     if (tempCurve.TessellateByBisection(iter_ext, this, eSurfParam, edgeParam,
-                        dChordHeightTolerance, dAngleToleranceDeg, dMaximumSideLength, true, params2) != IwStatus.IW_SUCCESS
+                        dChordHeightTolerance, dAngleToleranceDeg, dMaximumSideLength, true, params2) != IwStatus.Success
                         || params2.Count > 100)
                     {
                         // The fallback for the max edge sits at 60 percent of the domain, the
@@ -986,7 +986,7 @@ namespace Teltazo.SolidsSharp.Surface
                         using (var co = IwIsoCurve.PooledCreate(this, eSurfParam, loc, true, out var crv2))
                         {
                             if (crv2!.TessellateByBisection(iter_ext, this, eSurfParam, loc,
-                                dChordHeightTolerance, dAngleToleranceDeg, dMaximumSideLength, true, params2) != IwStatus.IW_SUCCESS)
+                                dChordHeightTolerance, dAngleToleranceDeg, dMaximumSideLength, true, params2) != IwStatus.Success)
                             {
                                 ++iNumErrors;
                             }
@@ -1001,7 +1001,7 @@ namespace Teltazo.SolidsSharp.Surface
                     using (var co = IwIsoCurve.PooledCreate(this, eSurfParam, loc, true, out var crv2))
                     {
                         if (crv2!.TessellateByBisection(iter_ext, this, eSurfParam, loc,
-                            dChordHeightTolerance, dAngleToleranceDeg, dMaximumSideLength, true, params2) != IwStatus.IW_SUCCESS)
+                            dChordHeightTolerance, dAngleToleranceDeg, dMaximumSideLength, true, params2) != IwStatus.Success)
                         {
                             ++iNumErrors;
                         }

@@ -476,7 +476,7 @@ namespace Teltazo.SolidsSharp.Surface
       var periodicInterval = surfParam == IwSrfParamType.eSrfParamTypeU ? PeriodicUVDomain.UInterval : PeriodicUVDomain.VInterval;
       // A full-period interval has no seam, so it is G2 throughout; a trimmed interval is reported
       // as C0 at its ends.
-      minContinuityInSurfaceKnot = periodicInterval.IsFullPeriod ? IwContinuityType.eG2_Continuous : IwContinuityType.eC0_Continuous;
+      minContinuityInSurfaceKnot = periodicInterval.IsFullPeriod ? IwContinuityType.GeometricContinuity1And2 : IwContinuityType.MathContinuity0;
       // Two entries are added, one for each end knot of the interval.
       continuitiesAtKnots.Add(minContinuityInSurfaceKnot);
       continuitiesAtKnots.Add(minContinuityInSurfaceKnot);
