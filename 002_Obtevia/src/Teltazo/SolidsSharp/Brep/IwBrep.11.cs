@@ -39,7 +39,7 @@ public partial class IwBrep : IwAObject
             IwAssert.Message("NULL Brep in MergeBrep");
             return;
         }
-        if (eMergeOperation == IwMergeOperationType.Union)
+        if (eMergeOperation == IwMergeOperationType.CombineOnly)
         {
             // A nonzero lNumberedCount means the caller has already numbered crBrepToMerge and
             // passes the total. Zero makes this method number it here, and renumber this brep at

@@ -1,12 +1,7 @@
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.Geometry;
-using Teltazo.SolidsSharp.Math;
-using Teltazo.SolidsSharp.Model;
 using Teltazo.SolidsSharp.Performance;
-using Teltazo.SolidsSharp.Performance.Brep;
 using Teltazo.SolidsSharp.Surface;
-using Teltazo.SolidsSharp.Utility;
 using Obtevia;
 using OblaVio.MathUtilities;
 using System;

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Teltazo.SolidsSharp.Curve.CurveConstants;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using OblaVio.CurveAnalysis;

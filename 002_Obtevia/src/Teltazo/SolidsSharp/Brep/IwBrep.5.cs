@@ -5,11 +5,9 @@ using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Performance;
 using Teltazo.SolidsSharp.Surface;
 using Obtevia;
-using Obtevia.Naming;
 using Obtevia.Utils;
 using System;
 using System.Collections.Generic;
-using Obtevia.Collections;
 using System.Linq;
 
 namespace Teltazo.SolidsSharp.Brep {

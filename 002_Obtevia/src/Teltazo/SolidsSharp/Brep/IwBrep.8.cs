@@ -4,7 +4,6 @@
 #if !POLYGON_ONLY
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.NurbsCurve;
 using Teltazo.SolidsSharp.Performance;
 using Teltazo.SolidsSharp.Polygon;
 using System;

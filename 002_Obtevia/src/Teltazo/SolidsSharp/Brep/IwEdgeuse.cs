@@ -6,14 +6,11 @@ using System.Text;
 using Teltazo.SolidsSharp.Construction;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.Geometry;
 using Teltazo.SolidsSharp.Performance;
 using Teltazo.SolidsSharp.Surface;
 using Obtevia;
 using Obtevia.Utils;
-using OblaVio.BugFixing;
 using OblaVio.MathUtilities;
-using static Teltazo.SolidsSharp.Core.SerDeHelpers;
 
 namespace Teltazo.SolidsSharp.Brep
 {

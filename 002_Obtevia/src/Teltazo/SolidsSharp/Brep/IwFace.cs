@@ -10,7 +10,6 @@ using Obtevia.Utils;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;
 using OblaVio.QColor;
-using OblaVio.QModel;
 using OblaVio.SurfaceAnalysis;
 using System;
 using System.Collections.Generic;

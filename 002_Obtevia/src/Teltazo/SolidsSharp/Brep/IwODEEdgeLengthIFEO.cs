@@ -2,8 +2,7 @@ using System;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Performance;
-using Teltazo.SolidsSharp.PolygonalSurface;
-using Obtevia.ManagedObjectPool;
+using static Obtevia.ManagedObjectPool;
 
 namespace Teltazo.SolidsSharp.Brep
 {

@@ -1,5 +1,5 @@
 using Teltazo.SolidsSharp.Brep;
-using Teltazo.SolidsSharp.Core.CloneUtils;
+using static Teltazo.SolidsSharp.Core.CloneUtils;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Surface;
 using System.Collections.Generic;

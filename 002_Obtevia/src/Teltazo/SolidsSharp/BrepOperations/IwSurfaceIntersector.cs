@@ -244,7 +244,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			Span<IwVector2d> span = stackalloc IwVector2d[2];
 			// For uv parameters the boundary fixes u at the normalized position and the curve
 			// parameter gives v; for vu it is the other way round.
-			if (paramType == IwSrfParamType.iw_srfparam_uv)
+			if (paramType == IwSrfParamType.UDirection)
 			{
 				span[rayCurveSurfaceId].x = m_vUVDomain[rayCurveSurfaceId].GetXInterval().Evaluate(normalizedParam);
 				span[rayCurveSurfaceId].y = solution.m_vStart[0];
@@ -351,13 +351,13 @@ namespace Teltazo.SolidsSharp.BrepOperations
 							IwSolution solution = poolList[num11];
 							if (solution.m_eSolutionType == IwSolutionType.SingleValue)
 							{
-								ProcessSingleValue((l == 0) ? IwSrfParamType.iw_srfparam_uv : IwSrfParamType.iw_srfparam_vu, j, num8, in solution, iwCurve, in cpCurveInterval, cpTsectPoints, r3DCurves);
+								ProcessSingleValue((l == 0) ? IwSrfParamType.UDirection : IwSrfParamType.VDirection, j, num8, in solution, iwCurve, in cpCurveInterval, cpTsectPoints, r3DCurves);
 							}
 							else if (solution.m_eSolutionType == IwSolutionType.RangeOfValues)
 							{
 								// For range solutions, k == 0 is passed as the seam-side flag,
 								// which picks which of two split UV pieces is kept.
-								ProcessRangeOfValues((l == 0) ? IwSrfParamType.iw_srfparam_uv : IwSrfParamType.iw_srfparam_vu, j, num8, iwCurve, in cpCurveInterval, ref solution, k == 0, cpTsectPoints, r3DCurves, rSurface1UVCurves, rSurface2UVCurves, rCurveTypes, rDeviations);
+								ProcessRangeOfValues((l == 0) ? IwSrfParamType.UDirection : IwSrfParamType.VDirection, j, num8, iwCurve, in cpCurveInterval, ref solution, k == 0, cpTsectPoints, r3DCurves, rSurface1UVCurves, rSurface2UVCurves, rCurveTypes, rDeviations);
 							}
 						}
 					}

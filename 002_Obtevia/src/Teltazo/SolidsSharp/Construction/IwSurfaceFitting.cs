@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Obtevia;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Def;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Surface;
 

@@ -1,19 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Obtevia;
-using Obtevia.Jsonize;
-using Obtevia.ManagedObjectPool;
+using static Obtevia.ManagedObjectPool;
 using OblaVio;
-using OblaVio.Geometry.Box;
 using OblaVio.MathUtilities;
 
 using Newtonsoft.Json;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Functions;
-using Teltazo.SolidsSharp.MathUtilities;
-using Teltazo.SolidsSharp.Topology;
-using Teltazo.SolidsSharp.SSI1;
-using Obtevia.Lib;
 
 namespace Teltazo.SolidsSharp.Curve
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Teltazo.SolidsSharp.Construction;
 using Teltazo.SolidsSharp.Core;
 using Obtevia;
-using Obtevia.Native;
 
 namespace Teltazo.SolidsSharp.Curve
 {

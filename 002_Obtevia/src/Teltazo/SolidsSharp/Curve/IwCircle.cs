@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Obtevia.ManagedObjectPool;
+using static Obtevia.ManagedObjectPool;
 
 
 using Teltazo.SolidsSharp.Core;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
 using Teltazo.SolidsSharp.Core;
-using static Teltazo.SolidsSharp.Core.IwMesh;
 using Obtevia;
 using OblaVio.MathUtilities;
 

@@ -1,8 +1,7 @@
 #nullable enable
 
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Core.CloneUtils;
-using Teltazo.SolidsSharp.Tolerance;
+using static Teltazo.SolidsSharp.Core.CloneUtils;
 using Obtevia;
 using OblaVio.MathUtilities;
 using System;
@@ -10,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using static Teltazo.SolidsSharp.Core.IwException;
 using static Teltazo.SolidsSharp.Core.IwMath;
-using static Teltazo.SolidsSharp.Core.Utils;
 
 namespace Teltazo.SolidsSharp.Curve
 {

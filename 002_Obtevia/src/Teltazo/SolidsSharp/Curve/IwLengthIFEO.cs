@@ -1,6 +1,7 @@
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Performance;
 using Obtevia;
-using Obtevia.ManagedObjectPool;
+using static Obtevia.ManagedObjectPool;
 
 using System;
 

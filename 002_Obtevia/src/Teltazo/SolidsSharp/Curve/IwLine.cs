@@ -1,6 +1,6 @@
 using Teltazo.SolidsSharp.Core;
 using Obtevia;
-using Obtevia.ManagedObjectPool;
+using static Obtevia.ManagedObjectPool;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,4 @@
 using Obtevia;
-using Obtevia.IO;
-using Obtevia.IO.Models.Sketch;
-using Obtevia.IO.Models.MathModels;
 using Teltazo.SolidsSharp.Core;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Teltazo.SolidsSharp.Core;
-using OblaVio.GeneratedExtensions;
 using OblaVio.MathUtilities;
 using System.Diagnostics.Contracts;
 

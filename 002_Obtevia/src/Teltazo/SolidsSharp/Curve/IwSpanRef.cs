@@ -1,6 +1,6 @@
 using System;
 using Teltazo.SolidsSharp.Core;
-using Obtevia.ManagedObjectPool;
+using static Obtevia.ManagedObjectPool;
 
 namespace Teltazo.SolidsSharp.Curve
 {

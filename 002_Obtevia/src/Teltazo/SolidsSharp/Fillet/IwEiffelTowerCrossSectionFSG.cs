@@ -1,6 +1,5 @@
 using Teltazo.SolidsSharp.Surface;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Math;
 using Teltazo.SolidsSharp.Curve;
 
 namespace Teltazo.SolidsSharp.Fillet

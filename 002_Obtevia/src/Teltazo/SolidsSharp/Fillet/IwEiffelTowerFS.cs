@@ -1,7 +1,6 @@
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Math;
 using Teltazo.SolidsSharp.Surface;
 
 namespace Teltazo.SolidsSharp.Fillet

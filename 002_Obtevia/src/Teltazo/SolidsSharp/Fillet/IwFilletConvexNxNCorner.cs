@@ -3,7 +3,6 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Surface;
-using Teltazo.SolidsSharp.Math;
 using Teltazo.SolidsSharp.Fillet;
 
 

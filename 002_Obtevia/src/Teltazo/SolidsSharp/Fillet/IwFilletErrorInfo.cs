@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Math;
 using Teltazo.SolidsSharp.Surface;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.Topology;
 
 
 namespace Teltazo.SolidsSharp.Fillet

@@ -85,7 +85,7 @@ namespace Teltazo.SolidsSharp.Fillet
             // solution as the radius changes.
             m_rOtherUV = pvOtherUV;
             m_dGuessT = rdAProp;
-            if (m_eSurfParam == IwSrfParamType.UParam)
+            if (m_eSurfParam == IwSrfParamType.UDirection)
             {
                 m_rUV.x = m_dIsoParam;
                 m_rUV.y = m_dGuessT;
@@ -120,7 +120,7 @@ namespace Teltazo.SolidsSharp.Fillet
                 IwAssert.Fails();
             }
             IwVector2d rvUV = default(IwVector2d);
-            if (m_eSurfParam == IwSrfParamType.UParam)
+            if (m_eSurfParam == IwSrfParamType.UDirection)
             {
                 rvUV.x = m_dIsoParam;
                 rvUV.y = rdAProp;

@@ -10,7 +10,6 @@ namespace Teltazo.SolidsSharp.Fillet
     using IwVector3d = Core.IwVector3d;
     using IwCurve = Curve.IwCurve;
     using RefMatrix = Core.RefMatrix;
-    using Teltazo.SolidsSharp.Math;
     using Teltazo.SolidsSharp.Performance;
 
     /// <summary>

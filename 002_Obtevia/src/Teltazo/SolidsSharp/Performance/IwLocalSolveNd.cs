@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Topology;
 using Obtevia;
 using Obtevia.Utils;
 using OblaVio;

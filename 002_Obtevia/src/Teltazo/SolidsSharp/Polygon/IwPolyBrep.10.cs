@@ -1,10 +1,10 @@
+using System;
+using System.Collections.Generic;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Performance;
-using Teltazo.SolidsSharp.Tessellation;
 using Obtevia;
 using Obtevia.Graph;
-using Obtevia.MathExtensions;
 
 namespace Teltazo.SolidsSharp.Polygon;
 /// <summary> Polyhedral representation of Brep object. </summary>

@@ -1,6 +1,4 @@
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Geometry;
-using Teltazo.SolidsSharp.Math;
 using System;
 using System.Collections;
 using System.Collections.Generic;

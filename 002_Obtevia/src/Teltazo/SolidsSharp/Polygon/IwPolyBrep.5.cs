@@ -2,7 +2,6 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
 using Newtonsoft.Json;
 using OblaVio.BrepVariants;
-using OblaVio.Converters;
 using OblaVio.QColor;
 using System;
 using System.Collections.Generic;

@@ -3,19 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using Obtevia.QLog;
+using static Obtevia.QLog;
 
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Brep;
-using Teltazo.SolidsSharp.ModifyFunc;
 using Teltazo.SolidsSharp.Performance;
-using Teltazo.SolidsSharp.StitchFunc;
-using Teltazo.SolidsSharp.ToleranceFunc;
-using Teltazo.SolidsSharp.ZeroEdgeFunc;
 
 using static Teltazo.SolidsSharp.Core.IwAssert;
 using static Teltazo.SolidsSharp.Core.IwTopology;
-using static Teltazo.SolidsSharp.Tools.PolyBrepUtilities;
 
 
 namespace Teltazo.SolidsSharp.Polygon

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Teltazo.SolidsSharp.Core;
-using OblaVio.Extensions;
-using OblaVio.BrepAnalysis.PointClassification;
+using static OblaVio.BrepAnalysis.PointClassification;
 using OblaVio.PointHits;
 using OblaVio.MathUtilities;
-using Teltazo.SolidsSharp.Core.Editing;
-using OblaVio.TopologyEditing;
 using Obtevia;
 
 namespace Teltazo.SolidsSharp.Polygon;

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Detail;
 
 
 namespace Teltazo.SolidsSharp.Polygon

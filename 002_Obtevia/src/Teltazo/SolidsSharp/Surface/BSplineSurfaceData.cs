@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Obtevia.FileIO;
-using Obtevia.ManagedObjectPool;
-using Obtevia.PerformanceCore;
+using static Obtevia.ManagedObjectPool;
 using Obtevia;
 using OblaVio.MathUtilities;
 

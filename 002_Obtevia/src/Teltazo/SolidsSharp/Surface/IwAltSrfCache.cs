@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Obtevia.FileIO;
-using Obtevia.ManagedObjectPool;
-using Obtevia.MathUtilities;
-using Obtevia.PerformanceCore;
+using static Obtevia.ManagedObjectPool;
+using OblaVio.MathUtilities;
 using Obtevia;
 
 namespace Teltazo.SolidsSharp.Surface

@@ -4,11 +4,7 @@ using System.Linq;
 using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.Curve.NurbsCurve;
 using Teltazo.SolidsSharp.Performance;
-using Teltazo.SolidsSharp.SurfaceEvaluation;
-using Teltazo.SolidsSharp.Types;
-using Teltazo.SolidsSharp.Types.Extensions;
 using Obtevia;
 
 namespace Teltazo.SolidsSharp.Surface
@@ -119,7 +115,7 @@ namespace Teltazo.SolidsSharp.Surface
 
 			// An analytic surface has a single span in each direction, so only the two domain ends
 			// are returned, each with multiplicity 1.
-			if (eSurfParam == IwSrfParamType.eFirstParam)
+			if (eSurfParam == IwSrfParamType.UDirection)
 			{
 				knots.Add(domain.Min.x);
 				knots.Add(domain.Max.x);
@@ -297,7 +293,7 @@ namespace Teltazo.SolidsSharp.Surface
 				if (IsSingularity(new IwVector2d(solution.m_vStart[0], solution.m_vStart[1]), zeroLenTol,
 					out IwSrfParamType eSingSurfParam))
 				{
-					if (eSingSurfParam == IwSrfParamType.eFirstParam)
+					if (eSingSurfParam == IwSrfParamType.UDirection)
 					{
 						// The slot is chosen by SwapUVFlag because the singular parameter is given
 						// in intrinsic order while the solution stores the swapped order.

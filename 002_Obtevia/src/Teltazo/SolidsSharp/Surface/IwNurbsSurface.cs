@@ -323,7 +323,6 @@ namespace Teltazo.SolidsSharp.Surface
       vector = new Core.IwVector3d(1, 1, 1);
     }
 
-    private delegate void VecValueFunc(double param, out Core.IwVector3d vector);
     private static void SweepSurface1(Curve.IwNurbsCurve trajectory, Curve.IwNurbsCurve sectionCurve,
       VecValueFunc calculateZAxis, VecValueFunc scalingVector, int numberOfSections, bool doTranslationalSweep,
       out List<double> knots, out List<double> parameters, out IwVector4d[][] controlPoints)
@@ -822,7 +821,7 @@ namespace Teltazo.SolidsSharp.Surface
       int uDegree = m_uBasis.m_degree;
       int vDegree = m_vBasis.m_degree;
 
-      if (direction == IwSrfParamType.U)
+      if (direction == IwSrfParamType.UDirection)
       {
         int numVCtrlPoints = NumVCtrlPts;
 

@@ -1,7 +1,4 @@
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Analytic.Cone;
-using Teltazo.SolidsSharp.Geometry;
-using Teltazo.SolidsSharp.Analytic;
 using Teltazo.SolidsSharp.Performance;
 
 

@@ -6,7 +6,6 @@ using OblaVio.MathUtilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Wm5;
 
 namespace Teltazo.SolidsSharp.Surface
 {
@@ -504,7 +503,7 @@ namespace Teltazo.SolidsSharp.Surface
 
             // The revolution direction has only its two end knots, each with multiplicity 1,
             // whatever the swap state.
-            if (eSurfParam == IwSrfParamType.eU) {
+            if (eSurfParam == IwSrfParamType.UDirection) {
                 rKnots.Add(m_vAnalUVDomain.Min.x);
                 rKnots.Add(m_vAnalUVDomain.Max.x);
 
@@ -793,7 +792,7 @@ namespace Teltazo.SolidsSharp.Surface
             rpLeftSurface = null;
             rpRightSurface = null;
 
-            if (eSurfParam == IwSrfParamType.eU) {
+            if (eSurfParam == IwSrfParamType.UDirection) {
                 // Only the generator direction can be split; both outputs stay null for U.
                 IwAssert.Fails("Not implemented yet");
                 return;
@@ -883,7 +882,7 @@ namespace Teltazo.SolidsSharp.Surface
         public override void Reverse(IwSrfParamType surfParam) {
             using var _ = new EditScoper(this); 
 
-            if (surfParam == IwSrfParamType.eU) {
+            if (surfParam == IwSrfParamType.UDirection) {
                 ReverseUDirection();
             } else {
                 ReverseVDirection();
@@ -948,7 +947,7 @@ namespace Teltazo.SolidsSharp.Surface
                 IwSrfParamTypeUtils.Swap(ref surfParam);
             }
 
-            if (surfParam == IwSrfParamType.eU) {
+            if (surfParam == IwSrfParamType.UDirection) {
                 // A full turn joins its ends with tangent continuity; a partial turn is only C0
                 // there. The value is added once for each end knot.
                 minContinuityInSurfaceKnot = PeriodicUVDomain.UInterval.IsFullPeriod ?
@@ -1046,7 +1045,7 @@ namespace Teltazo.SolidsSharp.Surface
         public override int GetDegree(IwSrfParamType surfParam) {
             // The revolution direction has degree 2; the generator direction takes the curve's
             // degree, and the swap flag picks which is which.
-            return (surfParam == IwSrfParamType.eU) ?
+            return (surfParam == IwSrfParamType.UDirection) ?
                  (SwapUVFlag ? m_pGenCurve.Degree : 2) :
                  (SwapUVFlag ? 2 : m_pGenCurve.Degree);
         }

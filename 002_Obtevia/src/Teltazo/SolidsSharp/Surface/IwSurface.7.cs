@@ -1,6 +1,6 @@
 namespace Teltazo.SolidsSharp.Surface;
 using OblaVio.MathUtilities;
-using Obtevia.ManagedObjectPool;
+using static Obtevia.ManagedObjectPool;
 using Obtevia.Utils;
 using Teltazo.SolidsSharp.Performance;
 using Teltazo.SolidsSharp.Curve;

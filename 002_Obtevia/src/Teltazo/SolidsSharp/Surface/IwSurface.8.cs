@@ -4,10 +4,8 @@ using System.Runtime.InteropServices;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Performance;
-using Obtevia.FileIO;
-using Obtevia.ManagedObjectPool;
-using Obtevia.MathUtilities;
-using Obtevia.PerformanceCore;
+using static Obtevia.ManagedObjectPool;
+using OblaVio.MathUtilities;
 using Obtevia;
 
 namespace Teltazo.SolidsSharp.Surface

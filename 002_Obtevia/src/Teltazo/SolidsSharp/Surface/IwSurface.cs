@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.Private;
 using Obtevia;
-using Obtevia.Application;
-using Teltazo.SolidsSharp.Serialization;
 using Teltazo.SolidsSharp.Performance;
-using Obtevia.Exceptions;
 using Obtevia.Utils;
 using System.Collections.Concurrent;
 
@@ -24,19 +20,8 @@ public abstract partial class IwSurface : IwAObject
 
    public abstract void Evaluate(IwVector2d crUV, int lHighestUDeriv, int lHighestVDeriv, bool bUFromLeft, bool bVFromLeft, bool bOnlyUpperHalf, Span2d<IwVector3d> aDerivatives);
 
-   public abstract void EvaluatePoint(IwVector2d crUV, out IwVector3d rPoint);
-
    public abstract int GetDegree(IwSrfParamType eSurfParam);
  
-   /// <summary>
-   /// Gets the knots of the surface in a particular direction.
-   /// </summary>
-   /// <param name="eSurfParam">the parameterization type for either U direction, V direction or in a STEP surface maybe
-   /// also the lateral or tangential directions.</param>
-   /// <param name="rKnots">the knots sequence</param>
-   /// <param name="pKnotMultiplicities">Knot multiplisities or null.</param>
-   public abstract void GetKnots(IwSrfParamType eSurfParam, List<double> rKnots, List<int> pKnotMultiplicities);
-
    public abstract void Reverse(IwSrfParamType eSurfParam);
 
    public abstract void SplitAt(double dParam, IwSrfParamType eSurfParam, out IwSurface rpLeftSurface, out IwSurface rpRightSurface);

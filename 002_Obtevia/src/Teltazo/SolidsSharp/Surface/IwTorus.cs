@@ -7,7 +7,7 @@ namespace Teltazo.SolidsSharp.Surface
   using OblaVio.MathUtilities;
   using System.Diagnostics.CodeAnalysis;
   using static Teltazo.SolidsSharp.Core.IwGeometryUtilities;
-  using Obtevia.ManagedObjectPool;
+  using static Obtevia.ManagedObjectPool;
 
   /// <summary>
   /// Represents a torus using canonical form.
@@ -255,7 +255,7 @@ namespace Teltazo.SolidsSharp.Surface
     {
       using var scope = new EditScoper(this);
 
-      if (surfParam == IwSrfParamType.eSrfParamTypeU)
+      if (surfParam == IwSrfParamType.UDirection)
         ReverseUDirection();
       else
         ReverseVDirection(true);
@@ -460,7 +460,7 @@ namespace Teltazo.SolidsSharp.Surface
     /// </summary>
     private void AddCandidatesUsingIsoCurve(double uPrm, IwExtent2d uvDomain, IwVector3d dir, Action<IwVector3d> addPoint)
     {
-      ComputeParamsOfIsoParametricCurve(SwapUVFlag ? IwSrfParamType.eSrfParamTypeV : IwSrfParamType.eSrfParamTypeU, uPrm, uvDomain, out var center, out var pnt, out var axis, out var uInterval, out var angularTolDeg);
+      ComputeParamsOfIsoParametricCurve(SwapUVFlag ? IwSrfParamType.VDirection : IwSrfParamType.UDirection, uPrm, uvDomain, out var center, out var pnt, out var axis, out var uInterval, out var angularTolDeg);
       Span<IwVector3d> points = stackalloc IwVector3d[3];
       ExtremaCandidatePointsOfCircularArc(center, pnt, axis, angularTolDeg, uInterval, dir, out var count, points);
       for (int i = 0; i < count; ++i)
@@ -473,7 +473,7 @@ namespace Teltazo.SolidsSharp.Surface
       if (SwapUVFlag)
         IwSrfParamTypeUtils.Swap(ref surfParam);
 
-      var periodicInterval = surfParam == IwSrfParamType.eSrfParamTypeU ? PeriodicUVDomain.UInterval : PeriodicUVDomain.VInterval;
+      var periodicInterval = surfParam == IwSrfParamType.UDirection ? PeriodicUVDomain.UInterval : PeriodicUVDomain.VInterval;
       // A full-period interval has no seam, so it is G2 throughout; a trimmed interval is reported
       // as C0 at its ends.
       minContinuityInSurfaceKnot = periodicInterval.IsFullPeriod ? IwContinuityType.GeometricContinuity1And2 : IwContinuityType.MathContinuity0;

@@ -1,6 +1,4 @@
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Geometry;
-using Teltazo.SolidsSharp.Analytic;
 
 namespace Teltazo.SolidsSharp.Surface
 {
