@@ -50,7 +50,7 @@ namespace Teltazo.SolidsSharp.Performance {
 
 					IwAssert.NotNull(rPatch);
 
-					IW_POLAR_BOX_2X32 polarBound = m_pSurfaceCache.GetNodePolarBox(nodeIndex);
+					IwPolarBox polarBound = m_pSurfaceCache.GetNodePolarBox(nodeIndex);
 
 					IwSurface leafSurface = rPatch.GetSurface(m_pSurfaceCache);
 					// The loop only advances when both degrees are at most 3. For a higher-degree
