@@ -87,6 +87,11 @@ public class IwDeformedSurface : IwSurface
         return m_crSurface;
     }
 
+    /// <summary>
+    /// The deformation moves points but keeps parameters, so the domain is the base surface's.
+    /// </summary>
+    public override IwExtent2d NaturalUVDomain => m_crSurface.NaturalUVDomain;
+
     public override int GetDegree(IwSrfParamType eSurfParam)
     {
         return 3;

@@ -55,7 +55,7 @@ namespace Teltazo.SolidsSharp.Surface
             // of 5 give a tolerance of 1e-10 * (1 + 10 + 5) = 1.6e-9.
             IwExtent2d natDomain = NaturalUVDomain;
             IwVector3d point0, point1, point2;
-            EvaluatePoint(natDomain.Mid, out point0);
+            EvaluatePoint(natDomain.Min, out point0);
             EvaluatePoint(natDomain.Mid, out point1);
             EvaluatePoint(natDomain.Max, out point2);
             double dMagnitude = point0.DistanceBetween(point1) + point1.DistanceBetween(point2);
