@@ -1,7 +1,5 @@
-using EGlyphs;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.Geometry;
 using Teltazo.SolidsSharp.Surface;
 using Obtevia;
 using System;

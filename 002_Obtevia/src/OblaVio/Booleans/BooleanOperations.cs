@@ -14,7 +14,6 @@ using System.Linq;
 using Teltazo.SolidsSharp.Brep;
 using OblaVio.Booleans.IntersectionGraph;
 using OblaVio.MathUtilities;
-using OblaVio.Surface;
 
 namespace OblaVio.Booleans;
 

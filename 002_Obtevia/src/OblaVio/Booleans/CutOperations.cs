@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Teltazo.SolidsSharp.Boolean;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Core;

@@ -1,14 +1,11 @@
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.CurveOnSurface;
 using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
 using Obtevia;
 using Obtevia.Utils;
 using OblaVio.BrepVariants;
-using OblaVio.Coedge;
-using OblaVio.Surface;
 using OblaVio.Transformations;
 using System;
 using System.Collections.Generic;

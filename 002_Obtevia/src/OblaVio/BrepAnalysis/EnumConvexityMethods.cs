@@ -1,16 +1,11 @@
 using OblaVio.Creation;
 using OblaVio.MathUtilities;
-using OblaVio.Operations;
 using OblaVio.PointHits;
-using OblaVio.Polytopology;
-using OblaVio.RegionAnalysis;
 using OblaVio.SurfaceAnalysis;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
-using OblaVio.Extensions;
-using OblaVio.GenericOperations;
 
 namespace OblaVio.BrepAnalysis;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using OblaVio.Creation;
 using OblaVio.MathUtilities;
 using OblaVio.PointHits;
-using OblaVio.PolytopologyOperations;
 using OblaVio.SurfaceAnalysis;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;

@@ -4,7 +4,6 @@ using System.Linq;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Construction;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Exceptions;
 using Teltazo.SolidsSharp.Polygon;
 using OblaVio.BrepCompare;
 using OblaVio.BrepVariants;

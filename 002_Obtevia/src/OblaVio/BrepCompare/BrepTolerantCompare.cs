@@ -375,7 +375,7 @@ namespace OblaVio.BrepCompare
                 var compare = new CurveCompare
                 {
                     MatchLevel = MatchLevelType.Tolerant,
-                    Tolerance = new Teltazo.SolidsSharp.Curve.Tolerance(tolerance, 1e-10, 0.001)
+                    Tolerance = new Tolerance(tolerance, 1e-10, 0.001)
                 };
 
                 try

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Surface;
 using OblaVio.CurveAnalysis;
 using OblaVio.DebugUtilities;
 using OblaVio.MathUtilities;

@@ -8,7 +8,6 @@ using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
 using OblaVio.Booleans.IntersectionGraph;
 using OblaVio.BrepAnalysis;
-using OblaVio.BrepDrawing;
 using OblaVio.BrepVariants;
 using OblaVio.Creation;
 using OblaVio.MathUtilities;

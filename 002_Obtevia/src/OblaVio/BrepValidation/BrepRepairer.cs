@@ -8,7 +8,7 @@ using OblaVio.Booleans.IntersectionGraph;
 
 namespace OblaVio.BrepValidation;
 
-using BrepVariants;
+using OblaVio.BrepVariants;
 
 /// <summary>
 /// Fixes the defects it sorted as repairable and collects the rest in RemainingDefects. FixedCount

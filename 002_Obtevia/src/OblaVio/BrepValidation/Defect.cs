@@ -5,7 +5,6 @@ using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
 using System;
 using System.Collections.Generic;
-using static Teltazo.SolidsSharp.Brep.IwDefect;
 
 namespace OblaVio.BrepValidation
 {

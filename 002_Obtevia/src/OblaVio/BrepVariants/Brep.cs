@@ -1,7 +1,7 @@
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
-using Obtevia.ManagedObjectPool;
+using static Obtevia.ManagedObjectPool;
 using OblaVio.BrepAnalysis;
 using OblaVio.ReadWrite;
 using OblaVio.Utils;

@@ -3,7 +3,7 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
-using Obtevia.ManagedObjectPool;
+using static Obtevia.ManagedObjectPool;
 using OblaVio.BrepAnalysis;
 using OblaVio.MathUtilities;
 using OblaVio.Utils;

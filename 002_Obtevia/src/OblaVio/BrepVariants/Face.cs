@@ -4,15 +4,12 @@ using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.Topology;
 using Teltazo.SolidsSharp.Core;
 using OblaVio.Utils;
 using System.Linq;
 using OblaVio.BrepAnalysis;
-using OblaVio.LengthEstimators;
 using OblaVio.Enumerators;
 
-using static OblaVio.Exports;
 using System.Diagnostics.CodeAnalysis;
 
 namespace OblaVio.BrepVariants

@@ -1,5 +1,4 @@
 using System;
-using OblaVio.Dimensions;
 using OblaVio.Transformations;
 using OblaVio.Utils;
 

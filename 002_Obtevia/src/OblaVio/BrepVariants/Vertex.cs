@@ -6,7 +6,6 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
 using OblaVio.BrepAnalysis;
-using OblaVio.Polygon;
 using OblaVio.Utils;
 
 namespace OblaVio.BrepVariants;

@@ -172,7 +172,7 @@ public partial class FaceClashDetector
             ClassifyPolyEdgesOnCoincidentPolyFace(faceB, faceA, true);
 
             // handle obvious outcomes
-            if (validSolution.HasValue && Options.Mode == ClashCheckMode.Binary)
+            if (validSolution.HasValue && Options.Mode == ClashMode.Binary)
             {
                 return new FaceClashResult(faceA, faceB, FaceClashType.Unclassified, validSolution);
             }
@@ -228,7 +228,7 @@ public partial class FaceClashDetector
                 // on the face, which marks a shared area instead of a boundary contact.
                 canStop = haveCommonArea = solution.HasValue && solution.Value.m_apObjects[swapOrder ? 1 : 0] == faceToClassifyOn;
 
-                if (validSolution.HasValue && Options.Mode == ClashCheckMode.Binary)
+                if (validSolution.HasValue && Options.Mode == ClashMode.Binary)
                 {
                     canStop = true;
                 }
@@ -509,7 +509,7 @@ public partial class FaceClashDetector
             if (ClassifyIntersectionSegmentOnPolyFaces(faceA, faceB, segStart, segVec, out IwSolution? solution) && solution.HasValue)
             {
                 // Clash/solution found, generate solution
-                if (Options.Mode == ClashCheckMode.Binary)
+                if (Options.Mode == ClashMode.Binary)
                 {
                     return new FaceClashResult(faceA, faceB, FaceClashType.Unclassified, solution);
                 }
@@ -535,7 +535,7 @@ public partial class FaceClashDetector
             if (PolyPolyDistanceCheck(faceA, faceB, out IwSolution? solutionMinDist))
             {
                 // min distance found, create result
-                FaceClashType result = Options.Mode == ClashCheckMode.Binary ? FaceClashType.Unclassified : FaceClashType.Distance;
+                FaceClashType result = Options.Mode == ClashMode.Binary ? FaceClashType.Unclassified : FaceClashType.Distance;
                 return new FaceClashResult(faceA, faceB, result, solutionMinDist);
             }
         }

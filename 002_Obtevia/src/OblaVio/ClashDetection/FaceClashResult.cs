@@ -1,10 +1,8 @@
 using System.Linq;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Intersection;
 using Teltazo.SolidsSharp.Surface;
 using OblaVio.BrepVariants;
-using IwIntersection = Teltazo.SolidsSharp.Intersection.IwIntersection;
 
 namespace OblaVio.ClashDetection
 {

@@ -1,8 +1,6 @@
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.IgesSupport.Customer_Specific_Factories;
-using Teltazo.SolidsSharp.Point;
 using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
 using Newtonsoft.Json;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.Interfaces;
 using Teltazo.SolidsSharp.Surface;
 using OblaVio.BrepVariants;
 using OblaVio.MathUtilities;

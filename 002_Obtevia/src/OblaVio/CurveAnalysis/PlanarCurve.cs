@@ -3,8 +3,6 @@ using System.Linq;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Surface;
-using Obtevia.Logging;
-using Obtevia.RunTimeDebugInfo;
 using Obtevia.Utils;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;

@@ -1,7 +1,5 @@
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Obtevia.Logging;
-using Obtevia.RunTimeDebugInfo;
 using Obtevia.Utils;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.IntrusiveLists;
 using Obtevia;
-using Obtevia.Equality;
 
 namespace OblaVio.Geometry
 {

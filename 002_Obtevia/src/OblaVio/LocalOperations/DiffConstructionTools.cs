@@ -1,9 +1,7 @@
 using Teltazo.SolidsSharp.BrepOperations;
-using Teltazo.SolidsSharp.ErrorTracking;
 using Teltazo.SolidsSharp.Surface;
 using Obtevia;
 using Obtevia.Graph;
-using Teltazo.SolidsSharp.Boolean;
 using OblaVio.Booleans.IntersectionGraph;
 using OblaVio.BrepSimplification;
 using OblaVio.Creation;
@@ -15,14 +13,8 @@ using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Polygon;
-using Obtevia.Curve;
-using Obtevia.Graph.Topology;
-using Obtevia.Mesh;
-using OblaVio.BrepBoolean;
 using OblaVio.BrepTranslation;
 using OblaVio.BrepVariants;
-using OblaVio.BrepVariants.WithProperty;
-using OblaVio.Core;
 using OblaVio.Graph;
 
 namespace OblaVio.LocalOperations

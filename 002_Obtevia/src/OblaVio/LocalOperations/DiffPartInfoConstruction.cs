@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Teltazo.SolidsSharp.LGM2;
 using OblaVio.Attributes;
 using OblaVio.BrepAnalysis;
 using OblaVio.MathUtilities;
@@ -11,22 +10,12 @@ using OblaVio.SurfaceExtensions;
 using OblaVio.Utils;
 using IwBrep = Teltazo.SolidsSharp.Brep.IwBrep;
 using IwCurve = Teltazo.SolidsSharp.Curve.IwCurve;
-using IwDNurbsCurve = Teltazo.SolidsSharp.LGM2.IwDNurbsCurve;
 using IwEdge = Teltazo.SolidsSharp.Brep.IwEdge;
 using IwEdgeuse = Teltazo.SolidsSharp.Brep.IwEdgeuse;
-using IwEnvironment = Teltazo.SolidsSharp.LGM2.IwEnvironment;
-using IwError = Teltazo.SolidsSharp.LGM2.IwError;
 using IwFace = Teltazo.SolidsSharp.Brep.IwFace;
-using IwLSFrame = Teltazo.SolidsSharp.LGM2.IwLSFrame;
-using IwPCurve = Teltazo.SolidsSharp.Curve.IwPCurve;
-using IwPoint3d = Teltazo.SolidsSharp.Core.IwPoint3d;
-using IwSubEdge = Teltazo.SolidsSharp.LGM2.IwSubEdge;
 using IwSurface = Teltazo.SolidsSharp.Surface.IwSurface;
-using IwTA = Teltazo.SolidsSharp.Brep.IwTA;
-using IwUnitize = Teltazo.SolidsSharp.LGM2.IwUnitize;
 using IwVector3d = Teltazo.SolidsSharp.Core.IwVector3d;
 using IwVertex = Teltazo.SolidsSharp.Brep.IwVertex;
-using K3D = Teltazo.SolidsSharp.LGM2.K3D_CML;
 using Obtevia;
 using Obtevia.Utils;
 
@@ -727,21 +716,21 @@ namespace OblaVio.LocalOperations
                 if (faceInfo1.Move == MoveType.Unknown)
                 {
                     // only can happen one side, e.g. adjusted and generated
-                    ventInfo.AddBound(faceInfo1.FaceId, faceInfo1.Orientation == FaceOrientation.Outer ? SurfaceSide.Inner : SurfaceSide.Outer);
+                    ventInfo.AddBound(faceInfo1.FaceId, faceInfo1.Orientation == FaceOrientation.Outer ? SurfaceSide.NegativeNormal : SurfaceSide.PositiveNormal);
                     if (optFaceInfo2 is not null)
                     {
-                        ventInfo.AddBound(optFaceInfo2.FaceId, optFaceInfo2.Orientation == FaceOrientation.Outer ? SurfaceSide.Outer : SurfaceSide.Inner);
+                        ventInfo.AddBound(optFaceInfo2.FaceId, optFaceInfo2.Orientation == FaceOrientation.Outer ? SurfaceSide.PositiveNormal : SurfaceSide.NegativeNormal);
                     }
-                    ventInfo.Orientation = side1 == SurfaceSide.Outer ? FaceOrientation.Side2 : FaceOrientation.Side1;
+                    ventInfo.Orientation = side1 == SurfaceSide.PositiveNormal ? FaceOrientation.Side2 : FaceOrientation.Side1;
                 }
                 else
                 {
-                    ventInfo.AddBound(faceInfo1.FaceId, faceInfo1.Orientation == FaceOrientation.Outer ? SurfaceSide.Outer : SurfaceSide.Inner);
+                    ventInfo.AddBound(faceInfo1.FaceId, faceInfo1.Orientation == FaceOrientation.Outer ? SurfaceSide.PositiveNormal : SurfaceSide.NegativeNormal);
                     if (optFaceInfo2 is not null)
                     {
-                        ventInfo.AddBound(optFaceInfo2.FaceId, optFaceInfo2.Orientation == FaceOrientation.Outer ? SurfaceSide.Inner : SurfaceSide.Outer);
+                        ventInfo.AddBound(optFaceInfo2.FaceId, optFaceInfo2.Orientation == FaceOrientation.Outer ? SurfaceSide.NegativeNormal : SurfaceSide.PositiveNormal);
                     }
-                    ventInfo.Orientation = side1 == SurfaceSide.Outer ? FaceOrientation.Side1 : FaceOrientation.Side2;
+                    ventInfo.Orientation = side1 == SurfaceSide.PositiveNormal ? FaceOrientation.Side1 : FaceOrientation.Side2;
                 }
             }
 

@@ -219,9 +219,9 @@ namespace OblaVio.LocalOperations
 				if (binormal.IsPerpendicularTo(normalOpt.Value))
 					continue;
 
-				// Binormal along the neighbour normal means Outside, otherwise Inside; a dot
-				// product within tolerance of zero counts as Inside.
-				var adjSide = DoubleCompare.Positive(binormal.Dot(normalOpt.Value)) ? SurfaceSide.Outside : SurfaceSide.Inside;
+				// Binormal along the neighbour normal means PositiveNormal, otherwise NegativeNormal; a dot
+				// product within tolerance of zero counts as NegativeNormal.
+				var adjSide = DoubleCompare.Positive(binormal.Dot(normalOpt.Value)) ? SurfaceSide.PositiveNormal : SurfaceSide.NegativeNormal;
 
 				if (foundSurfaceSide == SurfaceSide.Unknown)
 					foundSurfaceSide = adjSide;
@@ -311,7 +311,7 @@ namespace OblaVio.LocalOperations
 						continue;
 				}
 
-				var adjSide = DoubleCompare.Positive(binormal.Dot(normalOpt.Value)) ? SurfaceSide.Outside : SurfaceSide.Inside;
+				var adjSide = DoubleCompare.Positive(binormal.Dot(normalOpt.Value)) ? SurfaceSide.PositiveNormal : SurfaceSide.NegativeNormal;
 
 				if (foundSurfaceSide == SurfaceSide.Unknown)
 					foundSurfaceSide = adjSide;

@@ -1,6 +1,6 @@
 using Teltazo.SolidsSharp;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Core.CloneUtils;
+using static Teltazo.SolidsSharp.Core.CloneUtils;
 using System.Collections.Generic;
 
 namespace OblaVio.LocalOperations

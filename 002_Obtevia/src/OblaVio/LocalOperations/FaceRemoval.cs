@@ -3,22 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.IntegrityMath;
-using Teltazo.SolidsSharp.IntegrityMath.Mathematics;
+using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
-using OblaVio.QOperations.PointInsideSolid;
 using OblaVio.Utils;
 using Obtevia;
-using OblaVio.BrepExtensions;
 using static Obtevia.QLog;
 using System.Diagnostics;
-using OblaVio.Booleans.ChordFitting;
 using OblaVio.Booleans.IntersectionGraph;
 using OblaVio.BrepTranslation;
 using OblaVio.BrepVariants;
-using OblaVio.Conversions;
-using OblaVio.QTolerances;
 using OblaVio.SurfaceExtensions;
 
 namespace OblaVio.LocalOperations

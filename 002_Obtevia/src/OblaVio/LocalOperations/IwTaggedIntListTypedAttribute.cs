@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Teltazo.SolidsSharp;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Core.CloneUtils;
+using static Teltazo.SolidsSharp.Core.CloneUtils;
 
 namespace OblaVio.LocalOperations
 {

@@ -5,7 +5,6 @@ using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
-using Teltazo.SolidsSharp.Utilities;
 using Obtevia.Utils;
 using OblaVio.Attributes;
 using OblaVio.BrepAnalysis;

@@ -567,7 +567,7 @@ namespace OblaVio.LocalOperations
                     {
                         foreach (var info in face.EnumerateFaceInfos())
                         {
-                            if (info.FaceType == FaceType.Original && _faceInfoUpdater.FaceAgreesWithDiff(face, DiffType.Add, in info))
+                            if (info.FaceType == FaceType.Original && _faceInfoUpdater.FaceAgreesWithDiff(face, DiffType.Add, info))
                             {
                                 if (indicatedAdd >= 0)
                                 {
@@ -1007,7 +1007,7 @@ namespace OblaVio.LocalOperations
                     {
                         if (info.FaceType == FaceType.Original
                             && FaceSideOfRegion(face, info, region) == surfSide
-                            && _faceInfoUpdater.FaceAgreesWithDiff(face, _diffType, in info))
+                            && _faceInfoUpdater.FaceAgreesWithDiff(face, _diffType, info))
                         {
                             yield return info.FaceId;
                         }
@@ -1032,7 +1032,7 @@ namespace OblaVio.LocalOperations
 
                 foreach (var face in brep.EnumerateFaces())
                 {
-                    foreach (var info in face.EnumerateFaceInfos().Where(info => info.FaceType == FaceType.Original && _faceInfoUpdater.FaceAgreesWithDiff(face, _diffType, in info)))
+                    foreach (var info in face.EnumerateFaceInfos().Where(info => info.FaceType == FaceType.Original && _faceInfoUpdater.FaceAgreesWithDiff(face, _diffType, info)))
                     {
                         int nonVoidSurfaceId = info.FaceId;
                         foreach (var bound in info.BoundedBy.Where(fb => extendedIds.Contains(fb.BoundingFaceId)))

@@ -74,7 +74,7 @@ namespace OblaVio.LocalOperations
             double distEndRelToSurf;
             // Offsets are negated for a reversed face so the distances are measured along the
             // brep-side normal rather than the raw surface normal.
-            if (face.OrientationFromBrep() == Orientation.Reverse)
+            if (face.OrientationFromBrep() == FaceOrientation.SurfaceToNonVoid)
             {
                 distStartRelToSurf = -distanceStart;
                 distEndRelToSurf = -distanceEnd;

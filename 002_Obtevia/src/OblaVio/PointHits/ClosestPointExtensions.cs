@@ -3,7 +3,7 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Performance;
 using Teltazo.SolidsSharp.Polygon;
 using Obtevia;
-using OblaVio.BrepAnalysis.PointClassification;
+using static OblaVio.BrepAnalysis.PointClassification;
 using OblaVio.BrepVariants;
 
 namespace OblaVio.PointHits

@@ -2,7 +2,7 @@ using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
 using Obtevia;
-using OblaVio.BrepAnalysis.PointClassification;
+using static OblaVio.BrepAnalysis.PointClassification;
 using OblaVio.BrepVariants;
 using OblaVio.MathUtilities;
 using System.Collections.Generic;

@@ -8,8 +8,6 @@ using Teltazo.SolidsSharp.Surface;
 using Obtevia;
 using OblaVio.BrepValidation.Edge;
 using OblaVio.MathUtilities;
-using OblaVio.SurfaceAnalysis.Errors;
-using OblaVio.Wrappers;
 
 namespace OblaVio.SurfaceAnalysis;
 

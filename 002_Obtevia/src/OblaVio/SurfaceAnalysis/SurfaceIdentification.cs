@@ -4,7 +4,6 @@ using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Surface;
 using Obtevia;
 using OblaVio.MathUtilities;
-using Axis2Placement = OblaVio.Wrappers.Axis2Placement;
 
 namespace OblaVio.SurfaceAnalysis;
 

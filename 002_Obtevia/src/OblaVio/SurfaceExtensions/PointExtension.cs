@@ -1,4 +1,5 @@
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Surface;
 using OblaVio.MathUtilities;
 using System.Collections.Generic;
 using System.Linq;

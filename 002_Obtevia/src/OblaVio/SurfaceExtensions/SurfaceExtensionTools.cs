@@ -3,7 +3,6 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Surface;
 using OblaVio.BrepAnalysis;
 using OblaVio.Creation;
-using OblaVio.Extensions;
 using OblaVio.MathUtilities;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,8 @@
 using Teltazo.SolidsSharp;
+using Teltazo.SolidsSharp.Brep;
+using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Curve;
+using Teltazo.SolidsSharp.Surface;
 using OblaVio.Creation;
 using OblaVio.BrepTranslation;
 using OblaVio.CurveAnalysis;
@@ -153,7 +157,7 @@ namespace OblaVio.Sweeping
                 return false;
             }
     
-            public (IwSurface result, IwSrfParamType revolveDirection) SweepWithoutLofting(IwBSplineCurve curve)
+            public (IwSurface surface, IwSrfParamType direction) SweepWithoutLofting(IwBSplineCurve curve)
             {
                 var profileCurve = curve;
                 var origin = _revolutionSystem.Origin;

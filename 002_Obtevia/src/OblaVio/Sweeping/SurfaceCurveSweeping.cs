@@ -1,4 +1,8 @@
 using Teltazo.SolidsSharp;
+using Teltazo.SolidsSharp.Brep;
+using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Curve;
+using Teltazo.SolidsSharp.Surface;
 using OblaVio.Creation;
 using OblaVio.BrepTranslation;
 using OblaVio.CurveAnalysis;
@@ -148,12 +152,12 @@ namespace OblaVio.Sweeping
             /// <summary>
             /// Analytic sweeps are not supported for this sweep; no surface is returned.
             /// </summary>
-            public (IwSurface? result, IwSrfParamType revolveDirection) SweepAnalytic(IwCurve curve)
+            public (IwSurface? surface, IwSrfParamType direction) SweepAnalytic(IwCurve curve)
             {
                 return (null, IwSrfParamType.UDirection);
             }
     
-            public (IwSurface? result, IwSrfParamType revolveDirection) SweepWithoutLofting(IwBSplineCurve curve)
+            public (IwSurface? surface, IwSrfParamType direction) SweepWithoutLofting(IwBSplineCurve curve)
             {
                 return (null, IwSrfParamType.UDirection);
             }

@@ -1,4 +1,8 @@
 using Teltazo.SolidsSharp;
+using Teltazo.SolidsSharp.Brep;
+using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Curve;
+using Teltazo.SolidsSharp.Surface;
 using OblaVio.CurveAnalysis;
 using OblaVio.MathUtilities;
 using OblaVio.Transformations;

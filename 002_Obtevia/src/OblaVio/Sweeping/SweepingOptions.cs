@@ -1,5 +1,9 @@
 using System.Diagnostics.CodeAnalysis;
 using Teltazo.SolidsSharp;
+using Teltazo.SolidsSharp.Brep;
+using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Curve;
+using Teltazo.SolidsSharp.Surface;
 using OblaVio.CurveAnalysis;
 using OblaVio.MathUtilities;
 using OblaVio.Profiles;

@@ -1,6 +1,5 @@
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.GlobalUtilities;
 using OblaVio.BrepVariants;
 using OblaVio.MathUtilities;
 using System;

@@ -1,4 +1,3 @@
-using Teltazo.SolidsSharp.Base;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
@@ -6,7 +5,6 @@ using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
 using System;
 using System.Runtime.InteropServices;
-using Teltazo.SolidsSharp.Topology;
 using OblaVio;
 
 namespace OblaVio.Transformations

@@ -4,7 +4,6 @@ using OblaVio.BrepValidation;
 using OblaVio.BrepVariants;
 using OblaVio.Creation;
 using OblaVio.LocalOperations;
-using OblaVio.Math;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
-using IGBrep = OblaVio.BrepAnalysis.IntersectionGraph.IntersectionGraph;
+using IGBrep = OblaVio.Booleans.IntersectionGraph.IntersectionGraph;
 using OblaVio.BrepSimplification;
 using OblaVio.Creation;
 using OblaVio.BrepAnalysis;

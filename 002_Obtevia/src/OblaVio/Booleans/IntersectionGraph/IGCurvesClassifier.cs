@@ -8,7 +8,6 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Surface;
 using Teltazo.SolidsSharp.Brep;
 
-using OblaVio.Booleans.IntersectionsPath;
 
 namespace OblaVio.Booleans.IntersectionGraph {
 /// <summary>

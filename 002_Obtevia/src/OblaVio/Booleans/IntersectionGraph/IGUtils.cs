@@ -7,7 +7,6 @@ using OblaVio.CurveAnalysis;
 using OblaVio.MathUtilities;
 using OblaVio.SurfaceAnalysis;
 using System.Linq;
-using Teltazo.SolidsSharp.SurfaceAnalysis;
 using System.Collections.Generic;
 
 namespace OblaVio.Booleans.IntersectionGraph {

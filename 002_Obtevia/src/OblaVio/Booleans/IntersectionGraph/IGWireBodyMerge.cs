@@ -9,7 +9,6 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 
 using Obtevia;
-using Obtevia.Model;
 using Obtevia.Graph;
 
 using OblaVio.Geometry;

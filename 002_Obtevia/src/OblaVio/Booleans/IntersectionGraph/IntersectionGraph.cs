@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Core.Gfx;
+using static Teltazo.SolidsSharp.Core.Gfx;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Surface;
 using OblaVio.BrepAnalysis;

@@ -11,7 +11,6 @@ using Obtevia.Utils;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;
 using OblaVio.MathUtilities;
-using OblaVio.Shared;
 using OblaVio.SurfaceExtensions;
 using Variants = OblaVio.BrepVariants;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using OblaVio.MathUtilities;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.DtmFactory;
 using OblaVio.CurveAnalysis;
 using Obtevia;
 

@@ -1,0 +1,12 @@
+namespace OblaVio.LocalOperations
+{
+    /// <summary>
+    /// Which features a face removal takes away.
+    /// </summary>
+    public enum FaceRemovalType
+    {
+        All,
+        OnlyAdditionFeatures,
+        OnlySubtractingFeatures
+    }
+}
