@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Obtevia.MicroIfc;
-using NotIfc.Resources.Representation;
-using NotIfc.Representation;
 
 namespace NotIfc
 {

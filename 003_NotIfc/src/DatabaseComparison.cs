@@ -1,7 +1,6 @@
 using NotIfc.Ifc4;
 using Obtevia;
-using SharedDeepComparison;
-using ObteviaExporterShared;
+using static NotIfc.SharedDeepComparison;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using QN = Obtevia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ObteviaExporterShared;
 
 namespace NotIfc
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ImportIOExtensions;
-using QGuidExtensions;
-using DictionaryExtensions;
 
 namespace NotIfc {
 	namespace Ifc4 {

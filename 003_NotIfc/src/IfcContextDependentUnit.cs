@@ -1,4 +1,4 @@
-using Ifc2x3;
+using NotIfc.Ifc2x3;
 using Obtevia;
 using System.Collections.Generic;
 using System;

@@ -1,5 +1,5 @@
 using Obtevia;
-using SharedDeepComparison;
+using static NotIfc.SharedDeepComparison;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using ImportV4;
 using Obtevia;
 using System;
 using System.Collections.Generic;

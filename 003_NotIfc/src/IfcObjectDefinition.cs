@@ -2,17 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using static SharedExtensions;
-using static ExportExtensions;
-using static ImportExtensions;
-using static ExportIO;
+using static NotIfc.SharedExtensions;
+using static NotIfc.ImportExtensions;
 using static ImportIO;
-using w=ExportIO;
 using r=ImportIO;
-using static Obtevia.Package;
 using static Obtevia.Messages;
 using static Obtevia.Localization;
-using static SchemaNameSpace;
 
 namespace NotIfc
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
 
-using ImportIO=NotIfc.Ifc2x3.ImportIO;
-using ImportDeepComparison=NotIfc.Ifc2x3.ImportDeepComparison;
 
 namespace NotIfc
 {

@@ -162,7 +162,7 @@ namespace NotIfc
             /// Description, ObjectType and Tag are written through the select form, which needs the
             /// database.
             /// </summary>
-            public override string ToString() { return $"{ImportIO.ToIfcString(IfcId)}= IFCSTAIRFLIGHT({global::ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.ToIfcString(NumberOfRisers)},{ImportIO.ToIfcString(NumberOfTreads)},{ImportIO.ToIfcString(RiserHeight)},{ImportIO.ToIfcString(TreadLength)},{ImportIO.ToIfcString(PredefinedType)});"; }
+            public override string ToString() { return $"{ImportIO.ToIfcString(IfcId)}= IFCSTAIRFLIGHT({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.ToIfcString(NumberOfRisers)},{ImportIO.ToIfcString(NumberOfTreads)},{ImportIO.ToIfcString(RiserHeight)},{ImportIO.ToIfcString(TreadLength)},{ImportIO.ToIfcString(PredefinedType)});"; }
 
             public override IfcProduct UpdateWithGeometry(IfcId representationId, IfcId objectPlacementId)
             {

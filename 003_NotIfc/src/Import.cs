@@ -1,8 +1,8 @@
-using IfcFileTools;
-using MicroIfcTools;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
+using static NotIfc.IfcFileTools;
+using static NotIfc.MicroIfcTools;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.Units;
 using System;
 

@@ -1,6 +1,6 @@
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using System;
 using System.Collections.Generic;
 

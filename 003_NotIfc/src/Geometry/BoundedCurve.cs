@@ -1,14 +1,10 @@
 using System;
 using NotIfc.Ifc2x3;
-using IfcAlias2x3 = NotIfc.Ifc2x3.IfcAlias;
 using NotIfc.Ifc4;
-using IfcAlias4 = NotIfc.Ifc4.IfcAlias;
 using NotIfc.Ifc4x3Add2;
-using IfcAlias4x3Add2 = NotIfc.Ifc4x3Add2.IfcAlias;
 using Obtevia.MicroIfc;
 using NotIfc;
 using NotIfc.IfcCommon;
-using NotIfc.CommonResource;
 
 namespace NotIfc.Geometry
 {

@@ -1,5 +1,4 @@
 using NotIfc.IfcCommon;
-using NotIfc.Properties;
 using Obtevia.MicroIfc;
 using System;
 using System.Linq;

@@ -1,7 +1,4 @@
-using Obtevia.VisualGeometryLibrary;
-using Obtevia.DoubleGeometryLibrary;
 using Obtevia.MicroIfc;
-using NotIfc.Collections;
 
 namespace NotIfc.Geometry
 {

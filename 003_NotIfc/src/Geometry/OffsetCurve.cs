@@ -1,14 +1,7 @@
 using NotIfc.Ifc4x3Add2;
 using Obtevia.MicroIfc;
-using Obtevia.QExchange;
-using QExchange.Core;
-using QExchange.Core.Exceptions;
-using QExchange.Core.Export;
-using QExchange.Core.Import;
-using QExchange.Core.Utilities.Cleaning;
 using System;
 using System.Linq;
-using GProp = Obtevia.MicroIfc.Geometry.Properties;
 
 namespace NotIfc.Geometry
 {

@@ -1,4 +1,3 @@
-using NotIfc.Common;
 
 namespace NotIfc.Ifc2x3
 {

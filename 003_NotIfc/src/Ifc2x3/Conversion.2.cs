@@ -1,4 +1,3 @@
-using JetBrains.Annotations;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using NotIfc;

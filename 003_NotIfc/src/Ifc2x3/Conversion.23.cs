@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using NotIfc.Ifc4;
 using NotIfc.Ifc2x3;
-using NotIfc.IfcSchema;
 using Obtevia;
 
 namespace NotIfc.Ifc2x3;

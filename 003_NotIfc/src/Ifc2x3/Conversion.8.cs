@@ -1,6 +1,5 @@
 using System;
 using NotIfc.Ifc4;
-using ObteviaExporterShared;
 using Obtevia;
 
 namespace NotIfc.Ifc2x3

@@ -2,7 +2,6 @@ using Obtevia;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using static Obtevia.Functions;
 
 namespace NotIfc.Ifc2x3
 {

@@ -8,7 +8,6 @@ using Byte   = System.Byte;
 using Int32  = System.Int32;
 using Int64  = System.Int64;
 using UInt32 = System.UInt32;
-using Unit   = Obtevia.QUnit;
 using String = System.String;
 
 namespace NotIfc.Ifc2x3

@@ -4,7 +4,6 @@ using System.Collections.Generic;                // For List
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using ImportExtensions = global::ImportExtensions; // Because there is an ImportExtensions in the Obtevia namespace
 using ImportIO = global::ImportIO;
 
 namespace NotIfc.Ifc2x3

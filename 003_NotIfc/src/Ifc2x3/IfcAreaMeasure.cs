@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia.MicroIfc;
-using SharedDeepComparison;
+using static NotIfc.SharedDeepComparison;
 
 
 namespace NotIfc.Ifc2x3

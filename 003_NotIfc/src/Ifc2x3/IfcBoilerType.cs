@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using ImportIO;
-using SharedDeepComparison;
-using static ImportIO.ImportExtensions;
+using static ImportIO;
+using static NotIfc.SharedDeepComparison;
 
 namespace NotIfc.Ifc2x3
 {

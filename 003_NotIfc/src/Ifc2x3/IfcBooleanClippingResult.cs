@@ -3,9 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using ImportIO;
-using SharedDeepComparison;
-using static ImportIO.ImportExtensions;
+using static ImportIO;
+using static NotIfc.SharedDeepComparison;
 
 namespace NotIfc.Ifc2x3
 {

@@ -1,6 +1,5 @@
 using NotIfc;
 using Obtevia;
-using Obtevia.Exporters;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using Obtevia.Enums;
 
 namespace NotIfc.Ifc2x3
 {

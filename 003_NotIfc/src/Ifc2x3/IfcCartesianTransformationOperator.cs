@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Obtevia;
-using Obtevia.Enums;
 
 namespace NotIfc.Ifc2x3
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using NotIfc.Attributes;
 using Obtevia;
 
 namespace NotIfc.Ifc2x3;

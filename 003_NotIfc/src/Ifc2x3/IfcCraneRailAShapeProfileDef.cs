@@ -1,5 +1,4 @@
 using Obtevia;
-using Obtevia.Importing;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -118,7 +118,7 @@ namespace NotIfc.Ifc2x3
 		/// Attribute order must match the parse order; the text-like and select attributes are
 		/// written through the store so their referenced values can be rendered.
 		/// </summary>
-		public sealed override string ToString () => $"{ImportIO.ToIfcString ( IfcId )}= IFCCREWRESOURCE({global::ImportIO.ToIfcString ( GlobalId )},{ImportIO.ToIfcString ( OwnerHistory )},{ImportIO.SelectToIfcString ( Name , Database )},{ImportIO.SelectToIfcString ( Description , Database )},{ImportIO.SelectToIfcString ( ObjectType , Database )},{ImportIO.SelectToIfcString ( ResourceIdentifier , Database )},{ImportIO.SelectToIfcString ( ResourceGroup , Database )},{ImportIO.ToIfcString ( ResourceConsumption )},{ImportIO.ToIfcString ( BaseQuantity )});" ;
+		public sealed override string ToString () => $"{ImportIO.ToIfcString ( IfcId )}= IFCCREWRESOURCE({(global::ImportIO.ToIfcString ( GlobalId ))},{ImportIO.ToIfcString ( OwnerHistory )},{ImportIO.SelectToIfcString ( Name , Database )},{ImportIO.SelectToIfcString ( Description , Database )},{ImportIO.SelectToIfcString ( ObjectType , Database )},{ImportIO.SelectToIfcString ( ResourceIdentifier , Database )},{ImportIO.SelectToIfcString ( ResourceGroup , Database )},{ImportIO.ToIfcString ( ResourceConsumption )},{ImportIO.ToIfcString ( BaseQuantity )});" ;
 		public sealed override IEnumerable<IfcId> ReferencedIfcIds () => base.ReferencedIfcIds () ;
 		/// <summary>
 		/// The global id is carried over unchanged while every reference is remapped; the target

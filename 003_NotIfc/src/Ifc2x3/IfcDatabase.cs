@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SharedDeepComparison;
+using static NotIfc.SharedDeepComparison;
 
 
 namespace NotIfc.Ifc2x3

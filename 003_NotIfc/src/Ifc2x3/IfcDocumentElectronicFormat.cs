@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Obtevia;
 using System.Linq;
 
-using ImportIO;
+using static ImportIO;
 using NotIfc;
 namespace NotIfc.Ifc2x3 {
 	/// <summary>

@@ -1,8 +1,6 @@
 namespace NotIfc.Ifc2x3
 {
    using NotIfc;
-   using NotIfc.Connect;
-   using NotIfc.Connect.Rows;
    using System;
    using System.Collections.Generic;
    using System.Linq;

@@ -5,8 +5,6 @@ using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using Obtevia;
-using Obtevia.Extensions;
-using Obtevia.Interfaces;
 using NotIfc;
 
 namespace NotIfc.Ifc2x3 {

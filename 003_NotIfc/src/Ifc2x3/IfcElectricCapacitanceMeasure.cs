@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 
-using IfcExtensions = NotIfc.Ifc2x3.SharedExtensions;
 
 #pragma warning disable IDE1006 // Naming Styles
 

@@ -1,5 +1,4 @@
 using Obtevia;
-using Obtevia.Checks;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

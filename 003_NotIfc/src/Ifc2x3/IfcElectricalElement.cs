@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 using Obtevia;
-using Obtevia.Extensions;
-using Obtevia.Interfaces;
 using NotIfc;
 
 namespace NotIfc.Ifc2x3 {

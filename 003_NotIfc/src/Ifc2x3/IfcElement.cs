@@ -1,5 +1,4 @@
 using Obtevia;
-using Obtevia.Checks;
 using System;
 using System.Collections.Generic;
 using System.Linq;

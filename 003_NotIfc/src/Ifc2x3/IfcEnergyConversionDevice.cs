@@ -4,7 +4,6 @@ namespace NotIfc.Ifc2x3
 	using System.Collections.Generic;
 	using System.Linq;
 	using Obtevia;
-	using Obtevia.QDatabaseIO;
 	using NotIfc;
 
 	// IFC2X3 EXPRESS Schema - IfcEnergyConversionDevice

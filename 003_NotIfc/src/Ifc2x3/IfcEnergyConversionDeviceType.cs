@@ -3,7 +3,6 @@ namespace NotIfc.Ifc2x3
 	using System.Collections.Generic;
 	using System.Collections.ObjectModel;
 	using Obtevia;
-	using Obtevia.QDatabaseIO;
 	using NotIfc;
 
 	// IFC2X3 EXPRESS Schema - IfcEnergyConversionDeviceType

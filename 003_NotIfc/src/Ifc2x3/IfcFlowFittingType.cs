@@ -1,16 +1,11 @@
 namespace NotIfc.Ifc2x3
 {
-    using ImportIO = NotIfc.SharedImportIO;
     using Obtevia;
 
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
 
-    using SharedExtensions = NotIfc.SharedIfcExtensions;
-    using ImportExtensions = NotIfc.SharedImportIfcExtensions;
-    using SharedDeepComparison = NotIfc.SharedIfcDeepComparison;
-    using ImportDeepComparison = NotIfc.SharedImportIfcDeepComparison;
 
     public abstract class IfcFlowFittingType : IfcDistributionFlowElementType
     {

@@ -1,6 +1,5 @@
 namespace NotIfc.Ifc2x3
 {
-    using ImportIO = NotIfc.SharedImportIO;
     using Obtevia;
 
     using System;
@@ -8,10 +7,6 @@ namespace NotIfc.Ifc2x3
     using System.Collections.ObjectModel;
     using System.Linq;
 
-    using SharedExtensions = NotIfc.SharedIfcExtensions;
-    using ImportExtensions = NotIfc.SharedImportIfcExtensions;
-    using SharedDeepComparison = NotIfc.SharedIfcDeepComparison;
-    using ImportDeepComparison = NotIfc.SharedImportIfcDeepComparison;
 
     public sealed class IfcFlowInstrumentType : IfcDistributionControlElementType
     {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Obtevia;
-using Obtevia.Modeling.Utilities;
 
 namespace NotIfc.Ifc2x3
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using Obtevia.Modeling.Utilities;
 using System.Runtime.InteropServices.ComTypes;
 using static Obtevia.Messages;
 

@@ -4,11 +4,6 @@ using System.Linq;
 using Obtevia;
 using System.Collections;
 using NotIfc;
-using ImportIO = NotIfc.ExportIO<NotIfc.Ifc2x3.Ifc2x3AttributeValue, NotIfc.Ifc2x3.Ifc2x3MinimalModel>;
-using ImportDeepComparison = NotIfc.ExportDeepComparison<NotIfc.Ifc2x3.Ifc2x3AttributeValue, NotIfc.Ifc2x3.Ifc2x3MinimalModel>;
-using ImportExtensions = NotIfc.ExportExtensions<NotIfc.Ifc2x3.Ifc2x3AttributeValue, NotIfc.Ifc2x3.Ifc2x3MinimalModel>;
-using SharedExtensions = NotIfc.Extensions<NotIfc.Ifc2x3.Ifc2x3MinimalModel>;
-using SharedDeepComparison = NotIfc.DeepComparison<NotIfc.Ifc2x3.Ifc2x3MinimalModel>;
 
 namespace NotIfc.Ifc2x3 {
 

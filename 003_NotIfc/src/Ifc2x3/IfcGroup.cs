@@ -5,7 +5,7 @@ namespace NotIfc.Ifc2x3
 	using System.Diagnostics.CodeAnalysis;
 	using System.Linq;
 	using Obtevia;
-	using static global::ImportExtensions;
+	using static NotIfc.ImportExtensions;
 	using static global::ImportIO;
 	using static SharedExtensions;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-using QS = Obtevia.Shared;
 using Obtevia;
 using Expr = NotIfc;
 

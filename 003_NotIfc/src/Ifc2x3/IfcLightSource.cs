@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using QS = Obtevia.Shared;
 using Obtevia;
 using Expr = NotIfc;
 

@@ -8,7 +8,6 @@ using System.Text;
 
 using Obtevia;
 
-using static Obtevia.ShortHand;
 
 #nullable enable
 

@@ -6,7 +6,6 @@ using System.Linq;
 
 using Obtevia;
 
-using static Obtevia.ShortHand;
 
 using NotIfc.IfcCommon;
 

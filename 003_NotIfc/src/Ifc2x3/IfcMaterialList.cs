@@ -7,7 +7,6 @@ using System.Linq;
 
 using Obtevia;
 
-using static Obtevia.ShortHand;
 
 #nullable enable
 

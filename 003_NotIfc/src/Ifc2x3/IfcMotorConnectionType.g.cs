@@ -1,6 +1,4 @@
-using NotIfc.IfcExtensions;
 using Obtevia;
-using ObteviaExporterShared;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,12 +1,8 @@
-using ImportHelper;
-using ImportHelper.DeepComparison;
 using Obtevia;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using ImportIO = ImportHelper.IO;
-using SharedDeepComparison = ImportHelper.DeepComparison.DeepComparison;
 
 namespace NotIfc.Ifc2x3
 {

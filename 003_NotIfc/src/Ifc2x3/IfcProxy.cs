@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using ObteviaDb;
 using Guid = Obtevia.QGuid;
 
 namespace NotIfc.Ifc2x3

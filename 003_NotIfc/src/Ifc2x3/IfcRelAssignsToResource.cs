@@ -1,5 +1,4 @@
 using Obtevia;
-using Obtevia.Extensions;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

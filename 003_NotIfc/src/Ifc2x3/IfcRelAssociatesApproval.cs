@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
-using ObteviaGeometry;
 using System.Linq;
 using Obtevia;
 

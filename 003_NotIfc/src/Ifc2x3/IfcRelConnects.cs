@@ -1,7 +1,5 @@
 using Obtevia;
-using ObteviaExporter;
 using System.Collections.Generic;
-using NotIfc.SharedExtensionMethods;
 
 namespace NotIfc.Ifc2x3
 {

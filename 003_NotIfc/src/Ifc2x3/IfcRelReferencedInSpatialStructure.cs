@@ -1,9 +1,3 @@
-using ImportIO = NotIfc.ImportIOExtensions;
-using ImportExtensions = NotIfc.GENERATEDExtensions;
-using SharedExtensions = NotIfc.GENERATEDSharedExtensions;
-using ImportDeepComparison = NotIfc.ImportDeepComparisonExtensions;
-using SharedDeepComparison = NotIfc.GENERATEDDeepCompareExtensions;
-using Exporters;
 using System;
 using System.Linq;
 using System.Collections.Generic;

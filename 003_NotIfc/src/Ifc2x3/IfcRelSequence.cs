@@ -5,13 +5,13 @@ using System.Linq;
 using Obtevia;
 
 using static ImportIO;
-using static ImportExtensions;
+using static NotIfc.ImportExtensions;
 
-using static SharedExtensions;
-using static ImportDeepComparison;
+using static NotIfc.SharedExtensions;
+using static NotIfc.ImportDeepComparison;
 
 
-using static SharedDeepComparison;
+using static NotIfc.SharedDeepComparison;
 
 namespace NotIfc.Ifc2x3
 {

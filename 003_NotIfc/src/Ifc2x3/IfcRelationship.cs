@@ -1,6 +1,4 @@
-using NotIfc.SharedExtensionMethods;
 using Obtevia;
-using ObteviaExporter;
 using System.Collections.Generic;
 
 namespace NotIfc.Ifc2x3

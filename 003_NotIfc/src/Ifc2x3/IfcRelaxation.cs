@@ -1,6 +1,4 @@
-using NotIfc.SharedExtensionMethods;
 using Obtevia;
-using ObteviaExporter;
 using System;
 using System.Collections;
 using System.Collections.Generic;

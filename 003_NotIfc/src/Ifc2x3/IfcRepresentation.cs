@@ -1,11 +1,9 @@
-using NotIfc.Extensions;
 using Obtevia;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using static NotIfc.Import.ImportExtensions;
 
 namespace NotIfc.Ifc2x3
 {

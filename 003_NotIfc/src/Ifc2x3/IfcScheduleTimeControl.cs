@@ -1,10 +1,10 @@
 using System.Linq;
 using NotIfc;
 using static ImportIO;
-using static SharedExtensions;
-using static ImportExtensions;
-using static SharedDeepComparison;
-using static ImportDeepComparison;
+using static NotIfc.SharedExtensions;
+using static NotIfc.ImportExtensions;
+using static NotIfc.SharedDeepComparison;
+using static NotIfc.ImportDeepComparison;
 
 // This code was automatically generated
 
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc2x3
 		/// Writes the record back in exchange-file form. The argument order must match the
 		/// positions read by the parser, or a written file would not round-trip.
 		/// </summary>
-		public override string ToString() { return $"{IfcId.ToIfcString()}= IFCSCHEDULETIMECONTROL({global::ImportIO.ToIfcString( GlobalId )},{ImportIO.ToIfcString( OwnerHistory )},{SelectToIfcString( Name, Database )},{SelectToIfcString( Description, Database )},{SelectToIfcString( ObjectType, Database )},{SelectToIfcString( ActualStart, Database )},{SelectToIfcString( EarlyStart, Database )},{SelectToIfcString( LateStart, Database )},{SelectToIfcString( ScheduleStart, Database )},{SelectToIfcString( ActualFinish, Database )},{SelectToIfcString( EarlyFinish, Database )},{SelectToIfcString( LateFinish, Database )},{SelectToIfcString( ScheduleFinish, Database )},{ImportIO.ToIfcString( ScheduleDuration )},{ImportIO.ToIfcString( ActualDuration )},{ImportIO.ToIfcString( RemainingTime )},{ImportIO.ToIfcString( FreeFloat )},{ImportIO.ToIfcString( TotalFloat )},{ImportIO.ToIfcString( IsCritical )},{SelectToIfcString( StatusTime, Database )},{ImportIO.ToIfcString( StartFloat )},{ImportIO.ToIfcString( FinishFloat )},{ImportIO.ToIfcString( Completion )});"; }
+		public override string ToString() { return $"{IfcId.ToIfcString()}= IFCSCHEDULETIMECONTROL({(global::ImportIO.ToIfcString( GlobalId ))},{ImportIO.ToIfcString( OwnerHistory )},{SelectToIfcString( Name, Database )},{SelectToIfcString( Description, Database )},{SelectToIfcString( ObjectType, Database )},{SelectToIfcString( ActualStart, Database )},{SelectToIfcString( EarlyStart, Database )},{SelectToIfcString( LateStart, Database )},{SelectToIfcString( ScheduleStart, Database )},{SelectToIfcString( ActualFinish, Database )},{SelectToIfcString( EarlyFinish, Database )},{SelectToIfcString( LateFinish, Database )},{SelectToIfcString( ScheduleFinish, Database )},{ImportIO.ToIfcString( ScheduleDuration )},{ImportIO.ToIfcString( ActualDuration )},{ImportIO.ToIfcString( RemainingTime )},{ImportIO.ToIfcString( FreeFloat )},{ImportIO.ToIfcString( TotalFloat )},{ImportIO.ToIfcString( IsCritical )},{SelectToIfcString( StatusTime, Database )},{ImportIO.ToIfcString( StartFloat )},{ImportIO.ToIfcString( FinishFloat )},{ImportIO.ToIfcString( Completion )});"; }
 
 		/// <summary>
 		/// Lists the ids this record points to, so that references can be followed or remapped.

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using NotIfc.ArrayExtensions;
 
 namespace NotIfc.Ifc2x3
 {

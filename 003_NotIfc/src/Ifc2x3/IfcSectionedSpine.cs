@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Obtevia;
-using NotIfc.ArrayExtensions;
 
 namespace NotIfc.Ifc2x3
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using Obtevia;
 using Obtevia.Units;
 using static ImportIO;
-using static ImportDeepComparison;
+using static NotIfc.ImportDeepComparison;
 
 namespace NotIfc.Ifc2x3
 {

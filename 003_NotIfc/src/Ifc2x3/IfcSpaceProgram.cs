@@ -3,7 +3,6 @@ namespace NotIfc.Ifc2x3 {
     using System;
     using System.Collections.Generic;
     using Obtevia;
-    using Obtevia.Collections;
     using System.Linq;
 
     /// <summary>An Ifc Space Program SpaceProgram, usually derived from an IfcControl, that contains all initial design requirements for <see cref="IfcSpace"/> (s).</summary>

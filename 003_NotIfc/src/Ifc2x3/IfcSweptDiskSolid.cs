@@ -3,9 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using static Obtevia.ImportExtensions;
-using static Obtevia.ImportIO;
-using static Obtevia.SharedExtensions;
 using Messages = Obtevia.Messages;
 
 namespace NotIfc.Ifc2x3

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Obtevia;
-using static Spawners;
 
 namespace NotIfc.Ifc2x3 {
 /// <summary>

@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
         /// that written text reads back into the same record.
         /// </summary>
         public override string ToString() => ImportIO.ToIfcString(IfcId) + "= IFCWINDOWPANELPROPERTIES(" +
-            $"{global::ImportIO.ToIfcString(GlobalId)}," +
+            $"{(global::ImportIO.ToIfcString(GlobalId))}," +
             $"{ImportIO.ToIfcString(OwnerHistory)}," +
             $"{ImportIO.SelectToIfcString(Name, Database)}," +
             $"{ImportIO.SelectToIfcString(Description, Database)}," +

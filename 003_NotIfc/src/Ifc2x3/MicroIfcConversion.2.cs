@@ -1,10 +1,8 @@
 using System;
-using Obtevia.Geometry;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Quantities;
 using Obtevia.Units;
-using Obtevia.Utilities;
 
 namespace NotIfc.Ifc2x3
 {

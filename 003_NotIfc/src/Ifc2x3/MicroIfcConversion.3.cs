@@ -1,6 +1,6 @@
 using NotIfc.Ifc2x3;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
 
 namespace NotIfc.Ifc2x3

@@ -1,15 +1,14 @@
 namespace NotIfc.Ifc2x3
 {
-    using Obtevia.MicroIfc.PropertyTable;
+    using static Obtevia.MicroIfc.PropertyTable;
     using Obtevia.Units;
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
     using NotIfc2.NotIfc.IfcCommon;
     using Obtevia.MicroIfc;
-    using Obtevia.MicroIfc.RelationTable;
+    using static Obtevia.MicroIfc.RelationTable;
     using static MicroIfcTools;
-    using static PropertyTable;
     using UnitImportUtils = Shared.MicroIfcConversion.UnitImportUtils;
     using DerivedUnitEnum = global::Obtevia.Units.IfcDerivedUnitEnum;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.Geometry;
-using Obtevia.Geometry3D;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
 using NotIfc.Ifc2x3;
 

@@ -1,5 +1,5 @@
 using System;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
 
 namespace NotIfc.Ifc2x3 {

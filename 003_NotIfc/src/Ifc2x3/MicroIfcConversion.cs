@@ -3,14 +3,11 @@ namespace NotIfc.Ifc2x3
     using Obtevia;
     using System.Collections.Generic;
     using System.Linq;
-    using Obtevia.DBL;
     using Obtevia.MicroIfc;
     using Obtevia.Units;
-    using Obtevia.UPD;
     using Info = MicroIfcTools.FullCategoryInfo;
     using System;
-    using Obtevia.Units.Conversion;
-    using Obtevia.MicroIfc.PropertyTable;
+    using static Obtevia.MicroIfc.PropertyTable;
 
     public static partial class MicroIfcConversion
     {

@@ -6,11 +6,9 @@ using Obtevia;
 using Obtevia.Units;
 
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
-using QMatrix = Obtevia.Geometry.Matrix;
+using static Obtevia.MicroIfc.PropertyTable;
 using QMessages = Obtevia.Messages;
 
-using NotIfc.Ifc2x3.Extensions;
 
 namespace NotIfc.Ifc2x3
 {

@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
             return (success, new IfcDistributionCircuit(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, longName_6, predefinedType_7));
         }
 
-        public override string ToString() { return $"{ImportIO.ToIfcString(IfcId)}= IFCDISTRIBUTIONCIRCUIT({global::ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.SelectToIfcString(LongName, Database)},{ImportIO.ToIfcString(PredefinedType)});"; }
+        public override string ToString() { return $"{ImportIO.ToIfcString(IfcId)}= IFCDISTRIBUTIONCIRCUIT({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.SelectToIfcString(LongName, Database)},{ImportIO.ToIfcString(PredefinedType)});"; }
 
         public override IEnumerable<IfcId> ReferencedIfcIds() { return base.ReferencedIfcIds(); }
 
@@ -301,7 +301,7 @@ namespace NotIfc.Ifc4
             return (success, new IfcDistributionControlElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));
         }
 
-        public override string ToString() { return $"{ImportIO.ToIfcString(IfcId)}= IFCDISTRIBUTIONCONTROLELEMENT({global::ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)});"; }
+        public override string ToString() { return $"{ImportIO.ToIfcString(IfcId)}= IFCDISTRIBUTIONCONTROLELEMENT({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)});"; }
 
         /// <summary>
         /// A new object is returned with the same id and guid, so callers replace the old instance

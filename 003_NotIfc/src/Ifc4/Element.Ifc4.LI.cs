@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using StepReaders;
 
 namespace NotIfc.Ifc4{
   public sealed class IfcPileType : IfcBuildingElementType{

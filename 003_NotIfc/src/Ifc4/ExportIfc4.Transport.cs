@@ -1,6 +1,6 @@
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace NotIfc.Ifc4
 {

@@ -2,7 +2,6 @@ namespace NotIfc.Ifc4 {
 	using System.Collections.Generic;
 	using System.Linq;
 	using System;
-	using NotIfcShared;
 	using IfcId = NotIfc.IfcId;
 	using IfcStr = ImportIO;
 

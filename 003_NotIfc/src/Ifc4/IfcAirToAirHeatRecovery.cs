@@ -4,15 +4,10 @@ using Obtevia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static System.Collections.Generic.EnumerableExtensions;
-using static Obtevia.DoubleExtensions;
 using static NotIfc.ImportDeepComparison;
 using static NotIfc.SharedDeepComparison;
 using static NotIfc.ImportExtensions;
 using static NotIfc.SharedExtensions;
-using static NotIfc.GeometryExtensions;
-using static NotIfc.Ifc4.NameMapping;
-using static NotIfc.CodeGen;
 using static ImportIO;
 namespace NotIfc.Ifc4 {
 	/// <summary>

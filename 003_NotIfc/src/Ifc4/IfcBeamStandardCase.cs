@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
         {
             // Name, description, object type and tag are written through the select writer with
             // the database, because their ids refer to values in the store.
-            return "" + ImportIO.ToIfcString(IfcId) + "= IFCBEAMSTANDARDCASE(" + $"{global::ImportIO.ToIfcString(GlobalId)}," + $"{ImportIO.ToIfcString(OwnerHistory)}," + $"{ImportIO.SelectToIfcString(Name, Database)}," + $"{ImportIO.SelectToIfcString(Description, Database)}," + $"{ImportIO.SelectToIfcString(ObjectType, Database)}," + $"{ImportIO.ToIfcString(ObjectPlacement)}," + $"{ImportIO.ToIfcString(Representation)}," + $"{ImportIO.SelectToIfcString(Tag, Database)}," + $"{ImportIO.ToIfcString(PredefinedType)}" + ");";
+            return "" + ImportIO.ToIfcString(IfcId) + "= IFCBEAMSTANDARDCASE(" + $"{(global::ImportIO.ToIfcString(GlobalId))}," + $"{ImportIO.ToIfcString(OwnerHistory)}," + $"{ImportIO.SelectToIfcString(Name, Database)}," + $"{ImportIO.SelectToIfcString(Description, Database)}," + $"{ImportIO.SelectToIfcString(ObjectType, Database)}," + $"{ImportIO.ToIfcString(ObjectPlacement)}," + $"{ImportIO.ToIfcString(Representation)}," + $"{ImportIO.SelectToIfcString(Tag, Database)}," + $"{ImportIO.ToIfcString(PredefinedType)}" + ");";
         }
 
 		/// <summary>

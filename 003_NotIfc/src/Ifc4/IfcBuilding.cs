@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Math3d;
 using Obtevia;
 
 namespace NotIfc.Ifc4

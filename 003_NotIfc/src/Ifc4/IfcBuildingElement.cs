@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Math3d;
 using Obtevia;
 using ValueTupleOfBoolAndIfcType = System.ValueTuple<bool, NotIfc.Ifc4.IfcBuildingElement>;
 

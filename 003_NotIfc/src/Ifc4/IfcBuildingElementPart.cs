@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using Obtevia;
 using QGuid = Obtevia.QGuid;
 using System.Linq;
-using static ImportExtensions;
-using static ImportDeepComparison;
+using static NotIfc.ImportExtensions;
+using static NotIfc.ImportDeepComparison;
 using static ImportIO;
-using static DataEntry;
+using static NotIfc.DataEntry;
 
 namespace NotIfc.Ifc4
 {

@@ -244,7 +244,7 @@ namespace NotIfc.Ifc4
 
         public override string ToString() =>
             $"{ImportIO.ToIfcString(this.IfcId)}"
-            + $"= IFCBURNER({global::ImportIO.ToIfcString(this.GlobalId)},"
+            + $"= IFCBURNER({(global::ImportIO.ToIfcString(this.GlobalId))},"
             + $"{ImportIO.ToIfcString(this.OwnerHistory)},"
             + $"{ImportIO.SelectToIfcString(this.Name, this.Database)},"
             + $"{ImportIO.SelectToIfcString(this.Description, this.Database)},"

@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
             return (ok, new IfcCableFittingType(database,id, globalId_1,ownerHistory_2,name_3,description_4,applicableOccurrence_5,hasPropertySets_6,representationMaps_7,tag_8,elementType_9,predefinedType_10));
         }
 
-        public override string ToString() => $"{ImportIO.ToIfcString(this.IfcId)}= IFCCABLEFITTINGTYPE({global::ImportIO.ToIfcString(GlobalId)}"+
+        public override string ToString() => $"{ImportIO.ToIfcString(this.IfcId)}= IFCCABLEFITTINGTYPE({(global::ImportIO.ToIfcString(GlobalId))}"+
             $",{ImportIO.ToIfcString(OwnerHistory)}"+
             $",{ImportIO.SelectToIfcString(Name, Database)}"+
             $",{ImportIO.SelectToIfcString(Description, Database)}"+

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
 using static ImportIO;
-using static ImportExtensions;
+using static NotIfc.ImportExtensions;
 using NotIfc;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NotIfc;
 using Obtevia;
-using Enum = NotIfc.Enum;
 
 namespace NotIfc.Ifc4
 {

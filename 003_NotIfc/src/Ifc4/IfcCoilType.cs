@@ -1,10 +1,7 @@
 // Do not edit. core-cs/Templates/CSharpClass.cs
 
 using Obtevia;
-using Obtevia.Conversion;
-using Obtevia.Geometry;
-using Obtevia.IO;
-using Obtevia.Syntax;
+using static Obtevia.Conversion;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

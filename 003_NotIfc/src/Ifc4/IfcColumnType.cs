@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
 
 		public override string ToString()
 		{
-			return $"{ImportIO.ToIfcString(IfcId)}= IFCCOLUMNTYPE({global::ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name,Database)},{ImportIO.SelectToIfcString(Description,Database)},{ImportIO.SelectToIfcString(ApplicableOccurrence,Database)},{ImportIO.ToIfcString(HasPropertySets)},{ImportIO.ToIfcString(RepresentationMaps)},{ImportIO.SelectToIfcString(Tag,Database)},{ImportIO.SelectToIfcString(ElementType,Database)},{ImportIO.ToIfcString(PredefinedType)});";
+			return $"{ImportIO.ToIfcString(IfcId)}= IFCCOLUMNTYPE({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name,Database)},{ImportIO.SelectToIfcString(Description,Database)},{ImportIO.SelectToIfcString(ApplicableOccurrence,Database)},{ImportIO.ToIfcString(HasPropertySets)},{ImportIO.ToIfcString(RepresentationMaps)},{ImportIO.SelectToIfcString(Tag,Database)},{ImportIO.SelectToIfcString(ElementType,Database)},{ImportIO.ToIfcString(PredefinedType)});";
 		}
 		public override IEnumerable<IfcId> ReferencedIfcIds()
 		{

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using Obtevia.Chunks;
-using Obtevia.BoundingBoxes;
 
 namespace NotIfc.Ifc4
 {

@@ -1,5 +1,4 @@
 using Obtevia;
-using Obtevia.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

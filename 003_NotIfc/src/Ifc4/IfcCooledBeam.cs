@@ -4,7 +4,6 @@ using System.Linq;
 
 using ImportIO = NotIfc.ImportIO;
 using SharedExtensions = NotIfc.SharedExtensions;
-using DataEntry = NotIfc.ImportIO.Data;
 using ImportExtensions = NotIfc.ImportExtensions;
 using ImportDeepComparison = NotIfc.ImportDeepComparison;
 using SharedDeepComparison = NotIfc.SharedDeepComparison;

@@ -1,4 +1,3 @@
-using Project;
 using Obtevia;
 using System;
 using System.Collections.Generic;

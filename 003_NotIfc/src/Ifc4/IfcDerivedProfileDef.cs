@@ -10,8 +10,6 @@ namespace NotIfc.Ifc4
   using static ImportIO;
   using static ImportExtensions;
   using static ImportDeepComparison;
-  using static Obtevia.DoubleExtensions;
-  using static Obtevia.QCharExtensions;
 
   /// <summary>
   /// Profile defined by another profile plus an operator. The hash computed at construction covers

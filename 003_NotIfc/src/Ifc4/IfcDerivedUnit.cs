@@ -11,8 +11,6 @@ namespace NotIfc.Ifc4
   using static ImportIO;
   using static ImportExtensions;
   using static ImportDeepComparison;
-  using static Obtevia.DoubleExtensions;
-  using static Obtevia.QCharExtensions;
 
   /// <summary>
   /// Unit formed as a product of named units raised to exponents.

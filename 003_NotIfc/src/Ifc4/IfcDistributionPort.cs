@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using NotIfc;
 using static NotIfc.SharedExtensions;
 using static NotIfc.ImportExtensions;
-using static NotIfc.NotIfcProductExtension;
 using static NotIfc.SharedDeepComparison;
 using static NotIfc.ImportDeepComparison;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using Obtevia.Exporter.Shared;
 
 namespace NotIfc.Ifc4
 {

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NotIfc;
 using Obtevia;
-using ImportIO = NotIfc.ImportIOShared;
-using SharedExtensions = NotIfc.IfcBaseSharedExtensions;
-using ImportExtensions = NotIfc.ImportExtensionsShared;
-using SharedDeepComparison = NotIfc.IfcBaseSharedDeepComparison;
-using ImportDeepComparison = NotIfc.ImportDeepComparisonShared;
 
 namespace NotIfc.Ifc4
 {

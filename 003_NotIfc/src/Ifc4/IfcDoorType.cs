@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using NotIfc;
-using NotIfc.Shared;
 
 namespace NotIfc.Ifc4
 {

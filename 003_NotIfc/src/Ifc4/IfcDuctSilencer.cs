@@ -3,12 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NotIfc;
 using Obtevia;
-using NotIfc.Ifc4interface;
-using ImportIO = NotIfc.IfcImportIOExtensions;
-using ImportExtensions = NotIfc.IfcImportExtensions;
-using ImportDeepComparison = NotIfc.IfcImportDeepComparisonExtensions;
-using SharedExtensions = NotIfc.IfcSharedExtensions;
-using SharedDeepComparison = NotIfc.IfcSharedDeepComparisonExtensions;
 
 namespace NotIfc.Ifc4
 {

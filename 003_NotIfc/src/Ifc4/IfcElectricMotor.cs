@@ -1,4 +1,3 @@
-using ObteviaExporterShared;
 using System;
 using System.Collections.Generic;
 using NotIfc;

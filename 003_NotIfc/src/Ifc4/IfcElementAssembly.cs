@@ -2,12 +2,11 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Obtevia;
-using ImportIO;
-using SharedExtensions;
-using ImportExtensions;
-using SharedDeepComparison;
-using ImportDeepComparison;
-using static Entry;
+using static ImportIO;
+using static NotIfc.SharedExtensions;
+using static NotIfc.ImportExtensions;
+using static NotIfc.SharedDeepComparison;
+using static NotIfc.ImportDeepComparison;
 namespace NotIfc.Ifc4
 {
 	public sealed class IfcElementAssembly : IfcElement

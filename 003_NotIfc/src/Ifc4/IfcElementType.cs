@@ -1,4 +1,3 @@
-using ObteviaExporterShared;
 using Obtevia;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

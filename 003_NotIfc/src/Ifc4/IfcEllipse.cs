@@ -1,4 +1,3 @@
-using ObteviaExporterShared;
 using Obtevia;
 using System;
 using System.Collections.Generic;

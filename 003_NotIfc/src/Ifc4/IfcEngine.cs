@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using GeneratedCode;
-using ImportExport;
 using Obtevia;
 
 namespace NotIfc.Ifc4

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
 using Guid = System.Guid;
-using Obtevia.Debug;
 using static ImportIO;
 
 namespace NotIfc.Ifc4

@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 
 namespace NotIfc.Ifc4
 {
-    using ImportIO;
+    using static ImportIO;
     using NotIfc;
     public sealed class IfcFanType : IfcFlowMovingDeviceType
 	{

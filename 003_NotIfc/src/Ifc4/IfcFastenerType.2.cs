@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using ImportIO = NotIfc.ImportIO;
 using Obtevia;
-using Obtevia.Expression;
 
 namespace NotIfc.Ifc4
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ImportIO = NotIfc.ImportIO;
 using Obtevia;
-using Obtevia.Expression;
 
 namespace NotIfc.Ifc4
 {

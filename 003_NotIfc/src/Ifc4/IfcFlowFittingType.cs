@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using NotIfc.Utility;
 using Obtevia;
 
 namespace NotIfc.Ifc4;

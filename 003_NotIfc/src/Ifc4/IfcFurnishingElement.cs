@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using Obtevia.Encodings;
 using QGuid = Obtevia.QGuid;
 using Name = System.String;
 using IfcLabel = System.String;
@@ -14,17 +13,6 @@ using IfcBoolean = System.Boolean;
 using IfcReal = System.Double;
 using IfcIdentifier = System.String;
     #region common includes
-using IfcProduct = NotIfc.IfcProduct;
-using IfcElement = NotIfc.IfcElement;
-using IfcOwnerHistory = NotIfc.IfcOwnerHistory;
-using IfcObjectDefinition = NotIfc.IfcObjectDefinition;
-using IfcLocalPlacement = NotIfc.IfcLocalPlacement;
-using IfcProductRepresentation = NotIfc.IfcProductRepresentation;
-using IfcObject = NotIfc.IfcObject;
-using IfcSpace = NotIfc.IfcSpace;
-using IfcLine = NotIfc.IfcLine;
-using IfcObjectPlacement = NotIfc.IfcObjectPlacement;
-using IfcPropertyMap = NotIfc.IfcPropertyMap;
     #endregion
 public class IfcFurnishingElement : /* IfcElement */ IfcElement
 {

@@ -8,7 +8,6 @@ using Obtevia;
 namespace NotIfc.Ifc4
 {
 using Ifc4;
-using ValueTupleForConversion;
 	public sealed class IfcInventory : IfcGroup
 
 	{

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Obtevia;
-using Obtevia.Exporter;
 
 namespace NotIfc.Ifc4
 {

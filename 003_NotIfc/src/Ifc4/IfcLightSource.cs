@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using Obtevia.Collections;
 using static System.Linq.Enumerable;
 using static NotIfc.ImportIO;
 using static NotIfc.ImportDeepComparison;
 using static NotIfc.SharedExtensions;
 using static NotIfc.SharedDeepComparison;
-using static Obtevia.Extensions;
 using Mapping = System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId>;
 using AddOns = System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>>;
 

@@ -1,5 +1,4 @@
 using Obtevia;
-using Obtevia.Geometry;
 using System.Collections.Generic;
 
 namespace NotIfc.Ifc4

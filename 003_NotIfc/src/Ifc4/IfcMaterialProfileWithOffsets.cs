@@ -1,5 +1,4 @@
 using Obtevia;
-using Obtevia.Expressions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -5,7 +5,6 @@ namespace NotIfc.Ifc4
 	using System.Collections.Generic;
 	using System.Linq;
 	using static SharedExtensions;
-	using static SharedIO;
 	using static ImportExtensions;
 	using static ImportDeepComparison;
 	using static ImportIO;

@@ -5,10 +5,10 @@ using System.Linq;
 
 using NotIfc;
 using static ImportIO;
-using static ImportExtensions;
-using static SharedExtensions;
-using static ImportDeepComparison;
-using static SharedDeepComparison;
+using static NotIfc.ImportExtensions;
+using static NotIfc.SharedExtensions;
+using static NotIfc.ImportDeepComparison;
+using static NotIfc.SharedDeepComparison;
 
 namespace NotIfc.Ifc4
 {

@@ -3,8 +3,6 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using Obtevia.Interfaces;
-using static Obtevia.SharedExtensions;
 namespace NotIfc.Ifc4
 {
     #region IfcOrganizationRelationship

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using ObteviaExporter;
 using Obtevia;
 namespace NotIfc.Ifc4 {
 	/// <summary>

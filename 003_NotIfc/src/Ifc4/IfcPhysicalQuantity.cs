@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ObteviaExporter;
 using Obtevia;
 namespace NotIfc.Ifc4 {
 	/// <summary>

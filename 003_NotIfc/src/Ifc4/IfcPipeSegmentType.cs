@@ -2,14 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using ImportIO = NotIfc.ImportIO;
 using SharedExtensions = NotIfc.SharedExtensions;
-using QConvert = QGeometry.QConvert;
 using ImportExtensions = NotIfc.ImportExtensions;
-using DataEntry = NotIfc.Model.DataEntry;
 using ImportDeepComparison = NotIfc.ImportDeepComparison;
 using SharedDeepComparison = NotIfc.SharedDeepComparison;
-using Entry = NotIfc.Entry;
 using IfcId = NotIfc.IfcId;
-using IfcDatabase = NotIfc.IfcDatabase;
 using IfcDataStorage = NotIfc.IfcDataStorage;
 using IIfcBase = NotIfc.IIfcBase;
 namespace NotIfc.Ifc4 {

@@ -4,10 +4,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Linq;
-using BitArray = Bim.Util.BitArray;
 using Messages = Obtevia.Messages;
-using ExportIO = Obtevia.Exporters.ExportIO;
-using ExportContext = Obtevia.Exporters.ExportContext;
 using Obtevia;
 using ValueTask = System.Threading.Tasks.ValueTask;
 

@@ -1,10 +1,7 @@
 namespace NotIfc.Ifc4;
 
 using System.Collections.Generic;
-using BitArray = Bim.Util.BitArray;
 using Messages = Obtevia.Messages;
-using ExportIO = Obtevia.Exporters.ExportIO;
-using ExportContext = Obtevia.Exporters.ExportContext;
 using Obtevia;
 using ValueTask = System.Threading.Tasks.ValueTask;
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 using Obtevia;
-using Obtevia.Config;
-using Obtevia.Import;
 
 namespace NotIfc.Ifc4
 {

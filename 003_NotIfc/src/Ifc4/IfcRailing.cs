@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static ImportExtensions;
-using static ImportDeepComparison;
+using static NotIfc.ImportExtensions;
+using static NotIfc.ImportDeepComparison;
 
 namespace NotIfc.Ifc4
 {

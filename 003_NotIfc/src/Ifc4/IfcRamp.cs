@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using static Obtevia.PrimitiveMath;
-using static Obtevia.SIPrefix;
 using static Obtevia.Messages;
 namespace NotIfc.Ifc4
 {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Obtevia;
 using NotIfc;
-using __SelectOptionSelectFunctions;
-using __SelectOptionMapFunctions;
 namespace NotIfc.Ifc4 {
   public sealed class IfcRampType : IfcBuildingElementType {
     public readonly Entry<IfcRampTypeEnum> PredefinedType;

@@ -1,4 +1,3 @@
-using NotIfc.Formatting;
 using System.Linq;
 using System.Collections.Generic;
 using Obtevia;

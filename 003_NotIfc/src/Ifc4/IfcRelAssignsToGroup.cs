@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4 {
             }
             return (success, new IfcRelAssignsToGroup(database, id, globalId_1, item_3, item_4, item_5, item_6, item_7, item_8));
         }
-        public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCRELASSIGNSTOGROUP({global::ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.ToIfcString(RelatedObjects)},{ImportIO.ToIfcString(RelatedObjectsType)},{ImportIO.ToIfcString(RelatingGroup)});";
+        public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCRELASSIGNSTOGROUP({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.ToIfcString(RelatedObjects)},{ImportIO.ToIfcString(RelatedObjectsType)},{ImportIO.ToIfcString(RelatingGroup)});";
         public override IfcId GetRelatingObjectId() => RelatingGroup.Value;
         public override IEnumerable<IfcId> GetRelatedObjectIds() {
             if (RelatedObjects.Data == DataEntry.Value && RelatedObjects.Value != null) {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Obtevia;
-using Value = Obtevia.Entry<NotIfc.IfcId>;
 namespace NotIfc.Ifc4
 {
     public sealed class IfcRelAssignsToProcess : IfcRelAssigns

@@ -1,5 +1,4 @@
 using Obtevia;
-using Obtevia.IO;
 using System.Collections.Generic;
 using System.Xml.Schema;
 using System.Linq;

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using static ImportExtensions;
-using static ImportDeepComparison;
+using static NotIfc.ImportExtensions;
+using static NotIfc.ImportDeepComparison;
 using static ImportIO;
 
 namespace NotIfc.Ifc4

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ifc4;
+using NotIfc.Ifc4;
 using Obtevia;
-using Obtevia.ApiService;
 using static Obtevia.Messages;
 
 namespace NotIfc.Ifc4;

@@ -3,8 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using static ImportIO;
-using static ImportDeepComparison;
-using static ImportExtensions;
+using static NotIfc.ImportDeepComparison;
+using static NotIfc.ImportExtensions;
 namespace NotIfc.Ifc4
 {
 	/// <summary>

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
 using static ImportIO;
-using static ImportDeepComparison;
-using static ImportExtensions;
+using static NotIfc.ImportDeepComparison;
+using static NotIfc.ImportExtensions;
 #pragma warning disable IDE1006 // Naming Styles
 namespace NotIfc.Ifc4
 {

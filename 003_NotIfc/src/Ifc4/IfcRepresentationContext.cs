@@ -1,4 +1,3 @@
-using ObteviaExporter;
 using System;
 using System.Collections.Generic;
 using System.Linq;

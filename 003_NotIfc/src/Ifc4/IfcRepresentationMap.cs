@@ -1,4 +1,3 @@
-using ObteviaExporter;
 using System.Collections.Generic;
 using System.Linq;
 namespace NotIfc.Ifc4

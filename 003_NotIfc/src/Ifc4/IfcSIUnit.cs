@@ -1,4 +1,3 @@
-using ImportExtension;
 using Obtevia;
 using Obtevia.Units;
 using System;

@@ -1,4 +1,3 @@
-using ImportExtension;
 using Obtevia;
 using System;
 using System.Collections.Generic;

@@ -1,16 +1,11 @@
-using ObteviaExporterShared;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using NotIfc;
-using ImportIO = ObteviaExporterShared.Statics;
 using Obtevia;
 using Messages = Obtevia.Messages;
 
-using ImportStatic = NotIfc.Ifc4.Statics;
-using static ObteviaExporterShared.Statics;
-using static NotIfc.Ifc4.Constants;
 namespace NotIfc.Ifc4
 {
     /// <summary>

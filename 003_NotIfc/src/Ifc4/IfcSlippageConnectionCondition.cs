@@ -1,15 +1,10 @@
-using ObteviaExporterShared;
 using System;
 using System.Collections.Generic;
 using NotIfc;
-using ImportIO = ObteviaExporterShared.Statics;
 using Obtevia;
 using Messages = Obtevia.Messages;
 using System.Linq;
 
-using ImportStatic = NotIfc.Ifc4.Statics;
-using static ObteviaExporterShared.Statics;
-using static NotIfc.Ifc4.Constants;
 namespace NotIfc.Ifc4
 {
     /// <summary>

@@ -3,12 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.Contracts;
 using System.Linq;
 using Obtevia;
-using ExpressIO;
-using ImportExtensions = ImportIO.ImportExtensions;
-using ImportDeepComparison = ImportIO.ImportDeepComparison;
-using SharedDeepComparison = Obtevia.SharedDeepComparison;
-using SharedExtensions = Obtevia.SharedExtensions;
-using IfcDataStorage = NotIfc2.IfcDataStorage;
 namespace NotIfc.Ifc4;
 
 public sealed class IfcStructuralPlanarAction : IfcStructuralSurfaceAction

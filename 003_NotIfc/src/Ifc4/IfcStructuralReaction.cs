@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Obtevia;
-using ObteviaExporterShared;
 
 namespace NotIfc.Ifc4
 {

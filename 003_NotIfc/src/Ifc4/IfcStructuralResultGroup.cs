@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static ImportDeepComparison;
-using static ImportExtensions;
+using static NotIfc.ImportDeepComparison;
+using static NotIfc.ImportExtensions;
 using static ImportIO;
-using static NotIfc.IfcClassId;
 using static NotIfc.SharedExtensions;
 using static Obtevia.Messages;
-using static SharedDeepComparison;
+using static NotIfc.SharedDeepComparison;
 
 namespace NotIfc.Ifc4
 {

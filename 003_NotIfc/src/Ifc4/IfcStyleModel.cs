@@ -1,6 +1,4 @@
 using Obtevia;
-using Obtevia.Syntax;
-using Obtevia.Tags;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,14 +1,10 @@
 using Obtevia;
-using Obtevia.Expressions;
-using Obtevia.Syntax;
-using Obtevia.Tags;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using NotIfc;
-using Obtevia.Exceptions;
 namespace NotIfc.Ifc4
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ExpressReader;
 using Obtevia;
 
 namespace NotIfc.Ifc4

@@ -6,10 +6,10 @@ using System.Linq;
 using NotIfc;
 using Obtevia;
 using static ImportIO;
-using static ImportExtensions;
-using static SharedDeepComparison;
-using static SharedExtensions;
-using static ImportDeepComparison;
+using static NotIfc.ImportExtensions;
+using static NotIfc.SharedDeepComparison;
+using static NotIfc.SharedExtensions;
+using static NotIfc.ImportDeepComparison;
 
 namespace NotIfc.Ifc4
 {

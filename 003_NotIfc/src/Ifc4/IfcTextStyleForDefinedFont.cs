@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ObteviaExporterShared;
-using static ObteviaExporterShared.SharedExtensions;
 
 //
 // Automatically generated; do not edit!

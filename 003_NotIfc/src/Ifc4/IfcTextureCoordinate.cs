@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using ObteviaExporterShared;
-using static ObteviaExporterShared.SharedExtensions;
 using Obtevia;
 
 //

@@ -109,7 +109,7 @@ public sealed class IfcTransformer : IfcEnergyConversionDevice {
     public override string ToString()
     {
         return $"{ImportIO.ToIfcString(IfcId)}= IFCTRANSFORMER(" +
-        $"{global::ImportIO.ToIfcString(GlobalId)}," +
+        $"{(global::ImportIO.ToIfcString(GlobalId))}," +
         $"{ImportIO.ToIfcString(OwnerHistory)}," +
         $"{ImportIO.SelectToIfcString(Name, Database)}," +
         $"{ImportIO.SelectToIfcString(Description, Database)}," +

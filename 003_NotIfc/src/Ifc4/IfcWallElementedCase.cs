@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
     /// Database, the other references as plain ids.
     /// </summary>
     public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCWALLELEMENTEDCASE(" +
-      $"{global::ImportIO.ToIfcString(GlobalId)}," +
+      $"{(global::ImportIO.ToIfcString(GlobalId))}," +
       $"{ImportIO.ToIfcString(OwnerHistory)}," +
       $"{ImportIO.SelectToIfcString(Name, Database)}," +
       $"{ImportIO.SelectToIfcString(Description, Database)}," +

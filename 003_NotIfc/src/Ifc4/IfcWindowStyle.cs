@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using ObteviaExporter;
 using Obtevia;
 
 namespace NotIfc.Ifc4
@@ -98,7 +97,7 @@ namespace NotIfc.Ifc4
         /// when written.
         /// </summary>
         public override string ToString() =>
-            $"{ImportIO.ToIfcString(IfcId)}= IFCWINDOWSTYLE({global::ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ApplicableOccurrence, Database)},{ImportIO.ToIfcString(HasPropertySets)},{ImportIO.ToIfcString(RepresentationMaps)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.ToIfcString(ConstructionType)},{ImportIO.ToIfcString(OperationType)},{ImportIO.ToIfcString(ParameterTakesPrecedence)},{ImportIO.ToIfcString(Sizeable)});";
+            $"{ImportIO.ToIfcString(IfcId)}= IFCWINDOWSTYLE({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ApplicableOccurrence, Database)},{ImportIO.ToIfcString(HasPropertySets)},{ImportIO.ToIfcString(RepresentationMaps)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.ToIfcString(ConstructionType)},{ImportIO.ToIfcString(OperationType)},{ImportIO.ToIfcString(ParameterTakesPrecedence)},{ImportIO.ToIfcString(Sizeable)});";
 
         public override IEnumerable<IfcId> ReferencedIfcIds ()
         {

@@ -1,5 +1,5 @@
 using Obtevia;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace NotIfc.Ifc4
 {

@@ -1,8 +1,5 @@
 using Obtevia;
-using Obtevia.History;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.Primitives;
-using Obtevia.MicroIfc.Geometry;
 
 namespace NotIfc.Ifc4
 {

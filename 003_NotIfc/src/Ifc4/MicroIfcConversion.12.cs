@@ -1,10 +1,8 @@
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationshipTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using System.Buffers;
 using System.Numerics;
-using static Obtevia.MicroIfc.AttributeIndices;
 
 namespace NotIfc.Ifc4
 {

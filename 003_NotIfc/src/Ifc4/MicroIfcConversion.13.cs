@@ -1,7 +1,6 @@
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
-using ObteviaExporter;
+using static Obtevia.MicroIfc.PropertyTable;
 namespace NotIfc.Ifc4
 {
     public static partial class MicroIfcConversion

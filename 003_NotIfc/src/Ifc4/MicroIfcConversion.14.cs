@@ -1,10 +1,8 @@
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.QComponents;
 
 namespace NotIfc.Ifc4
 {
-    using Database = Obtevia.MicroIfc.Database;
 
     public static partial class MicroIfcConversion
     {

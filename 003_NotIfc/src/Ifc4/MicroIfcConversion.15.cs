@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.DictionaryExtensions;
-using Obtevia.MicroIfc.HashCodeExtensions;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 namespace NotIfc.Ifc4
 {
     public static partial class MicroIfcConversion

@@ -3,7 +3,6 @@ namespace NotIfc.Ifc4
     using System.Collections.Concurrent;
     using System.Collections.Immutable;
     using Obtevia;
-    using Obtevia.BasicIO;
     using Obtevia.MicroIfc;
 
     public static partial class MicroIfcConversion

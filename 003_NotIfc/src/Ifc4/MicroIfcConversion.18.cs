@@ -2,10 +2,7 @@ namespace NotIfc.Ifc4
 {
     using Obtevia;
     using Obtevia.MicroIfc;
-    using Obtevia.MicroIfc.ApiSerialization;
-    using Obtevia.MicroIfc.GeometrySchema;
-    using Obtevia.MicroIfc.IfcSchema;
-    using Obtevia.MicroIfc.PropertyTable;
+    using static Obtevia.MicroIfc.PropertyTable;
 
     public static partial class MicroIfcConversion
     {

@@ -1,10 +1,7 @@
 using NotIfc;
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.PropertyTable.Predefined;
-using Obtevia.MicroIfc.Single;
-using Obtevia.MicroIfc.Single.Predefined;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace NotIfc.Ifc4
 {

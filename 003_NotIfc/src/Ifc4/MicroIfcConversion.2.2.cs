@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
 
 namespace NotIfc.Ifc4

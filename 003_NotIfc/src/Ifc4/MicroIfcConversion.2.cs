@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MicroIfc;
 using Obtevia;
 using Obtevia.MicroIfc;
 using Obtevia.Units;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using OblaVio.MathUtilities;
 
 namespace NotIfc.Ifc4

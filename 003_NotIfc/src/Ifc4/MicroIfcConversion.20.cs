@@ -1,10 +1,7 @@
 using NotIfc;
 using Obtevia;
-using Obtevia.Logging;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
-using ObteviaExporterShared;
-using static ObteviaExporterShared.MicroIfc.ConversionUtils;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace NotIfc.Ifc4
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
 
 namespace NotIfc.Ifc4

@@ -6,9 +6,8 @@ using NotIfc;
 using NotIfc.Ifc4;
 using NotIfc2.NotIfc.IfcCommon;
 using Obtevia;
-using Obtevia.MicroIfc.Definition;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.Units;
 
 namespace NotIfc.Ifc4 {

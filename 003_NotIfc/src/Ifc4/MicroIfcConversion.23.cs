@@ -3,7 +3,7 @@ using System.Linq;
 using Obtevia;
 using Obtevia.Units;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Shared.MicroIfcConversion;
 
 namespace NotIfc.Ifc4

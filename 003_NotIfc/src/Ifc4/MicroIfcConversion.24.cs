@@ -1,9 +1,7 @@
 using System;
 using Obtevia;
-using Obtevia.Extensions;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.QIfc;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
 
 namespace NotIfc.Ifc4

@@ -6,11 +6,6 @@ using Obtevia.MicroIfc;
 
 namespace NotIfc.Ifc4;
 
-using static ConversionHelpers;
-using static MicroSIPrefixHelpers;
-using static PropertyConversions;
-using static Obtevia.Guids;
-using static Obtevia.Transformation;
 
 public static partial class MicroIfcConversion
 {

@@ -4,7 +4,7 @@ using System.Linq;
 
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace NotIfc.Ifc4
 {

@@ -1,8 +1,6 @@
 using Obtevia;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
-using ObteviaExporter;
-using ObteviaExporter.MicroIfc;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -3,7 +3,7 @@ namespace NotIfc.Ifc4 {
     using System.Collections.Generic;
     using System.Linq;
     using Obtevia;
-    using Obtevia.MicroIfc.PropertyTable;
+    using static Obtevia.MicroIfc.PropertyTable;
     using Obtevia.Units;
 
     public static partial class MicroIfcConversion {

@@ -1,6 +1,5 @@
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.IfcTypes;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
 
 namespace NotIfc.Ifc4

@@ -1,17 +1,6 @@
-using Ifc4.IfcKernel;
-using Ifc4.IfcProductExtension;
-using ZENLAREL.Extensions.Ifc4.Add2Tc1;
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.Ifc;
-using Obtevia.MicroIfc.PropertyTable;
-using static Ifc4.IfcProductExtension.IfcBuildingElementProxy;
-using static Ifc4.IfcProductExtension.IfcChimney;
-using static Ifc4.IfcProductExtension.IfcColumn;
-using static Ifc4.IfcProductExtension.IfcCovering;
-using static Ifc4.IfcProductExtension.IfcCurtainWall;
-using static Ifc4.IfcProductExtension.IfcPile;
-using static Obtevia.MicroIfc.Ifc.StandardSchemaFacts;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace NotIfc.Ifc4 {
     public static partial class MicroIfcConversion {

@@ -1,8 +1,6 @@
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.EntityPropertyTable;
-using Obtevia.MicroIfc.PropertyTable;
-using static Obtevia.DataEntry;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace NotIfc.Ifc4
 {

@@ -1,6 +1,5 @@
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.ConversionExtensions;
 
 namespace NotIfc.Ifc4
 {

@@ -1,6 +1,5 @@
 using Obtevia.MicroIfc;
 using System.Numerics;
-using NotIfc.Bps.Entities;
 using Obtevia;
 
 namespace NotIfc.Ifc4 {

@@ -1,16 +1,14 @@
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.ChangeTracker;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.IO;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.Units;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using static MicroIfcTools;
+using static NotIfc.MicroIfcTools;
 
 namespace NotIfc.Ifc4
 {

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
 using OblaVio.MathUtilities;
 

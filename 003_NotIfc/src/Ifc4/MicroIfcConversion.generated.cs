@@ -3,9 +3,7 @@ namespace NotIfc.Ifc4
     using System.Runtime.CompilerServices;
     using Obtevia;
     using Obtevia.MicroIfc;
-    using Obtevia.MicroIfc.PropertyTable;
-    using Obtevia.MicroIfc.PropertyTable.Geometry;
-    using Obtevia.MicroIfc.PropertyTable.Types;
+    using static Obtevia.MicroIfc.PropertyTable;
 
     public static partial class MicroIfcConversion
     {

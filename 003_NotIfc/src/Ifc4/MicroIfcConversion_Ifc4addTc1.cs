@@ -1,9 +1,5 @@
 using Obtevia;
 using Obtevia.MicroIfc;
-using std.strings;
-using std.bytes;
-using static NotIfc.Ifc4.IfcEntityEncoder;
-using static Obtevia.MicroIfc.StepFileEncoder_Data;
 
 namespace NotIfc.Ifc4 {
     public static partial class MicroIfcConversion {

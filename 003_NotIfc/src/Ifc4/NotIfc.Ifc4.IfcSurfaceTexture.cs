@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Simple.NotIfc.Ifc4;
 using static Obtevia.Messages;
-using static Obtevia.Message;
 using BinaryReader = System.IO.BinaryReader;
 using Obtevia;
 using Crc32 = Obtevia.Crc32;

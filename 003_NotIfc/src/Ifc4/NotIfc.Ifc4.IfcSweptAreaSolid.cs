@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Simple.NotIfc.Ifc4;
 using static Obtevia.Messages;
-using static Obtevia.Message;
 using BinaryReader = System.IO.BinaryReader;
 using Obtevia;
 using Crc32 = Obtevia.Crc32;

@@ -1,7 +1,6 @@
 using System;
 using Obtevia;
 using Obtevia.MicroIfc;
-using static NotIfc.ObteviaTypeConversion;
 
 namespace NotIfc.Ifc4 {
   public static partial class MicroIfcConversion {

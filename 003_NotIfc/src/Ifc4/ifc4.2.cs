@@ -9,7 +9,6 @@ namespace NotIfc.Ifc4
 {
     using IfcLogical = System.Boolean;
 
-    using IfcBinary = Obtevia.BinaryValue;
 
 
   /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using static NotIfc.Ifc4.ImportDeepComparison;
 using static ImportIO;
 
 namespace NotIfc.Ifc4

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Obtevia;
-using Obtevia.D3;
 using System;
 
 
@@ -190,7 +189,6 @@ namespace NotIfc.Ifc4x3Add2
 	using System.Collections.ObjectModel;
 	using System.Linq;
 	using Obtevia;
-	using Obtevia.D3;
 	#pragma warning disable CS0108
 	#pragma warning disable CS0067
 	public sealed class IfcOpenShell : IfcConnectedFaceSet, IIfcShell

@@ -1,11 +1,5 @@
 using System.Linq;
 using System.Collections.Generic;
-using ImportExtensions = Obtevia.ImportExtensions;
-using ImportIO = Obtevia.ImportIO;
-using SharedExtensions = Obtevia.SharedExtensions;
-using SharedIO = Obtevia.SharedIO;
-using SharedDeepComparison = Obtevia.SharedDeepComparison;
-using ImportDeepComparison = Obtevia.ImportDeepComparison;
 using Messages = Obtevia.Messages;
 using System;
 using System.Runtime.CompilerServices;

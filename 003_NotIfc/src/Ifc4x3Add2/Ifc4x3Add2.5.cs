@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using NotIfc;
-using ObteviaExporterShared;
 using Obtevia.MicroIfc;
 namespace NotIfc.Ifc4x3Add2
 {    /// <summary>

@@ -5,8 +5,6 @@ namespace NotIfc.Ifc4x3Add2
   using System.Collections.Generic;
   using System.Collections.ObjectModel;
   using Obtevia;
-  using Obtevia.Geometry;
-  using Obtevia.Collections;
   using NotIfc;
 
   /// <summary>

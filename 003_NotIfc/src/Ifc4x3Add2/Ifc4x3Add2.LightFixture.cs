@@ -4,8 +4,6 @@ namespace NotIfc.Ifc4x3Add2
   using System.Linq;
   using System.Collections.Generic;
   using Obtevia;
-  using Obtevia.Geometry;
-  using Obtevia.Collections;
   using NotIfc;
 
   /// <summary>

@@ -8,8 +8,6 @@ using Obtevia;
 using static NotIfc.ImportIO;
 using static NotIfc.SharedExtensions;
 using static NotIfc.ImportExtensions;
-using static NotIfc.SharedAdjunct;
-using static NotIfc.ImportAdjunct;
 
 namespace NotIfc.Ifc4x3Add2
 {

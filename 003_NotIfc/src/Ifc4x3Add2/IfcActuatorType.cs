@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4x3Add2 {
     /// database lookup because their ids may point to value-wrapping entries that must be written
     /// inline.
     /// </summary>
-    public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCACTUATORTYPE({global::ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ApplicableOccurrence, Database)},{ImportIO.ToIfcString(HasPropertySets)},{ImportIO.ToIfcString(RepresentationMaps)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.SelectToIfcString(ElementType, Database)},{ImportIO.ToIfcString(PredefinedType)});";
+    public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCACTUATORTYPE({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ApplicableOccurrence, Database)},{ImportIO.ToIfcString(HasPropertySets)},{ImportIO.ToIfcString(RepresentationMaps)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.SelectToIfcString(ElementType, Database)},{ImportIO.ToIfcString(PredefinedType)});";
 
     public override IEnumerable<IfcId> ReferencedIfcIds() {
       return base.ReferencedIfcIds();

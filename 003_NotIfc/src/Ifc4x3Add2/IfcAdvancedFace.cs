@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using ImportHelper;
 
 namespace NotIfc.Ifc4x3Add2
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using ImportHelper;
 
 namespace NotIfc.Ifc4x3Add2
 {

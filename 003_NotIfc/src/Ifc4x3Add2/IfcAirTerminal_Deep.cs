@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Obtevia;
-using ImportHelper;
 
 namespace NotIfc.Ifc4x3Add2
 {

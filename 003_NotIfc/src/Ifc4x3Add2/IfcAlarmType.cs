@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using NotIfc2;
 using System.Runtime.CompilerServices;
-using System.DoubleNumerics;
 
 namespace NotIfc.Ifc4x3Add2
 {

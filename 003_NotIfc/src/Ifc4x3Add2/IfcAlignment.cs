@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NotIfc2;
 using System.Runtime.CompilerServices;
-using System.DoubleNumerics;
 
 namespace NotIfc.Ifc4x3Add2
 {

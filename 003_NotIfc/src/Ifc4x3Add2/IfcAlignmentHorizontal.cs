@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using Obtevia.QMath;
 using static Obtevia.Messages;
 namespace NotIfc.Ifc4x3Add2 {
 /// <summary>

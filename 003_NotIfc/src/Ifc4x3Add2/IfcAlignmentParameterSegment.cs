@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Obtevia;
-using Obtevia.QMath;
 namespace NotIfc.Ifc4x3Add2 {
 /// <summary>
 /// Shared base for alignment parameter segments, holding the station tags that open and close the

@@ -1,8 +1,5 @@
-using NotIfc.CollectionUtils;
 using NotIfc.Ifc4;
 using NotIfc.Ifc4x3Add2;
-using NotIfc.Ifc4x4;
-using NotIfc.Ifc5;
 
 namespace NotIfc.Ifc4x3Add2 {
 	/// <summary>

@@ -3,7 +3,7 @@
 #pragma warning disable CS0612
 #pragma warning disable CS1591
 using Obtevia;
-using static SharedExtensions;
+using static NotIfc.SharedExtensions;
 using static ImportIO;
 using System;
 using System.Collections.Generic;

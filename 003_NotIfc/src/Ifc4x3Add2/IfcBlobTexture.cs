@@ -6,12 +6,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Xml.Serialization;
-using Geometry = Obtevia.Geometry;
-using Ifc = Obtevia.Ifc;
-using IfcSchema = Obtevia.Ifc.Ifc4x3Add2;
 using Obtevia;
 using QGuid = Obtevia.QGuid;
-using Obtevia.Serialization.Bship;
 
 namespace NotIfc.Ifc4x3Add2
 {

@@ -5,12 +5,8 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Geometry = Obtevia.Geometry;
-using Ifc = Obtevia.Ifc;
-using IfcSchema = Obtevia.Ifc.Ifc4x3Add2;
 using Obtevia;
 using QGuid = Obtevia.QGuid;
-using Obtevia.Serialization.Bship;
 
 namespace NotIfc.Ifc4x3Add2
 {

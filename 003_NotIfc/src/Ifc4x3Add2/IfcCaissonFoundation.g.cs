@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Obtevia;
-using Obtevia.Collections;
 using NotIfc;
-using NotIfc.Database;
 
 #pragma warning disable IDE1006 // Naming Styles
 

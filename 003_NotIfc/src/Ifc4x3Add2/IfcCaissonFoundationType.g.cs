@@ -4,9 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using Obtevia;
-using Obtevia.Collections;
 using NotIfc;
-using NotIfc.Database;
 
 #pragma warning disable IDE1006 // Naming Styles
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Generic.Extensions;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Obtevia;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Generic.Extensions;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;

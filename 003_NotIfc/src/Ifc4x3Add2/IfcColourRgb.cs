@@ -3,11 +3,6 @@ namespace NotIfc.Ifc4x3Add2
     using System;
     using System.Collections.Generic;
     using NotIfc;
-    using ImportIO = Obtevia.IfcImport.ImportHelper;
-    using ImportExtensions = Obtevia.IfcImport.ImportExtensions;
-    using ImportDeepComparison = Obtevia.IfcImport.ImportDeepComparison;
-    using SharedExtensions = Obtevia.IfcImport.Extensions;
-    using SharedDeepComparison = Obtevia.IfcImport.DeepComparison;
     using System.Linq;
 
     /// <summary>

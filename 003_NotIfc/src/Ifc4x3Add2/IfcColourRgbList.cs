@@ -4,11 +4,6 @@ namespace NotIfc.Ifc4x3Add2
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using NotIfc;
-    using ImportIO = Obtevia.IfcImport.ImportHelper;
-    using ImportExtensions = Obtevia.IfcImport.ImportExtensions;
-    using ImportDeepComparison = Obtevia.IfcImport.ImportDeepComparison;
-    using SharedExtensions = Obtevia.IfcImport.Extensions;
-    using SharedDeepComparison = Obtevia.IfcImport.DeepComparison;
     using System.Linq;
 
     /// <summary>

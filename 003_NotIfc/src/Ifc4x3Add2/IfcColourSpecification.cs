@@ -2,11 +2,6 @@ namespace NotIfc.Ifc4x3Add2
 {
     using System.Collections.Generic;
     using NotIfc;
-    using ImportIO = Obtevia.IfcImport.ImportHelper;
-    using ImportExtensions = Obtevia.IfcImport.ImportExtensions;
-    using ImportDeepComparison = Obtevia.IfcImport.ImportDeepComparison;
-    using SharedExtensions = Obtevia.IfcImport.Extensions;
-    using SharedDeepComparison = Obtevia.IfcImport.DeepComparison;
 
     /// <summary>
     /// Base for colour kinds. It holds the optional Name reference that all colour kinds share.

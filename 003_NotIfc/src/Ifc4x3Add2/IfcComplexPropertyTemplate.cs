@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
 		}
 		public override string ToString()
 		{ 
-			return $"{ToIfcString(IfcId)}= IFCCOMPLEXPROPERTYTEMPLATE({global::ImportIO.ToIfcString(GlobalId)},{ToIfcString(OwnerHistory)},{SelectToIfcString(Name, Database)},{SelectToIfcString(Description, Database)},{SelectToIfcString(UsageName, Database)},{ToIfcString(TemplateType)},{ToIfcString(HasPropertyTemplates)});"; 
+			return $"{ToIfcString(IfcId)}= IFCCOMPLEXPROPERTYTEMPLATE({(global::ImportIO.ToIfcString(GlobalId))},{ToIfcString(OwnerHistory)},{SelectToIfcString(Name, Database)},{SelectToIfcString(Description, Database)},{SelectToIfcString(UsageName, Database)},{ToIfcString(TemplateType)},{ToIfcString(HasPropertyTemplates)});"; 
 		}
 		public override IEnumerable<NotIfc.IfcId> ReferencedIfcIds() 
 		{

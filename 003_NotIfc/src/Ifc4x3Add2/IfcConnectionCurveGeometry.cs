@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ifc2Shared;
 using Obtevia;
 
 namespace NotIfc.Ifc4x3Add2

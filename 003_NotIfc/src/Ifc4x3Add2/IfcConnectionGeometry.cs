@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Ifc2Shared;
 using Obtevia;
 
 namespace NotIfc.Ifc4x3Add2

@@ -1,9 +1,5 @@
 using System;
 using Obtevia;
-using ImportDeepComparison = NotIfc.Ifc4x3Add2.ImportExtensions;
-using SharedDeepComparison = ObteviaExporterShared.Ifc4x3Add2.SharedExtensions;
-using ImportExtensions = NotIfc.Ifc4x3Add2.ImportExtensions;
-using SharedExtensions = NotIfc.Ifc4x3Add2.SharedExtensions;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;

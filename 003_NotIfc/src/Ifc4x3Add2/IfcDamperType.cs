@@ -182,7 +182,7 @@ namespace NotIfc.Ifc4x3Add2
         /// the database so that they resolve to their stored form.
         /// </summary>
         public override string ToString() =>
-            ImportIO.ToIfcString(IfcId) + $"= IFCDAMPERTYPE({global::ImportIO.ToIfcString(GlobalId)}," +
+            ImportIO.ToIfcString(IfcId) + $"= IFCDAMPERTYPE({(global::ImportIO.ToIfcString(GlobalId))}," +
                                     $"{ImportIO.ToIfcString(OwnerHistory)}," +
                                     $"{ImportIO.SelectToIfcString(Name, Database)}," +
                                     $"{ImportIO.SelectToIfcString(Description, Database)}," +

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data;
-using ObteviaExporter.SharedData;
 using Obtevia.MicroIfc;
 
 namespace NotIfc.Ifc4x3Add2

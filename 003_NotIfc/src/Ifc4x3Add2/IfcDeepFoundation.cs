@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4x3Add2
         /// types are resolved through the database.
         /// </summary>
         public override string ToString() =>
-            ImportIO.ToIfcString(IfcId) + $"= IFCDEEPFOUNDATION({global::ImportIO.ToIfcString(GlobalId)}," +
+            ImportIO.ToIfcString(IfcId) + $"= IFCDEEPFOUNDATION({(global::ImportIO.ToIfcString(GlobalId))}," +
                                     $"{ImportIO.ToIfcString(OwnerHistory)}," +
                                     $"{ImportIO.SelectToIfcString(Name, Database)}," +
                                     $"{ImportIO.SelectToIfcString(Description, Database)}," +

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using ObteviaExporter.SharedData;
 using Obtevia.MicroIfc;
 
 namespace NotIfc.Ifc4x3Add2

@@ -7,7 +7,6 @@ using static NotIfc.ImportDeepComparison;
 using static NotIfc.SharedExtensions;
 using static NotIfc.ImportIO;
 using static NotIfc.ImportExtensions;
-using static NotIfc.SharedConsistency;
 namespace NotIfc.Ifc4x3Add2
 {
     /// <summary>

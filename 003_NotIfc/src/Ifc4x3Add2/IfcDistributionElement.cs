@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
 using static Obtevia.Messages;
-using static NotIfc.Shared;
-using static NotIfc.Database;
 using static NotIfc.ImportDeepComparison;
 using static NotIfc.ImportExtensions;
 

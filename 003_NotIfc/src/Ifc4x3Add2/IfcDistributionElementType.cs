@@ -4,8 +4,6 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using Obtevia;
 using static Obtevia.Messages;
-using static NotIfc.Shared;
-using static NotIfc.Database;
 using static NotIfc.ImportDeepComparison;
 using static NotIfc.ImportExtensions;
 

@@ -4,9 +4,6 @@ using System.Linq;
 using System.Runtime;
 using System.Runtime.CompilerServices;
 using Obtevia;
-using Obtevia.Connector;
-using Obtevia.Geometry;
-using static Obtevia.Connector.Extensions;
 
 namespace NotIfc.Ifc4x3Add2
 {

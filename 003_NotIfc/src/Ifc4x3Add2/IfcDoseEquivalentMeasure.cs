@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ObteviaExporter.SharedData;
 using Obtevia.MicroIfc;
 
 namespace NotIfc.Ifc4x3Add2

@@ -166,7 +166,7 @@ namespace NotIfc.Ifc4x3Add2
 			// and text fields go through SelectToIfcString with the database, while plain
 			// references do not.
 			return
-				$"{this.IfcId.ToIfcString()}= IFCEVAPORATIVECOOLERTYPE({global::ImportIO.ToIfcString(GlobalId)}," +
+				$"{this.IfcId.ToIfcString()}= IFCEVAPORATIVECOOLERTYPE({(global::ImportIO.ToIfcString(GlobalId))}," +
 				$"{ImportIO.ToIfcString(OwnerHistory)}," +
 				$"{ImportIO.SelectToIfcString(Name,Database)}," +
 				$"{ImportIO.SelectToIfcString(Description,Database)}," +

@@ -141,7 +141,7 @@ namespace NotIfc.Ifc4x3Add2
 			// Field order must match the positions parsed in TryEvaporatorFromIfcString. Only
 			// label and text fields use SelectToIfcString with the database.
 			return
-				$"{this.IfcId.ToIfcString()}= IFCEVAPORATOR({global::ImportIO.ToIfcString(GlobalId)}," +
+				$"{this.IfcId.ToIfcString()}= IFCEVAPORATOR({(global::ImportIO.ToIfcString(GlobalId))}," +
 				$"{ImportIO.ToIfcString(OwnerHistory)}," +
 				$"{ImportIO.SelectToIfcString(Name,Database)}," +
 				$"{ImportIO.SelectToIfcString(Description,Database)}," +

@@ -3,7 +3,7 @@ namespace NotIfc.Ifc4x3Add2
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using NotIfc.ImportExtensions;
+    using static NotIfc.ImportExtensions;
     using Obtevia;
 
     /// <summary>

@@ -4,7 +4,7 @@ namespace NotIfc.Ifc4x3Add2
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
-    using NotIfc.ImportExtensions;
+    using static NotIfc.ImportExtensions;
     using Obtevia;
 
     /// <summary>

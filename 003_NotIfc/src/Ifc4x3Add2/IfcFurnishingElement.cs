@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using ImportIO;
+using static ImportIO;
 
 namespace NotIfc.Ifc4x3Add2 {
 	/// <summary>

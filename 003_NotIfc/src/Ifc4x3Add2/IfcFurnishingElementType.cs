@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Obtevia;
-using ImportIO;
+using static ImportIO;
 
 namespace NotIfc.Ifc4x3Add2 {
 	/// <summary>

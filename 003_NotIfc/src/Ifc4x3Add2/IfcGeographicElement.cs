@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2
         {
             return //
                 $"{ImportIO.ToIfcString(IfcId)}= IFCGEOGRAPHICELEMENT(" +
-                $"{global::ImportIO.ToIfcString(GlobalId)}," +
+                $"{(global::ImportIO.ToIfcString(GlobalId))}," +
                 $"{ImportIO.ToIfcString(OwnerHistory)}," +
                 $"{ImportIO.SelectToIfcString(Name, Database)}," +
                 $"{ImportIO.SelectToIfcString(Description, Database)}," +

@@ -1,5 +1,4 @@
 using System;
-using QDatabaseHelper.STEP;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using static Obtevia.Messages;
-using static NotIfc.IfcDeepComparison;
 
 namespace NotIfc.Ifc4x3Add2
 {

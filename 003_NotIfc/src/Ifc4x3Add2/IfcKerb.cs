@@ -1,6 +1,5 @@
 namespace NotIfc.Ifc4x3Add2
 {
-    using global::Ifc4x3Add2;
     using System;
     using System.Collections.Generic;
     using System.Linq;

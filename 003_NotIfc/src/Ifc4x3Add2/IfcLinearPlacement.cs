@@ -2,8 +2,6 @@ using Obtevia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Obtevia.Extensions;
-using static Obtevia.PropertyIo;
 using static Obtevia.Messages;
 using static ImportIO;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Obtevia;
-using Obtevia.Import;
 using System.Linq;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

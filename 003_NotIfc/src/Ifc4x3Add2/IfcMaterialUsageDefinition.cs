@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Obtevia;
-using Obtevia.Import;
 using System.Linq;
 namespace NotIfc.Ifc4x3Add2
 {

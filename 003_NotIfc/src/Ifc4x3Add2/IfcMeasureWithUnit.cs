@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Obtevia;
-using Obtevia.Import;
 using System.Linq;
 namespace NotIfc.Ifc4x3Add2
 {

@@ -4,10 +4,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using static ImportIO;
-using static SharedExtensions;
-using static ImportDeepComparison;
-using static SharedDeepComparison;
-using static ImportExtensions;
+using static NotIfc.SharedExtensions;
+using static NotIfc.ImportDeepComparison;
+using static NotIfc.SharedDeepComparison;
+using static NotIfc.ImportExtensions;
 
 namespace NotIfc.Ifc4x3Add2
 {

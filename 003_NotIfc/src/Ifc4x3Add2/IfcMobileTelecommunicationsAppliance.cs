@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// match the parse order in TryMobileTelecommunicationsApplianceFromIfcString so a round
 		/// trip keeps each field in place.
 		/// </summary>
-		public override string ToString() { return $"{ImportIO.ToIfcString(IfcId)}= IFCMOBILETELECOMMUNICATIONSAPPLIANCE({global::ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.ToIfcString(PredefinedType)});"; }
+		public override string ToString() { return $"{ImportIO.ToIfcString(IfcId)}= IFCMOBILETELECOMMUNICATIONSAPPLIANCE({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.ToIfcString(PredefinedType)});"; }
 		public override IEnumerable<IfcId> ReferencedIfcIds()
 		{
 			return base.ReferencedIfcIds();

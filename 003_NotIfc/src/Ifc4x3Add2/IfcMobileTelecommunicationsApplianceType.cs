@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// field in place. Select-typed attributes need the database to be written out. The two
 		/// collections and the plain references print as ids.
 		/// </summary>
-		public override string ToString() { return $"{ImportIO.ToIfcString(IfcId)}= IFCMOBILETELECOMMUNICATIONSAPPLIANCETYPE({global::ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ApplicableOccurrence, Database)},{ImportIO.ToIfcString(HasPropertySets)},{ImportIO.ToIfcString(RepresentationMaps)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.SelectToIfcString(ElementType, Database)},{ImportIO.ToIfcString(PredefinedType)});"; }
+		public override string ToString() { return $"{ImportIO.ToIfcString(IfcId)}= IFCMOBILETELECOMMUNICATIONSAPPLIANCETYPE({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ApplicableOccurrence, Database)},{ImportIO.ToIfcString(HasPropertySets)},{ImportIO.ToIfcString(RepresentationMaps)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.SelectToIfcString(ElementType, Database)},{ImportIO.ToIfcString(PredefinedType)});"; }
 		public override IEnumerable<IfcId> ReferencedIfcIds()
 		{
 			return base.ReferencedIfcIds();

@@ -1,5 +1,4 @@
 using Obtevia;
-using ObteviaExporterShared;
 using System;
 using System.Collections.Generic;
 using System.Linq;

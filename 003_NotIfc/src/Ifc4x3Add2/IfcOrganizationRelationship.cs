@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Obtevia;
-using Obtevia.Net;
 using static NotIfc.ImportIO;
 
 namespace NotIfc.Ifc4x3Add2

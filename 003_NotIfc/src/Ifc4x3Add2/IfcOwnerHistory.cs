@@ -1,4 +1,4 @@
-using Import;
+using static NotIfc.Import;
 using Obtevia;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 
 using Obtevia;
 using NotIfc;
-using Test;
 
 namespace NotIfc.Ifc4x3Add2 {
   /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Obtevia;
 using NotIfc;
-using Test;
 
 namespace NotIfc.Ifc4x3Add2 {
   /// <summary>

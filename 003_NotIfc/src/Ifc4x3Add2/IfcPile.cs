@@ -4,7 +4,6 @@ using System.Linq;
 
 using NotIfc;
 using Obtevia;
-using Test;
 
 namespace NotIfc.Ifc4x3Add2 {
   /// <summary>

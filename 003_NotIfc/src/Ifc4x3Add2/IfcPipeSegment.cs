@@ -5,8 +5,7 @@ namespace NotIfc.Ifc4x3Add2
     using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using global::ImportIO;
-	using global::ImportIO.Direct;
+	using static global::ImportIO;
 	using Obtevia;
 
 	/// <summary>

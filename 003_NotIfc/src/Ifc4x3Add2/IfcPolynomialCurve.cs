@@ -3,8 +3,6 @@ namespace NotIfc.Ifc4x3Add2 {
 	using System.Collections.Generic;
 	using System.Linq;
 	using Obtevia;
-	using NotStd;
-	using NotStd.Collections;
 
 	public sealed class IfcPolynomialCurve : IfcCurve {
 		public readonly Entry<IfcId> Position;

@@ -1,5 +1,4 @@
 using Obtevia;
-using Obtevia.Exporter.Core;
 using System.Collections.Generic;
 using System.Security;
 

@@ -1,6 +1,5 @@
-using ImportDeepComparison;
-using ImportIO;
-using ImportPartialEntity;
+using static NotIfc.ImportDeepComparison;
+using static ImportIO;
 using Obtevia;
 using System;
 using System.Collections.Generic;

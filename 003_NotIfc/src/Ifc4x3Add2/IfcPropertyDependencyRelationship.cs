@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NotIfc;
 using Obtevia;
-using Obtevia.Modelling;
-using Obtevia.Spatial;
 
 namespace NotIfc.Ifc4x3Add2
 {

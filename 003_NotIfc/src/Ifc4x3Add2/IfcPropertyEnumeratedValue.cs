@@ -4,8 +4,6 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using NotIfc;
 using Obtevia;
-using Obtevia.Modelling;
-using Obtevia.Spatial;
 
 namespace NotIfc.Ifc4x3Add2
 {

@@ -1,4 +1,3 @@
-using ExporterCS;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
 
-using static ImportExtensions;
-using static Ifc4x3Add2Extensions;
-using static ImportDeepComparison;
-using static SharedExtensions;
-using static SharedDeepComparison;
+using static NotIfc.ImportExtensions;
+using static NotIfc.ImportDeepComparison;
+using static NotIfc.SharedExtensions;
+using static NotIfc.SharedDeepComparison;
 
 namespace NotIfc.Ifc4x3Add2
 {

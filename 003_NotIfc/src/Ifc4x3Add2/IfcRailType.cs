@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NotIfc;  using NotIfc.Ifc4x3Add2;
 using Obtevia;
-using Obtevia.Ifc;
 
 namespace NotIfc.Ifc4x3Add2 {
     /// <summary>

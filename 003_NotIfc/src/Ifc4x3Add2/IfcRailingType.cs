@@ -2,7 +2,6 @@ using Obtevia;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using ImportIO = NotIfc.IfcStringInterface;
 using System.Linq;
 
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using ObteviaExporterShared;
 using NotIfc;
 
 namespace NotIfc.Ifc4x3Add2 {

@@ -4,13 +4,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Linq;
 using Obtevia;
-using static Obtevia.Extensions;
 using static Obtevia.Messages;
 using static NotIfc.ImportExtensions;
 using static NotIfc.ImportIO;
-using static NotIfc.ImportSql;
-using static NotIfc.Ifc4x3Add2.Ifc4x3Add2Extensions;
-using static NotIfc.Ifc4x3Add2.ObteviaExtensions;
 
 #pragma warning disable IDE1006 // Naming Styles
 

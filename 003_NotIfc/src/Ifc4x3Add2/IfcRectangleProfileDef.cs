@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using Obtevia.IO;
 
 namespace NotIfc.Ifc4x3Add2
 {

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using static NotIfc.IfcSchema;
 using static NotIfc.ImportDeepComparison;
 using static NotIfc.ImportExtensions;
 using static NotIfc.ImportIO;

@@ -2,7 +2,6 @@ using NotIfc;
 using Obtevia;
 using System.Collections.Generic;
 using System.Linq;
-using static NotIfc.IfcSchema;
 using static NotIfc.ImportDeepComparison;
 using static NotIfc.ImportExtensions;
 using static NotIfc.ImportIO;

@@ -3,7 +3,6 @@ using Obtevia;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using static NotIfc.IfcSchema;
 using static NotIfc.ImportDeepComparison;
 using static NotIfc.ImportExtensions;
 using static NotIfc.ImportIO;

@@ -1,6 +1,3 @@
-using ImportExtensionMethods;
-using ImportHelperMethods;
-using NotificationHandler;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -148,7 +148,7 @@ namespace NotIfc.Ifc4x3Add2
             // same. Name and Description go through SelectToIfcString with the database, unlike
             // the plain id attributes.
             var str = $"{ImportIO.ToIfcString(IfcId)}= IFCRELCONNECTSPATHELEMENTS(" +
-                $"{global::ImportIO.ToIfcString(GlobalId)}," + 
+                $"{(global::ImportIO.ToIfcString(GlobalId))}," + 
                 $"{ImportIO.ToIfcString(OwnerHistory)}," +
                 $"{ImportIO.SelectToIfcString(Name, Database)}," +
                 $"{ImportIO.SelectToIfcString(Description, Database)}," +

@@ -5,7 +5,6 @@ using System; // IEquatable
 using System.Collections.Generic; // IEnumerable
 using System.Linq; // Linq
 using System.Threading.Tasks; // Parallel
-using static Obtevia.SpfExtensions; // SpecificSpfToString
 
 namespace NotIfc.Ifc4x3Add2
 {

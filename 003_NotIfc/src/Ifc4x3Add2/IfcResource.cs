@@ -4,7 +4,6 @@ using Obtevia; // QReal
 using System; // IEquatable
 using System.Collections.Generic; // IEnumerable
 using System.Linq; // Linq
-using static Obtevia.SpfExtensions; // SpecificSpfToString
 
 namespace NotIfc.Ifc4x3Add2
 {

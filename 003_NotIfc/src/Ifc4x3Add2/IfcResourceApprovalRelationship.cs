@@ -6,7 +6,6 @@ using System.Collections.Generic; // IEnumerable
 using System.Collections.ObjectModel; // ReadOnlyCollection
 using System.Linq; // Linq
 using System.Threading.Tasks; // Parallel
-using static Obtevia.SpfExtensions; // SpecificSpfToString
 
 namespace NotIfc.Ifc4x3Add2
 {

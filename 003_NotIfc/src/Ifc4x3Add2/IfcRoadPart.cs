@@ -1,4 +1,4 @@
-using Ifc4x3Add2;
+using NotIfc.Ifc4x3Add2;
 using ImportIO = global::ImportIO;
 using System;
 using System.Collections.Generic;

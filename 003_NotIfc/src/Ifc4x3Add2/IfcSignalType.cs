@@ -5,8 +5,6 @@ using System.Linq;
 using Obtevia;
 using static NotIfc.SharedExtensions;
 using static NotIfc.ImportExtensions;
-using static Obtevia.ModelBundleExtensions;
-using static Obtevia.ModelBundle;
 
 namespace NotIfc.Ifc4x3Add2
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ImportDeepComparison = NotIfc.IfcDeepComparisons;
-using ImportIO = NotIfc.IfcIO;
 using Obtevia;
 
 namespace NotIfc.Ifc4x3Add2

@@ -2,11 +2,10 @@ using Obtevia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static ImportDeepComparison;
+using static NotIfc.ImportDeepComparison;
 using static ImportIO;
-using static NotIfc.Ifc4x3Add2.ImportExtensions;
-using static SharedDeepComparison;
-using static SharedExtensions;
+using static NotIfc.SharedDeepComparison;
+using static NotIfc.SharedExtensions;
 namespace NotIfc.Ifc4x3Add2
 {
     /// <summary>

@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4x3Add2
         {
             // The attribute order must match the parser's indices, with the GlobalId first.
             // Select-typed attributes are written through the database.
-            return $"{IfcId.ToIfcString()}= IFCSTRUCTURALLOADGROUP({global::ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(PredefinedType)},{ImportIO.ToIfcString(ActionType)},{ImportIO.ToIfcString(ActionSource)},{ImportIO.ToIfcString(Coefficient)},{ImportIO.SelectToIfcString(Purpose, Database)});";
+            return $"{IfcId.ToIfcString()}= IFCSTRUCTURALLOADGROUP({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(PredefinedType)},{ImportIO.ToIfcString(ActionType)},{ImportIO.ToIfcString(ActionSource)},{ImportIO.ToIfcString(Coefficient)},{ImportIO.SelectToIfcString(Purpose, Database)});";
         }
         public override IEnumerable<IfcId> ReferencedIfcIds()
         {

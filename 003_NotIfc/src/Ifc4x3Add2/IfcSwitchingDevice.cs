@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using ImportIO;
+using static ImportIO;
 using Obtevia;
 using NotIfc;
 

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using ImportIO;
+using static ImportIO;
 using Obtevia;
 using NotIfc;
 

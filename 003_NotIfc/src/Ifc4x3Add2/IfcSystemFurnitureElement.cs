@@ -3,10 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using ImportIO;
-using SharedIO;
-using ImportComparison;
-using SharedComparison;
+using static ImportIO;
 using static Obtevia.Messages;
 
 namespace NotIfc.Ifc4x3Add2

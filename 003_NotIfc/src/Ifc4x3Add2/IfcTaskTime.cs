@@ -2,8 +2,6 @@ using Obtevia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static NotIfc.Find;
-using static NotIfc.Ifc4x3Add2.SharedExtensions;
 
 namespace NotIfc.Ifc4x3Add2
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using NotNullReferenceTypes;
 
 namespace NotIfc.Ifc4x3Add2 {
     /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Obtevia;
-using NotNullReferenceTypes;
 
 namespace NotIfc.Ifc4x3Add2 {
     /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using Obtevia;
-using ObteviaExporterShared;
 
 namespace NotIfc.Ifc4x3Add2
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using Obtevia;
-using ObteviaExporterShared;
 
 namespace NotIfc.Ifc4x3Add2
 {

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Color = Obtevia.Color;
-using Entry = ImportInstruction.Entry;
 
 namespace NotIfc.Ifc4x3Add2
 {

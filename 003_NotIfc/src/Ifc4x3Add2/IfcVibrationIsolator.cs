@@ -2,8 +2,6 @@ using Obtevia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Color = Obtevia.Color;
-using Entry = ImportInstruction.Entry;
 
 namespace NotIfc.Ifc4x3Add2
 {

@@ -1,7 +1,7 @@
 using System;
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
 using Messages = Obtevia.Messages;
 

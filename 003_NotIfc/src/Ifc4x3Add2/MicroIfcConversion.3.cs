@@ -1,7 +1,5 @@
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.LightTable;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.TemporalTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
 
 namespace NotIfc.Ifc4x3Add2

@@ -1,10 +1,8 @@
 #pragma warning disable
 
-using Obtevia.Spatial.Double;
 using Obtevia.Units;
-using Obtevia.Ifc;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace NotIfc.Ifc4x3Add2
 {

@@ -1,9 +1,6 @@
 using NotIfc;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.Classifications;
-using Obtevia.MicroIfc.GenericValue;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.Ids;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
 
 namespace NotIfc.Ifc4x3Add2

@@ -4,7 +4,7 @@ using Obtevia;
 using Obtevia.Units;
 using System.Linq;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using System.Collections.ObjectModel;
 
 namespace NotIfc.Ifc4x3Add2

@@ -1,10 +1,9 @@
 using NotIfc.IfcCommon;
 using NotIfc2.NotIfc.IfcCommon;
 using Obtevia;
-using Obtevia.IFC.Entities;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.Units;
 using System;
 using System.Collections.Generic;

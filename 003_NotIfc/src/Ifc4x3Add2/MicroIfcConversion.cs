@@ -3,8 +3,8 @@ using System.Linq;
 using Obtevia;
 using Obtevia.Units;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
-using static MicroIfcTools;
+using static Obtevia.MicroIfc.PropertyTable;
+using static NotIfc.MicroIfcTools;
 
 namespace NotIfc.Ifc4x3Add2
 {

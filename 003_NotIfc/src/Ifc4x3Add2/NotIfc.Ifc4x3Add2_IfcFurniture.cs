@@ -1,7 +1,6 @@
 /// Generated code. Do not modify.
 using System.Linq;
 using Obtevia;
-using static NotIfc.ImportMessages;
 
 namespace NotIfc.Ifc4x3Add2
 {

@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Obtevia;
 using ImportIO = NotIfc.ImportExtensions;
-using SharedExtensions = NotIfc.IfcIdExtensions;
 
 namespace NotIfc.@Ifc4x3Add2
 {

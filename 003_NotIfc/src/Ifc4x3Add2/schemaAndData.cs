@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using NotIfc;
-using NotIfc.Ifc4x2;
-using NotIfc.Ifc4x3Add1;
 using NotIfc.Ifc4x3Add2;
 using Obtevia;
 

@@ -1,5 +1,4 @@
 using System;
-using NotIfc.IO;
 
 namespace NotIfc.IfcCommon
 {

@@ -164,7 +164,7 @@ public sealed class IfcElectricAppliance : IfcFlowTerminal
     /// </summary>
     public override string ToString() {
         return IfcId.ToIfcString() + "= IFCELECTRICAPPLIANCE("
-            + $"{global::ImportIO.ToIfcString(this.GlobalId)},"
+            + $"{(global::ImportIO.ToIfcString(this.GlobalId))},"
             + $"{ImportIO.ToIfcString(this.OwnerHistory)},"
             + $"{ImportIO.SelectToIfcString(this.Name, this.Database)},"
             + $"{ImportIO.SelectToIfcString(this.Description, this.Database)},"
