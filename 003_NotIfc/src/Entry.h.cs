@@ -11,7 +11,7 @@ namespace NotIfc
         /// token is not one of the markers and does not name a member. In that case the entry is
         /// still written out, marked Invalid and holding the enum's default value.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcActionSourceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcActionSourceTypeEnum> result)
         {
             // Tokens are taken with surrounding whitespace, so the whitespace is trimmed before
             // the marker checks. Without it, " $" would miss the Null check and fall through to
@@ -79,7 +79,7 @@ namespace NotIfc
         /// Same rules as the other readers. Null is checked before inheritance, and both are
         /// checked before the member parse, so a member name can never shadow a marker.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcActionTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcActionTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -123,7 +123,7 @@ namespace NotIfc
         /// <summary>
         /// Same marker handling as the readers above, including the ".." case.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcActuatorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcActuatorTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -165,7 +165,7 @@ namespace NotIfc
         /// This reader has no ".." branch, so an empty pair of dots trims to "" and comes back
         /// Invalid with a false result.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcAddressTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcAddressTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -202,7 +202,7 @@ namespace NotIfc
         /// <summary>
         /// This reader has no ".." branch, so ".." is rejected here rather than read as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcAheadOrBehind> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcAheadOrBehind> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -242,7 +242,7 @@ namespace NotIfc
         /// <summary>
         /// Same handling as the first reader, including ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcAirTerminalBoxTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcAirTerminalBoxTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -283,7 +283,7 @@ namespace NotIfc
         /// <summary>
         /// Same handling as the first reader, including ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcAirTerminalTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcAirTerminalTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -324,7 +324,7 @@ namespace NotIfc
         /// <summary>
         /// Same handling as the first reader, including ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcAirToAirHeatRecoveryTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcAirToAirHeatRecoveryTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -365,7 +365,7 @@ namespace NotIfc
         /// <summary>
         /// Same handling as the first reader, including ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcAlarmTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcAlarmTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -406,7 +406,7 @@ namespace NotIfc
         /// <summary>
         /// Same handling as the first reader, including ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcAnalysisModelTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcAnalysisModelTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -447,7 +447,7 @@ namespace NotIfc
         /// <summary>
         /// Same handling as the first reader, including ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcAnalysisTheoryTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcAnalysisTheoryTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -488,7 +488,7 @@ namespace NotIfc
         /// <summary>
         /// This reader has no ".." branch, so an empty pair of dots is reported as Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcArithmeticOperatorEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcArithmeticOperatorEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -526,7 +526,7 @@ namespace NotIfc
         /// <summary>
         /// Same handling as the first reader, including ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcAssemblyPlaceEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcAssemblyPlaceEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -567,7 +567,7 @@ namespace NotIfc
         /// <summary>
         /// Same handling as the first reader, including ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcBeamTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcBeamTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -608,7 +608,7 @@ namespace NotIfc
         /// <summary>
         /// This reader has no ".." branch, so an empty pair of dots is reported as Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcBenchmarkEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcBenchmarkEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -644,7 +644,7 @@ namespace NotIfc
         /// <summary>
         /// Same handling as the first reader, including ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcBoilerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcBoilerTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -685,7 +685,7 @@ namespace NotIfc
         /// <summary>
         /// This reader has no ".." branch, so an empty pair of dots is reported as Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcBooleanOperator> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcBooleanOperator> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

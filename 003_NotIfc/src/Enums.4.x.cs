@@ -20,7 +20,7 @@ namespace NotIfc {
 		/// Invalid state holding default(T). Every reader below in this file follows the same
 		/// steps, apart from the ".." branch, which some types lack.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcAirTerminalTypeEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcAirTerminalTypeEnum> result) {
 			// Trimming first lets padded tokens such as " $ " match the exact comparisons that
 			// follow. A null string throws here, because Trim is called on it, before any state is
 			// set.
@@ -52,7 +52,7 @@ namespace NotIfc {
 			// because the special tokens returned earlier.
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcAirToAirHeatRecoveryTypeEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcAirToAirHeatRecoveryTypeEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcAirToAirHeatRecoveryTypeEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcAirToAirHeatRecoveryTypeEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcAirToAirHeatRecoveryTypeEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcAirToAirHeatRecoveryTypeEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcAirToAirHeatRecoveryTypeEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcAirToAirHeatRecoveryTypeEnum.NULL); return true;}
@@ -64,7 +64,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcAirToAirHeatRecoveryTypeEnum>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcAlarmTypeEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcAlarmTypeEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcAlarmTypeEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcAlarmTypeEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcAlarmTypeEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcAlarmTypeEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcAlarmTypeEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcAlarmTypeEnum.NULL); return true;}
@@ -76,7 +76,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcAlarmTypeEnum>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcAnalysisModelTypeEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcAnalysisModelTypeEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcAnalysisModelTypeEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcAnalysisModelTypeEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcAnalysisModelTypeEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcAnalysisModelTypeEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcAnalysisModelTypeEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcAnalysisModelTypeEnum.NULL); return true;}
@@ -88,7 +88,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcAnalysisModelTypeEnum>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcAnalysisTheoryTypeEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcAnalysisTheoryTypeEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcAnalysisTheoryTypeEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcAnalysisTheoryTypeEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcAnalysisTheoryTypeEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcAnalysisTheoryTypeEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcAnalysisTheoryTypeEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcAnalysisTheoryTypeEnum.NULL); return true;}
@@ -100,7 +100,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcAnalysisTheoryTypeEnum>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcArithmeticOperatorEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcArithmeticOperatorEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcArithmeticOperatorEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcArithmeticOperatorEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcArithmeticOperatorEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcArithmeticOperatorEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcArithmeticOperatorEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcArithmeticOperatorEnum.NULL); return true;}
@@ -110,7 +110,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcArithmeticOperatorEnum>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcAssemblyPlaceEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcAssemblyPlaceEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcAssemblyPlaceEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcAssemblyPlaceEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcAssemblyPlaceEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcAssemblyPlaceEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcAssemblyPlaceEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcAssemblyPlaceEnum.NULL); return true;}
@@ -122,7 +122,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcAssemblyPlaceEnum>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcAudioVisualApplianceTypeEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcAudioVisualApplianceTypeEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcAudioVisualApplianceTypeEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcAudioVisualApplianceTypeEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcAudioVisualApplianceTypeEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcAudioVisualApplianceTypeEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcAudioVisualApplianceTypeEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcAudioVisualApplianceTypeEnum.NULL); return true;}
@@ -134,7 +134,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcAudioVisualApplianceTypeEnum>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcBeamTypeEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcBeamTypeEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcBeamTypeEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcBeamTypeEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcBeamTypeEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcBeamTypeEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcBeamTypeEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcBeamTypeEnum.NULL); return true;}
@@ -146,7 +146,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcBeamTypeEnum>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcBenchmarkEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcBenchmarkEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcBenchmarkEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcBenchmarkEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcBenchmarkEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcBenchmarkEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcBenchmarkEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcBenchmarkEnum.NULL); return true;}
@@ -156,7 +156,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcBenchmarkEnum>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcBoilerTypeEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcBoilerTypeEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcBoilerTypeEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcBoilerTypeEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcBoilerTypeEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcBoilerTypeEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcBoilerTypeEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcBoilerTypeEnum.NULL); return true;}
@@ -171,7 +171,7 @@ namespace NotIfc {
 		/// The writer handles NULL the same way as the types above, so a Value of NULL becomes "$".
 		/// </summary>
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcBooleanOperator> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcBooleanOperator.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcBooleanOperator> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcBooleanOperator> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcBooleanOperator>(DataEntry.Null, global::NotIfc.Ifc4.IfcBooleanOperator.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcBooleanOperator>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcBooleanOperator.NULL); return true;}
@@ -181,7 +181,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcBooleanOperator>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcBSplineCurveForm> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcBSplineCurveForm.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcBSplineCurveForm> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcBSplineCurveForm> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcBSplineCurveForm>(DataEntry.Null, global::NotIfc.Ifc4.IfcBSplineCurveForm.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcBSplineCurveForm>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcBSplineCurveForm.NULL); return true;}
@@ -191,7 +191,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcBSplineCurveForm>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcBSplineSurfaceForm> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcBSplineSurfaceForm.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcBSplineSurfaceForm> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcBSplineSurfaceForm> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcBSplineSurfaceForm>(DataEntry.Null, global::NotIfc.Ifc4.IfcBSplineSurfaceForm.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcBSplineSurfaceForm>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcBSplineSurfaceForm.NULL); return true;}
@@ -201,7 +201,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcBSplineSurfaceForm>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcBuildingElementPartTypeEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcBuildingElementPartTypeEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcBuildingElementPartTypeEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcBuildingElementPartTypeEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcBuildingElementPartTypeEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcBuildingElementPartTypeEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcBuildingElementPartTypeEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcBuildingElementPartTypeEnum.NULL); return true;}
@@ -216,7 +216,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcBuildingElementPartTypeEnum>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcBuildingElementProxyTypeEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcBuildingElementProxyTypeEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcBuildingElementProxyTypeEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcBuildingElementProxyTypeEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcBuildingElementProxyTypeEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcBuildingElementProxyTypeEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcBuildingElementProxyTypeEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcBuildingElementProxyTypeEnum.NULL); return true;}
@@ -230,7 +230,7 @@ namespace NotIfc {
 			result = new Entry<global::NotIfc.Ifc4.IfcBuildingElementProxyTypeEnum>(tryEnum ? DataEntry.Value : DataEntry.Invalid, resultEnum);
 			return tryEnum;}
 		public static string ToIfcString(this Entry<global::NotIfc.Ifc4.IfcBuildingSystemTypeEnum> data) {switch (data.Data) {case DataEntry.Null : return "$"; case DataEntry.Inheritance : return "*"; case DataEntry.Value : if (data.Value != global::NotIfc.Ifc4.IfcBuildingSystemTypeEnum.NULL) return $"." + data.Value.ToString() +"."; return "$"; default: return "ERROR"; }}
-		public static bool TryFromIfcString(string data, out Entry<global::NotIfc.Ifc4.IfcBuildingSystemTypeEnum> result) {
+		public static bool TryFromIfcString(this string data, out Entry<global::NotIfc.Ifc4.IfcBuildingSystemTypeEnum> result) {
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<global::NotIfc.Ifc4.IfcBuildingSystemTypeEnum>(DataEntry.Null, global::NotIfc.Ifc4.IfcBuildingSystemTypeEnum.NULL); return true;}
 			if (data == "*") { result = new Entry<global::NotIfc.Ifc4.IfcBuildingSystemTypeEnum>(DataEntry.Inheritance, global::NotIfc.Ifc4.IfcBuildingSystemTypeEnum.NULL); return true;}

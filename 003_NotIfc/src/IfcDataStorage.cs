@@ -6,12 +6,6 @@ using System.Linq;
 
 namespace NotIfc
 {
-    public enum BucketVersion : byte
-    {
-        ReadOnly = 0, ServerCompressable, ClientEditable, FileRead,
-    }
-
-
     // shared functions in IfcDataStorageWrite and IfcDataStorageRead
     public abstract class IfcDataStorage : IEquatable<IfcDataStorage>
     {

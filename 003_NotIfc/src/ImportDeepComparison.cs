@@ -12,7 +12,7 @@ namespace NotIfc
     /// </summary>
     internal static class ImportDeepComparison
     {
-        public static bool DeepEquals(IfcDataStorage dbLeft, Entry<IfcId> left, Dictionary<IfcId, List<IfcId>> leftAddOns, IfcDataStorage dbRight, Entry<IfcId> right, Dictionary<IfcId, List<IfcId>> rightAddOns)
+        public static bool DeepEquals(this IfcDataStorage dbLeft, Entry<IfcId> left, Dictionary<IfcId, List<IfcId>> leftAddOns, IfcDataStorage dbRight, Entry<IfcId> right, Dictionary<IfcId, List<IfcId>> rightAddOns)
         {
             // Different states never match; two equal non-value states match without looking at
             // Value.
@@ -21,21 +21,21 @@ namespace NotIfc
             return SharedDeepComparison.DeepEquals(dbLeft.GetObject(left.Value), leftAddOns, dbRight.GetObject(right.Value), rightAddOns, false);
         }
 
-        public static bool DeepEquals(IfcDataStorage dbLeft, Entry<ReadOnlyCollection<IfcId>> left, Dictionary<IfcId, List<IfcId>> leftAddOns, IfcDataStorage dbRight, Entry<ReadOnlyCollection<IfcId>> right, Dictionary<IfcId, List<IfcId>> rightAddOns)
+        public static bool DeepEquals(this IfcDataStorage dbLeft, Entry<ReadOnlyCollection<IfcId>> left, Dictionary<IfcId, List<IfcId>> leftAddOns, IfcDataStorage dbRight, Entry<ReadOnlyCollection<IfcId>> right, Dictionary<IfcId, List<IfcId>> rightAddOns)
         {
             if (left.Data != right.Data) return false;
             if (left.Data != DataEntry.Value) return true;
             return SharedDeepComparison.DeepEquals(dbLeft, left.Value, leftAddOns, dbRight, right.Value, rightAddOns, false);
         }
 
-        public static bool DeepEquals(IfcDataStorage dbLeft, Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> left, Dictionary<IfcId, List<IfcId>> leftAddOns, IfcDataStorage dbRight, Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> right, Dictionary<IfcId, List<IfcId>> rightAddOns)
+        public static bool DeepEquals(this IfcDataStorage dbLeft, Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> left, Dictionary<IfcId, List<IfcId>> leftAddOns, IfcDataStorage dbRight, Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> right, Dictionary<IfcId, List<IfcId>> rightAddOns)
         {
             if (left.Data != right.Data) return false;
             if (left.Data != DataEntry.Value) return true;
             return DeepEquals(dbLeft, left.Value, leftAddOns, dbRight, right.Value, rightAddOns);
         }
 
-        public static bool DeepEqualsExpressSet(IfcDataStorage dbLeft, Entry<ReadOnlyCollection<IfcId>> left, Dictionary<IfcId, List<IfcId>> leftAddOns, IfcDataStorage dbRight, Entry<ReadOnlyCollection<IfcId>> right, Dictionary<IfcId, List<IfcId>> rightAddOns)
+        public static bool DeepEqualsExpressSet(this IfcDataStorage dbLeft, Entry<ReadOnlyCollection<IfcId>> left, Dictionary<IfcId, List<IfcId>> leftAddOns, IfcDataStorage dbRight, Entry<ReadOnlyCollection<IfcId>> right, Dictionary<IfcId, List<IfcId>> rightAddOns)
         {
             if (left.Data != right.Data) return false;
             if (left.Data != DataEntry.Value) return true;

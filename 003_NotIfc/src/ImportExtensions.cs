@@ -13,56 +13,56 @@ namespace NotIfc
     internal static class ImportExtensions
     {
 
-        public static bool ContentEquals(Entry<ReadOnlyCollection<double>> left, Entry<ReadOnlyCollection<double>> right)
+        public static bool ContentEquals(this Entry<ReadOnlyCollection<double>> left, Entry<ReadOnlyCollection<double>> right)
         {
             if (left.Data != right.Data) return false;
             if (left.Data != DataEntry.Value) return true;
             return SharedExtensions.ContentEquals(left.Value, right.Value);
         }
 
-        public static bool ContentEquals(Entry<ReadOnlyCollection<int>> left, Entry<ReadOnlyCollection<int>> right)
+        public static bool ContentEquals(this Entry<ReadOnlyCollection<int>> left, Entry<ReadOnlyCollection<int>> right)
         {
             if (left.Data != right.Data) return false;
             if (left.Data != DataEntry.Value) return true;
             return SharedExtensions.ContentEquals(left.Value, right.Value);
         }
 
-        public static bool ContentEqualsExpressSet(Entry<ReadOnlyCollection<int>> left, Entry<ReadOnlyCollection<int>> right)
+        public static bool ContentEqualsExpressSet(this Entry<ReadOnlyCollection<int>> left, Entry<ReadOnlyCollection<int>> right)
         {
             if (left.Data != right.Data) return false;
             if (left.Data != DataEntry.Value) return true;
             return SharedExtensions.ContentEqualsExpressSet(left.Value, right.Value);
         }
 
-        public static bool ContentEquals(Entry<ReadOnlyCollection<IfcId>> left, Entry<ReadOnlyCollection<IfcId>> right)
+        public static bool ContentEquals(this Entry<ReadOnlyCollection<IfcId>> left, Entry<ReadOnlyCollection<IfcId>> right)
         {
             if (left.Data != right.Data) return false;
             if (left.Data != DataEntry.Value) return true;
             return SharedExtensions.ContentEquals(left.Value, right.Value);
         }
 
-        public static bool ContentEqualsExpressSet(Entry<ReadOnlyCollection<IfcId>> left, Entry<ReadOnlyCollection<IfcId>> right)
+        public static bool ContentEqualsExpressSet(this Entry<ReadOnlyCollection<IfcId>> left, Entry<ReadOnlyCollection<IfcId>> right)
         {
             if (left.Data != right.Data) return false;
             if (left.Data != DataEntry.Value) return true;
             return SharedExtensions.ContentEqualsExpressSet(left.Value, right.Value);
         }
 
-        public static bool ContentEquals(Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> left, Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> right)
+        public static bool ContentEquals(this Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> left, Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> right)
         {
             if (left.Data != right.Data) return false;
             if (left.Data != DataEntry.Value) return true;
             return SharedExtensions.ContentEquals(left.Value, right.Value);
         }
 
-        public static bool ContentEquals(Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> left, Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> right)
+        public static bool ContentEquals(this Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> left, Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> right)
         {
             if (left.Data != right.Data) return false;
             if (left.Data != DataEntry.Value) return true;
             return SharedExtensions.ContentEquals(left.Value, right.Value);
         }
 
-        public static bool ContentEquals(Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> left, Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> right)
+        public static bool ContentEquals(this Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> left, Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> right)
         {
             if (left.Data != right.Data) return false;
             if (left.Data != DataEntry.Value) return true;

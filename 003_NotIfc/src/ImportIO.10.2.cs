@@ -8,7 +8,7 @@ namespace NotIfc
         /// <summary>
         /// Turns one window style operation token into an entry. Only unknown names return false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcWindowStyleOperationEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcWindowStyleOperationEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a token; returns false and an Invalid entry for unknown names.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcEventTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcEventTypeEnum> result)
         {
             data = data.Trim();
             // "$" and "INLINE(-1)" both give a Null entry.

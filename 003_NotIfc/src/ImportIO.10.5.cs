@@ -8,7 +8,7 @@ namespace NotIfc
 		/// Reads one shading device type token. "$" and "INLINE(-1)" mean null, "*" means
 		/// inherited, and ".." means NOTDEFINED.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcShadingDeviceTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcShadingDeviceTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<NotIfc.Ifc4x3Add2.IfcShadingDeviceTypeEnum>(DataEntry.Null, NotIfc.Ifc4x3Add2.IfcShadingDeviceTypeEnum.NULL); return true; }

@@ -6,7 +6,7 @@ namespace NotIfc
 		/// Same marker order as the other readers: "$" or "INLINE(-1)", then "*", then "..", then a
 		/// name lookup.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcHeatExchangerTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcHeatExchangerTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcHeatExchangerTypeEnum>(DataEntry.Null, Ifc2x3.IfcHeatExchangerTypeEnum.NULL); return true; }

@@ -9,7 +9,7 @@ namespace NotIfc
         /// Turns one work control token into an entry and returns false only for names that are not
         /// members.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcWorkControlTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcWorkControlTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

@@ -8,7 +8,7 @@ namespace NotIfc
         /// Returns true for markers and known names; otherwise the entry is Invalid and false is
         /// returned.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcExternalSpatialElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcExternalSpatialElementTypeEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" counts as a null value just like "$".

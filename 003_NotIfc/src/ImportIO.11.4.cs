@@ -10,7 +10,7 @@ namespace NotIfc
         /// Turns a token into an entry. The return value is true for null, inherited and value
         /// tokens. The input must be non-null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcEvaporativeCoolerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcEvaporativeCoolerTypeEnum> result)
         {
             data = data.Trim();
             // Both null spellings give a Null entry holding NULL.

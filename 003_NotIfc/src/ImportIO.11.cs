@@ -5,7 +5,7 @@ namespace NotIfc
 		/// <summary>
 		/// Whitespace is trimmed before the marker checks, so padded markers are still recognised.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcHumidifierTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcHumidifierTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcHumidifierTypeEnum>(DataEntry.Null, Ifc2x3.IfcHumidifierTypeEnum.NULL); return true; }

@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Reads one token; unknown names give Invalid and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcFanTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcFanTypeEnum> result)
         {
             data = data.Trim();
             // Both "$" and "INLINE(-1)" mean no value.

@@ -10,7 +10,7 @@ namespace NotIfc
         /// Reads one token. It returns false only for Invalid. Null input throws, because Trim is
         /// called on it.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcEvaporatorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcEvaporatorTypeEnum> result)
         {
             data = data.Trim();
             // "$" and "INLINE(-1)" both produce null.

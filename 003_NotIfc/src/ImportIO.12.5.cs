@@ -8,7 +8,7 @@ namespace NotIfc
 		/// Reads one sign type token. "$" and "INLINE(-1)" mean null, "*" means inherited, and ".."
 		/// means NOTDEFINED.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcSignTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcSignTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<NotIfc.Ifc4x3Add2.IfcSignTypeEnum>(DataEntry.Null, NotIfc.Ifc4x3Add2.IfcSignTypeEnum.NULL); return true; }

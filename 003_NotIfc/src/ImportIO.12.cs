@@ -6,7 +6,7 @@ namespace NotIfc
 		/// Parses the internal or external option. ".." maps to NOTDEFINED and is tagged as a
 		/// Value, not as Null.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcInternalOrExternalEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcInternalOrExternalEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcInternalOrExternalEnum>(DataEntry.Null, Ifc2x3.IfcInternalOrExternalEnum.NULL); return true; }

@@ -9,7 +9,7 @@ namespace NotIfc
         /// Turns one action request token into an entry. The null and inherit markers come before
         /// the name lookup.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcActionRequestTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcActionRequestTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a token to an entry; failure gives Invalid and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcFastenerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcFastenerTypeEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" is treated as null alongside "$".

@@ -10,7 +10,7 @@ namespace NotIfc
         /// Parses a token into an entry. Null and inherited tokens also return true. The input must
         /// not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcEventTriggerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcEventTriggerTypeEnum> result)
         {
             data = data.Trim();
             // Either spelling of null stores the NULL member.

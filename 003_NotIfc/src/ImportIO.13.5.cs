@@ -8,7 +8,7 @@ namespace NotIfc
 		/// Reads one simple property template type token. There is no ".." shortcut here, so ".."
 		/// becomes Invalid.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcSimplePropertyTemplateTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcSimplePropertyTemplateTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<NotIfc.Ifc4x3Add2.IfcSimplePropertyTemplateTypeEnum>(DataEntry.Null, NotIfc.Ifc4x3Add2.IfcSimplePropertyTemplateTypeEnum.NULL); return true; }

@@ -6,7 +6,7 @@ namespace NotIfc
 		/// A false return still yields an entry, tagged Invalid, so callers must check the tag or
 		/// the return value.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcInventoryTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcInventoryTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcInventoryTypeEnum>(DataEntry.Null, Ifc2x3.IfcInventoryTypeEnum.NULL); return true; }

@@ -9,7 +9,7 @@ namespace NotIfc
         /// Turns one action source token into an entry and returns false only when the name is not
         /// a member.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcActionSourceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcActionSourceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

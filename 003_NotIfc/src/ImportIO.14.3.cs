@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Returns true for markers and known names; other text gives Invalid and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcFilterTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcFilterTypeEnum> result)
         {
             data = data.Trim();
             // "$" and "INLINE(-1)" both give a Null entry.

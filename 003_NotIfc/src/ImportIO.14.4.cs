@@ -10,7 +10,7 @@ namespace NotIfc
         /// Reads one token. This returns false only when the result is Invalid. The input must be
         /// non-null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcEventTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcEventTypeEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" is accepted as null alongside "$".

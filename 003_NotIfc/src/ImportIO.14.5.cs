@@ -7,7 +7,7 @@ namespace NotIfc
 		/// <summary>
 		/// Reads one SI prefix token. There is no ".." shortcut here, so ".." becomes Invalid.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcSIPrefix> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcSIPrefix> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<NotIfc.Ifc4x3Add2.IfcSIPrefix>(DataEntry.Null, NotIfc.Ifc4x3Add2.IfcSIPrefix.NULL); return true; }

@@ -5,7 +5,7 @@ namespace NotIfc
 		/// <summary>
 		/// The marker strings are matched exactly and case-sensitively after trimming.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcJunctionBoxTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcJunctionBoxTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcJunctionBoxTypeEnum>(DataEntry.Null, Ifc2x3.IfcJunctionBoxTypeEnum.NULL); return true; }

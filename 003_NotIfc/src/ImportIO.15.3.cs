@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Reads one token; unknown names produce an Invalid entry and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcFireSuppressionTerminalTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcFireSuppressionTerminalTypeEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" is read as a null value, like "$".

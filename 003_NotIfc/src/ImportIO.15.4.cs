@@ -10,7 +10,7 @@ namespace NotIfc
         /// Converts one token into an entry. It returns true for null, inherited and value tokens.
         /// Passing null throws, because Trim is called on it.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcExternalSpatialElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcExternalSpatialElementTypeEnum> result)
         {
             data = data.Trim();
             // Both "$" and "INLINE(-1)" are read as null and store the NULL member.

@@ -6,7 +6,7 @@ namespace NotIfc
 		/// Reads a lamp type. A name parses only when it matches a member of IfcLampTypeEnum
 		/// exactly.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcLampTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcLampTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcLampTypeEnum>(DataEntry.Null, Ifc2x3.IfcLampTypeEnum.NULL); return true; }

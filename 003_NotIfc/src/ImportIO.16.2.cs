@@ -9,7 +9,7 @@ namespace NotIfc
         /// Turns one actuator type token into an entry. The null and inherit markers are checked
         /// first.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcActuatorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcActuatorTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a token; false with an Invalid entry when no member matches.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcFlowDirectionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcFlowDirectionEnum> result)
         {
             data = data.Trim();
             // Both "$" and "INLINE(-1)" mean no value.

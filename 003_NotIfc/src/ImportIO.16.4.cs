@@ -10,7 +10,7 @@ namespace NotIfc
         /// Parses one token into an entry. It returns false only for Invalid. The input must not be
         /// null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcFacilityPartCommonTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcFacilityPartCommonTypeEnum> result)
         {
             data = data.Trim();
             // Two spellings of null are accepted, and both store the NULL member.

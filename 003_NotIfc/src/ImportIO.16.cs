@@ -5,7 +5,7 @@ namespace NotIfc
 		/// <summary>
 		/// This reader has no ".." shortcut, so ".." ends up as an Invalid entry.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcLayerSetDirectionEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcLayerSetDirectionEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcLayerSetDirectionEnum>(DataEntry.Null, Ifc2x3.IfcLayerSetDirectionEnum.NULL); return true; }

@@ -9,7 +9,7 @@ namespace NotIfc
         /// Turns one address type token into an entry. This type has no ".." case, so ".." trims to
         /// an empty name and gives Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcAddressTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcAddressTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

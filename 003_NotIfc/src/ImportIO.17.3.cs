@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Returns true for markers and member names; otherwise Invalid and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcFlowInstrumentTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcFlowInstrumentTypeEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" counts as null, the same as "$".

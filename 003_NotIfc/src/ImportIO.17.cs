@@ -6,7 +6,7 @@ namespace NotIfc
 		/// Reads a distribution curve option. Only the reader is defined for this type here, so no
 		/// ToIfcString overload exists for it in this file.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcLightDistributionCurveEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcLightDistributionCurveEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcLightDistributionCurveEnum>(DataEntry.Null, Ifc2x3.IfcLightDistributionCurveEnum.NULL); return true; }

@@ -8,7 +8,7 @@ namespace NotIfc
         /// <summary>
         /// Turns one air terminal box token into an entry. This type has only a reader here.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcAirTerminalBoxTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcAirTerminalBoxTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Reads one token; unknown names give an Invalid entry and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcFlowMeterTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcFlowMeterTypeEnum> result)
         {
             data = data.Trim();
             // "$" and "INLINE(-1)" both yield a Null entry.

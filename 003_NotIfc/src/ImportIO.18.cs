@@ -7,7 +7,7 @@ namespace NotIfc
 		/// ".." to NOTDEFINED, then parses ".NAME." by name. Returns false and an Invalid entry
 		/// when the name is unknown.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcFilterTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcFilterTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcFilterTypeEnum>(DataEntry.Null, Ifc2x3.IfcFilterTypeEnum.NULL); return true; }

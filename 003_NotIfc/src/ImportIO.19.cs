@@ -47,7 +47,7 @@ public static partial class ImportIO
     /// accepts. It returns false only when parsing fails, and the entry is then marked Invalid. A
     /// null string throws at the Trim call rather than returning false.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcLightEmissionSourceEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcLightEmissionSourceEnum> result)
     {
         // Whitespace is trimmed before the marker checks, so " $ " is treated as unset and " * "
         // as inherited. Without this, padded markers would go on to Enum.TryParse and come back
@@ -120,7 +120,7 @@ public static partial class ImportIO
     /// Same parsing rules as the other readers, including ".." mapping to NOTDEFINED and an Invalid
     /// entry whose value is the zero member on failure.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcLightFixtureTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcLightFixtureTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -173,7 +173,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same parsing rules as the other readers. ".." yields a Value of NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcLoadGroupTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcLoadGroupTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -227,7 +227,7 @@ public static partial class ImportIO
     /// Unlike most readers here, this one has no ".." case. ".." is trimmed to an empty string,
     /// Enum.TryParse fails, and the result is Invalid with a false return.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcLogicalOperatorEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcLogicalOperatorEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -277,7 +277,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same parsing rules as the other readers, with ".." mapping to NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcMemberTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcMemberTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -330,7 +330,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same parsing rules as the other readers, with ".." mapping to NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcMotorConnectionTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcMotorConnectionTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -384,7 +384,7 @@ public static partial class ImportIO
     /// Like the logical-operator reader, this has no ".." case. ".." therefore ends up Invalid, and
     /// the method returns false.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcNullStyle> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcNullStyle> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -429,7 +429,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same parsing rules as the other readers, with ".." mapping to NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcObjectiveEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcObjectiveEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -482,7 +482,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same parsing rules as the other readers, with ".." mapping to NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcObjectTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcObjectTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -535,7 +535,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same parsing rules as the other readers, with ".." mapping to NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcOccupantTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcOccupantTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -588,7 +588,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same parsing rules as the other readers, with ".." mapping to NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcOutletTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcOutletTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -641,7 +641,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same parsing rules as the other readers, with ".." mapping to NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcPermeableCoveringOperationEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcPermeableCoveringOperationEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -694,7 +694,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same parsing rules as the other readers, with ".." mapping to NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcPhysicalOrVirtualEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcPhysicalOrVirtualEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -747,7 +747,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same parsing rules as the other readers, with ".." mapping to NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcPileConstructionEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcPileConstructionEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -800,7 +800,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same parsing rules as the other readers, with ".." mapping to NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcPileTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcPileTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -853,7 +853,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same parsing rules as the other readers, with ".." mapping to NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcPipeFittingTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcPipeFittingTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -907,7 +907,7 @@ public static partial class ImportIO
     /// Same parsing rules as the other readers, with ".." mapping to NOTDEFINED. A null string
     /// throws at Trim.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcPipeSegmentTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcPipeSegmentTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")

@@ -6,7 +6,7 @@ namespace NotIfc
 		/// Reads one coded option. Surrounding whitespace is removed first, so " $ " still counts
 		/// as the Null marker.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcFireSuppressionTerminalTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcFireSuppressionTerminalTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcFireSuppressionTerminalTypeEnum>(DataEntry.Null, Ifc2x3.IfcFireSuppressionTerminalTypeEnum.NULL); return true; }

@@ -8,7 +8,7 @@ namespace NotIfc
         /// Reads one attribute token; returns false and marks the entry Invalid when the text names
         /// no member.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcElectricMotorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcElectricMotorTypeEnum> result)
         {
             // Surrounding spaces are dropped first so the marker comparisons below match exactly.
             data = data.Trim();

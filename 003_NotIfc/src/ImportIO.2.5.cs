@@ -10,7 +10,7 @@ namespace NotIfc
         /// Parses one file token. This returns true only for a real value, but null and inherited
         /// tokens also return true. The input must not be null, because Trim is called on it.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcElectricDistributionBoardTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcElectricDistributionBoardTypeEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" is read the same way as "$", so both give a null entry holding the NULL

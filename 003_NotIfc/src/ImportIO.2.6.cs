@@ -8,7 +8,7 @@ namespace NotIfc
 		/// Reads one road part type token. "$" and "INLINE(-1)" both mean null, "*" means
 		/// inherited, and ".." means NOTDEFINED.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcRoadPartTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcRoadPartTypeEnum> result)
 		{
 			// Leading and trailing whitespace is dropped first, so " $ " is still read as null.
 			data = data.Trim();

@@ -9,7 +9,7 @@ namespace NotIfc
 		/// first Trim, before any token is checked. The return value is true for null, inherited
 		/// and set entries, and false only when the text names no member.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcDuctSilencerTypeEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcDuctSilencerTypeEnum> result)
 		{
 			// Trimming first lets padded tokens such as " $ " or " .X. " match the exact
 			// comparisons below.
@@ -73,7 +73,7 @@ namespace NotIfc
 		/// Same token rules as the duct silencer reader: "$" or "INLINE(-1)" give null, "*" gives
 		/// inherited, ".." gives NOTDEFINED, and anything else goes through Enum.TryParse.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcElectricApplianceTypeEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcElectricApplianceTypeEnum> result)
 		{
 			data = data.Trim ();
 
@@ -118,7 +118,7 @@ namespace NotIfc
 		/// Same token rules as the duct silencer reader. Numeric text parses even when it names no
 		/// member.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcElectricCurrentEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcElectricCurrentEnum> result)
 		{
 			data = data.Trim ();
 
@@ -162,7 +162,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same token rules as the duct silencer reader. Null input throws at Trim.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcElectricDistributionPointFunctionEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcElectricDistributionPointFunctionEnum> result)
 		{
 			data = data.Trim ();
 
@@ -206,7 +206,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same token rules as the duct silencer reader.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcElectricFlowStorageDeviceTypeEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcElectricFlowStorageDeviceTypeEnum> result)
 		{
 			data = data.Trim ();
 
@@ -250,7 +250,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same token rules as the duct silencer reader.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcElectricGeneratorTypeEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcElectricGeneratorTypeEnum> result)
 		{
 			data = data.Trim ();
 
@@ -294,7 +294,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same token rules as the duct silencer reader.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcElectricHeaterTypeEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcElectricHeaterTypeEnum> result)
 		{
 			data = data.Trim ();
 
@@ -338,7 +338,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same token rules as the duct silencer reader.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcElectricMotorTypeEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcElectricMotorTypeEnum> result)
 		{
 			data = data.Trim ();
 
@@ -382,7 +382,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same token rules as the duct silencer reader.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcElectricTimeControlTypeEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcElectricTimeControlTypeEnum> result)
 		{
 			data = data.Trim ();
 
@@ -426,7 +426,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same token rules as the duct silencer reader.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcElementAssemblyTypeEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcElementAssemblyTypeEnum> result)
 		{
 			data = data.Trim ();
 
@@ -471,7 +471,7 @@ namespace NotIfc
 		/// Unlike the other readers in this class, this one has no ".." case. An empty ".." goes on
 		/// to Enum.TryParse with the dots trimmed away and does not become NOTDEFINED.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcElementCompositionEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcElementCompositionEnum> result)
 		{
 			data = data.Trim ();
 
@@ -512,7 +512,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same token rules as the duct silencer reader, ".." case included.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcEnergySequenceEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcEnergySequenceEnum> result)
 		{
 			data = data.Trim ();
 
@@ -556,7 +556,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same token rules as the duct silencer reader.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcEnvironmentalImpactCategoryEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcEnvironmentalImpactCategoryEnum> result)
 		{
 			data = data.Trim ();
 
@@ -600,7 +600,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same token rules as the duct silencer reader.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcEvaporativeCoolerTypeEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcEvaporativeCoolerTypeEnum> result)
 		{
 			data = data.Trim ();
 
@@ -644,7 +644,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same token rules as the duct silencer reader.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcEvaporatorTypeEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcEvaporatorTypeEnum> result)
 		{
 			data = data.Trim ();
 
@@ -689,7 +689,7 @@ namespace NotIfc
 		/// Same token rules as the duct silencer reader. Comparisons are exact and case-sensitive
 		/// after trimming.
 		/// </summary>
-		public static bool TryFromIfcString (string data, out Entry<Ifc2x3.IfcFanTypeEnum> result)
+		public static bool TryFromIfcString (this string data, out Entry<Ifc2x3.IfcFanTypeEnum> result)
 		{
 			data = data.Trim ();
 

@@ -31,7 +31,7 @@ namespace NotIfc
         /// empty enumeration and any string Enum.TryParse accepts, and false only when the entry is
         /// marked Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPlateTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPlateTypeEnum> result)
         {
             // The input must not be null, because Trim is called on it first. Surrounding
             // whitespace is dropped before any marker comparison, so " $ " still counts as null.
@@ -90,7 +90,7 @@ namespace NotIfc
         /// Parses a procedure-type token. An empty enumeration ".." maps to NOTDEFINED, and a
         /// failed parse returns false with the Invalid flag set.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProcedureTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProcedureTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -127,7 +127,7 @@ namespace NotIfc
         /// Parses a profile-type token. Only "$", "INLINE(-1)" and "*" are treated as markers here,
         /// and everything else goes to Enum.TryParse.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProfileTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProfileTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -162,7 +162,7 @@ namespace NotIfc
         /// Parses a projected-or-true-length token. Only the null and inheritance markers are
         /// special-cased, and all other input goes to Enum.TryParse.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProjectedOrTrueLengthEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProjectedOrTrueLengthEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -195,7 +195,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a project-order-record token. The empty enumeration maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProjectOrderRecordTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProjectOrderRecordTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -231,7 +231,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a project-order-type token. The empty enumeration maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProjectOrderTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProjectOrderTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -267,7 +267,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a property-source token. Only the null and inheritance markers are special-cased.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPropertySourceEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPropertySourceEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -300,7 +300,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a protective-device token. The empty enumeration maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProtectiveDeviceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProtectiveDeviceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -336,7 +336,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a pump-type token. The empty enumeration maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPumpTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPumpTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -372,7 +372,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a railing-type token. The empty enumeration maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcRailingTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcRailingTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -408,7 +408,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a ramp-flight token. The empty enumeration maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcRampFlightTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcRampFlightTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -444,7 +444,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a ramp-type token. The empty enumeration maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcRampTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcRampTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -480,7 +480,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a reflectance-method token. The empty enumeration maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcReflectanceMethodEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcReflectanceMethodEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -516,7 +516,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a reinforcing-bar-role token. The empty enumeration maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcReinforcingBarRoleEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcReinforcingBarRoleEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -553,7 +553,7 @@ namespace NotIfc
         /// Parses a reinforcing-bar-surface token. Only the null and inheritance markers are
         /// special-cased.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcReinforcingBarSurfaceEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcReinforcingBarSurfaceEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -586,7 +586,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a resource-consumption token. The empty enumeration maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcResourceConsumptionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcResourceConsumptionEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -623,7 +623,7 @@ namespace NotIfc
         /// Parses a rib-plate-direction token. Only the null and inheritance markers are
         /// special-cased.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcRibPlateDirectionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcRibPlateDirectionEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

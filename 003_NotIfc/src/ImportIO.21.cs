@@ -11,7 +11,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcRoleEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcRoleEnum> result)
     {
       // Trimming first lets padded tokens such as " $ " or " .USERDEFINED. " hit the exact-match
       // checks below. A null string throws here, before any check, so callers must pass a non-null
@@ -79,7 +79,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcRoofTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcRoofTypeEnum> result)
     {
       // Trimming first lets padded tokens reach the exact-match checks. A null string throws here.
       data = data.Trim();
@@ -143,7 +143,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSanitaryTerminalTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSanitaryTerminalTypeEnum> result)
     {
       // A null string throws here. Surrounding whitespace is dropped before matching.
       data = data.Trim();
@@ -204,7 +204,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSectionTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSectionTypeEnum> result)
     {
       // A null string throws here. Whitespace is trimmed so padded tokens still match.
       data = data.Trim();
@@ -255,7 +255,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSensorTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSensorTypeEnum> result)
     {
       // A null string throws here. Padding is removed before matching.
       data = data.Trim();
@@ -315,7 +315,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSequenceEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSequenceEnum> result)
     {
       // A null string throws here. Whitespace is trimmed first.
       data = data.Trim();
@@ -375,7 +375,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcServiceLifeFactorTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcServiceLifeFactorTypeEnum> result)
     {
       // A null string throws here. Padded tokens are trimmed before the checks.
       data = data.Trim();
@@ -435,7 +435,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcServiceLifeTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcServiceLifeTypeEnum> result)
     {
       // A null string throws here. Whitespace is dropped before matching.
       data = data.Trim();
@@ -486,7 +486,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSIPrefix> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSIPrefix> result)
     {
       // A null string throws here. The token is trimmed before the exact matches.
       data = data.Trim();
@@ -537,7 +537,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSIUnitName> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSIUnitName> result)
     {
       // A null string throws here. Whitespace is trimmed first.
       data = data.Trim();
@@ -587,7 +587,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSlabTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSlabTypeEnum> result)
     {
       // A null string throws here. Padded tokens are trimmed before matching.
       data = data.Trim();
@@ -647,7 +647,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSoundScaleEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSoundScaleEnum> result)
     {
       // A null string throws here. Whitespace is trimmed first.
       data = data.Trim();
@@ -706,7 +706,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSpaceHeaterTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSpaceHeaterTypeEnum> result)
     {
       // A null string throws here. The token is trimmed before matching.
       data = data.Trim();
@@ -765,7 +765,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSpaceTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSpaceTypeEnum> result)
     {
       // A null string throws here. Whitespace is trimmed first.
       data = data.Trim();
@@ -824,7 +824,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcStackTerminalTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcStackTerminalTypeEnum> result)
     {
       // A null string throws here. Padding is trimmed first.
       data = data.Trim();
@@ -883,7 +883,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcStairFlightTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcStairFlightTypeEnum> result)
     {
       // A null string throws here. Whitespace is trimmed first.
       data = data.Trim();
@@ -942,7 +942,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcStairTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcStairTypeEnum> result)
     {
       // A null string throws here. The token is trimmed before matching.
       data = data.Trim();
@@ -1001,7 +1001,7 @@ namespace NotIfc
     /// <param name="result">Entry of the given type.</param>
     /// <returns>Returns <code>true</code> if the base does not contain any violations
     /// of the simple data type rules.</returns>
-    public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcStateEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcStateEnum> result)
     {
       // A null string throws here. Whitespace is trimmed first.
       data = data.Trim();

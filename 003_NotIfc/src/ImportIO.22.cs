@@ -50,7 +50,7 @@ namespace NotIfc
 			/// Returns true for null, inherited, ".." and any name Enum.TryParse accepts. Only
 			/// unparseable text gives false with an Invalid entry.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcStructuralCurveTypeEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcStructuralCurveTypeEnum> result)
 			{
 				// data must not be null, because Trim would throw. Trimming first lets padded
 				// tokens such as " $ " match the exact comparisons below.
@@ -126,7 +126,7 @@ namespace NotIfc
 			/// This follows the same rules as the structural curve parser. Trimming comes first,
 			/// "$" and "INLINE(-1)" mean Null, "*" means Inheritance, and ".." means NOTDEFINED.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcStructuralSurfaceTypeEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcStructuralSurfaceTypeEnum> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -183,7 +183,7 @@ namespace NotIfc
 			/// IfcSurfaceSide has no ".." branch, so ".." reaches the parse below as an empty name,
 			/// fails, and comes back as Invalid rather than NOTDEFINED.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSurfaceSide> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSurfaceSide> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -237,7 +237,7 @@ namespace NotIfc
 			/// The check order matters: the exact tokens are tested before the dot-trim parse,
 			/// because trimming ".." would leave an empty name that fails to parse.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSurfaceTextureEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSurfaceTextureEnum> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -293,7 +293,7 @@ namespace NotIfc
 			/// The rules are the same as for the other enum readers: trim, then Null, Inheritance,
 			/// the ".." NOTDEFINED shortcut, then a case-sensitive name parse.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcSwitchingDeviceTypeEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcSwitchingDeviceTypeEnum> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -348,7 +348,7 @@ namespace NotIfc
 			/// The same reading rules apply. A false result comes only from text that is neither a
 			/// token nor an accepted name or number.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcTankTypeEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcTankTypeEnum> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -402,7 +402,7 @@ namespace NotIfc
 			/// <summary>
 			/// The same reading rules apply. ".." maps to NOTDEFINED as a Value, not to Null.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcTendonTypeEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcTendonTypeEnum> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -457,7 +457,7 @@ namespace NotIfc
 			/// IfcTextPath has no ".." branch, so ".." is trimmed to an empty name, fails to parse
 			/// and is returned as Invalid with a false result.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcTextPath> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcTextPath> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -511,7 +511,7 @@ namespace NotIfc
 			/// The same reading rules apply. Leading and trailing whitespace is ignored before any
 			/// comparison.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcThermalLoadSourceEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcThermalLoadSourceEnum> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -565,7 +565,7 @@ namespace NotIfc
 			/// <summary>
 			/// The same reading rules apply. "INLINE(-1)" is treated as Null alongside "$".
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcThermalLoadTypeEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcThermalLoadTypeEnum> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -620,7 +620,7 @@ namespace NotIfc
 			/// The same reading rules apply. An unreadable name leaves a default value marked
 			/// Invalid.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcTimeSeriesDataTypeEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcTimeSeriesDataTypeEnum> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -675,7 +675,7 @@ namespace NotIfc
 			/// The same reading rules apply. Names must match the enum's member spelling and case
 			/// exactly.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcTimeSeriesScheduleTypeEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcTimeSeriesScheduleTypeEnum> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -730,7 +730,7 @@ namespace NotIfc
 			/// The same reading rules apply. ".." becomes NOTDEFINED, and extra surrounding dots
 			/// are ignored.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcTransformerTypeEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcTransformerTypeEnum> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -785,7 +785,7 @@ namespace NotIfc
 			/// IfcTransitionCode has no ".." branch, so ".." becomes an empty name, fails to parse
 			/// and yields Invalid.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcTransitionCode> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcTransitionCode> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -837,7 +837,7 @@ namespace NotIfc
 			/// <summary>
 			/// The same reading rules apply. Numeric text such as ".2." parses as a Value.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcTransportElementTypeEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcTransportElementTypeEnum> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -892,7 +892,7 @@ namespace NotIfc
 			/// IfcTrimmingPreference has no ".." branch, so ".." fails to parse and yields Invalid
 			/// instead of a defined value.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcTrimmingPreference> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcTrimmingPreference> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")
@@ -946,7 +946,7 @@ namespace NotIfc
 			/// The same reading rules apply. The exact-token checks must stay ahead of the dot-trim
 			/// parse.
 			/// </summary>
-			public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcTubeBundleTypeEnum> result)
+			public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcTubeBundleTypeEnum> result)
 			{
 				data = data.Trim();
 				if (data == "$" || data == "INLINE(-1)")

@@ -9,7 +9,7 @@ namespace NotIfc
         /// Reads one enumeration token from file text into an entry, and returns false only when
         /// the token is not a known member name.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcUnitaryEquipmentTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcUnitaryEquipmentTypeEnum> result)
         {
             data = data.Trim();
             // Both "$" and "INLINE(-1)" mean no value, so both give a Null entry.

@@ -5,7 +5,7 @@ namespace NotIfc
 {
     public static partial class ImportIO
     {
-        public static bool TryFromIfcString(string data, out Entry<IfcConstructionMaterialResourceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcConstructionMaterialResourceTypeEnum> result)
         {
 
             // A null string throws here rather than yielding Invalid, so callers must pass a
@@ -62,7 +62,7 @@ namespace NotIfc
         /// Same rules as the construction material reader: null markers, the inheritance marker
         /// "*", ".." as NOTDEFINED, then a case-sensitive name parse.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcConstructionProductResourceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcConstructionProductResourceTypeEnum> result)
         {
 
             data = data.Trim();
@@ -94,7 +94,7 @@ namespace NotIfc
         /// Same reading rules as the other type readers. Failure leaves the zero value and marks
         /// the entry Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcControllerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcControllerTypeEnum> result)
         {
 
             data = data.Trim();
@@ -125,7 +125,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules. Surrounding dots and whitespace are removed before parsing.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCooledBeamTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCooledBeamTypeEnum> result)
         {
 
             data = data.Trim();
@@ -156,7 +156,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the other type readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCoolingTowerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCoolingTowerTypeEnum> result)
         {
 
             data = data.Trim();
@@ -187,7 +187,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules. ".." yields NOTDEFINED, not a null entry.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCostItemTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCostItemTypeEnum> result)
         {
 
             data = data.Trim();
@@ -218,7 +218,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the other type readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCostScheduleTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCostScheduleTypeEnum> result)
         {
 
             data = data.Trim();
@@ -249,7 +249,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the other type readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCoveringTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCoveringTypeEnum> result)
         {
 
             data = data.Trim();
@@ -280,7 +280,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the other type readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCrewResourceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCrewResourceTypeEnum> result)
         {
 
             data = data.Trim();
@@ -311,7 +311,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the other type readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCurtainWallTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCurtainWallTypeEnum> result)
         {
 
             data = data.Trim();
@@ -342,7 +342,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules. ".." maps to this enum's NOTDEFINED member.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCurveInterpolationEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCurveInterpolationEnum> result)
         {
 
             data = data.Trim();
@@ -373,7 +373,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the other type readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcDamperTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcDamperTypeEnum> result)
         {
 
             data = data.Trim();
@@ -404,7 +404,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules. ".." maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcDataOriginEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcDataOriginEnum> result)
         {
 
             data = data.Trim();
@@ -437,7 +437,7 @@ namespace NotIfc
         /// Enum.TryParse rejects, so it returns false with an Invalid entry. Null and inheritance
         /// markers are handled as in the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcDerivedUnitEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcDerivedUnitEnum> result)
         {
 
             data = data.Trim();
@@ -471,7 +471,7 @@ namespace NotIfc
         /// This reader also has no ".." branch, so ".." yields an Invalid entry and false. All
         /// other tokens follow the shared rules.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcDirectionSenseEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcDirectionSenseEnum> result)
         {
 
             data = data.Trim();
@@ -504,7 +504,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the type readers, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcDiscreteAccessoryTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcDiscreteAccessoryTypeEnum> result)
         {
 
             data = data.Trim();
@@ -535,7 +535,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the other type readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcDistributionChamberElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcDistributionChamberElementTypeEnum> result)
         {
 
             data = data.Trim();

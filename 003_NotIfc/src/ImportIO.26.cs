@@ -54,7 +54,7 @@ namespace NotIfc
         /// first. Returns true for "$", "INLINE(-1)", "*", ".." and any name Enum.TryParse accepts.
         /// On false, result is Invalid and holds the enum's default.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcFootingTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcFootingTypeEnum> result)
         {
             // Surrounding whitespace is removed first, so " $ " still matches the missing marker
             // below.
@@ -135,7 +135,7 @@ namespace NotIfc
         /// Reads a furniture-type token, following the same rules as the footing-type reader. A
         /// null input throws at Trim.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcFurnitureTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcFurnitureTypeEnum> result)
         {
             data = data.Trim();
             // "$" and "INLINE(-1)" both give a Null entry.
@@ -204,7 +204,7 @@ namespace NotIfc
         /// Reads a geographic-element token. The markers are the same as in the readers above, and
         /// ".." maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcGeographicElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcGeographicElementTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -271,7 +271,7 @@ namespace NotIfc
         /// Reads a projection token. The markers are the same as above, and ".." maps to
         /// NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcGeometricProjectionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcGeometricProjectionEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -337,7 +337,7 @@ namespace NotIfc
         /// Reads a global-or-local token. This reader has no ".." branch, so an empty literal trims
         /// to an empty string and the result is Invalid with false returned.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcGlobalOrLocalEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcGlobalOrLocalEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -397,7 +397,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a grid-type token. The markers are the same as above, and ".." maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcGridTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcGridTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -463,7 +463,7 @@ namespace NotIfc
         /// Reads a heat-exchanger token. The markers are the same as above, and ".." maps to
         /// NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcHeatExchangerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcHeatExchangerTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -529,7 +529,7 @@ namespace NotIfc
         /// Reads a humidifier token. The markers are the same as above, and ".." maps to
         /// NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcHumidifierTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcHumidifierTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -594,7 +594,7 @@ namespace NotIfc
         /// Reads an interceptor token. The markers are the same as above, and ".." maps to
         /// NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcInterceptorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcInterceptorTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -659,7 +659,7 @@ namespace NotIfc
         /// Reads an internal-or-external token. The markers are the same as above, and ".." maps to
         /// NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcInternalOrExternalEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcInternalOrExternalEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -724,7 +724,7 @@ namespace NotIfc
         /// Reads an inventory token. The markers are the same as above, and ".." maps to
         /// NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcInventoryTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcInventoryTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -789,7 +789,7 @@ namespace NotIfc
         /// Reads a junction-box token. The markers are the same as above, and ".." maps to
         /// NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcJunctionBoxTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcJunctionBoxTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -854,7 +854,7 @@ namespace NotIfc
         /// Reads a knot-type token. Like the global-or-local reader, it has no ".." branch, so an
         /// empty literal returns false with an Invalid entry.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcKnotType> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcKnotType> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -915,7 +915,7 @@ namespace NotIfc
         /// Reads a labor-resource token. The markers are the same as above, and ".." maps to
         /// NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcLaborResourceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcLaborResourceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -979,7 +979,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a lamp-type token. The markers are the same as above, and ".." maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcLampTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcLampTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -1044,7 +1044,7 @@ namespace NotIfc
         /// Reads a layer-set direction token. This reader has no ".." branch, so an empty literal
         /// returns false with an Invalid entry.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcLayerSetDirectionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcLayerSetDirectionEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -1105,7 +1105,7 @@ namespace NotIfc
         /// Reads a light-distribution token. The markers are the same as above, and ".." maps to
         /// NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4.IfcLightDistributionCurveEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4.IfcLightDistributionCurveEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

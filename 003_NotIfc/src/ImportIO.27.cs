@@ -13,7 +13,7 @@ namespace NotIfc
         /// .NOTDEFINED. " gives state Value with NOTDEFINED, and writing that entry back gives
         /// ".NOTDEFINED.".
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcLightEmissionSourceEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcLightEmissionSourceEnum> result)
         {
             // The tokens are compared exactly, so surrounding whitespace must be removed first.
             // Without this, " $" would fall through to the enum parse and come out as Invalid.
@@ -80,7 +80,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcLightFixtureTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcLightFixtureTypeEnum> result)
         {
             // The tokens are compared exactly, so surrounding whitespace must be removed before
             // the checks below.
@@ -126,7 +126,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcLoadGroupTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcLoadGroupTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -170,7 +170,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcLogicalOperatorEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcLogicalOperatorEnum> result)
         {
             data = data.Trim();
             // This type has no ".." branch. After its dots are trimmed, ".." becomes an empty
@@ -210,7 +210,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcMechanicalFastenerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcMechanicalFastenerTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -251,7 +251,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcMedicalDeviceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcMedicalDeviceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -293,7 +293,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcMemberTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcMemberTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -335,7 +335,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcMotorConnectionTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcMotorConnectionTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -379,7 +379,7 @@ namespace NotIfc
         /// This type also has no ".." branch, so an empty enumeration token gives an Invalid entry
         /// and a false result.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcNullStyle> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcNullStyle> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -420,7 +420,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcObjectiveEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcObjectiveEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -460,7 +460,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcObjectTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcObjectTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -502,7 +502,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcOccupantTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcOccupantTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -543,7 +543,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcOpeningElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcOpeningElementTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -583,7 +583,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcOutletTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcOutletTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -624,7 +624,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcPerformanceHistoryTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPerformanceHistoryTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -665,7 +665,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcPermeableCoveringOperationEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPermeableCoveringOperationEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -705,7 +705,7 @@ namespace NotIfc
         }
 
 
-        public static bool TryFromIfcString(string data, out Entry<IfcPermitTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPermitTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

@@ -12,7 +12,7 @@ namespace NotIfc
         /// "*", ".." and any name Enum.TryParse accepts; returns false only when the parse fails. A
         /// null string throws on Trim instead of returning false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPhysicalOrVirtualEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPhysicalOrVirtualEnum> result)
         {
             // Surrounding whitespace is removed first so that " $ " or " .PILE. " match the
             // literal checks below.
@@ -67,7 +67,7 @@ namespace NotIfc
         /// Same parsing rules as IfcPhysicalOrVirtualEnum: trim, special tokens, then a
         /// case-sensitive parse of the dot-trimmed name.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPileConstructionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPileConstructionEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -99,7 +99,7 @@ namespace NotIfc
         /// <summary>
         /// Same parsing rules as IfcPhysicalOrVirtualEnum, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPileTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPileTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -129,7 +129,7 @@ namespace NotIfc
         /// <summary>
         /// Same parsing rules as IfcPhysicalOrVirtualEnum, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPipeFittingTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPipeFittingTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -159,7 +159,7 @@ namespace NotIfc
         /// <summary>
         /// Same parsing rules as IfcPhysicalOrVirtualEnum, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPipeSegmentTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPipeSegmentTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -189,7 +189,7 @@ namespace NotIfc
         /// <summary>
         /// Same parsing rules as IfcPhysicalOrVirtualEnum, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPlateTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPlateTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -220,7 +220,7 @@ namespace NotIfc
         /// Same as IfcPhysicalOrVirtualEnum except that ".." is not mapped to NOTDEFINED and is
         /// reported Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPreferredSurfaceCurveRepresentation> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPreferredSurfaceCurveRepresentation> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -250,7 +250,7 @@ namespace NotIfc
         /// <summary>
         /// Same parsing rules as IfcPhysicalOrVirtualEnum, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProcedureTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProcedureTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -280,7 +280,7 @@ namespace NotIfc
         /// <summary>
         /// Same as IfcPhysicalOrVirtualEnum except that ".." is reported Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProfileTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProfileTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -310,7 +310,7 @@ namespace NotIfc
         /// <summary>
         /// Same as IfcPhysicalOrVirtualEnum except that ".." is reported Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProjectedOrTrueLengthEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProjectedOrTrueLengthEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -340,7 +340,7 @@ namespace NotIfc
         /// <summary>
         /// Same parsing rules as IfcPhysicalOrVirtualEnum, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProjectionElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProjectionElementTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -370,7 +370,7 @@ namespace NotIfc
         /// <summary>
         /// Same parsing rules as IfcPhysicalOrVirtualEnum, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProjectOrderTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProjectOrderTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -400,7 +400,7 @@ namespace NotIfc
         /// <summary>
         /// Same parsing rules as IfcPhysicalOrVirtualEnum, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPropertySetTemplateTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPropertySetTemplateTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -430,7 +430,7 @@ namespace NotIfc
         /// <summary>
         /// Same parsing rules as IfcPhysicalOrVirtualEnum, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProtectiveDeviceTrippingUnitTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProtectiveDeviceTrippingUnitTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -460,7 +460,7 @@ namespace NotIfc
         /// <summary>
         /// Same parsing rules as IfcPhysicalOrVirtualEnum, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProtectiveDeviceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProtectiveDeviceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -490,7 +490,7 @@ namespace NotIfc
         /// <summary>
         /// Same parsing rules as IfcPhysicalOrVirtualEnum, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPumpTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPumpTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -520,7 +520,7 @@ namespace NotIfc
         /// <summary>
         /// Same parsing rules as IfcPhysicalOrVirtualEnum, including ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcRailingTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcRailingTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

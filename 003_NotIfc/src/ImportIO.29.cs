@@ -11,7 +11,7 @@ namespace NotIfc
         /// become Null, "*" becomes Inheritance, ".." becomes an explicit NOTDEFINED value, and
         /// anything else goes to Enum.TryParse. Returns false only when that last parse fails.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcRampFlightTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcRampFlightTypeEnum> result)
         {
             // Trimming first lets " $ " and "$" compare equal. A null argument throws here rather
             // than returning false.
@@ -79,7 +79,7 @@ namespace NotIfc
         /// Same parsing rules as the other readers in this class, with a ".." shortcut to
         /// NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcRampTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcRampTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -125,7 +125,7 @@ namespace NotIfc
         /// This reader has no ".." branch. An empty dot pair trims to an empty string, fails
         /// Enum.TryParse, and returns false with an Invalid entry.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcRecurrenceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcRecurrenceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -165,7 +165,7 @@ namespace NotIfc
         /// Same rules as the reader for ramp flight types, including the ".." shortcut to
         /// NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcReflectanceMethodEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcReflectanceMethodEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -210,7 +210,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers in this class, with ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcReinforcingBarRoleEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcReinforcingBarRoleEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -253,7 +253,7 @@ namespace NotIfc
         /// This reader has no ".." branch, so an empty dot pair comes back Invalid and the method
         /// returns false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcReinforcingBarSurfaceEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcReinforcingBarSurfaceEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -291,7 +291,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers in this class, with ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcReinforcingBarTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcReinforcingBarTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -333,7 +333,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers in this class, with ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcReinforcingMeshTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcReinforcingMeshTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -375,7 +375,7 @@ namespace NotIfc
         /// <summary>
         /// This reader has no ".." branch, so ".." gives an Invalid entry and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcRoleEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcRoleEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -413,7 +413,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers in this class, with ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcRoofTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcRoofTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -455,7 +455,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers in this class, with ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcSanitaryTerminalTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcSanitaryTerminalTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -497,7 +497,7 @@ namespace NotIfc
         /// <summary>
         /// This reader has no ".." branch, so ".." parses as Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcSectionTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcSectionTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -534,7 +534,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers in this class, with ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcSensorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcSensorTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -576,7 +576,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers in this class, with ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcSequenceEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcSequenceEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -618,7 +618,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers in this class, with ".." mapping to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcShadingDeviceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcShadingDeviceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -660,7 +660,7 @@ namespace NotIfc
         /// <summary>
         /// This reader has no ".." branch, so ".." gives an Invalid entry and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcSimplePropertyTemplateTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcSimplePropertyTemplateTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -698,7 +698,7 @@ namespace NotIfc
         /// This reader has no ".." branch. A prefix field normally reads "$" when absent, and that
         /// case is handled as Null above.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcSIPrefix> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcSIPrefix> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -739,7 +739,7 @@ namespace NotIfc
         /// <summary>
         /// This reader has no ".." branch, so ".." gives an Invalid entry and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcSIUnitName> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcSIUnitName> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Parses one token into an entry; unknown names give Invalid and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcElectricTimeControlTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcElectricTimeControlTypeEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" counts as a null value just like "$".

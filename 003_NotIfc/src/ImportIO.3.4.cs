@@ -10,7 +10,7 @@ namespace NotIfc
         /// Parses one file token. It returns true for null, inherited and value tokens, and false
         /// only when the result is Invalid. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcElectricFlowStorageDeviceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcElectricFlowStorageDeviceTypeEnum> result)
         {
             data = data.Trim();
             // "$" and "INLINE(-1)" are both read as null, with the NULL member stored.

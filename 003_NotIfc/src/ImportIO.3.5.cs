@@ -8,7 +8,7 @@ namespace NotIfc
 		/// Reads one road type token. "$" and "INLINE(-1)" both mean null, "*" means inherited, and
 		/// ".." means NOTDEFINED.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcRoadTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcRoadTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<NotIfc.Ifc4x3Add2.IfcRoadTypeEnum>(DataEntry.Null, NotIfc.Ifc4x3Add2.IfcRoadTypeEnum.NULL); return true; }

@@ -6,7 +6,7 @@ namespace NotIfc
 		/// Parses a flow direction entry. The marker checks run before TryParse, so "$", "*" and
 		/// ".." never reach the name lookup.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcFlowDirectionEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcFlowDirectionEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcFlowDirectionEnum>(DataEntry.Null, Ifc2x3.IfcFlowDirectionEnum.NULL); return true; }

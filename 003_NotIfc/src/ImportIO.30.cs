@@ -3,7 +3,7 @@ namespace NotIfc
     public static partial class ImportIO
     {
         #region IfcSlabTypeEnum
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcSlabTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcSlabTypeEnum> result)
         {
             // The input must not be null, because Trim is called on it directly. Surrounding
             // whitespace is removed before the exact string comparisons below, so " $ " still
@@ -77,7 +77,7 @@ namespace NotIfc
         /// Same rules as the slab conversion: "$" or "INLINE(-1)" give Null, "*" gives Inheritance,
         /// ".." gives NOTDEFINED, and anything else goes through Enum.TryParse.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcSolarDeviceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcSolarDeviceTypeEnum> result)
         {
             data = data.Trim();
 
@@ -133,7 +133,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcSpaceHeaterTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcSpaceHeaterTypeEnum> result)
         {
             data = data.Trim();
 
@@ -185,7 +185,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcSpaceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcSpaceTypeEnum> result)
         {
             data = data.Trim();
 
@@ -239,7 +239,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcSpatialZoneTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcSpatialZoneTypeEnum> result)
         {
             data = data.Trim();
 
@@ -293,7 +293,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcStackTerminalTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcStackTerminalTypeEnum> result)
         {
             data = data.Trim();
 
@@ -347,7 +347,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcStairFlightTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcStairFlightTypeEnum> result)
         {
             data = data.Trim();
 
@@ -401,7 +401,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcStairTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcStairTypeEnum> result)
         {
             data = data.Trim();
 
@@ -456,7 +456,7 @@ namespace NotIfc
         /// Unlike most conversions here, this one has no ".." branch. An empty ".." reaches
         /// Enum.TryParse as an empty string, fails, and is returned as Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcStateEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcStateEnum> result)
         {
             data = data.Trim();
 
@@ -504,7 +504,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcStructuralCurveActivityTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcStructuralCurveActivityTypeEnum> result)
         {
             data = data.Trim();
 
@@ -558,7 +558,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcStructuralCurveMemberTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcStructuralCurveMemberTypeEnum> result)
         {
             data = data.Trim();
 
@@ -610,7 +610,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcStructuralSurfaceActivityTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcStructuralSurfaceActivityTypeEnum> result)
         {
             data = data.Trim();
 
@@ -664,7 +664,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcStructuralSurfaceMemberTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcStructuralSurfaceMemberTypeEnum> result)
         {
             data = data.Trim();
 
@@ -718,7 +718,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcSubContractResourceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcSubContractResourceTypeEnum> result)
         {
             data = data.Trim();
 
@@ -772,7 +772,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcSurfaceFeatureTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcSurfaceFeatureTypeEnum> result)
         {
             data = data.Trim();
 
@@ -827,7 +827,7 @@ namespace NotIfc
         /// Like the state conversion, this one has no ".." branch. An empty ".." fails to parse and
         /// is returned as Invalid rather than as a value.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcSurfaceSide> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcSurfaceSide> result)
         {
             data = data.Trim();
 
@@ -875,7 +875,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the slab conversion. The input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcSwitchingDeviceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcSwitchingDeviceTypeEnum> result)
         {
             data = data.Trim();
 

@@ -11,7 +11,7 @@ namespace NotIfc
         /// false only when the enum parse fails, and the result is then flagged Invalid. A null
         /// data string throws on Trim.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcSystemFurnitureElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcSystemFurnitureElementTypeEnum> result)
         {
             // Trimming first lets padded tokens such as " $ " match the exact comparisons below.
             data = data.Trim();
@@ -83,7 +83,7 @@ namespace NotIfc
         /// Same token rules as the other parsers in this class: "$" or "INLINE(-1)" gives Null, "*"
         /// gives Inheritance, ".." gives NOTDEFINED, and anything else goes through Enum.TryParse.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcTankTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcTankTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -132,7 +132,7 @@ namespace NotIfc
         /// <summary>
         /// Token rules match the other parsers here, with ".." mapped to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcTaskDurationEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcTaskDurationEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -177,7 +177,7 @@ namespace NotIfc
         /// <summary>
         /// Token rules match the other parsers here, with ".." mapped to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcTaskTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcTaskTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -222,7 +222,7 @@ namespace NotIfc
         /// <summary>
         /// Token rules match the other parsers here, with ".." mapped to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcTendonAnchorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcTendonAnchorTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -267,7 +267,7 @@ namespace NotIfc
         /// <summary>
         /// Token rules match the other parsers here, with ".." mapped to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcTendonTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcTendonTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -313,7 +313,7 @@ namespace NotIfc
         /// This parser has no ".." case, so only "$", "INLINE(-1)", "*" and names TryParse accepts
         /// succeed.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcTextPath> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcTextPath> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -356,7 +356,7 @@ namespace NotIfc
         /// <summary>
         /// Token rules match the other parsers here, with ".." mapped to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcTimeSeriesDataTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcTimeSeriesDataTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -401,7 +401,7 @@ namespace NotIfc
         /// <summary>
         /// Token rules match the other parsers here, with ".." mapped to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcTransformerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcTransformerTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -446,7 +446,7 @@ namespace NotIfc
         /// <summary>
         /// This parser has no ".." case; every other token follows the shared rules.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcTransitionCode> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcTransitionCode> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -489,7 +489,7 @@ namespace NotIfc
         /// <summary>
         /// Token rules match the other parsers here, with ".." mapped to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcTransportElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcTransportElementTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -534,7 +534,7 @@ namespace NotIfc
         /// <summary>
         /// This parser has no ".." case; every other token follows the shared rules.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcTrimmingPreference> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcTrimmingPreference> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -577,7 +577,7 @@ namespace NotIfc
         /// <summary>
         /// Token rules match the other parsers here, with ".." mapped to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcTubeBundleTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcTubeBundleTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -622,7 +622,7 @@ namespace NotIfc
         /// <summary>
         /// Token rules match the other parsers here, with ".." mapped to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcUnitaryControlElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcUnitaryControlElementTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -667,7 +667,7 @@ namespace NotIfc
         /// <summary>
         /// Token rules match the other parsers here, with ".." mapped to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcUnitaryEquipmentTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcUnitaryEquipmentTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -712,7 +712,7 @@ namespace NotIfc
         /// <summary>
         /// This parser has no ".." case; every other token follows the shared rules.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcUnitEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcUnitEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -755,7 +755,7 @@ namespace NotIfc
         /// <summary>
         /// Token rules match the other parsers here, with ".." mapped to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcValveTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcValveTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -800,7 +800,7 @@ namespace NotIfc
         /// <summary>
         /// Token rules match the other parsers here, with ".." mapped to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcVibrationIsolatorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcVibrationIsolatorTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

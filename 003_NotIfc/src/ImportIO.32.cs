@@ -27,7 +27,7 @@ public static partial class ImportIO
 	/// On failure the result is still set, marked Invalid, so callers can keep the entry while
 	/// seeing the false return. A null string throws on Trim rather than returning false.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcVoidingFeatureTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcVoidingFeatureTypeEnum> result)
 	{
 		// Trim first. Every check below is an exact string comparison, so a token like " $ " would
 		// otherwise fall through to the enum parse and be marked Invalid.
@@ -84,7 +84,7 @@ public static partial class ImportIO
 	/// Same token rules as the other enum parsers in this class. Order matters: trim, then the
 	/// special tokens, then the enum parse.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcWallTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcWallTypeEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -117,7 +117,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcWasteTerminalTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcWasteTerminalTypeEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -150,7 +150,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcWindowPanelOperationEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcWindowPanelOperationEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -183,7 +183,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcWindowPanelPositionEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcWindowPanelPositionEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -216,7 +216,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcWindowStyleConstructionEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcWindowStyleConstructionEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -249,7 +249,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcWindowStyleOperationEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcWindowStyleOperationEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -282,7 +282,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcWindowTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcWindowTypeEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -315,7 +315,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcWindowTypePartitioningEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcWindowTypePartitioningEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -348,7 +348,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcWorkCalendarTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcWorkCalendarTypeEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -381,7 +381,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcWorkPlanTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcWorkPlanTypeEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -414,7 +414,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcWorkScheduleTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcWorkScheduleTypeEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -467,7 +467,7 @@ public static partial class ImportIO
 	/// Same parsing rules as the Ifc4 enums, applied to the Ifc4x3Add2 schema's enum. NULL and
 	/// NOTDEFINED must exist on this enum for the special tokens to map.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcActionRequestTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcActionRequestTypeEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -503,7 +503,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcActionSourceTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcActionSourceTypeEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -536,7 +536,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcActionTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcActionTypeEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")
@@ -569,7 +569,7 @@ public static partial class ImportIO
 			_ => "ERROR"
 		};
 	}
-	public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcActuatorTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcActuatorTypeEnum> result)
 	{
 		data = data.Trim();
 		if (data == "$" || data == "INLINE(-1)")

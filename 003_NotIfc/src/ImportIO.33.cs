@@ -9,7 +9,7 @@ public static partial class ImportIO
 /// and undefined markers and for any name that parses. It returns false only when parsing fails,
 /// and then the entry is still set, marked Invalid.
 /// </summary>
-public static bool TryFromIfcString(string data, out Entry<IfcAddressTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAddressTypeEnum> result)
 {
 // Trimming first lets the marker comparisons below match even when the token carries surrounding
 // whitespace, such as " $ " taken from a comma-separated list.
@@ -67,7 +67,7 @@ default:
 return "ERROR";
 }
 }
-public static bool TryFromIfcString(string data, out Entry<IfcAirTerminalBoxTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAirTerminalBoxTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -114,7 +114,7 @@ default:
 return "ERROR";
 }
 }
-public static bool TryFromIfcString(string data, out Entry<IfcAirTerminalTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAirTerminalTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -155,7 +155,7 @@ default:
 return "ERROR";
 }
 }
-public static bool TryFromIfcString(string data, out Entry<IfcAirToAirHeatRecoveryTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAirToAirHeatRecoveryTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -196,7 +196,7 @@ default:
 return "ERROR";
 }
 }
-public static bool TryFromIfcString(string data, out Entry<IfcAlarmTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAlarmTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -241,7 +241,7 @@ return "ERROR";
 /// This reader has no ".." branch, so that token goes straight to the dot-trimming parse like any
 /// other text.
 /// </summary>
-public static bool TryFromIfcString(string data, out Entry<IfcAlignmentCantSegmentTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAlignmentCantSegmentTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -281,7 +281,7 @@ return "ERROR";
 /// This reader has no ".." branch, so that token goes straight to the dot-trimming parse like any
 /// other text.
 /// </summary>
-public static bool TryFromIfcString(string data, out Entry<IfcAlignmentHorizontalSegmentTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAlignmentHorizontalSegmentTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -316,7 +316,7 @@ default:
 return "ERROR";
 }
 }
-public static bool TryFromIfcString(string data, out Entry<IfcAlignmentTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAlignmentTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -361,7 +361,7 @@ return "ERROR";
 /// This reader has no ".." branch, so that token goes straight to the dot-trimming parse like any
 /// other text.
 /// </summary>
-public static bool TryFromIfcString(string data, out Entry<IfcAlignmentVerticalSegmentTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAlignmentVerticalSegmentTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -396,7 +396,7 @@ default:
 return "ERROR";
 }
 }
-public static bool TryFromIfcString(string data, out Entry<IfcAnalysisModelTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAnalysisModelTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -437,7 +437,7 @@ default:
 return "ERROR";
 }
 }
-public static bool TryFromIfcString(string data, out Entry<IfcAnalysisTheoryTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAnalysisTheoryTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -478,7 +478,7 @@ default:
 return "ERROR";
 }
 }
-public static bool TryFromIfcString(string data, out Entry<IfcAnnotationTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAnnotationTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -523,7 +523,7 @@ return "ERROR";
 /// This reader has no ".." branch, so that token goes straight to the dot-trimming parse like any
 /// other text.
 /// </summary>
-public static bool TryFromIfcString(string data, out Entry<IfcArithmeticOperatorEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcArithmeticOperatorEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -558,7 +558,7 @@ default:
 return "ERROR";
 }
 }
-public static bool TryFromIfcString(string data, out Entry<IfcAssemblyPlaceEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAssemblyPlaceEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -599,7 +599,7 @@ default:
 return "ERROR";
 }
 }
-public static bool TryFromIfcString(string data, out Entry<IfcAudioVisualApplianceTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcAudioVisualApplianceTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")
@@ -640,7 +640,7 @@ default:
 return "ERROR";
 }
 }
-public static bool TryFromIfcString(string data, out Entry<IfcBeamTypeEnum> result)
+public static bool TryFromIfcString(this string data, out Entry<IfcBeamTypeEnum> result)
 {
 data = data.Trim();
 if (data == "$" || data == "INLINE(-1)")

@@ -6,7 +6,7 @@ using NotIfc.Ifc4x3Add2;
 namespace NotIfc;
 public static partial class ImportIO
 {
-    public static bool TryFromIfcString(string data, out Entry<IfcBearingTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBearingTypeEnum> result)
     {
         // Trim runs before any marker test, so " $ " and "*\t" still match. A null string throws
         // here rather than producing an Invalid entry.
@@ -73,7 +73,7 @@ public static partial class ImportIO
     /// This enum has no ".." branch. An empty enumeration trims to an empty string, fails TryParse,
     /// and returns false with an Invalid entry.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcBenchmarkEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBenchmarkEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -115,7 +115,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same steps as the other readers. Here ".." maps to NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcBoilerTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBoilerTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -157,7 +157,7 @@ public static partial class ImportIO
     /// <summary>
     /// No ".." branch here, so ".." is Invalid and returns false.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcBooleanOperator> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBooleanOperator> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -202,7 +202,7 @@ public static partial class ImportIO
     /// must be tested before the dot trim, since "*" or "$" would otherwise reach TryParse and come
     /// back Invalid.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcBridgePartTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBridgePartTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -245,7 +245,7 @@ public static partial class ImportIO
     /// Reader with the ".." shortcut to NOTDEFINED. Unknown names give an Invalid entry holding the
     /// zero member.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcBridgeTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBridgeTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -287,7 +287,7 @@ public static partial class ImportIO
     /// <summary>
     /// No ".." branch, so an empty enumeration fails and returns false.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcBSplineCurveForm> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBSplineCurveForm> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -325,7 +325,7 @@ public static partial class ImportIO
     /// <summary>
     /// No ".." branch, so ".." is Invalid here too.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcBSplineSurfaceForm> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBSplineSurfaceForm> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -363,7 +363,7 @@ public static partial class ImportIO
     /// Reader with the ".." shortcut. The true results are the three markers and any text TryParse
     /// accepts.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcBuildingElementPartTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBuildingElementPartTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -406,7 +406,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same reader pattern. ".." gives NOTDEFINED, and surrounding whitespace is ignored.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcBuildingElementProxyTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBuildingElementProxyTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -448,7 +448,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same reader pattern with the NOTDEFINED shortcut.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcBuildingSystemTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBuildingSystemTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -493,7 +493,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same reader pattern with the NOTDEFINED shortcut.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcBuiltSystemTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBuiltSystemTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -535,7 +535,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same reader pattern with the NOTDEFINED shortcut.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcBurnerTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcBurnerTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -577,7 +577,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same reader pattern with the NOTDEFINED shortcut.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcCableCarrierFittingTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcCableCarrierFittingTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -619,7 +619,7 @@ public static partial class ImportIO
     /// <summary>
     /// Same reader pattern with the NOTDEFINED shortcut.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcCableCarrierSegmentTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcCableCarrierSegmentTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -662,7 +662,7 @@ public static partial class ImportIO
     /// Same reader pattern with the NOTDEFINED shortcut. Null input throws at Trim rather than
     /// returning false.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<IfcCableFittingTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcCableFittingTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")

@@ -9,7 +9,7 @@ namespace NotIfc
         /// before any check. Returns false only when the text names no member. The markers "$",
         /// "INLINE(-1)", "*" and ".." all count as success.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCableSegmentTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCableSegmentTypeEnum> result)
         {
             // The marker comparisons below are exact and case-sensitive, so they rely on this
             // trim. For example " $ " becomes "$" and is read as Null.
@@ -76,7 +76,7 @@ namespace NotIfc
         /// Same reading rules as the cable segment reader: trim, then the markers, then a name
         /// between dots.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCaissonFoundationTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCaissonFoundationTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -119,7 +119,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the readers above, applied to change actions.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcChangeActionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcChangeActionEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -161,7 +161,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules. ".." is kept as a NOTDEFINED value, not as unset.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcChillerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcChillerTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -201,7 +201,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules. Whitespace is trimmed before the markers are compared.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcChimneyTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcChimneyTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -241,7 +241,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules. "INLINE(-1)" is treated like "$".
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCoilTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCoilTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -282,7 +282,7 @@ namespace NotIfc
         /// Same reading rules. Dots around the name are optional, because Trim('.') accepts
         /// "COLUMN" as well as ".COLUMN.".
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcColumnTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcColumnTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -322,7 +322,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules. The parse is case-sensitive.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCommunicationsApplianceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCommunicationsApplianceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -364,7 +364,7 @@ namespace NotIfc
         /// through Trim('.') to Enum.TryParse, so the outcome depends on the parser rather than on
         /// a marker check.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcComplexPropertyTemplateTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcComplexPropertyTemplateTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -401,7 +401,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules, including the ".." NOTDEFINED case.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCompressorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCompressorTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -441,7 +441,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the cable segment reader.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCondenserTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCondenserTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -481,7 +481,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the cable segment reader.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcConnectionTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcConnectionTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -521,7 +521,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules, applied to constraint kinds.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcConstraintEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcConstraintEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -561,7 +561,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the cable segment reader.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcConstructionEquipmentResourceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcConstructionEquipmentResourceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -601,7 +601,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the cable segment reader.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcConstructionMaterialResourceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcConstructionMaterialResourceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -641,7 +641,7 @@ namespace NotIfc
         /// <summary>
         /// Same reading rules as the cable segment reader.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcConstructionProductResourceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcConstructionProductResourceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

@@ -12,7 +12,7 @@ namespace NotIfc
         /// check. Every path assigns result, so a false return still carries an entry, marked
         /// Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDistributionBoardTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDistributionBoardTypeEnum> result)
         {
             // Surrounding whitespace is removed first so that the exact string comparisons below
             // match tokens taken from a padded attribute list, such as " .USERDEFINED. ".
@@ -85,7 +85,7 @@ namespace NotIfc
         /// Same token rules as the distribution board reader: trim, check the markers, then parse
         /// the dot-stripped name. Invalid is returned together with false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -142,7 +142,7 @@ namespace NotIfc
         /// Reader for port type tokens. The argument must not be null, and the marker checks must
         /// run in this order, before the dots are trimmed.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDistributionPortTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDistributionPortTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -198,7 +198,7 @@ namespace NotIfc
         /// Reader for distribution system tokens, following the same marker order: "$" or
         /// INLINE(-1), then "*", then "..", then a name.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDistributionSystemEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDistributionSystemEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -253,7 +253,7 @@ namespace NotIfc
         /// Reader for document confidentiality tokens. It returns false only when the name is not a
         /// member of the enum.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDocumentConfidentialityEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDocumentConfidentialityEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -308,7 +308,7 @@ namespace NotIfc
         /// Reader for document status tokens, with the same marker handling and the same
         /// precondition that the argument is not null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDocumentStatusEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDocumentStatusEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -362,7 +362,7 @@ namespace NotIfc
         /// Reader for door panel operation tokens. The asterisk yields Inheritance with NULL stored
         /// beside it.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDoorPanelOperationEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDoorPanelOperationEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -417,7 +417,7 @@ namespace NotIfc
         /// Reader for door panel position tokens, with the same marker order and Invalid handling
         /// as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDoorPanelPositionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDoorPanelPositionEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -471,7 +471,7 @@ namespace NotIfc
         /// <summary>
         /// Reader for door type tokens. The argument must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDoorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDoorTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -524,7 +524,7 @@ namespace NotIfc
         /// <summary>
         /// Reader for door type operation tokens, using the same marker sequence.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDoorTypeOperationEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDoorTypeOperationEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -578,7 +578,7 @@ namespace NotIfc
         /// <summary>
         /// Reader for duct fitting type tokens. Whitespace is trimmed before the marker checks.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDuctFittingTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDuctFittingTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -631,7 +631,7 @@ namespace NotIfc
         /// <summary>
         /// Reader for duct segment type tokens, with the same rules as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDuctSegmentTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDuctSegmentTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -684,7 +684,7 @@ namespace NotIfc
         /// <summary>
         /// Reader for duct silencer type tokens. The argument must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDuctSilencerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDuctSilencerTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -737,7 +737,7 @@ namespace NotIfc
         /// <summary>
         /// Reader for earthworks cut type tokens, using the same marker order.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcEarthworksCutTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcEarthworksCutTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -790,7 +790,7 @@ namespace NotIfc
         /// <summary>
         /// Reader for earthworks fill type tokens. Whitespace is trimmed first.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcEarthworksFillTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcEarthworksFillTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -844,7 +844,7 @@ namespace NotIfc
         /// Reader for electric appliance type tokens, with the same rules as the other readers: the
         /// argument is not null, the markers are checked first, and Invalid is returned with false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcElectricApplianceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcElectricApplianceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

@@ -9,7 +9,7 @@ namespace NotIfc
         /// marked Invalid, only when the text matches no marker and no member name. A null string
         /// throws at the Trim call, because nothing checks for it first.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcFacilityUsageEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcFacilityUsageEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" is read as an empty value, the same as "$". Both give the Null state
@@ -76,7 +76,7 @@ namespace NotIfc
         /// Follows the same rules as the other readers here: markers first, then a case-sensitive
         /// name parse after all surrounding dots are trimmed.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcFanTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcFanTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -125,7 +125,7 @@ namespace NotIfc
         /// Same marker handling as the other readers. "INLINE(-1)" and "$" both give Null, and ".."
         /// gives NOTDEFINED as a Value.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcFastenerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcFastenerTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -173,7 +173,7 @@ namespace NotIfc
         /// Reads the text with the same marker order as the other readers. That order matters
         /// because the dot trim below would hide "..".
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcFilterTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcFilterTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -219,7 +219,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers. A null string throws at Trim.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcFireSuppressionTerminalTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcFireSuppressionTerminalTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -265,7 +265,7 @@ namespace NotIfc
         /// <summary>
         /// Same marker handling as the other readers, ".." included.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcFlowDirectionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcFlowDirectionEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -311,7 +311,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers. The ".." check must stay ahead of the dot trim.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcFlowInstrumentTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcFlowInstrumentTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -357,7 +357,7 @@ namespace NotIfc
         /// Same rules as the other readers. Surrounding whitespace is trimmed before any marker
         /// test, so " $ " counts as Null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcFlowMeterTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcFlowMeterTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -402,7 +402,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers. Inherited "*" holds NULL only as a placeholder.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcFootingTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcFootingTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -448,7 +448,7 @@ namespace NotIfc
         /// Same rules as the other readers. Number strings parse even when no member has that
         /// value.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcFurnitureTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcFurnitureTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -493,7 +493,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers. ".." gives NOTDEFINED as a Value.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcGeographicElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcGeographicElementTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -538,7 +538,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers. An unmatched name returns false with an Invalid entry.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcGeometricProjectionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcGeometricProjectionEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -583,7 +583,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers, in the same marker order.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcGeotechnicalStratumTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcGeotechnicalStratumTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -630,7 +630,7 @@ namespace NotIfc
         /// rejects it, and the result is an Invalid entry with false returned, while the readers
         /// for the other enumerations here treat ".." as NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcGlobalOrLocalEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcGlobalOrLocalEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -674,7 +674,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers, including the ".." branch.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcGridTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcGridTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -719,7 +719,7 @@ namespace NotIfc
         /// <summary>
         /// Same rules as the other readers. A null string throws at Trim.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcHeatExchangerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcHeatExchangerTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

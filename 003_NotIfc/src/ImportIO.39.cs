@@ -9,7 +9,7 @@ namespace NotIfc
 		/// them can reach Enum.TryParse. It returns false only when the enum parse fails. A null
 		/// string throws on Trim instead of returning false.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcHumidifierTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcHumidifierTypeEnum> result)
 		{
 			// Trimming first lets values padded by the tokenizer, such as " .STEAM. ", still match
 			// the exact marker comparisons below.
@@ -78,7 +78,7 @@ namespace NotIfc
 		/// Inheritance, ".." gives NOTDEFINED, and anything else goes through Enum.TryParse after
 		/// the dots are stripped.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcImpactProtectionDeviceTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcImpactProtectionDeviceTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -125,7 +125,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same marker handling as the other parsers. Only the enum parse can return false.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcInterceptorTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcInterceptorTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -171,7 +171,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same marker handling. An empty literal ".." becomes NOTDEFINED as a Value, not Null.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcInternalOrExternalEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcInternalOrExternalEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -217,7 +217,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same marker handling. Padding is trimmed before any comparison.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcInventoryTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcInventoryTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -263,7 +263,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same marker handling as the other type parsers in this class.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcJunctionBoxTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcJunctionBoxTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -309,7 +309,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same marker handling. Unknown names give an Invalid entry and return false.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcKerbTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcKerbTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -357,7 +357,7 @@ namespace NotIfc
 		/// empty string, which Enum.TryParse rejects. So ".." gives an Invalid entry with
 		/// default(T) and the method returns false.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcKnotType> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcKnotType> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -401,7 +401,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same marker handling, including ".." giving NOTDEFINED.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcLaborResourceTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcLaborResourceTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -447,7 +447,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same marker handling as the humidifier parser.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcLampTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcLampTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -494,7 +494,7 @@ namespace NotIfc
 		/// Like the knot parser, this one has no ".." branch. An empty literal therefore fails the
 		/// enum parse and gives Invalid with a false result.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcLayerSetDirectionEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcLayerSetDirectionEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -536,7 +536,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same marker handling, including ".." giving NOTDEFINED.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcLightDistributionCurveEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcLightDistributionCurveEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -582,7 +582,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same marker handling as the other parsers.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcLightEmissionSourceEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcLightEmissionSourceEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -628,7 +628,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same marker handling. Surrounding whitespace and dots are ignored for names.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcLightFixtureTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcLightFixtureTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -674,7 +674,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same marker handling as the other parsers.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcLiquidTerminalTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcLiquidTerminalTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -720,7 +720,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same marker handling. Only the enum parse can make this return false.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcLoadGroupTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcLoadGroupTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")

@@ -8,7 +8,7 @@ namespace NotIfc
         /// <summary>
         /// Turns one vibration isolator token into an entry. Only unknown names return false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcVibrationIsolatorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcVibrationIsolatorTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

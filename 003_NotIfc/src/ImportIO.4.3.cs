@@ -8,7 +8,7 @@ namespace NotIfc
         /// Returns true for markers and known names; otherwise the result is Invalid with whatever
         /// value TryParse left.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcElementAssemblyTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcElementAssemblyTypeEnum> result)
         {
             // Whitespace is trimmed before the exact marker comparisons.
             data = data.Trim();

@@ -10,7 +10,7 @@ namespace NotIfc
         /// Turns one file token into an entry. The return value is true unless the token is
         /// Invalid. Null input throws, because Trim is called on it.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcElectricFlowTreatmentDeviceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcElectricFlowTreatmentDeviceTypeEnum> result)
         {
             data = data.Trim();
             // Both null spellings produce a Null entry with the NULL member.

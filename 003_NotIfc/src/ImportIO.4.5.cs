@@ -8,7 +8,7 @@ namespace NotIfc
 		/// Reads one role token. This type has no ".." shortcut, so ".." trims to empty and fails
 		/// as Invalid.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcRoleEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcRoleEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<NotIfc.Ifc4x3Add2.IfcRoleEnum>(DataEntry.Null, NotIfc.Ifc4x3Add2.IfcRoleEnum.NULL); return true; }

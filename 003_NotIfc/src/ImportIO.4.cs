@@ -6,7 +6,7 @@ namespace NotIfc
 		/// ".." is checked before TryParse, because trimming its dots would leave an empty string,
 		/// and TryParse fails on an empty string.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcFlowInstrumentTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcFlowInstrumentTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcFlowInstrumentTypeEnum>(DataEntry.Null, Ifc2x3.IfcFlowInstrumentTypeEnum.NULL); return true; }

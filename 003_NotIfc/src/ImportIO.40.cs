@@ -13,7 +13,7 @@ namespace NotIfc
 		/// overloads. Here ".." trims to an empty string, so TryParse fails and the result is
 		/// Invalid with a false return. No NOTDEFINED value is produced.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcLogicalOperatorEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcLogicalOperatorEnum> result)
 		{
 			data = data.Trim();
 			// Both "$" and "INLINE(-1)" count as unset. They give a Null entry carrying the NULL
@@ -68,7 +68,7 @@ namespace NotIfc
 		/// This overload follows the same rules as the logical-operator one, with one added case:
 		/// ".." is read as NOTDEFINED.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcMarineFacilityTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcMarineFacilityTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -115,7 +115,7 @@ namespace NotIfc
 		/// Same rules as the marine facility overload: "$" or "INLINE(-1)" give Null, "*" gives
 		/// Inheritance, ".." gives NOTDEFINED, and anything else is parsed by member name.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcMarinePartTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcMarinePartTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -157,7 +157,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same parsing rules as the other type enumerations. The data argument must not be null.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcMechanicalFastenerTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcMechanicalFastenerTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -199,7 +199,7 @@ namespace NotIfc
 		/// Same parsing rules as the other type enumerations. Surrounding whitespace is removed
 		/// before any marker is compared.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcMedicalDeviceTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcMedicalDeviceTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -239,7 +239,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same parsing rules as the other type enumerations.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcMemberTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcMemberTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -280,7 +280,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same parsing rules as the other type enumerations.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcMobileTelecommunicationsApplianceTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcMobileTelecommunicationsApplianceTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -323,7 +323,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same parsing rules as the other type enumerations.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcMooringDeviceTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcMooringDeviceTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -362,7 +362,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same parsing rules as the other type enumerations.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcMotorConnectionTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcMotorConnectionTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -401,7 +401,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same parsing rules as the other type enumerations.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcNavigationElementTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcNavigationElementTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -440,7 +440,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same parsing rules as the other type enumerations, including ".." mapping to NOTDEFINED.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcObjectiveEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcObjectiveEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -479,7 +479,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same parsing rules as the other type enumerations.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcOccupantTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcOccupantTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -518,7 +518,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same parsing rules as the other type enumerations.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcOpeningElementTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcOpeningElementTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -557,7 +557,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same parsing rules as the other type enumerations.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcOutletTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcOutletTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -596,7 +596,7 @@ namespace NotIfc
 		/// <summary>
 		/// Same parsing rules as the other type enumerations.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcPavementTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcPavementTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -636,7 +636,7 @@ namespace NotIfc
 		/// Same parsing rules as the other type enumerations. The markers are checked in a fixed
 		/// order: unset, then inherited, then empty, then member name.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcPerformanceHistoryTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcPerformanceHistoryTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")

@@ -42,7 +42,7 @@ namespace NotIfc
         /// Data = Invalid, and false is returned. A null string throws at Trim, before any check
         /// runs.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPermeableCoveringOperationEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPermeableCoveringOperationEnum> result)
         {
             // Trimming comes first so that a token such as " $ " still matches the exact
             // comparisons below.
@@ -79,7 +79,7 @@ namespace NotIfc
             }
         }
 
-        public static bool TryFromIfcString(string data, out Entry<IfcPermitTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPermitTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcPermitTypeEnum>(DataEntry.Null, IfcPermitTypeEnum.NULL); return true; }
@@ -101,7 +101,7 @@ namespace NotIfc
             }
         }
 
-        public static bool TryFromIfcString(string data, out Entry<IfcPhysicalOrVirtualEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPhysicalOrVirtualEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcPhysicalOrVirtualEnum>(DataEntry.Null, IfcPhysicalOrVirtualEnum.NULL); return true; }
@@ -123,7 +123,7 @@ namespace NotIfc
             }
         }
 
-        public static bool TryFromIfcString(string data, out Entry<IfcPileConstructionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPileConstructionEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcPileConstructionEnum>(DataEntry.Null, IfcPileConstructionEnum.NULL); return true; }
@@ -145,7 +145,7 @@ namespace NotIfc
             }
         }
 
-        public static bool TryFromIfcString(string data, out Entry<IfcPileTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPileTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcPileTypeEnum>(DataEntry.Null, IfcPileTypeEnum.NULL); return true; }
@@ -167,7 +167,7 @@ namespace NotIfc
             }
         }
 
-        public static bool TryFromIfcString(string data, out Entry<IfcPipeFittingTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPipeFittingTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcPipeFittingTypeEnum>(DataEntry.Null, IfcPipeFittingTypeEnum.NULL); return true; }
@@ -189,7 +189,7 @@ namespace NotIfc
             }
         }
 
-        public static bool TryFromIfcString(string data, out Entry<IfcPipeSegmentTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPipeSegmentTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcPipeSegmentTypeEnum>(DataEntry.Null, IfcPipeSegmentTypeEnum.NULL); return true; }
@@ -211,7 +211,7 @@ namespace NotIfc
             }
         }
 
-        public static bool TryFromIfcString(string data, out Entry<IfcPlateTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPlateTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcPlateTypeEnum>(DataEntry.Null, IfcPlateTypeEnum.NULL); return true; }
@@ -237,7 +237,7 @@ namespace NotIfc
         /// Unlike most readers here, this one has no ".." check. ".." trims to an empty string,
         /// Enum.TryParse fails, and the result is Invalid with a false return.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcPreferredSurfaceCurveRepresentation> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPreferredSurfaceCurveRepresentation> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcPreferredSurfaceCurveRepresentation>(DataEntry.Null, IfcPreferredSurfaceCurveRepresentation.NULL); return true; }
@@ -258,7 +258,7 @@ namespace NotIfc
             }
         }
 
-        public static bool TryFromIfcString(string data, out Entry<IfcProcedureTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProcedureTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcProcedureTypeEnum>(DataEntry.Null, IfcProcedureTypeEnum.NULL); return true; }
@@ -284,7 +284,7 @@ namespace NotIfc
         /// This reader also has no ".." check, so ".." gives an Invalid entry and false, not
         /// NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProfileTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProfileTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL); return true; }
@@ -308,7 +308,7 @@ namespace NotIfc
         /// <summary>
         /// This reader also has no ".." check, so ".." gives an Invalid entry and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProjectedOrTrueLengthEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProjectedOrTrueLengthEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcProjectedOrTrueLengthEnum>(DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL); return true; }
@@ -329,7 +329,7 @@ namespace NotIfc
             }
         }
 
-        public static bool TryFromIfcString(string data, out Entry<IfcProjectionElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProjectionElementTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcProjectionElementTypeEnum>(DataEntry.Null, IfcProjectionElementTypeEnum.NULL); return true; }
@@ -351,7 +351,7 @@ namespace NotIfc
             }
         }
 
-        public static bool TryFromIfcString(string data, out Entry<IfcProjectOrderTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProjectOrderTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcProjectOrderTypeEnum>(DataEntry.Null, IfcProjectOrderTypeEnum.NULL); return true; }
@@ -373,7 +373,7 @@ namespace NotIfc
             }
         }
 
-        public static bool TryFromIfcString(string data, out Entry<IfcPropertySetTemplateTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcPropertySetTemplateTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcPropertySetTemplateTypeEnum>(DataEntry.Null, IfcPropertySetTemplateTypeEnum.NULL); return true; }
@@ -388,7 +388,7 @@ namespace NotIfc
         /// This reader follows the same rules as the ones above, with ".." mapped to NOTDEFINED. No
         /// matching ToIfcString overload sits in this class.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcProtectiveDeviceTrippingUnitTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcProtectiveDeviceTrippingUnitTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcProtectiveDeviceTrippingUnitTypeEnum>(DataEntry.Null, IfcProtectiveDeviceTrippingUnitTypeEnum.NULL); return true; }

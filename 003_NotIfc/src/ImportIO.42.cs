@@ -31,7 +31,7 @@ namespace NotIfc
         /// false and sets the result state to Invalid. The argument must not be null, because Trim
         /// is called on it before any check.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcProtectiveDeviceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcProtectiveDeviceTypeEnum> result)
         {
             // Trimming first lets surrounding spaces from the tokenizer still match the exact
             // tokens below. Without it, " $" would reach Enum.TryParse and fail.
@@ -88,7 +88,7 @@ namespace NotIfc
         /// Reads a pump type. It follows the same order as the protective device reader: exact
         /// tokens first, then ".." as NOTDEFINED, then parsing by name.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcPumpTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcPumpTypeEnum> result)
         {
             data = data.Trim();
             // Both null spellings give a Null entry whose value is the NULL member.
@@ -136,7 +136,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a railing type, following the same token order as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcRailingTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcRailingTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -179,7 +179,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a rail type, following the same token order as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcRailTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcRailTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -222,7 +222,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a railway part type, following the same token order as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcRailwayPartTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcRailwayPartTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -265,7 +265,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a railway type, following the same token order as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcRailwayTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcRailwayTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -308,7 +308,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a ramp flight type, following the same token order as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcRampFlightTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcRampFlightTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -351,7 +351,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a ramp type, following the same token order as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcRampTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcRampTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -396,7 +396,7 @@ namespace NotIfc
         /// string and fails to parse. It then returns false with an Invalid state, unlike most of
         /// the other readers here.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcRecurrenceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcRecurrenceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -435,7 +435,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a referent type, following the same token order as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcReferentTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcReferentTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -478,7 +478,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a reflectance method. Its ".." branch gives NOTDEFINED, as in the type readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcReflectanceMethodEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcReflectanceMethodEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -521,7 +521,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a reinforced soil type, following the same token order as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcReinforcedSoilTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcReinforcedSoilTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -564,7 +564,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a reinforcing bar role, following the same token order as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcReinforcingBarRoleEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcReinforcingBarRoleEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -608,7 +608,7 @@ namespace NotIfc
         /// Reads a reinforcing bar surface. Like the recurrence reader, it has no ".." branch, so
         /// ".." returns false with an Invalid state.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcReinforcingBarSurfaceEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcReinforcingBarSurfaceEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -648,7 +648,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a reinforcing bar type, following the same token order as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcReinforcingBarTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcReinforcingBarTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")
@@ -691,7 +691,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a reinforcing mesh type, following the same token order as the other readers.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcReinforcingMeshTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcReinforcingMeshTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

@@ -4,7 +4,7 @@ namespace NotIfc;
 
 public static partial class ImportIO
 {
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcSpaceHeaterTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcSpaceHeaterTypeEnum> result)
     {
         // Surrounding whitespace is removed first so that the exact-match marker checks below do
         // not miss padded tokens. A null string throws here rather than yielding an entry.
@@ -68,7 +68,7 @@ public static partial class ImportIO
     /// Same rules as the heater-type parser: markers first, then ".." as NOTDEFINED, then a name
     /// between dots.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcSpaceTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcSpaceTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -114,7 +114,7 @@ public static partial class ImportIO
     /// <summary>
     /// Parses spatial-zone types with the same marker order and the same Invalid result on failure.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcSpatialZoneTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcSpatialZoneTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -156,7 +156,7 @@ public static partial class ImportIO
     /// <summary>
     /// Parses stack-terminal types using the shared marker and dot rules.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcStackTerminalTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcStackTerminalTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -198,7 +198,7 @@ public static partial class ImportIO
     /// <summary>
     /// Parses stair-flight types using the shared marker and dot rules.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcStairFlightTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcStairFlightTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -240,7 +240,7 @@ public static partial class ImportIO
     /// <summary>
     /// Parses stair types using the shared marker and dot rules.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcStairTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcStairTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -283,7 +283,7 @@ public static partial class ImportIO
     /// Unlike most parsers here, this one has no ".." branch. An empty name reduces to an empty
     /// string after the dots are trimmed, so it fails and returns Invalid instead of NOTDEFINED.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcStateEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcStateEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -322,7 +322,7 @@ public static partial class ImportIO
     /// <summary>
     /// Parses structural curve activity types using the shared marker and dot rules.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcStructuralCurveActivityTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcStructuralCurveActivityTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -364,7 +364,7 @@ public static partial class ImportIO
     /// <summary>
     /// Parses structural curve member types using the shared marker and dot rules.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcStructuralCurveMemberTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcStructuralCurveMemberTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -406,7 +406,7 @@ public static partial class ImportIO
     /// <summary>
     /// Parses structural surface activity types using the shared marker and dot rules.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcStructuralSurfaceActivityTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcStructuralSurfaceActivityTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -448,7 +448,7 @@ public static partial class ImportIO
     /// <summary>
     /// Parses structural surface member types using the shared marker and dot rules.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcStructuralSurfaceMemberTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcStructuralSurfaceMemberTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -490,7 +490,7 @@ public static partial class ImportIO
     /// <summary>
     /// Parses sub-contract resource types using the shared marker and dot rules.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcSubContractResourceTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcSubContractResourceTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -532,7 +532,7 @@ public static partial class ImportIO
     /// <summary>
     /// Parses surface feature types using the shared marker and dot rules.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcSurfaceFeatureTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcSurfaceFeatureTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -575,7 +575,7 @@ public static partial class ImportIO
     /// Like the state parser, this one has no ".." branch, so an empty enumeration name comes back
     /// as Invalid.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcSurfaceSide> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcSurfaceSide> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -613,7 +613,7 @@ public static partial class ImportIO
     /// <summary>
     /// Parses switching device types using the shared marker and dot rules.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcSwitchingDeviceTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcSwitchingDeviceTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")
@@ -655,7 +655,7 @@ public static partial class ImportIO
     /// <summary>
     /// Parses system furniture element types using the shared marker and dot rules.
     /// </summary>
-    public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcSystemFurnitureElementTypeEnum> result)
+    public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcSystemFurnitureElementTypeEnum> result)
     {
         data = data.Trim();
         if (data == "$" || data == "INLINE(-1)")

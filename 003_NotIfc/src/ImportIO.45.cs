@@ -30,7 +30,7 @@ namespace NotIfc
         /// Input must not be null, because Trim is called on it straight away. The fixed tokens are
         /// checked first, so the marker texts never reach Enum.TryParse.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTankTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTankTypeEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" is accepted as a second spelling of "no value", next to "$". Both give
@@ -72,7 +72,7 @@ namespace NotIfc
         /// Parses a task duration entry. Marker handling, NOTDEFINED for ".." and the Invalid
         /// fallback are the same as for the tank type.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTaskDurationEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTaskDurationEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTaskDurationEnum>(DataEntry.Null, Ifc4x3Add2.IfcTaskDurationEnum.NULL); return true; }
@@ -98,7 +98,7 @@ namespace NotIfc
         /// Parses a task type entry under the same rules, and returns false only for text the enum
         /// does not define.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTaskTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTaskTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTaskTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcTaskTypeEnum.NULL); return true; }
@@ -124,7 +124,7 @@ namespace NotIfc
         /// Parses a tendon anchor type entry. Whitespace around the text is ignored before any
         /// comparison.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTendonAnchorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTendonAnchorTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTendonAnchorTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcTendonAnchorTypeEnum.NULL); return true; }
@@ -149,7 +149,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a tendon conduit type entry under the shared marker and NOTDEFINED rules.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTendonConduitTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTendonConduitTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTendonConduitTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcTendonConduitTypeEnum.NULL); return true; }
@@ -174,7 +174,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a tendon type entry. "$" and "INLINE(-1)" both give Null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTendonTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTendonTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTendonTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcTendonTypeEnum.NULL); return true; }
@@ -200,7 +200,7 @@ namespace NotIfc
         /// This enum has no NOTDEFINED member, so there is no ".." branch. A bare pair of dots
         /// reaches the parser and fails as Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTextPath> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTextPath> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTextPath>(DataEntry.Null, Ifc4x3Add2.IfcTextPath.NULL); return true; }
@@ -229,7 +229,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a time series data type entry under the shared rules.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTimeSeriesDataTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTimeSeriesDataTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTimeSeriesDataTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcTimeSeriesDataTypeEnum.NULL); return true; }
@@ -254,7 +254,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a track element type entry. A bare pair of dots maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTrackElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTrackElementTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTrackElementTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcTrackElementTypeEnum.NULL); return true; }
@@ -279,7 +279,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a transformer type entry under the shared marker rules.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTransformerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTransformerTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTransformerTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcTransformerTypeEnum.NULL); return true; }
@@ -304,7 +304,7 @@ namespace NotIfc
         /// <summary>
         /// Like the text path parser, this has no ".." branch, so a bare pair of dots is rejected.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTransitionCode> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTransitionCode> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTransitionCode>(DataEntry.Null, Ifc4x3Add2.IfcTransitionCode.NULL); return true; }
@@ -329,7 +329,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a transport element type entry under the shared marker rules.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTransportElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTransportElementTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTransportElementTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcTransportElementTypeEnum.NULL); return true; }
@@ -354,7 +354,7 @@ namespace NotIfc
         /// <summary>
         /// This parser also has no ".." branch, so a bare pair of dots gives Invalid and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTrimmingPreference> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTrimmingPreference> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTrimmingPreference>(DataEntry.Null, Ifc4x3Add2.IfcTrimmingPreference.NULL); return true; }
@@ -379,7 +379,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a tube bundle type entry under the shared marker rules.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcTubeBundleTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcTubeBundleTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcTubeBundleTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcTubeBundleTypeEnum.NULL); return true; }
@@ -404,7 +404,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a unitary control element type entry under the shared marker rules.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcUnitaryControlElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcUnitaryControlElementTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcUnitaryControlElementTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcUnitaryControlElementTypeEnum.NULL); return true; }
@@ -429,7 +429,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a unitary equipment type entry under the shared marker rules.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcUnitaryEquipmentTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcUnitaryEquipmentTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc4x3Add2.IfcUnitaryEquipmentTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcUnitaryEquipmentTypeEnum.NULL); return true; }

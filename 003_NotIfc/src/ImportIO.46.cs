@@ -9,7 +9,7 @@ namespace NotIfc
         /// Trim is called on it before any check. The return value is true for every state except
         /// Invalid, so callers can branch on it alone.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcUnitEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcUnitEnum> result)
         {
             // Trimming first lets surrounding whitespace still match the exact markers below. For
             // example, " * " becomes "*" and is read as inheritance rather than sent to the enum
@@ -70,7 +70,7 @@ namespace NotIfc
         /// Same token rules as the unit parser, plus ".." as an explicit undefined value. Null
         /// input throws on Trim.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcValveTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcValveTypeEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -123,7 +123,7 @@ namespace NotIfc
         /// Same rules as the valve parser: "$" or "INLINE(-1)" gives Null, "*" gives Inheritance,
         /// ".." gives NOTDEFINED, and anything else is parsed by name.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcVehicleTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcVehicleTypeEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -172,7 +172,7 @@ namespace NotIfc
         /// Same token rules as the valve parser. Whitespace is trimmed before the markers are
         /// compared.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcVibrationDamperTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcVibrationDamperTypeEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -219,7 +219,7 @@ namespace NotIfc
         /// <summary>
         /// Same token rules as the valve parser. ".." maps to NOTDEFINED and returns true.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcVibrationIsolatorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcVibrationIsolatorTypeEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -267,7 +267,7 @@ namespace NotIfc
         /// Same token rules as the valve parser. Unknown names return false with the zero value and
         /// the Invalid state.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcVirtualElementTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcVirtualElementTypeEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -314,7 +314,7 @@ namespace NotIfc
         /// <summary>
         /// Same token rules as the valve parser. Null input throws on Trim.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcVoidingFeatureTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcVoidingFeatureTypeEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -362,7 +362,7 @@ namespace NotIfc
         /// Same token rules as the valve parser. For example, " .X. " trims to ".X.", then to "X"
         /// before the name lookup.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcWallTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcWallTypeEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -409,7 +409,7 @@ namespace NotIfc
         /// <summary>
         /// Same token rules as the valve parser. Name matching is case sensitive.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcWasteTerminalTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcWasteTerminalTypeEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -456,7 +456,7 @@ namespace NotIfc
         /// <summary>
         /// Same token rules as the valve parser. ".." maps to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcWindowPanelOperationEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcWindowPanelOperationEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -503,7 +503,7 @@ namespace NotIfc
         /// <summary>
         /// Same token rules as the valve parser. Markers must match exactly after trimming.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcWindowPanelPositionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcWindowPanelPositionEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -551,7 +551,7 @@ namespace NotIfc
         /// Same token rules as the valve parser. Null and Inheritance carry NULL only as a
         /// placeholder.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcWindowTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcWindowTypeEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -598,7 +598,7 @@ namespace NotIfc
         /// <summary>
         /// Same token rules as the valve parser. ".." maps to NOTDEFINED and returns true.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcWindowTypePartitioningEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcWindowTypePartitioningEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -645,7 +645,7 @@ namespace NotIfc
         /// <summary>
         /// Same token rules as the valve parser. Unknown names give Invalid and a false return.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcWorkCalendarTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcWorkCalendarTypeEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -692,7 +692,7 @@ namespace NotIfc
         /// <summary>
         /// Same token rules as the valve parser. Null input throws on Trim.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcWorkPlanTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcWorkPlanTypeEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")
@@ -740,7 +740,7 @@ namespace NotIfc
         /// Same token rules as the valve parser. Dots are trimmed from both ends before the name
         /// lookup.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcWorkScheduleTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcWorkScheduleTypeEnum> result)
         {
             data = data.Trim();
             if(data == "$" || data == "INLINE(-1)")

@@ -41,7 +41,7 @@ public static partial class ImportIO
     
 
     /// <summary> Tries to convert a <see langword="string"/> formatted as <see cref="bool"/> file data to its <see cref="bool"/> type value </summary>
-    public static bool TryFromIfcString(string data, out bool result)
+    public static bool TryFromIfcString(this string data, out bool result)
     {
         // This is a substring search, so surrounding whitespace or other text is accepted. The
         // ".TRUE." check is needed because ".TRUE." does not contain ".T.". True is tested before
@@ -64,7 +64,7 @@ public static partial class ImportIO
 
 
     /// <inheritdoc cref="TryFromIfcString(string,out bool)" path="/node()" />
-    public static bool TryFromIfcString(string data, out Entry<bool> result)
+    public static bool TryFromIfcString(this string data, out Entry<bool> result)
     {
         // The null marker "$" and the inherit marker "*" are tested on trimmed text before any
         // value parsing. Both count as a successful read.
@@ -112,7 +112,7 @@ public static partial class ImportIO
     #region ReadOnlyCollection<double>
 
     /// <summary> Tries to convert a <see langword="string"/> formatted as <see cref="ReadOnlyCollection{Double}"/> file data to its <see cref="ReadOnlyCollection{Double}"/> type value </summary>
-    public static bool TryFromIfcString(string data, out ReadOnlyCollection<double> result)
+    public static bool TryFromIfcString(this string data, out ReadOnlyCollection<double> result)
     {
         // The first '(' and the last ')' bound the list. Any text outside them is ignored.
         // Example: " (1.5,2) " gives the inner text "1.5,2".
@@ -151,7 +151,7 @@ public static partial class ImportIO
 
 
     /// <inheritdoc cref="TryFromIfcString(string,out ReadOnlyCollection{Double})" path="/node()" />
-    public static bool TryFromIfcString(string data, out Entry<ReadOnlyCollection<double>> result)
+    public static bool TryFromIfcString(this string data, out Entry<ReadOnlyCollection<double>> result)
     {
         if (data.Trim() == "$") {
             result = new (DataEntry.Null, EmptyDoubleCollection);
@@ -181,7 +181,7 @@ public static partial class ImportIO
     #region ReadOnlyCollection<int>
 
     /// <summary> Tries to convert a <see langword="string"/> formatted as <see cref="ReadOnlyCollection{Int32}"/> file data to its <see cref="ReadOnlyCollection{Int32}"/> type value </summary>
-    public static bool TryFromIfcString(string data, out ReadOnlyCollection<int> result)
+    public static bool TryFromIfcString(this string data, out ReadOnlyCollection<int> result)
     {
         // The rules match the double list: outer '(' first, ')' last, "()" is a valid empty list,
         // and one bad element fails everything.
@@ -214,7 +214,7 @@ public static partial class ImportIO
 
 
     /// <inheritdoc cref="TryFromIfcString(string,out ReadOnlyCollection{Int32})" path="/node()" />
-    public static bool TryFromIfcString(string data, out Entry<ReadOnlyCollection<int>> result)
+    public static bool TryFromIfcString(this string data, out Entry<ReadOnlyCollection<int>> result)
     {
         if (data.Trim() == "$") {
             result = new (DataEntry.Null, EmptyInt32Collection);
@@ -244,7 +244,7 @@ public static partial class ImportIO
     #region ReadOnlyCollection<IfcId>
 
     /// <summary> Tries to convert a <see langword="string"/> formatted as <see cref="ReadOnlyCollection{IfcId}"/> file data to its <see cref="ReadOnlyCollection{IfcId}"/> type value </summary>
-    public static bool TryFromIfcString(string data, out ReadOnlyCollection<IfcId> result)
+    public static bool TryFromIfcString(this string data, out ReadOnlyCollection<IfcId> result)
     {
         // Each element must parse as a single IfcId, so "(#1,#2)" gives two references. A "$"
         // element parses as IfcId.Null.
@@ -277,7 +277,7 @@ public static partial class ImportIO
 
 
     /// <inheritdoc cref="TryFromIfcString(string,out ReadOnlyCollection{IfcId})" path="/node()" />
-    public static bool TryFromIfcString(string data, out Entry<ReadOnlyCollection<IfcId>> result)
+    public static bool TryFromIfcString(this string data, out Entry<ReadOnlyCollection<IfcId>> result)
     {
         if (data.Trim() == "$") {
             result = new (DataEntry.Null, EmptyIfcIdCollection);
@@ -307,7 +307,7 @@ public static partial class ImportIO
     #region ReadOnlyCollection<IfcId> - Select
 
     /// <summary> Tries to convert a <see langword="string"/> formatted as <see cref="ReadOnlyCollection{IfcId}"/> file data to its <see cref="ReadOnlyCollection{IfcId}"/> type value </summary>
-    public static bool TrySelectFromIfcString(string data, Ifc2x3.IfcDatabase database, out ReadOnlyCollection<IfcId> result)
+    public static bool TrySelectFromIfcString(this string data, Ifc2x3.IfcDatabase database, out ReadOnlyCollection<IfcId> result)
     {
         // The select form splits with TrySplitRecursion and resolves each element against the
         // database. The same text can therefore parse differently per schema database.
@@ -342,7 +342,7 @@ public static partial class ImportIO
 
 
     /// <inheritdoc cref="TrySelectFromIfcString(string,Ifc2x3.IfcDatabase,out ReadOnlyCollection{IfcId})" path="/node()" />
-    public static bool TrySelectFromIfcString(string data, Ifc2x3.IfcDatabase database, out Entry<ReadOnlyCollection<IfcId>> result)
+    public static bool TrySelectFromIfcString(this string data, Ifc2x3.IfcDatabase database, out Entry<ReadOnlyCollection<IfcId>> result)
     {
         if (data.Trim() == "$") {
             result = new (DataEntry.Null, EmptyIfcIdCollection);
@@ -360,7 +360,7 @@ public static partial class ImportIO
 
 
     /// <summary> Tries to convert a <see langword="string"/> formatted as <see cref="ReadOnlyCollection{IfcId}"/> file data to its <see cref="ReadOnlyCollection{IfcId}"/> type value </summary>
-    public static bool TrySelectFromIfcString(string data, Ifc4.IfcDatabase database, out ReadOnlyCollection<IfcId> result)
+    public static bool TrySelectFromIfcString(this string data, Ifc4.IfcDatabase database, out ReadOnlyCollection<IfcId> result)
     {
         // This is identical to the other schema overloads apart from the database type passed to
         // the element parser.
@@ -393,7 +393,7 @@ public static partial class ImportIO
 
 
     /// <inheritdoc cref="TrySelectFromIfcString(string,Ifc4.IfcDatabase,out ReadOnlyCollection{IfcId})" path="/node()" />
-    public static bool TrySelectFromIfcString(string data, Ifc4.IfcDatabase database, out Entry<ReadOnlyCollection<IfcId>> result)
+    public static bool TrySelectFromIfcString(this string data, Ifc4.IfcDatabase database, out Entry<ReadOnlyCollection<IfcId>> result)
     {
         if (data.Trim() == "$") {
             result = new (DataEntry.Null, EmptyIfcIdCollection);
@@ -411,7 +411,7 @@ public static partial class ImportIO
 
 
     /// <summary> Tries to convert a <see langword="string"/> formatted as <see cref="ReadOnlyCollection{IfcId}"/> file data to its <see cref="ReadOnlyCollection{IfcId}"/> type value </summary>
-    public static bool TrySelectFromIfcString(string data, Ifc4x3Add2.IfcDatabase database, out ReadOnlyCollection<IfcId> result)
+    public static bool TrySelectFromIfcString(this string data, Ifc4x3Add2.IfcDatabase database, out ReadOnlyCollection<IfcId> result)
     {
         // This is identical to the other schema overloads apart from the database type passed to
         // the element parser.
@@ -444,7 +444,7 @@ public static partial class ImportIO
 
 
     /// <inheritdoc cref="TrySelectFromIfcString(string,Ifc4x3Add2.IfcDatabase,out ReadOnlyCollection{IfcId})" path="/node()" />
-    public static bool TrySelectFromIfcString(string data, Ifc4x3Add2.IfcDatabase database, out Entry<ReadOnlyCollection<IfcId>> result)
+    public static bool TrySelectFromIfcString(this string data, Ifc4x3Add2.IfcDatabase database, out Entry<ReadOnlyCollection<IfcId>> result)
     {
         if (data.Trim() == "$") {
             result = new (DataEntry.Null, EmptyIfcIdCollection);
@@ -539,7 +539,7 @@ public static partial class ImportIO
     #region ReadOnlyCollection<ReadOnlyCollection<Double>> 
 
     /// <summary> Tries to convert a <see langword="string"/> formatted as <see cref="ReadOnlyCollection{ReadOnlyCollection{Double}}"/> file data to its <see cref="ReadOnlyCollection{ReadOnlyCollection{Double}}"/> type value </summary>
-    public static bool TryFromIfcString(string data, out ReadOnlyCollection<ReadOnlyCollection<double>> result)
+    public static bool TryFromIfcString(this string data, out ReadOnlyCollection<ReadOnlyCollection<double>> result)
     {
         // Inner lists keep their own parentheses. "((1,2),(3))" gives the segments "(1,2)" and
         // "(3)", each parsed as a double list.
@@ -573,7 +573,7 @@ public static partial class ImportIO
 
 
     /// <inheritdoc cref="TryFromIfcString(string,out ReadOnlyCollection{ReadOnlyCollection{Double}})" path="/node()" />
-    public static bool TryFromIfcString(string data, out Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> result)
+    public static bool TryFromIfcString(this string data, out Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> result)
     {
         if (data.Trim() == "$") {
             result = new (DataEntry.Null, EmptyDoubleCollectionCollection);
@@ -603,7 +603,7 @@ public static partial class ImportIO
     #region ReadOnlyCollection<ReadOnlyCollection<Int32>> 
 
     /// <summary> Tries to convert a <see langword="string"/> formatted as <see cref="ReadOnlyCollection{ReadOnlyCollection{Int32}}"/> file data to its <see cref="ReadOnlyCollection{ReadOnlyCollection{Int32}}"/> type value </summary>
-    public static bool TryFromIfcString(string data, out ReadOnlyCollection<ReadOnlyCollection<int>> result)
+    public static bool TryFromIfcString(this string data, out ReadOnlyCollection<ReadOnlyCollection<int>> result)
     {
         // Parsing follows the nested double form, with each segment read as an int list.
         int braceL = data.IndexOf('(');
@@ -635,7 +635,7 @@ public static partial class ImportIO
 
 
     /// <inheritdoc cref="TryFromIfcString(string,out ReadOnlyCollection{ReadOnlyCollection{Int32}})" path="/node()" />
-    public static bool TryFromIfcString(string data, out Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> result)
+    public static bool TryFromIfcString(this string data, out Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> result)
     {
         if (data.Trim() == "$") {
             result = new (DataEntry.Null, EmptyInt32CollectionCollection);
@@ -665,7 +665,7 @@ public static partial class ImportIO
     #region ReadOnlyCollection<ReadOnlyCollection<IfcId>> 
 
     /// <summary> Tries to convert a <see langword="string"/> formatted as <see cref="ReadOnlyCollection{ReadOnlyCollection{IfcId}}"/> file data to its <see cref="ReadOnlyCollection{ReadOnlyCollection{IfcId}}"/> type value </summary>
-    public static bool TryFromIfcString(string data, out ReadOnlyCollection<ReadOnlyCollection<IfcId>> result)
+    public static bool TryFromIfcString(this string data, out ReadOnlyCollection<ReadOnlyCollection<IfcId>> result)
     {
         // Parsing follows the nested double form, with each segment read as an IfcId list.
         int braceL = data.IndexOf('(');
@@ -697,7 +697,7 @@ public static partial class ImportIO
 
 
     /// <inheritdoc cref="TryFromIfcString(string,out ReadOnlyCollection{ReadOnlyCollection{IfcId}})" path="/node()" />
-    public static bool TryFromIfcString(string data, out Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> result)
+    public static bool TryFromIfcString(this string data, out Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> result)
     {
         if (data.Trim() == "$") {
             result = new (DataEntry.Null, EmptyIfcIdCollectionCollection);
@@ -841,7 +841,7 @@ public static partial class ImportIO
 
 
     /// <summary> Tries to convert a <see langword="string"/> formatted as <see cref="IfcId"/> file data to its <see cref="IfcId"/> type value </summary>
-    public static bool TryFromIfcString(string data, out IfcId result)
+    public static bool TryFromIfcString(this string data, out IfcId result)
     {
         // An id after '#' must be zero or greater. A negative number after '#' falls through to
         // the later checks.
@@ -877,7 +877,7 @@ public static partial class ImportIO
 
 
     /// <inheritdoc cref="TryFromIfcString(string,out IfcId)" path="/node()" />
-    public static bool TryFromIfcString(string data, out Entry<IfcId> result)
+    public static bool TryFromIfcString(this string data, out Entry<IfcId> result)
     {
         // "$" is caught here before the plain parser, so the entry state is Null rather than a
         // Value holding IfcId.Null.
@@ -942,12 +942,12 @@ public static partial class ImportIO
 
 
     /// <summary> Tries to convert a <see langword="string"/> formatted as <see cref="int"/> file data to its <see cref="int"/> type value </summary>
-    public static bool TryFromIfcString(string data, out int result)
+    public static bool TryFromIfcString(this string data, out int result)
         => int.TryParse(data, NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
 
 
     /// <inheritdoc cref="TryFromIfcString(string,out int)" path="/node()" />
-    public static bool TryFromIfcString(string data, out Entry<int> result)
+    public static bool TryFromIfcString(this string data, out Entry<int> result)
     {
         // The "$" and "*" checks use trimmed text. The number parser also allows surrounding
         // whitespace and a leading sign, under the invariant culture.

@@ -68,7 +68,7 @@ namespace NotIfc
         /// Matches by substring, so surrounding text and spaces are ignored, and the first of TRUE,
         /// FALSE, UNKNOWN that occurs decides the result.
         /// </summary>
-        public static bool TryFromIfcString (string data, out LOGICAL result)
+        public static bool TryFromIfcString (this string data, out LOGICAL result)
         {
             if (data.Contains(".T.") || data.Contains(".TRUE."))
                 result = LOGICAL.TRUE;
@@ -88,7 +88,7 @@ namespace NotIfc
         /// "$" and "*" are checked on trimmed text and count as successful parses. Any other text
         /// that is not a logical gives an Invalid entry and false.
         /// </summary>
-        public static bool TryFromIfcString (string data, out Entry<LOGICAL> result)
+        public static bool TryFromIfcString (this string data, out Entry<LOGICAL> result)
         {
             if (data.Trim() == "$")
                 result = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
@@ -163,12 +163,12 @@ namespace NotIfc
         /// The trailing period is trimmed so that "3." parses; with NumberStyles.Any, thousands
         /// separators and currency symbols are accepted too.
         /// </summary>
-        public static bool TryFromIfcString (string data, out double result)
+        public static bool TryFromIfcString (this string data, out double result)
         {
             return double.TryParse(data.TrimEnd('.'), NumberStyles.Any, CultureInfo.InvariantCulture, out result);
         }
 
-        public static bool TryFromIfcString (string data, out Entry<double> result)
+        public static bool TryFromIfcString (this string data, out Entry<double> result)
         {
             if (data.Trim() == "$")
                 result = new Entry<double>(DataEntry.Null, 0);
@@ -341,7 +341,7 @@ namespace NotIfc
         /// "$" and "*" succeed with no database lookup; any other text is handed to the
         /// schema-specific select reader.
         /// </summary>
-        public static bool TrySelectFromIfcString (string data, Ifc2x3.IfcDatabase db, out Entry<IfcId> result)
+        public static bool TrySelectFromIfcString (this string data, Ifc2x3.IfcDatabase db, out Entry<IfcId> result)
         {
             if (data.Trim() == "$")
                 result = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -356,7 +356,7 @@ namespace NotIfc
             return true;
         }
 
-        public static bool TrySelectFromIfcString (string data, Ifc4.IfcDatabase db, out Entry<IfcId> result)
+        public static bool TrySelectFromIfcString (this string data, Ifc4.IfcDatabase db, out Entry<IfcId> result)
         {
             if (data.Trim() == "$")
                 result = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -371,7 +371,7 @@ namespace NotIfc
             return true;
         }
 
-        public static bool TrySelectFromIfcString (string data, Ifc4x3Add2.IfcDatabase db, out Entry<IfcId> result)
+        public static bool TrySelectFromIfcString (this string data, Ifc4x3Add2.IfcDatabase db, out Entry<IfcId> result)
         {
             if (data.Trim() == "$")
                 result = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

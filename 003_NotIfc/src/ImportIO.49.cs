@@ -7,14 +7,14 @@ namespace NotIfc
 /// Entry that records whether the value is missing, inherited, present or invalid, and ToIfcString
 /// writes it back.
 /// </summary>
-public static class ImportIO
+public static partial class ImportIO
 {
 	
 	/// <summary>
 	/// The input is trimmed before the marker checks, so surrounding whitespace is ignored. A null
 	/// string throws at the Trim call rather than returning false.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcCoveringTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcCoveringTypeEnum> result)
 	{
 		data = data.Trim();
 			
@@ -84,7 +84,7 @@ public static class ImportIO
 		}
 	}
 	
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcCurrencyEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcCurrencyEnum> result)
 	{
 		data = data.Trim();
 			
@@ -129,7 +129,7 @@ public static class ImportIO
 	/// <summary>
 	/// This overload follows the covering-type one, including the ".." to NOTDEFINED case.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcCurtainWallTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcCurtainWallTypeEnum> result)
 	{
 		data = data.Trim();
 			
@@ -172,7 +172,7 @@ public static class ImportIO
 		}
 	}
 	
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDamperTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDamperTypeEnum> result)
 	{
 		data = data.Trim();
 			
@@ -215,7 +215,7 @@ public static class ImportIO
 		}
 	}
 	
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDataOriginEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDataOriginEnum> result)
 	{
 		data = data.Trim();
 			
@@ -261,7 +261,7 @@ public static class ImportIO
 	/// <summary>
 	/// This overload has no ".." case, like the currency one: an empty literal reads as Invalid.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDerivedUnitEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDerivedUnitEnum> result)
 	{
 		data = data.Trim();
 			
@@ -306,7 +306,7 @@ public static class ImportIO
 	/// This enumeration has no ".." case, so an empty literal reads as Invalid and the method
 	/// returns false.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDimensionExtentUsage> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDimensionExtentUsage> result)
 	{
 		data = data.Trim();
 			
@@ -347,7 +347,7 @@ public static class ImportIO
 	/// <summary>
 	/// This enumeration has no ".." case either, so an empty literal reads as Invalid.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDirectionSenseEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDirectionSenseEnum> result)
 	{
 		data = data.Trim();
 			
@@ -388,7 +388,7 @@ public static class ImportIO
 	/// <summary>
 	/// This overload maps ".." to NOTDEFINED before the parse, as the covering-type one does.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDistributionChamberElementTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDistributionChamberElementTypeEnum> result)
 	{
 		data = data.Trim();
 			
@@ -434,7 +434,7 @@ public static class ImportIO
 	/// <summary>
 	/// This overload maps ".." to NOTDEFINED, with the same order of checks.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDocumentConfidentialityEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDocumentConfidentialityEnum> result)
 	{
 		data = data.Trim();
 			
@@ -480,7 +480,7 @@ public static class ImportIO
 	/// <summary>
 	/// This overload maps ".." to NOTDEFINED before the parse.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDocumentStatusEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDocumentStatusEnum> result)
 	{
 		data = data.Trim();
 			
@@ -527,7 +527,7 @@ public static class ImportIO
 	/// This overload maps ".." to NOTDEFINED. A value equal to the enum default is still written as
 	/// "$" by the matching writer.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDoorPanelOperationEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDoorPanelOperationEnum> result)
 	{
 		data = data.Trim();
 			
@@ -573,7 +573,7 @@ public static class ImportIO
 	/// <summary>
 	/// This overload maps ".." to NOTDEFINED before the parse.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDoorPanelPositionEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDoorPanelPositionEnum> result)
 	{
 		data = data.Trim();
 			
@@ -619,7 +619,7 @@ public static class ImportIO
 	/// <summary>
 	/// This overload maps ".." to NOTDEFINED before the parse.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDoorStyleConstructionEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDoorStyleConstructionEnum> result)
 	{
 		data = data.Trim();
 			
@@ -665,7 +665,7 @@ public static class ImportIO
 	/// <summary>
 	/// This overload maps ".." to NOTDEFINED before the parse.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDoorStyleOperationEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDoorStyleOperationEnum> result)
 	{
 		data = data.Trim();
 			
@@ -711,7 +711,7 @@ public static class ImportIO
 	/// <summary>
 	/// This overload maps ".." to NOTDEFINED before the parse.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDuctFittingTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDuctFittingTypeEnum> result)
 	{
 		data = data.Trim();
 			
@@ -757,7 +757,7 @@ public static class ImportIO
 	/// <summary>
 	/// This overload maps ".." to NOTDEFINED before the parse.
 	/// </summary>
-	public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc2x3.IfcDuctSegmentTypeEnum> result)
+	public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc2x3.IfcDuctSegmentTypeEnum> result)
 	{
 		data = data.Trim();
 			

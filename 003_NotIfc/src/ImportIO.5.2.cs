@@ -9,7 +9,7 @@ namespace NotIfc
         /// Turns one wall type token into an entry. The null and inherit markers are checked before
         /// any name lookup.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcWallTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcWallTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

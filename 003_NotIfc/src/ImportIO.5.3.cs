@@ -8,7 +8,7 @@ namespace NotIfc
         /// Unlike the other readers, this one has no ".." case, so ".." trims to an empty name and
         /// is reported Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcElementCompositionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcElementCompositionEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" is read as empty, same as "$".

@@ -10,7 +10,7 @@ namespace NotIfc
         /// Reads one token into an entry. It returns false only for Invalid results, so null and
         /// inherited tokens count as success. The input must be non-null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcElectricGeneratorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcElectricGeneratorTypeEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" is accepted as a second spelling of null.

@@ -6,7 +6,7 @@ namespace NotIfc
 		/// Returns true for the markers and for known names. The result is always assigned, even
 		/// when the method returns false.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcFlowMeterTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcFlowMeterTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcFlowMeterTypeEnum>(DataEntry.Null, Ifc2x3.IfcFlowMeterTypeEnum.NULL); return true; }

@@ -9,7 +9,7 @@ namespace NotIfc
         /// Turns one waste terminal token into an entry. It returns true for the null, inherit and
         /// ".." markers and for known names.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcWasteTerminalTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcWasteTerminalTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

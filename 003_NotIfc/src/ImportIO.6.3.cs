@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Reads a token; false with an Invalid entry when the name is not a member.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcEngineTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcEngineTypeEnum> result)
         {
             // Trimmed so padded tokens still match the markers.
             data = data.Trim();

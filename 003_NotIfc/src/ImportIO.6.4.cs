@@ -10,7 +10,7 @@ namespace NotIfc
         /// Parses a file token. It returns true for null, inherited and value tokens. The input
         /// must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcElectricMotorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcElectricMotorTypeEnum> result)
         {
             data = data.Trim();
             // Either "$" or "INLINE(-1)" gives a Null entry holding NULL.

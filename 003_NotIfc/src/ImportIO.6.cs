@@ -5,7 +5,7 @@ namespace NotIfc
 		/// <summary>
 		/// The "INLINE(-1)" text is treated exactly like "$" and gives a Null entry.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcFootingTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcFootingTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcFootingTypeEnum>(DataEntry.Null, Ifc2x3.IfcFootingTypeEnum.NULL); return true; }

@@ -9,7 +9,7 @@ namespace NotIfc
         /// Turns one window panel operation token into an entry and returns false only when the
         /// name is not a member.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcWindowPanelOperationEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcWindowPanelOperationEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Parses a token to an entry; failure marks it Invalid and returns false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcEvaporativeCoolerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcEvaporativeCoolerTypeEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" is treated as a null value alongside "$".

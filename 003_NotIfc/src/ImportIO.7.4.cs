@@ -10,7 +10,7 @@ namespace NotIfc
         /// Converts a token into an entry. This returns false only when the entry ends up Invalid.
         /// Passing null throws, because Trim is called on it.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcElectricTimeControlTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcElectricTimeControlTypeEnum> result)
         {
             data = data.Trim();
             // Two spellings are accepted for null, and both store the NULL member.

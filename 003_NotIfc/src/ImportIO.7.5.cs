@@ -7,7 +7,7 @@ namespace NotIfc
 		/// <summary>
 		/// Reads one section type token. This type has no ".." shortcut, so ".." becomes Invalid.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcSectionTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcSectionTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<NotIfc.Ifc4x3Add2.IfcSectionTypeEnum>(DataEntry.Null, NotIfc.Ifc4x3Add2.IfcSectionTypeEnum.NULL); return true; }

@@ -6,7 +6,7 @@ namespace NotIfc
 		/// Null and Inheritance entries carry NULL as their value, so the writer keys on the Data
 		/// tag first.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcGasTerminalTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcGasTerminalTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcGasTerminalTypeEnum>(DataEntry.Null, Ifc2x3.IfcGasTerminalTypeEnum.NULL); return true; }

@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Returns true for markers and member names; other text gives Invalid and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcEvaporatorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcEvaporatorTypeEnum> result)
         {
             data = data.Trim();
             // "$" or "INLINE(-1)" both mean no value.

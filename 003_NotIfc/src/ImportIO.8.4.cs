@@ -10,7 +10,7 @@ namespace NotIfc
         /// Reads one token. Success is reported for null, inherited and value tokens alike. The
         /// input must not be null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcElementAssemblyTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcElementAssemblyTypeEnum> result)
         {
             data = data.Trim();
             // "$" and "INLINE(-1)" both mean null.

@@ -6,7 +6,7 @@ namespace NotIfc
 		/// Parses a projection option. An empty or whitespace-only input fails TryParse and gives
 		/// an Invalid entry.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcGeometricProjectionEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcGeometricProjectionEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcGeometricProjectionEnum>(DataEntry.Null, Ifc2x3.IfcGeometricProjectionEnum.NULL); return true; }

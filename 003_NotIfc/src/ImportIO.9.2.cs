@@ -9,7 +9,7 @@ namespace NotIfc
         /// Turns one window style construction token into an entry. Null and inherit are checked
         /// before the name lookup.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcWindowStyleConstructionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcWindowStyleConstructionEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)")

@@ -7,7 +7,7 @@ namespace NotIfc
         /// <summary>
         /// Reads one token; unknown names give an Invalid entry and false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<Ifc4.IfcEventTriggerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<Ifc4.IfcEventTriggerTypeEnum> result)
         {
             data = data.Trim();
             // "INLINE(-1)" is read as null, like "$".

@@ -10,7 +10,7 @@ namespace NotIfc
         /// Reads one token. Unlike the other type parsers here, this one has no ".." case, so ".."
         /// goes through the general parse below. The input must be non-null.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcElementCompositionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcElementCompositionEnum> result)
         {
             data = data.Trim();
             // Both null spellings store the NULL member.

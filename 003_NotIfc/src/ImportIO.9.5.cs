@@ -8,7 +8,7 @@ namespace NotIfc
 		/// Reads one sequence token. "$" and "INLINE(-1)" mean null, "*" means inherited, and ".."
 		/// means NOTDEFINED.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<NotIfc.Ifc4x3Add2.IfcSequenceEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<NotIfc.Ifc4x3Add2.IfcSequenceEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<NotIfc.Ifc4x3Add2.IfcSequenceEnum>(DataEntry.Null, NotIfc.Ifc4x3Add2.IfcSequenceEnum.NULL); return true; }

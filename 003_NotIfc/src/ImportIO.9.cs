@@ -6,7 +6,7 @@ namespace NotIfc
 		/// Unlike the other readers, this one has no ".." case, so ".." trims to an empty string,
 		/// fails TryParse and gives an Invalid entry.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc2x3.IfcGlobalOrLocalEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc2x3.IfcGlobalOrLocalEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)") { result = new Entry<Ifc2x3.IfcGlobalOrLocalEnum>(DataEntry.Null, Ifc2x3.IfcGlobalOrLocalEnum.NULL); return true; }

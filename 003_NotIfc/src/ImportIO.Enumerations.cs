@@ -12,7 +12,7 @@ namespace NotIfc
         /// before the enum parse so that "$", "INLINE(-1)", "*" and ".." never reach Enum.TryParse.
         /// A null string throws at the Trim call instead of returning false.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcBurnerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcBurnerTypeEnum> result)
         {
             // Surrounding whitespace is dropped first, so " $ " and ".X. " are treated the same as
             // their trimmed forms.
@@ -59,7 +59,7 @@ namespace NotIfc
         /// Same marker order and parse rules as for the burner type: trim, then the markers, then a
         /// dot-stripped parse.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCableCarrierFittingTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCableCarrierFittingTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcCableCarrierFittingTypeEnum>(DataEntry.Null, IfcCableCarrierFittingTypeEnum.NULL); return true; }
@@ -87,7 +87,7 @@ namespace NotIfc
         /// Same parse rules. ".." yields NOTDEFINED as a Value, and unknown text yields Invalid
         /// with the default value.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCableCarrierSegmentTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCableCarrierSegmentTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcCableCarrierSegmentTypeEnum>(DataEntry.Null, IfcCableCarrierSegmentTypeEnum.NULL); return true; }
@@ -115,7 +115,7 @@ namespace NotIfc
         /// Same parse rules. Numeric text passes Enum.TryParse even when no member carries that
         /// number.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCableFittingTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCableFittingTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcCableFittingTypeEnum>(DataEntry.Null, IfcCableFittingTypeEnum.NULL); return true; }
@@ -143,7 +143,7 @@ namespace NotIfc
         /// Same parse rules. Surrounding dots are optional on input because they are trimmed before
         /// parsing.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCableSegmentTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCableSegmentTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcCableSegmentTypeEnum>(DataEntry.Null, IfcCableSegmentTypeEnum.NULL); return true; }
@@ -171,7 +171,7 @@ namespace NotIfc
         /// Same parse rules as the type enumerations. Unset, inherited and NOTDEFINED markers are
         /// handled before parsing.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcChangeActionEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcChangeActionEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcChangeActionEnum>(DataEntry.Null, IfcChangeActionEnum.NULL); return true; }
@@ -198,7 +198,7 @@ namespace NotIfc
         /// <summary>
         /// Same parse rules. A failed parse still sets result, flagged Invalid.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcChillerTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcChillerTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcChillerTypeEnum>(DataEntry.Null, IfcChillerTypeEnum.NULL); return true; }
@@ -225,7 +225,7 @@ namespace NotIfc
         /// <summary>
         /// Same parse rules. Matching is case-sensitive, so ".x." and ".X." differ.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcChimneyTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcChimneyTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcChimneyTypeEnum>(DataEntry.Null, IfcChimneyTypeEnum.NULL); return true; }
@@ -252,7 +252,7 @@ namespace NotIfc
         /// <summary>
         /// Same parse rules as the burner type.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCoilTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCoilTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcCoilTypeEnum>(DataEntry.Null, IfcCoilTypeEnum.NULL); return true; }
@@ -279,7 +279,7 @@ namespace NotIfc
         /// <summary>
         /// Same parse rules as the burner type.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcColumnTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcColumnTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcColumnTypeEnum>(DataEntry.Null, IfcColumnTypeEnum.NULL); return true; }
@@ -306,7 +306,7 @@ namespace NotIfc
         /// <summary>
         /// Same parse rules as the burner type.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCommunicationsApplianceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCommunicationsApplianceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcCommunicationsApplianceTypeEnum>(DataEntry.Null, IfcCommunicationsApplianceTypeEnum.NULL); return true; }
@@ -334,7 +334,7 @@ namespace NotIfc
         /// Unlike the other readers, this one has no ".." branch. That text goes through the dot
         /// trim and Enum.TryParse like any other input, and it never maps directly to NOTDEFINED.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcComplexPropertyTemplateTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcComplexPropertyTemplateTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcComplexPropertyTemplateTypeEnum>(DataEntry.Null, IfcComplexPropertyTemplateTypeEnum.NULL); return true; }
@@ -362,7 +362,7 @@ namespace NotIfc
         /// <summary>
         /// Same parse rules as the burner type.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCompressorTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCompressorTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcCompressorTypeEnum>(DataEntry.Null, IfcCompressorTypeEnum.NULL); return true; }
@@ -389,7 +389,7 @@ namespace NotIfc
         /// <summary>
         /// Same parse rules as the burner type.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcCondenserTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcCondenserTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcCondenserTypeEnum>(DataEntry.Null, IfcCondenserTypeEnum.NULL); return true; }
@@ -416,7 +416,7 @@ namespace NotIfc
         /// <summary>
         /// Same parse rules as the burner type.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcConnectionTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcConnectionTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcConnectionTypeEnum>(DataEntry.Null, IfcConnectionTypeEnum.NULL); return true; }
@@ -443,7 +443,7 @@ namespace NotIfc
         /// <summary>
         /// Same parse rules as the burner type. ".." gives NOTDEFINED as a Value.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcConstraintEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcConstraintEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcConstraintEnum>(DataEntry.Null, IfcConstraintEnum.NULL); return true; }
@@ -470,7 +470,7 @@ namespace NotIfc
         /// <summary>
         /// Same parse rules as the burner type.
         /// </summary>
-        public static bool TryFromIfcString(string data, out Entry<IfcConstructionEquipmentResourceTypeEnum> result)
+        public static bool TryFromIfcString(this string data, out Entry<IfcConstructionEquipmentResourceTypeEnum> result)
         {
             data = data.Trim();
             if (data == "$" || data == "INLINE(-1)") { result = new Entry<IfcConstructionEquipmentResourceTypeEnum>(DataEntry.Null, IfcConstructionEquipmentResourceTypeEnum.NULL); return true; }

@@ -9,7 +9,7 @@ namespace NotIfc
 		/// because Trim is called on it directly. Returns true for empty, inherited and recognised
 		/// values, and false only when the enum parse fails.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcControllerTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcControllerTypeEnum> result)
 		{
 			// Whitespace around the token is removed first, so " $ " and "$" are treated alike.
 			// Every comparison below runs on the trimmed text.
@@ -84,7 +84,7 @@ namespace NotIfc
 		/// Inheritance, ".." gives NOTDEFINED as a Value, and anything else goes through the
 		/// dot-stripped parse.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcConveyorSegmentTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcConveyorSegmentTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -130,7 +130,7 @@ namespace NotIfc
 {
 	public static partial class ImportIO
 	{
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCooledBeamTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCooledBeamTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -174,7 +174,7 @@ namespace NotIfc
 {
 	public static partial class ImportIO
 	{
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCoolingTowerTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCoolingTowerTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -218,7 +218,7 @@ namespace NotIfc
 {
 	public static partial class ImportIO
 	{
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCostItemTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCostItemTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -262,7 +262,7 @@ namespace NotIfc
 {
 	public static partial class ImportIO
 	{
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCostScheduleTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCostScheduleTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -306,7 +306,7 @@ namespace NotIfc
 {
 	public static partial class ImportIO
 	{
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCourseTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCourseTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -350,7 +350,7 @@ namespace NotIfc
 {
 	public static partial class ImportIO
 	{
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCoveringTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCoveringTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -394,7 +394,7 @@ namespace NotIfc
 {
 	public static partial class ImportIO
 	{
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCrewResourceTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCrewResourceTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -438,7 +438,7 @@ namespace NotIfc
 {
 	public static partial class ImportIO
 	{
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCurtainWallTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCurtainWallTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -481,7 +481,7 @@ namespace NotIfc
 {
 	public static partial class ImportIO
 	{
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcCurveInterpolationEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcCurveInterpolationEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -525,7 +525,7 @@ namespace NotIfc
 {
 	public static partial class ImportIO
 	{
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDamperTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDamperTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -568,7 +568,7 @@ namespace NotIfc
 {
 	public static partial class ImportIO
 	{
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDataOriginEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDataOriginEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -615,7 +615,7 @@ namespace NotIfc
 		/// Unlike most readers here, this one has no ".." case. The bare ".." token is trimmed to
 		/// empty text, fails the parse, and returns false with an Invalid entry.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDerivedUnitEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDerivedUnitEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -660,7 +660,7 @@ namespace NotIfc
 		/// Has no ".." case either. An empty enumerated token is Invalid for this type, and the
 		/// method returns false.
 		/// </summary>
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDirectionSenseEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDirectionSenseEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")
@@ -699,7 +699,7 @@ namespace NotIfc
 {
 	public static partial class ImportIO
 	{
-		public static bool TryFromIfcString(string data, out Entry<Ifc4x3Add2.IfcDiscreteAccessoryTypeEnum> result)
+		public static bool TryFromIfcString(this string data, out Entry<Ifc4x3Add2.IfcDiscreteAccessoryTypeEnum> result)
 		{
 			data = data.Trim();
 			if (data == "$" || data == "INLINE(-1)")

@@ -13,7 +13,7 @@ namespace NotIfc
     public static class SharedExtensions
     {
         #region Content Comparisons
-        public static bool ContentEquals(System.Collections.ObjectModel.ReadOnlyCollection<double> left, System.Collections.ObjectModel.ReadOnlyCollection<double> right)
+        public static bool ContentEquals(this System.Collections.ObjectModel.ReadOnlyCollection<double> left, System.Collections.ObjectModel.ReadOnlyCollection<double> right)
         {
             // Two nulls count as equal, and null never equals a non-null collection, even an empty
             // one.
@@ -23,7 +23,7 @@ namespace NotIfc
             return left.SequenceEqual(right);
         }
 
-        public static bool ContentEquals(System.Collections.ObjectModel.ReadOnlyCollection<int> left, System.Collections.ObjectModel.ReadOnlyCollection<int> right)
+        public static bool ContentEquals(this System.Collections.ObjectModel.ReadOnlyCollection<int> left, System.Collections.ObjectModel.ReadOnlyCollection<int> right)
         {
             if (left == null) return right == null;
             if (right == null) return false;
@@ -35,7 +35,7 @@ namespace NotIfc
         /// Order and repeats are ignored, so {1,2,2} equals {2,1}, while the ordered overload would
         /// call them different.
         /// </summary>
-        public static bool ContentEqualsExpressSet(ReadOnlyCollection<int> left, ReadOnlyCollection<int> right)
+        public static bool ContentEqualsExpressSet(this ReadOnlyCollection<int> left, ReadOnlyCollection<int> right)
         {
             if (left == null) return right == null;
             if (right == null) return false;
@@ -46,7 +46,7 @@ namespace NotIfc
             return leftSet.SetEquals(rightSet);
         }
 
-        public static bool ContentEquals(ReadOnlyCollection<IfcId> left, ReadOnlyCollection<IfcId> right)
+        public static bool ContentEquals(this ReadOnlyCollection<IfcId> left, ReadOnlyCollection<IfcId> right)
         {
             if (left == null) return right == null;
             if (right == null) return false;
@@ -54,7 +54,7 @@ namespace NotIfc
             return left.SequenceEqual(right);
         }
 
-        public static bool ContentEqualsExpressSet(ReadOnlyCollection<IfcId> left, ReadOnlyCollection<IfcId> right)
+        public static bool ContentEqualsExpressSet(this ReadOnlyCollection<IfcId> left, ReadOnlyCollection<IfcId> right)
         {
             if (left == null) return right == null;
             if (right == null) return false;
@@ -68,7 +68,7 @@ namespace NotIfc
         /// <summary>
         /// Compares row by row in order, so the outer order matters even when each row holds a set.
         /// </summary>
-        public static bool ContentEquals(ReadOnlyCollection<ReadOnlyCollection<double>> left, ReadOnlyCollection<ReadOnlyCollection<double>> right)
+        public static bool ContentEquals(this ReadOnlyCollection<ReadOnlyCollection<double>> left, ReadOnlyCollection<ReadOnlyCollection<double>> right)
         {
             if (left == null) return right == null;
             if (right == null) return false;
@@ -80,7 +80,7 @@ namespace NotIfc
             return true;
         }
 
-        public static bool ContentEquals(ReadOnlyCollection<ReadOnlyCollection<int>> left, ReadOnlyCollection<ReadOnlyCollection<int>> right)
+        public static bool ContentEquals(this ReadOnlyCollection<ReadOnlyCollection<int>> left, ReadOnlyCollection<ReadOnlyCollection<int>> right)
         {
             if (left == null) return right == null;
             if (right == null) return false;
@@ -92,7 +92,7 @@ namespace NotIfc
             return true;
         }
 
-        public static bool ContentEquals(ReadOnlyCollection<ReadOnlyCollection<IfcId>> left, ReadOnlyCollection<ReadOnlyCollection<IfcId>> right)
+        public static bool ContentEquals(this ReadOnlyCollection<ReadOnlyCollection<IfcId>> left, ReadOnlyCollection<ReadOnlyCollection<IfcId>> right)
         {
             if (left == null) return right == null;
             if (right == null) return false;
@@ -284,7 +284,7 @@ namespace NotIfc
     public static class SharedDeepComparison
     {
         #region Deep Operations
-        public static bool DeepEquals(IIfcBase left, Dictionary<IfcId, List<IfcId>> leftAddOns, IIfcBase right, Dictionary<IfcId, List<IfcId>> rightAddOns, bool callAsAddOn)
+        public static bool DeepEquals(this IIfcBase left, Dictionary<IfcId, List<IfcId>> leftAddOns, IIfcBase right, Dictionary<IfcId, List<IfcId>> rightAddOns, bool callAsAddOn)
         {
             if (left == null) return right == null;
             if (right == null) return false;
@@ -294,7 +294,7 @@ namespace NotIfc
             return left.DeepEquals(leftAddOns, right, rightAddOns, callAsAddOn);
         }
 
-        public static UInt32 DeepHash(IIfcBase item, Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
+        public static UInt32 DeepHash(this IIfcBase item, Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
         {
             // HashCode.Combine is seeded for each process, so deep hashes may differ between runs
             // and must not be stored.
@@ -304,7 +304,7 @@ namespace NotIfc
             return unchecked((uint)HashCode.Combine(item.GetClassNr(), item.DeepHash(addOns, callAsAddOn)));
         }
 
-        public static bool DeepEquals(IfcDataStorage dbLeft, ReadOnlyCollection<IfcId> left, Dictionary<IfcId, List<IfcId>> leftAddOns,
+        public static bool DeepEquals(this IfcDataStorage dbLeft, ReadOnlyCollection<IfcId> left, Dictionary<IfcId, List<IfcId>> leftAddOns,
             IfcDataStorage dbRight, ReadOnlyCollection<IfcId> right, Dictionary<IfcId, List<IfcId>> rightAddOns, bool callAsAddOn)
         {
             if (left == null) return right == null;
@@ -441,7 +441,7 @@ namespace NotIfc
         }
         #endregion
 
-        public static bool DeepEqualsExpressSet(IfcDataStorage dbLeft, IList<IfcId> left, Dictionary<IfcId, List<IfcId>> leftAddOns,
+        public static bool DeepEqualsExpressSet(this IfcDataStorage dbLeft, IList<IfcId> left, Dictionary<IfcId, List<IfcId>> leftAddOns,
             IfcDataStorage dbRight, IList<IfcId> right, Dictionary<IfcId, List<IfcId>> rightAddOns, bool callAsAddOn)
         {
             if (left == null) return right == null;
@@ -454,7 +454,7 @@ namespace NotIfc
             return leftS.SetEquals(rightS);
         }
 
-        public static UInt32 DeepHashExpressSet(IfcDataStorage db, IList<IfcId> items, Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
+        public static UInt32 DeepHashExpressSet(this IfcDataStorage db, IList<IfcId> items, Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
         {
             // The combination below uses a sum, a product and an XOR over the distinct hashes. All
             // three ignore order, so the result does not depend on the order of items.

@@ -6,7 +6,7 @@ using Obtevia;
 
 using static System.Linq.Enumerable;
 
-namespace AlteZa.Ifc4x3Add2
+namespace NotIfc.Ifc4x3Add2
 {
     /// <summary>
     /// Entity whose fields are references to other entities; equality and hashing go by field

@@ -5,7 +5,7 @@ using Obtevia;
 
 using static System.Linq.Enumerable;
 
-namespace AlteZa.Ifc4x3Add2
+namespace NotIfc.Ifc4x3Add2
 {
     /// <summary>
     /// Presentation item holding two colour references; equality and hashing go by these two

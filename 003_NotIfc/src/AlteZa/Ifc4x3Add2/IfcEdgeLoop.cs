@@ -20,7 +20,7 @@ using System.Runtime.CompilerServices;
 /// 
 /// When a surface has several loops, one loop (the outer boundary of the surface) shall have all its edges oriented in an anticlockwise direction, when viewed from the exterior of the surface, and the other loops (the inner boundaries of the surface) shall have all their edges oriented in a clockwise direction, when viewed from the exterior of the surface.
 /// </preliminary>
-namespace AlteZa.Ifc4x3Add2
+namespace NotIfc.Ifc4x3Add2
 {
 
 /// <summary>

@@ -10,7 +10,7 @@ using System.Runtime.CompilerServices;
 /// <preliminary>
 /// An electric appliance is a device that uses electricity to perform a particular task.  Example are: cookers, dish washers. refrigerators, washing machines.
 /// </preliminary>
-namespace AlteZa.Ifc4x3Add2
+namespace NotIfc.Ifc4x3Add2
 {
 /// <summary>
 /// An electric appliance identified by its GUID; unlike content-only entities, Spawn rejects a
