@@ -10,7 +10,7 @@ using System.Runtime.CompilerServices;
 /// <preliminary>
 /// An electric appliance is a device that uses electricity to perform a particular task.  Example are: cookers, dish washers. refrigerators, washing machines.
 /// </preliminary>
-namespace AlteZa.Ifc4x3Add2
+namespace NotIfc.Ifc4x3Add2
 {
 /// <summary>
 /// An electric appliance identified by its GUID; unlike content-only entities, Spawn rejects a
@@ -164,7 +164,7 @@ public sealed class IfcElectricAppliance : IfcFlowTerminal
     /// </summary>
     public override string ToString() {
         return IfcId.ToIfcString() + "= IFCELECTRICAPPLIANCE("
-            + $"{global::ImportIO.ToIfcString(this.GlobalId)},"
+            + $"{(global::ImportIO.ToIfcString(this.GlobalId))},"
             + $"{ImportIO.ToIfcString(this.OwnerHistory)},"
             + $"{ImportIO.SelectToIfcString(this.Name, this.Database)},"
             + $"{ImportIO.SelectToIfcString(this.Description, this.Database)},"
