@@ -19,6 +19,9 @@ namespace Autodesk.Revit.DB
 
         public View ActiveView { get; set; }
 
+        /// <summary>True once a transaction has been committed (the document then has changes to save).</summary>
+        public bool IsModified { get; private set; }
+
         public Element GetElement(ElementId id) => id != null && m_elements.TryGetValue(id.IntegerValue, out var e) ? e : null;
 
         public Units GetUnits() => m_units;
@@ -68,6 +71,8 @@ namespace Autodesk.Revit.DB
 
         internal int OpenScopes => m_undoScopes.Count;
 
+        internal void MarkModified() => IsModified = true;
+
         internal void BeginScope() => m_undoScopes.Add(new List<Action>());
 
         /// <summary>Closes the innermost scope: its changes are kept (and passed to the enclosing scope) or undone.</summary>
@@ -109,6 +114,8 @@ namespace Autodesk.Revit.DB
             m_document = document;
         }
 
+        public TransactionStatus GetStatus() => m_status;
+
         public TransactionStatus Start(string transactionName)
         {
             if (m_status == TransactionStatus.Started || m_document.OpenScopes > 0)
@@ -124,6 +131,7 @@ namespace Autodesk.Revit.DB
             CheckOnlyOpenScope();
             m_document.Regenerate();
             m_document.EndScope(true);
+            m_document.MarkModified();
             return m_status = TransactionStatus.Committed;
         }
 
@@ -275,14 +283,14 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>
-    /// Parts divide a host element (wall, floor, roof) into pieces. CreateParts adds one part per host; the part's
-    /// geometry, a copy of the host's, is made when the document regenerates.
+    /// Parts divide a host element (wall, floor, ceiling, roof) into pieces: CreateParts adds one part per layer of
+    /// the host's type (one part when it has no layers). A part's geometry is made when the document regenerates:
+    /// the stand-in does not cut solids, so each part has the host's shape, its faces in the layer's material.
     /// </summary>
     public static class PartUtils
     {
         public static bool AreElementsValidForCreateParts(Document document, ICollection<ElementId> elementIdsToDivide) =>
-            elementIdsToDivide.Count > 0 && elementIdsToDivide.All(id =>
-                document.GetElement(id) is Element e && (e is Wall || e is CeilingAndFloor || e is RoofBase)
+            elementIdsToDivide.Count > 0 && elementIdsToDivide.All(id => document.GetElement(id) is HostObject
                 && !document.Elements.OfType<Part>().Any(p => p.SourceId == id));
 
         public static void CreateParts(Document document, ICollection<ElementId> elementIdsToDivide)
@@ -295,9 +303,35 @@ namespace Autodesk.Revit.DB
             foreach (ElementId id in elementIdsToDivide)
             {
                 Element host = document.GetElement(id);
-                var part = new Part(document, id);
-                document.ScheduleRegeneration(() => part.SetGeometry(host.get_Geometry(new Options()) ?? Enumerable.Empty<GeometryObject>()));
+                var layers = (document.GetElement(host.GetTypeId()) as HostObjAttributes)?.GetCompoundStructure()?.GetLayers();
+                foreach (ElementId materialId in layers?.Count > 0 ? layers.Select(l => l.MaterialId) : new[] { (ElementId)null })
+                {
+                    var part = new Part(document, id);
+                    document.ScheduleRegeneration(() => part.SetGeometry(PartGeometry(host, materialId)));
+                }
             }
+        }
+
+        private static IEnumerable<GeometryObject> PartGeometry(Element host, ElementId materialId)
+        {
+            GeometryElement geometry = host.get_Geometry(new Options());
+            if (geometry == null)
+            {
+                return Enumerable.Empty<GeometryObject>();
+            }
+            return geometry.Select(o =>
+            {
+                if (materialId == null || !(o is Solid solid))
+                {
+                    return o;
+                }
+                Solid copy = SolidUtils.CreateTransformed(solid, Transform.Identity);
+                foreach (Face face in copy.Faces)
+                {
+                    face.MaterialElementId = materialId;
+                }
+                return copy;
+            }).ToList();
         }
 
         /// <summary>The parts made from the element (and, with includeAllChildren, parts made from those parts).</summary>

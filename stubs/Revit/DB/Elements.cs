@@ -1,7 +1,7 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB and its Structure, Mechanical, Electrical, Plumbing and
 // Architecture namespaces): elements with ids, names, parameters and geometry, and the element classes the
 // add-in tells apart. Only the members that the add-in calls, plus the constructors that let a test or an
-// example fill a document. No class derives from another unless the add-in's type switch allows it (Floor and
+// example fill a document. Walls, floors, roofs, instances and direct shapes get their category. No class derives from another unless the add-in's type switch allows it (Floor and
 // Ceiling derive from CeilingAndFloor; nothing derives from FamilyInstance, Part, Wall, HostedSweep or
 // SpatialElement).
 using System;
@@ -14,6 +14,27 @@ namespace Autodesk.Revit.DB
     {
         INVALID = -1,
         OST_GenericModel = -2000001,
+        OST_Walls = -2000002,
+        OST_Floors = -2000003,
+        OST_Roofs = -2000004,
+        OST_Ceilings = -2000005,
+        OST_Stairs = -2000006,
+        OST_Ramps = -2000007,
+        OST_Doors = -2000008,
+        OST_Windows = -2000009,
+        OST_Columns = -2000010,
+        OST_StructuralColumns = -2000011,
+        OST_StructuralFraming = -2000012,
+        OST_Furniture = -2000013,
+        OST_CurtainWallPanels = -2000014,
+        OST_CurtainWallMullions = -2000015,
+        OST_DuctCurves = -2000016,
+        OST_FlexDuctCurves = -2000017,
+        OST_PipeCurves = -2000018,
+        OST_FlexPipeCurves = -2000019,
+        OST_CableTray = -2000020,
+        OST_Conduit = -2000021,
+        OST_Parts = -2000022,
     }
 
     /// <summary>An element's id; built-in categories have negative ids.</summary>
@@ -46,14 +67,32 @@ namespace Autodesk.Revit.DB
     {
     }
 
+    /// <summary>A category of elements, compared by its id.</summary>
     public class Category
     {
         public Category(BuiltInCategory builtInCategory)
         {
             Id = new ElementId(builtInCategory);
+            Name = builtInCategory switch
+            {
+                BuiltInCategory.OST_GenericModel => "Generic Models",
+                BuiltInCategory.OST_StructuralColumns => "Structural Columns",
+                BuiltInCategory.OST_StructuralFraming => "Structural Framing",
+                BuiltInCategory.OST_CurtainWallPanels => "Curtain Panels",
+                BuiltInCategory.OST_CurtainWallMullions => "Curtain Wall Mullions",
+                BuiltInCategory.OST_DuctCurves => "Ducts",
+                BuiltInCategory.OST_FlexDuctCurves => "Flex Ducts",
+                BuiltInCategory.OST_PipeCurves => "Pipes",
+                BuiltInCategory.OST_FlexPipeCurves => "Flex Pipes",
+                BuiltInCategory.OST_CableTray => "Cable Trays",
+                BuiltInCategory.OST_Conduit => "Conduits",
+                _ => builtInCategory.ToString().Replace("OST_", ""),
+            };
         }
 
         public ElementId Id { get; }
+
+        public string Name { get; }
     }
 
     /// <summary>An element of a document: an id, a name, parameters and (for model elements) geometry.</summary>
@@ -70,7 +109,21 @@ namespace Autodesk.Revit.DB
             Id = document.Add(this);
         }
 
+        private protected Element(Document document, BuiltInCategory category, ElementType type) : this(document)
+        {
+            Category = new Category(category);
+            m_typeId = type?.Id ?? ElementId.InvalidElementId;
+        }
+
+        private readonly ElementId m_typeId = ElementId.InvalidElementId;
+
         public ElementId Id { get; }
+
+        /// <summary>The element's category (settable so that a test or an example can classify plain elements).</summary>
+        public Category Category { get; set; }
+
+        /// <summary>The id of the element's type, InvalidElementId for elements without one.</summary>
+        public ElementId GetTypeId() => m_typeId;
 
         public Document Document { get; }
 
@@ -111,12 +164,88 @@ namespace Autodesk.Revit.DB
         public ElementType(Document document) : base(document)
         {
         }
+
+        /// <summary>The name of the family the type belongs to.</summary>
+        public string FamilyName { get; set; } = "";
+    }
+
+    /// <summary>The type of a host element (wall, floor, roof), with its layers.</summary>
+    public class HostObjAttributes : ElementType
+    {
+        private CompoundStructure m_structure;
+
+        public HostObjAttributes(Document document) : base(document)
+        {
+        }
+
+        /// <summary>The type's layers, or null when it has none.</summary>
+        public CompoundStructure GetCompoundStructure() => m_structure;
+
+        public void SetCompoundStructure(CompoundStructure structure)
+        {
+            CompoundStructure old = m_structure;
+            m_structure = structure;
+            Document.RecordUndo(() => m_structure = old);
+        }
+    }
+
+    /// <summary>The layers of a wall, floor or roof type, from the exterior side inwards.</summary>
+    public class CompoundStructure
+    {
+        private readonly List<CompoundStructureLayer> m_layers;
+
+        private CompoundStructure(IEnumerable<CompoundStructureLayer> layers)
+        {
+            m_layers = layers.ToList();
+        }
+
+        public static CompoundStructure CreateSimpleCompoundStructure(IList<CompoundStructureLayer> layers) => new CompoundStructure(layers);
+
+        public IList<CompoundStructureLayer> GetLayers() => m_layers.ToList();
+    }
+
+    public class CompoundStructureLayer
+    {
+        public CompoundStructureLayer(double width, ElementId materialId)
+        {
+            Width = width;
+            MaterialId = materialId;
+        }
+
+        /// <summary>The layer's thickness, in feet.</summary>
+        public double Width { get; }
+
+        public ElementId MaterialId { get; }
+    }
+
+    /// <summary>An element that hosts others and is made of layers: walls, floors, ceilings, roofs.</summary>
+    public class HostObject : Element
+    {
+        private protected HostObject(Document document, BuiltInCategory category, ElementType type) : base(document, category, type)
+        {
+        }
     }
 
     public class View : Element
     {
+        private readonly HashSet<ElementId> m_hiddenCategories = new HashSet<ElementId>();
+
         public View(Document document) : base(document)
         {
+        }
+
+        public bool GetCategoryHidden(ElementId categoryId) => m_hiddenCategories.Contains(categoryId);
+
+        public void SetCategoryHidden(ElementId categoryId, bool hide)
+        {
+            if (hide)
+            {
+                m_hiddenCategories.Add(categoryId);
+            }
+            else
+            {
+                m_hiddenCategories.Remove(categoryId);
+            }
         }
     }
 
@@ -178,7 +307,13 @@ namespace Autodesk.Revit.DB
     {
         private readonly Transform m_transform;
 
-        public FamilyInstance(Document document, FamilySymbol symbol, Transform transform, Element host) : base(document)
+        public FamilyInstance(Document document, FamilySymbol symbol, Transform transform, Element host)
+            : this(document, symbol, transform, host, BuiltInCategory.OST_GenericModel)
+        {
+        }
+
+        private protected FamilyInstance(Document document, FamilySymbol symbol, Transform transform, Element host, BuiltInCategory category)
+            : base(document, category, symbol)
         {
             Symbol = symbol;
             m_transform = new Transform(transform);
@@ -210,7 +345,7 @@ namespace Autodesk.Revit.DB
         Stacked,
     }
 
-    public class WallType : ElementType
+    public class WallType : HostObjAttributes
     {
         public WallType(Document document, WallKind kind) : base(document)
         {
@@ -220,14 +355,84 @@ namespace Autodesk.Revit.DB
         public WallKind Kind { get; }
     }
 
-    public class Wall : Element
+    public class FloorType : HostObjAttributes
     {
-        public Wall(Document document, WallType wallType) : base(document)
+        public FloorType(Document document) : base(document)
+        {
+        }
+    }
+
+    /// <summary>A wall; a curtain wall (its type's kind Curtain) has a curtain grid.</summary>
+    public class Wall : HostObject
+    {
+        public Wall(Document document, WallType wallType) : base(document, BuiltInCategory.OST_Walls, wallType)
         {
             WallType = wallType;
+            CurtainGrid = wallType.Kind == WallKind.Curtain ? new CurtainGrid() : null;
         }
 
         public WallType WallType { get; }
+
+        public CurtainGrid CurtainGrid { get; }
+    }
+
+    /// <summary>The panels and mullions of a curtain wall or curtain system.</summary>
+    public class CurtainGrid
+    {
+        private readonly List<ElementId> m_panels = new List<ElementId>();
+        private readonly List<ElementId> m_mullions = new List<ElementId>();
+
+        public ICollection<ElementId> GetPanelIds() => m_panels.ToList();
+
+        public ICollection<ElementId> GetMullionIds() => m_mullions.ToList();
+
+        internal void Add(FamilyInstance member)
+        {
+            var list = member is Mullion ? m_mullions : m_panels;
+            list.Add(member.Id);
+            member.Document.RecordUndo(() => list.Remove(member.Id));
+        }
+    }
+
+    public class CurtainGridSet : IEnumerable<CurtainGrid>
+    {
+        private readonly List<CurtainGrid> m_grids = new List<CurtainGrid>();
+
+        public int Size => m_grids.Count;
+
+        public bool Insert(CurtainGrid item)
+        {
+            if (m_grids.Contains(item))
+            {
+                return false;
+            }
+            m_grids.Add(item);
+            return true;
+        }
+
+        public IEnumerator<CurtainGrid> GetEnumerator() => m_grids.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A panel of a curtain grid.</summary>
+    public class Panel : FamilyInstance
+    {
+        public Panel(Document document, FamilySymbol symbol, Transform transform, Element host, CurtainGrid grid)
+            : base(document, symbol, transform, host, BuiltInCategory.OST_CurtainWallPanels)
+        {
+            grid.Add(this);
+        }
+    }
+
+    /// <summary>A mullion of a curtain grid.</summary>
+    public class Mullion : FamilyInstance
+    {
+        public Mullion(Document document, FamilySymbol symbol, Transform transform, Element host, CurtainGrid grid)
+            : base(document, symbol, transform, host, BuiltInCategory.OST_CurtainWallMullions)
+        {
+            grid.Add(this);
+        }
     }
 
     /// <summary>An element whose shape is given directly as geometry.</summary>
@@ -235,10 +440,8 @@ namespace Autodesk.Revit.DB
     {
         private DirectShape(Document document, ElementId categoryId) : base(document)
         {
-            CategoryId = categoryId;
+            Category = new Category((BuiltInCategory)categoryId.IntegerValue);
         }
-
-        internal ElementId CategoryId { get; }
 
         public static DirectShape CreateElement(Document document, ElementId categoryId)
         {
@@ -256,7 +459,7 @@ namespace Autodesk.Revit.DB
     /// <summary>A piece of a host element, made by PartUtils.CreateParts.</summary>
     public class Part : Element
     {
-        internal Part(Document document, ElementId sourceId) : base(document)
+        internal Part(Document document, ElementId sourceId) : base(document, BuiltInCategory.OST_Parts, null)
         {
             SourceId = sourceId;
         }
@@ -264,32 +467,35 @@ namespace Autodesk.Revit.DB
         internal ElementId SourceId { get; }
     }
 
-    public class CeilingAndFloor : Element
+    public class CeilingAndFloor : HostObject
     {
-        public CeilingAndFloor(Document document) : base(document)
+        private protected CeilingAndFloor(Document document, BuiltInCategory category, ElementType type) : base(document, category, type)
         {
         }
     }
 
     public class Floor : CeilingAndFloor
     {
-        public Floor(Document document) : base(document)
+        public Floor(Document document, FloorType floorType) : base(document, BuiltInCategory.OST_Floors, floorType)
         {
         }
     }
 
     public class Ceiling : CeilingAndFloor
     {
-        public Ceiling(Document document) : base(document)
+        public Ceiling(Document document) : base(document, BuiltInCategory.OST_Ceilings, null)
         {
         }
     }
 
-    public class RoofBase : Element
+    /// <summary>A roof; a roof made as a curtain system has curtain grids.</summary>
+    public class RoofBase : HostObject
     {
-        public RoofBase(Document document) : base(document)
+        public RoofBase(Document document, HostObjAttributes roofType) : base(document, BuiltInCategory.OST_Roofs, roofType)
         {
         }
+
+        public CurtainGridSet CurtainGrids { get; } = new CurtainGridSet();
     }
 
     public class AreaScheme : Element { public AreaScheme(Document document) : base(document) { } }
@@ -297,7 +503,14 @@ namespace Autodesk.Revit.DB
     public class BeamSystem : Element { public BeamSystem(Document document) : base(document) { } }
     public class WallFoundation : Element { public WallFoundation(Document document) : base(document) { } }
     public class CurveElement : Element { public CurveElement(Document document) : base(document) { } }
-    public class CurtainSystem : Element { public CurtainSystem(Document document) : base(document) { } }
+    public class CurtainSystem : Element
+    {
+        public CurtainSystem(Document document) : base(document)
+        {
+        }
+
+        public CurtainGridSet CurtainGrids { get; } = new CurtainGridSet();
+    }
     public class FaceWall : Element { public FaceWall(Document document) : base(document) { } }
     public class FilledRegion : Element { public FilledRegion(Document document) : base(document) { } }
     public class Grid : Element { public Grid(Document document) : base(document) { } }

@@ -29,6 +29,7 @@ namespace Autodesk.Revit.DB
         WALL_USER_HEIGHT_PARAM = -1006,
         MATERIAL_ID_PARAM = -1007,
         FUNCTION_PARAM = -1008,
+        IFC_EXPORT_ELEMENT_AS = -1009,
     }
 
     /// <summary>The groups parameters are shown in.</summary>
