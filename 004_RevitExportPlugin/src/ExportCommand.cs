@@ -64,7 +64,7 @@ namespace RevitExportPlugin
             ElementSet elements)
         {
             // Opens the project's model list, or the projects page when no project id is set.
-            Process.Start(ExportCommand.ModelsUrl ?? "");
+            Process.Start(new ProcessStartInfo(ExportCommand.ModelsUrl ?? "") { UseShellExecute = true });
             return Result.Succeeded;
         }
     }

@@ -1,8 +1,8 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.IFC;
-using Obtevia.GeometryTable;
+using static Obtevia.GeometryTable;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia;
 using RevitGeometryTranslation.RevitToObtevia;
 
@@ -83,7 +83,7 @@ namespace RevitExportPlugin
             {
                 Geometry geometry = exporter.GeometryTable.GetGeometry(geomId);
                 var localTransform = BasicTranslation.ToTransform(trsf);
-                geomId = exporter.GeometryTable.TransformGeometry(ref geometry, ref localTransform).Id;
+                geomId = exporter.GeometryTable.TransformGeometry(geometry, localTransform).Id;
             }
 
             string objName = NamingUtil.CreateIFCObjectName(familyInstance);
@@ -94,18 +94,17 @@ namespace RevitExportPlugin
             // Quick fix for making elements with generic classifications (and so obtaining generic types) to export correctly. Long term, should classify the elements to known and sharable IFC types indivudually 
             switch (ifcEnum)
             {
-                case IfcObjectDefinitionEnum.BuildingElementProxy:
-                case IfcObjectDefinitionEnum.MechanicalFastener:
-                case IfcObjectDefinitionEnum.OpeningElement:
-                case IfcObjectDefinitionEnum.ProjectionElement:
-                case IfcObjectDefinitionEnum.ReinforcingBar:
-                case IfcObjectDefinitionEnum.Element:
-                case IfcObjectDefinitionEnum.Roof:
-                case IfcObjectDefinitionEnum.ReinforcingElement:
-                case IfcObjectDefinitionEnum.Stair:
-                case IfcObjectDefinitionEnum.StairFlight:
-                case IfcObjectDefinitionEnum.Ramp:
-                case IfcObjectDefinitionEnum.RampFlight:
+                case IfcObjectDefinitionEnum.IfcBuildingElementProxy:
+                case IfcObjectDefinitionEnum.IfcMechanicalFastener:
+                case IfcObjectDefinitionEnum.IfcOpeningElement:
+                case IfcObjectDefinitionEnum.IfcReinforcingBar:
+                case IfcObjectDefinitionEnum.IfcElement:
+                case IfcObjectDefinitionEnum.IfcRoof:
+                case IfcObjectDefinitionEnum.IfcReinforcingElement:
+                case IfcObjectDefinitionEnum.IfcStair:
+                case IfcObjectDefinitionEnum.IfcStairFlight:
+                case IfcObjectDefinitionEnum.IfcRamp:
+                case IfcObjectDefinitionEnum.IfcRampFlight:
                     // Only these classes are declared and named here; other classes still get a
                     // product id, geometry mapping and property sets.
                     exporter.Declare(productId, ifcEnum);

@@ -1,7 +1,5 @@
 using Autodesk.Revit.DB;
 using Teltazo.SolidsSharp.Core;
-using NotIfc.Core.Representation;
-using NotIfc.Utilities;
 using Obtevia;
 using Obtevia.MicroIfc;
 using Obtevia.Telemetry;

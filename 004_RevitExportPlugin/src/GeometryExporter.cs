@@ -1,18 +1,18 @@
 using Autodesk.Revit.DB;
 using RevitGeometryTranslation.RevitToObtevia;
-using Obtevia.GeometryTable;
+using static Obtevia.GeometryTable;
 using Obtevia;
 using OblaVio.BrepVariants;
 using OblaVio.BrepTranslation;
 using OblaVio.MathUtilities;
 using OblaVio.QColor;
 using OblaVio.ReadWrite;
-using OblaVio.Vectors;
 using OblaVio;
 using OblaVio.Transformations;
 using System;
 using System.Collections.Generic;
 using Obtevia.MicroIfc;
+using Face = Autodesk.Revit.DB.Face;
 
 namespace RevitExportPlugin
 {
@@ -79,7 +79,7 @@ namespace RevitExportPlugin
 
             // A single brep is used directly; several are composed into one geometry so the
             // product maps to one id.
-            Geometry composedGeometry = geoms.Count == 1 ? geoms[0] : exporter.GeometryTable.ComposeGeometry(ref geoms);
+            Geometry composedGeometry = geoms.Count == 1 ? geoms[0] : exporter.GeometryTable.ComposeGeometry(geoms);
             data.GeometryId = composedGeometry.Id;
             return data;
         }

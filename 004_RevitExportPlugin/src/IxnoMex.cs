@@ -4,12 +4,9 @@ using NotIfc.Ifc4;
 using Obtevia;
 using Obtevia.Library;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.Convention.Psd;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.DeclarationTable.Readonly;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
-using Obtevia.MicroIfc.RelationTable.Readonly;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.Telemetry;
 using Obtevia.Units;
 using RevitExportPlugin;
@@ -18,9 +15,9 @@ using System;
 using System.CodeDom;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using System.Runtime.Remoting.Contexts;
 using System.Threading.Tasks;
 using static Obtevia.GeometryTable;
+using Part = Autodesk.Revit.DB.Part;
 
 namespace RevitExportPlugin
 {
@@ -106,7 +103,7 @@ namespace RevitExportPlugin
         {
             // A null name is stored as an explicit "no value" rather than being skipped, so a
             // replace always clears any earlier name.
-            Properties.CompactStringDiffs.Add(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name), ModificationEnum.Replace, name is null ? CompactStringProperty.NoValue : CompactStringProperty.Decompose(name));
+            Properties.CompactStringDiffs.Add(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name), ModificationEnum.Change, name is null ? CompactStringProperty.NoValue : CompactStringProperty.Decompose(name));
         }
 
         /// <summary>
@@ -117,7 +114,7 @@ namespace RevitExportPlugin
         {
             // The scope is created but not disposed here, so it is not closed when this method
             // returns.
-            QLog.NamedScope(QLogArea.RevitExport, "IxnoMex.ExportRevitDB");
+            QLog.NamedScope(QLogArea.ObteviaExport, "IxnoMex.ExportRevitDB");
             try
             {
                 using Transaction trans = new Transaction(_doc);
@@ -231,7 +228,7 @@ namespace RevitExportPlugin
             OnlineDbInfo dbInfo = DbInfo.InitializeForDbModels(modelView.ProjectId, modelView.Id);
             dbInfo.StageSave(storage);
 
-            Model model = new Model(declarations, relations, properties, GeometryTable, geometryMetaData, classificationTable, materialTable, Units, derivedDataStaged: true);
+            Model model = new Model(declarations, relations, properties, GeometryTable, geometryMetaData, classificationTable, materialTable, Units, highEffortUpdate: true);
 
             // Derived data and thumbnails are built alongside the staged writes. The progress
             // handler below is attached after this task starts.
@@ -271,7 +268,7 @@ namespace RevitExportPlugin
                 return;
             }
 
-            await ApiClient.NotifyRevitExport(dbInfo, new VersionInfo(versionId, label: "Revit Export", visibility: VersionVisibility.IW_APP, state: VersionState.VALIDATED, null, null, user.Id, DateTime.UtcNow, null));
+            await ApiClient.NotifyRevitExport(dbInfo, new VersionInfo(versionId, title: "Revit Export", visibility: VersionVisibility.ePublic, state: VersionState.Full, null, null, user.Id, DateTime.UtcNow, null));
         }
 
         private void ConvertToObtevia(Element element)

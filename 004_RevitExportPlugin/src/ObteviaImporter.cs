@@ -6,14 +6,13 @@ using Autodesk.Revit.DB;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
-using Teltazo.SolidsSharp.Surfaces.Concrete;
 using NotIfc.Ifc4;
 using Obtevia;
 using Obtevia.Library;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.Telemetry;
 using Obtevia.Units;
 using OblaVio.BrepAnalysis;
@@ -63,9 +62,9 @@ namespace RevitExportPlugin
         /// <summary>
         /// Throws from Add if the declaration table yields the same product id twice.
         /// </summary>
-        public async Task ReadFromDisk(string storagePath)
+        public async Task ReadFromDisk(string storagePath, string versionId)
         {
-            Model model = await ModelSerialization.Load(storagePath);
+            Model model = await ModelSerialization.Load(storagePath, versionId);
             DeclarationTableState declarations = await model.GetDeclarationTable();
             PropertyTableState table = await model.GetPropertyTable();
             GeometryTable gt = await model.GetGeometry();

@@ -1,9 +1,10 @@
 using Autodesk.Revit.DB;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia;
 using System.Linq;
 using System.Collections.Generic;
+using Part = Autodesk.Revit.DB.Part;
 
 namespace RevitExportPlugin
 {
@@ -46,7 +47,7 @@ namespace RevitExportPlugin
                                 if(partId != QGuid.Empty)
                                 {
                                     // Each exported part is aggregated under the host product.
-                                    exporter.Relate(GuidRelationEnum.Aggregating, hostId, partId);
+                                    exporter.Relate(GuidRelationEnum.AggregatesWholeToPart, hostId, partId);
                                 }
                             }
                         }
@@ -85,7 +86,7 @@ namespace RevitExportPlugin
 
 #pragma warning disable CS0612 // Type or member is obsolete
             QGuid partId = exporter.SpawnUnusedQGuid();            
-            exporter.Declare(partId, IfcObjectDefinitionEnum.BuildingElementPart);
+            exporter.Declare(partId, IfcObjectDefinitionEnum.IfcBuildingElementPart);
             exporter.SetName(partId, name);
             exporter.ProductMapper.Add(partId, data.GeometryId);
             PropertyUtil.CreateInternalRevitPropertySets(part, partId, exporter);

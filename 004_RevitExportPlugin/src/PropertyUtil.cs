@@ -7,15 +7,11 @@ using Autodesk.Revit.DB;
 
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.Tran;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
-using Obtevia.Units.Conversion;
 
 using NotIfc;
 
-using RevitNullableUtil;
-using PT = Obtevia.MicroIfc.PropertyTable.PropertyTable;
 
 namespace RevitExportPlugin
 {
@@ -216,7 +212,7 @@ namespace RevitExportPlugin
       Unit unit = UnitUtil.ToUnit(parameter.GetUnitTypeId());
       // When the parameter's unit does not map to a known unit, the value is labelled in metres.
       if (unit.IsNull)
-        unit = new Unit(UnitName.METER);
+        unit = new Unit(UnitName.Meter);
       FullPropertyPathId fpId = GetFullPropertyPathIdSingleValue(psetName, propName, definedType);
       var bucket = fpId.Info.Bucket();
       if (bucket != BucketEnum.Double)

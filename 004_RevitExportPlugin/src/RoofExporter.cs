@@ -1,7 +1,7 @@
 using Autodesk.Revit.DB;
 using NotIfc.Ifc4;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia;
 using System.Windows;
 
@@ -26,7 +26,7 @@ namespace RevitExportPlugin
             string name = NamingUtil.CreateIFCObjectName(roof);
 
             QGuid roofId = exporter.SpawnUnusedQGuid(); 
-            exporter.Declare(roofId, IfcObjectDefinitionEnum.Roof);
+            exporter.Declare(roofId, IfcObjectDefinitionEnum.IfcRoof);
             exporter.SetName(roofId, name); 
             
             FullPropertyPathId predefinedTypePropertyPath = new FullPropertyPathId(EntityPropertyPathEnum.IfcRoof_PredefinedType);

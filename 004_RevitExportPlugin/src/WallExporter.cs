@@ -2,12 +2,10 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Teltazo.SolidsSharp.Core;
-using NotIfc.Core.Representation.Body;
 using NotIfc.Ifc4;
-using NotIfc.Utilities;
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using static System.FormattableString;
 
 #endregion
