@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 using NotIfc.Ifc4;
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace RevitExportPlugin
 {

@@ -66,7 +66,7 @@ namespace RevitExportPlugin
       }
 
       var pathIds = new ReadOnlyCollection<string>(new string[] { psetName, propName });
-      var prop = PropertyInfo.CreateRegular(pathIds, PropertyType.Single, default, definedType, DefinedToAtomicType.GetAtomicType(definedType), SupportEnum.Read, FullPropertyPathId.Null);
+      var prop = PropertyInfo.CreateRegular(pathIds, PropertyType.Single, default, definedType, DefinedToAtomicType.GetAtomicType(definedType), SupportEnum.Supported, FullPropertyPathId.Null);
       return Obtevia.MicroIfc.FullPropertyPathId.OnImport(Obtevia.Source.Revit, prop);
     }
 
