@@ -1,8 +1,12 @@
 namespace Obtevia;
 
+using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 
 public abstract class ApiAuthClient : IAuthClient
 {

@@ -36,10 +36,10 @@ namespace Obtevia
 				IsModelInbox = BucketName.Equals(QEnvironment.IfcStorageBucketName);
 				var uri = new Uri(storageUri);
 
-				// Local hosts are path-style, so the bucket leads the path. For bucket "models",
-				// "/models/a/b.ifc" drops 7 characters, giving "a/b.ifc".
+				// Local hosts are path-style, so the host's path (the bucket) leads the path. For host
+				// "http://localhost:4566/models", "/models/a/b.ifc" drops 7 characters, giving "a/b.ifc".
 				BlobPath = Uri.UnescapeDataString(QEnvironment.IsLocal()
-										? uri.AbsolutePath.Remove(0, BucketName.Length + 1).TrimStart('/')
+										? uri.AbsolutePath.Remove(0, new Uri(host).AbsolutePath.TrimEnd('/').Length).TrimStart('/')
 										: uri.AbsolutePath.TrimStart('/'));
 				// The query is kept without its "?" and appended again only when it is non-empty.
 				SasQuery = uri.Query.TrimStart('?');
