@@ -36,7 +36,8 @@ namespace Teltazo.SolidsSharp.Core
     {
         ComputationError,
         InvalidData,
-        InvalidNullObject
+        InvalidNullObject,
+        UnhandledCase
     }
 
     public enum IwOrientationType
@@ -467,7 +468,8 @@ namespace Teltazo.SolidsSharp.Core
     public enum IwNodeGeometryType
     {
         Unknown,
-        Mixed
+        Mixed,
+        Polygon
     }
 
     public enum IwNodeClassType

@@ -47,7 +47,7 @@ namespace Teltazo.SolidsSharp.Core {
     /// A solver's answer: a single point (m_vStart) or a range of answers from m_vStart to m_vEnd,
     /// with the objects and tree nodes it was found on. A value type: copies are independent.
     /// </summary>
-    public struct IwSolution {
+    public partial struct IwSolution {
         [InlineArray(2)]
         public struct SolutionObjects {
             private IwObject _element;
