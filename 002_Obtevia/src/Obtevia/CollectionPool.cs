@@ -163,7 +163,7 @@ namespace Obtevia
             return (bucketIndex, bucketCapacity);
         }
 
-        public struct Checkout : IDisposable {
+        public struct Checkout : IDisposableCollectionCheckout<CollectionType> {
             private readonly CollectionPool<ItemType, CollectionType> _pool;
             private readonly int _bucketIndex;
             private readonly int _collectionCapacity;

@@ -7,9 +7,9 @@ namespace Obtevia
 {
     public static class DataModificationExtensions
     {
-        public static AddRemoveChange<QGuid> ReadQGuidModifications(BinaryReader reader) => Read<QGuid>(reader, QGuidSerializer.Instance);
+        public static AddRemoveChange<QGuid> ReadQGuidModifications(this BinaryReader reader) => Read<QGuid>(reader, QGuidSerializer.Instance);
 
-        public static AddRemoveChange<MeasureType> ReadMeasureTypeModifications(BinaryReader reader)=> Read<MeasureType>(reader, MeasureTypeSerializer.Instance);
+        public static AddRemoveChange<MeasureType> ReadMeasureTypeModifications(this BinaryReader reader)=> Read<MeasureType>(reader, MeasureTypeSerializer.Instance);
 
         /// <summary>
         /// The QGuid binary form is three counted sets in the fixed order Added, Removed, Changed.

@@ -18,6 +18,10 @@ namespace Obtevia
         Warning,
         Unreliable,
         Error,
+        /// <summary>
+        /// Severity from which a calculation gives no output: equal to Error.
+        /// </summary>
+        NoOutput = Error,
         Critical
     }
 

@@ -251,7 +251,7 @@ public static partial class CalculationUtilities
         {
             return unionBrepOpt.Value;
         }
-        QLog.QLog.LogWarning()?.Message("IGBoolean failed in union list of breps.");
+        QLog.LogWarning()?.Message("IGBoolean failed in union list of breps.");
         return breps.SafeUnionBreps();
     }
 
