@@ -339,7 +339,7 @@ namespace OblaVio.Booleans
                 PolyEdge = edge;
                 // Direction records whether this use runs along the edge (Start is the edge's
                 // start vertex) or against it.
-                Direction = edge.StartVertex == start.Vertex ? IwOrientationType.SAME : IwOrientationType.OPPOSITE;
+                Direction = edge.StartVertex == start.Vertex ? IwOrientationType.SameOrientation : IwOrientationType.OppositeOrientation;
             }
         }
         private enum LoopType
@@ -372,7 +372,7 @@ namespace OblaVio.Booleans
                 var vert2 = DereferenceStartEndPolyVertex(edge.EndVertex, origin, ref state);
                 // Uses with OPPOSITE orientation are built end to start, so every edge use follows
                 // the loop direction that the face slicing produced.
-                EdgeUse edgeUse = orientationType == IwOrientationType.SAME ? new EdgeUse(vert1, vert2, edge) : new EdgeUse(vert2, vert1, edge);
+                EdgeUse edgeUse = orientationType == IwOrientationType.SameOrientation ? new EdgeUse(vert1, vert2, edge) : new EdgeUse(vert2, vert1, edge);
                 
                 edgeUse.FaceNormal = normal;
                 edgeUses.Add(edge, edgeUse);
@@ -653,7 +653,7 @@ namespace OblaVio.Booleans
                 var i = isOpposite ? loop.Count - i0 - 1 : i0;
                 
                 // What vertex should we extract position from, depending where our edge is pointed.
-                var vertex = loop[i].orientation == (isOpposite ? IwOrientationType.OPPOSITE : IwOrientationType.SAME)
+                var vertex = loop[i].orientation == (isOpposite ? IwOrientationType.OppositeOrientation : IwOrientationType.SameOrientation)
                     ? loop[i].edge.StartVertex
                     : loop[i].edge.EndVertex;
 

@@ -345,7 +345,7 @@ namespace OblaVio.BrepCompare
                         var sense = FaceSenses[faceuse.Face];
                         IwOrientationType ori = sense ? faceuse.Orientation : IGDirectBrepConstruction.Reverse(faceuse.Orientation);
                         var fMapped = FacesMapping[faceuse.Face];
-                        var faceuseRef = (ori == IwOrientationType.Same) ? fMapped.UpwardFaceuse : fMapped.UpwardFaceuse.OtherFaceuse;
+                        var faceuseRef = (ori == IwOrientationType.SameOrientation) ? fMapped.UpwardFaceuse : fMapped.UpwardFaceuse.OtherFaceuse;
                         shellsMapped.Add(faceuseRef.Shell);
                     }
                 }

@@ -83,7 +83,7 @@ namespace OblaVio.BrepTranslation
             {
                 // The loop vertex is the start of the edge as traversed, so a negative use takes
                 // the edge's end vertex.
-                var vertex = edgeUse.Orientation == IwOrientationType.iwPositive ? edgeUse.Edge.StartVertex : edgeUse.Edge.EndVertex;
+                var vertex = edgeUse.Orientation == IwOrientationType.SameOrientation ? edgeUse.Edge.StartVertex : edgeUse.Edge.EndVertex;
                 var polyVertexInfo = new PolyVertexInfo(vertex.Point, vertex);
                 var polyEdgeInfo = new PolyEdgeInfo(polyVertexInfo, edgeUse.Edge);
                 polyLoopInfo.Add(polyEdgeInfo);

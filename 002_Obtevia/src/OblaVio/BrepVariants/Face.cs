@@ -122,7 +122,7 @@ namespace OblaVio.BrepVariants
                     return;
             }
         }
-        public IwSurface GetSurface(bool bMakeBounded)
+        public IwSurface GetSurface(bool bMakeBounded = false)
         {
             switch (this.Get())
             {
@@ -309,9 +309,9 @@ namespace OblaVio.BrepVariants
             switch (this.Get())
             {
                 case IwFace iface:
-                    return iface.EnumerateAdjacentFacesWithEdges().Select(pair => ((Face)pair.iwFace, (Edge)pair.iwEdge));
+                    return iface.EnumerateAdjacentFacesWithEdges().Select(pair => ((Face)pair.face, (Edge)pair.linkingEdge));
                 case IwPolyFace iPolyface:
-                    return iPolyface.EnumerateAdjacentFacesWithEdges().Select(pair => ((Face)pair.iPolyFace, (Edge)pair.iPolyEdge));
+                    return iPolyface.EnumerateAdjacentFacesWithEdges().Select(pair => ((Face)pair.Item1, (Edge)pair.Item2));
                 default:
                     throw new NotImplementedException();
             }

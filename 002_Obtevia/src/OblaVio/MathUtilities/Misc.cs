@@ -9,7 +9,7 @@ namespace OblaVio.MathUtilities {
 	/// Geometry helpers for exported models; tolerances default to 1e-10 unless a method says
 	/// otherwise.
 	/// </summary>
-	public static class Misc {
+	public static partial class Misc {
 		public static double DistToLine(this IwVector3d point, IwVector3d linePoint, IwVector3d lineDir) {
 			var p = point.ProjectOnLine(linePoint, lineDir);
 			return point.DistanceBetween(p);

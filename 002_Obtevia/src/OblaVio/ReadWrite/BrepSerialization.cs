@@ -53,7 +53,7 @@ namespace OblaVio.ReadWrite
     public static bool WriteToFile(this List<BrepVariants.Brep> breps, string filePath, in SerializationOpts? opts = null)
     {
       // Each variant is unwrapped to its underlying object so the whole list is written together.
-      var objs = breps.Select(brep => brep.Get()).ToList();
+      var objs = breps.Select(brep => (IwObject)brep.Get()).ToList();
       return ReadWriteUtils.WriteToFile(objs, filePath, opts);
     }
 

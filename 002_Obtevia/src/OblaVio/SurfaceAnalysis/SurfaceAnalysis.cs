@@ -242,7 +242,7 @@ public static partial class SurfaceAnalysis
     /// </summary>
     public static IwVector3d[] IntersectWithLine(this IwSurface surface, IwVector3d point, IwVector3d dir, double tol)
         => surface.IntersectWithLineParams(point, dir, tol)
-            .Select(s => s.Point).ToArray();
+            .Select(s => surface.EvaluatePoint(s.SurfaceUV)).ToArray();
 
     internal static List<(IwVector3d point, IwVector3d normal)> SampleForParallelCheck(IwSurface surface, int nUSamples,
         int nVSamples)

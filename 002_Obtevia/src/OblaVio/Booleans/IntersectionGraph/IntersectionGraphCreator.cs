@@ -579,7 +579,7 @@ public class IntersectionGraphCreator
         {
             AddCoincidentSurfacesToDictionary(CoincidentGroups, CoincidentOrientations, surface, otherSurface,
                 reversed
-                    ? IwOrientationType.ReverseOrientation
+                    ? IwOrientationType.OppositeOrientation
                     : IwOrientationType.SameOrientation);
             return true;
         }
@@ -602,7 +602,7 @@ public class IntersectionGraphCreator
         {
             AddCoincidentSurfacesToDictionary(CoincidentGroups, CoincidentOrientations, surface, otherSurface,
                 reversed
-                    ? IwOrientationType.ReverseOrientation
+                    ? IwOrientationType.OppositeOrientation
                     : IwOrientationType.SameOrientation);
             return true;
         }
