@@ -240,6 +240,15 @@ namespace NotIfc
     IMaterialProfileSet ProfileSet { get; }
   }
 
+  /// <summary>
+  /// Select types of the schemas: entities that may stand where the select is expected implement
+  /// them. They carry no members; readers test for them with is/OfType.
+  /// </summary>
+  public interface IMaterialSelect { }
+  public interface IMaterialDefinition { }
+  public interface IClassificationSelect { }
+  public interface IUnit { }
+
   public interface IRelAssociates : IIfcBase, IEquatable<IIfcBase>
   {
     IEnumerable<IRoot> GetRelatedObjects { get; }

@@ -21,6 +21,10 @@ namespace NotIfc
             this.Data = data;
         }
 
+        public Entry(DataEntry data) : this(data, default)
+        {
+        }
+
         public bool Equals(Entry<T> other)
         {
             if (Data == other.Data)

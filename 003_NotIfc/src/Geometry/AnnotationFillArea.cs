@@ -23,15 +23,15 @@ namespace NotIfc.Geometry
         /// A missing outer boundary becomes IfcId.Null and missing inner boundaries become null.
         /// </summary>
         public AnnotationFillArea(Ifc2x3.IfcAnnotationFillArea item)
-            : this(IfcVersion.Ifc2x3Tc1, item.IfcId, item.OuterBoundary.HasValue ? item.OuterBoundary.Value : IfcId.Null, item.InnerBoundaries.HasValue ? item.InnerBoundaries.Value : null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.OuterBoundary.HasValue ? item.OuterBoundary.Value : IfcId.Null, item.InnerBoundaries.HasValue ? item.InnerBoundaries.Value : null)
         { }
         public AnnotationFillArea(Ifc4.IfcAnnotationFillArea item)
-            : this(IfcVersion.Ifc4Add2Tc1, item.IfcId, item.OuterBoundary.HasValue ? item.OuterBoundary.Value : IfcId.Null, item.InnerBoundaries.HasValue ? item.InnerBoundaries.Value : null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.OuterBoundary.HasValue ? item.OuterBoundary.Value : IfcId.Null, item.InnerBoundaries.HasValue ? item.InnerBoundaries.Value : null)
         { }
         public AnnotationFillArea(Ifc4x3Add2.IfcAnnotationFillArea item)
-            : this(IfcVersion.Ifc4x3Add2, item.IfcId, item.OuterBoundary.HasValue ? item.OuterBoundary.Value : IfcId.Null, item.InnerBoundaries.HasValue ? item.InnerBoundaries.Value : null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.OuterBoundary.HasValue ? item.OuterBoundary.Value : IfcId.Null, item.InnerBoundaries.HasValue ? item.InnerBoundaries.Value : null)
         { }
-        private AnnotationFillArea(IfcVersion version, IfcId ifcId, IfcId outerBoundary, ReadOnlyCollection<IfcId> innerBoundaries) : base(version, ifcId)
+        private AnnotationFillArea(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId outerBoundary, ReadOnlyCollection<IfcId> innerBoundaries) : base(version, ifcId)
         {
             OuterBoundary = outerBoundary;
             InnerBoundaries = innerBoundaries;
@@ -45,30 +45,30 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var item = Ifc2x3.IfcAnnotationFillArea.Spawn(
                             db.Database2x3,
                             outerBoundary.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outerBoundary),
                             innerBoundaries == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, innerBoundaries));
                         // The collection passed in is held as is by the returned object.
-                        return new AnnotationFillArea(IfcVersion.Ifc2x3Tc1, item.IfcId, outerBoundary, innerBoundaries);
+                        return new AnnotationFillArea(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, outerBoundary, innerBoundaries);
                     }
-                case IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = Ifc4.IfcAnnotationFillArea.Spawn(
                             db.Database4,
                             outerBoundary.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outerBoundary),
                             innerBoundaries == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, innerBoundaries));
-                        return new AnnotationFillArea(IfcVersion.Ifc4Add2Tc1, item.IfcId, outerBoundary, innerBoundaries);
+                        return new AnnotationFillArea(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, outerBoundary, innerBoundaries);
                     }
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var item = Ifc4x3Add2.IfcAnnotationFillArea.Spawn(
                             db.Database4x3Add2,
                             outerBoundary.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outerBoundary),
                             innerBoundaries == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, innerBoundaries));
-                        return new AnnotationFillArea(IfcVersion.Ifc4x3Add2, item.IfcId, outerBoundary, innerBoundaries);
+                        return new AnnotationFillArea(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, outerBoundary, innerBoundaries);
                     }
                 default: throw new System.NotImplementedException(db.Version.ToString());
             }

@@ -18,9 +18,9 @@ namespace NotIfc.Geometry
         /// Missing item or texture coordinates become IfcId.Null.
         /// </summary>
         public AnnotationSurface(Ifc2x3.IfcAnnotationSurface item)
-            : this(IfcVersion.Ifc2x3Tc1, item.IfcId, item.Item.HasValue ? item.Item.Value : IfcId.Null, item.TextureCoordinates.HasValue ? item.TextureCoordinates.Value : IfcId.Null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Item.HasValue ? item.Item.Value : IfcId.Null, item.TextureCoordinates.HasValue ? item.TextureCoordinates.Value : IfcId.Null)
         { }
-        private AnnotationSurface(IfcVersion version, IfcId ifcId, IfcId item, IfcId textureCoordinates) : base(version, ifcId)
+        private AnnotationSurface(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId item, IfcId textureCoordinates) : base(version, ifcId)
         {
             Item = item;
             TextureCoordinates = textureCoordinates;
@@ -33,7 +33,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var db2x3 = db.Database2x3;
                         // Named item2x3 because the parameter item already holds the referenced
@@ -42,11 +42,11 @@ namespace NotIfc.Geometry
                             db2x3,
                             item.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, item),
                             textureCoordinates.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, textureCoordinates));
-                        return new AnnotationSurface(IfcVersion.Ifc2x3Tc1, item2x3.IfcId, item, textureCoordinates);
+                        return new AnnotationSurface(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item2x3.IfcId, item, textureCoordinates);
                     }
-                case IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new System.Exception("Ifc4Add2Tc1.IfcAnnotationSurface does not exist.");
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new System.Exception("Ifc4x3Add2.IfcAnnotationSurface does not exist.");
                 default: throw new System.NotImplementedException(db.Version.ToString());
             }

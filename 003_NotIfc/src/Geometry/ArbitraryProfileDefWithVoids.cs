@@ -25,13 +25,13 @@ namespace NotIfc.Geometry
         /// string.
         /// </summary>
         public ArbitraryProfileDefWithVoids(Ifc2x3.IfcArbitraryProfileDefWithVoids item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
-            item.IfcId, item.ProfileType.Convert(), item.ProfileName == null ? null : item.Database.GetString(item.ProfileName.Value), item.OuterCurve ?? IfcId.Null, item.InnerCurves.HasValue ? item.InnerCurves.Value : null)
+            item.IfcId, item.ProfileType.Convert(), item.ProfileName == null ? null : item.Database.GetString(item.ProfileName.Value), item.OuterCurve.HasValue ? item.OuterCurve.Value : IfcId.Null, item.InnerCurves.HasValue ? item.InnerCurves.Value : null)
         { }
         public ArbitraryProfileDefWithVoids(Ifc4.IfcArbitraryProfileDefWithVoids item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
-            item.IfcId, item.ProfileType.Convert(), item.ProfileName == null ? null : item.Database.GetString(item.ProfileName.Value), item.OuterCurve ?? IfcId.Null, item.InnerCurves.HasValue ? item.InnerCurves.Value : null)
+            item.IfcId, item.ProfileType.Convert(), item.ProfileName == null ? null : item.Database.GetString(item.ProfileName.Value), item.OuterCurve.HasValue ? item.OuterCurve.Value : IfcId.Null, item.InnerCurves.HasValue ? item.InnerCurves.Value : null)
         { }
         public ArbitraryProfileDefWithVoids(Ifc4x3Add2.IfcArbitraryProfileDefWithVoids item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
-            item.IfcId, item.ProfileType.Convert(), item.ProfileName == null ? null : item.Database.GetString(item.ProfileName.Value), item.OuterCurve ?? IfcId.Null, item.InnerCurves.HasValue ? item.InnerCurves.Value : null)
+            item.IfcId, item.ProfileType.Convert(), item.ProfileName == null ? null : item.Database.GetString(item.ProfileName.Value), item.OuterCurve.HasValue ? item.OuterCurve.Value : IfcId.Null, item.InnerCurves.HasValue ? item.InnerCurves.Value : null)
         { }
 
         /// <summary>
@@ -55,25 +55,25 @@ namespace NotIfc.Geometry
                 case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                 {
                     var item = Ifc2x3.IfcArbitraryProfileDefWithVoids.Spawn(db.Database2x3, profileType.ConvertTo2x3(),
-                        profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
-                        outerCurve.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(outerCurve), innerCurves == null ? Datamanagement.Null<ReadOnlyCollection<IfcId>>()
-                        : Datamanagement.Value(innerCurves));
+                        profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
+                        outerCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outerCurve), innerCurves == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null)
+                        : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, innerCurves));
                     return new ArbitraryProfileDefWithVoids(db.Version, item.IfcId, profileType, profileName, outerCurve, innerCurves);
                 }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4:
                 {
                     var item = Ifc4.IfcArbitraryProfileDefWithVoids.Spawn(db.Database4, profileType.ConvertTo4(),
-                        profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),
-                        outerCurve.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(outerCurve), innerCurves == null ? Datamanagement.Null<ReadOnlyCollection<IfcId>>()
-                        : Datamanagement.Value(innerCurves));
+                        profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),
+                        outerCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outerCurve), innerCurves == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null)
+                        : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, innerCurves));
                     return new ArbitraryProfileDefWithVoids(db.Version, item.IfcId, profileType, profileName, outerCurve, innerCurves);
                 }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                 {
                     var item = Ifc4x3Add2.IfcArbitraryProfileDefWithVoids.Spawn(db.Database4x3Add2, profileType.ConvertTo4x3Add2(),
-                        profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc4x3Add2.ObteviaString.Spawn(db.Database4x3Add2, profileName).IfcId),
-                        outerCurve.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(outerCurve), innerCurves == null ? Datamanagement.Null<ReadOnlyCollection<IfcId>>()
-                        : Datamanagement.Value(innerCurves));
+                        profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db.Database4x3Add2, profileName).IfcId),
+                        outerCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outerCurve), innerCurves == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null)
+                        : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, innerCurves));
                     return new ArbitraryProfileDefWithVoids(db.Version, item.IfcId, profileType, profileName, outerCurve, innerCurves);
                 }
                 // Any edition other than these three is rejected rather than written in the wrong

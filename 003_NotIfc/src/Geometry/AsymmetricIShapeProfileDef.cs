@@ -75,12 +75,12 @@ namespace NotIfc.Geometry
                         // Each optional double maps null to an unset attribute. Zero is written as
                         // a real zero, so 0.0 and null stay distinct in the output.
                         var item = Ifc2x3.IfcAsymmetricIShapeProfileDef.Spawn(db.Database2x3, profileType.ConvertTo2x3(),
-                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
-                            position.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(position), Datamanagement.Value(bottomFlangeWidth),
-                            Datamanagement.Value(overallDepth), Datamanagement.Value(webThickness), Datamanagement.Value(bottomFlangeThickness),
-                            bottomFlangeFilletRadius == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeFilletRadius.Value), Datamanagement.Value(topFlangeWidth),
-                            topFlangeThickness == null ? Datamanagement.Null<double>() : Datamanagement.Value(topFlangeThickness.Value), topFlangeFilletRadius == null ? Datamanagement.Null<double>()
-                            : Datamanagement.Value(topFlangeFilletRadius.Value), Datamanagement.Null<double>());
+                            profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
+                            position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), new Entry<double>(DataEntry.Value, bottomFlangeWidth),
+                            new Entry<double>(DataEntry.Value, overallDepth), new Entry<double>(DataEntry.Value, webThickness), new Entry<double>(DataEntry.Value, bottomFlangeThickness),
+                            bottomFlangeFilletRadius == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, bottomFlangeFilletRadius.Value), new Entry<double>(DataEntry.Value, topFlangeWidth),
+                            topFlangeThickness == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, topFlangeThickness.Value), topFlangeFilletRadius == null ? new Entry<double>(DataEntry.Null, 0)
+                            : new Entry<double>(DataEntry.Value, topFlangeFilletRadius.Value), new Entry<double>(DataEntry.Null, 0));
 
                         return new AsymmetricIShapeProfileDef(db.Version, item.IfcId, profileType, profileName,
                             position, bottomFlangeWidth, overallDepth, webThickness, bottomFlangeThickness, bottomFlangeFilletRadius,
@@ -93,14 +93,14 @@ namespace NotIfc.Geometry
                 case IfcVersion.Ifc4:
                     {
                         var item = Ifc4.IfcAsymmetricIShapeProfileDef.Spawn(db.Database4, profileType.ConvertTo4(),
-                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),
-                            position.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(position), Datamanagement.Value(bottomFlangeWidth),
-                            Datamanagement.Value(overallDepth), Datamanagement.Value(webThickness), Datamanagement.Value(bottomFlangeThickness),
-                            bottomFlangeFilletRadius == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeFilletRadius.Value), Datamanagement.Value(topFlangeWidth),
-                            topFlangeThickness == null ? Datamanagement.Null<double>() : Datamanagement.Value(topFlangeThickness.Value), topFlangeFilletRadius == null ? Datamanagement.Null<double>()
-                            : Datamanagement.Value(topFlangeFilletRadius.Value), bottomFlangeEdgeRadius == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeEdgeRadius.Value),
-                            bottomFlangeSlope == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeSlope.Value), topFlangeEdgeRadius == null ? Datamanagement.Null<double>() 
-                            : Datamanagement.Value(topFlangeEdgeRadius.Value), topFlangeSlope == null ? Datamanagement.Null<double>() : Datamanagement.Value(topFlangeSlope.Value));
+                            profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),
+                            position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), new Entry<double>(DataEntry.Value, bottomFlangeWidth),
+                            new Entry<double>(DataEntry.Value, overallDepth), new Entry<double>(DataEntry.Value, webThickness), new Entry<double>(DataEntry.Value, bottomFlangeThickness),
+                            bottomFlangeFilletRadius == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, bottomFlangeFilletRadius.Value), new Entry<double>(DataEntry.Value, topFlangeWidth),
+                            topFlangeThickness == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, topFlangeThickness.Value), topFlangeFilletRadius == null ? new Entry<double>(DataEntry.Null, 0)
+                            : new Entry<double>(DataEntry.Value, topFlangeFilletRadius.Value), bottomFlangeEdgeRadius == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, bottomFlangeEdgeRadius.Value),
+                            bottomFlangeSlope == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, bottomFlangeSlope.Value), topFlangeEdgeRadius == null ? new Entry<double>(DataEntry.Null, 0) 
+                            : new Entry<double>(DataEntry.Value, topFlangeEdgeRadius.Value), topFlangeSlope == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, topFlangeSlope.Value));
 
                         return new AsymmetricIShapeProfileDef(db.Version, item.IfcId, profileType, profileName,
                             position, bottomFlangeWidth, overallDepth, webThickness, bottomFlangeThickness, bottomFlangeFilletRadius,
@@ -110,14 +110,14 @@ namespace NotIfc.Geometry
                 case IfcVersion.Ifc4x3Add2:
                     {
                         var item = Ifc4x3Add2.IfcAsymmetricIShapeProfileDef.Spawn(db.Database4x3Add2, profileType.ConvertTo4x3Add2(),
-                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc4x3Add2.ObteviaString.Spawn(db.Database4x3Add2, profileName).IfcId),
-                            position.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(position), Datamanagement.Value(bottomFlangeWidth),
-                            Datamanagement.Value(overallDepth), Datamanagement.Value(webThickness), Datamanagement.Value(bottomFlangeThickness),
-                            bottomFlangeFilletRadius == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeFilletRadius.Value), Datamanagement.Value(topFlangeWidth),
-                            topFlangeThickness == null ? Datamanagement.Null<double>() : Datamanagement.Value(topFlangeThickness.Value), topFlangeFilletRadius == null ? Datamanagement.Null<double>()
-                            : Datamanagement.Value(topFlangeFilletRadius.Value), bottomFlangeEdgeRadius == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeEdgeRadius.Value),
-                            bottomFlangeSlope == null ? Datamanagement.Null<double>() : Datamanagement.Value(bottomFlangeSlope.Value), topFlangeEdgeRadius == null ? Datamanagement.Null<double>()
-                            : Datamanagement.Value(topFlangeEdgeRadius.Value), topFlangeSlope == null ? Datamanagement.Null<double>() : Datamanagement.Value(topFlangeSlope.Value));
+                            profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db.Database4x3Add2, profileName).IfcId),
+                            position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), new Entry<double>(DataEntry.Value, bottomFlangeWidth),
+                            new Entry<double>(DataEntry.Value, overallDepth), new Entry<double>(DataEntry.Value, webThickness), new Entry<double>(DataEntry.Value, bottomFlangeThickness),
+                            bottomFlangeFilletRadius == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, bottomFlangeFilletRadius.Value), new Entry<double>(DataEntry.Value, topFlangeWidth),
+                            topFlangeThickness == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, topFlangeThickness.Value), topFlangeFilletRadius == null ? new Entry<double>(DataEntry.Null, 0)
+                            : new Entry<double>(DataEntry.Value, topFlangeFilletRadius.Value), bottomFlangeEdgeRadius == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, bottomFlangeEdgeRadius.Value),
+                            bottomFlangeSlope == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, bottomFlangeSlope.Value), topFlangeEdgeRadius == null ? new Entry<double>(DataEntry.Null, 0)
+                            : new Entry<double>(DataEntry.Value, topFlangeEdgeRadius.Value), topFlangeSlope == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, topFlangeSlope.Value));
 
                         return new AsymmetricIShapeProfileDef(db.Version, item.IfcId, profileType, profileName,
                             position, bottomFlangeWidth, overallDepth, webThickness, bottomFlangeThickness, bottomFlangeFilletRadius,

@@ -17,18 +17,18 @@ namespace NotIfc.Geometry
         /// A missing location or axis becomes IfcId.Null, which Spawn writes back as a null entry.
         /// </summary>
         public Axis1Placement(Ifc2x3.IfcAxis1Placement item)
-            : this(IfcVersion.Ifc2x3Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : IfcId.Null, item.Axis.HasValue ? item.Axis.Value : IfcId.Null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : IfcId.Null, item.Axis.HasValue ? item.Axis.Value : IfcId.Null)
         { }
         public Axis1Placement(Ifc4.IfcAxis1Placement item)
-            : this(IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : IfcId.Null, item.Axis.HasValue ? item.Axis.Value : IfcId.Null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : IfcId.Null, item.Axis.HasValue ? item.Axis.Value : IfcId.Null)
         { }
         public Axis1Placement(Ifc4x3Add2.IfcAxis1Placement item)
-            : this(IfcVersion.Ifc4x3Add2, item.IfcId, item.Location.HasValue ? item.Location.Value : IfcId.Null, item.Axis.HasValue ? item.Axis.Value : IfcId.Null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Location.HasValue ? item.Location.Value : IfcId.Null, item.Axis.HasValue ? item.Axis.Value : IfcId.Null)
         { }
         /// <summary>
         /// Private; instances come only from stored entries or from Spawn.
         /// </summary>
-        private Axis1Placement(IfcVersion version, IfcId ifcId, IfcId location, IfcId axis) : base(version, ifcId, location)
+        private Axis1Placement(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId location, IfcId axis) : base(version, ifcId, location)
         {
             Axis = axis;
         }
@@ -41,29 +41,29 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var item = Ifc2x3.IfcAxis1Placement.Spawn(
                             db.Database2x3,
                             location.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, location),
                             axis.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis));
-                        return new Axis1Placement(IfcVersion.Ifc2x3Tc1, item.IfcId, location, axis);
+                        return new Axis1Placement(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, location, axis);
                     }
-                case IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = Ifc4.IfcAxis1Placement.Spawn(
                             db.Database4,
                             location.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, location),
                             axis.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis));
-                        return new Axis1Placement(IfcVersion.Ifc4Add2Tc1, item.IfcId, location, axis);
+                        return new Axis1Placement(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, location, axis);
                     }
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var item = Ifc4x3Add2.IfcAxis1Placement.Spawn(
                             db.Database4x3Add2,
                             location.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, location),
                             axis.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis));
-                        return new Axis1Placement(IfcVersion.Ifc4x3Add2, item.IfcId, location, axis);
+                        return new Axis1Placement(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, location, axis);
                     }
                 // Any edition not listed throws before anything is created.
                 default: throw new System.NotImplementedException(db.Version.ToString());

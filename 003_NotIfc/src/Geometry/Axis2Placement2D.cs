@@ -20,15 +20,15 @@ namespace NotIfc.Geometry
         /// Missing location or reference direction becomes IfcId.Null rather than throwing.
         /// </summary>
         public Axis2Placement2D(Ifc2x3.IfcAxis2Placement2D item)
-            : this(IfcVersion.Ifc2x3Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : IfcId.Null, item.RefDirection.HasValue ? item.RefDirection.Value : IfcId.Null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : IfcId.Null, item.RefDirection.HasValue ? item.RefDirection.Value : IfcId.Null)
         { }
         public Axis2Placement2D(Ifc4.IfcAxis2Placement2D item)
-            : this(IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : IfcId.Null, item.RefDirection.HasValue ? item.RefDirection.Value : IfcId.Null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : IfcId.Null, item.RefDirection.HasValue ? item.RefDirection.Value : IfcId.Null)
         { }
         public Axis2Placement2D(Ifc4x3Add2.IfcAxis2Placement2D item)
-            : this(IfcVersion.Ifc4x3Add2, item.IfcId, item.Location.HasValue ? item.Location.Value : IfcId.Null, item.RefDirection.HasValue ? item.RefDirection.Value : IfcId.Null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Location.HasValue ? item.Location.Value : IfcId.Null, item.RefDirection.HasValue ? item.RefDirection.Value : IfcId.Null)
         { }
-        private Axis2Placement2D(IfcVersion version, IfcId ifcId, IfcId location, IfcId refDirection) : base(version, ifcId, location)
+        private Axis2Placement2D(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId location, IfcId refDirection) : base(version, ifcId, location)
         {
             RefDirection = refDirection;
         }
@@ -41,23 +41,23 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var item = Ifc2x3.IfcAxis2Placement2D.Spawn(
                             db.Database2x3,
                             location.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, location),
                             refDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, refDirection));
-                        return new Axis2Placement2D(IfcVersion.Ifc2x3Tc1, item.IfcId, location, refDirection);
+                        return new Axis2Placement2D(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, location, refDirection);
                     }
-                case IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = Ifc4.IfcAxis2Placement2D.Spawn(
                             db.Database4,
                             location.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, location),
                             refDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, refDirection));
-                        return new Axis2Placement2D(IfcVersion.Ifc4Add2Tc1, item.IfcId, location, refDirection);
+                        return new Axis2Placement2D(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, location, refDirection);
                     }
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var item = Ifc4x3Add2.IfcAxis2Placement2D.Spawn(
                             db.Database4x3Add2,
@@ -65,7 +65,7 @@ namespace NotIfc.Geometry
                             refDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, refDirection));
                         // The wrapper keeps the new entry's IfcId together with the caller's
                         // references.
-                        return new Axis2Placement2D(IfcVersion.Ifc4x3Add2, item.IfcId, location, refDirection);
+                        return new Axis2Placement2D(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, location, refDirection);
                     }
                 default: throw new System.NotImplementedException(db.Version.ToString());
             }

@@ -15,21 +15,21 @@ namespace NotIfc.Geometry
 		
 		// Read from a model
 		public Axis2Placement3D(NotIfc.Ifc2x3.IfcAxis2Placement3D item)
-			: this(IfcVersion.Ifc2x3Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null, item.Axis.HasValue ? item.Axis.Value : NotIfc.IfcId.Null, item.RefDirection.HasValue ? item.RefDirection.Value : NotIfc.IfcId.Null)
+			: this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null, item.Axis.HasValue ? item.Axis.Value : NotIfc.IfcId.Null, item.RefDirection.HasValue ? item.RefDirection.Value : NotIfc.IfcId.Null)
 		{}
 		
 		// Read from a model
 		public Axis2Placement3D(NotIfc.Ifc4.IfcAxis2Placement3D item)
-			: this(IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null, item.Axis.HasValue ? item.Axis.Value : NotIfc.IfcId.Null, item.RefDirection.HasValue ? item.RefDirection.Value : NotIfc.IfcId.Null)
+			: this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null, item.Axis.HasValue ? item.Axis.Value : NotIfc.IfcId.Null, item.RefDirection.HasValue ? item.RefDirection.Value : NotIfc.IfcId.Null)
 		{}
 		
 		// Read from a model
 		public Axis2Placement3D(NotIfc.Ifc4x3Add2.IfcAxis2Placement3D item)
-			: this(IfcVersion.Ifc4x3Add2, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null, item.Axis.HasValue ? item.Axis.Value : NotIfc.IfcId.Null, item.RefDirection.HasValue ? item.RefDirection.Value : NotIfc.IfcId.Null)
+			: this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null, item.Axis.HasValue ? item.Axis.Value : NotIfc.IfcId.Null, item.RefDirection.HasValue ? item.RefDirection.Value : NotIfc.IfcId.Null)
 		{}
 		
 		// Common constructor
-		private Axis2Placement3D(IfcVersion version, IfcId ifcId, IfcId location, IfcId axis, IfcId refDirection)
+		private Axis2Placement3D(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId location, IfcId axis, IfcId refDirection)
 			: base(version, ifcId, location)
 		{
 			this.Axis = axis;
@@ -41,20 +41,20 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case IfcVersion.Ifc2x3Tc1:
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
 				{
 					var entry = NotIfc.Ifc2x3.IfcAxis2Placement3D.Spawn(db.Database2x3, location.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, location), axis.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis), refDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, refDirection));
-					return new Axis2Placement3D(IfcVersion.Ifc2x3Tc1, entry.IfcId, location, axis, refDirection);
+					return new Axis2Placement3D(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, entry.IfcId, location, axis, refDirection);
 				}
-				case IfcVersion.Ifc4Add2Tc1:
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
 				{
 					var entry = NotIfc.Ifc4.IfcAxis2Placement3D.Spawn(db.Database4, location.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, location), axis.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis), refDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, refDirection));
-					return new Axis2Placement3D(IfcVersion.Ifc4Add2Tc1, entry.IfcId, location, axis, refDirection);
+					return new Axis2Placement3D(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, entry.IfcId, location, axis, refDirection);
 				}
-				case IfcVersion.Ifc4x3Add2:
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 				{
 					var entry = NotIfc.Ifc4x3Add2.IfcAxis2Placement3D.Spawn(db.Database4x3Add2, location.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, location), axis.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis), refDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, refDirection));
-					return new Axis2Placement3D(IfcVersion.Ifc4x3Add2, entry.IfcId, location, axis, refDirection);
+					return new Axis2Placement3D(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, entry.IfcId, location, axis, refDirection);
 				}
 				default:
 					throw new NotImplementedException(db.Version.ToString());

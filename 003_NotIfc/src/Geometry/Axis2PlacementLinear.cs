@@ -22,7 +22,7 @@ public sealed class Axis2PlacementLinear : Placement
 	/// </summary>
 	public Axis2PlacementLinear(Ifc4x3Add2.IfcAxis2PlacementLinear item)
 		: this(
-		IfcVersion.Ifc4x3Add2,
+		Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
 		item.IfcId,
 		item.Location.HasValue ? item.Location.Value : IfcId.Null,
 		item.Axis.HasValue ? item.Axis.Value : IfcId.Null,
@@ -33,7 +33,7 @@ public sealed class Axis2PlacementLinear : Placement
 	}
 
 	private Axis2PlacementLinear(
-		IfcVersion version,
+		Obtevia.MicroIfc.IfcVersion version,
 		IfcId ifcId,
 		IfcId location,
 		IfcId axis,
@@ -50,15 +50,15 @@ public sealed class Axis2PlacementLinear : Placement
 	{
 		switch (db.Version)
 		{
-			case IfcVersion.Ifc2x3Tc1:
+			case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
 				{
 					throw new Exception("Ifc2x3Tc1.IfcAxis2PlacementLinear does not exist.");
 				}
-			case IfcVersion.Ifc4Add2Tc1:
+			case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
 				{
 					throw new Exception("Ifc4Add2Tc1.IfcAxis2PlacementLinear does not exist.");
 				}
-			case IfcVersion.Ifc4x3Add2:
+			case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 				{
 					// Location, axis and refDirection are each optional. A null id becomes a Null
 					// entry rather than a reference.
@@ -69,7 +69,7 @@ public sealed class Axis2PlacementLinear : Placement
 						refDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, refDirection)
 						);
 					return new Axis2PlacementLinear(
-						IfcVersion.Ifc4x3Add2,
+						Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
 						item.IfcId,
 						location,
 						axis,

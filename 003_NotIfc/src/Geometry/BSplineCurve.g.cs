@@ -17,7 +17,7 @@ namespace NotIfc.Geometry
 		{ get { return RepresentationItemId.BSplineCurve; } }
 		
 		// Common constructor
-		protected BSplineCurve(IfcVersion version, IfcId ifcId, int? degree, System.Collections.ObjectModel.ReadOnlyCollection<IfcId> controlPointsList, IfcBSplineCurveForm curveForm, LOGICAL closedCurve, LOGICAL selfIntersect)
+		protected BSplineCurve(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, int? degree, System.Collections.ObjectModel.ReadOnlyCollection<IfcId> controlPointsList, IfcBSplineCurveForm curveForm, LOGICAL closedCurve, LOGICAL selfIntersect)
 			: base(version, ifcId)
 		{
 			this.Degree = degree;
@@ -37,11 +37,11 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case IfcVersion.Ifc2x3Tc1:
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
 					throw new System.Exception("Ifc2x3Tc1.IfcBSplineCurve is abstract.");
-				case IfcVersion.Ifc4Add2Tc1:
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
 					throw new System.Exception("Ifc4Add2Tc1.IfcBSplineCurve is abstract.");
-				case IfcVersion.Ifc4x3Add2:
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 					throw new System.Exception("Ifc4x3Add2.IfcBSplineCurve is abstract.");
 				default:
 					throw new NotImplementedException(db.Version.ToString());

@@ -22,7 +22,7 @@ namespace NotIfc.Geometry
       /// to an entity that has already been written.
       /// </summary>
       protected BSplineCurveWithKnots(
-         IfcVersion version,
+         Obtevia.MicroIfc.IfcVersion version,
          IfcId ifcId,
          int? degree,
          ReadOnlyCollection<IfcId> controlPointsList,
@@ -62,10 +62,10 @@ namespace NotIfc.Geometry
          {
             // This version has no such entity. The call fails before anything is written to the
             // file.
-            case IfcVersion.IFC2X3_TC1:
+            case Obtevia.MicroIfc.IfcVersion.IFC2X3_TC1:
                throw new Exception("Ifc2x3Tc1.IfcBSplineCurveWithKnots does not exist.");
 
-            case IfcVersion.IFC4_ADD2_TC1:
+            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1:
                // A null collection or LOGICAL.NULL becomes an explicit Null entry, so an unset
                // attribute is written as null and never as an empty list or a false value.
                var curveIfc4 = Ifc4.IfcBSplineCurveWithKnots.Spawn(
@@ -82,7 +82,7 @@ namespace NotIfc.Geometry
                // The wrapper keeps the arguments the caller passed in, together with the id that
                // the database assigned.
                return new BSplineCurveWithKnots(
-                  IfcVersion.IFC4_ADD2_TC1,
+                  Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1,
                   curveIfc4.IfcId,
                   degree,
                   controlPointsList,
@@ -95,7 +95,7 @@ namespace NotIfc.Geometry
                   );
 
             // This mirrors the IFC4 case but uses the 4x3 database and the 4x3 enum conversions.
-            case IfcVersion.IFC4X3_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
                var curveIfc4X3 = Ifc4x3Add2.IfcBSplineCurveWithKnots.Spawn(
                   db.Database4x3Add2,
                   new Entry<int>(DataEntry.Value, degree),
@@ -108,7 +108,7 @@ namespace NotIfc.Geometry
                   knotSpec.ConvertTo4x3Add2()
                   );
                return new BSplineCurveWithKnots(
-                  IfcVersion.IFC4X3_ADD2,
+                  Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2,
                   curveIfc4X3.IfcId,
                   degree,
                   controlPointsList,

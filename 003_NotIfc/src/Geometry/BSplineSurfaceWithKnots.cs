@@ -24,7 +24,7 @@ namespace NotIfc.Geometry
       /// already been written.
       /// </summary>
       protected BSplineSurfaceWithKnots(
-         IfcVersion version,
+         Obtevia.MicroIfc.IfcVersion version,
          IfcId ifcId,
          int? uDegree,
          int? vDegree,
@@ -73,10 +73,10 @@ namespace NotIfc.Geometry
          switch (db.Version)
          {
             // This version lacks the entity. The call fails before anything is written.
-            case IfcVersion.IFC2X3_TC1:
+            case Obtevia.MicroIfc.IfcVersion.IFC2X3_TC1:
                throw new Exception("Ifc2x3Tc1.IfcBSplineSurfaceWithKnots does not exist.");
 
-            case IfcVersion.IFC4_ADD2_TC1:
+            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1:
                // Each null collection and each LOGICAL.NULL becomes an explicit Null entry, so
                // unset attributes are written as null rather than as empty values.
                var surfaceIfc4 = Ifc4.IfcBSplineSurfaceWithKnots.Spawn(
@@ -97,7 +97,7 @@ namespace NotIfc.Geometry
                // The returned object holds the caller's arguments and the id of the written
                // entity.
                return new BSplineSurfaceWithKnots(
-                  IfcVersion.IFC4_ADD2_TC1,
+                  Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1,
                   surfaceIfc4.IfcId,
                   uDegree,
                   vDegree,
@@ -113,7 +113,7 @@ namespace NotIfc.Geometry
                   knotSpec
                   );
 
-            case IfcVersion.IFC4X3_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
                // This mirrors the IFC4 case, using the 4x3 database and the 4x3 enum conversions.
                var surfaceIfc4x3 = Ifc4x3Add2.IfcBSplineSurfaceWithKnots.Spawn(
                   db.Database4x3Add2,
@@ -131,7 +131,7 @@ namespace NotIfc.Geometry
                   knotSpec.ConvertTo4x3Add2()
                   );
                return new BSplineSurfaceWithKnots(
-                  IfcVersion.IFC4X3_ADD2,
+                  Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2,
                   surfaceIfc4x3.IfcId,
                   uDegree,
                   vDegree,

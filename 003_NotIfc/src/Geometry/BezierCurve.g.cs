@@ -11,7 +11,7 @@ namespace NotIfc.Geometry
 		{ get { return RepresentationItemId.BezierCurve; } }
 		
 		// Common constructor
-		protected BezierCurve(IfcVersion version, IfcId ifcId, int? degree, System.Collections.ObjectModel.ReadOnlyCollection<IfcId> controlPointsList, IfcBSplineCurveForm curveForm, LOGICAL closedCurve, LOGICAL selfIntersect)
+		protected BezierCurve(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, int? degree, System.Collections.ObjectModel.ReadOnlyCollection<IfcId> controlPointsList, IfcBSplineCurveForm curveForm, LOGICAL closedCurve, LOGICAL selfIntersect)
 			: base(version, ifcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect)
 		{
 		}
@@ -26,14 +26,14 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case IfcVersion.Ifc2x3Tc1:
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
 				{
 					var entry = NotIfc.Ifc2x3.IfcBezierCurve.Spawn(db.Database2x3, new Entry<int>(DataEntry.Value, degree), controlPointsList == null ? new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, controlPointsList), curveForm.ConvertTo2x3(), closedCurve == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, closedCurve), selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect));
-					return new BezierCurve(IfcVersion.Ifc2x3Tc1, entry.IfcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect);
+					return new BezierCurve(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, entry.IfcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect);
 				}
-				case IfcVersion.Ifc4Add2Tc1:
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
 					throw new System.Exception("Ifc4Add2Tc1.IfcBezierCurve does not exist.");
-				case IfcVersion.Ifc4x3Add2:
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 					throw new System.Exception("Ifc4x3Add2.IfcBezierCurve does not exist.");
 				default:
 					throw new NotImplementedException(db.Version.ToString());

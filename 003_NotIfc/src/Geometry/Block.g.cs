@@ -14,7 +14,7 @@ namespace NotIfc.Geometry
 		{ get { return RepresentationItemId.Block; } }
 		
 		// Common constructor
-		private Block(IfcVersion version, IfcId ifcId, IfcId position, double? xLength, double? yLength, double? zLength)
+		private Block(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? xLength, double? yLength, double? zLength)
 			: base(version, ifcId, position)
 		{
 			this.XLength = xLength;
@@ -27,20 +27,20 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case IfcVersion.Ifc2x3Tc1:
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
 				{
 					var entry = NotIfc.Ifc2x3.IfcBlock.Spawn(db.Database2x3, position.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), new Entry<double>(DataEntry.Value, xLength), new Entry<double>(DataEntry.Value, yLength), new Entry<double>(DataEntry.Value, zLength));
-					return new Block(IfcVersion.Ifc2x3Tc1, entry.IfcId, position, xLength, yLength, zLength);
+					return new Block(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, entry.IfcId, position, xLength, yLength, zLength);
 				}
-				case IfcVersion.Ifc4Add2Tc1:
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
 				{
 					var entry = NotIfc.Ifc4.IfcBlock.Spawn(db.Database4, position.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), new Entry<double>(DataEntry.Value, xLength), new Entry<double>(DataEntry.Value, yLength), new Entry<double>(DataEntry.Value, zLength));
-					return new Block(IfcVersion.Ifc4Add2Tc1, entry.IfcId, position, xLength, yLength, zLength);
+					return new Block(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, entry.IfcId, position, xLength, yLength, zLength);
 				}
-				case IfcVersion.Ifc4x3Add2:
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 				{
 					var entry = NotIfc.Ifc4x3Add2.IfcBlock.Spawn(db.Database4x3Add2, position.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), new Entry<double>(DataEntry.Value, xLength), new Entry<double>(DataEntry.Value, yLength), new Entry<double>(DataEntry.Value, zLength));
-					return new Block(IfcVersion.Ifc4x3Add2, entry.IfcId, position, xLength, yLength, zLength);
+					return new Block(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, entry.IfcId, position, xLength, yLength, zLength);
 				}
 				default:
 					throw new NotImplementedException(db.Version.ToString());

@@ -19,7 +19,7 @@ namespace NotIfc.Geometry
       /// </summary>
       public BoundaryCurve(Ifc4.IfcBoundaryCurve item)
          : this(
-              IfcVersion.IFC4_ADD2_TC1,
+              Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1,
               item.IfcId,
               item.Segments.HasValue ? item.Segments.Value : null,
               item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL
@@ -29,7 +29,7 @@ namespace NotIfc.Geometry
 
       public BoundaryCurve(Ifc4x3Add2.IfcBoundaryCurve item)
         : this(
-              IfcVersion.IFC4X3_ADD2,
+              Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2,
               item.IfcId,
               item.Segments.HasValue ? item.Segments.Value : null,
               item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL
@@ -41,7 +41,7 @@ namespace NotIfc.Geometry
       /// Protected, so outside code obtains instances through the reading constructors or Spawn.
       /// </summary>
       protected BoundaryCurve(
-         IfcVersion version,
+         Obtevia.MicroIfc.IfcVersion version,
          IfcId ifcId,
          ReadOnlyCollection<IfcId> segments,
          LOGICAL selfIntersect
@@ -62,24 +62,24 @@ namespace NotIfc.Geometry
       {
          switch (db.Version)
          {
-            case IfcVersion.IFC2X3_TC1:
+            case Obtevia.MicroIfc.IfcVersion.IFC2X3_TC1:
                // This version lacks the entity. The call fails before anything is written.
                throw new Exception("Ifc2x3Tc1.IfcBoundaryCurve does not exist.");
 
-            case IfcVersion.IFC4_ADD2_TC1:
+            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1:
                var curveIfc4 = Ifc4.IfcBoundaryCurve.Spawn(
                   db.Database4,
                   segments is null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, segments),
                   selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect)
                   );
                return new BoundaryCurve(
-                  IfcVersion.IFC4_ADD2_TC1,
+                  Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1,
                   curveIfc4.IfcId,
                   segments,
                   selfIntersect
                   );
 
-            case IfcVersion.IFC4X3_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
                // This mirrors the IFC4 case, writing into the 4x3 database.
                var curveIfc4x3 = Ifc4x3Add2.IfcBoundaryCurve.Spawn(
                   db.Database4x3Add2,
@@ -87,7 +87,7 @@ namespace NotIfc.Geometry
                   selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect)
                   );
                return new BoundaryCurve(
-                  IfcVersion.IFC4X3_ADD2,
+                  Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2,
                   curveIfc4x3.IfcId,
                   segments,
                   selfIntersect

@@ -23,7 +23,7 @@ namespace NotIfc.Geometry
         public readonly double? YDim;
         public readonly double? ZDim;
 
-        private BoundingBox(IfcVersion version, IfcId ifcId, IfcId corner, double? xDim, double? yDim, double? zDim) : base(version, ifcId)
+        private BoundingBox(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId corner, double? xDim, double? yDim, double? zDim) : base(version, ifcId)
         {
             Corner = corner;
             XDim = xDim;
@@ -40,22 +40,22 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     {
                         var item = NotIfc.Ifc2x3.IfcBoundingBox.Spawn(db.Database2x3, corner.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, corner), new Entry<double>(DataEntry.Value, xDim), new Entry<double>(DataEntry.Value, yDim), new Entry<double>(DataEntry.Value, zDim));
-                        return new BoundingBox(IfcVersion.Ifc2x3, item.IfcId, corner, xDim, yDim, zDim);
+                        return new BoundingBox(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, corner, xDim, yDim, zDim);
                     }
 
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     {
                         var item = NotIfc.Ifc4.IfcBoundingBox.Spawn(db.Database4, corner.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, corner), new Entry<double>(DataEntry.Value, xDim), new Entry<double>(DataEntry.Value, yDim), new Entry<double>(DataEntry.Value, zDim));
-                        return new BoundingBox(IfcVersion.Ifc4, item.IfcId, corner, xDim, yDim, zDim);
+                        return new BoundingBox(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, corner, xDim, yDim, zDim);
                     }
 
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var item = NotIfc.Ifc4x3Add2.IfcBoundingBox.Spawn(db.Database4x3Add2, corner.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, corner), new Entry<double>(DataEntry.Value, xDim), new Entry<double>(DataEntry.Value, yDim), new Entry<double>(DataEntry.Value, zDim));
-                        return new BoundingBox(IfcVersion.Ifc4x3Add2, item.IfcId, corner, xDim, yDim, zDim);
+                        return new BoundingBox(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, corner, xDim, yDim, zDim);
                     }
 
                 // Versions outside the three handled cases throw, naming the version.

@@ -20,7 +20,7 @@ namespace NotIfc.Geometry
         /// <summary>
         /// The base class holds the flag as nullable. Instances made by Spawn always pass a value.
         /// </summary>
-        private BoxedHalfSpace(IfcVersion version, IfcId ifcId, IfcId baseSurface, bool? agreementFlag, IfcId enclosure) : base(version, ifcId, baseSurface, agreementFlag) { Enclosure = enclosure; }
+        private BoxedHalfSpace(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId baseSurface, bool? agreementFlag, IfcId enclosure) : base(version, ifcId, baseSurface, agreementFlag) { Enclosure = enclosure; }
 
         /// <summary>
         /// Writes the item into the store for db.Version and wraps the id that store assigned.
@@ -31,22 +31,22 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     {
                         var item = NotIfc.Ifc2x3.IfcBoxedHalfSpace.Spawn(db.Database2x3, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag), enclosure.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, enclosure));
-                        return new BoxedHalfSpace(IfcVersion.Ifc2x3, item.IfcId, baseSurface, agreementFlag, enclosure);
+                        return new BoxedHalfSpace(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, baseSurface, agreementFlag, enclosure);
                     }
 
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     {
                         var item = NotIfc.Ifc4.IfcBoxedHalfSpace.Spawn(db.Database4, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag), enclosure.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, enclosure));
-                        return new BoxedHalfSpace(IfcVersion.Ifc4, item.IfcId, baseSurface, agreementFlag, enclosure);
+                        return new BoxedHalfSpace(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, baseSurface, agreementFlag, enclosure);
                     }
 
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var item = NotIfc.Ifc4x3Add2.IfcBoxedHalfSpace.Spawn(db.Database4x3Add2, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag), enclosure.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, enclosure));
-                        return new BoxedHalfSpace(IfcVersion.Ifc4x3Add2, item.IfcId, baseSurface, agreementFlag, enclosure);
+                        return new BoxedHalfSpace(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, baseSurface, agreementFlag, enclosure);
                     }
 
                 // Versions outside the three handled cases throw NotImplementedException with the

@@ -49,10 +49,10 @@ namespace NotIfc.Geometry
                 case IfcVersion.Ifc2x3:
                     {
                         var item = Ifc2x3.IfcCShapeProfileDef.Spawn(db.Database2x3, profileType.ConvertTo2x3(),
-                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
-                            position.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(position), Datamanagement.Value(depth), Datamanagement.Value(width),
-                            Datamanagement.Value(wallThickness), Datamanagement.Value(girth), internalFilletRadius == null ? Datamanagement.Null<double>() : 
-                            Datamanagement.Value(internalFilletRadius.Value), Datamanagement.Null<double>());
+                            profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
+                            position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), new Entry<double>(DataEntry.Value, depth), new Entry<double>(DataEntry.Value, width),
+                            new Entry<double>(DataEntry.Value, wallThickness), new Entry<double>(DataEntry.Value, girth), internalFilletRadius == null ? new Entry<double>(DataEntry.Null, 0) : 
+                            new Entry<double>(DataEntry.Value, internalFilletRadius.Value), new Entry<double>(DataEntry.Null, 0));
 
                         return new CShapeProfileDef(db.Version, item.IfcId, profileType, profileName, position, depth,
                             width, wallThickness, girth, internalFilletRadius);
@@ -61,10 +61,10 @@ namespace NotIfc.Geometry
                 case IfcVersion.Ifc4:
                     {
                         var item = Ifc4.IfcCShapeProfileDef.Spawn(db.Database4, profileType.ConvertTo4(),
-                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),
-                            position.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(position), Datamanagement.Value(depth), Datamanagement.Value(width),
-                            Datamanagement.Value(wallThickness), Datamanagement.Value(girth), internalFilletRadius == null ? Datamanagement.Null<double>() :
-                            Datamanagement.Value(internalFilletRadius.Value));
+                            profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),
+                            position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), new Entry<double>(DataEntry.Value, depth), new Entry<double>(DataEntry.Value, width),
+                            new Entry<double>(DataEntry.Value, wallThickness), new Entry<double>(DataEntry.Value, girth), internalFilletRadius == null ? new Entry<double>(DataEntry.Null, 0) :
+                            new Entry<double>(DataEntry.Value, internalFilletRadius.Value));
 
                         return new CShapeProfileDef(db.Version, item.IfcId, profileType, profileName, position, depth,
                             width, wallThickness, girth, internalFilletRadius);
@@ -72,10 +72,10 @@ namespace NotIfc.Geometry
                 case IfcVersion.Ifc4x3Add2:
                     {
                         var item = Ifc4x3Add2.IfcCShapeProfileDef.Spawn(db.Database4x3Add2, profileType.ConvertTo4x3Add2(),
-                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc4x3Add2.ObteviaString.Spawn(db.Database4x3Add2, profileName).IfcId),
-                            position.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(position), Datamanagement.Value(depth), Datamanagement.Value(width),
-                            Datamanagement.Value(wallThickness), Datamanagement.Value(girth), internalFilletRadius == null ? Datamanagement.Null<double>() :
-                            Datamanagement.Value(internalFilletRadius.Value));
+                            profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db.Database4x3Add2, profileName).IfcId),
+                            position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), new Entry<double>(DataEntry.Value, depth), new Entry<double>(DataEntry.Value, width),
+                            new Entry<double>(DataEntry.Value, wallThickness), new Entry<double>(DataEntry.Value, girth), internalFilletRadius == null ? new Entry<double>(DataEntry.Null, 0) :
+                            new Entry<double>(DataEntry.Value, internalFilletRadius.Value));
 
                         return new CShapeProfileDef(db.Version, item.IfcId, profileType, profileName, position, depth,
                             width, wallThickness, girth, internalFilletRadius);

@@ -14,16 +14,16 @@ namespace NotIfc.Geometry
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.CartesianPoint;
 
-        public CartesianPoint(Ifc2x3.IfcCartesianPoint item) : this(IfcVersion.Ifc2x3, item.IfcId, 
+        public CartesianPoint(Ifc2x3.IfcCartesianPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, 
             item.Coordinates.HasValue ? item.Coordinates.Value : null) { }
 
-        public CartesianPoint(Ifc4.IfcCartesianPoint item) : this(IfcVersion.Ifc4, item.IfcId, 
+        public CartesianPoint(Ifc4.IfcCartesianPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, 
             item.Coordinates.HasValue ? item.Coordinates.Value : null) { }
 
-        public CartesianPoint(Ifc4x3Add2.IfcCartesianPoint item) : this(IfcVersion.Ifc4x3Add2, item.IfcId, 
+        public CartesianPoint(Ifc4x3Add2.IfcCartesianPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, 
             item.Coordinates.HasValue ? item.Coordinates.Value : null) { }
 
-        CartesianPoint(IfcVersion version, IfcId ifcId, ReadOnlyCollection<double> coordinates)
+        CartesianPoint(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, ReadOnlyCollection<double> coordinates)
             : base(version, ifcId)
         {
             this.Coordinates = coordinates;
@@ -39,15 +39,15 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3: { var item = Ifc2x3.IfcCartesianPoint.Spawn(db.Database2x3, coordinates != null ?
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: { var item = Ifc2x3.IfcCartesianPoint.Spawn(db.Database2x3, coordinates != null ?
                     new Entry<ReadOnlyCollection<double>>(DataEntry.Value, coordinates) :
-                    new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null)); return new CartesianPoint(IfcVersion.Ifc2x3, item.IfcId, coordinates); }
-                case IfcVersion.Ifc4: { var item = Ifc4.IfcCartesianPoint.Spawn(db.Database4, coordinates != null ?
+                    new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null)); return new CartesianPoint(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, coordinates); }
+                case Obtevia.MicroIfc.IfcVersion.Ifc4: { var item = Ifc4.IfcCartesianPoint.Spawn(db.Database4, coordinates != null ?
                     new Entry<ReadOnlyCollection<double>>(DataEntry.Value, coordinates) :
-                    new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null)); return new CartesianPoint(IfcVersion.Ifc4, item.IfcId, coordinates); }
-                case IfcVersion.Ifc4x3Add2: { var item = Ifc4x3Add2.IfcCartesianPoint.Spawn(db.Database4x3Add2, coordinates != null ?
+                    new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null)); return new CartesianPoint(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, coordinates); }
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: { var item = Ifc4x3Add2.IfcCartesianPoint.Spawn(db.Database4x3Add2, coordinates != null ?
                     new Entry<ReadOnlyCollection<double>>(DataEntry.Value, coordinates) :
-                    new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null)); return new CartesianPoint(IfcVersion.Ifc4x3Add2, item.IfcId, coordinates); }
+                    new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null)); return new CartesianPoint(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, coordinates); }
                 default: throw new NotImplementedException(db.Version.ToString());
             }
         }

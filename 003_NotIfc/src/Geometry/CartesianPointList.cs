@@ -11,9 +11,9 @@ namespace NotIfc.Geometry
         /// <summary>
         /// The source item's type fixes the schema version; only its IfcId is passed on.
         /// </summary>
-        public CartesianPointList(NotIfc.Ifc4.IfcCartesianPointList item) : this(IfcVersion.Ifc4Add2Tc1, item.IfcId) { }
-        public CartesianPointList(NotIfc.Ifc4x3Add2.IfcCartesianPointList item) : this(IfcVersion.Ifc4x3Add2, item.IfcId) { }
-        protected CartesianPointList(IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
+        public CartesianPointList(NotIfc.Ifc4.IfcCartesianPointList item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId) { }
+        public CartesianPointList(NotIfc.Ifc4x3Add2.IfcCartesianPointList item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId) { }
+        protected CartesianPointList(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
 
         /// <summary>
         /// Never returns: every known schema version throws because the list is absent or abstract
@@ -23,11 +23,11 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     throw new Exception($"Ifc2x3Tc1.IfcCartesianPointList does not exist.");
-                case IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new Exception($"Ifc4Add2Tc1.IfcCartesianPointList is abstract.");
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception($"Ifc4x3Add2.IfcCartesianPointList is abstract.");
                 default:
                     throw new NotImplementedException(db.Version.ToString());

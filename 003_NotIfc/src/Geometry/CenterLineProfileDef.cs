@@ -38,22 +38,22 @@ namespace NotIfc.Geometry
                 case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     {
                         var item = Ifc2x3.IfcCenterLineProfileDef.Spawn(db.Database2x3, profileType.ConvertTo2x3(),
-                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
-                            curve.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(curve), Datamanagement.Value(thickness));
+                            profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
+                            curve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, curve), new Entry<double>(DataEntry.Value, thickness));
                         return new CenterLineProfileDef(db.Version, item.IfcId, profileType, profileName, curve, thickness);
                     }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     {
                         var item = Ifc4.IfcCenterLineProfileDef.Spawn(db.Database4, profileType.ConvertTo4(),
-                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),
-                            curve.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(curve), Datamanagement.Value(thickness));
+                            profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),
+                            curve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, curve), new Entry<double>(DataEntry.Value, thickness));
                         return new CenterLineProfileDef(db.Version, item.IfcId, profileType, profileName, curve, thickness);
                     }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var item = Ifc4x3Add2.IfcCenterLineProfileDef.Spawn(db.Database4x3Add2, profileType.ConvertTo4x3Add2(),
-                            profileName == null ? Datamanagement.Null<IfcId>() : Datamanagement.Value(Ifc4x3Add2.ObteviaString.Spawn(db.Database4x3Add2, profileName).IfcId),
-                            curve.IsNull ? Datamanagement.Null<IfcId>() : Datamanagement.Value(curve), Datamanagement.Value(thickness));
+                            profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db.Database4x3Add2, profileName).IfcId),
+                            curve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, curve), new Entry<double>(DataEntry.Value, thickness));
                         return new CenterLineProfileDef(db.Version, item.IfcId, profileType, profileName, curve, thickness);
                     }
                 // Any edition other than these three is rejected.

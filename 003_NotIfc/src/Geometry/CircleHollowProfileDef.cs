@@ -26,7 +26,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CircleHollowProfileDef(Ifc2x3.IfcCircleHollowProfileDef item)
-            : this(IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -42,7 +42,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CircleHollowProfileDef(Ifc4.IfcCircleHollowProfileDef item)
-            : this(IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -58,7 +58,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CircleHollowProfileDef(Ifc4x3Add2.IfcCircleHollowProfileDef item)
-            : this(IfcVersion.Ifc4x3_Add2,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -73,7 +73,7 @@ namespace NotIfc.Geometry
         /// All three public constructors funnel here, so the version tag and the null mapping for
         /// name and position are decided in one place.
         /// </summary>
-        private CircleHollowProfileDef(IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, String profileName, IfcId position, Double? radius, Double? wallThickness)
+        private CircleHollowProfileDef(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, String profileName, IfcId position, Double? radius, Double? wallThickness)
             : base(version, ifcId, profileType, profileName, position, radius)
         {
             // The radius is stored by the base class, so this type only adds the wall thickness on
@@ -97,9 +97,9 @@ namespace NotIfc.Geometry
             // must be matched before touching Database2x3, Database4 or Database4x3Add2.
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     {
-                        var version = IfcVersion.Ifc2x3;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3;
                         var db2x3 = db.Database2x3;
 
                         // The profile name is written as a separate string entity before the
@@ -119,9 +119,9 @@ namespace NotIfc.Geometry
                         
                     }
 
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     {
-                        var version = IfcVersion.Ifc4;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4;
                         var db4 = db.Database4;
 
                         var item = Ifc4.IfcCircleHollowProfileDef.Spawn(db4,
@@ -135,9 +135,9 @@ namespace NotIfc.Geometry
 
                     }
 
-                case IfcVersion.Ifc4x3_Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2:
                     {
-                        var version = IfcVersion.Ifc4x3_Add2;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2;
                         var db4x3add2 = db.Database4x3Add2;
 
                         var item = Ifc4x3Add2.IfcCircleHollowProfileDef.Spawn(db4x3add2,

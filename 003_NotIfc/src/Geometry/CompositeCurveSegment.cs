@@ -16,7 +16,7 @@ namespace NotIfc.Geometry {
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.CompositeCurveSegment;
 
-        protected CompositeCurveSegment(IfcVersion version, IfcId ifcId,
+        protected CompositeCurveSegment(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId,
                 IfcTransitionCode transition,
                 bool? sameSense, IfcId parentCurve)
             : base(version, ifcId, transition) {
@@ -33,7 +33,7 @@ namespace NotIfc.Geometry {
                 IfcTransitionCode transition,
                 bool sameSense, IfcId parentCurve) {
             switch (db.Version) {
-                case IfcVersion.Ifc2x3: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: {
                         // A null parent curve becomes an explicit Null entry, not a Value holding
                         // the null id.
                         var item = IfcCompositeCurveSegment.Spawn(db.Database2x3,
@@ -42,7 +42,7 @@ namespace NotIfc.Geometry {
                             parentCurve.IsNull ? new(DataEntry.Null, IfcId.Null) : new(DataEntry.Value, parentCurve));
                         return new(db.Version, item.IfcId, transition, sameSense, parentCurve);
                     }
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     {
                         var item = NotIfc.Ifc4.IfcCompositeCurveSegment.Spawn(db.Database4,
                             transition.ConvertTo4(),
@@ -50,7 +50,7 @@ namespace NotIfc.Geometry {
                             parentCurve.IsNull ? new(DataEntry.Null, IfcId.Null) : new(DataEntry.Value, parentCurve));
                         return new(db.Version, item.IfcId, transition, sameSense, parentCurve);
                     }
-                case IfcVersion.Ifc4x3Add2: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: {
                         var item = NotIfc.Ifc4x3Add2.IfcCompositeCurveSegment.Spawn(db.Database4x3Add2,
                             transition.ConvertTo4x3Add2(),
                             new(DataEntry.Value, sameSense),

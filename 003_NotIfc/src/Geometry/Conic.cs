@@ -14,24 +14,24 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.Conic;
 
         public Conic(IfcConic item)
-            : this(IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
                   item.IfcId,
                   item.Position.HasValue?item.Position!.Value:IfcId.Null) {
         }
 
         public Conic(NotIfc.Ifc4.IfcConic item)
-            : this(IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
                   item.IfcId,
                   item.Position.HasValue?item.Position!.Value:IfcId.Null) {
         }
 
         public Conic(NotIfc.Ifc4x3Add2.IfcConic item)
-            : this(IfcVersion.Ifc4x3Add2,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   item.IfcId,
                   item.Position.HasValue?item.Position!.Value:IfcId.Null) {
         }
 
-        protected Conic(IfcVersion version, IfcId ifcId, IfcId position)
+        protected Conic(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position)
             : base(version, ifcId) {
             Position = position;
         }
@@ -42,11 +42,11 @@ namespace NotIfc.Geometry {
         /// </summary>
         public static Conic Spawn(Database db, IfcId position) {
             switch (db.Version) {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     throw new Exception("Ifc2x3Tc1." + nameof(IfcConic) + " is abstract.");
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     throw new Exception("Ifc4Add2Tc1." + nameof(IfcConic) + " is abstract.");
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2." + nameof(IfcConic) + " is abstract.");
                 default:
                     throw new NotImplementedException(db.Version.ToString());

@@ -15,24 +15,24 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.ConnectedFaceSet;
 
         public ConnectedFaceSet(IfcConnectedFaceSet item)
-            : this(IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
                   item.IfcId,
                   item.CfsFaces.HasValue?item.CfsFaces!.Value:null) {
         }
 
         public ConnectedFaceSet(NotIfc.Ifc4.IfcConnectedFaceSet item)
-            : this(IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
                   item.IfcId,
                   item.CfsFaces.HasValue?item.CfsFaces!.Value:null) {
         }
 
         public ConnectedFaceSet(NotIfc.Ifc4x3Add2.IfcConnectedFaceSet item)
-            : this(IfcVersion.Ifc4x3Add2,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   item.IfcId,
                   item.CfsFaces.HasValue?item.CfsFaces!.Value:null) {
         }
 
-        protected ConnectedFaceSet(IfcVersion version, IfcId ifcId,
+        protected ConnectedFaceSet(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId,
                 ReadOnlyCollection<IfcId>? cfsFaces)
             : base(version, ifcId) {
             CfsFaces = cfsFaces!;
@@ -45,20 +45,20 @@ namespace NotIfc.Geometry {
         public static ConnectedFaceSet Spawn(Database db,
                     ReadOnlyCollection<IfcId>? cfsFaces) {
             switch (db.Version) {
-                case IfcVersion.Ifc2x3: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: {
                         var item = IfcConnectedFaceSet.Spawn(db.Database2x3,
                             cfsFaces==null?new(DataEntry.Null, null!):new(DataEntry.Value, cfsFaces));
                         // The wrapper holds the same collection instance the caller passed, not
                         // one read back from the item.
                         return new(db.Version, item.IfcId, cfsFaces);
                     }
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     {
                         var item = NotIfc.Ifc4.IfcConnectedFaceSet.Spawn(db.Database4,
                             cfsFaces==null?new(DataEntry.Null, null!):new(DataEntry.Value, cfsFaces));
                         return new(db.Version, item.IfcId, cfsFaces);
                     }
-                case IfcVersion.Ifc4x3Add2: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: {
                         var item = NotIfc.Ifc4x3Add2.IfcConnectedFaceSet.Spawn(db.Database4x3Add2,
                             cfsFaces==null?new(DataEntry.Null, null!):new(DataEntry.Value, cfsFaces));
                         return new(db.Version, item.IfcId, cfsFaces);

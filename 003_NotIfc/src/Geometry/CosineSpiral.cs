@@ -9,7 +9,7 @@ namespace NotIfc.Geometry
         public readonly double? CosineTerm;
         public readonly double? ConstantTerm;
 
-        private CosineSpiral(IfcVersion version, IfcId ifcId, IfcId position, double? cosineTerm, double? constantTerm) : base(version, ifcId, position)
+        private CosineSpiral(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? cosineTerm, double? constantTerm) : base(version, ifcId, position)
         {
             CosineTerm = cosineTerm;
             ConstantTerm = constantTerm;
@@ -24,9 +24,9 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.IFC2x3: throw new Exception("Ifc2x3Tc1." + nameof(IfcCosineSpiral) + " does not exist.");
-                case IfcVersion.IFC4: throw new Exception("Ifc4Add2Tc1." + nameof(IfcCosineSpiral) + " does not exist.");
-                case IfcVersion.IFC4x3:
+                case Obtevia.MicroIfc.IfcVersion.IFC2x3: throw new Exception("Ifc2x3Tc1." + nameof(IfcCosineSpiral) + " does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.IFC4: throw new Exception("Ifc4Add2Tc1." + nameof(IfcCosineSpiral) + " does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.IFC4x3:
                     {
                         // Only IFC4x3 has this entity, so the other versions throw before anything
                         // is written.
@@ -39,7 +39,7 @@ namespace NotIfc.Geometry
                             );
                         // constantTerm stays null here, so the wrapper and the record agree on
                         // whether it was set.
-                        return new CosineSpiral(IfcVersion.IFC4x3, spiral.IfcId, position, cosineTerm, constantTerm);
+                        return new CosineSpiral(Obtevia.MicroIfc.IfcVersion.IFC4x3, spiral.IfcId, position, cosineTerm, constantTerm);
                     }
                 default: throw new NotImplementedException(db.Version.ToString());
             }

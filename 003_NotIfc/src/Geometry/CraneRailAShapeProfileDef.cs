@@ -26,7 +26,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CraneRailAShapeProfileDef(Ifc2x3.IfcCraneRailAShapeProfileDef item)
-            : this(IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -50,7 +50,7 @@ namespace NotIfc.Geometry
         /// There is a single public constructor, and it takes 2x3 entities only, which matches the
         /// one schema Spawn supports.
         /// </summary>
-        private CraneRailAShapeProfileDef(IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, String profileName, IfcId position, Double? overallHeight, Double? baseWidth2, Double? radius, Double? headWidth, Double? headDepth2, Double? headDepth3, Double? webThickness, Double? baseWidth4, Double? baseDepth1, Double? baseDepth2, Double? baseDepth3)
+        private CraneRailAShapeProfileDef(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, String profileName, IfcId position, Double? overallHeight, Double? baseWidth2, Double? radius, Double? headWidth, Double? headDepth2, Double? headDepth3, Double? webThickness, Double? baseWidth4, Double? baseDepth1, Double? baseDepth2, Double? baseDepth3)
             : base(version, ifcId, profileType, profileName, position)
         {
             this.OverallHeight = overallHeight;
@@ -81,9 +81,9 @@ namespace NotIfc.Geometry
             // exceptions before anything is written.
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     {
-                        var version = IfcVersion.Ifc2x3;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3;
                         var db2x3 = db.Database2x3;
 
                         // The arguments follow the fixed attribute order of the 2x3 entity. Radius
@@ -112,13 +112,13 @@ namespace NotIfc.Geometry
 
                     }
 
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     // A plain Exception is used here, unlike the NotImplementedException for
                     // unknown versions, so callers can tell an absent entity apart from an
                     // unhandled version.
                     throw new Exception("Ifc4Add2Tc1.IfcCraneRailAShapeProfileDef does not exist.");
 
-                case IfcVersion.Ifc4x3_Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2:
                     throw new Exception("Ifc4x3Add2.IfcCraneRailAShapeProfileDef does not exist.");
 
                 default: throw new NotImplementedException(db.Version.ToString());

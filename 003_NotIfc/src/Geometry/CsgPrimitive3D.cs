@@ -15,24 +15,24 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.CsgPrimitive3D;
 
         public CsgPrimitive3D(IfcCsgPrimitive3D item)
-            : this(IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
                   item.IfcId,
                   item.Position.HasValue?item.Position!.Value:IfcId.Null) {
         }
 
         public CsgPrimitive3D(NotIfc.Ifc4.IfcCsgPrimitive3D item)
-            : this(IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
                   item.IfcId,
                   item.Position.HasValue?item.Position!.Value:IfcId.Null) {
         }
 
         public CsgPrimitive3D(NotIfc.Ifc4x3Add2.IfcCsgPrimitive3D item)
-            : this(IfcVersion.Ifc4x3Add2,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   item.IfcId,
                   item.Position.HasValue?item.Position!.Value:IfcId.Null) {
         }
 
-        protected CsgPrimitive3D(IfcVersion version, IfcId ifcId, IfcId position)
+        protected CsgPrimitive3D(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position)
             : base(version, ifcId) {
             Position = position;
         }
@@ -43,11 +43,11 @@ namespace NotIfc.Geometry {
         /// </summary>
         public static CsgPrimitive3D Spawn(Database db, IfcId position) {
             switch (db.Version) {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     throw new Exception("Ifc2x3Tc1." + nameof(IfcCsgPrimitive3D) + " is abstract.");
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     throw new Exception("Ifc4Add2Tc1." + nameof(IfcCsgPrimitive3D) + " is abstract.");
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2." + nameof(IfcCsgPrimitive3D) + " is abstract.");
                 default:
                     throw new NotImplementedException(db.Version.ToString());

@@ -15,24 +15,24 @@ namespace NotIfc.Geometry {
 
 
         public CsgSolid(IfcCsgSolid item)
-            : this(IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
                   item.IfcId,
                   item.TreeRootExpression.HasValue?item.TreeRootExpression!.Value:IfcId.Null) {
         }
 
         public CsgSolid(NotIfc.Ifc4.IfcCsgSolid item)
-            : this(IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
                   item.IfcId,
                   item.TreeRootExpression.HasValue?item.TreeRootExpression!.Value:IfcId.Null) {
         }
 
         public CsgSolid(NotIfc.Ifc4x3Add2.IfcCsgSolid item)
-            : this(IfcVersion.Ifc4x3Add2,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   item.IfcId,
                   item.TreeRootExpression.HasValue?item.TreeRootExpression!.Value:IfcId.Null) {
         }
 
-        private CsgSolid(IfcVersion version, IfcId ifcId, IfcId treeRootExpression)
+        private CsgSolid(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId treeRootExpression)
             : base(version, ifcId) {
             TreeRootExpression = treeRootExpression;
         }
@@ -44,20 +44,20 @@ namespace NotIfc.Geometry {
         /// </summary>
         public static CsgSolid Spawn(Database db, IfcId treeRootExpression) {
             switch (db.Version) {
-                case IfcVersion.Ifc2x3: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: {
                         var item = IfcCsgSolid.Spawn(db.Database2x3,
                             treeRootExpression.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, treeRootExpression));
                         return new(db.Version, item.IfcId, treeRootExpression);
                     }
                     
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     {
                         var item = NotIfc.Ifc4.IfcCsgSolid.Spawn(db.Database4,
                             treeRootExpression.IsNull ? new(DataEntry.Null, IfcId.Null) : new(DataEntry.Value, treeRootExpression));
                         return new(db.Version, item.IfcId, treeRootExpression);
                     }
                     
-                case IfcVersion.Ifc4x3Add2: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: {
                         var item = NotIfc.Ifc4x3Add2.IfcCsgSolid.Spawn(db.Database4x3Add2,
                         treeRootExpression.IsNull ? new(DataEntry.Null, IfcId.Null) : new(DataEntry.Value, treeRootExpression));
                         return new(db.Version, item.IfcId, treeRootExpression);

@@ -11,18 +11,18 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.Curve;
 
         public Curve(IfcCurve item)
-            : this(IfcVersion.Ifc2x3, item.IfcId) {
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId) {
         }
 
         public Curve(NotIfc.Ifc4.IfcCurve item)
-            : this(IfcVersion.Ifc4, item.IfcId) {
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId) {
         }
 
         public Curve(NotIfc.Ifc4x3Add2.IfcCurve item)
-            : this(IfcVersion.Ifc4x3Add2, item.IfcId) {
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId) {
         }
 
-        protected Curve(IfcVersion version, IfcId ifcId)
+        protected Curve(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId)
             : base(version, ifcId) {
         }
 
@@ -32,11 +32,11 @@ namespace NotIfc.Geometry {
         /// </summary>
         public static Curve Spawn(Database db) {
             switch (db.Version) {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     throw new Exception("Ifc2x3Tc1." + nameof(IfcCurve) + " is abstract.");
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     throw new Exception("Ifc4Add2Tc1." + nameof(IfcCurve) + " is abstract.");
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2." + nameof(NotIfc.Ifc4x3Add2.IfcCurve) + " is abstract.");
                 default:
                     throw new NotImplementedException(db.Version.ToString());

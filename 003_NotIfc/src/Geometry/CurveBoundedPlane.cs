@@ -18,7 +18,7 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.CurveBoundedPlane;
 
         public CurveBoundedPlane(IfcCurveBoundedPlane item)
-            : this(IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
                   item.IfcId,
                   item.BasisSurface.HasValue?item.BasisSurface!.Value:IfcId.Null,
                   item.OuterBoundary.HasValue?item.OuterBoundary!.Value:IfcId.Null,
@@ -26,7 +26,7 @@ namespace NotIfc.Geometry {
         }
 
         public CurveBoundedPlane(NotIfc.Ifc4.IfcCurveBoundedPlane item)
-            : this(IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
                   item.IfcId,
                   item.BasisSurface.HasValue ? item.BasisSurface!.Value : IfcId.Null,
                   item.OuterBoundary.HasValue ? item.OuterBoundary!.Value : IfcId.Null,
@@ -34,14 +34,14 @@ namespace NotIfc.Geometry {
         }
 
         public CurveBoundedPlane(NotIfc.Ifc4x3Add2.IfcCurveBoundedPlane item)
-            : this(IfcVersion.Ifc4x3Add2,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   item.IfcId,
                   item.BasisSurface.HasValue ? item.BasisSurface!.Value : IfcId.Null,
                   item.OuterBoundary.HasValue ? item.OuterBoundary!.Value : IfcId.Null,
                   item.InnerBoundaries.HasValue ? item.InnerBoundaries!.Value : null) {
         }
 
-        private CurveBoundedPlane(IfcVersion version, IfcId ifcId,
+        private CurveBoundedPlane(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId,
                 IfcId basisSurface,
                 IfcId outerBoundary,
                 ReadOnlyCollection<IfcId>? innerBoundaries)
@@ -62,7 +62,7 @@ namespace NotIfc.Geometry {
                     IfcId outerBoundary,
                     ReadOnlyCollection<IfcId>? innerBoundaries) {
             switch (db.Version) {
-                case IfcVersion.Ifc2x3: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: {
                         var item = IfcCurveBoundedPlane.Spawn(db.Database2x3,
                             basisSurface.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, basisSurface),
                             outerBoundary.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, outerBoundary),
@@ -72,7 +72,7 @@ namespace NotIfc.Geometry {
                         return new(db.Version, item.IfcId, basisSurface, outerBoundary, innerBoundaries);
                     }
                     
-                case IfcVersion.Ifc4: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc4: {
                         var item = NotIfc.Ifc4.IfcCurveBoundedPlane.Spawn(db.Database4,
                             basisSurface.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, basisSurface),
                             outerBoundary.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, outerBoundary),
@@ -80,7 +80,7 @@ namespace NotIfc.Geometry {
                         return new(db.Version, item.IfcId, basisSurface, outerBoundary, innerBoundaries);
                     }
                     
-                case IfcVersion.Ifc4x3Add2: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: {
                         var item = NotIfc.Ifc4x3Add2.IfcCurveBoundedPlane.Spawn(db.Database4x3Add2,
                             basisSurface.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, basisSurface),
                             outerBoundary.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, outerBoundary),

@@ -16,13 +16,13 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.DefinedSymbol;
 
         public DefinedSymbol(IfcDefinedSymbol item)
-            : this(IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
                   item.IfcId,
                   item.Definition.HasValue?item.Definition!.Value:IfcId.Null,
                   item.Target.HasValue?item.Target!.Value:IfcId.Null) {
         }
 
-        private DefinedSymbol(IfcVersion version, IfcId ifcId,
+        private DefinedSymbol(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId,
                 IfcId definition,
                 IfcId target)
             : base(version, ifcId) {
@@ -38,16 +38,16 @@ namespace NotIfc.Geometry {
                 IfcId definition,
                 IfcId target) {
             switch (db.Version) {
-                case IfcVersion.Ifc2x3: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: {
                         var item = IfcDefinedSymbol.Spawn(db.Database2x3,
                             definition.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, definition),
                             target.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, target));
                         return new(db.Version, item.IfcId, definition, target);
                     }
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     throw new Exception("Ifc4Add2Tc1." + nameof(IfcDefinedSymbol) + " does not exist.");
                     
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2." + nameof(IfcDefinedSymbol) + " does not exist.");
                 default:
                     throw new NotImplementedException(db.Version.ToString());

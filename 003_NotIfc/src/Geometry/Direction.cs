@@ -14,24 +14,24 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.Direction;
 
         public Direction(IfcDirection item)
-            : this(IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
                   item.IfcId,
                   item.DirectionRatios.HasValue?item.DirectionRatios!.Value:null) {
         }
 
         public Direction(NotIfc.Ifc4.IfcDirection item)
-            : this(IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
                   item.IfcId,
                   item.DirectionRatios.HasValue ? item.DirectionRatios!.Value : null) {
         }
 
         public Direction(NotIfc.Ifc4x3Add2.IfcDirection item)
-            : this(IfcVersion.Ifc4x3Add2,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   item.IfcId,
                   item.DirectionRatios.HasValue ? item.DirectionRatios!.Value : null) {
         }
 
-        private Direction(IfcVersion version, IfcId ifcId, ReadOnlyCollection<double> directionRatios) :
+        private Direction(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, ReadOnlyCollection<double> directionRatios) :
             base(version, ifcId) {
             DirectionRatios = directionRatios;
         }
@@ -42,19 +42,19 @@ namespace NotIfc.Geometry {
         /// </summary>
         public static Direction Spawn(Database db, ReadOnlyCollection<double> directionRatios) {
             switch(db.Version) {
-                case IfcVersion.Ifc2x3: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: {
                         var item = IfcDirection.Spawn(db.Database2x3,
                             directionRatios==null?new(DataEntry.Null, null!):new(DataEntry.Value, directionRatios));
                         // The wrapper keeps the caller's collection instance.
                         return new(db.Version,item.IfcId, directionRatios);
                     }
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     {
                         var item = NotIfc.Ifc4.IfcDirection.Spawn(db.Database4,
                             directionRatios==null ? new(DataEntry.Null, null!) : new(DataEntry.Value, directionRatios));
                         return new(db.Version, item.IfcId, directionRatios);
                     }
-                case IfcVersion.Ifc4x3Add2: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: {
                         var item = NotIfc.Ifc4x3Add2.IfcDirection.Spawn(db.Database4x3Add2,
                             directionRatios==null ? new(DataEntry.Null, null!) : new(DataEntry.Value, directionRatios));
                         return new(db.Version, item.IfcId, directionRatios);

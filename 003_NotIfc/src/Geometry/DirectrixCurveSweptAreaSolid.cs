@@ -14,7 +14,7 @@ namespace NotIfc.Geometry
         public readonly CurveMeasureSelect StartParam;
         public readonly CurveMeasureSelect EndParam;
 
-        protected DirectrixCurveSweptAreaSolid(IfcVersion version, IfcId ifcId, IfcId sweptArea, IfcId position, IfcId directrix, CurveMeasureSelect startParam, CurveMeasureSelect endParam) : base(version, ifcId, sweptArea, position)
+        protected DirectrixCurveSweptAreaSolid(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId sweptArea, IfcId position, IfcId directrix, CurveMeasureSelect startParam, CurveMeasureSelect endParam) : base(version, ifcId, sweptArea, position)
         {
             Directrix = directrix;
             StartParam = startParam;
@@ -31,9 +31,9 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.IFC2x3: throw new Exception("Ifc2x3Tc1." + nameof(IfcDirectrixCurveSweptAreaSolid) + " does not exist.");
-                case IfcVersion.IFC4: throw new Exception("Ifc4Add2Tc1." + nameof(IfcDirectrixCurveSweptAreaSolid) + " does not exist.");
-                case IfcVersion.IFC4x3: throw new Exception("Ifc4x3Add2." + nameof(IfcDirectrixCurveSweptAreaSolid) + " is abstract.");
+                case Obtevia.MicroIfc.IfcVersion.IFC2x3: throw new Exception("Ifc2x3Tc1." + nameof(IfcDirectrixCurveSweptAreaSolid) + " does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.IFC4: throw new Exception("Ifc4Add2Tc1." + nameof(IfcDirectrixCurveSweptAreaSolid) + " does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.IFC4x3: throw new Exception("Ifc4x3Add2." + nameof(IfcDirectrixCurveSweptAreaSolid) + " is abstract.");
                 default: throw new NotImplementedException(db.Version.ToString());
             }
         }

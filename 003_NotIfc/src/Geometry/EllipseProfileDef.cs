@@ -16,7 +16,7 @@ namespace NotIfc.Geometry
         public override ProfileDefId ProfileDefId => ProfileDefId.EllipseProfileDef;
 
         EllipseProfileDef(
-            IfcVersion version,
+            Obtevia.MicroIfc.IfcVersion version,
             IfcId ifcId,
             IfcProfileTypeEnum profileType,
             string profileName,
@@ -42,7 +42,7 @@ namespace NotIfc.Geometry
             // version throws before anything is written.
             switch (db.Version)
             {
-                case IfcVersion.IfcVersion2x3:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion2x3:
                     {
                         var sdb = db.Database2x3;
                         // A null profile name and a null position are stored as empty entries; a
@@ -69,7 +69,7 @@ namespace NotIfc.Geometry
                             position, semiAxis1, semiAxis2);
                     }
 
-                case IfcVersion.IfcVersion4:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion4:
                     {
                         var sdb = db.Database4;
                         var pdef = Ifc4.IfcEllipseProfileDef.Spawn
@@ -86,7 +86,7 @@ namespace NotIfc.Geometry
                         return new EllipseProfileDef(db.Version, pdef.IfcId, profileType, profileName, position, semiAxis1, semiAxis2);
                     }
 
-                case IfcVersion.IfcVersion4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2:
                     {
                         var sdb = db.Database4x3Add2;
                         var pdef = Ifc4x3Add2.IfcEllipseProfileDef.Spawn

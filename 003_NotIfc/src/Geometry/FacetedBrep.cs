@@ -17,15 +17,15 @@ namespace NotIfc.Geometry
         /// An unset Outer attribute becomes IfcId.Null. Spawn writes that value back as a null
         /// entry, so a read and a write round-trip.
         /// </summary>
-        public FacetedBrep(IfcFacetedBrep item) : this(IfcVersion.Ifc2x3, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null) { }
-        public FacetedBrep(Ifc4.IfcFacetedBrep item) : this(IfcVersion.Ifc4, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null) { }
-        public FacetedBrep(Ifc4x3Add2.IfcFacetedBrep item) : this(IfcVersion.Ifc4x3Add2, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null) { }
+        public FacetedBrep(IfcFacetedBrep item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null) { }
+        public FacetedBrep(Ifc4.IfcFacetedBrep item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null) { }
+        public FacetedBrep(Ifc4x3Add2.IfcFacetedBrep item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null) { }
 
         /// <summary>
         /// This constructor is protected because the class is not sealed, so subclasses can pass
         /// their own version and id.
         /// </summary>
-        protected FacetedBrep(IfcVersion version, IfcId ifcId, IfcId outer) : base(version, ifcId, outer) { }
+        protected FacetedBrep(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId outer) : base(version, ifcId, outer) { }
 
         #endregion
 
@@ -40,15 +40,15 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     var ifc2x3 = IfcFacetedBrep.Spawn(db.Database2x3, outer.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outer));
-                    return new FacetedBrep(IfcVersion.Ifc2x3, ifc2x3.IfcId, outer);
-                case IfcVersion.Ifc4:
+                    return new FacetedBrep(Obtevia.MicroIfc.IfcVersion.Ifc2x3, ifc2x3.IfcId, outer);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     var ifc4 = Ifc4.IfcFacetedBrep.Spawn(db.Database4, outer.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outer));
-                    return new FacetedBrep(IfcVersion.Ifc4, ifc4.IfcId, outer);
-                case IfcVersion.Ifc4x3Add2:
+                    return new FacetedBrep(Obtevia.MicroIfc.IfcVersion.Ifc4, ifc4.IfcId, outer);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var ifc4x3Add2 = Ifc4x3Add2.IfcFacetedBrep.Spawn(db.Database4x3Add2, outer.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outer));
-                    return new FacetedBrep(IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, outer);
+                    return new FacetedBrep(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, outer);
                 default: throw new NotImplementedException(db.Version.ToString());
             }
         }

@@ -17,10 +17,10 @@ namespace NotIfc.Geometry
         /// An unset Elements attribute gives null, not an empty collection. Spawn writes null back
         /// as a null entry.
         /// </summary>
-        public GeometricCurveSet(IfcGeometricCurveSet item) : this(IfcVersion.Ifc2x3, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
-        public GeometricCurveSet(Ifc4.IfcGeometricCurveSet item) : this(IfcVersion.Ifc4, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
-        public GeometricCurveSet(Ifc4x3Add2.IfcGeometricCurveSet item) : this(IfcVersion.Ifc4x3Add2, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
-        private GeometricCurveSet(IfcVersion version, IfcId ifcId, ReadOnlyCollection<IfcId> elements) : base(version, ifcId, elements) { }
+        public GeometricCurveSet(IfcGeometricCurveSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
+        public GeometricCurveSet(Ifc4.IfcGeometricCurveSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
+        public GeometricCurveSet(Ifc4x3Add2.IfcGeometricCurveSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
+        private GeometricCurveSet(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, ReadOnlyCollection<IfcId> elements) : base(version, ifcId, elements) { }
 
         #endregion
 
@@ -35,15 +35,15 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     var ifc2x3 = IfcGeometricCurveSet.Spawn(db.Database2x3, elements == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, elements));
-                    return new GeometricCurveSet(IfcVersion.Ifc2x3, ifc2x3.IfcId, elements);
-                case IfcVersion.Ifc4:
+                    return new GeometricCurveSet(Obtevia.MicroIfc.IfcVersion.Ifc2x3, ifc2x3.IfcId, elements);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     var ifc4 = Ifc4.IfcGeometricCurveSet.Spawn(db.Database4, elements == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, elements));
-                    return new GeometricCurveSet(IfcVersion.Ifc4, ifc4.IfcId, elements);
-                case IfcVersion.Ifc4x3Add2:
+                    return new GeometricCurveSet(Obtevia.MicroIfc.IfcVersion.Ifc4, ifc4.IfcId, elements);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var ifc4x3Add2 = Ifc4x3Add2.IfcGeometricCurveSet.Spawn(db.Database4x3Add2, elements == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, elements));
-                    return new GeometricCurveSet(IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, elements);
+                    return new GeometricCurveSet(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, elements);
                 default: throw new NotImplementedException(db.Version.ToString());
             }
         }

@@ -23,7 +23,7 @@ namespace NotIfc.Geometry
         /// <summary>
         /// Protected, so instances come from Spawn or from subclasses.
         /// </summary>
-        protected GeometricRepresentationContext(IfcVersion version, IfcId ifcId, string contextIdentifier, string contextType, int? coordinateSpaceDimension, double? precision, IfcId worldCoordinateSystem, IfcId trueNorth) : base(version, ifcId, contextIdentifier, contextType)
+        protected GeometricRepresentationContext(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, string contextIdentifier, string contextType, int? coordinateSpaceDimension, double? precision, IfcId worldCoordinateSystem, IfcId trueNorth) : base(version, ifcId, contextIdentifier, contextType)
         {
             CoordinateSpaceDimension = coordinateSpaceDimension;
             Precision = precision;
@@ -41,7 +41,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var db_ = db.Database2x3;
                         // The context identifier and type strings become their own records before
@@ -56,9 +56,9 @@ namespace NotIfc.Geometry
                             );
                         // Returns the caller's values, so Precision remains null when null was
                         // passed, even though 0d was stored as the placeholder.
-                        return new GeometricRepresentationContext(IfcVersion.Ifc2x3Tc1, entity.IfcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth);
+                        return new GeometricRepresentationContext(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, entity.IfcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth);
                     }
-                case IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var db_ = db.Database4;
                         var entity = Ifc4.IfcGeometricRepresentationContext.Spawn(db_
@@ -69,9 +69,9 @@ namespace NotIfc.Geometry
                             , worldCoordinateSystem.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new (DataEntry.Value, worldCoordinateSystem)
                             , trueNorth.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new (DataEntry.Value, trueNorth)
                             );
-                        return new GeometricRepresentationContext(IfcVersion.Ifc4Add2Tc1, entity.IfcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth);
+                        return new GeometricRepresentationContext(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, entity.IfcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth);
                     }
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var db_ = db.Database4x3Add2;
                         var entity = Ifc4x3Add2.IfcGeometricRepresentationContext.Spawn(db_
@@ -82,7 +82,7 @@ namespace NotIfc.Geometry
                             , worldCoordinateSystem.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new (DataEntry.Value, worldCoordinateSystem)
                             , trueNorth.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new (DataEntry.Value, trueNorth)
                             );
-                        return new GeometricRepresentationContext(IfcVersion.Ifc4x3Add2, entity.IfcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth);
+                        return new GeometricRepresentationContext(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, entity.IfcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth);
                     }
                 default:
                     // Unsupported versions throw NotImplementedException.

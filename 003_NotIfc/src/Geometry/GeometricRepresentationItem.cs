@@ -12,10 +12,10 @@ namespace NotIfc.Geometry
         #region Constructors
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.GeometricRepresentationItem;
-        public GeometricRepresentationItem(IfcGeometricRepresentationItem item) : this(IfcVersion.Ifc2x3, item.IfcId) { }
-        public GeometricRepresentationItem(Ifc4.IfcGeometricRepresentationItem item) : this(IfcVersion.Ifc4, item.IfcId) { }
-        public GeometricRepresentationItem(Ifc4x3Add2.IfcGeometricRepresentationItem item) : this(IfcVersion.Ifc4x3Add2, item.IfcId) { }
-        protected GeometricRepresentationItem(IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
+        public GeometricRepresentationItem(IfcGeometricRepresentationItem item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId) { }
+        public GeometricRepresentationItem(Ifc4.IfcGeometricRepresentationItem item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId) { }
+        public GeometricRepresentationItem(Ifc4x3Add2.IfcGeometricRepresentationItem item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId) { }
+        protected GeometricRepresentationItem(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
 
         #endregion
 
@@ -30,11 +30,11 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     throw new Exception("Ifc2x3Tc1.IfcGeometricRepresentationItem is abstract.");
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     throw new Exception("Ifc4Add2Tc1.IfcGeometricRepresentationItem is abstract.");
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2.IfcGeometricRepresentationItem is abstract.");
                 default: throw new NotImplementedException(db.Version.ToString());
             }

@@ -31,7 +31,7 @@ namespace NotIfc.Geometry
         /// Private so that only Spawn builds one from arguments, after the matching database entry
         /// exists and its IfcId is known.
         /// </summary>
-        private GeometricRepresentationSubContext(IfcVersion version, IfcId ifcId, string contextIdentifier, string contextType, int? coordinateSpaceDimension, double? precision, IfcId worldCoordinateSystem, IfcId trueNorth, IfcId parentContext, double? targetScale, IfcGeometricProjectionEnum targetView, string userDefinedTargetView)
+        private GeometricRepresentationSubContext(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, string contextIdentifier, string contextType, int? coordinateSpaceDimension, double? precision, IfcId worldCoordinateSystem, IfcId trueNorth, IfcId parentContext, double? targetScale, IfcGeometricProjectionEnum targetView, string userDefinedTargetView)
             : base(version, ifcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth)
         {
             ParentContext = parentContext;
@@ -49,7 +49,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var db2x3 = db.Database2x3;
                         // Each text argument gets its own string entry through
@@ -69,9 +69,9 @@ namespace NotIfc.Geometry
                             userDefinedTargetView == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db2x3, userDefinedTargetView).IfcId));
                         // The wrapper keeps the caller's arguments, not values read back from the
                         // database, so it reflects exactly what was passed in.
-                        return new GeometricRepresentationSubContext(IfcVersion.Ifc2x3Tc1, item.IfcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth, parentContext, targetScale, targetView, userDefinedTargetView);
+                        return new GeometricRepresentationSubContext(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth, parentContext, targetScale, targetView, userDefinedTargetView);
                     }
-                case IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var db4 = db.Database4;
                         // Same argument order and null rules as the 2x3 branch; only the database
@@ -88,9 +88,9 @@ namespace NotIfc.Geometry
                             targetScale.HasValue ? new Entry<double>(DataEntry.Value, targetScale.Value) : new Entry<double>(DataEntry.Null, 0),
                             targetView.ConvertTo4(),
                             userDefinedTargetView == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db4, userDefinedTargetView).IfcId));
-                        return new GeometricRepresentationSubContext(IfcVersion.Ifc4Add2Tc1, item.IfcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth, parentContext, targetScale, targetView, userDefinedTargetView);
+                        return new GeometricRepresentationSubContext(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth, parentContext, targetScale, targetView, userDefinedTargetView);
                     }
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var db4x3Add2 = db.Database4x3Add2;
                         var item = Ifc4x3Add2.IfcGeometricRepresentationSubContext.Spawn(
@@ -105,7 +105,7 @@ namespace NotIfc.Geometry
                             targetScale.HasValue ? new Entry<double>(DataEntry.Value, targetScale.Value) : new Entry<double>(DataEntry.Null, 0),
                             targetView.ConvertTo4x3Add2(),
                             userDefinedTargetView == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db4x3Add2, userDefinedTargetView).IfcId));
-                        return new GeometricRepresentationSubContext(IfcVersion.Ifc4x3Add2, item.IfcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth, parentContext, targetScale, targetView, userDefinedTargetView);
+                        return new GeometricRepresentationSubContext(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, contextIdentifier, contextType, coordinateSpaceDimension, precision, worldCoordinateSystem, trueNorth, parentContext, targetScale, targetView, userDefinedTargetView);
                     }
                 // Any edition not listed fails here, before anything is written to the database.
                 default: throw new System.NotImplementedException(db.Version.ToString());

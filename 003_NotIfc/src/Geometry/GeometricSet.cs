@@ -24,15 +24,15 @@ namespace NotIfc.Geometry
         #region Constructors
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.GeometricSet;
-        public GeometricSet(IfcGeometricSet item) : this(IfcVersion.Ifc2x3, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
-        public GeometricSet(Ifc4.IfcGeometricSet item) : this(IfcVersion.Ifc4, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
-        public GeometricSet(Ifc4x3Add2.IfcGeometricSet item) : this(IfcVersion.Ifc4x3Add2, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
+        public GeometricSet(IfcGeometricSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
+        public GeometricSet(Ifc4.IfcGeometricSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
+        public GeometricSet(Ifc4x3Add2.IfcGeometricSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
 
         /// <summary>
         /// Protected so that subclasses can pass their own version and id. The collection reference
         /// is stored as given.
         /// </summary>
-        protected GeometricSet(IfcVersion version, IfcId ifcId, ReadOnlyCollection<IfcId> elements)
+        protected GeometricSet(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, ReadOnlyCollection<IfcId> elements)
             : base(version, ifcId)
         {
             Elements = elements;
@@ -50,15 +50,15 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     var ifc2x3 = IfcGeometricSet.Spawn(db.Database2x3, elements == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, elements));
-                    return new GeometricSet(IfcVersion.Ifc2x3, ifc2x3.IfcId, elements);
-                case IfcVersion.Ifc4:
+                    return new GeometricSet(Obtevia.MicroIfc.IfcVersion.Ifc2x3, ifc2x3.IfcId, elements);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     var ifc4 = Ifc4.IfcGeometricSet.Spawn(db.Database4, elements == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, elements));
-                    return new GeometricSet(IfcVersion.Ifc4, ifc4.IfcId, elements);
-                case IfcVersion.Ifc4x3Add2:
+                    return new GeometricSet(Obtevia.MicroIfc.IfcVersion.Ifc4, ifc4.IfcId, elements);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var ifc4x3Add2 = Ifc4x3Add2.IfcGeometricSet.Spawn(db.Database4x3Add2, elements == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, elements));
-                    return new GeometricSet(IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, elements);
+                    return new GeometricSet(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, elements);
                 default: throw new NotImplementedException(db.Version.ToString());
             }
         }

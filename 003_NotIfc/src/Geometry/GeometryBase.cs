@@ -11,9 +11,9 @@ namespace NotIfc.Geometry
     /// </summary>
     public abstract class GeometryBase
     {
-        public readonly IfcVersion Version;
+        public readonly Obtevia.MicroIfc.IfcVersion Version;
         public readonly IfcId IfcId;
-        protected GeometryBase(IfcVersion version, IfcId ifcId)
+        protected GeometryBase(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId)
         {
             Version = version;
             IfcId = ifcId;

@@ -70,15 +70,15 @@ namespace NotIfc.Geometry
             {
                 case MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var ifcGridPlacement = Ifc2x3.IfcGridPlacement.Spawn(db.Database2x3,
-                        placementLocation.IsNull ? MaybeNull.Null<IfcId>() : placementLocation,
-                        placementRefDirection.IsNull ? MaybeNull.Null<IfcId>() : placementRefDirection);
+                        placementLocation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placementLocation),
+                        placementRefDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placementRefDirection));
                     
                     return new GridPlacement(MicroIfc.IfcVersion.Ifc2x3Tc1, ifcGridPlacement.IfcId, placementLocation, placementRefDirection, placementRelTo);
 
                 case MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var ifc4GridPlacement = Ifc4.IfcGridPlacement.Spawn(db.Database4,
-                        placementLocation.IsNull ? MaybeNull.Null<IfcId>() : placementLocation,
-                        placementRefDirection.IsNull ? MaybeNull.Null<IfcId>() : placementRefDirection);
+                        placementLocation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placementLocation),
+                        placementRefDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placementRefDirection));
                     
                     return new GridPlacement(MicroIfc.IfcVersion.Ifc4Add2Tc1, ifc4GridPlacement.IfcId, placementLocation, placementRefDirection, placementRelTo);
 
@@ -86,9 +86,9 @@ namespace NotIfc.Geometry
                     // The argument order differs here: placementRelTo comes first, before location
                     // and direction.
                     var ifc4x3Add2GridPlacement = Ifc4x3Add2.IfcGridPlacement.Spawn(db.Database4x3Add2,
-                        placementRelTo.IsNull ? MaybeNull.Null<IfcId>() : placementRelTo,
-                        placementLocation.IsNull ? MaybeNull.Null<IfcId>() : placementLocation,
-                        placementRefDirection.IsNull ? MaybeNull.Null<IfcId>() : placementRefDirection);
+                        placementRelTo.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placementRelTo),
+                        placementLocation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placementLocation),
+                        placementRefDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placementRefDirection));
                     return new GridPlacement(MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2GridPlacement.IfcId, placementLocation, placementRefDirection, placementRelTo);
 
                 // A database version not listed above throws.

@@ -23,7 +23,7 @@ namespace NotIfc.Geometry
         #region Constructors
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.HalfSpaceSolid;
-        protected HalfSpaceSolid(IfcVersion version, IfcId ifcId, IfcId baseSurface, bool? agreementFlag)
+        protected HalfSpaceSolid(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId baseSurface, bool? agreementFlag)
             : base(version, ifcId)
         {
             BaseSurface = baseSurface;
@@ -42,15 +42,15 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     var ifc2x3 = IfcHalfSpaceSolid.Spawn(db.Database2x3, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag));
-                    return new HalfSpaceSolid(IfcVersion.Ifc2x3, ifc2x3.IfcId, baseSurface, agreementFlag);
-                case IfcVersion.Ifc4:
+                    return new HalfSpaceSolid(Obtevia.MicroIfc.IfcVersion.Ifc2x3, ifc2x3.IfcId, baseSurface, agreementFlag);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     var ifc4 = Ifc4.IfcHalfSpaceSolid.Spawn(db.Database4, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag));
-                    return new HalfSpaceSolid(IfcVersion.Ifc4, ifc4.IfcId, baseSurface, agreementFlag);
-                case IfcVersion.Ifc4x3Add2:
+                    return new HalfSpaceSolid(Obtevia.MicroIfc.IfcVersion.Ifc4, ifc4.IfcId, baseSurface, agreementFlag);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var ifc4x3Add2 = Ifc4x3Add2.IfcHalfSpaceSolid.Spawn(db.Database4x3Add2, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag));
-                    return new HalfSpaceSolid(IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, baseSurface, agreementFlag);
+                    return new HalfSpaceSolid(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, baseSurface, agreementFlag);
                 default: throw new NotImplementedException(db.Version.ToString());
             }
         }

@@ -20,7 +20,7 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.IShapeProfileDef;
 
-        IShapeProfileDef(IfcVersion version,
+        IShapeProfileDef(Obtevia.MicroIfc.IfcVersion version,
             IfcId ifcId,
             IfcProfileTypeEnum profileType,
             string? profileName,
@@ -55,7 +55,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.IfcVersion2x3:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion2x3:
                     {
                         var sdb = db.Database2x3;
                         // The 2x3 branch passes only the fillet radius as an optional value, so
@@ -87,7 +87,7 @@ namespace NotIfc.Geometry
                             filletRadius, flangeEdgeRadius, flangeSlope);
                     }
 
-                case IfcVersion.IfcVersion4:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion4:
                     {
                         var sdb = db.Database4;
                         // An optional value with no content is written as an empty entry; its zero
@@ -120,7 +120,7 @@ namespace NotIfc.Geometry
                             filletRadius, flangeEdgeRadius, flangeSlope);
                     }
 
-                case IfcVersion.IfcVersion4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2:
                     {
                         var sdb = db.Database4x3Add2;
                         // Same layout as the version 4 call: four required dimensions followed by

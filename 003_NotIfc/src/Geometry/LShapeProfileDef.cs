@@ -19,7 +19,7 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.LShapeProfileDef;
 
-        LShapeProfileDef(IfcVersion version,
+        LShapeProfileDef(Obtevia.MicroIfc.IfcVersion version,
             IfcId ifcId,
             IfcProfileTypeEnum profileType,
             string? profileName,
@@ -48,7 +48,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.IfcVersion2x3:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion2x3:
                     {
                         var sdb = db.Database2x3;
                         // The 2x3 call takes two more trailing arguments than the later versions;
@@ -87,7 +87,7 @@ namespace NotIfc.Geometry
                             filletRadius, edgeRadius, legSlope);
                     }
 
-                case IfcVersion.IfcVersion4:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion4:
                     {
                         var sdb = db.Database4;
                         // Version 4 and 4x3Add2 take the same argument list, ending at the leg
@@ -121,7 +121,7 @@ namespace NotIfc.Geometry
                             filletRadius, edgeRadius, legSlope);
                     }
 
-                case IfcVersion.IfcVersion4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2:
                     {
                         var sdb = db.Database4x3Add2;
                         var pdef = Ifc4x3Add2.IfcLShapeProfileDef.Spawn

@@ -20,7 +20,7 @@ namespace NotIfc.Geometry
         #region Constructors
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.LightSource;
-        protected LightSource(IfcVersion version, IfcId ifcId, string name, IfcId lightColour, double? ambientIntensity, double? intensity)
+        protected LightSource(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, string name, IfcId lightColour, double? ambientIntensity, double? intensity)
             : base(version, ifcId)
         {
             Name = name;
@@ -41,11 +41,11 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     throw new Exception("Ifc2x3Tc1.IfcLightSource is abstract.");
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     throw new Exception("Ifc4Add2Tc1.IfcLightSource is abstract.");
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2.IfcLightSource is abstract.");
                 default: throw new NotImplementedException(db.Version.ToString());
             }

@@ -23,7 +23,7 @@ public class LightSourcePositional : LightSource
     /// <summary>
     /// Takes the IfcId of a record that already exists. It creates nothing in the database itself.
     /// </summary>
-    protected LightSourcePositional(IfcVersion version, IfcId ifcId, string? name, IfcId lightColour, double? ambientIntensity, double? intensity, IfcId position, double? radius, double? constantAttenuation, double? distanceAttenuation, double? quadricAttenuation) 
+    protected LightSourcePositional(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, string? name, IfcId lightColour, double? ambientIntensity, double? intensity, IfcId position, double? radius, double? constantAttenuation, double? distanceAttenuation, double? quadricAttenuation) 
         : base(version, ifcId, name, lightColour, ambientIntensity, intensity)
     {
         Position = position;
@@ -43,7 +43,7 @@ public class LightSourcePositional : LightSource
         // schema's Spawn signature for that version, or values land in the wrong attributes.
         switch (db.Version)
         {
-            case IfcVersion.IFC2X3:
+            case Obtevia.MicroIfc.IfcVersion.IFC2X3:
                 Ifc2x3.IfcDatabase db2x3 = db.Database2x3;
                 Ifc2x3.IfcLightSourcePositional lightSourcePositional2x3 = Ifc2x3.IfcLightSourcePositional.Spawn(db2x3,
                     name == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db2x3, name).IfcId),
@@ -60,7 +60,7 @@ public class LightSourcePositional : LightSource
                 // subclass.
                 return new LightSourcePositional(db.Version, lightSourcePositional2x3.IfcId, name, lightColour, ambientIntensity, intensity, position, radius, constantAttenuation, distanceAttenuation, quadricAttenuation);
 
-            case IfcVersion.IFC4:
+            case Obtevia.MicroIfc.IfcVersion.IFC4:
                 Ifc4.IfcDatabase db4 = db.Database4;
                 Ifc4.IfcLightSourcePositional lightSourcePositional4 = Ifc4.IfcLightSourcePositional.Spawn(db4,
                     name == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db4, name).IfcId),
@@ -75,7 +75,7 @@ public class LightSourcePositional : LightSource
                     );
                 return new LightSourcePositional(db.Version, lightSourcePositional4.IfcId, name, lightColour, ambientIntensity, intensity, position, radius, constantAttenuation, distanceAttenuation, quadricAttenuation);
 
-            case IfcVersion.IFC4X3_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
                 Ifc4x3Add2.IfcDatabase db4x3 = db.Database4x3Add2;
                 Ifc4x3Add2.IfcLightSourcePositional lightSourcePositional4x3 = Ifc4x3Add2.IfcLightSourcePositional.Spawn(db4x3,
                     name == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db4x3, name).IfcId),

@@ -22,7 +22,7 @@ public sealed class LightSourceSpot : LightSourcePositional
     /// <summary>
     /// Fields are taken from the arguments as given; nothing is read back from the database record.
     /// </summary>
-    private LightSourceSpot(IfcVersion version, IfcId ifcId, string name, IfcId lightColour,
+    private LightSourceSpot(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, string name, IfcId lightColour,
         double? ambientIntensity, double? intensity, IfcId position, double? radius,
         double? constantAttenuation, double? distanceAttenuation, double? quadricAttenuation,
         IfcId orientation, double? concentrationExponent, double? spreadAngle, double? beamWidthAngle)
@@ -48,7 +48,7 @@ public sealed class LightSourceSpot : LightSourcePositional
     {
         switch (db.Version)
         {
-            case IfcVersion.Ifc2x3Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
             {
                 var idb = db.Database2x3;
                 // The arguments are positional, and many of them share the double type. Swapping
@@ -71,7 +71,7 @@ public sealed class LightSourceSpot : LightSourcePositional
                     new Entry<double>(DataEntry.Value, beamWidthAngle));
                     // The wrapper takes only the record id from the database. All other fields are
                     // the caller's own values.
-                    return new LightSourceSpot(IfcVersion.Ifc2x3Tc1,
+                    return new LightSourceSpot(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                     item.IfcId,
                     name,
                     lightColour,
@@ -87,7 +87,7 @@ public sealed class LightSourceSpot : LightSourcePositional
                     spreadAngle,
                     beamWidthAngle);
             }
-            case IfcVersion.Ifc4Add2Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
             {
                 // Same construction as for Ifc2x3, but the name string is created in Database4,
                 // the same database the spot light is written to.
@@ -106,7 +106,7 @@ public sealed class LightSourceSpot : LightSourcePositional
                     concentrationExponent.HasValue ? new Entry<double>(DataEntry.Value, concentrationExponent.Value) : new Entry<double>(DataEntry.Null, 0.0),
                     new Entry<double>(DataEntry.Value, spreadAngle),
                     new Entry<double>(DataEntry.Value, beamWidthAngle));
-                    return new LightSourceSpot(IfcVersion.Ifc4Add2Tc1,
+                    return new LightSourceSpot(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                     item.IfcId,
                     name,
                     lightColour,
@@ -122,7 +122,7 @@ public sealed class LightSourceSpot : LightSourcePositional
                     spreadAngle,
                     beamWidthAngle);
             }
-            case IfcVersion.Ifc4x3Add2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
             {
                 // Same construction again, with the string and the spot light both written to
                 // Database4x3Add2.
@@ -141,7 +141,7 @@ public sealed class LightSourceSpot : LightSourcePositional
                     concentrationExponent.HasValue ? new Entry<double>(DataEntry.Value, concentrationExponent.Value) : new Entry<double>(DataEntry.Null, 0.0),
                     new Entry<double>(DataEntry.Value, spreadAngle),
                     new Entry<double>(DataEntry.Value, beamWidthAngle));
-                    return new LightSourceSpot(IfcVersion.Ifc4x3Add2,
+                    return new LightSourceSpot(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                     item.IfcId,
                     name,
                     lightColour,

@@ -23,22 +23,22 @@ public sealed class Line : Curve
     /// the absence survives a round trip.
     /// </summary>
     public Line(Ifc2x3.IfcLine item) :
-        this(IfcVersion.Ifc2x3Tc1, item.IfcId, item.Pnt.HasValue ? item.Pnt.Value : IfcId.Null, item.Dir.HasValue ? item.Dir.Value : IfcId.Null)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Pnt.HasValue ? item.Pnt.Value : IfcId.Null, item.Dir.HasValue ? item.Dir.Value : IfcId.Null)
     { }
 
     public Line(Ifc4.IfcLine item) :
-        this(IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Pnt.HasValue ? item.Pnt.Value : IfcId.Null, item.Dir.HasValue ? item.Dir.Value : IfcId.Null)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Pnt.HasValue ? item.Pnt.Value : IfcId.Null, item.Dir.HasValue ? item.Dir.Value : IfcId.Null)
     { }
 
     public Line(Ifc4x3Add2.IfcLine item) :
-        this(IfcVersion.Ifc4x3Add2, item.IfcId, item.Pnt.HasValue ? item.Pnt.Value : IfcId.Null, item.Dir.HasValue ? item.Dir.Value : IfcId.Null)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Pnt.HasValue ? item.Pnt.Value : IfcId.Null, item.Dir.HasValue ? item.Dir.Value : IfcId.Null)
     { }
     
     /// <summary>
     /// Private: every instance comes from a schema record or from Spawn, so the version always
     /// matches where the record lives.
     /// </summary>
-    private Line(IfcVersion version, IfcId ifcId, IfcId pnt, IfcId dir) : base(version, ifcId)
+    private Line(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId pnt, IfcId dir) : base(version, ifcId)
     {
         Pnt = pnt;
         Dir = dir;
@@ -52,28 +52,28 @@ public sealed class Line : Curve
     {
         switch (db.Version)
         {
-            case IfcVersion.Ifc2x3Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
             {
                 // Point first, then direction. Both are IfcId, so swapping them would compile and
                 // store each reference in the other attribute.
                 var item = Ifc2x3.IfcLine.Spawn(db.Database2x3,
                     pnt.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, pnt),
                     dir.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, dir));
-                return new Line(IfcVersion.Ifc2x3Tc1, item.IfcId, pnt, dir);
+                return new Line(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, pnt, dir);
             }
-            case IfcVersion.Ifc4Add2Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
             {
                 var item = Ifc4.IfcLine.Spawn(db.Database4,
                     pnt.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, pnt),
                     dir.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, dir));
-                return new Line(IfcVersion.Ifc4Add2Tc1, item.IfcId, pnt, dir);
+                return new Line(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, pnt, dir);
             }
-            case IfcVersion.Ifc4x3Add2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
             {
                 var item = Ifc4x3Add2.IfcLine.Spawn(db.Database4x3Add2,
                     pnt.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, pnt),
                     dir.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, dir));
-                return new Line(IfcVersion.Ifc4x3Add2, item.IfcId, pnt, dir);
+                return new Line(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, pnt, dir);
             }
         }
         throw new NotImplementedException(db.Version.ToString());

@@ -47,9 +47,9 @@ namespace NotIfc.Geometry
 
                 case MicroIfc.IfcVersion.Ifc4x3Add2:
                     var ifc4x3Add2LinearPlacement = Ifc4x3Add2.IfcLinearPlacement.Spawn(db.Database4x3Add2,
-                        placementRelTo.IsNull ? MaybeNull.Null<IfcId>() : placementRelTo,
-                        relativePlacement.IsNull ? MaybeNull.Null<IfcId>() : relativePlacement,
-                        cartesianPosition.IsNull ? MaybeNull.Null<IfcId>() : cartesianPosition);
+                        placementRelTo.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placementRelTo),
+                        relativePlacement.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, relativePlacement),
+                        cartesianPosition.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, cartesianPosition));
                     
                     return new LinearPlacement(MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2LinearPlacement.IfcId, placementRelTo, relativePlacement, cartesianPosition);
 

@@ -58,22 +58,22 @@ namespace NotIfc.Geometry
             {
                 case MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var ifcLocalPlacement = Ifc2x3.IfcLocalPlacement.Spawn(db.Database2x3,
-                        placementRelTo.IsNull ? MaybeNull.Null<IfcId>() : placementRelTo,
-                        relativePlacement.IsNull ? MaybeNull.Null<IfcId>() : relativePlacement);
+                        placementRelTo.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placementRelTo),
+                        relativePlacement.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, relativePlacement));
                     
                     return new LocalPlacement(MicroIfc.IfcVersion.Ifc2x3Tc1, ifcLocalPlacement.IfcId, placementRelTo, relativePlacement);
 
                 case MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var ifc4LocalPlacement = Ifc4.IfcLocalPlacement.Spawn(db.Database4,
-                        placementRelTo.IsNull ? MaybeNull.Null<IfcId>() : placementRelTo,
-                        relativePlacement.IsNull ? MaybeNull.Null<IfcId>() : relativePlacement);
+                        placementRelTo.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placementRelTo),
+                        relativePlacement.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, relativePlacement));
                     
                     return new LocalPlacement(MicroIfc.IfcVersion.Ifc4Add2Tc1, ifc4LocalPlacement.IfcId, placementRelTo, relativePlacement);
 
                 case MicroIfc.IfcVersion.Ifc4x3Add2:
                     var ifc4x3Add2LocalPlacement = Ifc4x3Add2.IfcLocalPlacement.Spawn(db.Database4x3Add2,
-                        placementRelTo.IsNull ? MaybeNull.Null<IfcId>() : placementRelTo,
-                        relativePlacement.IsNull ? MaybeNull.Null<IfcId>() : relativePlacement);
+                        placementRelTo.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placementRelTo),
+                        relativePlacement.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, relativePlacement));
                     
                     return new LocalPlacement(MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2LocalPlacement.IfcId, placementRelTo, relativePlacement);
 

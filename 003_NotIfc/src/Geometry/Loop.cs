@@ -18,21 +18,21 @@ public class Loop : TopologicalRepresentationItem
     /// own for this wrapper to copy.
     /// </summary>
     public Loop(Ifc2x3.IfcLoop item) :
-        this(IfcVersion.Ifc2x3Tc1, item.IfcId)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId)
     { }
 
     public Loop(Ifc4.IfcLoop item) :
-        this(IfcVersion.Ifc4Add2Tc1, item.IfcId)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId)
     { }
 
     public Loop(Ifc4x3Add2.IfcLoop item) :
-        this(IfcVersion.Ifc4x3Add2, item.IfcId)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId)
     { }
 
     /// <summary>
     /// Protected so derived loop types can pass their own version and record id up to the base.
     /// </summary>
-    protected Loop(IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
+    protected Loop(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
 
     /// <summary>
     /// Creates a bare IfcLoop record in the database for db.Version and wraps its id. Versions
@@ -42,20 +42,20 @@ public class Loop : TopologicalRepresentationItem
     {
         switch (db.Version)
         {
-            case IfcVersion.Ifc2x3Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
             {
                 var item = Ifc2x3.IfcLoop.Spawn(db.Database2x3);
-                return new Loop(IfcVersion.Ifc2x3Tc1, item.IfcId);
+                return new Loop(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId);
             }
-            case IfcVersion.Ifc4Add2Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
             {
                 var item = Ifc4.IfcLoop.Spawn(db.Database4);
-                return new Loop(IfcVersion.Ifc4Add2Tc1, item.IfcId);
+                return new Loop(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId);
             }
-            case IfcVersion.Ifc4x3Add2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
             {
                 var item = Ifc4x3Add2.IfcLoop.Spawn(db.Database4x3Add2);
-                return new Loop(IfcVersion.Ifc4x3Add2, item.IfcId);
+                return new Loop(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId);
             }
         }
         throw new NotImplementedException(db.Version.ToString());

@@ -19,18 +19,18 @@ public abstract class ManifoldSolidBrep : SolidModel
     /// shell is wrapped with IfcId.Null.
     /// </summary>
     public ManifoldSolidBrep(Ifc2x3.IfcManifoldSolidBrep item) :
-        this(IfcVersion.Ifc2x3Tc1, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null)
     { }
 
     public ManifoldSolidBrep(Ifc4.IfcManifoldSolidBrep item) :
-        this(IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null)
     { }
 
     public ManifoldSolidBrep(Ifc4x3Add2.IfcManifoldSolidBrep item) :
-        this(IfcVersion.Ifc4x3Add2, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null)
     { }
 
-    protected ManifoldSolidBrep(IfcVersion version, IfcId ifcId, IfcId outer) : base(version, ifcId)
+    protected ManifoldSolidBrep(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId outer) : base(version, ifcId)
     {
         Outer = outer;
     }
@@ -44,15 +44,15 @@ public abstract class ManifoldSolidBrep : SolidModel
     {
         switch (db.Version)
         {
-            case IfcVersion.Ifc2x3Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
             {
                 throw new Exception("Ifc2x3Tc1.IfcManifoldSolidBrep is abstract.");
             }
-            case IfcVersion.Ifc4Add2Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
             {
                 throw new Exception("Ifc4Add2Tc1.IfcManifoldSolidBrep is abstract.");
             }
-            case IfcVersion.Ifc4x3Add2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
             {
                 throw new Exception("Ifc4x3Add2.IfcManifoldSolidBrep is abstract.");
             }

@@ -30,22 +30,22 @@ public sealed class MappedItem : RepresentationItem
     /// IfcId.Null as a null entry, so absence survives a round trip.
     /// </summary>
     public MappedItem(Ifc2x3.IfcMappedItem item) :
-        this(IfcVersion.Ifc2x3Tc1, item.IfcId, item.MappingSource.HasValue ? item.MappingSource.Value : IfcId.Null, item.MappingTarget.HasValue ? item.MappingTarget.Value : IfcId.Null)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.MappingSource.HasValue ? item.MappingSource.Value : IfcId.Null, item.MappingTarget.HasValue ? item.MappingTarget.Value : IfcId.Null)
     { }
 
     public MappedItem(Ifc4.IfcMappedItem item) :
-        this(IfcVersion.Ifc4Add2Tc1, item.IfcId, item.MappingSource.HasValue ? item.MappingSource.Value : IfcId.Null, item.MappingTarget.HasValue ? item.MappingTarget.Value : IfcId.Null)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.MappingSource.HasValue ? item.MappingSource.Value : IfcId.Null, item.MappingTarget.HasValue ? item.MappingTarget.Value : IfcId.Null)
     { }
 
     public MappedItem(Ifc4x3Add2.IfcMappedItem item) :
-        this(IfcVersion.Ifc4x3Add2, item.IfcId, item.MappingSource.HasValue ? item.MappingSource.Value : IfcId.Null, item.MappingTarget.HasValue ? item.MappingTarget.Value : IfcId.Null)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.MappingSource.HasValue ? item.MappingSource.Value : IfcId.Null, item.MappingTarget.HasValue ? item.MappingTarget.Value : IfcId.Null)
     { }
 
     /// <summary>
     /// Private: instances come only from a schema record or from Spawn, so Version always names the
     /// schema the record belongs to.
     /// </summary>
-    private MappedItem(IfcVersion version, IfcId ifcId, IfcId mappingSource, IfcId mappingTarget) : base(version, ifcId)
+    private MappedItem(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId mappingSource, IfcId mappingTarget) : base(version, ifcId)
     {
         MappingSource = mappingSource;
         MappingTarget = mappingTarget;
@@ -60,28 +60,28 @@ public sealed class MappedItem : RepresentationItem
     {
         switch (db.Version)
         {
-            case IfcVersion.Ifc2x3Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
             {
                 // Source comes before target. Both are IfcId, so swapping them would compile and
                 // silently store each reference in the other attribute.
                 var item = Ifc2x3.IfcMappedItem.Spawn(db.Database2x3,
                     mappingSource.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappingSource),
                     mappingTarget.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappingTarget));
-                return new MappedItem(IfcVersion.Ifc2x3Tc1, item.IfcId, mappingSource, mappingTarget);
+                return new MappedItem(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, mappingSource, mappingTarget);
             }
-            case IfcVersion.Ifc4Add2Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
             {
                 var item = Ifc4.IfcMappedItem.Spawn(db.Database4,
                     mappingSource.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappingSource),
                     mappingTarget.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappingTarget));
-                return new MappedItem(IfcVersion.Ifc4Add2Tc1, item.IfcId, mappingSource, mappingTarget);
+                return new MappedItem(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, mappingSource, mappingTarget);
             }
-            case IfcVersion.Ifc4x3Add2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
             {
                 var item = Ifc4x3Add2.IfcMappedItem.Spawn(db.Database4x3Add2,
                     mappingSource.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappingSource),
                     mappingTarget.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappingTarget));
-                return new MappedItem(IfcVersion.Ifc4x3Add2, item.IfcId, mappingSource, mappingTarget);
+                return new MappedItem(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, mappingSource, mappingTarget);
             }
         }
         throw new NotImplementedException(db.Version.ToString());

@@ -19,8 +19,8 @@ namespace NotIfc.Geometry
             item.IfcId, 
             item.ProfileType.Convert(), 
             item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, 
-            item.ParentProfile ?? IfcId.Null, 
-            item.Operator ?? IfcId.Null, 
+            item.ParentProfile.HasValue ? item.ParentProfile.Value : IfcId.Null, 
+            item.Operator.HasValue ? item.Operator.Value : IfcId.Null, 
             item.Label.HasValue ? item.Database.GetString(item.Label.Value) : null
             ) { }
 
@@ -33,12 +33,12 @@ namespace NotIfc.Geometry
             item.IfcId, 
             item.ProfileType.Convert(), 
             item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, 
-            item.ParentProfile ?? IfcId.Null, 
-            item.Operator ?? IfcId.Null, 
+            item.ParentProfile.HasValue ? item.ParentProfile.Value : IfcId.Null, 
+            item.Operator.HasValue ? item.Operator.Value : IfcId.Null, 
             item.Label.HasValue ? item.Database.GetString(item.Label.Value) : null
             ) { }
 
-        private MirroredProfileDef(IfcVersion ifcVersion, IfcId ifcId, IfcCommon.IfcProfileTypeEnum profileType, string? profileName, IfcId parentProfile, IfcId operator_, string? label)
+        private MirroredProfileDef(Obtevia.MicroIfc.IfcVersion ifcVersion, IfcId ifcId, IfcCommon.IfcProfileTypeEnum profileType, string? profileName, IfcId parentProfile, IfcId operator_, string? label)
         : base(ifcVersion, ifcId, profileType, profileName, parentProfile, operator_, label) { }
     }
 }

@@ -30,7 +30,7 @@ public sealed class OffsetCurve2D : OffsetCurve
     /// Private, so Spawn is the only way to build one. The basis curve is passed to the OffsetCurve
     /// base; distance and the self-intersect flag are kept here.
     /// </summary>
-    private OffsetCurve2D(IfcVersion version, IfcId ifcId, IfcId basisCurve, double? distance, LOGICAL selfIntersect) : base(version, ifcId, basisCurve)
+    private OffsetCurve2D(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId basisCurve, double? distance, LOGICAL selfIntersect) : base(version, ifcId, basisCurve)
     {
         Distance = distance;
         SelfIntersect = selfIntersect;
@@ -46,7 +46,7 @@ public sealed class OffsetCurve2D : OffsetCurve
     {
         switch (db.Version)
         {
-            case IfcVersion.Ifc2x3Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
             {
                 // The order is basis curve, distance, self-intersect flag, matching the positional
                 // parameters of the schema Spawn.
@@ -54,23 +54,23 @@ public sealed class OffsetCurve2D : OffsetCurve
                     basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, basisCurve),
                     new Entry<double>(DataEntry.Value, distance),
                     selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect));
-                return new OffsetCurve2D(IfcVersion.Ifc2x3Tc1, item.IfcId, basisCurve, distance, selfIntersect);
+                return new OffsetCurve2D(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, basisCurve, distance, selfIntersect);
             }
-            case IfcVersion.Ifc4Add2Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
             {
                 var item = Ifc4.IfcOffsetCurve2D.Spawn(db.Database4,
                     basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, basisCurve),
                     new Entry<double>(DataEntry.Value, distance),
                     selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect));
-                return new OffsetCurve2D(IfcVersion.Ifc4Add2Tc1, item.IfcId, basisCurve, distance, selfIntersect);
+                return new OffsetCurve2D(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, basisCurve, distance, selfIntersect);
             }
-            case IfcVersion.Ifc4x3Add2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
             {
                 var item = Ifc4x3Add2.IfcOffsetCurve2D.Spawn(db.Database4x3Add2,
                     basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, basisCurve),
                     new Entry<double>(DataEntry.Value, distance),
                     selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect));
-                return new OffsetCurve2D(IfcVersion.Ifc4x3Add2, item.IfcId, basisCurve, distance, selfIntersect);
+                return new OffsetCurve2D(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, basisCurve, distance, selfIntersect);
             }
         }
         throw new NotImplementedException(db.Version.ToString());

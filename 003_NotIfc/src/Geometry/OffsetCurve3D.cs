@@ -35,7 +35,7 @@ public sealed class OffsetCurve3D : OffsetCurve
     /// Private, so Spawn is the only way to build one. The basis curve is passed to the OffsetCurve
     /// base; the other three attributes are kept here.
     /// </summary>
-    private OffsetCurve3D(IfcVersion version, IfcId ifcId, IfcId basisCurve, double? distance, LOGICAL selfIntersect, IfcId refDirection) : base(version, ifcId, basisCurve)
+    private OffsetCurve3D(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId basisCurve, double? distance, LOGICAL selfIntersect, IfcId refDirection) : base(version, ifcId, basisCurve)
     {
         Distance = distance;
         SelfIntersect = selfIntersect;
@@ -51,7 +51,7 @@ public sealed class OffsetCurve3D : OffsetCurve
     {
         switch (db.Version)
         {
-            case IfcVersion.Ifc2x3Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
             {
                 // The order is basis curve, distance, self-intersect, reference direction.
                 // basisCurve and refDirection are both IfcId, so swapping them would compile and
@@ -61,25 +61,25 @@ public sealed class OffsetCurve3D : OffsetCurve
                     new Entry<double>(DataEntry.Value, distance),
                     selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect),
                     refDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, refDirection));
-                return new OffsetCurve3D(IfcVersion.Ifc2x3Tc1, item.IfcId, basisCurve, distance, selfIntersect, refDirection);
+                return new OffsetCurve3D(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, basisCurve, distance, selfIntersect, refDirection);
             }
-            case IfcVersion.Ifc4Add2Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
             {
                 var item = Ifc4.IfcOffsetCurve3D.Spawn(db.Database4,
                     basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, basisCurve),
                     new Entry<double>(DataEntry.Value, distance),
                     selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect),
                     refDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, refDirection));
-                return new OffsetCurve3D(IfcVersion.Ifc4Add2Tc1, item.IfcId, basisCurve, distance, selfIntersect, refDirection);
+                return new OffsetCurve3D(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, basisCurve, distance, selfIntersect, refDirection);
             }
-            case IfcVersion.Ifc4x3Add2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
             {
                 var item = Ifc4x3Add2.IfcOffsetCurve3D.Spawn(db.Database4x3Add2,
                     basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, basisCurve),
                     new Entry<double>(DataEntry.Value, distance),
                     selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect),
                     refDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, refDirection));
-                return new OffsetCurve3D(IfcVersion.Ifc4x3Add2, item.IfcId, basisCurve, distance, selfIntersect, refDirection);
+                return new OffsetCurve3D(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, basisCurve, distance, selfIntersect, refDirection);
             }
         }
         throw new NotImplementedException(db.Version.ToString());

@@ -15,13 +15,13 @@ public class OneDirectionRepeatFactor : GeometricRepresentationItem
     /// schema.
     /// </summary>
     public OneDirectionRepeatFactor(Ifc2x3.IfcOneDirectionRepeatFactor item) :
-        this(IfcVersion.Ifc2x3Tc1, item.IfcId, item.RepeatFactor.HasValue ? item.RepeatFactor.Value : IfcId.Null)
+        this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.RepeatFactor.HasValue ? item.RepeatFactor.Value : IfcId.Null)
     { }
 
     /// <summary>
     /// Protected so derived repeat-factor types can reuse it with their own version and id.
     /// </summary>
-    protected OneDirectionRepeatFactor(IfcVersion version, IfcId ifcId, IfcId repeatFactor) : base(version, ifcId)
+    protected OneDirectionRepeatFactor(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId repeatFactor) : base(version, ifcId)
     {
         RepeatFactor = repeatFactor;
     }
@@ -34,17 +34,17 @@ public class OneDirectionRepeatFactor : GeometricRepresentationItem
     {
         switch (db.Version)
         {
-            case IfcVersion.Ifc2x3Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
             {
                 var item = Ifc2x3.IfcOneDirectionRepeatFactor.Spawn(db.Database2x3,
                     repeatFactor.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, repeatFactor));
-                return new OneDirectionRepeatFactor(IfcVersion.Ifc2x3Tc1, item.IfcId, repeatFactor);
+                return new OneDirectionRepeatFactor(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, repeatFactor);
             }
-            case IfcVersion.Ifc4Add2Tc1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
             {
                 throw new Exception("Ifc4Add2Tc1.IfcOneDirectionRepeatFactor does not exist.");
             }
-            case IfcVersion.Ifc4x3Add2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
             {
                 throw new Exception("Ifc4x3Add2.IfcOneDirectionRepeatFactor does not exist.");
             }

@@ -23,7 +23,7 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.OpenCrossProfileDef;
 
-        private OpenCrossProfileDef(IfcVersion version, IfcId ifcId, IfcCommon.IfcProfileTypeEnum profileType, string? profileName, bool? horizontalWidths, ReadOnlyCollection<double> widths, ReadOnlyCollection<double> slopes, ReadOnlyCollection<string> tags, IfcId offsetPoint)
+        private OpenCrossProfileDef(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcCommon.IfcProfileTypeEnum profileType, string? profileName, bool? horizontalWidths, ReadOnlyCollection<double> widths, ReadOnlyCollection<double> slopes, ReadOnlyCollection<string> tags, IfcId offsetPoint)
         : base(version, ifcId, profileType, profileName)
         {
             HorizontalWidths = horizontalWidths;

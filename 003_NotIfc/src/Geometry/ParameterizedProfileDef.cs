@@ -20,7 +20,7 @@ namespace NotIfc.Geometry
         /// </summary>
         public ParameterizedProfileDef(Ifc2x3.IfcParameterizedProfileDef item)
             : this
-                (IfcVersion.IfcVersion2x3,
+                (Obtevia.MicroIfc.IfcVersion.IfcVersion2x3,
                 item.IfcId,
                 item.ProfileType.Convert(),
                 item.ProfileName.HasValue ?
@@ -30,7 +30,7 @@ namespace NotIfc.Geometry
 
         public ParameterizedProfileDef(Ifc4.IfcParameterizedProfileDef item)
             : this
-                (IfcVersion.IfcVersion4,
+                (Obtevia.MicroIfc.IfcVersion.IfcVersion4,
                 item.IfcId,
                 item.ProfileType.Convert(),
                 item.ProfileName.HasValue ?
@@ -40,7 +40,7 @@ namespace NotIfc.Geometry
 
         public ParameterizedProfileDef(Ifc4x3Add2.IfcParameterizedProfileDef item)
             : this
-                (IfcVersion.IfcVersion4x3Add2,
+                (Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2,
                 item.IfcId,
                 item.ProfileType.Convert(),
                 item.ProfileName.HasValue ?
@@ -53,7 +53,7 @@ namespace NotIfc.Geometry
         /// touches the database itself.
         /// </summary>
         protected ParameterizedProfileDef
-            (IfcVersion version,
+            (Obtevia.MicroIfc.IfcVersion version,
             IfcId ifcId,
             IfcProfileTypeEnum profileType,
             string? profileName,
@@ -73,13 +73,13 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.IfcVersion2x3:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion2x3:
                     throw new Exception("Ifc2x3Tc1.IfcParameterizedProfileDef is abstract.");
 
-                case IfcVersion.IfcVersion4:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion4:
                     throw new Exception("Ifc4Add2Tc1.IfcParameterizedProfileDef is abstract.");
 
-                case IfcVersion.IfcVersion4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2:
                     throw new Exception("Ifc4x3Add2.IfcParameterizedProfileDef is abstract.");
 
                 // Unknown versions report NotImplementedException instead of the abstract-type

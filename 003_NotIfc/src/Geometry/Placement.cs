@@ -15,13 +15,13 @@ namespace NotIfc.Geometry
         /// <summary>
         /// A record without a location yields IfcId.Null rather than failing.
         /// </summary>
-        public Placement(NotIfc.Ifc2x3.IfcPlacement item) : this(IfcVersion.Ifc2x3, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null) { }
+        public Placement(NotIfc.Ifc2x3.IfcPlacement item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null) { }
 
-        public Placement(NotIfc.Ifc4.IfcPlacement item) : this(IfcVersion.Ifc4, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null) { }
+        public Placement(NotIfc.Ifc4.IfcPlacement item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null) { }
 
-        public Placement(NotIfc.Ifc4x3Add2.IfcPlacement item) : this(IfcVersion.Ifc4x3, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null) { }
+        public Placement(NotIfc.Ifc4x3Add2.IfcPlacement item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null) { }
 
-        protected Placement(IfcVersion version, IfcId ifcId, IfcId location) : base(version, ifcId)
+        protected Placement(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId location) : base(version, ifcId)
         {
             Location = location;
         }
@@ -35,11 +35,11 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     throw new System.Exception("Ifc2x3Tc1.IfcPlacement is abstract.");
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     throw new System.Exception("Ifc4Add2Tc1.IfcPlacement is abstract.");
-                case IfcVersion.Ifc4x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
                     throw new System.Exception("Ifc4x3Add2.IfcPlacement is abstract.");
                 default:
                     throw new System.NotImplementedException(db.Version.ToString());

@@ -14,7 +14,7 @@ namespace NotIfc.Geometry
         /// <summary>
         /// Sizes stay nullable to match the base, but this class's Spawn always passes values.
         /// </summary>
-        private PlanarBox(IfcVersion version, IfcId ifcId, double? sizeInX, double? sizeInY, IfcId placement) : base(version, ifcId, sizeInX, sizeInY) 
+        private PlanarBox(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, double? sizeInX, double? sizeInY, IfcId placement) : base(version, ifcId, sizeInX, sizeInY) 
         {
             // The this. prefix makes the assignment read as the field, since Placement also names
             // a type in this namespace.
@@ -30,18 +30,18 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     var item2x3 = NotIfc.Ifc2x3.IfcPlanarBox.Spawn(db.Database2x3, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY),
                         placement.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement));
-                    return new NotIfc.Geometry.PlanarBox(IfcVersion.Ifc2x3, item2x3.IfcId, sizeInX, sizeInY, placement);
-                case IfcVersion.Ifc4:
+                    return new NotIfc.Geometry.PlanarBox(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item2x3.IfcId, sizeInX, sizeInY, placement);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     var item4 = NotIfc.Ifc4.IfcPlanarBox.Spawn(db.Database4, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY),
                         placement.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement));
-                    return new NotIfc.Geometry.PlanarBox(IfcVersion.Ifc4, item4.IfcId, sizeInX, sizeInY, placement);
-                case IfcVersion.Ifc4x3:
+                    return new NotIfc.Geometry.PlanarBox(Obtevia.MicroIfc.IfcVersion.Ifc4, item4.IfcId, sizeInX, sizeInY, placement);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
                     var item4x3 = NotIfc.Ifc4x3Add2.IfcPlanarBox.Spawn(db.Database4x3Add2, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY),
                         placement.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement));
-                    return new NotIfc.Geometry.PlanarBox(IfcVersion.Ifc4x3, item4x3.IfcId, sizeInX, sizeInY, placement);
+                    return new NotIfc.Geometry.PlanarBox(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item4x3.IfcId, sizeInX, sizeInY, placement);
                 default:
                     throw new System.NotImplementedException(db.Version.ToString());
             }

@@ -17,7 +17,7 @@ namespace NotIfc.Geometry
         /// </summary>
         public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.PlanarExtent; } }
 
-        protected PlanarExtent(IfcVersion version, IfcId ifcId, double? sizeInX, double? sizeInY) : base(version, ifcId)
+        protected PlanarExtent(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, double? sizeInX, double? sizeInY) : base(version, ifcId)
         {
             SizeInX = sizeInX;
             SizeInY = sizeInY;
@@ -32,15 +32,15 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     var item2x3 = NotIfc.Ifc2x3.IfcPlanarExtent.Spawn(db.Database2x3, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY));
-                    return new NotIfc.Geometry.PlanarExtent(IfcVersion.Ifc2x3, item2x3.IfcId, sizeInX, sizeInY);
-                case IfcVersion.Ifc4:
+                    return new NotIfc.Geometry.PlanarExtent(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item2x3.IfcId, sizeInX, sizeInY);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     var item4 = NotIfc.Ifc4.IfcPlanarExtent.Spawn(db.Database4, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY));
-                    return new NotIfc.Geometry.PlanarExtent(IfcVersion.Ifc4, item4.IfcId, sizeInX, sizeInY);
-                case IfcVersion.Ifc4x3:
+                    return new NotIfc.Geometry.PlanarExtent(Obtevia.MicroIfc.IfcVersion.Ifc4, item4.IfcId, sizeInX, sizeInY);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
                     var item4x3 = NotIfc.Ifc4x3Add2.IfcPlanarExtent.Spawn(db.Database4x3Add2, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY));
-                    return new NotIfc.Geometry.PlanarExtent(IfcVersion.Ifc4x3, item4x3.IfcId, sizeInX, sizeInY);
+                    return new NotIfc.Geometry.PlanarExtent(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item4x3.IfcId, sizeInX, sizeInY);
                 default:
                     throw new System.NotImplementedException(db.Version.ToString());
             }

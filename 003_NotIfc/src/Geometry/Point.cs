@@ -10,13 +10,13 @@ namespace NotIfc.Geometry
     {
         public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.Point; } }
 
-        public Point(NotIfc.Ifc2x3.IfcPoint item) : this(IfcVersion.Ifc2x3, item.IfcId) { }
+        public Point(NotIfc.Ifc2x3.IfcPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId) { }
 
-        public Point(NotIfc.Ifc4.IfcPoint item) : this(IfcVersion.Ifc4, item.IfcId) { }
+        public Point(NotIfc.Ifc4.IfcPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId) { }
 
-        public Point(NotIfc.Ifc4x3Add2.IfcPoint item) : this(IfcVersion.Ifc4x3, item.IfcId) { }
+        public Point(NotIfc.Ifc4x3Add2.IfcPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item.IfcId) { }
 
-        protected Point(IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
+        protected Point(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
 
         /// <summary>
         /// Point is abstract in every handled version, so this always throws. Use a subtype such as
@@ -26,11 +26,11 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     throw new System.Exception("Ifc2x3Tc1.IfcPoint is abstract.");
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     throw new System.Exception("Ifc4Add2Tc1.IfcPoint is abstract.");
-                case IfcVersion.Ifc4x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
                     throw new System.Exception("Ifc4x3Add2.IfcPoint is abstract.");
                 default:
                     throw new System.NotImplementedException(db.Version.ToString());

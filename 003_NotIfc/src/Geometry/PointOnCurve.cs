@@ -16,7 +16,7 @@ namespace NotIfc.Geometry
 
         public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.PointOnCurve; } }
 
-        private PointOnCurve(IfcVersion version, IfcId ifcId, IfcId basisCurve, double? pointParameter) : base(version, ifcId)
+        private PointOnCurve(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId basisCurve, double? pointParameter) : base(version, ifcId)
         {
             BasisCurve = basisCurve;
             PointParameter = pointParameter;
@@ -31,18 +31,18 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     var item2x3 = NotIfc.Ifc2x3.IfcPointOnCurve.Spawn(db.Database2x3, basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) :
                         new Entry<IfcId>(DataEntry.Value, basisCurve), new Entry<double>(DataEntry.Value, pointParameter));
-                    return new NotIfc.Geometry.PointOnCurve(IfcVersion.Ifc2x3, item2x3.IfcId, basisCurve, pointParameter);
-                case IfcVersion.Ifc4:
+                    return new NotIfc.Geometry.PointOnCurve(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item2x3.IfcId, basisCurve, pointParameter);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     var item4 = NotIfc.Ifc4.IfcPointOnCurve.Spawn(db.Database4, basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) :
                         new Entry<IfcId>(DataEntry.Value, basisCurve), new Entry<double>(DataEntry.Value, pointParameter));
-                    return new NotIfc.Geometry.PointOnCurve(IfcVersion.Ifc4, item4.IfcId, basisCurve, pointParameter);
-                case IfcVersion.Ifc4x3:
+                    return new NotIfc.Geometry.PointOnCurve(Obtevia.MicroIfc.IfcVersion.Ifc4, item4.IfcId, basisCurve, pointParameter);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
                     var item4x3 = NotIfc.Ifc4x3Add2.IfcPointOnCurve.Spawn(db.Database4x3Add2, basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) :
                         new Entry<IfcId>(DataEntry.Value, basisCurve), new Entry<double>(DataEntry.Value, pointParameter));
-                    return new NotIfc.Geometry.PointOnCurve(IfcVersion.Ifc4x3, item4x3.IfcId, basisCurve, pointParameter);
+                    return new NotIfc.Geometry.PointOnCurve(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item4x3.IfcId, basisCurve, pointParameter);
                 default:
                     throw new System.NotImplementedException(db.Version.ToString());
             }

@@ -17,7 +17,7 @@ namespace NotIfc.Geometry
 
         public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.PointOnSurface; } }
 
-        private PointOnSurface(IfcVersion version, IfcId ifcId, IfcId basisSurface, double? pointParameterU, double? pointParameterV) : base(version, ifcId)
+        private PointOnSurface(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId basisSurface, double? pointParameterU, double? pointParameterV) : base(version, ifcId)
         {
             BasisSurface = basisSurface;
             PointParameterU = pointParameterU;
@@ -34,18 +34,18 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     var item2x3 = NotIfc.Ifc2x3.IfcPointOnSurface.Spawn(db.Database2x3, basisSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) :
                         new Entry<IfcId>(DataEntry.Value, basisSurface), new Entry<double>(DataEntry.Value, pointParameterU), new Entry<double>(DataEntry.Value, pointParameterV));
-                    return new NotIfc.Geometry.PointOnSurface(IfcVersion.Ifc2x3, item2x3.IfcId, basisSurface, pointParameterU, pointParameterV);
-                case IfcVersion.Ifc4:
+                    return new NotIfc.Geometry.PointOnSurface(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item2x3.IfcId, basisSurface, pointParameterU, pointParameterV);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     var item4 = NotIfc.Ifc4.IfcPointOnSurface.Spawn(db.Database4, basisSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) :
                         new Entry<IfcId>(DataEntry.Value, basisSurface), new Entry<double>(DataEntry.Value, pointParameterU), new Entry<double>(DataEntry.Value, pointParameterV));
-                    return new NotIfc.Geometry.PointOnSurface(IfcVersion.Ifc4, item4.IfcId, basisSurface, pointParameterU, pointParameterV);
-                case IfcVersion.Ifc4x3:
+                    return new NotIfc.Geometry.PointOnSurface(Obtevia.MicroIfc.IfcVersion.Ifc4, item4.IfcId, basisSurface, pointParameterU, pointParameterV);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
                     var item4x3 = NotIfc.Ifc4x3Add2.IfcPointOnSurface.Spawn(db.Database4x3Add2, basisSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) :
                         new Entry<IfcId>(DataEntry.Value, basisSurface), new Entry<double>(DataEntry.Value, pointParameterU), new Entry<double>(DataEntry.Value, pointParameterV));
-                    return new NotIfc.Geometry.PointOnSurface(IfcVersion.Ifc4x3, item4x3.IfcId, basisSurface, pointParameterU, pointParameterV);
+                    return new NotIfc.Geometry.PointOnSurface(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item4x3.IfcId, basisSurface, pointParameterU, pointParameterV);
                 default:
                     throw new System.NotImplementedException(db.Version.ToString());
             }

@@ -21,7 +21,7 @@ namespace NotIfc.Geometry
         /// </summary>
         public ProfileDef(Ifc2x3.IfcProfileDef item)
             : this
-                (IfcVersion.IfcVersion2x3,
+                (Obtevia.MicroIfc.IfcVersion.IfcVersion2x3,
                 item.IfcId,
                 item.ProfileType.Convert(),
                 item.ProfileName.HasValue ?
@@ -30,7 +30,7 @@ namespace NotIfc.Geometry
 
         public ProfileDef(Ifc4.IfcProfileDef item)
             : this
-                (IfcVersion.IfcVersion4,
+                (Obtevia.MicroIfc.IfcVersion.IfcVersion4,
                 item.IfcId,
                 item.ProfileType.Convert(),
                 item.ProfileName.HasValue ?
@@ -39,14 +39,14 @@ namespace NotIfc.Geometry
 
         public ProfileDef(Ifc4x3Add2.IfcProfileDef item)
             : this
-                (IfcVersion.IfcVersion4x3Add2,
+                (Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2,
                 item.IfcId,
                 item.ProfileType.Convert(),
                 item.ProfileName.HasValue ?
                     item.Database.GetString(item.ProfileName.Value) : null)
         { }
 
-        protected ProfileDef(IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, string? profileName)
+        protected ProfileDef(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, string? profileName)
             : base(version, ifcId)
         {
             ProfileType = profileType;
@@ -61,10 +61,10 @@ namespace NotIfc.Geometry
             switch (db.Version)
             {
                 // Under 2x3 the plain profile cannot be created, so this version always throws.
-                case IfcVersion.IfcVersion2x3:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion2x3:
                     throw new Exception("Ifc2x3Tc1.IfcProfileDef is abstract.");
 
-                case IfcVersion.IfcVersion4:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion4:
                     {
                         var sdb = db.Database4;
                         // The name, when given, is written as a separate string entity first so
@@ -77,7 +77,7 @@ namespace NotIfc.Geometry
                         return new ProfileDef(db.Version, pdef.IfcId, profileType, profileName);
                     }
 
-                case IfcVersion.IfcVersion4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2:
                     {
                         var sdb = db.Database4x3Add2;
                         var pdef = Ifc4x3Add2.IfcProfileDef.Spawn(sdb,

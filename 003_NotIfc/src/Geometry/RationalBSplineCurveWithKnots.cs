@@ -20,7 +20,7 @@ namespace NotIfc.Geometry
         /// <summary>
         /// Degree is nullable here for the base type, but Spawn always passes a value.
         /// </summary>
-        private RationalBSplineCurveWithKnots(IfcVersion version, IfcId ifcId, int? degree, ReadOnlyCollection<IfcId> controlPointsList, IfcBSplineCurveForm curveForm, LOGICAL closedCurve, LOGICAL selfIntersect, ReadOnlyCollection<int> knotMultiplicities, ReadOnlyCollection<double> knots, IfcKnotType knotSpec, ReadOnlyCollection<double> weightsData) : base(version, ifcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect, knotMultiplicities, knots, knotSpec) { WeightsData = weightsData; }
+        private RationalBSplineCurveWithKnots(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, int? degree, ReadOnlyCollection<IfcId> controlPointsList, IfcBSplineCurveForm curveForm, LOGICAL closedCurve, LOGICAL selfIntersect, ReadOnlyCollection<int> knotMultiplicities, ReadOnlyCollection<double> knots, IfcKnotType knotSpec, ReadOnlyCollection<double> weightsData) : base(version, ifcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect, knotMultiplicities, knots, knotSpec) { WeightsData = weightsData; }
 
         /// <summary>
         /// Degree is always written as a set value, so no unset-degree entity can be created here;
@@ -40,8 +40,8 @@ namespace NotIfc.Geometry
             switch (db.Version)
             {
                 // IFC 2x3 has no rational B-spline curve entity, so this throws before any write.
-                case IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcRationalBSplineCurveWithKnots does not exist.");
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcRationalBSplineCurveWithKnots does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     // Arguments follow the schema attribute order: degree, control points, form,
                     // closed, self-intersect, multiplicities, knots, knot type, weights.
                     // Reordering them writes values into the wrong attributes.
@@ -57,8 +57,8 @@ namespace NotIfc.Geometry
                         weightsData == null ? new Entry<ReadOnlyCollection<double>>(DataEntry.Null) : new Entry<ReadOnlyCollection<double>>(DataEntry.Value, weightsData));
                     // The wrapper stores the caller's collections as given; later changes to their
                     // backing lists show through both the wrapper and anything sharing them.
-                    return new RationalBSplineCurveWithKnots(IfcVersion.Ifc4, ic.IfcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect, knotMultiplicities, knots, knotSpec, weightsData);
-                case IfcVersion.Ifc4x3Add2:
+                    return new RationalBSplineCurveWithKnots(Obtevia.MicroIfc.IfcVersion.Ifc4, ic.IfcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect, knotMultiplicities, knots, knotSpec, weightsData);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     Ifc4x3Add2.IfcRationalBSplineCurveWithKnots i = Ifc4x3Add2.IfcRationalBSplineCurveWithKnots.Spawn(db.Database4x3Add2,
                         new Entry<int>(DataEntry.Value, degree),
                         controlPointsList == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, controlPointsList),
@@ -69,7 +69,7 @@ namespace NotIfc.Geometry
                         knots == null ? new Entry<ReadOnlyCollection<double>>(DataEntry.Null) : new Entry<ReadOnlyCollection<double>>(DataEntry.Value, knots),
                         knotSpec.ConvertTo4x3Add2(),
                         weightsData == null ? new Entry<ReadOnlyCollection<double>>(DataEntry.Null) : new Entry<ReadOnlyCollection<double>>(DataEntry.Value, weightsData));
-                    return new RationalBSplineCurveWithKnots(IfcVersion.Ifc4x3Add2, i.IfcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect, knotMultiplicities, knots, knotSpec, weightsData);
+                    return new RationalBSplineCurveWithKnots(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, i.IfcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect, knotMultiplicities, knots, knotSpec, weightsData);
                 default: throw new NotImplementedException(db.Version.ToString());
             }
         }

@@ -21,7 +21,7 @@ namespace NotIfc.Geometry
         /// <summary>
         /// Degrees are nullable here for the base type, but Spawn always passes values for both.
         /// </summary>
-        private RationalBSplineSurfaceWithKnots(IfcVersion version, IfcId ifcId, int? uDegree, int? vDegree, ReadOnlyCollection<ReadOnlyCollection<IfcId>> controlPointsList, IfcBSplineSurfaceForm surfaceForm, LOGICAL uClosed, LOGICAL vClosed, LOGICAL selfIntersect, ReadOnlyCollection<int> uMultiplicities, ReadOnlyCollection<int> vMultiplicities, ReadOnlyCollection<double> uKnots, ReadOnlyCollection<double> vKnots, IfcKnotType knotSpec, ReadOnlyCollection<ReadOnlyCollection<double>> weightsData) : base(version, ifcId, uDegree, vDegree, controlPointsList, surfaceForm, uClosed, vClosed, selfIntersect, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec) { WeightsData = weightsData; }
+        private RationalBSplineSurfaceWithKnots(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, int? uDegree, int? vDegree, ReadOnlyCollection<ReadOnlyCollection<IfcId>> controlPointsList, IfcBSplineSurfaceForm surfaceForm, LOGICAL uClosed, LOGICAL vClosed, LOGICAL selfIntersect, ReadOnlyCollection<int> uMultiplicities, ReadOnlyCollection<int> vMultiplicities, ReadOnlyCollection<double> uKnots, ReadOnlyCollection<double> vKnots, IfcKnotType knotSpec, ReadOnlyCollection<ReadOnlyCollection<double>> weightsData) : base(version, ifcId, uDegree, vDegree, controlPointsList, surfaceForm, uClosed, vClosed, selfIntersect, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec) { WeightsData = weightsData; }
 
         /// <summary>
         /// Both degrees are always written as set values; every collection argument may be null to
@@ -46,8 +46,8 @@ namespace NotIfc.Geometry
             {
                 // IFC 2x3 has no rational B-spline surface entity, so this throws before any
                 // write.
-                case IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcRationalBSplineSurfaceWithKnots does not exist.");
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcRationalBSplineSurfaceWithKnots does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     // Arguments follow the schema attribute order: u and v degree, control point
                     // grid, form, u and v closed, self-intersect, u and v multiplicities, u and v
                     // knots, knot type, weights. Swapping a u and v pair silently writes a
@@ -68,8 +68,8 @@ namespace NotIfc.Geometry
                         weightsData == null ? new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null) : new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Value, weightsData));
                     // The returned wrapper keeps the caller's nested collections, not copies read
                     // back from the model.
-                    return new RationalBSplineSurfaceWithKnots(IfcVersion.Ifc4, ic.IfcId, uDegree, vDegree, controlPointsList, surfaceForm, uClosed, vClosed, selfIntersect, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec, weightsData);
-                case IfcVersion.Ifc4x3Add2:
+                    return new RationalBSplineSurfaceWithKnots(Obtevia.MicroIfc.IfcVersion.Ifc4, ic.IfcId, uDegree, vDegree, controlPointsList, surfaceForm, uClosed, vClosed, selfIntersect, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec, weightsData);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     // Same sequence as the IFC 4 branch, with the enums converted for IFC 4.3.
                     Ifc4x3Add2.IfcRationalBSplineSurfaceWithKnots i = Ifc4x3Add2.IfcRationalBSplineSurfaceWithKnots.Spawn(db.Database4x3Add2,
                         new Entry<int>(DataEntry.Value, uDegree),
@@ -85,7 +85,7 @@ namespace NotIfc.Geometry
                         vKnots == null ? new Entry<ReadOnlyCollection<double>>(DataEntry.Null) : new Entry<ReadOnlyCollection<double>>(DataEntry.Value, vKnots),
                         knotSpec.ConvertTo4x3Add2(),
                         weightsData == null ? new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null) : new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Value, weightsData));
-                    return new RationalBSplineSurfaceWithKnots(IfcVersion.Ifc4x3Add2, i.IfcId, uDegree, vDegree, controlPointsList, surfaceForm, uClosed, vClosed, selfIntersect, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec, weightsData);
+                    return new RationalBSplineSurfaceWithKnots(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, i.IfcId, uDegree, vDegree, controlPointsList, surfaceForm, uClosed, vClosed, selfIntersect, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec, weightsData);
                 // Versions not listed here fail loudly instead of writing into an unknown schema.
                 default: throw new NotImplementedException(db.Version.ToString());
             }

@@ -20,7 +20,7 @@ namespace NotIfc.Geometry
         /// The outer dimensions go to the rectangle base class, which keeps xDim and yDim; this
         /// class stores only the hollow-specific values.
         /// </summary>
-        RectangleHollowProfileDef(IfcVersion version,
+        RectangleHollowProfileDef(Obtevia.MicroIfc.IfcVersion version,
             IfcId ifcId,
             IfcProfileTypeEnum profileType,
             string? profileName,
@@ -50,7 +50,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.IfcVersion2x3:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion2x3:
                     {
                         var sdb = db.Database2x3;
                         // Argument order for every version is name, position, xDim, yDim, wall
@@ -82,7 +82,7 @@ namespace NotIfc.Geometry
                             xDim, yDim, wallThickness, innerFilletRadius, outerFilletRadius);
                     }
 
-                case IfcVersion.IfcVersion4:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion4:
                     {
                         var sdb = db.Database4;
                         var pdef = Ifc4.IfcRectangleHollowProfileDef.Spawn
@@ -108,7 +108,7 @@ namespace NotIfc.Geometry
                             xDim, yDim, wallThickness, innerFilletRadius, outerFilletRadius);
                     }
 
-                case IfcVersion.IfcVersion4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2:
                     {
                         var sdb = db.Database4x3Add2;
                         var pdef = Ifc4x3Add2.IfcRectangleHollowProfileDef.Spawn

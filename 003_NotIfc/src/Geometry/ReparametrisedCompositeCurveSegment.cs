@@ -20,7 +20,7 @@ namespace NotIfc.Geometry
         /// SameSense is nullable here, yet Spawn always passes a set value for it and for
         /// ParamLength.
         /// </summary>
-        private ReparametrisedCompositeCurveSegment(IfcVersion version, IfcId ifcId, IfcTransitionCode transition, bool? sameSense, IfcId parentCurve, double? paramLength) : base(version, ifcId, transition, sameSense, parentCurve) { ParamLength = paramLength; }
+        private ReparametrisedCompositeCurveSegment(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcTransitionCode transition, bool? sameSense, IfcId parentCurve, double? paramLength) : base(version, ifcId, transition, sameSense, parentCurve) { ParamLength = paramLength; }
 
         /// <summary>
         /// sameSense and paramLength are always written as set values; only parentCurve can be left
@@ -35,8 +35,8 @@ namespace NotIfc.Geometry
             switch (db.Version)
             {
                 // IFC 2x3 has no reparametrised segment entity, so this throws before any write.
-                case IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcReparametrisedCompositeCurveSegment does not exist.");
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcReparametrisedCompositeCurveSegment does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     // Arguments follow the schema order transition, sameSense, parentCurve,
                     // paramLength; the transition code is converted to the target schema's enum.
                     Ifc4.IfcReparametrisedCompositeCurveSegment ic = Ifc4.IfcReparametrisedCompositeCurveSegment.Spawn(db.Database4,
@@ -46,14 +46,14 @@ namespace NotIfc.Geometry
                         new Entry<double>(DataEntry.Value, paramLength));
                     // The wrapper reuses the caller's values; only the entity id comes from the
                     // model.
-                    return new ReparametrisedCompositeCurveSegment(IfcVersion.Ifc4, ic.IfcId, transition, sameSense, parentCurve, paramLength);
-                case IfcVersion.Ifc4x3Add2:
+                    return new ReparametrisedCompositeCurveSegment(Obtevia.MicroIfc.IfcVersion.Ifc4, ic.IfcId, transition, sameSense, parentCurve, paramLength);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     Ifc4x3Add2.IfcReparametrisedCompositeCurveSegment i = Ifc4x3Add2.IfcReparametrisedCompositeCurveSegment.Spawn(db.Database4x3Add2,
                         transition.ConvertTo4x3Add2(),
                         new Entry<bool>(DataEntry.Value, sameSense),
                         parentCurve.IsNull ? new Entry<IfcId>(DataEntry.Null) : new Entry<IfcId>(DataEntry.Value, parentCurve),
                         new Entry<double>(DataEntry.Value, paramLength));
-                    return new ReparametrisedCompositeCurveSegment(IfcVersion.Ifc4x3Add2, i.IfcId, transition, sameSense, parentCurve, paramLength);
+                    return new ReparametrisedCompositeCurveSegment(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, i.IfcId, transition, sameSense, parentCurve, paramLength);
                 default: throw new NotImplementedException(db.Version.ToString());
             }
         }

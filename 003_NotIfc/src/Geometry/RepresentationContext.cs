@@ -20,18 +20,18 @@ namespace NotIfc.Geometry
         /// Spawn treats null on the way in.
         /// </summary>
         public RepresentationContext(Ifc2x3.IfcRepresentationContext item)
-            : this(IfcVersion.Ifc2x3Tc1, item.IfcId, item.ContextIdentifier.HasValue ? item.Database.GetString(item.ContextIdentifier.Value) : null, item.ContextType.HasValue ? item.Database.GetString(item.ContextType.Value) : null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ContextIdentifier.HasValue ? item.Database.GetString(item.ContextIdentifier.Value) : null, item.ContextType.HasValue ? item.Database.GetString(item.ContextType.Value) : null)
         { }
         public RepresentationContext(Ifc4.IfcRepresentationContext item)
-            : this(IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ContextIdentifier.HasValue ? item.Database.GetString(item.ContextIdentifier.Value) : null, item.ContextType.HasValue ? item.Database.GetString(item.ContextType.Value) : null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ContextIdentifier.HasValue ? item.Database.GetString(item.ContextIdentifier.Value) : null, item.ContextType.HasValue ? item.Database.GetString(item.ContextType.Value) : null)
         { }
         public RepresentationContext(Ifc4x3Add2.IfcRepresentationContext item)
-            : this(IfcVersion.Ifc4x3Add2, item.IfcId, item.ContextIdentifier.HasValue ? item.Database.GetString(item.ContextIdentifier.Value) : null, item.ContextType.HasValue ? item.Database.GetString(item.ContextType.Value) : null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ContextIdentifier.HasValue ? item.Database.GetString(item.ContextIdentifier.Value) : null, item.ContextType.HasValue ? item.Database.GetString(item.ContextType.Value) : null)
         { }
         /// <summary>
         /// Protected so subclasses can pass their own version and IfcId through this chain.
         /// </summary>
-        protected RepresentationContext(IfcVersion version, IfcId ifcId, string contextIdentifier, string contextType)
+        protected RepresentationContext(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, string contextIdentifier, string contextType)
             : base(version, ifcId)
         {
             ContextIdentifier = contextIdentifier;
@@ -47,7 +47,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var db2x3 = db.Database2x3;
                         var item = Ifc2x3.IfcRepresentationContext.Spawn(
@@ -55,11 +55,11 @@ namespace NotIfc.Geometry
                             contextIdentifier == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db2x3, contextIdentifier).IfcId),
                             contextType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db2x3, contextType).IfcId));
                         // The returned object keeps the caller's strings, which may be null.
-                        return new RepresentationContext(IfcVersion.Ifc2x3Tc1, item.IfcId, contextIdentifier, contextType);
+                        return new RepresentationContext(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, contextIdentifier, contextType);
                     }
-                case IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new System.Exception("Ifc4Add2Tc1.IfcRepresentationContext is abstract.");
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new System.Exception("Ifc4x3Add2.IfcRepresentationContext is abstract.");
                 default: throw new System.NotImplementedException(db.Version.ToString());
             }

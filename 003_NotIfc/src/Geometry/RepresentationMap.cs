@@ -27,22 +27,22 @@ namespace NotIfc.Geometry
         /// null from an absent value; the same holds for the other two versions.
         /// </summary>
         public RepresentationMap(NotIfc.Ifc2x3.IfcRepresentationMap item) : this(
-           IfcVersion.Ifc2x3, item.IfcId, item.MappingOrigin.HasValue ? item.MappingOrigin.Value : NotIfc.IfcId.Null, item.MappedRepresentation.HasValue ? item.MappedRepresentation.Value : NotIfc.IfcId.Null)
+           Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.MappingOrigin.HasValue ? item.MappingOrigin.Value : NotIfc.IfcId.Null, item.MappedRepresentation.HasValue ? item.MappedRepresentation.Value : NotIfc.IfcId.Null)
         { }
 
         public RepresentationMap(NotIfc.Ifc4.IfcRepresentationMap item) : this(
-           IfcVersion.Ifc4, item.IfcId, item.MappingOrigin.HasValue ? item.MappingOrigin.Value : NotIfc.IfcId.Null, item.MappedRepresentation.HasValue ? item.MappedRepresentation.Value : NotIfc.IfcId.Null)
+           Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.MappingOrigin.HasValue ? item.MappingOrigin.Value : NotIfc.IfcId.Null, item.MappedRepresentation.HasValue ? item.MappedRepresentation.Value : NotIfc.IfcId.Null)
         { }
 
         public RepresentationMap(NotIfc.Ifc4x3Add2.IfcRepresentationMap item) : this(
-        IfcVersion.Ifc4x3Add2, item.IfcId, item.MappingOrigin.HasValue ? item.MappingOrigin.Value : NotIfc.IfcId.Null, item.MappedRepresentation.HasValue ? item.MappedRepresentation.Value : NotIfc.IfcId.Null)
+        Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.MappingOrigin.HasValue ? item.MappingOrigin.Value : NotIfc.IfcId.Null, item.MappedRepresentation.HasValue ? item.MappedRepresentation.Value : NotIfc.IfcId.Null)
         { }
 
         /// <summary>
         /// Stores the ids as given and does not check that they point at existing records in the
         /// model.
         /// </summary>
-        private RepresentationMap(IfcVersion version, IfcId ifcId, IfcId mappingOrigin, IfcId mappedRepresentation) : base(version, ifcId)
+        private RepresentationMap(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId mappingOrigin, IfcId mappedRepresentation) : base(version, ifcId)
         {
             this.MappingOrigin = mappingOrigin;
             this.MappedRepresentation = mappedRepresentation;
@@ -63,7 +63,7 @@ namespace NotIfc.Geometry
             // adding a schema version needs a new case here.
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     var i2x3 = NotIfc.Ifc2x3.IfcRepresentationMap.Spawn(db.Database2x3,
                        mappingOrigin.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappingOrigin),
                        mappedRepresentation.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappedRepresentation)
@@ -72,14 +72,14 @@ namespace NotIfc.Geometry
                     // created record.
                     return new RepresentationMap(
                        Obtevia.MicroIfc.IfcVersion.Ifc2x3, i2x3.IfcId, mappingOrigin, mappedRepresentation);
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     var i4 = NotIfc.Ifc4.IfcRepresentationMap.Spawn(db.Database4,
                        mappingOrigin.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappingOrigin),
                        mappedRepresentation.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappedRepresentation)
                     );
                     return new RepresentationMap(
                        Obtevia.MicroIfc.IfcVersion.Ifc4, i4.IfcId, mappingOrigin, mappedRepresentation);
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var i4x3 = NotIfc.Ifc4x3Add2.IfcRepresentationMap.Spawn(db.Database4x3Add2,
                        mappingOrigin.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappingOrigin),
                        mappedRepresentation.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappedRepresentation)

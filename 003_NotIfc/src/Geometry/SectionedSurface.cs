@@ -42,11 +42,11 @@ namespace NotIfc.Geometry
 		/// Spawn treats as "omit", so a read item and a spawned one look alike.
 		/// </summary>
 		public SectionedSurface(Ifc4x3Add2.IfcSectionedSurface item)
-			: this(IfcVersion.Ifc4x3Add2, item.IfcId, (item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null), (item.CrossSectionPositions.HasValue ? item.CrossSectionPositions.Value : null), (item.CrossSections.HasValue ? item.CrossSections.Value : null))
+			: this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, (item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null), (item.CrossSectionPositions.HasValue ? item.CrossSectionPositions.Value : null), (item.CrossSections.HasValue ? item.CrossSections.Value : null))
 		{
 		}
 
-		SectionedSurface(IfcVersion version, IfcId ifcId, IfcId directrix, ReadOnlyCollection<IfcId> crossSectionPositions, ReadOnlyCollection<IfcId> crossSections)
+		SectionedSurface(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId directrix, ReadOnlyCollection<IfcId> crossSectionPositions, ReadOnlyCollection<IfcId> crossSections)
 			: base(version, ifcId)
 		{
 			this.Directrix = directrix;
@@ -64,9 +64,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcSectionedSurface does not exist.")); // IFC2X3
-				case IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcSectionedSurface does not exist.")); // IFC4
-				case IfcVersion.Ifc4x3Add2: // IFC4X3_ADD2
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcSectionedSurface does not exist.")); // IFC2X3
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcSectionedSurface does not exist.")); // IFC4
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: // IFC4X3_ADD2
 				{
 					// Each sentinel turns into a DataEntry.Null entry; any other value is written
 					// as DataEntry.Value.
@@ -77,7 +77,7 @@ namespace NotIfc.Geometry
 					);
 					// The wrapper takes the caller's arguments together with the IfcId the
 					// database assigned to the new item.
-					return (new SectionedSurface(IfcVersion.Ifc4x3Add2, item.IfcId, directrix, crossSectionPositions, crossSections));
+					return (new SectionedSurface(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, directrix, crossSectionPositions, crossSections));
 				}
 				default: throw (new NotImplementedException(db.Version.ToString()));
 			}

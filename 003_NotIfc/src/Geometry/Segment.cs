@@ -30,14 +30,14 @@ namespace NotIfc.Geometry
 		/// library's IfcTransitionCode.
 		/// </summary>
 		public Segment(Ifc4x3Add2.IfcSegment item)
-			: this(IfcVersion.Ifc4x3Add2, item.IfcId, item.Transition.Convert())
+			: this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Transition.Convert())
 		{
 		}
 
 		/// <summary>
 		/// For subtypes, which pass their own version and IfcId up the chain.
 		/// </summary>
-		protected Segment(IfcVersion version, IfcId ifcId, IfcTransitionCode transition)
+		protected Segment(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcTransitionCode transition)
 			: base(version, ifcId)
 		{
 			this.Transition = transition;
@@ -51,9 +51,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcSegment does not exist.")); // IFC2X3
-				case IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcSegment does not exist.")); // IFC4
-				case IfcVersion.Ifc4x3Add2: throw (new Exception("Ifc4x3Add2.IfcSegment is abstract.")); // IFC4X3_ADD2
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcSegment does not exist.")); // IFC2X3
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcSegment does not exist.")); // IFC4
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: throw (new Exception("Ifc4x3Add2.IfcSegment is abstract.")); // IFC4X3_ADD2
 				default: throw (new NotImplementedException(db.Version.ToString()));
 			}
 		}

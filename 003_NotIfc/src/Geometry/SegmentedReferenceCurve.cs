@@ -74,7 +74,7 @@ namespace NotIfc.Geometry
 		/// Spawn treats exactly these values as "omit".
 		/// </summary>
 		public SegmentedReferenceCurve(Ifc4x3Add2.IfcSegmentedReferenceCurve item)
-			: this(IfcVersion.Ifc4x3Add2, item.IfcId, (item.Segments.HasValue ? item.Segments.Value : null), (item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL), (item.BaseCurve.HasValue ? item.BaseCurve.Value : IfcId.Null), (item.EndPoint.HasValue ? item.EndPoint.Value : IfcId.Null))
+			: this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, (item.Segments.HasValue ? item.Segments.Value : null), (item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL), (item.BaseCurve.HasValue ? item.BaseCurve.Value : IfcId.Null), (item.EndPoint.HasValue ? item.EndPoint.Value : IfcId.Null))
 		{
 		}
 
@@ -82,7 +82,7 @@ namespace NotIfc.Geometry
 		/// Segments and SelfIntersect belong to CompositeCurve and go to the base. Only BaseCurve
 		/// and EndPoint are stored here.
 		/// </summary>
-		SegmentedReferenceCurve(IfcVersion version, IfcId ifcId, ReadOnlyCollection<IfcId> segments, LOGICAL selfIntersect, IfcId baseCurve, IfcId endPoint)
+		SegmentedReferenceCurve(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, ReadOnlyCollection<IfcId> segments, LOGICAL selfIntersect, IfcId baseCurve, IfcId endPoint)
 			: base(version, ifcId, segments, selfIntersect)
 		{
 			this.BaseCurve = baseCurve;
@@ -98,9 +98,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcSegmentedReferenceCurve does not exist.")); // IFC2X3
-				case IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcSegmentedReferenceCurve does not exist.")); // IFC4
-				case IfcVersion.Ifc4x3Add2: // IFC4X3_ADD2
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcSegmentedReferenceCurve does not exist.")); // IFC2X3
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcSegmentedReferenceCurve does not exist.")); // IFC4
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: // IFC4X3_ADD2
 				{
 					// Entries are positional. Inherited Segments and SelfIntersect come first,
 					// then BaseCurve and EndPoint, matching the reading constructor. BaseCurve and
@@ -113,7 +113,7 @@ namespace NotIfc.Geometry
 					);
 					// The wrapper keeps the caller's sentinels, so reading back gives the same
 					// null/IfcId.Null markers.
-					return (new SegmentedReferenceCurve(IfcVersion.Ifc4x3Add2, item.IfcId, segments, selfIntersect, baseCurve, endPoint));
+					return (new SegmentedReferenceCurve(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, segments, selfIntersect, baseCurve, endPoint));
 				}
 				default: throw (new NotImplementedException(db.Version.ToString()));
 			}

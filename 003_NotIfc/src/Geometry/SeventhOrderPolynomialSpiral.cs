@@ -75,7 +75,7 @@ namespace NotIfc.Geometry
 		/// Stores the eight coefficients exactly as given, keeping null for an omitted term. In
 		/// this file only Spawn calls it.
 		/// </summary>
-		SeventhOrderPolynomialSpiral(IfcVersion version, IfcId ifcId, IfcId position, double? septicTerm, double? sexticTerm, double? quinticTerm, double? quarticTerm, double? cubicTerm, double? quadraticTerm, double? linearTerm, double? constantTerm)
+		SeventhOrderPolynomialSpiral(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? septicTerm, double? sexticTerm, double? quinticTerm, double? quarticTerm, double? cubicTerm, double? quadraticTerm, double? linearTerm, double? constantTerm)
 			: base(version, ifcId, position)
 		{
 			this.SepticTerm = septicTerm;
@@ -98,9 +98,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcSeventhOrderPolynomialSpiral does not exist.")); // IFC2X3
-				case IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcSeventhOrderPolynomialSpiral does not exist.")); // IFC4
-				case IfcVersion.Ifc4x3Add2: // IFC4X3_ADD2
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcSeventhOrderPolynomialSpiral does not exist.")); // IFC2X3
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcSeventhOrderPolynomialSpiral does not exist.")); // IFC4
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: // IFC4X3_ADD2
 				{
 					// Arguments run from the septic term down to the constant term, matching the
 					// field order. All are doubles, so a shifted position still compiles. The 0
@@ -119,7 +119,7 @@ namespace NotIfc.Geometry
 					);
 					// Omitted terms stay null in the wrapper; they are not replaced by the 0
 					// placeholder.
-					return (new SeventhOrderPolynomialSpiral(IfcVersion.Ifc4x3Add2, item.IfcId, position, septicTerm, sexticTerm, quinticTerm, quarticTerm, cubicTerm, quadraticTerm, linearTerm, constantTerm));
+					return (new SeventhOrderPolynomialSpiral(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, position, septicTerm, sexticTerm, quinticTerm, quarticTerm, cubicTerm, quadraticTerm, linearTerm, constantTerm));
 				}
 				default: throw (new NotImplementedException(db.Version.ToString()));
 			}

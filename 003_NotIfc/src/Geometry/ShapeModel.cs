@@ -20,7 +20,7 @@ namespace NotIfc.Geometry
         /// null.
         /// </summary>
         public ShapeModel(Ifc2x3.IfcShapeModel item) : this(
-            IfcVersion.Ifc2x3,
+            Obtevia.MicroIfc.IfcVersion.Ifc2x3,
             item.IfcId,
             item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null,
             item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null,
@@ -30,7 +30,7 @@ namespace NotIfc.Geometry
         }
 
         public ShapeModel(Ifc4.IfcShapeModel item) : this(
-            IfcVersion.Ifc4,
+            Obtevia.MicroIfc.IfcVersion.Ifc4,
             item.IfcId,
             item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null,
             item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null,
@@ -40,7 +40,7 @@ namespace NotIfc.Geometry
         }
 
         public ShapeModel(Ifc4x3Add2.IfcShapeModel item) : this(
-            IfcVersion.Ifc4x3Add2,
+            Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
             item.IfcId,
             item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null,
             item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null,
@@ -52,7 +52,7 @@ namespace NotIfc.Geometry
         /// <summary>
         /// Passes everything to Representation so concrete subclasses can build from plain values.
         /// </summary>
-        protected ShapeModel(IfcVersion version, IfcId ifcId, IfcId contextOfItems, string representationIdentifier, string representationType, ReadOnlyCollection<IfcId> items) : base(version, ifcId, contextOfItems, representationIdentifier, representationType, items)
+        protected ShapeModel(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId contextOfItems, string representationIdentifier, string representationType, ReadOnlyCollection<IfcId> items) : base(version, ifcId, contextOfItems, representationIdentifier, representationType, items)
         {
         }
 
@@ -64,13 +64,13 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     throw new System.Exception("Ifc2x3Tc1.IfcShapeModel is abstract.");
 
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     throw new System.Exception("Ifc4Add2Tc1.IfcShapeModel is abstract.");
 
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new System.Exception("Ifc4x3Add2.IfcShapeModel is abstract.");
 
                 // An unknown database version throws NotImplementedException instead of the

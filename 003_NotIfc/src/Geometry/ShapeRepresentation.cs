@@ -17,15 +17,15 @@ namespace NotIfc.Geometry
         /// Absent optional attributes map to IfcId.Null or null, the same sentinels Spawn turns
         /// back into null entries, so reading and writing agree on "unset".
         /// </summary>
-        public ShapeRepresentation(Ifc2x3.IfcShapeRepresentation item) : this(IfcVersion.Ifc2x3Tc1, item.IfcId, item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null, item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null, item.RepresentationType.HasValue ? item.Database.GetString(item.RepresentationType.Value) : null, item.Items.HasValue ? item.Items.Value : null) { }
-        public ShapeRepresentation(Ifc4.IfcShapeRepresentation item) : this(IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null, item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null, item.RepresentationType.HasValue ? item.Database.GetString(item.RepresentationType.Value) : null, item.Items.HasValue ? item.Items.Value : null) { }
-        public ShapeRepresentation(Ifc4x3Add2.IfcShapeRepresentation item) : this(IfcVersion.Ifc4x3Add2, item.IfcId, item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null, item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null, item.RepresentationType.HasValue ? item.Database.GetString(item.RepresentationType.Value) : null, item.Items.HasValue ? item.Items.Value : null) { }
+        public ShapeRepresentation(Ifc2x3.IfcShapeRepresentation item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null, item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null, item.RepresentationType.HasValue ? item.Database.GetString(item.RepresentationType.Value) : null, item.Items.HasValue ? item.Items.Value : null) { }
+        public ShapeRepresentation(Ifc4.IfcShapeRepresentation item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null, item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null, item.RepresentationType.HasValue ? item.Database.GetString(item.RepresentationType.Value) : null, item.Items.HasValue ? item.Items.Value : null) { }
+        public ShapeRepresentation(Ifc4x3Add2.IfcShapeRepresentation item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null, item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null, item.RepresentationType.HasValue ? item.Database.GetString(item.RepresentationType.Value) : null, item.Items.HasValue ? item.Items.Value : null) { }
 
         /// <summary>
         /// Private so that instances only come from an existing record or from Spawn, which keeps
         /// IfcId tied to a record that really exists in a database of the stated version.
         /// </summary>
-        ShapeRepresentation(IfcVersion version, IfcId ifcId, IfcId contextOfItems, string representationIdentifier, string representationType, ReadOnlyCollection<IfcId> items) : base(version, ifcId, contextOfItems, representationIdentifier, representationType, items) { }
+        ShapeRepresentation(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId contextOfItems, string representationIdentifier, string representationType, ReadOnlyCollection<IfcId> items) : base(version, ifcId, contextOfItems, representationIdentifier, representationType, items) { }
         /// <summary>
         /// Writes a new record into db and wraps it. Null strings, a null items collection and
         /// IfcId.Null for the context are stored as null attributes; an empty items collection is
@@ -35,7 +35,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var db_ = db.Database2x3;
                         // Each non-null string gets its own string record spawned before the shape
@@ -49,9 +49,9 @@ namespace NotIfc.Geometry
                             );
                         // The wrapper keeps the caller's arguments rather than re-reading the
                         // record, so items is the same collection instance that was passed in.
-                        return new ShapeRepresentation(IfcVersion.Ifc2x3Tc1, entity.IfcId, contextOfItems, representationIdentifier, representationType, items);
+                        return new ShapeRepresentation(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, entity.IfcId, contextOfItems, representationIdentifier, representationType, items);
                     }
-                case IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var db_ = db.Database4;
                         var entity = Ifc4.IfcShapeRepresentation.Spawn(db_
@@ -60,9 +60,9 @@ namespace NotIfc.Geometry
                             , representationType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new(DataEntry.Value, Ifc4.ObteviaString.Spawn(db_, representationType).IfcId)
                             , items == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new(DataEntry.Value, items)
                             );
-                        return new ShapeRepresentation(IfcVersion.Ifc4Add2Tc1, entity.IfcId, contextOfItems, representationIdentifier, representationType, items);
+                        return new ShapeRepresentation(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, entity.IfcId, contextOfItems, representationIdentifier, representationType, items);
                     }
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var db_ = db.Database4x3Add2;
                         var entity = Ifc4x3Add2.IfcShapeRepresentation.Spawn(db_
@@ -71,7 +71,7 @@ namespace NotIfc.Geometry
                             , representationType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db_, representationType).IfcId)
                             , items == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new(DataEntry.Value, items)
                             );
-                        return new ShapeRepresentation(IfcVersion.Ifc4x3Add2, entity.IfcId, contextOfItems, representationIdentifier, representationType, items);
+                        return new ShapeRepresentation(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, entity.IfcId, contextOfItems, representationIdentifier, representationType, items);
                     }
                 default:
                     // A version with no case here throws instead of silently writing into the

@@ -40,7 +40,7 @@ namespace NotIfc.Geometry
 		/// <summary>
 		/// Stores the three terms as given, keeping null for an omitted linear or constant term.
 		/// </summary>
-		private SineSpiral(IfcVersion version, IfcId ifcId, IfcId position, double? sineTerm, double? linearTerm, double? constantTerm)
+		private SineSpiral(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? sineTerm, double? linearTerm, double? constantTerm)
 			: base(version, ifcId, position)
 		{
 			this.SineTerm = sineTerm;
@@ -57,9 +57,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcSineSpiral does not exist.")); // IFC2X3
-				case IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcSineSpiral does not exist.")); // IFC4
-				case IfcVersion.Ifc4x3Add2: // IFC4X3_ADD2
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcSineSpiral does not exist.")); // IFC2X3
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcSineSpiral does not exist.")); // IFC4
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: // IFC4X3_ADD2
 				{
 					// Order is position, sine, linear, constant. The 0 beside DataEntry.Null is
 					// only a placeholder for an omitted term.
@@ -69,7 +69,7 @@ namespace NotIfc.Geometry
 						((linearTerm != null) ? new Entry<double>(DataEntry.Value, linearTerm.Value) : new Entry<double>(DataEntry.Null, 0)),
 						((constantTerm != null) ? new Entry<double>(DataEntry.Value, constantTerm.Value) : new Entry<double>(DataEntry.Null, 0))
 					);
-					return (new SineSpiral(IfcVersion.Ifc4x3Add2, item.IfcId, position, sineTerm, linearTerm, constantTerm));
+					return (new SineSpiral(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, position, sineTerm, linearTerm, constantTerm));
 				}
 				default: throw (new NotImplementedException(db.Version.ToString()));
 			}

@@ -36,14 +36,14 @@ namespace NotIfc.Geometry
 		/// at its alignment's local position.
 		/// </summary>
 		public Spiral(Ifc4x3Add2.IfcSpiral item)
-			: this(IfcVersion.Ifc4x3Add2, item.IfcId, (item.Position.HasValue ? item.Position.Value : IfcId.Null))
+			: this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, (item.Position.HasValue ? item.Position.Value : IfcId.Null))
 		{
 		}
 
 		/// <summary>
 		/// For concrete spirals, which forward their Position here.
 		/// </summary>
-		protected Spiral(IfcVersion version, IfcId ifcId, IfcId position)
+		protected Spiral(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position)
 			: base(version, ifcId)
 		{
 			this.Position = position;
@@ -57,9 +57,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcSpiral does not exist.")); // IFC2X3
-				case IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcSpiral does not exist.")); // IFC4
-				case IfcVersion.Ifc4x3Add2: throw (new Exception("Ifc4x3Add2.IfcSpiral is abstract.")); // IFC4X3_ADD2
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcSpiral does not exist.")); // IFC2X3
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcSpiral does not exist.")); // IFC4
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: throw (new Exception("Ifc4x3Add2.IfcSpiral is abstract.")); // IFC4X3_ADD2
 				default: throw (new NotImplementedException(db.Version.ToString()));
 			}
 		}

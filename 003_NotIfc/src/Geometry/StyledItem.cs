@@ -236,7 +236,7 @@ namespace NotIfc.Geometry
             }
         }
 
-        private StyledItem(IfcVersion version, IfcId ifcId, IfcId item, NotIfc.IfcCommon.IfcSurfaceSide side, SurfaceColour colour) : base(version, ifcId)
+        private StyledItem(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId item, NotIfc.IfcCommon.IfcSurfaceSide side, SurfaceColour colour) : base(version, ifcId)
         {
             this.Item = item;
             this.Side = side;
@@ -257,7 +257,7 @@ namespace NotIfc.Geometry
             {
                 // The oldest version needs an extra presentation style assignment between the
                 // styled item and the surface style.
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     NotIfc.Ifc2x3.IfcDatabase d2x3 = db.Database2x3;
                     var ss = NotIfc.Ifc2x3.IfcSurfaceStyle.Spawn(d2x3,
                         new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null), /* Name (optional) */
@@ -279,7 +279,7 @@ namespace NotIfc.Geometry
                     return new StyledItem(db.Version, si.IfcId, item, side, colour);
                 // The newer versions link the surface style directly from the styled item, with no
                 // assignment record.
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                   NotIfc.Ifc4.IfcDatabase d4 = db.Database4;
                   var ss4 = NotIfc.Ifc4.IfcSurfaceStyle.Spawn(d4,
                      new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null), /* Name (optional) */
@@ -292,7 +292,7 @@ namespace NotIfc.Geometry
                      new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) /* Name (optional) */
                   );
                   return new StyledItem(db.Version, si4.IfcId, item, side, colour);
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     NotIfc.Ifc4x3Add2.IfcDatabase d4x3 = db.Database4x3Add2;
                     var ss4x3 = NotIfc.Ifc4x3Add2.IfcSurfaceStyle.Spawn(d4x3,
                         new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null), /* Name (optional) */

@@ -24,7 +24,7 @@ namespace NotIfc.Geometry
         /// this schema stores them as plain numbers.
         /// </summary>
         public SurfaceCurveSweptAreaSolid(NotIfc.Ifc2x3.IfcSurfaceCurveSweptAreaSolid item)
-            : this(IfcVersion.Ifc2x3, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.StartParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.StartParam.Value) : CurveMeasureSelect.Null, item.EndParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.EndParam.Value) : CurveMeasureSelect.Null, item.ReferenceSurface.HasValue ? item.ReferenceSurface.Value : IfcId.Null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.StartParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.StartParam.Value) : CurveMeasureSelect.Null, item.EndParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.EndParam.Value) : CurveMeasureSelect.Null, item.ReferenceSurface.HasValue ? item.ReferenceSurface.Value : IfcId.Null)
         {
         }
 
@@ -32,7 +32,7 @@ namespace NotIfc.Geometry
         /// Same mapping as the 2x3 constructor, and the object is labelled Ifc4Add2.
         /// </summary>
         public SurfaceCurveSweptAreaSolid(NotIfc.Ifc4.IfcSurfaceCurveSweptAreaSolid item)
-            : this(IfcVersion.Ifc4Add2, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.StartParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.StartParam.Value) : CurveMeasureSelect.Null, item.EndParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.EndParam.Value) : CurveMeasureSelect.Null, item.ReferenceSurface.HasValue ? item.ReferenceSurface.Value : IfcId.Null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.StartParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.StartParam.Value) : CurveMeasureSelect.Null, item.EndParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.EndParam.Value) : CurveMeasureSelect.Null, item.ReferenceSurface.HasValue ? item.ReferenceSurface.Value : IfcId.Null)
         {
         }
 
@@ -40,7 +40,7 @@ namespace NotIfc.Geometry
         /// Stores the values exactly as given. The ifcId must be the id of the record these values
         /// describe.
         /// </summary>
-        private SurfaceCurveSweptAreaSolid(IfcVersion version, IfcId ifcId, IfcId sweptArea, IfcId position, IfcId directrix, CurveMeasureSelect startParam, CurveMeasureSelect endParam, IfcId referenceSurface)
+        private SurfaceCurveSweptAreaSolid(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId sweptArea, IfcId position, IfcId directrix, CurveMeasureSelect startParam, CurveMeasureSelect endParam, IfcId referenceSurface)
             : base(version, ifcId, sweptArea, position, directrix, startParam, endParam)
         {
             this.ReferenceSurface = referenceSurface;
@@ -56,18 +56,18 @@ namespace NotIfc.Geometry
             {
                 // In this schema both parameters are always written as values. A measure whose
                 // defined type is not IfcParameterValue throws before anything is written.
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     NotIfc.Ifc2x3.IfcSurfaceCurveSweptAreaSolid c = NotIfc.Ifc2x3.IfcSurfaceCurveSweptAreaSolid.Spawn(db.Database2x3, sweptArea.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptArea), position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), directrix.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, directrix), startParam.DefinedType == DefinedTypeEnum.IfcParameterValue ? new Entry<double>(DataEntry.Value, startParam.Value) : throw new NotImplementedException(), endParam.DefinedType == DefinedTypeEnum.IfcParameterValue ? new Entry<double>(DataEntry.Value, endParam.Value) : throw new NotImplementedException(), referenceSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, referenceSurface));
                     return new SurfaceCurveSweptAreaSolid(db.Version, c.IfcId, sweptArea, position, directrix, startParam, endParam, referenceSurface);
                 // Here a null start or end parameter is written as an unset entry, and the 0
                 // beside it is only a placeholder. A non-null measure must still be an
                 // IfcParameterValue, or the call throws.
-                case IfcVersion.Ifc4Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2:
                     NotIfc.Ifc4.IfcSurfaceCurveSweptAreaSolid d = NotIfc.Ifc4.IfcSurfaceCurveSweptAreaSolid.Spawn(db.Database4, sweptArea.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptArea), position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), directrix.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, directrix), startParam.IsNull ? new Entry<double>(DataEntry.Null, 0) : (startParam.DefinedType == DefinedTypeEnum.IfcParameterValue ? new Entry<double>(DataEntry.Value, startParam.Value) : throw new NotImplementedException()), endParam.IsNull ? new Entry<double>(DataEntry.Null, 0) : (endParam.DefinedType == DefinedTypeEnum.IfcParameterValue ? new Entry<double>(DataEntry.Value, endParam.Value) : throw new NotImplementedException()), referenceSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, referenceSurface));
                     return new SurfaceCurveSweptAreaSolid(db.Version, d.IfcId, sweptArea, position, directrix, startParam, endParam, referenceSurface);
                 // This schema accepts other measure kinds, so each parameter converts itself
                 // against the target database.
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     NotIfc.Ifc4x3Add2.IfcDatabase db2 = db.Database4x3Add2;
                     NotIfc.Ifc4x3Add2.IfcSurfaceCurveSweptAreaSolid e = NotIfc.Ifc4x3Add2.IfcSurfaceCurveSweptAreaSolid.Spawn(db2, sweptArea.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptArea), position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), directrix.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, directrix), startParam.Convert(db2), endParam.Convert(db2), referenceSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, referenceSurface));
                     return new SurfaceCurveSweptAreaSolid(db.Version, e.IfcId, sweptArea, position, directrix, startParam, endParam, referenceSurface);

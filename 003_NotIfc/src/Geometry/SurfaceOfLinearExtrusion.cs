@@ -20,7 +20,7 @@ namespace NotIfc.Geometry
         /// Private, so Spawn is the only way shown to create an instance, and each instance matches
         /// a record Spawn has just written.
         /// </summary>
-        private SurfaceOfLinearExtrusion(IfcVersion version, IfcId ifcId, IfcId sweptCurve, IfcId position, IfcId extrudedDirection, double? depth)
+        private SurfaceOfLinearExtrusion(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId sweptCurve, IfcId position, IfcId extrudedDirection, double? depth)
             : base(version, ifcId, sweptCurve, position)
         {
             this.ExtrudedDirection = extrudedDirection;
@@ -38,13 +38,13 @@ namespace NotIfc.Geometry
             {
                 // The returned object takes its id from the new record. The arguments are passed
                 // through unchanged.
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     NotIfc.Ifc2x3.IfcSurfaceOfLinearExtrusion c = NotIfc.Ifc2x3.IfcSurfaceOfLinearExtrusion.Spawn(db.Database2x3, sweptCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptCurve), position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), extrudedDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, extrudedDirection), new Entry<double>(DataEntry.Value, depth));
                     return new SurfaceOfLinearExtrusion(db.Version, c.IfcId, sweptCurve, position, extrudedDirection, depth);
-                case IfcVersion.Ifc4Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2:
                     NotIfc.Ifc4.IfcSurfaceOfLinearExtrusion d = NotIfc.Ifc4.IfcSurfaceOfLinearExtrusion.Spawn(db.Database4, sweptCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptCurve), position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), extrudedDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, extrudedDirection), new Entry<double>(DataEntry.Value, depth));
                     return new SurfaceOfLinearExtrusion(db.Version, d.IfcId, sweptCurve, position, extrudedDirection, depth);
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     NotIfc.Ifc4x3Add2.IfcSurfaceOfLinearExtrusion e = NotIfc.Ifc4x3Add2.IfcSurfaceOfLinearExtrusion.Spawn(db.Database4x3Add2, sweptCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptCurve), position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), extrudedDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, extrudedDirection), new Entry<double>(DataEntry.Value, depth));
                     return new SurfaceOfLinearExtrusion(db.Version, e.IfcId, sweptCurve, position, extrudedDirection, depth);
                 // Versions without a branch here throw, naming the version.

@@ -71,27 +71,27 @@ namespace NotIfc.Geometry
                         // Each version has its own database and entity type, so the branch must
                         // pick the matching Database property; using another version's database
                         // would put the entity in the wrong schema.
-                        var snc = Ifc2x3.IfcSurfaceOfRevolution.Spawn(db.Database2x3, sweptCurve  .IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(sweptCurve),
-                                                                                      position    .IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(position),
-                                                                                      axisPosition.IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(axisPosition)
+                        var snc = Ifc2x3.IfcSurfaceOfRevolution.Spawn(db.Database2x3, sweptCurve  .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptCurve),
+                                                                                      position    .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
+                                                                                      axisPosition.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axisPosition)
                                                                     );
                         return new SurfaceOfRevolution(Obtevia.MicroIfc.IfcVersion.Ifc2x3, snc.IfcId, sweptCurve, position, axisPosition);
                     }
 
                 case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     {
-                        var snc = Ifc4.IfcSurfaceOfRevolution.Spawn(db.Database4, sweptCurve  .IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(sweptCurve),
-                                                                                  position    .IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(position),
-                                                                                  axisPosition.IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(axisPosition)
+                        var snc = Ifc4.IfcSurfaceOfRevolution.Spawn(db.Database4, sweptCurve  .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptCurve),
+                                                                                  position    .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
+                                                                                  axisPosition.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axisPosition)
                                                                     );
                         return new SurfaceOfRevolution(Obtevia.MicroIfc.IfcVersion.Ifc4, snc.IfcId, sweptCurve, position, axisPosition);
                     }
 
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
-                        var snc = Ifc4x3Add2.IfcSurfaceOfRevolution.Spawn(db.Database4x3Add2, sweptCurve  .IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(sweptCurve),
-                                                                                              position    .IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(position),
-                                                                                              axisPosition.IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(axisPosition)
+                        var snc = Ifc4x3Add2.IfcSurfaceOfRevolution.Spawn(db.Database4x3Add2, sweptCurve  .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptCurve),
+                                                                                              position    .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
+                                                                                              axisPosition.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axisPosition)
                                                                             );
                         return new SurfaceOfRevolution(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, snc.IfcId, sweptCurve, position, axisPosition);
                     }

@@ -47,11 +47,11 @@ namespace NotIfc.Geometry
                         // Argument order must match the schema entity: directrix, radius, inner
                         // radius, start and end parameter.
                         var snc = Ifc2x3.IfcSweptDiskSolid.Spawn(db.Database2x3,
-                            directrix    .IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(directrix),
-                                                   DataEntry.Value.In(radius),
-                            innerRadius.HasValue ? DataEntry.Value.In(innerRadius.Value) : DataEntry.Null.InDouble(),
-                            startParam .HasValue ? DataEntry.Value.In(startParam .Value) : DataEntry.Null.InDouble(),
-                            endParam   .HasValue ? DataEntry.Value.In(endParam   .Value) : DataEntry.Null.InDouble()
+                            directrix    .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, directrix),
+                                                   new Entry<double>(DataEntry.Value, radius),
+                            innerRadius.HasValue ? new Entry<double>(DataEntry.Value, innerRadius.Value) : new Entry<double>(DataEntry.Null, 0),
+                            startParam .HasValue ? new Entry<double>(DataEntry.Value, startParam .Value) : new Entry<double>(DataEntry.Null, 0),
+                            endParam   .HasValue ? new Entry<double>(DataEntry.Value, endParam   .Value) : new Entry<double>(DataEntry.Null, 0)
                             );
                         // The wrapper stores the arguments as given, not values read back from the
                         // new entity.
@@ -67,11 +67,11 @@ namespace NotIfc.Geometry
                 case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     {
                         var snc = Ifc4.IfcSweptDiskSolid.Spawn(db.Database4,
-                            directrix    .IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(directrix),
-                                                   DataEntry.Value.In(radius),
-                            innerRadius.HasValue ? DataEntry.Value.In(innerRadius.Value) : DataEntry.Null.InDouble(),
-                            startParam .HasValue ? DataEntry.Value.In(startParam .Value) : DataEntry.Null.InDouble(),
-                            endParam   .HasValue ? DataEntry.Value.In(endParam   .Value) : DataEntry.Null.InDouble()
+                            directrix    .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, directrix),
+                                                   new Entry<double>(DataEntry.Value, radius),
+                            innerRadius.HasValue ? new Entry<double>(DataEntry.Value, innerRadius.Value) : new Entry<double>(DataEntry.Null, 0),
+                            startParam .HasValue ? new Entry<double>(DataEntry.Value, startParam .Value) : new Entry<double>(DataEntry.Null, 0),
+                            endParam   .HasValue ? new Entry<double>(DataEntry.Value, endParam   .Value) : new Entry<double>(DataEntry.Null, 0)
                             );
                         return new SweptDiskSolid(Obtevia.MicroIfc.IfcVersion.Ifc4, snc.IfcId,
                             directrix,
@@ -85,11 +85,11 @@ namespace NotIfc.Geometry
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var snc = Ifc4x3.IfcSweptDiskSolid.Spawn(db.Database4x3Add2,
-                            directrix    .IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(directrix),
-                                                   DataEntry.Value.In(radius),
-                            innerRadius.HasValue ? DataEntry.Value.In(innerRadius.Value) : DataEntry.Null.InDouble(),
-                            startParam .HasValue ? DataEntry.Value.In(startParam .Value) : DataEntry.Null.InDouble(),
-                            endParam   .HasValue ? DataEntry.Value.In(endParam   .Value) : DataEntry.Null.InDouble()
+                            directrix    .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, directrix),
+                                                   new Entry<double>(DataEntry.Value, radius),
+                            innerRadius.HasValue ? new Entry<double>(DataEntry.Value, innerRadius.Value) : new Entry<double>(DataEntry.Null, 0),
+                            startParam .HasValue ? new Entry<double>(DataEntry.Value, startParam .Value) : new Entry<double>(DataEntry.Null, 0),
+                            endParam   .HasValue ? new Entry<double>(DataEntry.Value, endParam   .Value) : new Entry<double>(DataEntry.Null, 0)
                             );
                         return new SweptDiskSolid(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, snc.IfcId,
                             directrix,

@@ -14,7 +14,7 @@ public sealed class SweptDiskSolidPolygonal : SweptDiskSolid
 	public override RepresentationItemId RepresentationItemId => RepresentationItemId.SweptDiskSolidPolygonal;
 
 	private SweptDiskSolidPolygonal(
-		IfcVersion version,
+		Obtevia.MicroIfc.IfcVersion version,
 		IfcId ifcId,
 		IfcId directrix,
 		double? radius,
@@ -42,11 +42,11 @@ public sealed class SweptDiskSolidPolygonal : SweptDiskSolid
 	{
 		switch (db.Version)
 		{
-			case IfcVersion.Ifc2x3Tc1:
+			case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
 				{
 					throw new Exception("Ifc2x3Tc1.IfcSweptDiskSolidPolygonal does not exist.");
 				}
-			case IfcVersion.Ifc4Add2Tc1:
+			case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
 				{
 					// Radius is always written as a value. Optional doubles left null become Null
 					// entries, where 0 is only a placeholder and not a real radius or parameter. A
@@ -61,7 +61,7 @@ public sealed class SweptDiskSolidPolygonal : SweptDiskSolid
 		filletRadius.HasValue ? new Entry<double>(DataEntry.Value, filletRadius.Value) : new Entry<double>(DataEntry.Null, 0)
 		);
 					return new SweptDiskSolidPolygonal(
-		IfcVersion.Ifc4Add2Tc1,
+		Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
 		item.IfcId,
 		directrix,
 		radius,
@@ -71,7 +71,7 @@ public sealed class SweptDiskSolidPolygonal : SweptDiskSolid
 		filletRadius
 		);
 				}
-			case IfcVersion.Ifc4x3Add2:
+			case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 				{
 					var item = Ifc4x3Add2.IfcSweptDiskSolidPolygonal.Spawn(
 		db.Database4x3Add2,
@@ -83,7 +83,7 @@ public sealed class SweptDiskSolidPolygonal : SweptDiskSolid
 		filletRadius.HasValue ? new Entry<double>(DataEntry.Value, filletRadius.Value) : new Entry<double>(DataEntry.Null, 0)
 		);
 					return new SweptDiskSolidPolygonal(
-		IfcVersion.Ifc4x3Add2,
+		Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
 		item.IfcId,
 		directrix,
 		radius,

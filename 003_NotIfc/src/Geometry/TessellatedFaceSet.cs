@@ -15,7 +15,7 @@ public abstract class TessellatedFaceSet : TessellatedItem, IBooleanOperand
 	/// </summary>
 	public TessellatedFaceSet(Ifc4.IfcTessellatedFaceSet item)
 		: this(
-		IfcVersion.Ifc4Add2Tc1,
+		Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
 		item.IfcId,
 		item.Coordinates.HasValue ? item.Coordinates.Value : IfcId.Null
 		)
@@ -24,7 +24,7 @@ public abstract class TessellatedFaceSet : TessellatedItem, IBooleanOperand
 	}
 	public TessellatedFaceSet(Ifc4x3Add2.IfcTessellatedFaceSet item)
 		: this(
-		IfcVersion.Ifc4x3Add2,
+		Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
 		item.IfcId,
 		item.Coordinates.HasValue ? item.Coordinates.Value : IfcId.Null
 		)
@@ -33,7 +33,7 @@ public abstract class TessellatedFaceSet : TessellatedItem, IBooleanOperand
 	}
 
 	protected TessellatedFaceSet(
-		IfcVersion version,
+		Obtevia.MicroIfc.IfcVersion version,
 		IfcId ifcId,
 		IfcId coordinates)
 		: base(version, ifcId)
@@ -48,15 +48,15 @@ public abstract class TessellatedFaceSet : TessellatedItem, IBooleanOperand
 	{
 		switch (db.Version)
 		{
-			case IfcVersion.Ifc2x3Tc1:
+			case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
 				{
 					throw new Exception("Ifc2x3Tc1.IfcTessellatedFaceSet does not exist.");
 				}
-			case IfcVersion.Ifc4Add2Tc1:
+			case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
 				{
 					throw new Exception("Ifc4Add2Tc1.IfcTessellatedFaceSet is abstract.");
 				}
-			case IfcVersion.Ifc4x3Add2:
+			case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 				{
 					throw new Exception("Ifc4x3Add2.IfcTessellatedFaceSet is abstract.");
 				}

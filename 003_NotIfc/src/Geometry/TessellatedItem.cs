@@ -13,7 +13,7 @@ public abstract class TessellatedItem : GeometricRepresentationItem
 	/// </summary>
 	public TessellatedItem(Ifc4.IfcTessellatedItem item)
 		: this(
-		IfcVersion.Ifc4Add2Tc1,
+		Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
 		item.IfcId
 		)
 	{
@@ -21,7 +21,7 @@ public abstract class TessellatedItem : GeometricRepresentationItem
 	}
 	public TessellatedItem(Ifc4x3Add2.IfcTessellatedItem item)
 		: this(
-		IfcVersion.Ifc4x3Add2,
+		Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
 		item.IfcId
 		)
 	{
@@ -29,7 +29,7 @@ public abstract class TessellatedItem : GeometricRepresentationItem
 	}
 
 	protected TessellatedItem(
-		IfcVersion version,
+		Obtevia.MicroIfc.IfcVersion version,
 		IfcId ifcId)
 		: base(version, ifcId)
 	{
@@ -42,15 +42,15 @@ public abstract class TessellatedItem : GeometricRepresentationItem
 	{
 		switch (db.Version)
 		{
-			case IfcVersion.Ifc2x3Tc1:
+			case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
 				{
 					throw new Exception("Ifc2x3Tc1.IfcTessellatedItem does not exist.");
 				}
-			case IfcVersion.Ifc4Add2Tc1:
+			case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
 				{
 					throw new Exception("Ifc4Add2Tc1.IfcTessellatedItem is abstract.");
 				}
-			case IfcVersion.Ifc4x3Add2:
+			case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 				{
 					throw new Exception("Ifc4x3Add2.IfcTessellatedItem is abstract.");
 				}

@@ -73,8 +73,8 @@ namespace NotIfc.Geometry
                         // label so the reference resolves.
                         var db2x3 = db.Database2x3;
                         var snc = Ifc2x3.IfcTextLiteral.Spawn(db2x3,
-                                             literal == null ? DataEntry.Null.InIfcId() : DataEntry.Value.In(Ifc2x3.ObteviaString.Spawn(db2x3, literal).IfcId),
-                            placement.IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(placement),
+                                             literal == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db2x3, literal).IfcId),
+                            placement.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement),
                             path.ConvertTo2x3()
                             );
                         return new TextLiteral(Obtevia.MicroIfc.IfcVersion.Ifc2x3, snc.IfcId, literal, placement, path);
@@ -84,8 +84,8 @@ namespace NotIfc.Geometry
                     {
                         var db4 = db.Database4;
                         var snc = Ifc4.IfcTextLiteral.Spawn(db4,
-                                             literal == null ? DataEntry.Null.InIfcId() : DataEntry.Value.In(Ifc4.ObteviaString.Spawn(db4, literal).IfcId),
-                            placement.IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(placement),
+                                             literal == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db4, literal).IfcId),
+                            placement.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement),
                             path.ConvertTo4()
                             );
                         return new TextLiteral(Obtevia.MicroIfc.IfcVersion.Ifc4, snc.IfcId, literal, placement, path);
@@ -95,8 +95,8 @@ namespace NotIfc.Geometry
                     {
                         var db4x3 = db.Database4x3Add2;
                         var snc = Ifc4x3.IfcTextLiteral.Spawn(db4x3,
-                                              literal == null ? DataEntry.Null.InIfcId() : DataEntry.Value.In(Ifc4x3.ObteviaString.Spawn(db4x3, literal).IfcId),
-                            placement.IsNull ? DataEntry.Null.InIfcId() : DataEntry.Value.In(placement),
+                                              literal == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3.ObteviaString.Spawn(db4x3, literal).IfcId),
+                            placement.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement),
                             path.ConvertTo4x3Add2()
                             );
                         return new TextLiteral(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, snc.IfcId, literal, placement, path);

@@ -20,24 +20,24 @@ namespace NotIfc.Geometry {
     /// becomes IfcId.Null, so Spawn writes them back as Null entries.
     /// </summary>
     public TextLiteralWithExtent(NotIfc.Ifc2x3.IfcTextLiteralWithExtent item) : this(
-      IfcVersion.Ifc2x3Tc1, item.IfcId, 
+      Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, 
       item.Literal.HasValue ? item.Database.GetString(item.Literal.Value) : null, item.Placement.HasValue ? item.Placement.Value : IfcId.Null, item.Path.Convert(),
-      item.Extent ?? IfcId.Null, item.BoxAlignment.HasValue ? item.Database.GetString(item.BoxAlignment.Value) : null) {
+      item.Extent.HasValue ? item.Extent.Value : IfcId.Null, item.BoxAlignment.HasValue ? item.Database.GetString(item.BoxAlignment.Value) : null) {
     }
 
     public TextLiteralWithExtent(NotIfc.Ifc4.IfcTextLiteralWithExtent item) : this(
-      IfcVersion.Ifc4Add2Tc1, item.IfcId, 
+      Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, 
       item.Literal.HasValue ? item.Database.GetString(item.Literal.Value) : null, item.Placement.HasValue ? item.Placement.Value : IfcId.Null, item.Path.Convert(),
-      item.Extent ?? IfcId.Null, item.BoxAlignment.HasValue ? item.Database.GetString(item.BoxAlignment.Value) : null) {
+      item.Extent.HasValue ? item.Extent.Value : IfcId.Null, item.BoxAlignment.HasValue ? item.Database.GetString(item.BoxAlignment.Value) : null) {
     }
 
     public TextLiteralWithExtent(NotIfc.Ifc4x3Add2.IfcTextLiteralWithExtent item) : this(
-      IfcVersion.Ifc4x3Add2, item.IfcId, 
+      Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, 
       item.Literal.HasValue ? item.Database.GetString(item.Literal.Value) : null, item.Placement.HasValue ? item.Placement.Value : IfcId.Null, item.Path.Convert(),
-      item.Extent ?? IfcId.Null, item.BoxAlignment.HasValue ? item.Database.GetString(item.BoxAlignment.Value) : null) {
+      item.Extent.HasValue ? item.Extent.Value : IfcId.Null, item.BoxAlignment.HasValue ? item.Database.GetString(item.BoxAlignment.Value) : null) {
     }
 
-    private TextLiteralWithExtent(IfcVersion version, 
+    private TextLiteralWithExtent(Obtevia.MicroIfc.IfcVersion version, 
       IfcId ifcId, string literal, IfcId placement, IfcTextPath path,
       IfcId extent, string boxAlignment) : base(version, ifcId, literal, placement, path) {
       this.Extent = extent;
@@ -50,7 +50,7 @@ namespace NotIfc.Geometry {
       // The version of db selects the schema-specific database, string record type and text path
       // conversion. Apart from these, the three branches are the same.
       switch (db.Version) {
-        case IfcVersion.Ifc2x3Tc1: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: {
           var database = db.Database2x3;
           // A null literal or box alignment, and a null placement or extent id, are written as
           // Null entries. A non-null string, even an empty one, is first stored as its own string
@@ -63,12 +63,12 @@ namespace NotIfc.Geometry {
               boxAlignment == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(database, boxAlignment).IfcId));
           // The returned wrapper holds the caller's arguments rather than values read back from
           // the new record. Only the id comes from the spawned item.
-          return new TextLiteralWithExtent(IfcVersion.Ifc2x3Tc1,
+          return new TextLiteralWithExtent(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
             item.IfcId,
             literal, placement, path,
             extent, boxAlignment);
         }
-        case IfcVersion.Ifc4Add2Tc1: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: {
           var database = db.Database4;
           var item = Ifc4.IfcTextLiteralWithExtent.Spawn(database,
               literal == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(database, literal).IfcId),
@@ -76,12 +76,12 @@ namespace NotIfc.Geometry {
               TextPathExtensions.ConvertTo4(path),
               extent.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, extent),
               boxAlignment == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(database, boxAlignment).IfcId));
-          return new TextLiteralWithExtent(IfcVersion.Ifc4Add2Tc1,
+          return new TextLiteralWithExtent(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
             item.IfcId,
             literal, placement, path,
             extent, boxAlignment);
         }
-        case IfcVersion.Ifc4x3Add2: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: {
           var database = db.Database4x3Add2;
           var item = Ifc4x3Add2.IfcTextLiteralWithExtent.Spawn(database,
               literal == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(database, literal).IfcId),
@@ -89,7 +89,7 @@ namespace NotIfc.Geometry {
               TextPathExtensions.ConvertTo4x3Add2(path),
               extent.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, extent),
               boxAlignment == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(database, boxAlignment).IfcId));
-          return new TextLiteralWithExtent(IfcVersion.Ifc4x3Add2,
+          return new TextLiteralWithExtent(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
             item.IfcId,
             literal, placement, path,
             extent, boxAlignment);

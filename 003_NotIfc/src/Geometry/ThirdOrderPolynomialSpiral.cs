@@ -50,7 +50,7 @@ namespace NotIfc.Geometry
 		/// <summary>
 		/// Stores the four coefficients as given, keeping null for any omitted lower-order term.
 		/// </summary>
-		private ThirdOrderPolynomialSpiral(IfcVersion version, IfcId ifcId, IfcId position, double? cubicTerm, double? quadraticTerm, double? linearTerm, double? constantTerm)
+		private ThirdOrderPolynomialSpiral(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? cubicTerm, double? quadraticTerm, double? linearTerm, double? constantTerm)
 			: base(version, ifcId, position)
 		{
 			this.CubicTerm = cubicTerm;
@@ -69,9 +69,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcThirdOrderPolynomialSpiral does not exist.")); // IFC2X3
-				case IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcThirdOrderPolynomialSpiral does not exist.")); // IFC4
-				case IfcVersion.Ifc4x3Add2: // IFC4X3_ADD2
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcThirdOrderPolynomialSpiral does not exist.")); // IFC2X3
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcThirdOrderPolynomialSpiral does not exist.")); // IFC4
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: // IFC4X3_ADD2
 				{
 					// Terms are passed from highest to lowest order, matching the field order.
 					// They are all doubles, so a misordered argument compiles silently. The 0 with
@@ -85,7 +85,7 @@ namespace NotIfc.Geometry
 					);
 					// Omitted terms remain null in the wrapper rather than taking the placeholder
 					// 0.
-					return (new ThirdOrderPolynomialSpiral(IfcVersion.Ifc4x3Add2, item.IfcId, position, cubicTerm, quadraticTerm, linearTerm, constantTerm));
+					return (new ThirdOrderPolynomialSpiral(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, position, cubicTerm, quadraticTerm, linearTerm, constantTerm));
 				}
 				default: throw (new NotImplementedException(db.Version.ToString()));
 			}

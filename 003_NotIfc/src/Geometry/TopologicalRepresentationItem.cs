@@ -7,21 +7,21 @@ namespace NotIfc.Geometry {
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.TopologicalRepresentationItem;
 
     public TopologicalRepresentationItem(NotIfc.Ifc2x3.IfcTopologicalRepresentationItem item) : this(
-      IfcVersion.Ifc2x3Tc1, item.IfcId) {
+      Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId) {
     }
 
     public TopologicalRepresentationItem(NotIfc.Ifc4.IfcTopologicalRepresentationItem item) : this(
-      IfcVersion.Ifc4Add2Tc1, item.IfcId) {
+      Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId) {
     }
 
     public TopologicalRepresentationItem(NotIfc.Ifc4x3Add2.IfcTopologicalRepresentationItem item) : this(
-      IfcVersion.Ifc4x3Add2, item.IfcId) {
+      Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId) {
     }
 
     /// <summary>
     /// Subtypes pass their own version and id through this constructor.
     /// </summary>
-    protected TopologicalRepresentationItem(IfcVersion version, IfcId ifcId) : base(version, ifcId) {
+    protected TopologicalRepresentationItem(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId) : base(version, ifcId) {
     }
 
     /// <summary>
@@ -30,11 +30,11 @@ namespace NotIfc.Geometry {
     /// </summary>
     public static TopologicalRepresentationItem Spawn(Database db) {
       switch (db.Version) {
-        case IfcVersion.Ifc2x3Tc1:
+        case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
           throw new Exception("Ifc2x3Tc1.IfcTopologicalRepresentationItem is abstract.");
-        case IfcVersion.Ifc4Add2Tc1:
+        case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
           throw new Exception("Ifc4Add2Tc1.IfcTopologicalRepresentationItem is abstract.");
-        case IfcVersion.Ifc4x3Add2:
+        case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
           throw new Exception("Ifc4x3Add2.IfcTopologicalRepresentationItem is abstract.");
         default:
           throw new NotImplementedException(db.Version.ToString());

@@ -17,15 +17,15 @@ namespace NotIfc.Geometry
         /// Unset attributes become IfcId.Null or null, the same sentinels Spawn maps back to null
         /// entries.
         /// </summary>
-        public TopologyRepresentation(Ifc2x3.IfcTopologyRepresentation item) : this(IfcVersion.Ifc2x3Tc1, item.IfcId, item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null, item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null, item.RepresentationType.HasValue ? item.Database.GetString(item.RepresentationType.Value) : null, item.Items.HasValue ? item.Items.Value : null) { }
-        public TopologyRepresentation(Ifc4.IfcTopologyRepresentation item) : this(IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null, item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null, item.RepresentationType.HasValue ? item.Database.GetString(item.RepresentationType.Value) : null, item.Items.HasValue ? item.Items.Value : null) { }
-        public TopologyRepresentation(Ifc4x3Add2.IfcTopologyRepresentation item) : this(IfcVersion.Ifc4x3Add2, item.IfcId, item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null, item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null, item.RepresentationType.HasValue ? item.Database.GetString(item.RepresentationType.Value) : null, item.Items.HasValue ? item.Items.Value : null) { }
+        public TopologyRepresentation(Ifc2x3.IfcTopologyRepresentation item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null, item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null, item.RepresentationType.HasValue ? item.Database.GetString(item.RepresentationType.Value) : null, item.Items.HasValue ? item.Items.Value : null) { }
+        public TopologyRepresentation(Ifc4.IfcTopologyRepresentation item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null, item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null, item.RepresentationType.HasValue ? item.Database.GetString(item.RepresentationType.Value) : null, item.Items.HasValue ? item.Items.Value : null) { }
+        public TopologyRepresentation(Ifc4x3Add2.IfcTopologyRepresentation item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null, item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null, item.RepresentationType.HasValue ? item.Database.GetString(item.RepresentationType.Value) : null, item.Items.HasValue ? item.Items.Value : null) { }
 
         /// <summary>
         /// Private, so every instance wraps a record that was either read from or written to a
         /// database of the given version.
         /// </summary>
-        TopologyRepresentation(IfcVersion version, IfcId ifcId, IfcId contextOfItems, string representationIdentifier, string representationType, ReadOnlyCollection<IfcId> items) : base(version, ifcId, contextOfItems, representationIdentifier, representationType, items) { }
+        TopologyRepresentation(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId contextOfItems, string representationIdentifier, string representationType, ReadOnlyCollection<IfcId> items) : base(version, ifcId, contextOfItems, representationIdentifier, representationType, items) { }
         /// <summary>
         /// Creates the record in db's version and wraps it. Null arguments and IfcId.Null are
         /// stored as null attributes; an empty items collection is stored as a value.
@@ -34,7 +34,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var db_ = db.Database2x3;
                         // The string records for identifier and type are spawned before this
@@ -47,9 +47,9 @@ namespace NotIfc.Geometry
                             );
                         // The wrapper holds the caller's values, so later changes to a mutable
                         // source behind items are not isolated from it.
-                        return new TopologyRepresentation(IfcVersion.Ifc2x3Tc1, entity.IfcId, contextOfItems, representationIdentifier, representationType, items);
+                        return new TopologyRepresentation(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, entity.IfcId, contextOfItems, representationIdentifier, representationType, items);
                     }
-                case IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var db_ = db.Database4;
                         var entity = Ifc4.IfcTopologyRepresentation.Spawn(db_
@@ -58,9 +58,9 @@ namespace NotIfc.Geometry
                             , representationType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new(DataEntry.Value, Ifc4.ObteviaString.Spawn(db_, representationType).IfcId)
                             , items == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new(DataEntry.Value, items)
                             );
-                        return new TopologyRepresentation(IfcVersion.Ifc4Add2Tc1, entity.IfcId, contextOfItems, representationIdentifier, representationType, items);
+                        return new TopologyRepresentation(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, entity.IfcId, contextOfItems, representationIdentifier, representationType, items);
                     }
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var db_ = db.Database4x3Add2;
                         var entity = Ifc4x3Add2.IfcTopologyRepresentation.Spawn(db_
@@ -69,7 +69,7 @@ namespace NotIfc.Geometry
                             , representationType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db_, representationType).IfcId)
                             , items == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new(DataEntry.Value, items)
                             );
-                        return new TopologyRepresentation(IfcVersion.Ifc4x3Add2, entity.IfcId, contextOfItems, representationIdentifier, representationType, items);
+                        return new TopologyRepresentation(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, entity.IfcId, contextOfItems, representationIdentifier, representationType, items);
                     }
                 default:
                     // Versions without a case throw.

@@ -12,7 +12,7 @@ public sealed class ToroidalSurface : ElementarySurface
 	public override RepresentationItemId RepresentationItemId => RepresentationItemId.ToroidalSurface;
 
 	private ToroidalSurface(
-		IfcVersion version,
+		Obtevia.MicroIfc.IfcVersion version,
 		IfcId ifcId,
 		IfcId position,
 		double? majorRadius,
@@ -35,11 +35,11 @@ public sealed class ToroidalSurface : ElementarySurface
 		{
 			// Ifc2x3Tc1 has no toroidal surface, so this version is rejected before anything is
 			// written.
-			case IfcVersion.Ifc2x3Tc1:
+			case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
 				{
 					throw new Exception("Ifc2x3Tc1.IfcToroidalSurface does not exist.");
 				}
-			case IfcVersion.Ifc4Add2Tc1:
+			case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
 				{
 					var item = Ifc4.IfcToroidalSurface.Spawn(
 						db.Database4,
@@ -48,14 +48,14 @@ public sealed class ToroidalSurface : ElementarySurface
 						new Entry<double>(DataEntry.Value, minorRadius)
 					);
 					return new ToroidalSurface(
-						IfcVersion.Ifc4Add2Tc1,
+						Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
 						item.IfcId,
 						position,
 						majorRadius,
 						minorRadius
 					);
 				}
-			case IfcVersion.Ifc4x3Add2:
+			case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 				{
 					var item = Ifc4x3Add2.IfcToroidalSurface.Spawn(
 						db.Database4x3Add2,
@@ -64,7 +64,7 @@ public sealed class ToroidalSurface : ElementarySurface
 						new Entry<double>(DataEntry.Value, minorRadius)
 					);
 					return new ToroidalSurface(
-						IfcVersion.Ifc4x3Add2,
+						Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
 						item.IfcId,
 						position,
 						majorRadius,

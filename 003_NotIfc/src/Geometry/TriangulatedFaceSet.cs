@@ -19,7 +19,7 @@ public class TriangulatedFaceSet : TessellatedFaceSet
 	public override RepresentationItemId RepresentationItemId => RepresentationItemId.TriangulatedFaceSet;
 
 	protected TriangulatedFaceSet(
-		IfcVersion version,
+		Obtevia.MicroIfc.IfcVersion version,
 		IfcId ifcId,
 		IfcId coordinates,
 		ReadOnlyCollection<ReadOnlyCollection<double>> normals,
@@ -48,11 +48,11 @@ public class TriangulatedFaceSet : TessellatedFaceSet
 	{
 		switch (db.Version)
 		{
-			case IfcVersion.Ifc2x3Tc1:
+			case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
 				{
 					throw new Exception("Ifc2x3Tc1.IfcTriangulatedFaceSet does not exist.");
 				}
-			case IfcVersion.Ifc4Add2Tc1:
+			case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
 				{
 					var item = Ifc4.IfcTriangulatedFaceSet.Spawn(
 						db.Database4,
@@ -64,7 +64,7 @@ public class TriangulatedFaceSet : TessellatedFaceSet
 						);
 					// The collections are kept by reference, exactly as passed.
 					return new TriangulatedFaceSet(
-						IfcVersion.Ifc4Add2Tc1,
+						Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
 						item.IfcId,
 						coordinates,
 						normals,
@@ -73,7 +73,7 @@ public class TriangulatedFaceSet : TessellatedFaceSet
 						pnIndex
 						);
 				}
-			case IfcVersion.Ifc4x3Add2:
+			case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 				{
 					var item = Ifc4x3Add2.IfcTriangulatedFaceSet.Spawn(
 						db.Database4x3Add2,
@@ -84,7 +84,7 @@ public class TriangulatedFaceSet : TessellatedFaceSet
 						pnIndex == null ? new Entry<ReadOnlyCollection<int>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<int>>(DataEntry.Value, pnIndex)
 						);
 					return new TriangulatedFaceSet(
-						IfcVersion.Ifc4x3Add2,
+						Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
 						item.IfcId,
 						coordinates,
 						normals,

@@ -28,7 +28,7 @@ namespace NotIfc.Geometry
 		/// Coordinates, normals, closed, coordIndex and pnIndex belong to TriangulatedFaceSet and
 		/// go to the base. Only Flags is kept here.
 		/// </summary>
-		TriangulatedIrregularNetwork(IfcVersion version, IfcId ifcId, IfcId coordinates, ReadOnlyCollection<ReadOnlyCollection<double>> normals, bool? closed, ReadOnlyCollection<ReadOnlyCollection<int>> coordIndex, ReadOnlyCollection<int> pnIndex, ReadOnlyCollection<int> flags)
+		TriangulatedIrregularNetwork(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId coordinates, ReadOnlyCollection<ReadOnlyCollection<double>> normals, bool? closed, ReadOnlyCollection<ReadOnlyCollection<int>> coordIndex, ReadOnlyCollection<int> pnIndex, ReadOnlyCollection<int> flags)
 			: base(version, ifcId, coordinates, normals, closed, coordIndex, pnIndex)
 		{
 			this.Flags = flags;
@@ -44,9 +44,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcTriangulatedIrregularNetwork does not exist.")); // IFC2X3
-				case IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcTriangulatedIrregularNetwork does not exist.")); // IFC4
-				case IfcVersion.Ifc4x3Add2: // IFC4X3_ADD2
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw (new Exception("Ifc2x3Tc1.IfcTriangulatedIrregularNetwork does not exist.")); // IFC2X3
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw (new Exception("Ifc4Add2Tc1.IfcTriangulatedIrregularNetwork does not exist.")); // IFC4
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: // IFC4X3_ADD2
 				{
 					// Entries follow the base-class attribute order with Flags last. pnIndex and
 					// flags are both ReadOnlyCollection<int>, so swapping them would compile. A
@@ -60,7 +60,7 @@ namespace NotIfc.Geometry
 						((pnIndex != null) ? new Entry<ReadOnlyCollection<int>>(DataEntry.Value, pnIndex) : new Entry<ReadOnlyCollection<int>>(DataEntry.Null, null)),
 						((flags != null) ? new Entry<ReadOnlyCollection<int>>(DataEntry.Value, flags) : new Entry<ReadOnlyCollection<int>>(DataEntry.Null, null))
 					);
-					return (new TriangulatedIrregularNetwork(IfcVersion.Ifc4x3Add2, item.IfcId, coordinates, normals, closed, coordIndex, pnIndex, flags));
+					return (new TriangulatedIrregularNetwork(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, coordinates, normals, closed, coordIndex, pnIndex, flags));
 				}
 				default: throw (new NotImplementedException(db.Version.ToString()));
 			}

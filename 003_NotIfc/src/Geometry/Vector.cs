@@ -13,7 +13,7 @@ public sealed class Vector : GeometricRepresentationItem
 
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.Vector;
 
-    private Vector(IfcVersion version, IfcId ifcId, IfcId orientation, double? magnitude)
+    private Vector(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId orientation, double? magnitude)
         : base(version, ifcId)
     {
         Orientation = orientation;
@@ -28,28 +28,28 @@ public sealed class Vector : GeometricRepresentationItem
     {
         switch (db.Version)
         {
-            case IfcVersion.IFC2X3_Final:
+            case Obtevia.MicroIfc.IfcVersion.IFC2X3_Final:
                 {
                     var item = Ifc2x3.IfcVector.Spawn(db.Database2x3, 
                         orientation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, orientation),
                         new Entry<double>(DataEntry.Value, magnitude));
                     // The wrapper keeps the arguments as passed. Only the id is taken from the
                     // created record.
-                    return new Vector(IfcVersion.IFC2X3_Final, item.IfcId, orientation, magnitude);
+                    return new Vector(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId, orientation, magnitude);
                 }
-            case IfcVersion.IFC4_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2:
                 {
                     var item = Ifc4.IfcVector.Spawn(db.Database4, 
                         orientation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, orientation),
                         new Entry<double>(DataEntry.Value, magnitude));
-                    return new Vector(IfcVersion.IFC4_ADD2, item.IfcId, orientation, magnitude);
+                    return new Vector(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, orientation, magnitude);
                 }
-            case IfcVersion.IFC4323_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2:
                 {
                     var item = Ifc4x3Add2.IfcVector.Spawn(db.Database4x3Add2, 
                         orientation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, orientation),
                         new Entry<double>(DataEntry.Value, magnitude));
-                    return new Vector(IfcVersion.IFC4323_ADD2, item.IfcId, orientation, magnitude);
+                    return new Vector(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, orientation, magnitude);
                 }
             default:
                 throw new NotImplementedException(db.Version.ToString());

@@ -10,17 +10,17 @@ public class Vertex : TopologicalRepresentationItem
 {
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.Vertex;
 
-    public Vertex(Ifc2x3.IfcVertex item) : this(IfcVersion.IFC2X3_Final, item.IfcId)
+    public Vertex(Ifc2x3.IfcVertex item) : this(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId)
     {
     }
-    public Vertex(Ifc4.IfcVertex item) : this(IfcVersion.IFC4_ADD2, item.IfcId)
+    public Vertex(Ifc4.IfcVertex item) : this(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId)
     {
     }
-    public Vertex(Ifc4x3Add2.IfcVertex item) : this(IfcVersion.IFC4323_ADD2, item.IfcId)
+    public Vertex(Ifc4x3Add2.IfcVertex item) : this(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId)
     {
     }
 
-    protected Vertex(IfcVersion version, IfcId ifcId) : base(version, ifcId)
+    protected Vertex(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId) : base(version, ifcId)
     {
     }
 
@@ -32,20 +32,20 @@ public class Vertex : TopologicalRepresentationItem
     {
         switch (db.Version)
         {
-            case IfcVersion.IFC2X3_Final:
+            case Obtevia.MicroIfc.IfcVersion.IFC2X3_Final:
                 {
                     var item = Ifc2x3.IfcVertex.Spawn(db.Database2x3);
-                    return new Vertex(IfcVersion.IFC2X3_Final, item.IfcId);
+                    return new Vertex(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId);
                 }
-            case IfcVersion.IFC4_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2:
                 {
                     var item = Ifc4.IfcVertex.Spawn(db.Database4);
-                    return new Vertex(IfcVersion.IFC4_ADD2, item.IfcId);
+                    return new Vertex(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId);
                 }
-            case IfcVersion.IFC4323_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2:
                 {
                     var item = Ifc4x3Add2.IfcVertex.Spawn(db.Database4x3Add2);
-                    return new Vertex(IfcVersion.IFC4323_ADD2, item.IfcId);
+                    return new Vertex(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId);
                 }
             default:
                 throw new NotImplementedException(db.Version.ToString());

@@ -16,19 +16,19 @@ public sealed class VertexPoint : Vertex
     /// Null entry".
     /// </summary>
     public VertexPoint(Ifc2x3.IfcVertexPoint item)
-        : this(IfcVersion.IFC2X3_Final, item.IfcId, item.VertexGeometry.HasValue ? item.VertexGeometry.Value : IfcId.Null)
+        : this(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId, item.VertexGeometry.HasValue ? item.VertexGeometry.Value : IfcId.Null)
     {
     }
     public VertexPoint(Ifc4.IfcVertexPoint item)
-        : this(IfcVersion.IFC4_ADD2, item.IfcId, item.VertexGeometry.HasValue ? item.VertexGeometry.Value : IfcId.Null)
+        : this(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, item.VertexGeometry.HasValue ? item.VertexGeometry.Value : IfcId.Null)
     {
     }
     public VertexPoint(Ifc4x3Add2.IfcVertexPoint item)
-        : this(IfcVersion.IFC4323_ADD2, item.IfcId, item.VertexGeometry.HasValue ? item.VertexGeometry.Value : IfcId.Null)
+        : this(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, item.VertexGeometry.HasValue ? item.VertexGeometry.Value : IfcId.Null)
     {
     }
 
-    private VertexPoint(IfcVersion version, IfcId ifcId, IfcId vertexGeometry) : base(version, ifcId)
+    private VertexPoint(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId vertexGeometry) : base(version, ifcId)
     {
         VertexGeometry = vertexGeometry;
     }
@@ -41,23 +41,23 @@ public sealed class VertexPoint : Vertex
     {
         switch (db.Version)
         {
-            case IfcVersion.IFC2X3_Final:
+            case Obtevia.MicroIfc.IfcVersion.IFC2X3_Final:
                 {
                     var item = Ifc2x3.IfcVertexPoint.Spawn(db.Database2x3,
                         vertexGeometry.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, vertexGeometry));
-                    return new VertexPoint(IfcVersion.IFC2X3_Final, item.IfcId, vertexGeometry);
+                    return new VertexPoint(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId, vertexGeometry);
                 }
-            case IfcVersion.IFC4_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2:
                 {
                     var item = Ifc4.IfcVertexPoint.Spawn(db.Database4,
                         vertexGeometry.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, vertexGeometry));
-                    return new VertexPoint(IfcVersion.IFC4_ADD2, item.IfcId, vertexGeometry);
+                    return new VertexPoint(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, vertexGeometry);
                 }
-            case IfcVersion.IFC4323_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2:
                 {
                     var item = Ifc4x3Add2.IfcVertexPoint.Spawn(db.Database4x3Add2,
                         vertexGeometry.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, vertexGeometry));
-                    return new VertexPoint(IfcVersion.IFC4323_ADD2, item.IfcId, vertexGeometry);
+                    return new VertexPoint(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, vertexGeometry);
                 }
             default:
                 throw new NotImplementedException(db.Version.ToString());

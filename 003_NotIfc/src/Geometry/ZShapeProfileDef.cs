@@ -21,7 +21,7 @@ namespace NotIfc.Geometry
         /// Private, so instances come from Spawn and always carry the IfcId of an entity already
         /// written to the database.
         /// </summary>
-        private ZShapeProfileDef(IfcVersion version, IfcId ifcId, IfcCommon.IfcProfileTypeEnum profileType, string? profileName, IfcId position, double? depth, double? flangeWidth, double? webThickness, double? flangeThickness, double? filletRadius, double? edgeRadius)
+        private ZShapeProfileDef(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcCommon.IfcProfileTypeEnum profileType, string? profileName, IfcId position, double? depth, double? flangeWidth, double? webThickness, double? flangeThickness, double? filletRadius, double? edgeRadius)
         : base(version, ifcId, profileType, profileName, position)
         {
             Depth = depth;
