@@ -1,0 +1,19 @@
+namespace NotIfc.Ifc4 {
+    /// <summary>
+    /// Predefined type of an IfcEvaporativeCooler and its type. NULL = 0 marks an unset value.
+    /// </summary>
+    public enum IfcEvaporativeCoolerTypeEnum : byte {
+        NULL = 0,
+        DIRECTEVAPORATIVEAIRWASHER = 1,
+        DIRECTEVAPORATIVEPACKAGEDROTARYAIRCOOLER = 2,
+        DIRECTEVAPORATIVERANDOMMEDIAAIRCOOLER = 3,
+        DIRECTEVAPORATIVERIGIDMEDIAAIRCOOLER = 4,
+        DIRECTEVAPORATIVESLINGERSPACKAGEDAIRCOOLER = 5,
+        INDIRECTDIRECTCOMBINATION = 6,
+        INDIRECTEVAPORATIVECOOLINGTOWERORCOILCOOLER = 7,
+        INDIRECTEVAPORATIVEPACKAGEAIRCOOLER = 8,
+        INDIRECTEVAPORATIVEWETCOIL = 9,
+        USERDEFINED = 10,
+        NOTDEFINED = 11
+    }
+}
