@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Teltazo.SolidsSharp.Core;
-using RevitGeometryTranslation.SolidSharpExtensions;
 
 namespace RevitGeometryTranslation.ObteviaToRevit
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Teltazo.SolidsSharp.Core;
-using OblaVio.ImmutableGeometry;
 using OblaVio.Transformations;
 
 namespace RevitGeometryTranslation.ObteviaToRevit

@@ -4,8 +4,7 @@ using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Surface;
-using Teltazo.SolidsSharp.Utilities;
-using Obtevia.QLog;
+using QLog = Obtevia.QLog;
 using OblaVio.BrepAnalysis;
 using OblaVio.MathUtilities;
 using OblaVio.Transformations;
@@ -175,7 +174,7 @@ namespace RevitGeometryTranslation.ObteviaToRevit
             }
             // Revit's flag has the opposite sense, so it is passed negated below: a faceuse with
             // Same orientation is added unflipped.
-            var revitFlipped = outwardFaceuse.Orientation == IwOrientationType.Same;
+            var revitFlipped = outwardFaceuse.Orientation == IwOrientationType.SameOrientation;
 
             // Add the face to the Revit builder
             var faceId = builder.AddFace(surfaceGeometry, flipped: !revitFlipped);
@@ -243,7 +242,7 @@ namespace RevitGeometryTranslation.ObteviaToRevit
             var edgeId = TranslateEdge(edgeuse.Edge, builder, edgeToRevitMapping);
 
             // Determine the orientation of the edgeuse
-            bool revitFlipped = edgeuse.Orientation == IwOrientationType.Same;
+            bool revitFlipped = edgeuse.Orientation == IwOrientationType.SameOrientation;
 
             // Add the edgeuse to the builder
             builder.AddCoEdge(revitLoopId, edgeId, flipped: !revitFlipped);
@@ -429,9 +428,8 @@ namespace RevitGeometryTranslation.ObteviaToRevit
             var position = ((IwAnalyticSurface)revolution).Position; // Get the surface's position in 3D space
             IwCurve curve = revolution.GetGenCurve(); // Get the profile curve
             var profile = curve.ToRevit(curve.NaturalInterval); // Convert the curve to Revit geometry
-            // The X axis of the position is used as the revolution axis here, unlike the cone,
-            // which uses the Z axis.
-            return RevolvedSurface.Create(position.Origin.ToRevit(), position.XAxis.ToRevit(), profile); // Create Revit RevolvedSurface
+            // The kernel turns the generator about the Z axis of the position, as for the cone.
+            return RevolvedSurface.Create(position.Origin.ToRevit(), position.ZAxis.ToRevit(), profile); // Create Revit RevolvedSurface
         }
 
         /// <summary>

@@ -2,8 +2,7 @@
 using Autodesk.Revit.DB;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
-using Teltazo.SolidsSharp.Utilities;
-using Obtevia.QLog;
+using QLog = Obtevia.QLog;
 using OblaVio.BrepAnalysis;
 using OblaVio.Transformations;
 using System;

@@ -1,5 +1,6 @@
 using Teltazo.SolidsSharp.Core;
 using Obtevia;
+using OblaVio.Transformations;
 
 namespace RevitGeometryTranslation.RevitToObtevia
 {
@@ -27,6 +28,23 @@ namespace RevitGeometryTranslation.RevitToObtevia
             // Copies parameters unchanged; the result lies in the Revit face's own parameter
             // space.
             return new IwVector2d(revitUV.U, revitUV.V);
+        }
+
+        /// <summary>
+        /// Translates a Revit Transform to a TransformSRT, the inverse of CoreToRevit.ToRevit: the origin becomes the
+        /// translation, BasisX and BasisY the axes. A transform that scales or mirrors gives unit axes and the scale,
+        /// negative for a mirror.
+        /// </summary>
+        public static TransformSRT ToTransform(this Autodesk.Revit.DB.Transform revitTransform)
+        {
+            IwVector3d x = revitTransform.BasisX.ToIwVector3d();
+            IwVector3d y = revitTransform.BasisY.ToIwVector3d();
+            double scale = x.Length();
+            if (x.CrossProduct(y).Dot(revitTransform.BasisZ.ToIwVector3d()) < 0)
+            {
+                scale = -scale;
+            }
+            return new TransformSRT(revitTransform.Origin.ToIwVector3d(), x / scale, y / scale, scale);
         }
     }
 }

@@ -1,11 +1,9 @@
 using Autodesk.Revit.DB;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Topology;
 using Obtevia;
 using OblaVio.BrepTranslation;
 using OblaVio.MathUtilities;
-using OblaVio.NurbTranslation;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,7 +52,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
             TranslationError? error = revitFace.CheckFaceValidity();
             if (error != null) return (null, error);
             var (surface, surfaceOrientation) = SurfaceTranslation.GetIwSurface(revitFace);
-            if (surface is null) return (null, new TranslationError(QLogLevel.error, $"Could not derive a surface for Revit face {revitFace.Id.ToString()}"));
+            if (surface is null) return (null, new TranslationError(QLogLevel.Error, $"Could not derive a surface for Revit face {revitFace.Id.ToString()}"));
 
             IwOrientationType revitSurfaceOrientation = revitFace.GetRevitSurfaceOrientation();
             // Loops must be reversed when the translated surface points the other way from the
@@ -63,11 +61,11 @@ namespace RevitGeometryTranslation.RevitToObtevia
 
             // Tries the loop ordering implied by the face's own orientation first; if that fails,
             // the opposite ordering is tried and loop traversal is flipped to match.
-            var outerInnerLoops = revitFace.GetOuterLoopsWithInnerLoops(revitSurfaceOrientation == IwOrientationType.Reverse);
+            var outerInnerLoops = revitFace.GetOuterLoopsWithInnerLoops(revitSurfaceOrientation == IwOrientationType.OppositeOrientation);
             if (outerInnerLoops is null)
             {
-                outerInnerLoops = revitFace.GetOuterLoopsWithInnerLoops(revitSurfaceOrientation != IwOrientationType.Reverse);
-                if (outerInnerLoops is null) return (null, new TranslationError(QLogLevel.error, $"Cannot order loops of Revit face {revitFace.Id.ToString()}"));
+                outerInnerLoops = revitFace.GetOuterLoopsWithInnerLoops(revitSurfaceOrientation != IwOrientationType.OppositeOrientation);
+                if (outerInnerLoops is null) return (null, new TranslationError(QLogLevel.Error, $"Cannot order loops of Revit face {revitFace.Id.ToString()}"));
                 reverseLoops = !reverseLoops;
             }
 
@@ -87,7 +85,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
 
             // Failed outer loops are filtered out above, so a count mismatch means at least one
             // was lost and the face is dropped.
-            if (outerLoops.Count != outerInnerLoops.Count) return (null, new TranslationError(QLogLevel.error, $"Could not translate outer loop for Revit face {revitFace.Id.ToString()}"));
+            if (outerLoops.Count != outerInnerLoops.Count) return (null, new TranslationError(QLogLevel.Error, $"Could not translate outer loop for Revit face {revitFace.Id.ToString()}"));
             for (int i = 0; i < outerLoops.Count; i++)
             {
                 List<Autodesk.Revit.DB.EdgeArray> innerLoops = outerInnerLoops[i].innerLoops;
@@ -99,8 +97,8 @@ namespace RevitGeometryTranslation.RevitToObtevia
                     tol = newTol;
                 }
 
-                if (translInnerLoops.Count != innerLoops.Count) return (null, new TranslationError(QLogLevel.error, $"Could not translate inner loop for Revit face {revitFace.Id.ToString()}"));
-                faceInfos.Add(new FaceInfo(reverseLoops? IwOrientationType.Reverse : IwOrientationType.Same, surface, outerLoops[i], translInnerLoops));
+                if (translInnerLoops.Count != innerLoops.Count) return (null, new TranslationError(QLogLevel.Error, $"Could not translate inner loop for Revit face {revitFace.Id.ToString()}"));
+                faceInfos.Add(new FaceInfo(reverseLoops? IwOrientationType.OppositeOrientation : IwOrientationType.SameOrientation, surface, outerLoops[i], translInnerLoops));
             }
 
             return (faceInfos, null);
@@ -115,8 +113,8 @@ namespace RevitGeometryTranslation.RevitToObtevia
 
             // Zero or near-zero dot products count as reversed, since only a clearly positive
             // value means Same.
-            if (!DoubleCompare.Positive(dot, 1e-10)) return IwOrientationType.Reverse;
-            return IwOrientationType.Same;
+            if (!DoubleCompare.Positive(dot, 1e-10)) return IwOrientationType.OppositeOrientation;
+            return IwOrientationType.SameOrientation;
         }
 
         private static LoopInfo? GetLoop(this Autodesk.Revit.DB.EdgeArray revitLoop, Autodesk.Revit.DB.Face revitFace, bool reverseLoop, EdgeInfoCache<Autodesk.Revit.DB.Edge, Autodesk.Revit.DB.Reference> cache, double tol = 1e-10)
@@ -163,13 +161,13 @@ namespace RevitGeometryTranslation.RevitToObtevia
                 // a bad translation.
                 if (curve.ApproximateLength(5)/revitCurve.Length > 2.0) return null;
                 var interval = curve.NaturalInterval;
-                edgeInfo = new EdgeInfo(IwOrientationType.Same, curve, curve.StartPoint, curve.EndPoint, interval.Min, interval.Max);
+                edgeInfo = new EdgeInfo(IwOrientationType.SameOrientation, curve, curve.StartPoint, curve.EndPoint, interval.Min, interval.Max);
                 cache.AddEdgeInfo(revitEdge, edgeInfo);
             }
 
             // An edge is used in its own direction only when its flip on this face matches the
             // loop reversal; otherwise the use is reversed.
-            IwOrientationType orientation = revitEdge.IsFlippedOnFace(revitFace) == reversedLoop ? IwOrientationType.Same : IwOrientationType.Reverse;
+            IwOrientationType orientation = revitEdge.IsFlippedOnFace(revitFace) == reversedLoop ? IwOrientationType.SameOrientation : IwOrientationType.OppositeOrientation;
             return new EdgeUseInfo(orientation, edgeInfo);
         }
 
@@ -182,11 +180,11 @@ namespace RevitGeometryTranslation.RevitToObtevia
                 // Starts from the last edge's end so the check wraps around and also tests the
                 // closing joint.
                 var lastEdge = loop.EdgeUses.Last();
-                IwVector3d? lastEndPoint = lastEdge.OrientationInLoop == IwOrientationType.Same ? lastEdge.Edge.EndPoint : lastEdge.Edge.StartPoint;
+                IwVector3d? lastEndPoint = lastEdge.OrientationInLoop == IwOrientationType.SameOrientation ? lastEdge.Edge.EndPoint : lastEdge.Edge.StartPoint;
                 foreach (var edgeUse in loop.EdgeUses)
                 {
-                    var endPoint = edgeUse.OrientationInLoop == IwOrientationType.Same ? edgeUse.Edge.EndPoint.Value : edgeUse.Edge.StartPoint;
-                    var startPoint = edgeUse.OrientationInLoop == IwOrientationType.Same ? edgeUse.Edge.StartPoint : edgeUse.Edge.EndPoint.Value;
+                    var endPoint = edgeUse.OrientationInLoop == IwOrientationType.SameOrientation ? edgeUse.Edge.EndPoint.Value : edgeUse.Edge.StartPoint;
+                    var startPoint = edgeUse.OrientationInLoop == IwOrientationType.SameOrientation ? edgeUse.Edge.StartPoint : edgeUse.Edge.EndPoint.Value;
 
                     if (!VectorCompare.Equal(lastEndPoint.Value, startPoint, tol))
                     {

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using Teltazo.SolidsSharp.BinaryInteractivity.BinaryDataIO.Input;
 using Obtevia;
 using Autodesk.Revit.DB;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepTranslation;
 using OblaVio.BrepVariants;
+using Edge = Autodesk.Revit.DB.Edge;
+using Face = Autodesk.Revit.DB.Face;
 
 namespace RevitGeometryTranslation.RevitToObtevia
 {

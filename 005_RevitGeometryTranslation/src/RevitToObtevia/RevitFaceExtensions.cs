@@ -182,7 +182,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
                 face.EdgeLoops[0].Size == 2 &&
                 (!face.EdgeLoops[0].Cast<Autodesk.Revit.DB.Edge>().Any(e => !(e.AsCurve() is Autodesk.Revit.DB.Line)) ||
                 face.Area == 0))
-                return new TranslationError(QLogLevel.ERROR, $"Degenerate (2 lines) definition for face {face.Id}");
+                return new TranslationError(QLogLevel.Error, $"Degenerate (2 lines) definition for face {face.Id}");
             return null;
         }
 
@@ -360,13 +360,13 @@ namespace RevitGeometryTranslation.RevitToObtevia
             // depending on isoparam type, set uv parameters
             switch (direction)
             {
-                case IwSrfParamType.Eps_SrfParameterU:
+                case IwSrfParamType.UDirection:
                     minParam = bb.Min.U;
                     maxParam = bb.Max.U;
                     start = new UV(minParam, isoParam);
                     end = new UV(maxParam, isoParam);
                     break;
-                case IwSrfParamType.Eps_SrfParameterV:
+                case IwSrfParamType.VDirection:
                     minParam = bb.Min.V;
                     maxParam = bb.Max.V;
                     start = new UV(isoParam, minParam);

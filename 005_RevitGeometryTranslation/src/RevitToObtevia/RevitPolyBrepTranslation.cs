@@ -6,7 +6,6 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
 using Obtevia;
 using RevitGeometryTranslation;
-using RevitGeometryTranslation.SolidSharpExtensions;
 using OblaVio.BrepTranslation;
 
 namespace RevitGeometryTranslation.RevitToObtevia

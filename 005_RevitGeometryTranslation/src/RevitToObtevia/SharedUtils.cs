@@ -45,14 +45,14 @@ namespace RevitGeometryTranslation.RevitToObtevia
         {
             switch (orientation)
             {
-                case OrientationType.Forward:
-                    return OrientationType.Reversed;
-                case OrientationType.Reversed:
-                    return OrientationType.Forward;
+                case OrientationType.SameOrientation:
+                    return OrientationType.OppositeOrientation;
+                case OrientationType.OppositeOrientation:
+                    return OrientationType.SameOrientation;
             }
 
-            // Any value other than Forward or Reversed maps to Unknown.
-            return OrientationType.Unknown;
+            // Any value other than SameOrientation or OppositeOrientation maps to UnknownOrientation.
+            return OrientationType.UnknownOrientation;
         }
     }
 }

@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Surface;
-using RevitGeometryTranslation.SolidSharpExtensions;
 using OblaVio.Creation;
 using OblaVio.MathUtilities;
 using DoubleCompare = OblaVio.MathUtilities.DoubleCompare;
@@ -55,7 +54,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
                 (IwSurface)SurfaceCreation.CreatePlaneWithSamples(
                     ref origin, ref x, ref y, outerPts, 0.1);
 
-            return (surface, IwOrientationType.Forward);
+            return (surface, IwOrientationType.SameOrientation);
         }
 
         private static (IwSurface surface, IwOrientationType orientation) GetIwSurface(
@@ -70,10 +69,10 @@ namespace RevitGeometryTranslation.RevitToObtevia
 
             IwBSplineSurface.CreateCanonical(
                 nurbsData.DegreeU, nurbsData.DegreeV, ctrlPts, weightsU, weightsV,
-                knotVectorU, knotVectorV, IwKnotType.FullyCoincident,
+                knotVectorU, knotVectorV, IwKnotType.UnspecifiedKnots,
                 weights, null, out var surface, true);
 
-            return (surface, IwOrientationType.Forward);
+            return (surface, IwOrientationType.SameOrientation);
         }
 
         /// <summary>
@@ -107,7 +106,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
             int nCtrlPts = curve.NumberControlPoints;
             for (int i = 0; i < nCtrlPts; ++i)
             {
-                curve.SetControlPoint(IwControlPointFormType.Projective, i, point, 1.0);
+                curve.SetControlPoint(IwControlPointFormType.HomogeneousRational, i, point, 1.0);
             }
 
             return curve;
