@@ -1,17 +1,11 @@
 using Obtevia;
-using SharedDeepComparison;
+using static NotIfc.SharedDeepComparison;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace NotIfc
 {
-    public enum BucketVersion : byte
-    {
-        ReadOnly = 0, ServerCompressable, ClientEditable, FileRead,
-    }
-
-
     // shared functions in IfcDataStorageWrite and IfcDataStorageRead
     public abstract class IfcDataStorage : IEquatable<IfcDataStorage>
     {

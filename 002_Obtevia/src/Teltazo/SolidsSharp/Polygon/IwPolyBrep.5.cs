@@ -2,7 +2,6 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
 using Newtonsoft.Json;
 using OblaVio.BrepVariants;
-using OblaVio.Converters;
 using OblaVio.QColor;
 using System;
 using System.Collections.Generic;
@@ -469,7 +468,7 @@ namespace Teltazo.SolidsSharp.Polygon
 
       try
       {
-        if (eOrient == IwOrientationType.SameDir)
+        if (eOrient == IwOrientationType.SameOrientation)
         {
           // The vertex of pOtherEdge is reported as deleted only when it is a separate object.
           // When the two vertices are already the same, nothing is removed.
