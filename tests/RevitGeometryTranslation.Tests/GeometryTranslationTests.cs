@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using Autodesk.Revit.DB;
+using OblaVio.BrepAnalysis;
+using OblaVio.Creation;
+using RevitGeometryTranslation.ObteviaToRevit;
+using RevitGeometryTranslation.RevitToObtevia;
+using Teltazo.SolidsSharp.Brep;
+using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Polygon;
+using Teltazo.SolidsSharp.Surface;
+using Brep = OblaVio.BrepVariants.Brep;
+
+namespace RevitGeometryTranslation.Tests;
+
+/// <summary>Job 5: Revit solids into kernel breps (GeometryDispatcher.Translate).</summary>
+public class RevitToKernelTests
+{
+    [Fact]
+    public void BoxSolidBecomesClosedPolyBrepWithTheBoxVolume()
+    {
+        var (breps, error) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.Box(2, 3, 4));
+
+        Assert.Null(error);
+        Brep brep = Assert.Single(breps);
+        var polyBrep = Assert.IsType<IwPolyBrep>(brep.Get());
+        Assert.Equal(6, polyBrep.EnumerateFaces().Count());
+        Assert.True(brep.IsClosed());
+        Assert.Equal(24, brep.CalculateVolume(), 6);
+    }
+
+    [Fact]
+    public void CylindricalFaceWithArcEdgesBecomesACylinder()
+    {
+        var (breps, error) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.HalfCylinder(1, 2));
+
+        Assert.Null(error);
+        var iwBrep = Assert.IsType<IwBrep>(Assert.Single(breps).Get());
+        Assert.Equal(4, iwBrep.EnumerateFaces().Count());
+        Assert.Contains(iwBrep.EnumerateFaces(), f => f.Surface is IwCone cone && cone.IsCylinder());
+        Assert.Equal(Math.PI, new Brep(iwBrep).CalculateVolume(), 4);
+    }
+
+    [Fact]
+    public void NurbsEdgedFacesTranslateWithoutRecursion()
+    {
+        var (breps, error) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.NurbsPrism(1));
+
+        Assert.Null(error);
+        var iwBrep = Assert.IsType<IwBrep>(Assert.Single(breps).Get());
+        Assert.Equal(4, iwBrep.EnumerateFaces().Count());
+        Assert.True(new Brep(iwBrep).IsClosed());
+    }
+}
+
+/// <summary>Job 6: kernel breps into Revit solids (BrepToRevit.TranslateToRevit through BRepBuilder).</summary>
+public class KernelToRevitTests
+{
+    [Fact]
+    public void BoxBrepBuildsASolidWithSixFaces()
+    {
+        IwBrep box = PrimitiveCreation.CreateBox(2, 3, 4);
+
+        Solid solid = new Brep(box).TranslateToRevit();
+
+        Assert.NotNull(solid);
+        Assert.Equal(6, solid.Faces.Size);
+        Assert.All(solid.Faces.Cast<Face>(), f => Assert.IsType<PlanarFace>(f));
+        Assert.Equal(2 * (6 + 8 + 12), solid.Faces.Cast<Face>().Sum(f => f.Area), 6);
+    }
+}
+
+/// <summary>Placements of family instances: Revit transforms to TransformSRT (BasicTranslation.ToTransform) and back.</summary>
+public class TransformTranslationTests
+{
+    [Fact]
+    public void TransformTranslatesAndBack()
+    {
+        var transform = Transform.CreateTranslation(new XYZ(1, 2, 3));
+        transform.BasisX = new XYZ(0, 1, 0);
+        transform.BasisY = new XYZ(-1, 0, 0);
+
+        var back = CoreToRevit.ToRevit(transform.ToTransform());
+
+        foreach (var (expected, actual) in new[] { (transform.Origin, back.Origin), (transform.BasisX, back.BasisX),
+                     (transform.BasisY, back.BasisY), (transform.BasisZ, back.BasisZ) })
+        {
+            Assert.True(expected.DistanceTo(actual) < 1e-12, $"{actual} instead of {expected}");
+        }
+    }
+
+    [Fact]
+    public void MirroringTransformMovesPointsAsRevitDoes()
+    {
+        var mirror = Transform.CreateTranslation(new XYZ(5, 0, 0));
+        mirror.BasisX = new XYZ(-1, 0, 0);
+
+        var moved = mirror.ToTransform().TransformPoint(new IwVector3d(1, 2, 3));
+
+        Assert.True((moved - new IwVector3d(4, 2, 3)).Length() < 1e-12, moved.ToString());
+    }
+}

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+
+namespace RevitGeometryTranslation.Tests;
+
+/// <summary>Solids built in the Revit stand-in through its BRepBuilder, as test input.</summary>
+static class RevitSolids
+{
+    /// <summary>A face: its surface and one loop of (edge index, co-edge flipped), counter-clockwise about its normal.</summary>
+    public record FaceSpec(Surface Surface, params (int edge, bool flipped)[] Loop);
+
+    public static Solid Build(IList<Curve> edges, params FaceSpec[] faces)
+    {
+        var builder = new BRepBuilder(BRepType.Solid);
+        var edgeIds = new List<BRepBuilderGeometryId>();
+        foreach (Curve edge in edges)
+        {
+            edgeIds.Add(builder.AddEdge(BRepBuilderEdgeGeometry.Create(edge)));
+        }
+        foreach (FaceSpec face in faces)
+        {
+            var faceId = builder.AddFace(BRepBuilderSurfaceGeometry.Create(face.Surface, null), false);
+            var loopId = builder.AddLoop(faceId);
+            foreach (var (edge, flipped) in face.Loop)
+            {
+                builder.AddCoEdge(loopId, edgeIds[edge], flipped);
+            }
+            builder.FinishLoop(loopId);
+            builder.FinishFace(faceId);
+        }
+        builder.Finish();
+        return builder.GetResult();
+    }
+
+    /// <summary>The box [0, dx] x [0, dy] x [0, dz]: six planar faces, twelve line edges.</summary>
+    public static Solid Box(double dx, double dy, double dz)
+    {
+        XYZ P(int i) => new XYZ((i & 1) * dx, ((i >> 1) & 1) * dy, ((i >> 2) & 1) * dz);
+        // Bottom ring 0-1-3-2, top ring 4-5-7-6, then the four verticals.
+        var edges = new List<Curve>
+        {
+            Line.CreateBound(P(0), P(1)), Line.CreateBound(P(1), P(3)), Line.CreateBound(P(3), P(2)), Line.CreateBound(P(2), P(0)),
+            Line.CreateBound(P(4), P(5)), Line.CreateBound(P(5), P(7)), Line.CreateBound(P(7), P(6)), Line.CreateBound(P(6), P(4)),
+            Line.CreateBound(P(0), P(4)), Line.CreateBound(P(1), P(5)), Line.CreateBound(P(3), P(7)), Line.CreateBound(P(2), P(6)),
+        };
+        Plane Side(double x, double y, double z, XYZ origin) => Plane.CreateByNormalAndOrigin(new XYZ(x, y, z), origin);
+        return Build(edges,
+            new FaceSpec(Side(0, 0, -1, P(0)), (3, true), (2, true), (1, true), (0, true)),
+            new FaceSpec(Side(0, 0, 1, P(4)), (4, false), (5, false), (6, false), (7, false)),
+            new FaceSpec(Side(0, -1, 0, P(0)), (0, false), (9, false), (4, true), (8, true)),
+            new FaceSpec(Side(1, 0, 0, P(1)), (1, false), (10, false), (5, true), (9, true)),
+            new FaceSpec(Side(0, 1, 0, P(3)), (2, false), (11, false), (6, true), (10, true)),
+            new FaceSpec(Side(-1, 0, 0, P(2)), (3, false), (8, false), (7, true), (11, true)));
+    }
+
+    /// <summary>Half a cylinder of radius r and height h about the z axis, on the side y &gt;= 0.</summary>
+    public static Solid HalfCylinder(double r, double h)
+    {
+        XYZ a0 = new XYZ(r, 0, 0), b0 = new XYZ(-r, 0, 0), a1 = new XYZ(r, 0, h), b1 = new XYZ(-r, 0, h);
+        var edges = new List<Curve>
+        {
+            Arc.Create(a0, b0, new XYZ(0, r, 0)), Arc.Create(a1, b1, new XYZ(0, r, h)),
+            Line.CreateBound(a0, a1), Line.CreateBound(b0, b1), Line.CreateBound(b0, a0), Line.CreateBound(a1, b1),
+        };
+        var axis = new Frame(new XYZ(0, 0, 0), new XYZ(1, 0, 0), new XYZ(0, 1, 0), new XYZ(0, 0, 1));
+        return Build(edges,
+            new FaceSpec(CylindricalSurface.Create(axis, r), (0, false), (3, false), (1, true), (2, true)),
+            new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 0, -1), a0), (0, true), (4, true)),
+            new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 0, 1), a1), (1, false), (5, true)),
+            new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, -1, 0), a0), (4, false), (2, false), (5, false), (3, true)));
+    }
+
+    /// <summary>
+    /// A prism of height h over the region between the x axis (0..2) and a cubic NURBS curve below it: two planar
+    /// faces bounded by a NURBS edge and a line, a flat side and a ruled side between the two NURBS edges.
+    /// </summary>
+    public static Solid NurbsPrism(double h)
+    {
+        Curve Spline(double z) => NurbSpline.CreateCurve(3, new double[] { 0, 0, 0, 0, 1, 1, 1, 1 },
+            new[] { new XYZ(0, 0, z), new XYZ(0.5, -1, z), new XYZ(1.5, -1, z), new XYZ(2, 0, z) });
+        XYZ a0 = new XYZ(0, 0, 0), b0 = new XYZ(2, 0, 0), a1 = new XYZ(0, 0, h), b1 = new XYZ(2, 0, h);
+        Curve bottom = Spline(0), top = Spline(h);
+        var edges = new List<Curve>
+        {
+            Line.CreateBound(b0, a0), Line.CreateBound(b1, a1), bottom, top, Line.CreateBound(a0, a1), Line.CreateBound(b0, b1),
+        };
+        return Build(edges,
+            new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 0, -1), a0), (0, true), (2, true)),
+            new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 0, 1), a1), (3, false), (1, false)),
+            new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 1, 0), a0), (4, false), (1, true), (5, true), (0, false)),
+            new FaceSpec(RuledSurface.Create(bottom, top), (2, false), (5, false), (3, true), (4, true)));
+    }
+}
