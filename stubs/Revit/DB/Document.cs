@@ -284,8 +284,8 @@ namespace Autodesk.Revit.DB
 
     /// <summary>
     /// Parts divide a host element (wall, floor, ceiling, roof) into pieces: CreateParts adds one part per layer of
-    /// the host's type (one part when it has no layers). A part's geometry is made when the document regenerates:
-    /// the stand-in does not cut solids, so each part has the host's shape, its faces in the layer's material.
+    /// the host's type (one part when it has no layers). The parts' geometry is made when the document regenerates:
+    /// slabs of the host, one per layer, each in its layer's material (see PartGeometry).
     /// </summary>
     public static class PartUtils
     {
@@ -304,34 +304,22 @@ namespace Autodesk.Revit.DB
             {
                 Element host = document.GetElement(id);
                 var layers = (document.GetElement(host.GetTypeId()) as HostObjAttributes)?.GetCompoundStructure()?.GetLayers();
-                foreach (ElementId materialId in layers?.Count > 0 ? layers.Select(l => l.MaterialId) : new[] { (ElementId)null })
+                if (layers == null || layers.Count == 0)
                 {
-                    var part = new Part(document, id);
-                    document.ScheduleRegeneration(() => part.SetGeometry(PartGeometry(host, materialId)));
+                    var whole = new Part(document, id);
+                    document.ScheduleRegeneration(() => whole.SetGeometry(host.get_Geometry(new Options()) ?? Enumerable.Empty<GeometryObject>()));
+                    continue;
                 }
+                var parts = layers.Select(_ => new Part(document, id)).ToList();
+                document.ScheduleRegeneration(() =>
+                {
+                    var geometry = PartGeometry.Divide(host.get_Geometry(new Options()), layers);
+                    for (int i = 0; i < parts.Count; i++)
+                    {
+                        parts[i].SetGeometry(geometry[i]);
+                    }
+                });
             }
-        }
-
-        private static IEnumerable<GeometryObject> PartGeometry(Element host, ElementId materialId)
-        {
-            GeometryElement geometry = host.get_Geometry(new Options());
-            if (geometry == null)
-            {
-                return Enumerable.Empty<GeometryObject>();
-            }
-            return geometry.Select(o =>
-            {
-                if (materialId == null || !(o is Solid solid))
-                {
-                    return o;
-                }
-                Solid copy = SolidUtils.CreateTransformed(solid, Transform.Identity);
-                foreach (Face face in copy.Faces)
-                {
-                    face.MaterialElementId = materialId;
-                }
-                return copy;
-            }).ToList();
         }
 
         /// <summary>The parts made from the element (and, with includeAllChildren, parts made from those parts).</summary>
