@@ -1,0 +1,64 @@
+using System;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace Obtevia.Tests.Client
+{
+    [Collection("CloudServer")]
+    public class ApiClientTests
+    {
+        private readonly CloudServerFixture _server;
+
+        public ApiClientTests(CloudServerFixture server)
+        {
+            _server = server;
+        }
+
+        private static Task SignIn(AuthMode mode) => ApiClient.Initialize(new JsonHttpClient(QEnvironment.ApiUrl), new BinaryHttpClient(QEnvironment.ApiUrl), new TestBrowserAuthClient(), mode);
+
+        [Fact]
+        public async Task SignInCreateModelUploadAndReadBack()
+        {
+            await SignIn(AuthMode.Mandatory);
+            Assert.NotNull(ApiClient.Token.AccessToken);
+            Assert.Equal("local.user@localhost", ApiClient.CurrentEmail);
+            var user = await ApiClient.GetUserLaunchData();
+            Assert.Equal(("local-user", "local.user@localhost"), (user.Id, user.Email));
+
+            var project = (await ApiClient.ListProjects()).First(p => p.CanCreateModels());
+            var model = await ApiClient.CreateModel(project.Id, new CreateModelProperties { Name = "Export" });
+            Assert.Equal(project.Id, model.ProjectId);
+
+            var storage = new S3Storage(new StorageUri(model.StorageUrl));
+            Assert.True(await storage.Initialize(true));
+            var files = Enumerable.Range(0, 250).ToDictionary(i => $"Versions/v1/MasterData/{i}.bin", i => RandomNumberGenerator.GetBytes(1 + i * 7));
+            foreach (var (path, data) in files)
+                storage.StageDataForWrite(path, data);
+            var large = RandomNumberGenerator.GetBytes(12 * 1024 * 1024 + 5);
+            var multipartUploads = _server.CountRequests("POST /api/storage/complete-upload 200");
+            await storage.WriteData("Versions/v1/Large.bin", large);
+            await storage.AwaitAllStagedWrites();
+            Assert.Equal(multipartUploads + 1, _server.CountRequests("POST /api/storage/complete-upload 200"));
+
+            var provider = new HttpClientDataProvider(model.StorageUrl);
+            foreach (var (path, data) in files)
+                Assert.Equal(data, await provider.GetDataByteArray(path));
+            Assert.Equal(large, await provider.GetDataByteArray("Versions/v1/Large.bin"));
+            Assert.Equal(250, (await provider.ListFiles("Versions/v1/MasterData")).Count());
+        }
+
+        [Fact]
+        public async Task WrongTokenIsRetriedOnceAfterA401AndThenFails()
+        {
+            await SignIn(AuthMode.Public);
+            var payload = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"sub\":\"local-user\",\"email\":\"someone@else\"}")).TrimEnd('=');
+            ApiClient.Token = new AccessTokenResponse { AccessToken = "e30." + payload + ".c2lnbmF0dXJl" };
+            var unauthorized = _server.CountRequests("GET /api/projects 401");
+
+            Assert.Null(await ApiClient.ListProjects());
+            Assert.Equal(unauthorized + 2, _server.CountRequests("GET /api/projects 401"));
+        }
+    }
+}
