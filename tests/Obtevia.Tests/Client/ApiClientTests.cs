@@ -60,5 +60,21 @@ namespace Obtevia.Tests.Client
             Assert.Null(await ApiClient.ListProjects());
             Assert.Equal(unauthorized + 2, _server.CountRequests("GET /api/projects 401"));
         }
+
+        [Fact]
+        public async Task ExportedVersionIsInTheHistoryAndSavesNeedKnownParents()
+        {
+            await SignIn(AuthMode.Mandatory);
+            var project = (await ApiClient.ListProjects()).First(p => p.CanCreateModels());
+            var model = await ApiClient.CreateModel(project.Id, new CreateModelProperties { Name = "Versions" });
+            var dbInfo = DbInfo.InitializeForDbModels(model.ProjectId, model.Id);
+            Assert.True(await ApiClient.NotifyRevitExport(dbInfo, new VersionInfo("export", "Revit Export", VersionVisibility.ePublic, VersionState.Full, null, null, "local-user", DateTime.UtcNow)));
+            Assert.Equal("export", (await ApiClient.GetVersionHistory(dbInfo)).LastPublicVersion.Id);
+
+            var edit = new VersionInfo("edit", "Edit", VersionVisibility.ePersonal, VersionState.OnlyModifications, "export", null, "local-user", DateTime.UtcNow);
+            Assert.Equal("edit", (await ApiClient.Save(dbInfo, edit, new ModelModifications())).LastPersonalVersion.VersionId);
+            var orphan = new VersionInfo("orphan", "Edit", VersionVisibility.ePersonal, VersionState.OnlyModifications, "unknown", null, "local-user", DateTime.UtcNow);
+            Assert.Equal(ApiError.InvalidVersion, (await Assert.ThrowsAsync<ApiException>(() => ApiClient.Save(dbInfo, orphan, new ModelModifications()))).Error);
+        }
     }
 }
