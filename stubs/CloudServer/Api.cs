@@ -1,5 +1,6 @@
 // Stand-in for the cloud API (see Program.cs): the signed-in user, the project list, models with a
-// storage URL on this server, and each model's versions as the client reports them.
+// storage URL on this server, each model's versions as the client reports them, and the dashboard's
+// plain pages of projects and models that the add-in opens in a browser.
 using System.Net;
 
 namespace CloudServer;
@@ -36,6 +37,20 @@ public class Api
         app.MapPut("/api/projects/{projectId}/models/{modelId}/save", Save);
         app.MapPut("/api/projects/{projectId}/models/{modelId}/publish", (HttpContext context, string projectId, string modelId, PublishProperties properties) =>
             Errors.Answer(() => Publish(CurrentUser(context), GetModel(projectId, modelId), properties.Title)));
+        app.MapGet("/dashboard/projects", () => Page("Projects", _state.Projects.Select(p => p.Name)));
+        app.MapGet("/dashboard/projects/{projectId}/models", (string projectId) =>
+            _state.Projects.FirstOrDefault(p => p.Id == projectId) is { } project
+                ? Page(project.Name, project.Models.Select(m => m.Name))
+                : Results.NotFound());
+    }
+
+    private IResult Page(string title, IEnumerable<string> items)
+    {
+        lock (_state.Lock)
+        {
+            var list = string.Concat(items.Select(item => $"<li>{WebUtility.HtmlEncode(item)}</li>"));
+            return Results.Content($"<html><body><h1>{WebUtility.HtmlEncode(title)}</h1><ul>{list}</ul></body></html>", "text/html");
+        }
     }
 
     private static User CurrentUser(HttpContext context) => (User)context.Items[nameof(User)]!;
