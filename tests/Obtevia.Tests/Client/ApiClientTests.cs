@@ -47,6 +47,7 @@ namespace Obtevia.Tests.Client
                 Assert.Equal(data, await provider.GetDataByteArray(path));
             Assert.Equal(large, await provider.GetDataByteArray("Versions/v1/Large.bin"));
             Assert.Equal(250, (await provider.ListFiles("Versions/v1/MasterData")).Count());
+            await Assert.ThrowsAsync<ArgumentException>(() => provider.GetDataByteArray("Versions/v1/Missing.bin"));
         }
 
         [Fact]
