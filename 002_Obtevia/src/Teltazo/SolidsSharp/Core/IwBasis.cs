@@ -8,7 +8,7 @@ namespace Teltazo.SolidsSharp.Core;
 /// <summary>
 /// 3d triple of vectors. Defines any basis, right or left handed, orthogonal or non-orthogonal.
 /// </summary>
-public readonly struct IwBasis
+public readonly partial struct IwBasis
 {
     private readonly IwVector3d _xAxis;
     private readonly IwVector3d _yAxis;

@@ -462,7 +462,8 @@ namespace Teltazo.SolidsSharp.Core
     {
         Unbounded,
         Point,
-        CircularArc
+        CircularArc,
+        Angular
     }
 
     public enum IwNodeGeometryType

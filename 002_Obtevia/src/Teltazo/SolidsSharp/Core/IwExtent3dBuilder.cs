@@ -6,7 +6,7 @@ namespace Teltazo.SolidsSharp.Core {
     /// <summary>
     /// Use this for part extents, UV extents of surfaces, UVW extent of a Volume.
     /// </summary>
-    public struct IwExtent3dBuilder {
+    public partial struct IwExtent3dBuilder {
         /// <summary>
         /// With the default constructor _isValid is false, so the first item added initializes both
         /// corners.

@@ -9,5 +9,15 @@ namespace Teltazo.SolidsSharp.Core
         public virtual void ReadFields(IwObjectsReader reader, in SerializationOpts opts)
         {
         }
+
+        /// <summary>
+        /// Fills a newly created object from the reader (the static Read factories call it) and
+        /// returns it; OnInitReferences completes it once the whole stream is read.
+        /// </summary>
+        public IwObject Init(IwObjectsReader reader, in SerializationOpts opts)
+        {
+            ReadFields(reader, in opts);
+            return this;
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace Teltazo.SolidsSharp.Core
     /// Gathers 2D extent data against three basis vectors and an IwPolarBoxState, and builds an
     /// IwPolarBox from them.
     /// </summary>
-    public struct IwPolarBoxBuilder
+    public partial struct IwPolarBoxBuilder
     {
         IwVector3d _basis0;
         IwVector3d _basis1;

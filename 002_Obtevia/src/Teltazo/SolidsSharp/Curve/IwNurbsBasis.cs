@@ -14,7 +14,7 @@ namespace Teltazo.SolidsSharp.Curve
     /// Provides basic information regarding geometry in a NURBS form
     /// </summary>
     [Serializable()]
-    public struct IwNurbsBasis
+    public partial struct IwNurbsBasis
     {
         /// <summary>
         /// Knot values in non-decreasing order; the basis domain runs from m_knots[m_degree] to

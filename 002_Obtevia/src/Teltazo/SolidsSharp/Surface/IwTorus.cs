@@ -440,7 +440,7 @@ namespace Teltazo.SolidsSharp.Surface
         AddExtremaPoints(domain, direction, (pt) => bboxBuilder.AddPoint(pt));
       }
 
-      return bboxBuilder.ToExtent(Tolerance: 0.0);
+      return bboxBuilder.ToExtent(tol: 0.0);
     }
 
     /// <inheritdoc/>
