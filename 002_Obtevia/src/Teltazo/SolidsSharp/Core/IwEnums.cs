@@ -626,7 +626,12 @@ namespace Teltazo.SolidsSharp.Core
 
     public enum IwSrfContinuityType
     {
-        C0
+        Discontinuous,
+        C0,
+        C1,
+        C2,
+        C3,
+        CInfinity
     }
 
     public enum IwGeomContinuityType

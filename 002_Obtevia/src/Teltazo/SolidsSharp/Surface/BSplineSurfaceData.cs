@@ -11,7 +11,7 @@ namespace Teltazo.SolidsSharp.Surface
 {
     /// <summary>
     /// </summary>
-    public class BSplineSurfaceData
+    public partial class BSplineSurfaceData
     {
         private IwBSplineSurface _baseSurface;
         private Dictionary<int, IwBSplineSurface> _idToPatchSurfaces;
