@@ -578,7 +578,7 @@ namespace Teltazo.SolidsSharp.Curve
                 for (var i = 0; i < num; ++i) {
                     var par = testKnotValues[i];
                     if (!optbInterpolateDerivatives) {
-                        crv.EvaluatePoint(par, out var pnt);
+                        crv.EvaluatePoint(par, out IwVector3d pnt);
                         var tmpPnts = new IwVector4d(pnt.x, pnt.y, pnt.z, 1);
                         Pnts[i] = tmpPnts;
                     } else {
@@ -963,9 +963,9 @@ namespace Teltazo.SolidsSharp.Curve
                     var u0 = knots[i - 2];
                     var u1 = knots[i - 1];
                     var u2 = knots[i];
-                    EvaluatePoint(u0, out var p0);
-                    EvaluatePoint(u1, out var p1);
-                    EvaluatePoint(u2, out var p2);
+                    EvaluatePoint(u0, out IwVector3d p0);
+                    EvaluatePoint(u1, out IwVector3d p1);
+                    EvaluatePoint(u2, out IwVector3d p2);
 
                     var d0 = p0.DistanceBetween(p1);
                     var d1 = p1.DistanceBetween(p2);

@@ -206,8 +206,8 @@ namespace Teltazo.SolidsSharp.Curve
         public override IwExtent3d? CalculateBoundingBox(in IwExtent1d interval,
             bool tightBBox = false)
         {
-            EvaluatePoint(interval.Min, out var start);
-            EvaluatePoint(interval.Max, out var end);
+            EvaluatePoint(interval.Min, out IwVector3d start);
+            EvaluatePoint(interval.Max, out IwVector3d end);
             return new IwExtent3d(start, end);
         }
 
@@ -215,9 +215,9 @@ namespace Teltazo.SolidsSharp.Curve
             bool tightBBox, in IwBasis basis)
         {
             var builder = new IwPseudoBoxBuilder(basis);
-            EvaluatePoint(interval.Min, out var start);
+            EvaluatePoint(interval.Min, out IwVector3d start);
             builder.AddPoint(start);
-            EvaluatePoint(interval.Max, out var end);
+            EvaluatePoint(interval.Max, out IwVector3d end);
             builder.AddPoint(end);
             return builder.ToPseudoBox();
         }
@@ -424,7 +424,7 @@ namespace Teltazo.SolidsSharp.Curve
             // direction is flipped. Example: interval [2,5] evaluates at 7, three units of
             // parameter past Max.
             var intervalSum = m_vAnalInterval.Max + m_vAnalInterval.Min;
-            EvaluatePoint(intervalSum, out var newLinePoint);
+            EvaluatePoint(intervalSum, out IwVector3d newLinePoint);
             m_vLinePoint = newLinePoint;
             // The vector is negated after the line point is moved, because EvaluatePoint above
             // must still use the old direction.
@@ -451,7 +451,7 @@ namespace Teltazo.SolidsSharp.Curve
             if (pPoints != null)
             {
                 pPoints.Clear();
-                EvaluatePoint(crInterval.Min, out var current);
+                EvaluatePoint(crInterval.Min, out IwVector3d current);
                 pPoints.Add(current);
                 for (int i = 1; i < lMinimumNumberOfSegments; i++)
                 {

@@ -10,7 +10,7 @@ namespace Teltazo.SolidsSharp.Curve
 	/// <summary>
 	/// A reference to an interval of a IwNurbsCurve object.
 	/// </summary>
-	public struct IwNurbsCurve_ref
+	public partial struct IwNurbsCurve_ref
 	{
 		/// <summary>
 		/// The interval over which this curve runs.

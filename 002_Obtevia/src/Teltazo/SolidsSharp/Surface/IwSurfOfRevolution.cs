@@ -70,7 +70,7 @@ namespace Teltazo.SolidsSharp.Surface
             if (pGenCurve != null)
             {
                 IwCurve curve = pGenCurve;
-                curve.EvaluatePoint(pGenCurve.NaturalInterval.Evaluate(0.5), out var midPt);
+                curve.EvaluatePoint(pGenCurve.NaturalInterval.Evaluate(0.5), out IwVector3d midPt);
                 // Tolerance grows with the size of the curve: a mid point whose largest coordinate
                 // is 1000 gives 1e-08 * 1001, about 1.0e-05.
                 double tolerance = 1e-08 * (1.0 + midPt.MaxDimension);

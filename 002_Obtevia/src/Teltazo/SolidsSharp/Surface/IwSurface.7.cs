@@ -472,7 +472,7 @@ public abstract partial class IwSurface : IwAObject
         IwAssert.IsTrue(eSolverOperation == IwSolverOperationType.Minimize || eSolverOperation == IwSolverOperationType.Maximize);
         bool rbSolved = false;
         IwVector3d rPoint = default;
-        if (aeConts1[0] <= IwGeomContinuityType.GeomContG1)
+        if (aeConts1[0] <= IwContinuityType.GeometricContinuity1)
         {
             crCurve1.EvaluatePoint(crInterval1.Min, out rPoint);
             IwSolution rStartSolution1 = default;
@@ -488,7 +488,7 @@ public abstract partial class IwSurface : IwAObject
             }
         }
 
-        if (aeConts1[1] <= IwGeomContinuityType.GeomContG0)
+        if (aeConts1[1] <= IwContinuityType.MathContinuity0)
         {
             crCurve1.EvaluatePoint(crInterval1.Max, out rPoint);
             IwSolution rEndSolution1 = default;
@@ -502,7 +502,7 @@ public abstract partial class IwSurface : IwAObject
             }
         }
 
-        if (aeConts2[0] <= IwGeomContinuityType.GeomContG1)
+        if (aeConts2[0] <= IwContinuityType.GeometricContinuity1)
         {
             crCurve2.EvaluatePoint(crInterval2.Min, out rPoint);
             IwSolution rStartSolution2 = default;
@@ -517,7 +517,7 @@ public abstract partial class IwSurface : IwAObject
             }
         }
 
-        if (aeConts2[1] <= IwGeomContinuityType.GeomContG0)
+        if (aeConts2[1] <= IwContinuityType.MathContinuity0)
         {
             crCurve2.EvaluatePoint(crInterval2.Max, out rPoint);
             IwSolution rEndSolution2 = default;

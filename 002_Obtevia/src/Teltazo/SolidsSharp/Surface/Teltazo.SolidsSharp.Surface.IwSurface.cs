@@ -424,8 +424,8 @@ namespace Teltazo.SolidsSharp.Surface
                                 var dLeftVal = dResultParam - dPieceLength;
                                 var dRightVal = dResultParam + dPieceLength;
 
-                                pCurve.EvaluatePoint(dLeftVal, out var tvBefore);
-                                pCurve.EvaluatePoint(dRightVal, out var tvAfter);
+                                pCurve.EvaluatePoint(dLeftVal, out IwVector2d tvBefore);
+                                pCurve.EvaluatePoint(dRightVal, out IwVector2d tvAfter);
 
                                 bool bCrossesU = oPeriodicUVDomain.IsLineCrossingUPeriod(tvBefore.x, tvAfter.x);
                                 bool bCrossesV = oPeriodicUVDomain.IsLineCrossingVPeriod(tvBefore.y, tvAfter.y);
