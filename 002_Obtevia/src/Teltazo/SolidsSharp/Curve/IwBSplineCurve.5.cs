@@ -74,7 +74,7 @@ namespace Teltazo.SolidsSharp.Curve
             // parameter.
             crTrimInterval = new IwExtent1d(dTrimStart, dTrimEnd);
 
-            using (var scoper = new EditScoper(this, DeclareModification: false)) {
+            using (var scoper = new EditScoper(this)) {
                 if (NurbsCurve.Trim(crTrimInterval) != IwStatus.Success) {
                     IwAssert.Fails("IwBSplineCurve.Trim");
                 }
@@ -124,7 +124,7 @@ namespace Teltazo.SolidsSharp.Curve
             if (numStartDupePoints == 0 && numEndDupePoints == 0)
                 return;
 
-            using (var scoper = new EditScoper(this, DeclareModification: false)) {
+            using (var scoper = new EditScoper(this)) {
                 // The kept range skips numStartDupePoints at the front and numEndDupePoints at the
                 // back; weights use the same indices so points and weights stay paired.
                 var remainingIndices =

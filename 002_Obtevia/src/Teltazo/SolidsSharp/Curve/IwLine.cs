@@ -10,7 +10,7 @@ namespace Teltazo.SolidsSharp.Curve
     /// Represents infinite line geometry.
     /// </summary>
     [Serializable]
-    public class IwLine : IwAnalyticCurve
+    public partial class IwLine : IwAnalyticCurve
     {
         #region Data
 
@@ -343,7 +343,7 @@ namespace Teltazo.SolidsSharp.Curve
 
         public override void EditParameterization(IwExtent1d crNewParameterization)
         {
-            using (var oEditScoper = new IwAObject.EditScoper(this, keepPowerOfTime: false))
+            using (var oEditScoper = new IwAObject.EditScoper(this))
             {
                 var newRange = crNewParameterization.Length;
                 var newStart = crNewParameterization.Min;
@@ -466,7 +466,7 @@ namespace Teltazo.SolidsSharp.Curve
 
         public override void Trim(ref IwExtent1d crTrimInterval)
         {
-            using (var oEditScoper = new IwAObject.EditScoper(this, keepPowerOfTime: false))
+            using (var oEditScoper = new IwAObject.EditScoper(this))
             {
                 // Trimming only replaces the interval. The point, vector and scale stay fixed, so
                 // parameter values keep mapping to the same points.

@@ -10,7 +10,7 @@ namespace Teltazo.SolidsSharp.Curve
 	/// </summary>
 	/// The curve is defined by its position (i.e., plane),
 	/// focal distance, and a valid parameter interval.
-	public class IwParabola : IwPlanarCurve
+	public partial class IwParabola : IwPlanarCurve
 	{
 		private double m_dFocalDist;
 

@@ -10,7 +10,7 @@ namespace Teltazo.SolidsSharp.Curve
     /// Planar sine curve whose parameter is an angle in degrees; a parameter range of exactly 360
     /// counts as one full period.
     /// </summary>
-    public class IwSine : IwPlanarCurve
+    public partial class IwSine : IwPlanarCurve
     {
         // Members
         private double _phaseDeg;

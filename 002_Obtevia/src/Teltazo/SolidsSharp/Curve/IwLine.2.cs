@@ -1,0 +1,75 @@
+using System;
+using Teltazo.SolidsSharp.Core;
+
+namespace Teltazo.SolidsSharp.Curve
+{
+    /// <summary>
+    /// Evaluation, mirroring, end point editing and transformation of IwLine. The line is
+    /// P(t) = LinePoint + t * Scale * LineVector.
+    /// </summary>
+    public partial class IwLine
+    {
+        public override void Evaluate(double dParameter, int lNumDerivatives, bool bFromLeft, Span<IwVector3d> aPointAndDerivatives)
+        {
+            IwVector3d speed = m_vLineVector * m_dScale;
+            aPointAndDerivatives[0] = m_vLinePoint + speed * dParameter;
+            if (lNumDerivatives >= 1)
+                aPointAndDerivatives[1] = speed;
+            for (int k = 2; k <= lNumDerivatives; k++)
+                aPointAndDerivatives[k] = IwVector3d.Zero;
+        }
+
+        public override IwCurve CreateMirrorCurve(in IwAxis2Placement mirrorPlane)
+        {
+            return new IwLine(mirrorPlane.MirrorPoint(m_vLinePoint), mirrorPlane.MirrorVector(m_vLineVector),
+                NaturalInterval, m_dScale, Dimension);
+        }
+
+        /// <summary>
+        /// Makes the segment run from its other end to the new end point, with the same
+        /// parameter interval.
+        /// </summary>
+        public override bool EditEndPoint(IwVector3d newEndPoint, bool editStartPoint, double? optWeight, double tol = 1e-10)
+        {
+            IwExtent1d interval = NaturalInterval;
+            GetEnds(out IwVector3d start, out IwVector3d end);
+            if (editStartPoint)
+                start = newEndPoint;
+            else
+                end = newEndPoint;
+            IwVector3d d = end - start;
+            double length = d.Length();
+            if (length <= tol || interval.Length <= 0.0)
+                return false;
+            using var scoper = new IwAObject.EditScoper(this);
+            m_vLineVector = d / length;
+            m_dScale = length / interval.Length;
+            m_vLinePoint = start - m_vLineVector * (m_dScale * interval.Min);
+            return true;
+        }
+
+        /// <summary>
+        /// Scales the line (in its own coordinates) by the optional scale, then moves it by the
+        /// placement; the parameter interval is kept.
+        /// </summary>
+        public override void Transform(IwAxis2Placement crRotateNMove, IwVector3d? cpOptScale)
+        {
+            IwVector3d point = m_vLinePoint;
+            IwVector3d speed = m_vLineVector * m_dScale;
+            if (cpOptScale.HasValue)
+            {
+                point = point.Multiply(cpOptScale.Value);
+                speed = speed.Multiply(cpOptScale.Value);
+            }
+            point = crRotateNMove.TransformPoint(point);
+            speed = crRotateNMove.TransformVector(speed);
+            double length = speed.Length();
+            if (length <= 0.0)
+                return;
+            using var scoper = new IwAObject.EditScoper(this);
+            m_vLinePoint = point;
+            m_vLineVector = speed / length;
+            m_dScale = length;
+        }
+    }
+}
