@@ -1,7 +1,6 @@
 namespace Obtevia
 {
     using Obtevia.MeshModel;
-    using Obtevia.Storage;
     using Obtevia.SystemNumericsExtensions;
     using Obtevia.Telemetry;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Numerics;
 using System.Threading.Tasks;
 using Obtevia.MeshModel;
-using Obtevia.Tessellation;
 using Obtevia.Utils;
 using Obtevia.SystemNumericsExtensions;
 

@@ -15,10 +15,8 @@ public static partial class Procs
     /// Input for boolean procedures: two part sets keyed by "Blanks" and "Tools"; the keys are the
     /// names listed in ParameterTypes.
     /// </summary>
-    public class BooleanInput : ProcedureInput
+    public partial class BooleanInput : ProcedureInput
     {
-        public const string BlanksName = "Blanks";
-        public const string ToolsName = "Tools";
         public Parts Blanks { get => GetObject<Parts>(BlanksName); set => Set(BlanksName, value); }
         public Parts Tools { get => GetObject<Parts>(ToolsName); set => Set(ToolsName, value); }
         public override IReadOnlyList<(string, Type)> ParameterTypes { get => new List<(string, Type)> { (BlanksName, typeof(Parts)), (ToolsName, typeof(Parts)) }; }

@@ -1,7 +1,7 @@
 using Teltazo.SolidsSharp.Core;
 using Obtevia.CalculationBasis;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.Procedures;
 using Obtevia.Utils;
 using System;

@@ -1,8 +1,6 @@
 using Teltazo.SolidsSharp.Core;
 using Obtevia.CalculationBasis;
-using Obtevia.Element;
 using Obtevia.GeometryOperations;
-using Obtevia.IO;
 using Obtevia.MicroIfc;
 using Obtevia.Procedures;
 using OblaVio.BrepAnalysis;
@@ -12,7 +10,6 @@ using OblaVio.QColor;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Set;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 

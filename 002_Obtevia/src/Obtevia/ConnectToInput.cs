@@ -1,14 +1,10 @@
 using Teltazo.SolidsSharp.Core;
 using Obtevia.CalculationBasis;
-using Obtevia.Element;
 using Obtevia.MicroIfc;
 using Obtevia.Procedures;
-using Obtevia.UserInterface;
-using Obtevia.WallLayer;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Set;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 

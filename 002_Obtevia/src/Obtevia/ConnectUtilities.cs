@@ -1,5 +1,4 @@
 using Obtevia.CalculationBasis;
-using Obtevia.Element;
 using Obtevia.MicroIfc;
 using System;
 using System.Collections.Generic;

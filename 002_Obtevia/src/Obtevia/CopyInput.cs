@@ -1,13 +1,11 @@
 using Teltazo.SolidsSharp.Core;
 using Obtevia.CalculationBasis;
-using Obtevia.GwanDominion;
 using Obtevia.MicroIfc;
 using Obtevia.Procedures;
 using OblaVio.Transformations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Set;
 using System.Threading.Tasks;
 
 namespace Obtevia

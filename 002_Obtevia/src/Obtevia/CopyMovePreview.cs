@@ -4,8 +4,8 @@ using System.Linq;
 using System;
 using Obtevia.CalculationBasis;
 using Obtevia.Procedures;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
 
 namespace Obtevia
 {

@@ -3,7 +3,6 @@ using Obtevia.Procedures;
 using OblaVio.Transformations;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using QLib;
 using System;
 
 namespace Obtevia

@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using Obtevia.CalculationBasis;
 using System;
 using System.Threading.Tasks;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using System.Linq;
 using Obtevia.Procedures;
-using Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
 
 namespace Obtevia
 {

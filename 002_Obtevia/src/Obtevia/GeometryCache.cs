@@ -6,13 +6,9 @@ using System.Threading.Tasks;
 using Teltazo.SolidsSharp.Curve;
 using Obtevia.CalculationBasis;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.RelationTable;
-using Obtevia.Qto;
-using Obtevia.ObteviaFormat;
-using OblaVio.Curve;
+using static Obtevia.MicroIfc.RelationTable;
 using static Obtevia.GeometryOperations.AxesInfosCalc;
 using static Obtevia.MicroIfc.RelationTable.RelationTableModifications;
-using static OblaVio.Curve.IwCurveCurveOperations;
 
 namespace Obtevia;
 

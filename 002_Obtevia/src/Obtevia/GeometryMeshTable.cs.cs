@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Obtevia.SystemNumericsExtensions;
 using Obtevia.MeshModel;
-using Obtevia.Tessellation;
 using Obtevia.Utils;
 using OblaVio.BrepVariants;
 

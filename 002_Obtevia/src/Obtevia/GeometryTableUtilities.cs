@@ -2,12 +2,9 @@ using System.Collections.Generic;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Obtevia.Graphics.Data;
-using ObteviaExporter;
 using OblaVio;
 using OblaVio.BrepVariants;
 using OblaVio.CurveAnalysis;
-using OblaVio.Bindings.Internals;
 using System.Linq;
 using System.Threading.Tasks;
 

@@ -1,5 +1,4 @@
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.ProductTable;
 using Obtevia.Units;
 using Obtevia.ProductPredicates;
 using System;
@@ -7,12 +6,9 @@ using Newtonsoft.Json.Linq;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.TableQueryEvaluation;
-using Obtevia.TableQueries;
+using static Obtevia.MicroIfc.PropertyTable;
 using Newtonsoft.Json;
 using Obtevia.CalculationBasis;
-using Obtevia.VisualizationDataServices;
 using System.Collections.Concurrent;
 
 namespace Obtevia

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.Parse;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.Geometry;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace Obtevia
 {

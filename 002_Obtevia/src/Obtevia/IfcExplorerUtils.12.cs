@@ -5,11 +5,10 @@ using System.Threading.Tasks;
 using Obtevia.CalculationBasis;
 using Obtevia.Library;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.ProductPredicates;
-using Obtevia.SchemaExtensions;
 
 #pragma warning disable CS0162 // Unreachable code detected
 

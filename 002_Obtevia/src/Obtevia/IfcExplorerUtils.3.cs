@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.ProductPredicates;
 using Obtevia.Units;
 

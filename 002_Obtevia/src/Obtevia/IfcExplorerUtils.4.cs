@@ -1,12 +1,10 @@
 using Newtonsoft.Json;
 using Obtevia.CalculationBasis;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.Attribute;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.GroupTable;
-using Obtevia.MicroIfc.MaterialTable;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.Library.MaterialTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.ProductPredicates;
 using Obtevia.Units;
 using System;

@@ -1,22 +1,16 @@
 using Obtevia.CalculationBasis;
-using Obtevia.CalculationBasis.MeasureData;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.Cobie;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.GeometryTable;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.PSet;
-using Obtevia.MicroIfc.Regeneration;
-using Obtevia.MicroIfc.RelationTable;
-using Obtevia.MicroIfc.SIUnitBodies;
-using Obtevia.MicroIfc.Validation;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.GeometryTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Unit = Obtevia.MicroIfc.SIUnitBodies.Unit;
+using Unit = Obtevia.Units.Unit;
 
 namespace Obtevia;
 

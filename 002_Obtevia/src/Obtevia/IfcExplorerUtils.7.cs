@@ -6,9 +6,9 @@ using System.Threading.Tasks;
 using Obtevia.ProductPredicates;
 using Obtevia.CalculationBasis;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.RelationTable;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace Obtevia
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace Obtevia
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Obtevia.CalculationBasis;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace Obtevia
 {

@@ -1,7 +1,7 @@
 using Obtevia.CalculationBasis;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Obtevia.MicroIfc.RelationTable;
-using Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
 using System.Threading.Tasks;
 using Obtevia.MicroIfc;
 using OblaVio;

@@ -1,8 +1,7 @@
 using Obtevia.CalculationBasis;
 using Obtevia.MeshModel;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.RelationTable;
-using Obtevia.MicroIfc.RepresentationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.SystemNumericsExtensions;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,10 +4,9 @@ using System.Collections.Generic;
 using Obtevia.Library;
 using System.Linq;
 using System.Numerics;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.RelationTable;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.Structures;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;
 using Obtevia.MeshModel;
 

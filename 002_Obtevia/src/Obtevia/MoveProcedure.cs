@@ -1,5 +1,5 @@
 using Obtevia.CalculationBasis;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using OblaVio.Transformations;
 using System;
 using System.Collections.Generic;

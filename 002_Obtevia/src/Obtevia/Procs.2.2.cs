@@ -1,6 +1,5 @@
 using Obtevia.CalculationBasis;
 using Obtevia.MicroIfc;
-using Obtevia.Properties;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using Obtevia.CalculationBasis;
 using Obtevia.MicroIfc;
 using Obtevia.Procedures;
-using Obtevia.Properties;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,19 +1,14 @@
-using Parametric;
 using Obtevia.CalculationBasis;
 using Obtevia.Procedures;
 using OblaVio.BrepVariants;
-using OblaVio.HDGE;
-using OblaVio.HDGE.HalfEdgeGeometries;
 using OblaVio.LocalOperations;
-using OblaVio.Systems.Algebra;
 using OblaVio.Transformations;
-using SolidThinking.CanonicalObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
 using System.Threading.Tasks;
-using static OblaVio.BrepVariants.Solids.Brep;
+using static OblaVio.BrepVariants.Brep;
 
 #nullable enable
 

@@ -1,9 +1,9 @@
 using Obtevia.CalculationBasis;
-using Obtevia.Library.MaterialTable;
+using static Obtevia.Library.MaterialTable;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.GeometryTable;
-using Obtevia.ModelAccess;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.GeometryTable;
+using static Obtevia.ModelAccess;
 using OblaVio.Transformations;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Surface;
 using Obtevia.CalculationBasis;
@@ -5,7 +8,6 @@ using Obtevia.GeometryOperations;
 using Obtevia.MicroIfc;
 using OblaVio.Booleans;
 using OblaVio.BrepVariants;
-using OblaVio.Serialization;
 using OblaVio.SurfaceExtensions;
 using OblaVio.Transformations;
 

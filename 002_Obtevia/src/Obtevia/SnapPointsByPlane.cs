@@ -1,8 +1,6 @@
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Topology.Enumerations;
 using Obtevia.MicroIfc;
 using OblaVio.BrepAnalysis;
-using OblaVio.BrepGeometry;
 using OblaVio.BrepVariants;
 using OblaVio.Transformations;
 using System;

@@ -5,7 +5,6 @@ using Teltazo.SolidsSharp.Surface;
 using Newtonsoft.Json.Linq;
 using OblaVio.BrepTranslation;
 using OblaVio.BrepVariants;
-using OblaVio.Core;
 using OblaVio.ReadWrite;
 
 namespace Obtevia

@@ -4,16 +4,9 @@ using System.Linq;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Brep;
 using Newtonsoft.Json.Linq;
-using OblaVio.BrepBuoC;
-using OblaVio.BrepBuoC.set_operations;
 using OblaVio.BrepCompare;
 using OblaVio.BrepTranslation;
 using OblaVio.BrepVariants;
-using OblaVio.BrepVariants.Utils;
-using OblaVio.BrepVariants.Convex;
-using OblaVio.BrepVariants.Triple;
-using OblaVio.BrepVariants.Twin;
-using OblaVio.Exceptions;
 
 
 namespace Obtevia

@@ -1,8 +1,8 @@
 using Teltazo.SolidsSharp.Core;
 using Obtevia;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using OblaVio;
 using OblaVio.BrepVariants;
 using OblaVio.Transformations;

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using Obtevia.MicroIfc;
 
 namespace Obtevia;

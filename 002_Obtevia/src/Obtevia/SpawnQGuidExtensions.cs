@@ -1,5 +1,5 @@
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
 using System;
 
 namespace Obtevia

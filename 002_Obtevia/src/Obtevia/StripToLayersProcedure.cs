@@ -1,15 +1,13 @@
 using Obtevia.CalculationBasis;
-using Obtevia.GlobalScoping;
 using Obtevia.Library;
-using Obtevia.Library.MaterialTable;
-using Obtevia.MicroIfc.DeclarationTable;
-using OblaVio.BrepRelations.Structs;
+using static Obtevia.Library.MaterialTable;
+using static Obtevia.MicroIfc.DeclarationTable;
 using Obtevia.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.Procedures;
 
 namespace Obtevia

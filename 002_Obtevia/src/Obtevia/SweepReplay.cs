@@ -2,7 +2,6 @@ using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Surface;
 using Newtonsoft.Json.Linq;
-using OblaVio.Core;
 using System.Collections.Generic;
 using System.Linq;
 

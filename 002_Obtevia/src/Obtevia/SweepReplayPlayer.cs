@@ -1,15 +1,8 @@
 using Teltazo.SolidsSharp.Core;
 using Newtonsoft.Json.Linq;
-using OblaVio.BrepBuoC;
-using OblaVio.BrepBuoC.set_operations;
 using OblaVio.BrepCompare;
 using OblaVio.BrepTranslation;
 using OblaVio.BrepVariants;
-using OblaVio.BrepVariants.Utils;
-using OblaVio.BrepVariants.Convex;
-using OblaVio.BrepVariants.Triple;
-using OblaVio.BrepVariants.Twin;
-using OblaVio.Exceptions;
 using OblaVio.Profiles;
 using System;
 

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using OblaVio.MathUtilities;
 using OblaVio.BrepVariants;
 using OblaVio.Transformations;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using Teltazo.SolidsSharp.Info;
-using Teltazo.SolidsSharp.Presentations;
 using OblaVio.Transformations;
 // ReSharper disable MethodNameNotMeaningful
 // ReSharper disable IdentifierTypo

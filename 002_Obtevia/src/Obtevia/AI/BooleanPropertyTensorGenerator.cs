@@ -1,6 +1,6 @@
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.MicroIfc;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Obtevia.SystemNumericsExtensions;

@@ -1,4 +1,4 @@
-using Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
 using Obtevia.SystemNumericsExtensions;
 using System.Threading.Tasks;
 

@@ -1,5 +1,5 @@
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.SystemNumericsExtensions;
 using Newtonsoft.Json;
 using System.Collections;

@@ -1,7 +1,6 @@
 using Obtevia.MicroIfc;
 using Newtonsoft.Json;
 using OblaVio.BrepVariants;
-using SolidsSharp_AcisInterop;
 using System;
 using System.Collections;
 using System.Collections.Concurrent;

@@ -1,4 +1,3 @@
-using Micropoly.Interfaces.MeshBuilding.Delaunay;
 using Obtevia.Utils.LongArithmetic;
 using OblaVio.BrepVariants;
 using System;

@@ -4,7 +4,6 @@ using Teltazo.SolidsSharp.Core;
 using Obtevia.Utils.LongArithmetic;
 using OblaVio;
 using OblaVio.MathUtilities;
-using OblaVio.SpatialIndexing;
 
 namespace Obtevia.CDT
 {

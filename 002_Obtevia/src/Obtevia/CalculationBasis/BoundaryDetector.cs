@@ -12,8 +12,8 @@ using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Obtevia.Utils;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using System.Threading.Tasks;
 
 namespace Obtevia.CalculationBasis

@@ -3,10 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using GeometryTable;
+using static Obtevia.GeometryTable;
 using Teltazo.SolidsSharp.Core;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.Shapes.Rep3DAlgebra;
+using static Obtevia.MicroIfc.DeclarationTable;
 using OblaVio.BrepVariants;
 using static Obtevia.CalculationBasis.CalculationUtilities;
 using ObjectId = Obtevia.MicroIfc.ObjectId;

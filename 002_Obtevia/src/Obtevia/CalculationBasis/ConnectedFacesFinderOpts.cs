@@ -1,7 +1,4 @@
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.Quantities;
-using Obtevia.MicroIfc.ViewSvg;
-using Obtevia.Numerics;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 

@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Teltazo.SolidsSharp.Core;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using OblaVio.BoundingBoxes;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;
 using OblaVio.MathUtilities;
 using OblaVio.Transformations;
-using Tasks_Obtevia;
 
 namespace Obtevia.CalculationBasis
 {

@@ -5,8 +5,6 @@ using OblaVio;
 using OblaVio.BoundingBoxes;
 using OblaVio.BrepVariants;
 using OblaVio.MathUtilities;
-using OblaVio.Primitives;
-using OblaVio.ToleranceSettings;
 using OblaVio.Transformations;
 using System;
 using System.Collections.Generic;

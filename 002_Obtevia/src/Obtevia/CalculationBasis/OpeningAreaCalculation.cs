@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Teltazo.SolidsSharp.Core;
 using Obtevia.GeometryOperations;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using OblaVio.BoundingBoxes;
 using OblaVio.BrepVariants;
 using OblaVio.MathUtilities;

@@ -1,7 +1,7 @@
 namespace Obtevia.CalculationBasis
 {
-    using Obtevia.MicroIfc.DeclarationTable;
-    using Obtevia.MicroIfc.RelationTable;
+    using static Obtevia.MicroIfc.DeclarationTable;
+    using static Obtevia.MicroIfc.RelationTable;
     using Obtevia.MicroIfc;
     using System.Collections.Generic;
     using System.Linq;

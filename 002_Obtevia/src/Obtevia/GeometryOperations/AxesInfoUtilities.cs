@@ -3,7 +3,6 @@ using Teltazo.SolidsSharp.Curve;
 using Obtevia.Utils;
 using OblaVio.BrepVariants;
 using OblaVio.MathUtilities;
-using OblaVio.SolidsSharpCoreExtensions;
 using OblaVio.Transformations;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Teltazo.SolidsSharp.Surface;
 using OblaVio.BrepAnalysis;
-using OblaVio.BrepValidation.Brep;
 using OblaVio.BrepVariants;
 using OblaVio.SurfaceExtensions;
 using OblaVio.Transformations;

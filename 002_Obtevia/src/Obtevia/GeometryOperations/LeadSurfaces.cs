@@ -11,7 +11,6 @@ using Teltazo.SolidsSharp.Surface;
 using OblaVio;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;
-using OblaVio.GeometryOperations;
 using OblaVio.MathUtilities;
 using OblaVio.SurfaceAnalysis;
 using OblaVio.SurfOfExtrusionUnifier;

@@ -1,9 +1,7 @@
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.Geometry;
 using Teltazo.SolidsSharp.Surface;
 using Newtonsoft.Json;
-using SolidsSharp_AcisInterop.BrepVariants;
 using OblaVio.BrepVariants;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Parameters;
 using OblaVio.BrepVariants;
 using OblaVio;
 using OblaVio.Transformations;

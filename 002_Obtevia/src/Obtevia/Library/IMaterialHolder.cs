@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using static Obtevia.Library.KeyTypeLibrary;
 
 namespace Obtevia.Library
 {

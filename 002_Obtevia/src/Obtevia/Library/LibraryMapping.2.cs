@@ -6,8 +6,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Obtevia.MeshModel;
 using Obtevia.Utils;
-using Obtevia.Utils.Extensions;
-using Obtevia.Versadate;
 
 
 #nullable disable

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Obtevia.Utils;
-using Obtevia.Utils.Extensions;
 
 namespace Obtevia.Library
 {

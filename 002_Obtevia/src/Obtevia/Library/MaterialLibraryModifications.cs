@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Obtevia.MeshModel;
-using Obtevia.ObteviaLib;
 using Obtevia.Utils;
-using Obtevia.Versadate;
 
 #nullable disable
 namespace Obtevia.Library

@@ -1,13 +1,9 @@
 using Obtevia.MicroIfc;
-using Obtevia.Planning;
 using Obtevia.ProductPredicates;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Obtevia.Cde;
-using Obtevia.Data;
-using Obtevia.Translation.Dto;
 using Obtevia.Utils;
 
 namespace Obtevia.Library

@@ -1,5 +1,4 @@
 using System.IO;
-using Obtevia.Planning;
 
 namespace Obtevia.Library
 {

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
-using ObteviaUtils;
 
 namespace Obtevia.Library
 {

@@ -1,5 +1,4 @@
 using Obtevia.MicroIfc;
-using Obtevia.Translation.Dto;
 using Obtevia.Utils;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using Obtevia.ProductPredicates;
 using Obtevia.MicroIfc;
-using Obtevia.Translation.Dto;
 using Obtevia.Units;
 using Obtevia.Utils;
 using System;
@@ -9,7 +8,6 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
-using Obtevia.Data;
 
 namespace Obtevia.Library
 {

@@ -1,3 +1,4 @@
+using System;
 using Obtevia.SystemNumericsExtensions;
 using System.Runtime.CompilerServices;
 

@@ -2,9 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using System.Threading.Tasks;
-using Material = OblaVio.Rendering.Material;
-using MeshValue = OblaVio.Rendering.MeshValue;
-using MaterialMeshValue = OblaVio.Rendering.MaterialMeshValue;
 
 namespace Obtevia.MeshModel
 {

@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Numerics;
 using System.Threading.Tasks;
-using static Obtevia.MeshModel.Material;
 
 namespace Obtevia.MeshModel
 {

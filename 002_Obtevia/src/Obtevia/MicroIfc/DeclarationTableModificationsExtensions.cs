@@ -1,5 +1,4 @@
 using System;
-using Obtevia.Translation.Dto;
 
 namespace Obtevia.MicroIfc
 {

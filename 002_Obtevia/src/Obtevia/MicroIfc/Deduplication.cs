@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Obtevia.Serialization;
 using System.Runtime.CompilerServices;
 using Obtevia.Units;
 

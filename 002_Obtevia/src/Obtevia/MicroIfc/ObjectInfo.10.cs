@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using static Obtevia.MicroIfc.DeclarationTable;
-using static Obtevia.MicroIfc.PropertyDefInfo;
 
 namespace Obtevia.MicroIfc {
     public static partial class ObjectInfo {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
 
 namespace Obtevia.MicroIfc
 {

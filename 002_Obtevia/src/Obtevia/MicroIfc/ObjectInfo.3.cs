@@ -7,7 +7,7 @@ namespace Obtevia.MicroIfc
     /// only type kinds appear as case labels, so it can't be used to go from an element back to its
     /// type.
     /// </summary>
-    public static class ObjectInfo
+    public static partial class ObjectInfo
     {
         /// <summary>
         /// Any value not listed below falls through to Null and no exception is thrown. That

@@ -1,4 +1,3 @@
-using Obtevia.MicroIfc.IO;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 

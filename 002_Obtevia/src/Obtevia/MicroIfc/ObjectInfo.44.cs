@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Obtevia.MicroIfc.Concepts;
 using static Obtevia.MicroIfc.DeclarationTable;
 
 namespace Obtevia.MicroIfc

@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 
-using IfcObjectDefinitionEnum = Obtevia.MicroIfc.Schema.Ifc4.IfcObjectDefinitionEnum;
+using IfcObjectDefinitionEnum = Obtevia.MicroIfc.IfcObjectDefinitionEnum;
 
 namespace Obtevia.MicroIfc;
 

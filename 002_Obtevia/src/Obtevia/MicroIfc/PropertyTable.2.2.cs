@@ -1,7 +1,6 @@
 using System.IO;
 using System.Collections.Generic;
 using System.Collections;
-using Obtevia.Serialization;
 using System;
 using Obtevia.Units;
 

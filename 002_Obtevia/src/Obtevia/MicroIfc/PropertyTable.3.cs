@@ -156,7 +156,7 @@ namespace Obtevia.MicroIfc
         }
 
 
-        static class DiffTools<T> where T : struct, IEquatable<T>
+        static partial class DiffTools<T> where T : struct, IEquatable<T>
         {
             #region Difference
             /// <summary>

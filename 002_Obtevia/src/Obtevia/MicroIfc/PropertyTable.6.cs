@@ -331,13 +331,6 @@ namespace Obtevia.MicroIfc
 			public CompoundPlaneAngleProperty Deserialize(BinaryReader reader) => ReadFrom(reader);
 		}
 
-		public readonly partial struct StringProperty : ISelectProperty, IEquatable<StringProperty>
-		{
-			public readonly DefinedTypeEnum DefinedType;
-			public readonly string Value;
-			public static readonly StringProperty NoValue;
-			public bool HasValue => DefinedType != DefinedTypeEnum.Null;
-		}
 
 		public readonly struct IntegerProperty : ISelectProperty, IEquatable<IntegerProperty>
 		{

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace Obtevia.MicroIfc {
 	public static class PropertyTableModificationsExtensions

@@ -1,10 +1,10 @@
 using Teltazo.SolidsSharp.Core;
 using Obtevia.CalculationBasis;
-using Obtevia.CalculationBasis.BoundingElementsFinder;
+using static Obtevia.CalculationBasis.BoundingElementsFinder;
 using Obtevia.GeometryOperations;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using OblaVio.BoundingBoxes;
 using OblaVio.BrepVariants;
 using OblaVio.Transformations;

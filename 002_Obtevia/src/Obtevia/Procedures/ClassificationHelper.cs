@@ -1,8 +1,8 @@
 using Obtevia.CalculationBasis;
 using Obtevia.Library;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

@@ -1,18 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Reporting;
 using Teltazo.SolidsSharp.Surface;
 using Obtevia.CalculationBasis;
 using Obtevia.GeometryOperations;
-using Obtevia.MicroIfc.DeclarationTable;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
-using Obtevia.Procedures.RuleSupport;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using OblaVio.BrepVariants;
 using OblaVio.Creation;
 using OblaVio.LocalOperations;
 using OblaVio.MathUtilities;
 using OblaVio.Transformations;
-using static Obtevia.MicroIfc.GeometryTable;
+using static Obtevia.GeometryTable;
 
 namespace Obtevia.Procedures
 {

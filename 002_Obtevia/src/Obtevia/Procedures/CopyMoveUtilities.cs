@@ -1,6 +1,6 @@
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.RelationTable;
-using Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Obtevia.CalculationBasis;
-using GeometryTable;
+using static Obtevia.GeometryTable;
 using OblaVio.BrepVariants;
 using OblaVio.Transformations;
-using Obtevia.MicroIfc.PropertyTable;
-using Obtevia.MicroIfc.RelationTable;
-using Obtevia.ClassificationAPI;
+using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.Utils;
 
 namespace Obtevia.Procedures

@@ -8,7 +8,7 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Obtevia.CalculationBasis;
 using Obtevia.Utils;
-using ObjectPool = Obtevia.Utils.ObjectPool;
+using ObjectPool = Obtevia.ObjectPool;
 
 namespace Obtevia.Procedures;
 

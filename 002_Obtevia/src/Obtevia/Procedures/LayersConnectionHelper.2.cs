@@ -6,16 +6,12 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Surface;
 using Obtevia.CalculationBasis;
 using Obtevia.GeometryOperations;
-using Obtevia.GeometryOperations.Interfaces;
-using Obtevia.GeometryOperations.MaterialBasedLeadSurfaces;
 using Obtevia.Library;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;
-using OblaVio.BrepVariants.BrepFunctions;
 using OblaVio.MathUtilities;
 using OblaVio.PointHits;
 using OblaVio.SurfaceAnalysis;
-using OblaVio.SurfaceVariants;
 using OblaVio.Transformations;
 
 #pragma warning disable CS0618
@@ -24,7 +20,7 @@ namespace Obtevia.Procedures
 {
     public sealed partial class LayersConnectionHelper
     {
-        private sealed partial class ConnectionAnalyzer
+        internal sealed partial class ConnectionAnalyzer
         {
             /// <summary>
             /// Wraps a product's lead surfaces and breps. Any lead-surface error is passed through

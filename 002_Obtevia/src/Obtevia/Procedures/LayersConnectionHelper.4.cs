@@ -1,8 +1,7 @@
 using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Core.Gfx;
+using static Teltazo.SolidsSharp.Core.Gfx;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.PointCloud;
 using Teltazo.SolidsSharp.Surface;
 using Obtevia.CalculationBasis;
 using Obtevia.GeometryOperations;
@@ -12,8 +11,6 @@ using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;
 using OblaVio.Booleans;
 using OblaVio.MathUtilities;
-using OblaVio.Surfaces;
-using OblaVio.Tolerance;
 using OblaVio.Transformations;
 using System;
 using System.Collections.Generic;

@@ -1,23 +1,16 @@
-using GeometryTable;
+using static Obtevia.GeometryTable;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Surface;
 using Newtonsoft.Json;
 using Obtevia.CalculationBasis;
 using Obtevia.Library;
-using Obtevia.Library.AnsiEdm;
-using Obtevia.Library.BinaryFields;
-using Obtevia.Library.Datasystems;
-using Obtevia.Log.Obtevia;
-using Obtevia.Options;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;
 using OblaVio.SurfaceAnalysis;
 using OblaVio.Transformations;
 using System.Collections.Generic;
 using static Obtevia.Procedures.LayersConnectionHelper;
-using static OblaVio.BrepAnalysis.AnalyseDistance;
-using static OblaVio.BrepOperations.BooleanOperations;
-using static OblaVio.BrepOperations.TweakBrep;
+using static OblaVio.Booleans.BooleanOperations;
 
 namespace Obtevia.Procedures
 {

@@ -12,7 +12,6 @@ using OblaVio.BrepVariants;
 using OblaVio.MathUtilities;
 using OblaVio.QColor;
 using OblaVio.SurfaceAnalysis;
-using OblaVio.SurfaceShapes;
 using OblaVio.Transformations;
 
 namespace Obtevia.Procedures

@@ -1,12 +1,8 @@
-using GeometryTable;
+using static Obtevia.GeometryTable;
 using Teltazo.SolidsSharp.Core;
 using Obtevia.CalculationBasis;
 using Obtevia.Library;
-using Obtevia.Library.AnsiEdm;
-using Obtevia.Log.Obtevia;
-using Obtevia.Options;
 using OblaVio.BrepAnalysis;
-using OblaVio.BrepOperations;
 using OblaVio.BrepVariants;
 using OblaVio.SurfaceAnalysis;
 using OblaVio.Transformations;

@@ -3,34 +3,18 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Teltazo.SolidsSharp.Base;
-using Teltazo.SolidsSharp.Base.SolidOperations;
 using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.IwBase;
-using Teltazo.SolidsSharp.Line;
-using Teltazo.SolidsSharp.Meshing;
-using Teltazo.SolidsSharp.NurbSurface;
-using Teltazo.SolidsSharp.Point;
 using Teltazo.SolidsSharp.Polygon;
-using Teltazo.SolidsSharp.RevolvedSurface;
-using Teltazo.SolidsSharp.ScanConversion;
-using Teltazo.SolidsSharp.Scope;
-using Teltazo.SolidsSharp.Shape;
-using Teltazo.SolidsSharp.Sketcher;
 using Teltazo.SolidsSharp.Surface;
-using Teltazo.SolidsSharp.SweepPath;
 using Obtevia.CalculationBasis;
 using Obtevia.GeometryOperations;
-using Obtevia.Primitives;
 using Obtevia.Utils;
 using OblaVio.Booleans;
 using OblaVio.BrepVariants;
 using OblaVio.SurfaceAnalysis;
-using SolidSharp;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.RelationTable;
-using Obtevia.MicroIfc.RelationsOccurrences;
+using static Obtevia.MicroIfc.RelationTable;
 using Std = Obtevia.Utils.Std;
 
 namespace Obtevia.Procedures 
@@ -533,7 +517,7 @@ namespace Obtevia.Procedures
             }
         }
 
-        private sealed partial class ConnectionAnalyzer
+        internal sealed partial class ConnectionAnalyzer
         {
             private readonly Model _modelContext;
             private readonly bool _useReversedSide;

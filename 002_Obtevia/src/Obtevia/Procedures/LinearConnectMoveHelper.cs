@@ -1,16 +1,9 @@
 using Obtevia.GeometryOperations;
 using OblaVio.BrepVariants;
-using OblaVio.CoordinateSystems;
-using OblaVio.MakeBrep;
-using OblaVio.Operations.Data;
-using OblaVio.ObteviaFlight;
-using OblaVio.ObteviaFlight.NatureOfShape;
 using OblaVio.SurfaceAnalysis;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.Elements;
 using Teltazo.SolidsSharp.Surface;
-using Teltazo.SolidsSharp.Tolerance;
 using Obtevia;
 using Obtevia.CalculationBasis;
 using Obtevia.MeshModel;
@@ -20,7 +13,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
 using System.Threading.Tasks;
-using static Obtevia.Base.ModelMaster;
+using static Obtevia.ModelMaster;
 
 namespace Obtevia.Procedures
 {

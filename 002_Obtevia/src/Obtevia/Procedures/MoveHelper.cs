@@ -1,13 +1,7 @@
 using Obtevia.CalculationBasis;
-using Obtevia.Conversion;
-using Obtevia.GeometryGeneration;
+using static Obtevia.Conversion;
 using Obtevia.GeometryOperations;
-using Obtevia.GeometryOperations.Preparations;
-using Obtevia.GeometryOperations.Preparations.HostUpdate;
-using Obtevia.GeometryOperations.Projections;
 using Obtevia.Utils;
-using ObteviaLib;
-using ObteviaLib.MetaData;
 using OblaVio.Transformations;
 using System;
 using System.Collections.Generic;

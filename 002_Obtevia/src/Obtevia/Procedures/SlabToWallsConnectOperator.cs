@@ -7,7 +7,7 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Surface;
 using Obtevia.CalculationBasis;
 using Obtevia.GeometryOperations;
-using Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.Utils;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepTranslation;

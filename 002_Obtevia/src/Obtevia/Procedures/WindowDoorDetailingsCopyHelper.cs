@@ -2,7 +2,7 @@ using Teltazo.SolidsSharp.Core;
 using Newtonsoft.Json.Linq;
 using Obtevia.CalculationBasis;
 using Obtevia.MicroIfc;
-using Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.DeclarationTable;
 using Obtevia.Procedures.Resize;
 using OblaVio;
 using OblaVio.BrepVariants;

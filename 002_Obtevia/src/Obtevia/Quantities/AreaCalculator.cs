@@ -3,13 +3,11 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
 using Newtonsoft.Json.Linq;
-using Obtevia.Calculator;
 using Obtevia.CalculationBasis;
 using Obtevia.FloodFill;
 using Obtevia.Graph;
 using Obtevia.GeometryOperations;
-using Obtevia.MicroIfc.RelationTable;
-using Obtevia.MicroIfc.RepresentationTable;
+using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.MeshModel;
 using Obtevia.Units;
 using Obtevia.Utils;
@@ -29,7 +27,6 @@ using OblaVio.SurfaceAnalysis;
 using OblaVio.SurfaceExtensions;
 using OblaVio.Transformations;
 using OblaVio.Graph;
-using OblaVio.Surfaces;
 
 namespace Obtevia.Quantities
 {

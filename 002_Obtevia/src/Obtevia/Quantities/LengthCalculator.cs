@@ -4,7 +4,6 @@ using Newtonsoft.Json.Linq;
 using Obtevia.CalculationBasis;
 using Obtevia.GeometryOperations;
 using Obtevia.MeshModel;
-using Obtevia.MeshOperations;
 using Obtevia.Units;
 using OblaVio;
 using OblaVio.BrepVariants;

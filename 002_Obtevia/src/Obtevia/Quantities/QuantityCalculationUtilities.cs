@@ -1,6 +1,6 @@
 using Obtevia.CalculationBasis;
 using Obtevia.Library;
-using Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Quantities;
 using Obtevia.Units;
 using System;

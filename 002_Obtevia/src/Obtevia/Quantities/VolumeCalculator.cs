@@ -4,7 +4,6 @@ using Obtevia.CalculationBasis;
 using Obtevia.GeometryOperations;
 using Obtevia.MeshModel;
 using OblaVio.BrepAnalysis;
-using OblaVio.BrepPrimitives;
 using OblaVio.BrepVariants;
 using OblaVio.MathUtilities;
 using OblaVio.Transformations;
@@ -15,9 +14,7 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using static Obtevia.GeometryOperations.LeadSurfaceUtilities;
-using static OblaVio.MathUtilities.DoubleExtension;
 using static OblaVio.QColor.ColorExtensions;
-using static OblaVio.UnitConversion.UnitConversions;
 
 namespace Obtevia.Quantities
 {

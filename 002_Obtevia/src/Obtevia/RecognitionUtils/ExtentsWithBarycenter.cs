@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using GeometryTable;
+using static Obtevia.GeometryTable;
 using Teltazo.SolidsSharp.Core;
 using Obtevia.GeometryOperations;
 using OblaVio.BrepVariants;

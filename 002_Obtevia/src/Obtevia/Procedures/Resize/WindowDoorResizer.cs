@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using GeometryTable;
+using static Obtevia.GeometryTable;
 using Teltazo.SolidsSharp.Core;
 using Obtevia.CalculationBasis;
 using OblaVio.BrepVariants;
