@@ -15,7 +15,7 @@ namespace OblaVio.BrepTranslation {
             // An edge with no end point is a single point, so it has nothing to sample and returns
             // an empty sequence.
             if (!edgeUse.Edge.EndPoint.HasValue) return Enumerable.Empty<IwVector3d>();
-            return SampleCurve(
+            return CurveAnalysis.CurveAnalysis.SampleCurve(
                 edgeUse.Edge.Curve,
                 edgeUse.Edge.StartPoint,
                 edgeUse.Edge.EndPoint.Value,
@@ -29,7 +29,7 @@ namespace OblaVio.BrepTranslation {
             
             var curve = edgeUse.Edge.Curve;
             
-            var interval = GetCurveInterval(
+            var interval = CurveAnalysis.CurveAnalysis.GetCurveInterval(
                 curve,
                 edgeUse.Edge.StartPoint, 
                 edgeUse.Edge.EndPoint.Value,
@@ -39,7 +39,7 @@ namespace OblaVio.BrepTranslation {
             
             if (!interval.HasValue) return Enumerable.Empty<(IwVector3d point, IwVector3d tangent)>();
             
-            return SampleCurveParams(
+            return CurveAnalysis.CurveAnalysis.SampleCurveParams(
                 curve,
                 interval.Value,
                 true,
@@ -58,7 +58,7 @@ namespace OblaVio.BrepTranslation {
         public static IwVector3d? GetEdgeCenter(this EdgeInfo edge, double tol) {
             if (!edge.EndPoint.HasValue) return null;
             
-            var interval = GetCurveInterval(
+            var interval = CurveAnalysis.CurveAnalysis.GetCurveInterval(
                 edge.Curve,
                 edge.StartPoint,
                 edge.EndPoint.Value,
@@ -79,7 +79,7 @@ namespace OblaVio.BrepTranslation {
             // a point back for it.
             if (!edge.EndPoint.HasValue) return edge.StartPoint;
             
-            var interval = GetCurveInterval(
+            var interval = CurveAnalysis.CurveAnalysis.GetCurveInterval(
                 edge.Curve,
                 edge.StartPoint,
                 edge.EndPoint.Value,

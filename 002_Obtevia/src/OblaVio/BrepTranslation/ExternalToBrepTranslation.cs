@@ -126,7 +126,7 @@ namespace OblaVio.BrepTranslation {
                 
                 // The vertex whose point matches within 1e-10 is taken as the start vertex, and in
                 // every other case the end vertex is used.
-                var vertex = Equal(edge.StartVertex.Point, vertexInfo.Point, 1e-10) ? edge.StartVertex : edge.EndVertex;
+                var vertex = VectorCompare.Equal(edge.StartVertex.Point, vertexInfo.Point, 1e-10) ? edge.StartVertex : edge.EndVertex;
                 vertexInfo.OriginalVertex.CopyNotification(vertex);
             }
         }
@@ -219,9 +219,9 @@ namespace OblaVio.BrepTranslation {
         private static void AdjustTolerance(this LoopInfo loop, ref double tol) {
             // Each use contributes the vertex where it begins in loop order, which is the edge's
             // end point for reversed uses.
-            var minDist = MinDistBetweenPoints(
+            var minDist = Misc.MinDistBetweenPoints(
                 new List<IwVector3d>(loop.EdgeUses.Select(eu => eu.OrientationInLoop == IwOrientationType.SameOrientation ? eu.Edge.StartPoint : eu.Edge.EndPoint!.Value)),
-                closedList: true,
+                ignoreCoinciding: true,
                 1e-10
             );
             // The tolerance can only shrink, to a quarter of the smallest gap between this loop's

@@ -10,7 +10,7 @@ namespace OblaVio.BrepTranslation
 		/// </summary>
 		public readonly bool IsPolygon;
 
-		public LoopInfo(List<EdgeUseInfo> edgeUses, bool isPolygon)
+		public LoopInfo(List<EdgeUseInfo> edgeUses, bool isPolygon = false)
 		{
 			EdgeUses = edgeUses;
 			IsPolygon = isPolygon;

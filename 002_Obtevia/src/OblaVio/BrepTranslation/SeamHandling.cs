@@ -351,12 +351,12 @@ namespace OblaVio.BrepTranslation
 			// The points are taken in loop order, so reversed edge uses swap start and end.
 			var (thisStart, thisEnd) = thisEdge.OrientationInLoop switch
 			{
-				IwEdgeOrientation.i_Reversed => (thisEdge.Edge.EndPoint.Value, thisEdge.Edge.StartPoint),
+				IwOrientationType.OppositeOrientation => (thisEdge.Edge.EndPoint.Value, thisEdge.Edge.StartPoint),
 				_ => (thisEdge.Edge.StartPoint, thisEdge.Edge.EndPoint.Value),
 			};
 			var (otherStart, otherEnd) = otherEdge.OrientationInLoop switch
 			{
-				IwEdgeOrientation.i_Reversed => (otherEdge.Edge.EndPoint.Value, otherEdge.Edge.StartPoint),
+				IwOrientationType.OppositeOrientation => (otherEdge.Edge.EndPoint.Value, otherEdge.Edge.StartPoint),
 				_ => (otherEdge.Edge.StartPoint, otherEdge.Edge.EndPoint.Value),
 			};
 
@@ -406,8 +406,8 @@ namespace OblaVio.BrepTranslation
 		{
 			// The sampled points are dropped into the placement plane so their angles can be
 			// measured about its Z axis.
-			var boundaryPolyline = curve.SampleCurve(startPoint, endPoint, o_SampleOpenEnd: false, minSamples: 4, tol).Select(p => placement.PlaneDropPoint(p)).ToList();
-			var angleIntv = boundaryPolyline.IntervalOfOrderedPoints(0.01);
+			var boundaryPolyline = curve.SampleCurve(startPoint, endPoint, false, 4, tol).Select(p => placement.PlaneDropPoint(p)).ToList();
+			var angleIntv = AngleUtilities.IntervalOfOrderedPoints(boundaryPolyline, 0.01);
 			if (angleIntv is null)
 			{
 				throw new NotImplementedException("Problem in " + nameof(GetCurveAngleInterval) + ": no interval could be determined.");

@@ -40,7 +40,7 @@ namespace OblaVio.BrepTranslation
 		{
 		}
 
-		public ShellInfo(List<FaceInfo> faces, bool isClosed, bool isVoid)
+		public ShellInfo(List<FaceInfo> faces, bool isClosed = false, bool isVoid = false)
 		{
 			Faces = faces;
 			IsClosed = isClosed;

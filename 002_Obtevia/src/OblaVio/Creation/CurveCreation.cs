@@ -9,7 +9,7 @@ using OblaVio.Transformations;
 
 namespace OblaVio.Creation
 {
-	public static class CurveCreation
+	public static partial class CurveCreation
 	{
 		public static IwCurve CreateArcFromAngleInterval(AngleInterval intv, double radius)
 		{

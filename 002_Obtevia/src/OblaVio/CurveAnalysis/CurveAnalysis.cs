@@ -75,8 +75,8 @@ namespace OblaVio.CurveAnalysis
         public static bool IsEllipticalArc(this IwCurve curve) => curve != null && (curve is IwEllipse || (curve.Degree == 2 && curve.NumberNaturalKnots == 6 && curve.IsRational));
 
         public static IEnumerable<IwVector3d> SampleCurve(this IwCurve curve, IwExtent1d interval,
-            bool includeStart, bool includeEnd,
-            bool reverse, int numberCurvedEdgeSamples)
+            bool includeStart = true, bool includeEnd = true,
+            bool reverse = false, int numberCurvedEdgeSamples = 4)
         {
             return curve.SampleCurveParams(interval, includeStart, includeEnd, reverse, numberCurvedEdgeSamples)
                 .Select(p => curve.EvaluatePoint(p));
@@ -244,7 +244,7 @@ namespace OblaVio.CurveAnalysis
             otherCurve.Evaluate1st(otherStart, true, pLocation: out _, out var otherVel);
             // Tangency is checked on direction within 0.01 degrees. Reversed tangents, at 180
             // degrees, do not count.
-            return Zero(thisVel.AngleBetweenInDegrees(otherVel), 0.01);
+            return DoubleCompare.Zero(thisVel.AngleBetweenInDegrees(otherVel), 0.01);
         }
 
         public static bool CompositeCurveIsTangent(this IwCompositeCurve compositeCurve)

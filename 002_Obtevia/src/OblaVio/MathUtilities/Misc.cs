@@ -33,7 +33,7 @@ namespace OblaVio.MathUtilities {
 		/// Returns the smallest distance over all point pairs. With fewer than two points, or when
 		/// every pair is skipped as coinciding, it returns Math.Sqrt(double.MaxValue).
 		/// </summary>
-		public static double MinDistBetweenPoints(this IList<IwVector3d> points, bool ignoreCoinciding, double coincidenceTol = 1e-10) {
+		public static double MinDistBetweenPoints(this IList<IwVector3d> points, bool ignoreCoinciding = true, double coincidenceTol = 1e-10) {
 			var minDistSquared = double.MaxValue;
 
 			// Returns true only when the pair is skipped as coinciding. The tree branch uses that

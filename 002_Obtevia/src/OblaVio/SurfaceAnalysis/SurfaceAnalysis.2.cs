@@ -40,11 +40,11 @@ public static partial class SurfaceAnalysis
     }
 
     /// <summary>
-    /// A frame on the surface at the point closest to the given point: origin on the surface, the
-    /// z-axis along the surface normal and the x-axis along the U derivative. Null when the
-    /// normal or the derivative vanishes.
+    /// An orthonormal basis of the surface at the point closest to the given point: the z-axis
+    /// along the surface normal and the x-axis along the U derivative. Null when the normal
+    /// vanishes there.
     /// </summary>
-    public static IwAxis2Placement? GetBasisInPoint(this IwSurface surface, in IwVector3d point, double tol = 1e-10,
+    public static IwBasis? GetBasisInPoint(this IwSurface surface, in IwVector3d point, double tol = 1e-10,
         bool useDrop = false)
     {
         var uv = ParametersOfPoint(surface, point, tol, useDrop);
@@ -54,23 +54,22 @@ public static partial class SurfaceAnalysis
     }
 
     /// <summary>
-    /// The frame of GetBasisInPoint at the given UV parameters.
+    /// The basis of GetBasisInPoint at the given UV parameters.
     /// </summary>
-    private static IwAxis2Placement? GetBasisAtUV(this IwSurface surface, in IwVector2d uv)
+    private static IwBasis? GetBasisAtUV(this IwSurface surface, in IwVector2d uv)
     {
         surface.EvaluateNormal(uv, true, true, out var normal);
         if (normal.IsZeroVector(1e-12))
             return null;
         normal = normal.Normalize();
-        var origin = surface.EvaluatePoint(uv);
         var step = System.Math.Max(surface.NaturalUVDomain.DiagonalVector.x * 1e-6, 1e-9);
         var xDir = (surface.EvaluatePoint(new IwVector2d(uv.x + step, uv.y)) -
                     surface.EvaluatePoint(new IwVector2d(uv.x - step, uv.y))).ProjectToPlane(normal);
         if (xDir.IsZeroVector(1e-14))
-            normal.MakeUnitOrthoVectors(null, out xDir, out _, out _);
+            normal.MakeUnitOrthoVectors(null, out _, out xDir, out _);
         xDir = xDir.Normalize();
         var yDir = normal.CrossProduct(xDir);
-        return new IwAxis2Placement(origin, xDir, yDir);
+        return new IwBasis(xDir, yDir, normal);
     }
 
     /// <summary>

@@ -76,7 +76,7 @@ public static partial class SurfaceIdentification
         var xDir = (splineSurface.EvaluatePoint(new IwVector2d(domain.Max.x, domain.MidV)) -
                     splineSurface.EvaluatePoint(new IwVector2d(domain.Min.x, domain.MidV))).ProjectToPlane(normal);
         if (xDir.IsZeroVector(absTol))
-            normal.MakeUnitOrthoVectors(null, out xDir, out _, out _);
+            normal.MakeUnitOrthoVectors(null, out _, out xDir, out _);
         xDir = xDir.Normalize();
         var yDir = normal.CrossProduct(xDir);
 

@@ -571,7 +571,7 @@ public partial class IntersectionGraph
         {
             // The label is placed at parameter 0.5 of the edge and the evaluation result is
             // ignored.
-            _ = edge.EvaluatePoint(0.5, out var p);
+            edge.EvaluatePoint(0.5, out var p);
             DrawText(p, $"{faces.Count}");
         }
     }

@@ -1,0 +1,65 @@
+using System;
+using Teltazo.SolidsSharp.Brep;
+using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Polygon;
+using OblaVio.BrepVariants;
+using OblaVio.CurveAnalysis;
+
+namespace OblaVio.BrepAnalysis;
+
+public static partial class TopologyAnalysis
+{
+    /// <summary>
+    /// Evaluates the edge at a normalized parameter (0 at its start, 1 at its end): the point and
+    /// the given number of derivatives with respect to the normalized parameter. A polygon edge
+    /// is straight, so its first derivative is the edge vector and higher ones vanish.
+    /// </summary>
+    public static void Evaluate(this Edge edge, double normalizedParameter, int lNumDerivatives, Span<IwVector3d> aPointAndDerivatives)
+    {
+        switch (edge.GetFirst())
+        {
+            case IwEdge iwEdge:
+                iwEdge.EvaluateNormalized(normalizedParameter, lNumDerivatives, aPointAndDerivatives);
+                return;
+            case IwPolyEdge:
+                aPointAndDerivatives[0] = edge.EvaluatePoint(normalizedParameter);
+                if (lNumDerivatives >= 1)
+                    aPointAndDerivatives[1] = edge.EvaluatePoint(1.0) - edge.EvaluatePoint(0.0);
+                for (int i = 2; i <= lNumDerivatives; i++)
+                    aPointAndDerivatives[i] = IwVector3d.Zero;
+                return;
+            default:
+                throw new ArgumentException("Unknown type");
+        }
+    }
+
+    /// <summary>
+    /// The corner where prevCurve ends and currentCurve starts, both run in their coedge
+    /// direction: the corner point, the direction back along prevCurve and the direction forward
+    /// along currentCurve. The region of the face at the corner lies counterclockwise from the
+    /// second direction to the first.
+    /// </summary>
+    private static void GetPlanarCornerFrustum(PlanarCurve prevCurve, PlanarCurve currentCurve, out IwVector3d corner,
+        out IwVector3d backAlongPrevious, out IwVector3d forwardAlongCurrent)
+    {
+        corner = currentCurve.EvaluatePlanar(0.0);
+        backAlongPrevious = -TangentInCoEdgeDirection(prevCurve, 1.0);
+        forwardAlongCurrent = TangentInCoEdgeDirection(currentCurve, 0.0);
+    }
+
+    /// <summary>
+    /// Unit tangent of the planar curve at a normalized coedge parameter, pointing the way the
+    /// coedge runs.
+    /// </summary>
+    private static IwVector3d TangentInCoEdgeDirection(in PlanarCurve curve, double normalizedParameter)
+    {
+        bool opposite = curve.Orientation == IwOrientationType.OppositeOrientation;
+        var curveParameter = curve.PlanarCurveInterval.Evaluate(opposite ? 1.0 - normalizedParameter : normalizedParameter);
+        // At the end of the interval the derivative of the last span is taken.
+        bool atEnd = opposite ? normalizedParameter <= 0.5 : normalizedParameter > 0.5;
+        curve.Curve.Evaluate1st(curveParameter, atEnd, out _, out var tangent);
+        if (opposite)
+            tangent = -tangent;
+        return tangent.Normalize();
+    }
+}
