@@ -194,7 +194,7 @@ namespace OblaVio.DebugUtilities
 			// The chord tolerance is 1/100 of the bounding-box diagonal, so a diagonal of 50 gives
 			// a tolerance of 0.5.
 			var tolerance = bbox.DiagonalVector.Length() / 100;
-			var tess = new Tessellator(brepVar, tolerance, 15, 0, false, setOfFaces: faceVar);
+			var tess = new Tessellator(brepVar, tolerance, 15, 0, false, faceVar: faceVar);
 			DrawTess(tess, in drawMode);
 		}
 

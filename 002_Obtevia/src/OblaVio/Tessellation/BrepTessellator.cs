@@ -15,7 +15,7 @@ using System.Threading.Tasks;
 
 namespace OblaVio.Tessellation
 {
-    public class BrepTessellator
+    public partial class BrepTessellator
     {
         IwBrep _brep;
         int? _faceIndex;
@@ -104,7 +104,7 @@ namespace OblaVio.Tessellation
                         new BitArray(rPolygonVertexIndices.Count / 3, _addBackFaces),
                         rPolygonVertexIndices.ToList(),
                         rPolygonNormalIndices.ToList(),
-                        rEdgeVisibility.ToBitArray(),
+                        new BitArray(rEdgeVisibility.ToArray()),
                         rPolygon3DPoints.ToList(),
                         rSurfaceNormals.ToList()
                     ),

@@ -30,19 +30,16 @@ namespace OblaVio.Tessellation
             // more than once.
             foreach ((TriangleMeshOutput mesh, int? _, int _) in tess.TrianglesPerMaterial())
             {
-                foreach (IwVector3d point in mesh.VertexPositions)
+                foreach (IwVector3d point in mesh.Points)
                 {
                     yield return point;
                 }
             }
 
             EdgeMeshOutput edges = tess.Edges();
-            foreach (List<IwVector3d> edge in edges.EdgeVertices)
+            foreach (IwVector3d point in edges.Points)
             {
-                foreach (IwVector3d point in edge)
-                {
-                    yield return point;
-                }
+                yield return point;
             }
         }
     }

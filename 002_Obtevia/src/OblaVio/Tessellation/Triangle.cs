@@ -2,7 +2,7 @@ using Teltazo.SolidsSharp.Core;
 
 namespace OblaVio.Tessellation
 {
-    public struct Triangle
+    public partial struct Triangle
     {
         public readonly IwVector3d A;
         public readonly IwVector3d B;

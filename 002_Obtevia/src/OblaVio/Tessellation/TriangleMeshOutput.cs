@@ -13,7 +13,7 @@ namespace OblaVio.Tessellation
     /// triangle; TriangleCount is VertexIndices.Count / 3, so trailing indices that do not fill a
     /// triangle are ignored.
     /// </summary>
-    public class TriangleMeshOutput
+    public partial class TriangleMeshOutput
     {
         /// <summary>
         /// One flag per triangle; a set flag counts the triangle once more in

@@ -26,9 +26,9 @@ namespace OblaVio.Tessellation
                         continue;
                     }
                 
-                    yield return triangle.P0
-                                 + (triangle.P1 - triangle.P0) * a / numberOfSegments
-                                 + (triangle.P2 - triangle.P0) * b / numberOfSegments;
+                    yield return triangle.A
+                                 + (triangle.B - triangle.A) * a / numberOfSegments
+                                 + (triangle.C - triangle.A) * b / numberOfSegments;
                 }
             }
         }
