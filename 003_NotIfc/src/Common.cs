@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Obtevia.MicroIfc;
-using NotIfc.Resources.Representation;
-using NotIfc.Representation;
 
 namespace NotIfc
 {
@@ -241,6 +239,15 @@ namespace NotIfc
   {
     IMaterialProfileSet ProfileSet { get; }
   }
+
+  /// <summary>
+  /// Select types of the schemas: entities that may stand where the select is expected implement
+  /// them. They carry no members; readers test for them with is/OfType.
+  /// </summary>
+  public interface IMaterialSelect { }
+  public interface IMaterialDefinition { }
+  public interface IClassificationSelect { }
+  public interface IUnit { }
 
   public interface IRelAssociates : IIfcBase, IEquatable<IIfcBase>
   {

@@ -1,14 +1,10 @@
 using System;
 using NotIfc.Ifc2x3;
-using IfcAlias2x3 = NotIfc.Ifc2x3.IfcAlias;
 using NotIfc.Ifc4;
-using IfcAlias4 = NotIfc.Ifc4.IfcAlias;
 using NotIfc.Ifc4x3Add2;
-using IfcAlias4x3Add2 = NotIfc.Ifc4x3Add2.IfcAlias;
 using Obtevia.MicroIfc;
 using NotIfc;
 using NotIfc.IfcCommon;
-using NotIfc.CommonResource;
 
 namespace NotIfc.Geometry
 {
@@ -19,11 +15,11 @@ namespace NotIfc.Geometry
     public abstract class BoundedCurve : Curve
     {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.BoundedCurve;
-        public BoundedCurve(NotIfc.Ifc2x3.IfcBoundedCurve item) : this(IfcVersion.Ifc2x3, item.IfcId) { }
-        public BoundedCurve(NotIfc.Ifc4.IfcBoundedCurve item) : this(IfcVersion.Ifc4, item.IfcId) { }
-        public BoundedCurve(NotIfc.Ifc4x3Add2.IfcBoundedCurve item) : this(IfcVersion.Ifc4x3Add2, item.IfcId) { }
+        public BoundedCurve(NotIfc.Ifc2x3.IfcBoundedCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId) { }
+        public BoundedCurve(NotIfc.Ifc4.IfcBoundedCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId) { }
+        public BoundedCurve(NotIfc.Ifc4x3Add2.IfcBoundedCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId) { }
 
-        protected BoundedCurve(IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
+        protected BoundedCurve(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
 
         /// <summary>
         /// This never returns. The entity is abstract in every supported version, so every case
@@ -33,9 +29,9 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case IfcVersion.Ifc2x3: throw new Exception("Ifc2x3Tc1.IfcBoundedCurve is abstract.");
-                case IfcVersion.Ifc4: throw new Exception("Ifc4Add2Tc1.IfcBoundedCurve is abstract.");
-                case IfcVersion.Ifc4x3Add2: throw new Exception("Ifc4x3Add2.IfcBoundedCurve is abstract.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: throw new Exception("Ifc2x3Tc1.IfcBoundedCurve is abstract.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4: throw new Exception("Ifc4Add2Tc1.IfcBoundedCurve is abstract.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: throw new Exception("Ifc4x3Add2.IfcBoundedCurve is abstract.");
                 default: throw new NotImplementedException(db.Version.ToString());
             }
         }

@@ -4,7 +4,6 @@
 #if !POLYGON_ONLY
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.NurbsCurve;
 using Teltazo.SolidsSharp.Performance;
 using Teltazo.SolidsSharp.Polygon;
 using System;
@@ -484,7 +483,7 @@ namespace Teltazo.SolidsSharp.Brep
                 IwFaceuse pNextFaceuse;
                 pNewEU.CreateUVTrimCurve( out _, out IwCurve pSurfaceTrimCurve );
                 pNewEU.SetUVTrimCurve( pSurfaceTrimCurve, 0 );
-                if (pEdge.FindRadialSector( pNewEU, pRegion, IwOrientationType.SameOrientation, out pClosingEdgeuse, out pNextFaceuse, optCoincidenceCallback ) != IwStatus.OK)
+                if (pEdge.FindRadialSector( pNewEU, pRegion, IwOrientationType.SameOrientation, out pClosingEdgeuse, out pNextFaceuse, optCoincidenceCallback ) != IwStatus.Success)
                 {
                   IwAssert.Fails();
                 }
