@@ -3,7 +3,7 @@ using Teltazo.SolidsSharp.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Obtevia.QLog.Log;
+using static Obtevia.QLog;
 using OblaVio.BrepVariants;
 
 namespace OblaVio.BrepValidation
@@ -18,9 +18,9 @@ namespace OblaVio.BrepValidation
     /// <returns>If any repair was done.</returns>
     public static bool Repair(this Brep brep, ValidatorOptions options = null)
     {
-      // Without options, validation runs at the medium level with optNotUsedDefectTypes set to
-      // false, the same settings as ValidateWithMediumLevel.
-      options = options ?? new ValidatorOptions().SetMedium(optNotUsedDefectTypes: false); ;
+      // Without options, validation runs at the medium level, the same settings as
+      // ValidateWithMediumLevel.
+      options = options ?? new ValidatorOptions().SetMedium();
       var defects = brep.Validate(options);
       // The list of defects that remain is thrown away; only the success flag reaches the caller.
       return brep.Repair(defects, out var rem);
@@ -84,7 +84,7 @@ namespace OblaVio.BrepValidation
       // The map links each original object to its copy, filled by DeepCopy; the loop below depends
       // on it.
       var map = new Dictionary<IwObject, IwObject>();
-      var repBrep = brep.DeepCopy(copyChildren:true, map:map);
+      var repBrep = brep.DeepCopy(true, map);
       // Remap objects in the defect list to copied brep counterparts.
       for (int i = 0; i < defects.Count; i++)
       {

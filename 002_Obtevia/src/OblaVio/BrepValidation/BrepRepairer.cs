@@ -308,7 +308,7 @@ public class BrepRepairer : IBrepRepairer
     public static void RestoreRegionHierarchy(IwBrep brep)
     {
         using var nodeScope =
-            ObjectPool.CheckoutList<ShapeHierarchyNode>(out var shapeNodes);
+            ObjectPool.CheckoutList<ShapeHierarchyNode>(4, out var shapeNodes);
 
         foreach (var region in brep.EnumerateRegions())
         {

@@ -73,8 +73,8 @@ namespace OblaVio.BrepValidation
     /// <returns></returns>
     public static IEnumerable<Defect> ValidateWithLowLevel(this Brep brep)
     {
-      // The low level is used with region checks kept on (optWorkWithoutRegions is false).
-      foreach (var defect in brep.Validate(new ValidatorOptions().SetLow(optWorkWithoutRegions:false)))
+      // The low level is used with region checks kept on.
+      foreach (var defect in brep.Validate(new ValidatorOptions().SetLow()))
       {
         yield return defect;
       }
@@ -87,7 +87,7 @@ namespace OblaVio.BrepValidation
     /// <returns></returns>
     public static IEnumerable<Defect> ValidateWithMediumLevel(this Brep brep)
     {
-      foreach (var defect in brep.Validate(new ValidatorOptions().SetMedium(optNotUsedDefectTypes:false)))
+      foreach (var defect in brep.Validate(new ValidatorOptions().SetMedium()))
       {
         yield return defect;
       }
@@ -100,8 +100,8 @@ namespace OblaVio.BrepValidation
     /// <returns></returns>
     public static IEnumerable<Defect> ValidateWithHighLevel(this Brep brep)
     {
-      // The high level skips the complex manifold-type checks.
-      foreach (var defect in brep.Validate(new ValidatorOptions().SetHigh(performComplexManifoldTypeChecks:false)))
+      // The high level adds the intersection checks.
+      foreach (var defect in brep.Validate(new ValidatorOptions().SetHigh()))
       {
         yield return defect;
       }

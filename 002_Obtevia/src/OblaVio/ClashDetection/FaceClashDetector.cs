@@ -568,7 +568,7 @@ public partial class FaceClashDetector
     internal static void CopyPointToSolution(IwPolyPointClass ptClass, IwVector3d ptOnSegment, ref IwSolution sol, ref int numObjects, ref int numVariables)
     {
         // copy the point class object
-        sol.m_apObjects[numObjects++] = ptClass.ObjectUsed;
+        sol.m_apObjects[numObjects++] = (IwObject)ptClass.ObjectUsed;
 
         // fill variables depending on the class type
         if (ptClass.PointClass == IwPolyPointClassType.OnEdge)

@@ -17,7 +17,7 @@ namespace OblaVio.ClashDetection
         public readonly FaceClashType ClashType;
         public readonly IwSolution? Solution;
 
-        public FaceClashResult(Face faceA, Face faceB, FaceClashType clashType, IwSolution? solution)
+        public FaceClashResult(Face faceA, Face faceB, FaceClashType clashType, IwSolution? solution = null)
         {
             this.FaceA = faceA;
             this.FaceB = faceB;

@@ -140,7 +140,7 @@ namespace OblaVio.BrepValidation.Face
         }
       }
 
-      var area = samplingPoints.GetSignedPolygonArea();
+      var area = Misc.GetSignedPolygonArea(samplingPoints);
 
       // The outer loopuse must enclose positive signed area and inner loopuses non-positive area.
       // An area within 1e-10 of zero counts as non-positive, so a degenerate outer loop is

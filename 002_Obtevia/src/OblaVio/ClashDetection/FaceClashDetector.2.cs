@@ -1,0 +1,51 @@
+using Teltazo.SolidsSharp.BrepOperations;
+using Teltazo.SolidsSharp.Core;
+
+namespace OblaVio.ClashDetection;
+
+public partial class FaceClashDetector
+{
+    /// <summary>
+    /// The midpoint of an interval of the intersection segment clashes when it lies on both
+    /// faces, in their interiors or on their edges; the solution then holds the point with its
+    /// place on each face. A midpoint on a vertex does not count.
+    /// </summary>
+    private static bool dmq(double param, IwPolyPointClass classOnA, IwPolyPointClass classOnB, ref IwSolution solution,
+        ref IntersectionSegment segment)
+    {
+        if (!IsOnFaceOrEdge(classOnA.PointClass) || !IsOnFaceOrEdge(classOnB.PointClass))
+            return false;
+        return FillSolution(param, classOnA, classOnB, ref solution, ref segment);
+    }
+
+    /// <summary>
+    /// An end point of an interval of the intersection segment clashes when it lies on both
+    /// faces, vertices included; the solution then holds the point with its place on each face.
+    /// </summary>
+    private static bool dmr(double param, IwPolyPointClass classOnA, IwPolyPointClass classOnB, ref IwSolution solution,
+        ref IntersectionSegment segment)
+    {
+        if (!IsOnFace(classOnA.PointClass) || !IsOnFace(classOnB.PointClass))
+            return false;
+        return FillSolution(param, classOnA, classOnB, ref solution, ref segment);
+    }
+
+    private static bool IsOnFaceOrEdge(IwPolyPointClassType type) =>
+        type == IwPolyPointClassType.OnFace || type == IwPolyPointClassType.OnEdge;
+
+    private static bool IsOnFace(IwPolyPointClassType type) =>
+        IsOnFaceOrEdge(type) || type == IwPolyPointClassType.OnVertex || type == IwPolyPointClassType.OnPoint;
+
+    private static bool FillSolution(double param, IwPolyPointClass classOnA, IwPolyPointClass classOnB, ref IwSolution solution,
+        ref IntersectionSegment segment)
+    {
+        var point = segment.segStart + param * segment.segVec;
+        int numObjects = 0;
+        int numVariables = 0;
+        CopyPointToSolution(classOnA, point, ref solution, ref numObjects, ref numVariables);
+        CopyPointToSolution(classOnB, point, ref solution, ref numObjects, ref numVariables);
+        solution.m_lNumObjects = numObjects;
+        solution.m_lNumVariables = numVariables;
+        return true;
+    }
+}
