@@ -34,7 +34,7 @@ namespace NotIfc.Geometry
         /// Private, so instances come only from Spawn and always match an entity already written to
         /// the database.
         /// </summary>
-        private AsymmetricIShapeProfileDef(IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, string profileName,
+        private AsymmetricIShapeProfileDef(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, string profileName,
             IfcId position, double? bottomFlangeWidth, double? overallDepth, double? webThickness, double? bottomFlangeThickness,
             double? bottomFlangeFilletRadius, double? topFlangeWidth, double? topFlangeThickness, double? topFlangeFilletRadius,
             double? bottomFlangeEdgeRadius, double? bottomFlangeSlope, double? topFlangeEdgeRadius, double? topFlangeSlope) : base(version, ifcId, profileType, profileName, position)
@@ -70,7 +70,7 @@ namespace NotIfc.Geometry
                 // The bottom edge radius, bottom slope, top edge radius and top slope are not
                 // written, and a single trailing slot is always left unset. Whatever the caller
                 // passes for those four values goes only onto the returned object.
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     {
                         // Each optional double maps null to an unset attribute. Zero is written as
                         // a real zero, so 0.0 and null stay distinct in the output.
@@ -90,7 +90,7 @@ namespace NotIfc.Geometry
                 // Ifc4 and Ifc4x3Add2 write all four edge and slope values. Their argument lists
                 // are identical apart from the database and the enum conversion, so a change to
                 // one should be mirrored in the other.
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     {
                         var item = Ifc4.IfcAsymmetricIShapeProfileDef.Spawn(db.Database4, profileType.ConvertTo4(),
                             profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),
@@ -107,7 +107,7 @@ namespace NotIfc.Geometry
                             topFlangeWidth, topFlangeThickness, topFlangeFilletRadius, bottomFlangeEdgeRadius, bottomFlangeSlope,
                             topFlangeEdgeRadius, topFlangeSlope);
                     }
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var item = Ifc4x3Add2.IfcAsymmetricIShapeProfileDef.Spawn(db.Database4x3Add2, profileType.ConvertTo4x3Add2(),
                             profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db.Database4x3Add2, profileName).IfcId),

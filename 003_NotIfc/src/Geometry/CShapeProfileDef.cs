@@ -22,7 +22,7 @@ namespace NotIfc.Geometry
         /// <summary>
         /// Private, so instances are created only by Spawn after the entity has been written.
         /// </summary>
-        private CShapeProfileDef(IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, string profileName,
+        private CShapeProfileDef(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, string profileName,
             IfcId position, double? depth, double? width, double? wallThickness, double? girth,
             double? internalFilletRadius) : base(version, ifcId, profileType, profileName, position)
         {
@@ -46,7 +46,7 @@ namespace NotIfc.Geometry
                 // Ifc2x3 takes one extra trailing optional attribute, which is always left unset.
                 // The later editions end at the fillet radius, so this argument list must not be
                 // copied into them.
-                case IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
                     {
                         var item = Ifc2x3.IfcCShapeProfileDef.Spawn(db.Database2x3, profileType.ConvertTo2x3(),
                             profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
@@ -58,7 +58,7 @@ namespace NotIfc.Geometry
                             width, wallThickness, girth, internalFilletRadius);
                     }
                 // Ifc4 and Ifc4x3Add2 share the same attribute layout.
-                case IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4:
                     {
                         var item = Ifc4.IfcCShapeProfileDef.Spawn(db.Database4, profileType.ConvertTo4(),
                             profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),
@@ -69,7 +69,7 @@ namespace NotIfc.Geometry
                         return new CShapeProfileDef(db.Version, item.IfcId, profileType, profileName, position, depth,
                             width, wallThickness, girth, internalFilletRadius);
                     }
-                case IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var item = Ifc4x3Add2.IfcCShapeProfileDef.Spawn(db.Database4x3Add2, profileType.ConvertTo4x3Add2(),
                             profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db.Database4x3Add2, profileName).IfcId),

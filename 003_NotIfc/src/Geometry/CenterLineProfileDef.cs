@@ -18,7 +18,7 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.CenterLineProfileDef;
 
-        private CenterLineProfileDef(IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, string profileName,
+        private CenterLineProfileDef(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcProfileTypeEnum profileType, string profileName,
             IfcId curve, double? thickness) : base(version, ifcId, profileType, profileName, curve)
         {
             Thickness = thickness;

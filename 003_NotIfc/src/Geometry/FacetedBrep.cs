@@ -36,7 +36,7 @@ namespace NotIfc.Geometry
         /// database that matches db.Version. Any other version throws NotImplementedException
         /// naming that version.
         /// </summary>
-        public static new FacetedBrep Spawn(NotIfc.Database db, IfcId outer)
+        public static new FacetedBrep Spawn(Database db, IfcId outer)
         {
             switch (db.Version)
             {

@@ -48,7 +48,7 @@ namespace NotIfc.Geometry
         /// IsNull is written as a null entry and the others as values. The angle is always written
         /// as a value. An unknown version throws NotImplementedException.
         /// </summary>
-        public static FillAreaStyleHatching Spawn(NotIfc.Database db, IfcId hatchLineAppearance, IfcId startOfNextHatchLine, IfcId pointOfReferenceHatchLine, IfcId patternStart, double hatchLineAngle)
+        public static FillAreaStyleHatching Spawn(Database db, IfcId hatchLineAppearance, IfcId startOfNextHatchLine, IfcId pointOfReferenceHatchLine, IfcId patternStart, double hatchLineAngle)
         {
             switch (db.Version)
             {

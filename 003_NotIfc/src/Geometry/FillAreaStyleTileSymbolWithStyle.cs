@@ -31,7 +31,7 @@ namespace NotIfc.Geometry
 
         #region Spawn
 
-        public static FillAreaStyleTileSymbolWithStyle Spawn(NotIfc.Database db, IfcId symbol)
+        public static FillAreaStyleTileSymbolWithStyle Spawn(Database db, IfcId symbol)
         {
             switch (db.Version)
             {

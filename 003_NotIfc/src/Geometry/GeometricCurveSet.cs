@@ -31,7 +31,7 @@ namespace NotIfc.Geometry
         /// non-null empty collection is written as a value, not as null. The collection is kept as
         /// passed, so changes to the list it wraps show through Elements.
         /// </summary>
-        public static new GeometricCurveSet Spawn(NotIfc.Database db, ReadOnlyCollection<IfcId> elements)
+        public static new GeometricCurveSet Spawn(Database db, ReadOnlyCollection<IfcId> elements)
         {
             switch (db.Version)
             {

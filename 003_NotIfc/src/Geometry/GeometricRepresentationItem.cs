@@ -26,7 +26,7 @@ namespace NotIfc.Geometry
         /// a concrete subtype through its own Spawn instead. An unknown version throws
         /// NotImplementedException.
         /// </summary>
-        public static GeometricRepresentationItem Spawn(NotIfc.Database db)
+        public static GeometricRepresentationItem Spawn(Database db)
         {
             switch (db.Version)
             {

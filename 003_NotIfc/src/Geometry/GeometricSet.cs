@@ -46,7 +46,7 @@ namespace NotIfc.Geometry
         /// Writes into the database selected by db.Version and wraps the new id together with the
         /// same elements. An unknown version throws NotImplementedException.
         /// </summary>
-        public static GeometricSet Spawn(NotIfc.Database db, ReadOnlyCollection<IfcId> elements)
+        public static GeometricSet Spawn(Database db, ReadOnlyCollection<IfcId> elements)
         {
             switch (db.Version)
             {

@@ -38,7 +38,7 @@ namespace NotIfc.Geometry
         /// A base surface that IsNull is written as a null entry. The agreement flag is always
         /// written as a value. An unknown version throws NotImplementedException.
         /// </summary>
-        public static HalfSpaceSolid Spawn(NotIfc.Database db, IfcId baseSurface, bool agreementFlag)
+        public static HalfSpaceSolid Spawn(Database db, IfcId baseSurface, bool agreementFlag)
         {
             switch (db.Version)
             {

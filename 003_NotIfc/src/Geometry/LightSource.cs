@@ -37,7 +37,7 @@ namespace NotIfc.Geometry
         /// This always throws because the entity is abstract in all three schemas. An unknown
         /// version throws NotImplementedException instead of Exception.
         /// </summary>
-        public static LightSource Spawn(NotIfc.Database db, string name, IfcId lightColour, double? ambientIntensity, double? intensity)
+        public static LightSource Spawn(Database db, string name, IfcId lightColour, double? ambientIntensity, double? intensity)
         {
             switch (db.Version)
             {

@@ -15,7 +15,7 @@ namespace NotIfc.Geometry
         /// </summary>
         public MirroredProfileDef(Ifc4.IfcMirroredProfileDef item)
         : this(
-            Ifc.IfcVersion.Ifc4Add2Tc1, 
+            Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, 
             item.IfcId, 
             item.ProfileType.Convert(), 
             item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, 
@@ -29,7 +29,7 @@ namespace NotIfc.Geometry
         /// </summary>
         public MirroredProfileDef(Ifc4x3Add2.IfcMirroredProfileDef item)
         : this(
-            Ifc.IfcVersion.Ifc4x3Add2,
+            Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
             item.IfcId, 
             item.ProfileType.Convert(), 
             item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, 

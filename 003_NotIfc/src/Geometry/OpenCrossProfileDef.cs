@@ -41,13 +41,13 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Ifc.IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     // These schemas lack the type. Both throw a plain Exception rather than
                     // NotImplementedException.
                     throw new Exception("Ifc2x3Tc1.IfcOpenCrossProfileDef does not exist.");
-                case Ifc.IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new Exception("Ifc4Add2Tc1.IfcOpenCrossProfileDef does not exist.");
-                case Ifc.IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var db4x3add2 = db.Database4x3Add2;
                         // Each non-null tag is spawned as its own string entity, in list order. A
@@ -65,7 +65,7 @@ namespace NotIfc.Geometry
                         );
                         // Keeps the same collection objects the caller passed. Tags therefore
                         // holds the original strings, not the string entity ids written above.
-                        return new OpenCrossProfileDef(Ifc.IfcVersion.Ifc4x3Add2, item.IfcId, profileType, profileName, horizontalWidths, widths, slopes, tags, offsetPoint);
+                        return new OpenCrossProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, profileType, profileName, horizontalWidths, widths, slopes, tags, offsetPoint);
                     }
                 default:
                     throw new NotImplementedException(db.Version.ToString());

@@ -16,9 +16,9 @@ namespace NotIfc.Geometry
             {
                 // IFC2x3 has no mirrored profile type. This throws a plain Exception rather than
                 // NotImplementedException, so a catch aimed at unsupported versions won't see it.
-                case Ifc.IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     throw new Exception("Ifc2x3Tc1.IfcMirroredProfileDef does not exist.");
-                case Ifc.IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var database4 = db.Database4;
                         // The name string is spawned before the label string, and both are spawned
@@ -32,9 +32,9 @@ namespace NotIfc.Geometry
                             label == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(database4, label).IfcId)
                         );
                         // Only IfcId comes from the new entity. The rest echoes the arguments.
-                        return new MirroredProfileDef(Ifc.IfcVersion.Ifc4Add2Tc1, item.IfcId, profileType, profileName, parentProfile, operator_, label);
+                        return new MirroredProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, profileType, profileName, parentProfile, operator_, label);
                     }
-                case Ifc.IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var database4x3add2 = db.Database4x3Add2;
                         var item = Ifc4x3Add2.IfcMirroredProfileDef.Spawn(
@@ -45,7 +45,7 @@ namespace NotIfc.Geometry
                             operator_.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, operator_),
                             label == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(database4x3add2, label).IfcId)
                         );
-                        return new MirroredProfileDef(Ifc.IfcVersion.Ifc4x3Add2, item.IfcId, profileType, profileName, parentProfile, operator_, label);
+                        return new MirroredProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, profileType, profileName, parentProfile, operator_, label);
                     }
                 default:
                     // Covers versions not listed above. The unsupported 2x3 case is handled

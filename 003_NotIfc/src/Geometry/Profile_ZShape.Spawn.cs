@@ -16,7 +16,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Ifc.IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var database2x3 = db.Database2x3;
                         // A string entity is created for the name only when profileName is
@@ -37,10 +37,10 @@ namespace NotIfc.Geometry
                         );
                         // Only IfcId comes from the new entity. Every other field holds the
                         // caller's arguments, not values read back from the database.
-                        return new ZShapeProfileDef(Ifc.IfcVersion.Ifc2x3Tc1, item.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, edgeRadius);
+                        return new ZShapeProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, edgeRadius);
                     }
                 // Same steps as the 2x3 branch, against the Ifc4 database and enum conversion.
-                case Ifc.IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var database4 = db.Database4;
                         var item = Ifc4.IfcZShapeProfileDef.Spawn(
@@ -55,10 +55,10 @@ namespace NotIfc.Geometry
                             filletRadius == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, filletRadius.Value),
                             edgeRadius == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, edgeRadius.Value)
                         );
-                        return new ZShapeProfileDef(Ifc.IfcVersion.Ifc4Add2Tc1, item.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, edgeRadius);
+                        return new ZShapeProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, edgeRadius);
                     }
                 // Same steps again, against the 4x3 Add2 database.
-                case Ifc.IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var database4x3add2 = db.Database4x3Add2;
                         var item = Ifc4x3Add2.IfcZShapeProfileDef.Spawn(
@@ -73,7 +73,7 @@ namespace NotIfc.Geometry
                             filletRadius == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, filletRadius.Value),
                             edgeRadius == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, edgeRadius.Value)
                         );
-                        return new ZShapeProfileDef(Ifc.IfcVersion.Ifc4x3Add2, item.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, edgeRadius);
+                        return new ZShapeProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, edgeRadius);
                     }
                 default:
                     // Any version without a case here throws, so a newly supported schema needs

@@ -57,7 +57,7 @@ namespace NotIfc.Geometry
         /// passing IfcId.Null for either argument writes that attribute as unset.
         /// </summary>
         public static RepresentationMap Spawn(
-           NotIfc.Database db, IfcId mappingOrigin, IfcId mappedRepresentation)
+           Database db, IfcId mappingOrigin, IfcId mappedRepresentation)
         {
             // Any version other than the three handled here throws NotImplementedException, so
             // adding a schema version needs a new case here.

@@ -3,7 +3,7 @@ using Obtevia.MicroIfc;
 
 namespace NotIfc.Geometry
 {
-  using IfcVersion = Obtevia.MicroIfc.IfcVersion;
+  using Obtevia.MicroIfc.IfcVersion = Obtevia.MicroIfc.IfcVersion;
 
   #region entities and types
   /// <summary>
@@ -19,7 +19,7 @@ namespace NotIfc.Geometry
 
     // construction
     public SurfaceColour(Ifc2x3.IfcSurfaceStyleShading item)
-      : base(IfcVersion.IFC2X3, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.IFC2X3, item.IfcId)
     {
       // Any of the three channels can be null on its own; a missing surface colour nulls all three
       // together.
@@ -55,7 +55,7 @@ namespace NotIfc.Geometry
       }
     }
     public SurfaceColour(Ifc4.IfcSurfaceStyleShading item)
-      : base(IfcVersion.IFC4, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId)
     {
       if (item.SurfaceColour.HasValue == true)
       {
@@ -80,7 +80,7 @@ namespace NotIfc.Geometry
       Transparency = item.Transparency.HasValue == true ? item.Transparency.Value : (double?)null;
     }
     public SurfaceColour(Ifc4x3Add2.IfcSurfaceStyleShading item)
-      : base(IfcVersion.IFC4X3_ADD2, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId)
     {
       if (item.SurfaceColour.HasValue == true)
       {
@@ -106,7 +106,7 @@ namespace NotIfc.Geometry
     /// Used only by Spawn, which already knows the values it wrote, so nothing is read back from
     /// the database.
     /// </summary>
-    private SurfaceColour(IfcVersion version, IfcId ifcId, double red, double green, double blue, double? transparency)
+    private SurfaceColour(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, double red, double green, double blue, double? transparency)
       : base(version, ifcId)
     {
       Red = red;
@@ -133,7 +133,7 @@ namespace NotIfc.Geometry
       }
       switch (db.Version)
       {
-        case IfcVersion.IFC2X3:
+        case Obtevia.MicroIfc.IfcVersion.IFC2X3:
           {
             var db2x3 = db.Database2x3;
             // The colour's name is written as null.
@@ -154,14 +154,14 @@ namespace NotIfc.Geometry
             // The id returned is that of the style, not of the colour.
             return new SurfaceColour(db.Version, a.IfcId, red, green, blue, optTransparency);
           }
-        case IfcVersion.IFC4:
+        case Obtevia.MicroIfc.IfcVersion.IFC4:
           {
             var db4 = db.Database4;
             var b = Ifc4.IfcColourRgb.Spawn(db4, new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<double>(DataEntry.Value, red), new Entry<double>(DataEntry.Value, green), new Entry<double>(DataEntry.Value, blue));
             var a = Ifc4.IfcSurfaceStyleShading.Spawn(db4, new Entry<IfcId>(DataEntry.Value, b.IfcId), trans);
             return new SurfaceColour(db.Version, a.IfcId, red, green, blue, optTransparency);
           }
-        case IfcVersion.IFC4X3_ADD2:
+        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
           {
             var db2342 = db.Database4x3Add2;
             var b = Ifc4x3Add2.IfcColourRgb.Spawn(db2342, new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<double>(DataEntry.Value, red), new Entry<double>(DataEntry.Value, green), new Entry<double>(DataEntry.Value, blue));
@@ -185,17 +185,17 @@ namespace NotIfc.Geometry
 
     // construction
     public ArcIndex(Ifc4.IfcArcIndex item)
-      : base(IfcVersion.IFC4, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId)
     {
       // The collection is stored as a reference, not copied.
       Value = item.Value;
     }
     public ArcIndex(Ifc4x3Add2.IfcArcIndex item)
-      : base(IfcVersion.IFC4X3_ADD2, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId)
     {
       Value = item.Value;
     }
-    private ArcIndex(IfcVersion version, IfcId ifcId, System.Collections.ObjectModel.ReadOnlyCollection<int> value)
+    private ArcIndex(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, System.Collections.ObjectModel.ReadOnlyCollection<int> value)
       : base(version, ifcId)
     {
       Value = value;
@@ -204,15 +204,15 @@ namespace NotIfc.Geometry
     {
       switch (db.Version)
       {
-        case IfcVersion.IFC2X3:
+        case Obtevia.MicroIfc.IfcVersion.IFC2X3:
           // Asking for this type on an IFC2X3 database is an error, not a silent no-op.
           throw new Exception("Ifc2x3Tc1.IfcArcIndex does not exist.");
-        case IfcVersion.IFC4:
+        case Obtevia.MicroIfc.IfcVersion.IFC4:
           {
             var a = Ifc4.IfcArcIndex.Spawn(db.Database4, value);
             return new ArcIndex(db.Version, a.IfcId, value);
           }
-        case IfcVersion.IFC4X3_ADD2:
+        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
           {
             var a = Ifc4x3Add2.IfcArcIndex.Spawn(db.Database4x3Add2, value);
             return new ArcIndex(db.Version, a.IfcId, value);
@@ -233,16 +233,16 @@ namespace NotIfc.Geometry
 
     // construction
     public LineIndex(Ifc4.IfcLineIndex item)
-      : base(IfcVersion.IFC4, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId)
     {
       Value = item.Value;
     }
     public LineIndex(Ifc4x3Add2.IfcLineIndex item)
-      : base(IfcVersion.IFC4X3_ADD2, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId)
     {
       Value = item.Value;
     }
-    private LineIndex(IfcVersion version, IfcId ifcId, System.Collections.ObjectModel.ReadOnlyCollection<int> value)
+    private LineIndex(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, System.Collections.ObjectModel.ReadOnlyCollection<int> value)
       : base(version, ifcId)
     {
       Value = value;
@@ -251,15 +251,15 @@ namespace NotIfc.Geometry
     {
       switch (db.Version)
       {
-        case IfcVersion.IFC2X3:
+        case Obtevia.MicroIfc.IfcVersion.IFC2X3:
           // Asking for this type on an IFC2X3 database is an error, not a silent no-op.
           throw new Exception("Ifc2x3Tc1.IfcLineIndex does not exist.");
-        case IfcVersion.IFC4:
+        case Obtevia.MicroIfc.IfcVersion.IFC4:
           {
             var a = Ifc4.IfcLineIndex.Spawn(db.Database4, value);
             return new LineIndex(db.Version, a.IfcId, value);
           }
-        case IfcVersion.IFC4X3_ADD2:
+        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
           {
             var a = Ifc4x3Add2.IfcLineIndex.Spawn(db.Database4x3Add2, value);
             return new LineIndex(db.Version, a.IfcId, value);
@@ -280,21 +280,21 @@ namespace NotIfc.Geometry
 
     // construction
     public ParameterValue(Ifc2x3.IfcParameterValue item)
-      : base(IfcVersion.IFC2X3, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.IFC2X3, item.IfcId)
     {
       Value = item.Value;
     }
     public ParameterValue(Ifc4.IfcParameterValue item)
-      : base(IfcVersion.IFC4, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId)
     {
       Value = item.Value;
     }
     public ParameterValue(Ifc4x3Add2.IfcParameterValue item)
-      : base(IfcVersion.IFC4X3_ADD2, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId)
     {
       Value = item.Value;
     }
-    private ParameterValue(IfcVersion version, IfcId ifcId, double value)
+    private ParameterValue(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, double value)
       : base(version, ifcId)
     {
       Value = value;
@@ -303,17 +303,17 @@ namespace NotIfc.Geometry
     {
       switch (db.Version)
       {
-        case IfcVersion.IFC2X3:
+        case Obtevia.MicroIfc.IfcVersion.IFC2X3:
           {
            var a = Ifc2x3.IfcParameterValue.Spawn(db.Database2x3, value);
            return new ParameterValue(db.Version, a.IfcId, value);
           }
-        case IfcVersion.IFC4:
+        case Obtevia.MicroIfc.IfcVersion.IFC4:
           {
             var a = Ifc4.IfcParameterValue.Spawn(db.Database4, value);
             return new ParameterValue(db.Version, a.IfcId, value);
           }
-        case IfcVersion.IFC4X3_ADD2:
+        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
           {
             var a = Ifc4x3Add2.IfcParameterValue.Spawn(db.Database4x3Add2, value);
             return new ParameterValue(db.Version, a.IfcId, value);
