@@ -4,15 +4,12 @@ using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Polygon;
 using Teltazo.SolidsSharp.Surface;
 using Teltazo.SolidsSharp.Curve;
-using Teltazo.SolidsSharp.Topology;
 using Teltazo.SolidsSharp.Core;
 using OblaVio.Utils;
 using System.Linq;
 using OblaVio.BrepAnalysis;
-using OblaVio.LengthEstimators;
 using OblaVio.Enumerators;
 
-using static OblaVio.Exports;
 using System.Diagnostics.CodeAnalysis;
 
 namespace OblaVio.BrepVariants
@@ -125,7 +122,7 @@ namespace OblaVio.BrepVariants
                     return;
             }
         }
-        public IwSurface GetSurface(bool bMakeBounded)
+        public IwSurface GetSurface(bool bMakeBounded = false)
         {
             switch (this.Get())
             {
@@ -312,9 +309,9 @@ namespace OblaVio.BrepVariants
             switch (this.Get())
             {
                 case IwFace iface:
-                    return iface.EnumerateAdjacentFacesWithEdges().Select(pair => ((Face)pair.iwFace, (Edge)pair.iwEdge));
+                    return iface.EnumerateAdjacentFacesWithEdges().Select(pair => ((Face)pair.face, (Edge)pair.linkingEdge));
                 case IwPolyFace iPolyface:
-                    return iPolyface.EnumerateAdjacentFacesWithEdges().Select(pair => ((Face)pair.iPolyFace, (Edge)pair.iPolyEdge));
+                    return iPolyface.EnumerateAdjacentFacesWithEdges().Select(pair => ((Face)pair.Item1, (Edge)pair.Item2));
                 default:
                     throw new NotImplementedException();
             }

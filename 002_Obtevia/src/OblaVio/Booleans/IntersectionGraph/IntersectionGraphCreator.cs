@@ -11,7 +11,6 @@ using Obtevia.Utils;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;
 using OblaVio.MathUtilities;
-using OblaVio.Shared;
 using OblaVio.SurfaceExtensions;
 using Variants = OblaVio.BrepVariants;
 
@@ -580,7 +579,7 @@ public class IntersectionGraphCreator
         {
             AddCoincidentSurfacesToDictionary(CoincidentGroups, CoincidentOrientations, surface, otherSurface,
                 reversed
-                    ? IwOrientationType.ReverseOrientation
+                    ? IwOrientationType.OppositeOrientation
                     : IwOrientationType.SameOrientation);
             return true;
         }
@@ -603,7 +602,7 @@ public class IntersectionGraphCreator
         {
             AddCoincidentSurfacesToDictionary(CoincidentGroups, CoincidentOrientations, surface, otherSurface,
                 reversed
-                    ? IwOrientationType.ReverseOrientation
+                    ? IwOrientationType.OppositeOrientation
                     : IwOrientationType.SameOrientation);
             return true;
         }

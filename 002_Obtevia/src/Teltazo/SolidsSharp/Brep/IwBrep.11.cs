@@ -39,7 +39,7 @@ public partial class IwBrep : IwAObject
             IwAssert.Message("NULL Brep in MergeBrep");
             return;
         }
-        if (eMergeOperation == IwMergeOperationType.Union)
+        if (eMergeOperation == IwMergeOperationType.CombineOnly)
         {
             // A nonzero lNumberedCount means the caller has already numbered crBrepToMerge and
             // passes the total. Zero makes this method number it here, and renumber this brep at
@@ -134,7 +134,7 @@ public partial class IwBrep : IwAObject
                     // The face's primary use is always the copy of whichever use is Forward. Its
                     // loops follow the same choice at 147, so the face and its loops name uses on
                     // the same side.
-                    if (pNewFU.m_eOrientation == IwOrientation.Forward)
+                    if (pNewFU.m_eOrientation == IwOrientationType.SameOrientation)
                     {
                         pNewFace.m_pFU = pNewFU;
                     }
@@ -162,7 +162,7 @@ public partial class IwBrep : IwAObject
                             pMergeLV.CopyNotification(pNewLV);
                         }
 
-                        if (pNewFU.m_eOrientation == IwOrientation.Forward)
+                        if (pNewFU.m_eOrientation == IwOrientationType.SameOrientation)
                         {
                             pNewLoop.m_pLU = pNewLU;
                         }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Teltazo.SolidsSharp.Construction;
 using Teltazo.SolidsSharp.Core;
 using Obtevia;
-using Obtevia.Native;
 
 namespace Teltazo.SolidsSharp.Curve
 {
@@ -541,7 +540,7 @@ namespace Teltazo.SolidsSharp.Curve
                 }
 
                 IwBSplineCurve curve = null;
-                if (CreateInterpolateHermiteCurve(p1, p2, out curve) != IwStatus.Ok)
+                if (CreateInterpolateHermiteCurve(p1, p2, out curve) != IwStatus.Success)
                 {
                     IwAssert.Fails();
                     return;
