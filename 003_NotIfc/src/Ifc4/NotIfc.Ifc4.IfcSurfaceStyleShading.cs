@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
               map.Add(IfcId, idx);
 #if DEBUG
               Handle(
-                Type.Deep,
+                Type.Error,
                 "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.AsString() + " in target " + target.Id + " already exists as " + obj.IfcId.AsString());
 #endif
               return;
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4
         map.Add(IfcId,sink.IfcId);
 #if DEBUG
         Handle(
-          Type.Deep,
+          Type.Error,
           "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.AsString() + " = " + sink.IfcId.AsString() );
 #endif
         if (thisAddOns.TryGetValue(IfcId, out List<IfcId> addOnIds))
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc4
             IfcBase[] addOns = addOnIds.Select(id => Database.GetObject(id)).Where(x => x != null).ToArray();
 #if DEBUG
             Handle(
-              Type.Deep,
+              Type.Error,
               $"NotIfc.Ifc4.IfcSurfaceStyleShading {this.IfcId.AsString()} : {addOns.Length} add-ons");
 #endif
             foreach (IfcBase addOn in addOns)
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4
     {
       #if DEBUG
       Handle(
-        Type.Deep,
+        Type.Error,
         "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.AsString() + " : SpawnAddOnTo not supported");
         #endif
     }

@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4
               map.Add(IfcId, idx);
 #if DEBUG
               Handle(
-                Type.Deep,
+                Type.Error,
                 "NotIfc.Ifc4.IfcSurfaceStyleWithTextures " + this.IfcId.AsString() + " in target " + target.Id + " already exists as " + obj.IfcId.AsString());
 #endif
               return;
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
         map.Add(IfcId,sink.IfcId);
 #if DEBUG
         Handle(
-          Type.Deep,
+          Type.Error,
           "NotIfc.Ifc4.IfcSurfaceStyleWithTextures " + this.IfcId.AsString() + " = " + sink.IfcId.AsString() );
 #endif
         if (thisAddOns.TryGetValue(IfcId, out List<IfcId> addOnIds))
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4
             IfcBase[] addOns = addOnIds.Select(id => Database.GetObject(id)).Where(x => x != null).ToArray();
 #if DEBUG
             Handle(
-              Type.Deep,
+              Type.Error,
               $"NotIfc.Ifc4.IfcSurfaceStyleWithTextures {this.IfcId.AsString()} : {addOns.Length} add-ons");
 #endif
             foreach (IfcBase addOn in addOns)
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4
     {
       #if DEBUG
       Handle(
-        Type.Deep,
+        Type.Error,
         "NotIfc.Ifc4.IfcSurfaceStyleWithTextures " + this.IfcId.AsString() + " : SpawnAddOnTo not supported");
         #endif
     }
