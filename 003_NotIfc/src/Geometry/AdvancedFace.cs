@@ -11,6 +11,8 @@ public sealed class AdvancedFace : FaceSurface
 {
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.AdvancedFace;
 
+    public AdvancedFace(Ifc4.IfcAdvancedFace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Bounds.HasValue ? item.Bounds.Value : null, item.FaceSurface.HasValue ? item.FaceSurface.Value : IfcId.Null, item.SameSense.HasValue ? item.SameSense.Value : null) { }
+    public AdvancedFace(Ifc4x3Add2.IfcAdvancedFace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Bounds.HasValue ? item.Bounds.Value : null, item.FaceSurface.HasValue ? item.FaceSurface.Value : IfcId.Null, item.SameSense.HasValue ? item.SameSense.Value : null) { }
     private AdvancedFace(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, ReadOnlyCollection<IfcId>? bounds, IfcId faceSurface, bool? sameSense) : base(version, ifcId, bounds, faceSurface, sameSense)
     {
     }
@@ -24,9 +26,9 @@ public sealed class AdvancedFace : FaceSurface
     {
         switch (db.Version)
         {
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_Final:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                 throw new Exception("Ifc2x3Tc1.IfcAdvancedFace does not exist.");
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                 {
                     var item = Ifc4.IfcAdvancedFace.Spawn(db.Database4,
                         bounds is null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, bounds),
@@ -34,15 +36,15 @@ public sealed class AdvancedFace : FaceSurface
                         new Entry<bool>(DataEntry.Value, sameSense));
                     // Fields hold the arguments as passed. Only the id is taken from the created
                     // record.
-                    return new AdvancedFace(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, bounds, faceSurface, sameSense);
+                    return new AdvancedFace(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, bounds, faceSurface, sameSense);
                 }
-            case Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                 {
                     var item = Ifc4x3Add2.IfcAdvancedFace.Spawn(db.Database4x3Add2,
                         bounds is null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, bounds),
                         faceSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, faceSurface),
                         new Entry<bool>(DataEntry.Value, sameSense));
-                    return new AdvancedFace(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, bounds, faceSurface, sameSense);
+                    return new AdvancedFace(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, bounds, faceSurface, sameSense);
                 }
             default:
                 throw new NotImplementedException(db.Version.ToString());

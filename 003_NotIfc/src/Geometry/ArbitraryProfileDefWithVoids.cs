@@ -24,10 +24,10 @@ namespace NotIfc.Geometry
         /// outer curve becomes IfcId.Null, and a missing name stays null rather than an empty
         /// string.
         /// </summary>
-        public ArbitraryProfileDefWithVoids(Ifc2x3.IfcArbitraryProfileDefWithVoids item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+        public ArbitraryProfileDefWithVoids(Ifc2x3.IfcArbitraryProfileDefWithVoids item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
             item.IfcId, item.ProfileType.Convert(), item.ProfileName == null ? null : item.Database.GetString(item.ProfileName.Value), item.OuterCurve.HasValue ? item.OuterCurve.Value : IfcId.Null, item.InnerCurves.HasValue ? item.InnerCurves.Value : null)
         { }
-        public ArbitraryProfileDefWithVoids(Ifc4.IfcArbitraryProfileDefWithVoids item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
+        public ArbitraryProfileDefWithVoids(Ifc4.IfcArbitraryProfileDefWithVoids item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
             item.IfcId, item.ProfileType.Convert(), item.ProfileName == null ? null : item.Database.GetString(item.ProfileName.Value), item.OuterCurve.HasValue ? item.OuterCurve.Value : IfcId.Null, item.InnerCurves.HasValue ? item.InnerCurves.Value : null)
         { }
         public ArbitraryProfileDefWithVoids(Ifc4x3Add2.IfcArbitraryProfileDefWithVoids item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
@@ -52,7 +52,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                 {
                     var item = Ifc2x3.IfcArbitraryProfileDefWithVoids.Spawn(db.Database2x3, profileType.ConvertTo2x3(),
                         profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
@@ -60,7 +60,7 @@ namespace NotIfc.Geometry
                         : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, innerCurves));
                     return new ArbitraryProfileDefWithVoids(db.Version, item.IfcId, profileType, profileName, outerCurve, innerCurves);
                 }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                 {
                     var item = Ifc4.IfcArbitraryProfileDefWithVoids.Spawn(db.Database4, profileType.ConvertTo4(),
                         profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),

@@ -30,6 +30,8 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.AsymmetricIShapeProfileDef;
 
+        public AsymmetricIShapeProfileDef(Ifc4.IfcAsymmetricIShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.BottomFlangeWidth.HasValue ? item.BottomFlangeWidth.Value : null, item.OverallDepth.HasValue ? item.OverallDepth.Value : null, item.WebThickness.HasValue ? item.WebThickness.Value : null, item.BottomFlangeThickness.HasValue ? item.BottomFlangeThickness.Value : null, item.BottomFlangeFilletRadius.HasValue ? item.BottomFlangeFilletRadius.Value : null, item.TopFlangeWidth.HasValue ? item.TopFlangeWidth.Value : null, item.TopFlangeThickness.HasValue ? item.TopFlangeThickness.Value : null, item.TopFlangeFilletRadius.HasValue ? item.TopFlangeFilletRadius.Value : null, item.BottomFlangeEdgeRadius.HasValue ? item.BottomFlangeEdgeRadius.Value : null, item.BottomFlangeSlope.HasValue ? item.BottomFlangeSlope.Value : null, item.TopFlangeEdgeRadius.HasValue ? item.TopFlangeEdgeRadius.Value : null, item.TopFlangeSlope.HasValue ? item.TopFlangeSlope.Value : null) { }
+        public AsymmetricIShapeProfileDef(Ifc4x3Add2.IfcAsymmetricIShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.BottomFlangeWidth.HasValue ? item.BottomFlangeWidth.Value : null, item.OverallDepth.HasValue ? item.OverallDepth.Value : null, item.WebThickness.HasValue ? item.WebThickness.Value : null, item.BottomFlangeThickness.HasValue ? item.BottomFlangeThickness.Value : null, item.BottomFlangeFilletRadius.HasValue ? item.BottomFlangeFilletRadius.Value : null, item.TopFlangeWidth.HasValue ? item.TopFlangeWidth.Value : null, item.TopFlangeThickness.HasValue ? item.TopFlangeThickness.Value : null, item.TopFlangeFilletRadius.HasValue ? item.TopFlangeFilletRadius.Value : null, item.BottomFlangeEdgeRadius.HasValue ? item.BottomFlangeEdgeRadius.Value : null, item.BottomFlangeSlope.HasValue ? item.BottomFlangeSlope.Value : null, item.TopFlangeEdgeRadius.HasValue ? item.TopFlangeEdgeRadius.Value : null, item.TopFlangeSlope.HasValue ? item.TopFlangeSlope.Value : null) { }
         /// <summary>
         /// Private, so instances come only from Spawn and always match an entity already written to
         /// the database.
@@ -70,7 +72,7 @@ namespace NotIfc.Geometry
                 // The bottom edge radius, bottom slope, top edge radius and top slope are not
                 // written, and a single trailing slot is always left unset. Whatever the caller
                 // passes for those four values goes only onto the returned object.
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         // Each optional double maps null to an unset attribute. Zero is written as
                         // a real zero, so 0.0 and null stay distinct in the output.
@@ -90,7 +92,7 @@ namespace NotIfc.Geometry
                 // Ifc4 and Ifc4x3Add2 write all four edge and slope values. Their argument lists
                 // are identical apart from the database and the enum conversion, so a change to
                 // one should be mirrored in the other.
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = Ifc4.IfcAsymmetricIShapeProfileDef.Spawn(db.Database4, profileType.ConvertTo4(),
                             profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),

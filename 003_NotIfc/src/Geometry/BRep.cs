@@ -14,10 +14,10 @@ public class AdvancedBrep : ManifoldSolidBrep
     /// <summary>
     /// An absent Outer is read as IfcId.Null, which Spawn would write back as a Null entry.
     /// </summary>
-    public AdvancedBrep(Ifc4.IfcAdvancedBrep item) : this(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null)
+    public AdvancedBrep(Ifc4.IfcAdvancedBrep item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null)
     {
     }
-    public AdvancedBrep(Ifc4x3Add2.IfcAdvancedBrep item) : this(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null)
+    public AdvancedBrep(Ifc4x3Add2.IfcAdvancedBrep item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null)
     {
     }
 
@@ -35,19 +35,19 @@ public class AdvancedBrep : ManifoldSolidBrep
         {
             // Throws a plain Exception rather than NotImplementedException, so a missing record
             // type is told apart from an unknown version.
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_Final:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                 throw new Exception("Ifc2x3Tc1.IfcAdvancedBrep does not exist.");
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                 {
                     var item = Ifc4.IfcAdvancedBrep.Spawn(db.Database4,
                         outer.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outer));
-                    return new AdvancedBrep(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, outer);
+                    return new AdvancedBrep(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, outer);
                 }
-            case Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                 {
                     var item = Ifc4x3Add2.IfcAdvancedBrep.Spawn(db.Database4x3Add2,
                         outer.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outer));
-                    return new AdvancedBrep(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, outer);
+                    return new AdvancedBrep(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, outer);
                 }
             default:
                 throw new NotImplementedException(db.Version.ToString());
@@ -70,11 +70,11 @@ public sealed class AdvancedBrepWithVoids : AdvancedBrep
     /// distinct.
     /// </summary>
     public AdvancedBrepWithVoids(Ifc4.IfcAdvancedBrepWithVoids item) 
-        : this(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null, item.Voids.HasValue ? item.Voids.Value : null)
+        : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null, item.Voids.HasValue ? item.Voids.Value : null)
     {
     }
     public AdvancedBrepWithVoids(Ifc4x3Add2.IfcAdvancedBrepWithVoids item) 
-        : this(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null, item.Voids.HasValue ? item.Voids.Value : null)
+        : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null, item.Voids.HasValue ? item.Voids.Value : null)
     {
     }
 
@@ -91,21 +91,21 @@ public sealed class AdvancedBrepWithVoids : AdvancedBrep
     {
         switch (db.Version)
         {
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_Final:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                 throw new Exception("Ifc2x3Tc1.IfcAdvancedBrepWithVoids does not exist.");
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                 {
                     var item = Ifc4.IfcAdvancedBrepWithVoids.Spawn(db.Database4,
                         outer.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outer),
                         voids is null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, voids));
-                    return new AdvancedBrepWithVoids(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, outer, voids);
+                    return new AdvancedBrepWithVoids(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, outer, voids);
                 }
-            case Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                 {
                     var item = Ifc4x3Add2.IfcAdvancedBrepWithVoids.Spawn(db.Database4x3Add2,
                         outer.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outer),
                         voids is null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, voids));
-                    return new AdvancedBrepWithVoids(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, outer, voids);
+                    return new AdvancedBrepWithVoids(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, outer, voids);
                 }
             default:
                 throw new NotImplementedException(db.Version.ToString());

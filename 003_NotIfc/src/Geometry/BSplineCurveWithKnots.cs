@@ -17,6 +17,8 @@ namespace NotIfc.Geometry
 
       public override RepresentationItemId RepresentationItemId => RepresentationItemId.BSplineCurveWithKnots;
 
+      public BSplineCurveWithKnots(Ifc4.IfcBSplineCurveWithKnots item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Degree.HasValue ? item.Degree.Value : null, item.ControlPointsList.HasValue ? item.ControlPointsList.Value : null, item.CurveForm.Convert(), item.ClosedCurve.HasValue ? item.ClosedCurve.Value : LOGICAL.NULL, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL, item.KnotMultiplicities.HasValue ? item.KnotMultiplicities.Value : null, item.Knots.HasValue ? item.Knots.Value : null, item.KnotSpec.Convert()) { }
+      public BSplineCurveWithKnots(Ifc4x3Add2.IfcBSplineCurveWithKnots item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Degree.HasValue ? item.Degree.Value : null, item.ControlPointsList.HasValue ? item.ControlPointsList.Value : null, item.CurveForm.Convert(), item.ClosedCurve.HasValue ? item.ClosedCurve.Value : LOGICAL.NULL, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL, item.KnotMultiplicities.HasValue ? item.KnotMultiplicities.Value : null, item.Knots.HasValue ? item.Knots.Value : null, item.KnotSpec.Convert()) { }
       /// <summary>
       /// Protected, so callers create instances through Spawn. The id held here then always belongs
       /// to an entity that has already been written.
@@ -62,10 +64,10 @@ namespace NotIfc.Geometry
          {
             // This version has no such entity. The call fails before anything is written to the
             // file.
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_TC1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                throw new Exception("Ifc2x3Tc1.IfcBSplineCurveWithKnots does not exist.");
 
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                // A null collection or LOGICAL.NULL becomes an explicit Null entry, so an unset
                // attribute is written as null and never as an empty list or a false value.
                var curveIfc4 = Ifc4.IfcBSplineCurveWithKnots.Spawn(
@@ -82,7 +84,7 @@ namespace NotIfc.Geometry
                // The wrapper keeps the arguments the caller passed in, together with the id that
                // the database assigned.
                return new BSplineCurveWithKnots(
-                  Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1,
+                  Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   curveIfc4.IfcId,
                   degree,
                   controlPointsList,
@@ -95,7 +97,7 @@ namespace NotIfc.Geometry
                   );
 
             // This mirrors the IFC4 case but uses the 4x3 database and the 4x3 enum conversions.
-            case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                var curveIfc4X3 = Ifc4x3Add2.IfcBSplineCurveWithKnots.Spawn(
                   db.Database4x3Add2,
                   new Entry<int>(DataEntry.Value, degree),
@@ -108,7 +110,7 @@ namespace NotIfc.Geometry
                   knotSpec.ConvertTo4x3Add2()
                   );
                return new BSplineCurveWithKnots(
-                  Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2,
+                  Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   curveIfc4X3.IfcId,
                   degree,
                   controlPointsList,

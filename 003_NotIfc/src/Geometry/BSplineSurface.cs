@@ -59,14 +59,14 @@ namespace NotIfc.Geometry
       {
          switch (db.Version)
          {
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_TC1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                throw new Exception("Ifc2x3Tc1.IfcBSplineSurface does not exist.");
 
             // Being abstract in this schema, it cannot be written on its own.
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                throw new Exception("Ifc4Add2Tc1.IfcBSplineSurface is abstract.");
 
-            case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                throw new Exception("Ifc4x3Add2.IfcBSplineSurface is abstract.");
 
             default:

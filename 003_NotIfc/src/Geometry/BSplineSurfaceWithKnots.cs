@@ -19,6 +19,8 @@ namespace NotIfc.Geometry
 
       public override RepresentationItemId RepresentationItemId => RepresentationItemId.BSplineSurfaceWithKnots;
 
+      public BSplineSurfaceWithKnots(Ifc4.IfcBSplineSurfaceWithKnots item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.UDegree.HasValue ? item.UDegree.Value : null, item.VDegree.HasValue ? item.VDegree.Value : null, item.ControlPointsList.HasValue ? item.ControlPointsList.Value : null, item.SurfaceForm.Convert(), item.UClosed.HasValue ? item.UClosed.Value : LOGICAL.NULL, item.VClosed.HasValue ? item.VClosed.Value : LOGICAL.NULL, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL, item.UMultiplicities.HasValue ? item.UMultiplicities.Value : null, item.VMultiplicities.HasValue ? item.VMultiplicities.Value : null, item.UKnots.HasValue ? item.UKnots.Value : null, item.VKnots.HasValue ? item.VKnots.Value : null, item.KnotSpec.Convert()) { }
+      public BSplineSurfaceWithKnots(Ifc4x3Add2.IfcBSplineSurfaceWithKnots item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.UDegree.HasValue ? item.UDegree.Value : null, item.VDegree.HasValue ? item.VDegree.Value : null, item.ControlPointsList.HasValue ? item.ControlPointsList.Value : null, item.SurfaceForm.Convert(), item.UClosed.HasValue ? item.UClosed.Value : LOGICAL.NULL, item.VClosed.HasValue ? item.VClosed.Value : LOGICAL.NULL, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL, item.UMultiplicities.HasValue ? item.UMultiplicities.Value : null, item.VMultiplicities.HasValue ? item.VMultiplicities.Value : null, item.UKnots.HasValue ? item.UKnots.Value : null, item.VKnots.HasValue ? item.VKnots.Value : null, item.KnotSpec.Convert()) { }
       /// <summary>
       /// Protected, so instances come from Spawn and their id always refers to an entity that has
       /// already been written.
@@ -73,10 +75,10 @@ namespace NotIfc.Geometry
          switch (db.Version)
          {
             // This version lacks the entity. The call fails before anything is written.
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_TC1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                throw new Exception("Ifc2x3Tc1.IfcBSplineSurfaceWithKnots does not exist.");
 
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                // Each null collection and each LOGICAL.NULL becomes an explicit Null entry, so
                // unset attributes are written as null rather than as empty values.
                var surfaceIfc4 = Ifc4.IfcBSplineSurfaceWithKnots.Spawn(
@@ -97,7 +99,7 @@ namespace NotIfc.Geometry
                // The returned object holds the caller's arguments and the id of the written
                // entity.
                return new BSplineSurfaceWithKnots(
-                  Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1,
+                  Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   surfaceIfc4.IfcId,
                   uDegree,
                   vDegree,
@@ -113,7 +115,7 @@ namespace NotIfc.Geometry
                   knotSpec
                   );
 
-            case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                // This mirrors the IFC4 case, using the 4x3 database and the 4x3 enum conversions.
                var surfaceIfc4x3 = Ifc4x3Add2.IfcBSplineSurfaceWithKnots.Spawn(
                   db.Database4x3Add2,
@@ -131,7 +133,7 @@ namespace NotIfc.Geometry
                   knotSpec.ConvertTo4x3Add2()
                   );
                return new BSplineSurfaceWithKnots(
-                  Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2,
+                  Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   surfaceIfc4x3.IfcId,
                   uDegree,
                   vDegree,

@@ -9,7 +9,8 @@ namespace NotIfc.Geometry
 	{
 		public override RepresentationItemId RepresentationItemId
 		{ get { return RepresentationItemId.BezierCurve; } }
-		
+
+		public BezierCurve(Ifc2x3.IfcBezierCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Degree.HasValue ? item.Degree.Value : null, item.ControlPointsList.HasValue ? item.ControlPointsList.Value : null, item.CurveForm.Convert(), item.ClosedCurve.HasValue ? item.ClosedCurve.Value : LOGICAL.NULL, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL) { }		
 		// Common constructor
 		protected BezierCurve(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, int? degree, System.Collections.ObjectModel.ReadOnlyCollection<IfcId> controlPointsList, IfcBSplineCurveForm curveForm, LOGICAL closedCurve, LOGICAL selfIntersect)
 			: base(version, ifcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect)

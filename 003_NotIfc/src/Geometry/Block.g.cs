@@ -12,7 +12,10 @@ namespace NotIfc.Geometry
 		
 		public override RepresentationItemId RepresentationItemId
 		{ get { return RepresentationItemId.Block; } }
-		
+
+		public Block(Ifc4x3Add2.IfcBlock item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XLength.HasValue ? item.XLength.Value : null, item.YLength.HasValue ? item.YLength.Value : null, item.ZLength.HasValue ? item.ZLength.Value : null) { }
+		public Block(Ifc2x3.IfcBlock item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XLength.HasValue ? item.XLength.Value : null, item.YLength.HasValue ? item.YLength.Value : null, item.ZLength.HasValue ? item.ZLength.Value : null) { }
+		public Block(Ifc4.IfcBlock item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XLength.HasValue ? item.XLength.Value : null, item.YLength.HasValue ? item.YLength.Value : null, item.ZLength.HasValue ? item.ZLength.Value : null) { }		
 		// Common constructor
 		private Block(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? xLength, double? yLength, double? zLength)
 			: base(version, ifcId, position)

@@ -20,8 +20,8 @@ namespace NotIfc.Geometry
         /// test IsNull rather than a separate flag. The operator is converted to the shared enum so
         /// one type serves all three versions.
         /// </summary>
-        public BooleanClippingResult(NotIfc.Ifc2x3.IfcBooleanClippingResult item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.Operator.Convert(), item.FirstOperand.HasValue ? item.FirstOperand.Value : IfcId.Null, item.SecondOperand.HasValue ? item.SecondOperand.Value : IfcId.Null) { }
-        public BooleanClippingResult(NotIfc.Ifc4.IfcBooleanClippingResult item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.Operator.Convert(), item.FirstOperand.HasValue ? item.FirstOperand.Value : IfcId.Null, item.SecondOperand.HasValue ? item.SecondOperand.Value : IfcId.Null) { }
+        public BooleanClippingResult(NotIfc.Ifc2x3.IfcBooleanClippingResult item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Operator.Convert(), item.FirstOperand.HasValue ? item.FirstOperand.Value : IfcId.Null, item.SecondOperand.HasValue ? item.SecondOperand.Value : IfcId.Null) { }
+        public BooleanClippingResult(NotIfc.Ifc4.IfcBooleanClippingResult item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Operator.Convert(), item.FirstOperand.HasValue ? item.FirstOperand.Value : IfcId.Null, item.SecondOperand.HasValue ? item.SecondOperand.Value : IfcId.Null) { }
         public BooleanClippingResult(NotIfc.Ifc4x3Add2.IfcBooleanClippingResult item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Operator.Convert(), item.FirstOperand.HasValue ? item.FirstOperand.Value : IfcId.Null, item.SecondOperand.HasValue ? item.SecondOperand.Value : IfcId.Null) { }
 
         private BooleanClippingResult(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, NotIfc.IfcCommon.IfcBooleanOperator operator_, IfcId firstOperand, IfcId secondOperand) : base(version, ifcId, operator_, firstOperand, secondOperand) { }
@@ -35,18 +35,18 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         // The operator is converted to this version's enum. A null operand id is
                         // written as an explicit null entry rather than as a value.
                         var item = NotIfc.Ifc2x3.IfcBooleanClippingResult.Spawn(db.Database2x3, operator_.ConvertTo2x3(), firstOperand.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, firstOperand), secondOperand.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, secondOperand));
-                        return new BooleanClippingResult(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, operator_, firstOperand, secondOperand);
+                        return new BooleanClippingResult(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, operator_, firstOperand, secondOperand);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = NotIfc.Ifc4.IfcBooleanClippingResult.Spawn(db.Database4, operator_.ConvertTo4(), firstOperand.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, firstOperand), secondOperand.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, secondOperand));
-                        return new BooleanClippingResult(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, operator_, firstOperand, secondOperand);
+                        return new BooleanClippingResult(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, operator_, firstOperand, secondOperand);
                     }
 
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:

@@ -19,7 +19,7 @@ namespace NotIfc.Geometry
       /// </summary>
       public BoundaryCurve(Ifc4.IfcBoundaryCurve item)
          : this(
-              Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1,
+              Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
               item.IfcId,
               item.Segments.HasValue ? item.Segments.Value : null,
               item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL
@@ -29,7 +29,7 @@ namespace NotIfc.Geometry
 
       public BoundaryCurve(Ifc4x3Add2.IfcBoundaryCurve item)
         : this(
-              Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2,
+              Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
               item.IfcId,
               item.Segments.HasValue ? item.Segments.Value : null,
               item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL
@@ -62,24 +62,24 @@ namespace NotIfc.Geometry
       {
          switch (db.Version)
          {
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_TC1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                // This version lacks the entity. The call fails before anything is written.
                throw new Exception("Ifc2x3Tc1.IfcBoundaryCurve does not exist.");
 
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                var curveIfc4 = Ifc4.IfcBoundaryCurve.Spawn(
                   db.Database4,
                   segments is null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, segments),
                   selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect)
                   );
                return new BoundaryCurve(
-                  Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1,
+                  Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   curveIfc4.IfcId,
                   segments,
                   selfIntersect
                   );
 
-            case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                // This mirrors the IFC4 case, writing into the 4x3 database.
                var curveIfc4x3 = Ifc4x3Add2.IfcBoundaryCurve.Spawn(
                   db.Database4x3Add2,
@@ -87,7 +87,7 @@ namespace NotIfc.Geometry
                   selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect)
                   );
                return new BoundaryCurve(
-                  Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2,
+                  Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   curveIfc4x3.IfcId,
                   segments,
                   selfIntersect

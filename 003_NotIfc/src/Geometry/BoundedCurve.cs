@@ -15,8 +15,8 @@ namespace NotIfc.Geometry
     public abstract class BoundedCurve : Curve
     {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.BoundedCurve;
-        public BoundedCurve(NotIfc.Ifc2x3.IfcBoundedCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId) { }
-        public BoundedCurve(NotIfc.Ifc4.IfcBoundedCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId) { }
+        public BoundedCurve(NotIfc.Ifc2x3.IfcBoundedCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId) { }
+        public BoundedCurve(NotIfc.Ifc4.IfcBoundedCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId) { }
         public BoundedCurve(NotIfc.Ifc4x3Add2.IfcBoundedCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId) { }
 
         protected BoundedCurve(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
@@ -29,8 +29,8 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: throw new Exception("Ifc2x3Tc1.IfcBoundedCurve is abstract.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4: throw new Exception("Ifc4Add2Tc1.IfcBoundedCurve is abstract.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcBoundedCurve is abstract.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw new Exception("Ifc4Add2Tc1.IfcBoundedCurve is abstract.");
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: throw new Exception("Ifc4x3Add2.IfcBoundedCurve is abstract.");
                 default: throw new NotImplementedException(db.Version.ToString());
             }

@@ -14,8 +14,8 @@ namespace NotIfc.Geometry
     public class BoundedSurface : Surface
     {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.BoundedSurface;
-        public BoundedSurface(NotIfc.Ifc2x3.IfcBoundedSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId) { }
-        public BoundedSurface(NotIfc.Ifc4.IfcBoundedSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId) { }
+        public BoundedSurface(NotIfc.Ifc2x3.IfcBoundedSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId) { }
+        public BoundedSurface(NotIfc.Ifc4.IfcBoundedSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId) { }
         public BoundedSurface(NotIfc.Ifc4x3Add2.IfcBoundedSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId) { }
 
         protected BoundedSurface(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
@@ -28,8 +28,8 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: { var item = NotIfc.Ifc2x3.IfcBoundedSurface.Spawn(db.Database2x3); return new BoundedSurface(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId); }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4: throw new Exception("Ifc4Add2Tc1.IfcBoundedSurface is abstract.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { var item = NotIfc.Ifc2x3.IfcBoundedSurface.Spawn(db.Database2x3); return new BoundedSurface(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId); }
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw new Exception("Ifc4Add2Tc1.IfcBoundedSurface is abstract.");
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: throw new Exception("Ifc4x3Add2.IfcBoundedSurface is abstract.");
                 default: throw new NotImplementedException(db.Version.ToString());
             }

@@ -23,6 +23,9 @@ namespace NotIfc.Geometry
         public readonly double? YDim;
         public readonly double? ZDim;
 
+        public BoundingBox(Ifc2x3.IfcBoundingBox item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Corner.HasValue ? item.Corner.Value : IfcId.Null, item.XDim.HasValue ? item.XDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null, item.ZDim.HasValue ? item.ZDim.Value : null) { }
+        public BoundingBox(Ifc4.IfcBoundingBox item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Corner.HasValue ? item.Corner.Value : IfcId.Null, item.XDim.HasValue ? item.XDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null, item.ZDim.HasValue ? item.ZDim.Value : null) { }
+        public BoundingBox(Ifc4x3Add2.IfcBoundingBox item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Corner.HasValue ? item.Corner.Value : IfcId.Null, item.XDim.HasValue ? item.XDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null, item.ZDim.HasValue ? item.ZDim.Value : null) { }
         private BoundingBox(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId corner, double? xDim, double? yDim, double? zDim) : base(version, ifcId)
         {
             Corner = corner;
@@ -40,16 +43,16 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var item = NotIfc.Ifc2x3.IfcBoundingBox.Spawn(db.Database2x3, corner.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, corner), new Entry<double>(DataEntry.Value, xDim), new Entry<double>(DataEntry.Value, yDim), new Entry<double>(DataEntry.Value, zDim));
-                        return new BoundingBox(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, corner, xDim, yDim, zDim);
+                        return new BoundingBox(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, corner, xDim, yDim, zDim);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = NotIfc.Ifc4.IfcBoundingBox.Spawn(db.Database4, corner.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, corner), new Entry<double>(DataEntry.Value, xDim), new Entry<double>(DataEntry.Value, yDim), new Entry<double>(DataEntry.Value, zDim));
-                        return new BoundingBox(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, corner, xDim, yDim, zDim);
+                        return new BoundingBox(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, corner, xDim, yDim, zDim);
                     }
 
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:

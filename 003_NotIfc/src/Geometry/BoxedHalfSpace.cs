@@ -17,6 +17,9 @@ namespace NotIfc.Geometry
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.BoxedHalfSpace;
         public readonly IfcId Enclosure;
 
+        public BoxedHalfSpace(Ifc2x3.IfcBoxedHalfSpace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.BaseSurface.HasValue ? item.BaseSurface.Value : IfcId.Null, item.AgreementFlag.HasValue ? item.AgreementFlag.Value : null, item.Enclosure.HasValue ? item.Enclosure.Value : IfcId.Null) { }
+        public BoxedHalfSpace(Ifc4.IfcBoxedHalfSpace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.BaseSurface.HasValue ? item.BaseSurface.Value : IfcId.Null, item.AgreementFlag.HasValue ? item.AgreementFlag.Value : null, item.Enclosure.HasValue ? item.Enclosure.Value : IfcId.Null) { }
+        public BoxedHalfSpace(Ifc4x3Add2.IfcBoxedHalfSpace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.BaseSurface.HasValue ? item.BaseSurface.Value : IfcId.Null, item.AgreementFlag.HasValue ? item.AgreementFlag.Value : null, item.Enclosure.HasValue ? item.Enclosure.Value : IfcId.Null) { }
         /// <summary>
         /// The base class holds the flag as nullable. Instances made by Spawn always pass a value.
         /// </summary>
@@ -31,16 +34,16 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var item = NotIfc.Ifc2x3.IfcBoxedHalfSpace.Spawn(db.Database2x3, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag), enclosure.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, enclosure));
-                        return new BoxedHalfSpace(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, baseSurface, agreementFlag, enclosure);
+                        return new BoxedHalfSpace(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, baseSurface, agreementFlag, enclosure);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = NotIfc.Ifc4.IfcBoxedHalfSpace.Spawn(db.Database4, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag), enclosure.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, enclosure));
-                        return new BoxedHalfSpace(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, baseSurface, agreementFlag, enclosure);
+                        return new BoxedHalfSpace(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, baseSurface, agreementFlag, enclosure);
                     }
 
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:

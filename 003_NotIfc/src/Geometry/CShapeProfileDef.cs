@@ -19,6 +19,9 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.CShapeProfileDef;
 
+        public CShapeProfileDef(Ifc2x3.IfcCShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null, item.Width.HasValue ? item.Width.Value : null, item.WallThickness.HasValue ? item.WallThickness.Value : null, item.Girth.HasValue ? item.Girth.Value : null, item.InternalFilletRadius.HasValue ? item.InternalFilletRadius.Value : null) { }
+        public CShapeProfileDef(Ifc4.IfcCShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null, item.Width.HasValue ? item.Width.Value : null, item.WallThickness.HasValue ? item.WallThickness.Value : null, item.Girth.HasValue ? item.Girth.Value : null, item.InternalFilletRadius.HasValue ? item.InternalFilletRadius.Value : null) { }
+        public CShapeProfileDef(Ifc4x3Add2.IfcCShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null, item.Width.HasValue ? item.Width.Value : null, item.WallThickness.HasValue ? item.WallThickness.Value : null, item.Girth.HasValue ? item.Girth.Value : null, item.InternalFilletRadius.HasValue ? item.InternalFilletRadius.Value : null) { }
         /// <summary>
         /// Private, so instances are created only by Spawn after the entity has been written.
         /// </summary>
@@ -46,7 +49,7 @@ namespace NotIfc.Geometry
                 // Ifc2x3 takes one extra trailing optional attribute, which is always left unset.
                 // The later editions end at the fillet radius, so this argument list must not be
                 // copied into them.
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var item = Ifc2x3.IfcCShapeProfileDef.Spawn(db.Database2x3, profileType.ConvertTo2x3(),
                             profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db.Database2x3, profileName).IfcId),
@@ -58,7 +61,7 @@ namespace NotIfc.Geometry
                             width, wallThickness, girth, internalFilletRadius);
                     }
                 // Ifc4 and Ifc4x3Add2 share the same attribute layout.
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = Ifc4.IfcCShapeProfileDef.Spawn(db.Database4, profileType.ConvertTo4(),
                             profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db.Database4, profileName).IfcId),

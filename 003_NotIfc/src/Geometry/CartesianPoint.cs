@@ -14,10 +14,10 @@ namespace NotIfc.Geometry
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.CartesianPoint;
 
-        public CartesianPoint(Ifc2x3.IfcCartesianPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, 
+        public CartesianPoint(Ifc2x3.IfcCartesianPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, 
             item.Coordinates.HasValue ? item.Coordinates.Value : null) { }
 
-        public CartesianPoint(Ifc4.IfcCartesianPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, 
+        public CartesianPoint(Ifc4.IfcCartesianPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, 
             item.Coordinates.HasValue ? item.Coordinates.Value : null) { }
 
         public CartesianPoint(Ifc4x3Add2.IfcCartesianPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, 
@@ -39,12 +39,12 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: { var item = Ifc2x3.IfcCartesianPoint.Spawn(db.Database2x3, coordinates != null ?
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { var item = Ifc2x3.IfcCartesianPoint.Spawn(db.Database2x3, coordinates != null ?
                     new Entry<ReadOnlyCollection<double>>(DataEntry.Value, coordinates) :
-                    new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null)); return new CartesianPoint(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, coordinates); }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4: { var item = Ifc4.IfcCartesianPoint.Spawn(db.Database4, coordinates != null ?
+                    new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null)); return new CartesianPoint(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, coordinates); }
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { var item = Ifc4.IfcCartesianPoint.Spawn(db.Database4, coordinates != null ?
                     new Entry<ReadOnlyCollection<double>>(DataEntry.Value, coordinates) :
-                    new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null)); return new CartesianPoint(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, coordinates); }
+                    new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null)); return new CartesianPoint(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, coordinates); }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: { var item = Ifc4x3Add2.IfcCartesianPoint.Spawn(db.Database4x3Add2, coordinates != null ?
                     new Entry<ReadOnlyCollection<double>>(DataEntry.Value, coordinates) :
                     new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null)); return new CartesianPoint(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, coordinates); }

@@ -22,7 +22,7 @@ namespace NotIfc.Geometry
       /// </summary>
       public CartesianPointList2D(Ifc4.IfcCartesianPointList2D item)
          : this(
-              Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1,
+              Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
               item.IfcId,
               item.CoordList.HasValue ? item.CoordList.Value : null,
               null
@@ -36,7 +36,7 @@ namespace NotIfc.Geometry
       /// </summary>
       public CartesianPointList2D(Ifc4x3Add2.IfcCartesianPointList2D item)
         : this(
-              Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2,
+              Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
               item.IfcId,
               item.CoordList.HasValue ? item.CoordList.Value : null,
               item.TagList.HasValue && item.TagList.Value != null ? new ReadOnlyCollection<string>(item.TagList.Value.Select(ifcId => item.Database.GetString(ifcId)).ToArray()) : null
@@ -68,21 +68,21 @@ namespace NotIfc.Geometry
       {
          switch (db.Version)
          {
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_TC1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                throw new Exception("Ifc2x3Tc1.IfcCartesianPointList2D does not exist.");
 
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                // Only the coordinates reach the IFC4 file. The tagList argument is kept on the
                // returned object alone.
                var pointsIfc4 = Ifc4.IfcCartesianPointList2D.Spawn(db.Database4, coordList == null ? new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Value, coordList));
                return new CartesianPointList2D(
-                  Obtevia.MicroIfc.IfcVersion.IFC4_ADD2_TC1,
+                  Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   pointsIfc4.IfcId,
                   coordList,
                   tagList
                   );
 
-            case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                // The same database must be used both for the tag strings and for the point list
                // that refers to them.
                var db4x3add2 = db.Database4x3Add2;
@@ -92,7 +92,7 @@ namespace NotIfc.Geometry
                   tagList == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, new ReadOnlyCollection<IfcId>(tagList.Select(x => x == null ? IfcId.Null : Ifc4x3Add2.ObteviaString.Spawn(db4x3add2, x).IfcId).ToArray()))
                   );
                return new CartesianPointList2D(
-                  Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2,
+                  Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   pointsIfc4x3.IfcId,
                   coordList,
                   tagList

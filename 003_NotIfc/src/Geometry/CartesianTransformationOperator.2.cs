@@ -16,6 +16,10 @@ namespace NotIfc.Geometry
         public readonly IfcId Axis3;
 
         public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.CartesianTransformationOperator3D; } }
+
+        public CartesianTransformationOperator3D(Ifc2x3.IfcCartesianTransformationOperator3D item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Axis1.HasValue ? item.Axis1.Value : IfcId.Null, item.Axis2.HasValue ? item.Axis2.Value : IfcId.Null, item.LocalOrigin.HasValue ? item.LocalOrigin.Value : IfcId.Null, item.Scale.HasValue ? item.Scale.Value : null, item.Axis3.HasValue ? item.Axis3.Value : IfcId.Null) { }
+        public CartesianTransformationOperator3D(Ifc4.IfcCartesianTransformationOperator3D item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Axis1.HasValue ? item.Axis1.Value : IfcId.Null, item.Axis2.HasValue ? item.Axis2.Value : IfcId.Null, item.LocalOrigin.HasValue ? item.LocalOrigin.Value : IfcId.Null, item.Scale.HasValue ? item.Scale.Value : null, item.Axis3.HasValue ? item.Axis3.Value : IfcId.Null) { }
+        public CartesianTransformationOperator3D(Ifc4x3Add2.IfcCartesianTransformationOperator3D item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Axis1.HasValue ? item.Axis1.Value : IfcId.Null, item.Axis2.HasValue ? item.Axis2.Value : IfcId.Null, item.LocalOrigin.HasValue ? item.LocalOrigin.Value : IfcId.Null, item.Scale.HasValue ? item.Scale.Value : null, item.Axis3.HasValue ? item.Axis3.Value : IfcId.Null) { }
         /// <summary>
         /// Protected so that instances come only from Spawn or a subclass, which guarantees the
         /// IfcId was produced by the database of the same version.
@@ -37,7 +41,7 @@ namespace NotIfc.Geometry
             // then stores that version beside the new entity's id.
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var i2x3 = Ifc2x3.IfcCartesianTransformationOperator3D.Spawn(db.Database2x3,
                             axis1.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis1),
@@ -47,9 +51,9 @@ namespace NotIfc.Geometry
                             axis3.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis3));
                         // The wrapper keeps the caller's arguments, null markers included, not
                         // values read back from the written entity.
-                        return new CartesianTransformationOperator3D(Obtevia.MicroIfc.IfcVersion.Ifc2x3, i2x3.IfcId, axis1, axis2, localOrigin, scale, axis3);
+                        return new CartesianTransformationOperator3D(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, i2x3.IfcId, axis1, axis2, localOrigin, scale, axis3);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var i4 = Ifc4.IfcCartesianTransformationOperator3D.Spawn(db.Database4,
                             axis1.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis1),
@@ -57,11 +61,11 @@ namespace NotIfc.Geometry
                             localOrigin.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, localOrigin),
                             scale.HasValue ? new Entry<double>(DataEntry.Value, scale.Value) : new Entry<double>(DataEntry.Null, 0.0),
                             axis3.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis3));
-                        return new CartesianTransformationOperator3D(Obtevia.MicroIfc.IfcVersion.Ifc4, i4.IfcId, axis1, axis2, localOrigin, scale, axis3);
+                        return new CartesianTransformationOperator3D(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, i4.IfcId, axis1, axis2, localOrigin, scale, axis3);
                     }
                 // The local is named i4 here too, but it holds a 4x3 Add2 entity written into
                 // Database4x3Add2.
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3_add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var i4 = Ifc4x3Add2.IfcCartesianTransformationOperator3D.Spawn(db.Database4x3Add2,
                             axis1.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis1),
@@ -69,7 +73,7 @@ namespace NotIfc.Geometry
                             localOrigin.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, localOrigin),
                             scale.HasValue ? new Entry<double>(DataEntry.Value, scale.Value) : new Entry<double>(DataEntry.Null, 0.0),
                             axis3.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis3));
-                        return new CartesianTransformationOperator3D(Obtevia.MicroIfc.IfcVersion.Ifc4x3_add2, i4.IfcId, axis1, axis2, localOrigin, scale, axis3);
+                        return new CartesianTransformationOperator3D(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, i4.IfcId, axis1, axis2, localOrigin, scale, axis3);
                     }
                 default:
                     // Any version without its own case throws, so adding a schema version means
@@ -93,6 +97,10 @@ namespace NotIfc.Geometry
 
 
         public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.CartesianTransformationOperator3DnonUniform; } }
+
+        public CartesianTransformationOperator3DnonUniform(Ifc2x3.IfcCartesianTransformationOperator3DnonUniform item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Axis1.HasValue ? item.Axis1.Value : IfcId.Null, item.Axis2.HasValue ? item.Axis2.Value : IfcId.Null, item.LocalOrigin.HasValue ? item.LocalOrigin.Value : IfcId.Null, item.Scale.HasValue ? item.Scale.Value : null, item.Axis3.HasValue ? item.Axis3.Value : IfcId.Null, item.Scale2.HasValue ? item.Scale2.Value : null, item.Scale3.HasValue ? item.Scale3.Value : null) { }
+        public CartesianTransformationOperator3DnonUniform(Ifc4.IfcCartesianTransformationOperator3DnonUniform item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Axis1.HasValue ? item.Axis1.Value : IfcId.Null, item.Axis2.HasValue ? item.Axis2.Value : IfcId.Null, item.LocalOrigin.HasValue ? item.LocalOrigin.Value : IfcId.Null, item.Scale.HasValue ? item.Scale.Value : null, item.Axis3.HasValue ? item.Axis3.Value : IfcId.Null, item.Scale2.HasValue ? item.Scale2.Value : null, item.Scale3.HasValue ? item.Scale3.Value : null) { }
+        public CartesianTransformationOperator3DnonUniform(Ifc4x3Add2.IfcCartesianTransformationOperator3DnonUniform item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Axis1.HasValue ? item.Axis1.Value : IfcId.Null, item.Axis2.HasValue ? item.Axis2.Value : IfcId.Null, item.LocalOrigin.HasValue ? item.LocalOrigin.Value : IfcId.Null, item.Scale.HasValue ? item.Scale.Value : null, item.Axis3.HasValue ? item.Axis3.Value : IfcId.Null, item.Scale2.HasValue ? item.Scale2.Value : null, item.Scale3.HasValue ? item.Scale3.Value : null) { }
         private CartesianTransformationOperator3DnonUniform(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId axis1, IfcId axis2, IfcId localOrigin, double? scale, IfcId axis3, double? scale2, double? scale3)
             : base(version, ifcId, axis1, axis2, localOrigin, scale, axis3)
         {
@@ -109,7 +117,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var i2x3 = Ifc2x3.IfcCartesianTransformationOperator3DnonUniform.Spawn(db.Database2x3,
                             axis1.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis1),
@@ -119,9 +127,9 @@ namespace NotIfc.Geometry
                             axis3.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis3),
                             scale2.HasValue ? new Entry<double>(DataEntry.Value, scale2.Value) : new Entry<double>(DataEntry.Null, 0.0),
                             scale3.HasValue ? new Entry<double>(DataEntry.Value, scale3.Value) : new Entry<double>(DataEntry.Null, 0.0));
-                        return new CartesianTransformationOperator3DnonUniform(Obtevia.MicroIfc.IfcVersion.Ifc2x3, i2x3.IfcId, axis1, axis2, localOrigin, scale, axis3, scale2, scale3);
+                        return new CartesianTransformationOperator3DnonUniform(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, i2x3.IfcId, axis1, axis2, localOrigin, scale, axis3, scale2, scale3);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var i4 = Ifc4.IfcCartesianTransformationOperator3DnonUniform.Spawn(db.Database4,
                             axis1.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis1),
@@ -131,9 +139,9 @@ namespace NotIfc.Geometry
                             axis3.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis3),
                             scale2.HasValue ? new Entry<double>(DataEntry.Value, scale2.Value) : new Entry<double>(DataEntry.Null, 0.0),
                             scale3.HasValue ? new Entry<double>(DataEntry.Value, scale3.Value) : new Entry<double>(DataEntry.Null, 0.0));
-                        return new CartesianTransformationOperator3DnonUniform(Obtevia.MicroIfc.IfcVersion.Ifc4, i4.IfcId, axis1, axis2, localOrigin, scale, axis3, scale2, scale3);
+                        return new CartesianTransformationOperator3DnonUniform(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, i4.IfcId, axis1, axis2, localOrigin, scale, axis3, scale2, scale3);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3_add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var i4 = Ifc4x3Add2.IfcCartesianTransformationOperator3DnonUniform.Spawn(db.Database4x3Add2,
                             axis1.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis1),
@@ -143,7 +151,7 @@ namespace NotIfc.Geometry
                             axis3.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axis3),
                             scale2.HasValue ? new Entry<double>(DataEntry.Value, scale2.Value) : new Entry<double>(DataEntry.Null, 0.0),
                             scale3.HasValue ? new Entry<double>(DataEntry.Value, scale3.Value) : new Entry<double>(DataEntry.Null, 0.0));
-                        return new CartesianTransformationOperator3DnonUniform(Obtevia.MicroIfc.IfcVersion.Ifc4x3_add2, i4.IfcId, axis1, axis2, localOrigin, scale, axis3, scale2, scale3);
+                        return new CartesianTransformationOperator3DnonUniform(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, i4.IfcId, axis1, axis2, localOrigin, scale, axis3, scale2, scale3);
                     }
                 default:
                     throw new NotImplementedException(db.Version.ToString());
@@ -159,6 +167,10 @@ namespace NotIfc.Geometry
         public readonly double? Radius;
 
         public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.Circle; } }
+
+        public Circle(Ifc2x3.IfcCircle item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Radius.HasValue ? item.Radius.Value : null) { }
+        public Circle(Ifc4.IfcCircle item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Radius.HasValue ? item.Radius.Value : null) { }
+        public Circle(Ifc4x3Add2.IfcCircle item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Radius.HasValue ? item.Radius.Value : null) { }
         private Circle(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? radius)
             : base(version, ifcId, position)
         {
@@ -174,26 +186,26 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var i2x3 = Ifc2x3.IfcCircle.Spawn(db.Database2x3,
                             position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
                             new Entry<double>(DataEntry.Value, radius));
-                        return new Circle(Obtevia.MicroIfc.IfcVersion.Ifc2x3, i2x3.IfcId, position, radius);
+                        return new Circle(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, i2x3.IfcId, position, radius);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var i4 = Ifc4.IfcCircle.Spawn(db.Database4,
                             position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
                             new Entry<double>(DataEntry.Value, radius));
-                        return new Circle(Obtevia.MicroIfc.IfcVersion.Ifc4, i4.IfcId, position, radius);
+                        return new Circle(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, i4.IfcId, position, radius);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3_add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var i4 = Ifc4x3Add2.IfcCircle.Spawn(db.Database4x3Add2,
                             position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
                             new Entry<double>(DataEntry.Value, radius));
-                        return new Circle(Obtevia.MicroIfc.IfcVersion.Ifc4x3_add2, i4.IfcId, position, radius);
+                        return new Circle(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, i4.IfcId, position, radius);
                     }
                 default:
                     throw new NotImplementedException(db.Version.ToString());
@@ -213,17 +225,17 @@ namespace NotIfc.Geometry
         /// same form Spawn accepts for an unset list.
         /// </summary>
         public ClosedShell(NotIfc.Ifc2x3.IfcClosedShell item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.CfsFaces.HasValue ? item.CfsFaces.Value : null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.CfsFaces.HasValue ? item.CfsFaces.Value : null)
         {
             // Left blank
         }
         public ClosedShell(NotIfc.Ifc4.IfcClosedShell item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.CfsFaces.HasValue ? item.CfsFaces.Value : null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.CfsFaces.HasValue ? item.CfsFaces.Value : null)
         {
             // Left blank
         }
         public ClosedShell(NotIfc.Ifc4x3Add2.IfcClosedShell item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3_add2, item.IfcId, item.CfsFaces.HasValue ? item.CfsFaces.Value : null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.CfsFaces.HasValue ? item.CfsFaces.Value : null)
         {
             // Left blank
         }
@@ -247,23 +259,23 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var i2x3 = Ifc2x3.IfcClosedShell.Spawn(db.Database2x3,
                             cfsFaces == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, cfsFaces));
-                        return new ClosedShell(Obtevia.MicroIfc.IfcVersion.Ifc2x3, i2x3.IfcId, cfsFaces);
+                        return new ClosedShell(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, i2x3.IfcId, cfsFaces);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var i4 = Ifc4.IfcClosedShell.Spawn(db.Database4,
                             cfsFaces == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, cfsFaces));
-                        return new ClosedShell(Obtevia.MicroIfc.IfcVersion.Ifc4, i4.IfcId, cfsFaces);
+                        return new ClosedShell(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, i4.IfcId, cfsFaces);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3_add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var i4 = Ifc4x3Add2.IfcClosedShell.Spawn(db.Database4x3Add2,
                             cfsFaces == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, cfsFaces));
-                        return new ClosedShell(Obtevia.MicroIfc.IfcVersion.Ifc4x3_add2, i4.IfcId, cfsFaces);
+                        return new ClosedShell(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, i4.IfcId, cfsFaces);
                     }
                 default:
                     // Unsupported versions throw before anything is written, so no entity is left

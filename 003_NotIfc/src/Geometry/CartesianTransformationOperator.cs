@@ -34,8 +34,8 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: { throw new Exception("Ifc2x3Tc1.IfcCartesianTransformationOperator is abstract."); }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4: { throw new Exception("Ifc4Add2Tc1.IfcCartesianTransformationOperator is abstract."); }
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { throw new Exception("Ifc2x3Tc1.IfcCartesianTransformationOperator is abstract."); }
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { throw new Exception("Ifc4Add2Tc1.IfcCartesianTransformationOperator is abstract."); }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: { throw new Exception("Ifc4x3Add2.IfcCartesianTransformationOperator is abstract."); }
                 default: throw new NotImplementedException(db.Version.ToString());
             }
@@ -46,6 +46,9 @@ namespace NotIfc.Geometry
     {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.CartesianTransformationOperator2D;
 
+        public CartesianTransformationOperator2D(Ifc2x3.IfcCartesianTransformationOperator2D item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Axis1.HasValue ? item.Axis1.Value : IfcId.Null, item.Axis2.HasValue ? item.Axis2.Value : IfcId.Null, item.LocalOrigin.HasValue ? item.LocalOrigin.Value : IfcId.Null, item.Scale.HasValue ? item.Scale.Value : null) { }
+        public CartesianTransformationOperator2D(Ifc4.IfcCartesianTransformationOperator2D item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Axis1.HasValue ? item.Axis1.Value : IfcId.Null, item.Axis2.HasValue ? item.Axis2.Value : IfcId.Null, item.LocalOrigin.HasValue ? item.LocalOrigin.Value : IfcId.Null, item.Scale.HasValue ? item.Scale.Value : null) { }
+        public CartesianTransformationOperator2D(Ifc4x3Add2.IfcCartesianTransformationOperator2D item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Axis1.HasValue ? item.Axis1.Value : IfcId.Null, item.Axis2.HasValue ? item.Axis2.Value : IfcId.Null, item.LocalOrigin.HasValue ? item.LocalOrigin.Value : IfcId.Null, item.Scale.HasValue ? item.Scale.Value : null) { }
         /// <summary>
         /// Protected so the non-uniform subclass can chain to it; outside code gets instances only
         /// through Spawn.
@@ -66,19 +69,19 @@ namespace NotIfc.Geometry
                 // entry instead of a Value entry. The three version cases differ only in the
                 // schema namespace and database, so a change to one needs the same change in the
                 // others.
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: { var item = Ifc2x3.IfcCartesianTransformationOperator2D.Spawn(db.Database2x3,
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { var item = Ifc2x3.IfcCartesianTransformationOperator2D.Spawn(db.Database2x3,
                     !axis1.IsNull ? new Entry<IfcId>(DataEntry.Value, axis1) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     !axis2.IsNull ? new Entry<IfcId>(DataEntry.Value, axis2) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     !localOrigin.IsNull ? new Entry<IfcId>(DataEntry.Value, localOrigin) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     scale.HasValue ? new Entry<double>(DataEntry.Value, scale.Value) : new Entry<double>(DataEntry.Null, 0)); 
                 // The wrapper is built from the arguments, not read back from the stored item.
-                return new CartesianTransformationOperator2D(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, axis1, axis2, localOrigin, scale); }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4: { var item = Ifc4.IfcCartesianTransformationOperator2D.Spawn(db.Database4,
+                return new CartesianTransformationOperator2D(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, axis1, axis2, localOrigin, scale); }
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { var item = Ifc4.IfcCartesianTransformationOperator2D.Spawn(db.Database4,
                     !axis1.IsNull ? new Entry<IfcId>(DataEntry.Value, axis1) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     !axis2.IsNull ? new Entry<IfcId>(DataEntry.Value, axis2) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     !localOrigin.IsNull ? new Entry<IfcId>(DataEntry.Value, localOrigin) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     scale.HasValue ? new Entry<double>(DataEntry.Value, scale.Value) : new Entry<double>(DataEntry.Null, 0));
-                return new CartesianTransformationOperator2D(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, axis1, axis2, localOrigin, scale); }
+                return new CartesianTransformationOperator2D(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, axis1, axis2, localOrigin, scale); }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: { var item = Ifc4x3Add2.IfcCartesianTransformationOperator2D.Spawn(db.Database4x3Add2,
                     !axis1.IsNull ? new Entry<IfcId>(DataEntry.Value, axis1) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     !axis2.IsNull ? new Entry<IfcId>(DataEntry.Value, axis2) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
@@ -100,6 +103,9 @@ namespace NotIfc.Geometry
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.CartesianTransformationOperator2DnonUniform;
 
+        public CartesianTransformationOperator2DnonUniform(Ifc2x3.IfcCartesianTransformationOperator2DnonUniform item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Axis1.HasValue ? item.Axis1.Value : IfcId.Null, item.Axis2.HasValue ? item.Axis2.Value : IfcId.Null, item.LocalOrigin.HasValue ? item.LocalOrigin.Value : IfcId.Null, item.Scale.HasValue ? item.Scale.Value : null, item.Scale2.HasValue ? item.Scale2.Value : null) { }
+        public CartesianTransformationOperator2DnonUniform(Ifc4.IfcCartesianTransformationOperator2DnonUniform item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Axis1.HasValue ? item.Axis1.Value : IfcId.Null, item.Axis2.HasValue ? item.Axis2.Value : IfcId.Null, item.LocalOrigin.HasValue ? item.LocalOrigin.Value : IfcId.Null, item.Scale.HasValue ? item.Scale.Value : null, item.Scale2.HasValue ? item.Scale2.Value : null) { }
+        public CartesianTransformationOperator2DnonUniform(Ifc4x3Add2.IfcCartesianTransformationOperator2DnonUniform item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Axis1.HasValue ? item.Axis1.Value : IfcId.Null, item.Axis2.HasValue ? item.Axis2.Value : IfcId.Null, item.LocalOrigin.HasValue ? item.LocalOrigin.Value : IfcId.Null, item.Scale.HasValue ? item.Scale.Value : null, item.Scale2.HasValue ? item.Scale2.Value : null) { }
         CartesianTransformationOperator2DnonUniform(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId axis1, IfcId axis2, IfcId localOrigin, double? scale, double? scale2)
             : base(version, ifcId, axis1, axis2, localOrigin, scale)
         {
@@ -113,20 +119,20 @@ namespace NotIfc.Geometry
                 // Entries go in the order axis1, axis2, local origin, scale, scale2. Scale2 is
                 // encoded like Scale, with a missing value written as a Null entry. The three
                 // cases must stay in step.
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: { var item = Ifc2x3.IfcCartesianTransformationOperator2DnonUniform.Spawn(db.Database2x3,
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { var item = Ifc2x3.IfcCartesianTransformationOperator2DnonUniform.Spawn(db.Database2x3,
                     !axis1.IsNull ? new Entry<IfcId>(DataEntry.Value, axis1) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     !axis2.IsNull ? new Entry<IfcId>(DataEntry.Value, axis2) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     !localOrigin.IsNull ? new Entry<IfcId>(DataEntry.Value, localOrigin) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     scale.HasValue ? new Entry<double>(DataEntry.Value, scale.Value) : new Entry<double>(DataEntry.Null, 0), 
                     scale2.HasValue ? new Entry<double>(DataEntry.Value, scale2.Value) : new Entry<double>(DataEntry.Null, 0));
-                return new CartesianTransformationOperator2DnonUniform(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, axis1, axis2, localOrigin, scale, scale2); }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4: { var item = Ifc4.IfcCartesianTransformationOperator2DnonUniform.Spawn(db.Database4,
+                return new CartesianTransformationOperator2DnonUniform(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, axis1, axis2, localOrigin, scale, scale2); }
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { var item = Ifc4.IfcCartesianTransformationOperator2DnonUniform.Spawn(db.Database4,
                     !axis1.IsNull ? new Entry<IfcId>(DataEntry.Value, axis1) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     !axis2.IsNull ? new Entry<IfcId>(DataEntry.Value, axis2) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     !localOrigin.IsNull ? new Entry<IfcId>(DataEntry.Value, localOrigin) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     scale.HasValue ? new Entry<double>(DataEntry.Value, scale.Value) : new Entry<double>(DataEntry.Null, 0),
                     scale2.HasValue ? new Entry<double>(DataEntry.Value, scale2.Value) : new Entry<double>(DataEntry.Null, 0));
-                return new CartesianTransformationOperator2DnonUniform(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, axis1, axis2, localOrigin, scale, scale2); }
+                return new CartesianTransformationOperator2DnonUniform(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, axis1, axis2, localOrigin, scale, scale2); }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: { var item = Ifc4x3Add2.IfcCartesianTransformationOperator2DnonUniform.Spawn(db.Database4x3Add2,
                     !axis1.IsNull ? new Entry<IfcId>(DataEntry.Value, axis1) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     !axis2.IsNull ? new Entry<IfcId>(DataEntry.Value, axis2) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),

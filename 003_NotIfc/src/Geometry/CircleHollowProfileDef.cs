@@ -26,7 +26,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CircleHollowProfileDef(Ifc2x3.IfcCircleHollowProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -42,7 +42,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CircleHollowProfileDef(Ifc4.IfcCircleHollowProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -58,7 +58,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CircleHollowProfileDef(Ifc4x3Add2.IfcCircleHollowProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -97,9 +97,9 @@ namespace NotIfc.Geometry
             // must be matched before touching Database2x3, Database4 or Database4x3Add2.
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1;
                         var db2x3 = db.Database2x3;
 
                         // The profile name is written as a separate string entity before the
@@ -119,9 +119,9 @@ namespace NotIfc.Geometry
                         
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1;
                         var db4 = db.Database4;
 
                         var item = Ifc4.IfcCircleHollowProfileDef.Spawn(db4,
@@ -135,9 +135,9 @@ namespace NotIfc.Geometry
 
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2;
                         var db4x3add2 = db.Database4x3Add2;
 
                         var item = Ifc4x3Add2.IfcCircleHollowProfileDef.Spawn(db4x3add2,

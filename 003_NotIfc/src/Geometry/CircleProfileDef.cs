@@ -25,7 +25,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CircleProfileDef(Ifc2x3.IfcCircleProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -40,7 +40,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CircleProfileDef(Ifc4.IfcCircleProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -55,7 +55,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CircleProfileDef(Ifc4x3Add2.IfcCircleProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -89,9 +89,9 @@ namespace NotIfc.Geometry
             // Mixing them would write a value from one schema into another schema's database.
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1;
                         var db2x3 = db.Database2x3;
 
                         // An IfcId.Null position is stored as a null entry, and a null name as a
@@ -108,9 +108,9 @@ namespace NotIfc.Geometry
                         
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1;
                         var db4 = db.Database4;
 
                         var item = Ifc4.IfcCircleProfileDef.Spawn(db4,
@@ -123,9 +123,9 @@ namespace NotIfc.Geometry
 
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2;
                         var db4x3add2 = db.Database4x3Add2;
 
                         var item = Ifc4x3Add2.IfcCircleProfileDef.Spawn(db4x3add2,

@@ -8,6 +8,7 @@ namespace NotIfc.Geometry
     {
         public readonly double? ClothoidConstant;
 
+        public Clothoid(Ifc4x3Add2.IfcClothoid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.ClothoidConstant.HasValue ? item.ClothoidConstant.Value : null) { }
         private Clothoid(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? clothoidConstant) : base(version, ifcId, position)
         {
             ClothoidConstant = clothoidConstant;
@@ -23,9 +24,9 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IFC2x3: throw new Exception("Ifc2x3Tc1." + nameof(IfcClothoid) + " does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.IFC4: throw new Exception("Ifc4Add2Tc1." + nameof(IfcClothoid) + " does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.IFC4x3: 
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1." + nameof(IfcClothoid) + " does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw new Exception("Ifc4Add2Tc1." + nameof(IfcClothoid) + " does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: 
                     {
                         // A null position is written as an explicit Null entry, not as a value
                         // holding IfcId.Null.
@@ -37,7 +38,7 @@ namespace NotIfc.Geometry
                             );
                         // The wrapper keeps the caller's position, even when it is null, next to
                         // the id the database assigned.
-                        return new Clothoid(Obtevia.MicroIfc.IfcVersion.IFC4x3, spiral.IfcId, position, clothoidConstant);
+                        return new Clothoid(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, spiral.IfcId, position, clothoidConstant);
                     }
                 default: throw new NotImplementedException(db.Version.ToString());
             }

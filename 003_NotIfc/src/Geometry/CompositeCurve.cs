@@ -24,7 +24,7 @@ namespace NotIfc.Geometry
         /// </summary>
         public CompositeCurve(Ifc2x3.IfcCompositeCurve item)
           : this(
-            Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
             item.IfcId,
             item.Segments.HasValue ? item.Segments.Value : null,
             item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL
@@ -34,7 +34,7 @@ namespace NotIfc.Geometry
 
         public CompositeCurve(Ifc4.IfcCompositeCurve item)
           : this(
-            Obtevia.MicroIfc.IfcVersion.Ifc4,
+            Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
             item.IfcId,
             item.Segments.HasValue ? item.Segments.Value : null,
             item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL
@@ -80,7 +80,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var item2x3 = Ifc2x3.IfcCompositeCurve.Spawn(
                       db.Database2x3,
                       (segments == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) :
@@ -92,9 +92,9 @@ namespace NotIfc.Geometry
                     // matches what was passed in, not a value read back from the database; only
                     // the id comes from the new item.
                     return new CompositeCurve(
-                        Obtevia.MicroIfc.IfcVersion.Ifc2x3, item2x3.IfcId, segments, selfIntersect);
+                        Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item2x3.IfcId, segments, selfIntersect);
                 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var item4 = Ifc4.IfcCompositeCurve.Spawn(
                       db.Database4,
                       (segments == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) :
@@ -103,7 +103,7 @@ namespace NotIfc.Geometry
                       new Entry<LOGICAL>(DataEntry.Value, selfIntersect))
                     );
                     return new CompositeCurve(
-                        Obtevia.MicroIfc.IfcVersion.Ifc4, item4.IfcId, segments, selfIntersect);
+                        Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item4.IfcId, segments, selfIntersect);
                         
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var item4x3Add2 = Ifc4x3Add2.IfcCompositeCurve.Spawn(

@@ -12,7 +12,7 @@ namespace NotIfc.Geometry
 		/// Reading an Ifc4 record, an absent Segments list becomes null and an absent SelfIntersect
 		/// becomes LOGICAL.NULL, the same values Spawn treats as "write null".
 		/// </summary>
-		public CompositeCurveOnSurface(NotIfc.Ifc4.IfcCompositeCurveOnSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.Segments.HasValue ? item.Segments.Value : default, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL) {}
+		public CompositeCurveOnSurface(NotIfc.Ifc4.IfcCompositeCurveOnSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Segments.HasValue ? item.Segments.Value : default, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL) {}
 		/// <summary>
 		/// Same mapping for the Ifc4x3Add2 record, so both schemas give identical objects for equal
 		/// data.
@@ -31,10 +31,10 @@ namespace NotIfc.Geometry
 			NotIfc.Ifc4x3Add2.IfcCompositeCurveOnSurface ifc4x3Add2;
 			switch(db.Version)
 			{
-			case Obtevia.MicroIfc.IfcVersion.Ifc2x3: throw new Exception("Ifc2x3Tc1.IfcCompositeCurveOnSurface does not exist.");
+			case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcCompositeCurveOnSurface does not exist.");
 			// A null list or LOGICAL.NULL is written as an explicit null entry rather than a
 			// value; the wrapper keeps the caller's arguments unchanged.
-			case Obtevia.MicroIfc.IfcVersion.Ifc4: ifc4 = NotIfc.Ifc4.IfcCompositeCurveOnSurface.Spawn(db.Database4, segments == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, segments), selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect)); return new CompositeCurveOnSurface(Obtevia.MicroIfc.IfcVersion.Ifc4, ifc4.IfcId, segments, selfIntersect);
+			case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: ifc4 = NotIfc.Ifc4.IfcCompositeCurveOnSurface.Spawn(db.Database4, segments == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, segments), selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect)); return new CompositeCurveOnSurface(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, ifc4.IfcId, segments, selfIntersect);
 			case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: ifc4x3Add2 = NotIfc.Ifc4x3Add2.IfcCompositeCurveOnSurface.Spawn(db.Database4x3Add2, segments == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, segments), selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect)); return new CompositeCurveOnSurface(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, segments, selfIntersect);
 			default: throw new NotImplementedException(db.Version.ToString());
 			}

@@ -16,8 +16,11 @@ namespace NotIfc.Geometry {
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.CompositeCurveSegment;
 
+        public CompositeCurveSegment(Ifc2x3.IfcCompositeCurveSegment item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Transition.Convert(), item.SameSense.HasValue ? item.SameSense.Value : null, item.ParentCurve.HasValue ? item.ParentCurve.Value : IfcId.Null) { }
+        public CompositeCurveSegment(Ifc4.IfcCompositeCurveSegment item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Transition.Convert(), item.SameSense.HasValue ? item.SameSense.Value : null, item.ParentCurve.HasValue ? item.ParentCurve.Value : IfcId.Null) { }
+        public CompositeCurveSegment(Ifc4x3Add2.IfcCompositeCurveSegment item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Transition.Convert(), item.SameSense.HasValue ? item.SameSense.Value : null, item.ParentCurve.HasValue ? item.ParentCurve.Value : IfcId.Null) { }
         protected CompositeCurveSegment(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId,
-                IfcTransitionCode transition,
+                IfcCommon.IfcTransitionCode transition,
                 bool? sameSense, IfcId parentCurve)
             : base(version, ifcId, transition) {
             SameSense = sameSense;
@@ -30,10 +33,10 @@ namespace NotIfc.Geometry {
         /// never hold null for it.
         /// </summary>
         public static CompositeCurveSegment Spawn(Database db,
-                IfcTransitionCode transition,
+                IfcCommon.IfcTransitionCode transition,
                 bool sameSense, IfcId parentCurve) {
             switch (db.Version) {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: {
                         // A null parent curve becomes an explicit Null entry, not a Value holding
                         // the null id.
                         var item = IfcCompositeCurveSegment.Spawn(db.Database2x3,
@@ -42,7 +45,7 @@ namespace NotIfc.Geometry {
                             parentCurve.IsNull ? new(DataEntry.Null, IfcId.Null) : new(DataEntry.Value, parentCurve));
                         return new(db.Version, item.IfcId, transition, sameSense, parentCurve);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = NotIfc.Ifc4.IfcCompositeCurveSegment.Spawn(db.Database4,
                             transition.ConvertTo4(),

@@ -34,7 +34,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CompositeProfileDef(Ifc2x3.IfcCompositeProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -49,7 +49,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CompositeProfileDef(Ifc4.IfcCompositeProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -64,7 +64,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CompositeProfileDef(Ifc4x3Add2.IfcCompositeProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -99,9 +99,9 @@ namespace NotIfc.Geometry
             // create strings in that same schema's database.
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1;
                         var db2x3 = db.Database2x3;
 
                         // The profiles collection is passed on as the same reference, not copied,
@@ -119,9 +119,9 @@ namespace NotIfc.Geometry
                         
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1;
                         var db4 = db.Database4;
 
                         var item = Ifc4.IfcCompositeProfileDef.Spawn(db4,
@@ -134,9 +134,9 @@ namespace NotIfc.Geometry
 
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2;
                         var db4x3add2 = db.Database4x3Add2;
 
                         var item = Ifc4x3Add2.IfcCompositeProfileDef.Spawn(db4x3add2,

@@ -14,13 +14,13 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.Conic;
 
         public Conic(IfcConic item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.Position.HasValue?item.Position!.Value:IfcId.Null) {
         }
 
         public Conic(NotIfc.Ifc4.IfcConic item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   item.IfcId,
                   item.Position.HasValue?item.Position!.Value:IfcId.Null) {
         }
@@ -42,9 +42,9 @@ namespace NotIfc.Geometry {
         /// </summary>
         public static Conic Spawn(Database db, IfcId position) {
             switch (db.Version) {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     throw new Exception("Ifc2x3Tc1." + nameof(IfcConic) + " is abstract.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new Exception("Ifc4Add2Tc1." + nameof(IfcConic) + " is abstract.");
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2." + nameof(IfcConic) + " is abstract.");

@@ -15,13 +15,13 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.ConnectedFaceSet;
 
         public ConnectedFaceSet(IfcConnectedFaceSet item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.CfsFaces.HasValue?item.CfsFaces!.Value:null) {
         }
 
         public ConnectedFaceSet(NotIfc.Ifc4.IfcConnectedFaceSet item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   item.IfcId,
                   item.CfsFaces.HasValue?item.CfsFaces!.Value:null) {
         }
@@ -45,14 +45,14 @@ namespace NotIfc.Geometry {
         public static ConnectedFaceSet Spawn(Database db,
                     ReadOnlyCollection<IfcId>? cfsFaces) {
             switch (db.Version) {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: {
                         var item = IfcConnectedFaceSet.Spawn(db.Database2x3,
                             cfsFaces==null?new(DataEntry.Null, null!):new(DataEntry.Value, cfsFaces));
                         // The wrapper holds the same collection instance the caller passed, not
                         // one read back from the item.
                         return new(db.Version, item.IfcId, cfsFaces);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = NotIfc.Ifc4.IfcConnectedFaceSet.Spawn(db.Database4,
                             cfsFaces==null?new(DataEntry.Null, null!):new(DataEntry.Value, cfsFaces));

@@ -9,6 +9,7 @@ namespace NotIfc.Geometry
         public readonly double? CosineTerm;
         public readonly double? ConstantTerm;
 
+        public CosineSpiral(Ifc4x3Add2.IfcCosineSpiral item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.CosineTerm.HasValue ? item.CosineTerm.Value : null, item.ConstantTerm.HasValue ? item.ConstantTerm.Value : null) { }
         private CosineSpiral(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? cosineTerm, double? constantTerm) : base(version, ifcId, position)
         {
             CosineTerm = cosineTerm;
@@ -24,9 +25,9 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IFC2x3: throw new Exception("Ifc2x3Tc1." + nameof(IfcCosineSpiral) + " does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.IFC4: throw new Exception("Ifc4Add2Tc1." + nameof(IfcCosineSpiral) + " does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.IFC4x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1." + nameof(IfcCosineSpiral) + " does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw new Exception("Ifc4Add2Tc1." + nameof(IfcCosineSpiral) + " does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         // Only IFC4x3 has this entity, so the other versions throw before anything
                         // is written.
@@ -39,7 +40,7 @@ namespace NotIfc.Geometry
                             );
                         // constantTerm stays null here, so the wrapper and the record agree on
                         // whether it was set.
-                        return new CosineSpiral(Obtevia.MicroIfc.IfcVersion.IFC4x3, spiral.IfcId, position, cosineTerm, constantTerm);
+                        return new CosineSpiral(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, spiral.IfcId, position, cosineTerm, constantTerm);
                     }
                 default: throw new NotImplementedException(db.Version.ToString());
             }

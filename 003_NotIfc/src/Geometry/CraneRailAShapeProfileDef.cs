@@ -26,7 +26,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CraneRailAShapeProfileDef(Ifc2x3.IfcCraneRailAShapeProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -81,9 +81,9 @@ namespace NotIfc.Geometry
             // exceptions before anything is written.
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1;
                         var db2x3 = db.Database2x3;
 
                         // The arguments follow the fixed attribute order of the 2x3 entity. Radius
@@ -112,13 +112,13 @@ namespace NotIfc.Geometry
 
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     // A plain Exception is used here, unlike the NotImplementedException for
                     // unknown versions, so callers can tell an absent entity apart from an
                     // unhandled version.
                     throw new Exception("Ifc4Add2Tc1.IfcCraneRailAShapeProfileDef does not exist.");
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2.IfcCraneRailAShapeProfileDef does not exist.");
 
                 default: throw new NotImplementedException(db.Version.ToString());

@@ -26,7 +26,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public CraneRailFShapeProfileDef(Ifc2x3.IfcCraneRailFShapeProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -73,9 +73,9 @@ namespace NotIfc.Geometry
             // Only 2x3 is supported; Ifc4 and Ifc4x3_Add2 throw before anything is written.
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1;
                         var db2x3 = db.Database2x3;
 
                         // The attribute order must match the 2x3 entity exactly. A missing radius
@@ -100,10 +100,10 @@ namespace NotIfc.Geometry
 
                 // Thrown on purpose for a known schema that lacks this entity, which is a
                 // different case from an unknown version.
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new Exception("Ifc4Add2Tc1.IfcCraneRailFShapeProfileDef does not exist.");
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2.IfcCraneRailFShapeProfileDef does not exist.");
 
                 default: throw new NotImplementedException(db.Version.ToString());

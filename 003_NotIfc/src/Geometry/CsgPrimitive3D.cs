@@ -15,13 +15,13 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.CsgPrimitive3D;
 
         public CsgPrimitive3D(IfcCsgPrimitive3D item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.Position.HasValue?item.Position!.Value:IfcId.Null) {
         }
 
         public CsgPrimitive3D(NotIfc.Ifc4.IfcCsgPrimitive3D item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   item.IfcId,
                   item.Position.HasValue?item.Position!.Value:IfcId.Null) {
         }
@@ -43,9 +43,9 @@ namespace NotIfc.Geometry {
         /// </summary>
         public static CsgPrimitive3D Spawn(Database db, IfcId position) {
             switch (db.Version) {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     throw new Exception("Ifc2x3Tc1." + nameof(IfcCsgPrimitive3D) + " is abstract.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new Exception("Ifc4Add2Tc1." + nameof(IfcCsgPrimitive3D) + " is abstract.");
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2." + nameof(IfcCsgPrimitive3D) + " is abstract.");

@@ -15,13 +15,13 @@ namespace NotIfc.Geometry {
 
 
         public CsgSolid(IfcCsgSolid item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.TreeRootExpression.HasValue?item.TreeRootExpression!.Value:IfcId.Null) {
         }
 
         public CsgSolid(NotIfc.Ifc4.IfcCsgSolid item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   item.IfcId,
                   item.TreeRootExpression.HasValue?item.TreeRootExpression!.Value:IfcId.Null) {
         }
@@ -44,13 +44,13 @@ namespace NotIfc.Geometry {
         /// </summary>
         public static CsgSolid Spawn(Database db, IfcId treeRootExpression) {
             switch (db.Version) {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: {
                         var item = IfcCsgSolid.Spawn(db.Database2x3,
                             treeRootExpression.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, treeRootExpression));
                         return new(db.Version, item.IfcId, treeRootExpression);
                     }
                     
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = NotIfc.Ifc4.IfcCsgSolid.Spawn(db.Database4,
                             treeRootExpression.IsNull ? new(DataEntry.Null, IfcId.Null) : new(DataEntry.Value, treeRootExpression));

@@ -11,11 +11,11 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.Curve;
 
         public Curve(IfcCurve item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId) {
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId) {
         }
 
         public Curve(NotIfc.Ifc4.IfcCurve item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId) {
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId) {
         }
 
         public Curve(NotIfc.Ifc4x3Add2.IfcCurve item)
@@ -32,9 +32,9 @@ namespace NotIfc.Geometry {
         /// </summary>
         public static Curve Spawn(Database db) {
             switch (db.Version) {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     throw new Exception("Ifc2x3Tc1." + nameof(IfcCurve) + " is abstract.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new Exception("Ifc4Add2Tc1." + nameof(IfcCurve) + " is abstract.");
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2." + nameof(NotIfc.Ifc4x3Add2.IfcCurve) + " is abstract.");

@@ -18,7 +18,7 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.CurveBoundedPlane;
 
         public CurveBoundedPlane(IfcCurveBoundedPlane item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.BasisSurface.HasValue?item.BasisSurface!.Value:IfcId.Null,
                   item.OuterBoundary.HasValue?item.OuterBoundary!.Value:IfcId.Null,
@@ -26,7 +26,7 @@ namespace NotIfc.Geometry {
         }
 
         public CurveBoundedPlane(NotIfc.Ifc4.IfcCurveBoundedPlane item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   item.IfcId,
                   item.BasisSurface.HasValue ? item.BasisSurface!.Value : IfcId.Null,
                   item.OuterBoundary.HasValue ? item.OuterBoundary!.Value : IfcId.Null,
@@ -62,7 +62,7 @@ namespace NotIfc.Geometry {
                     IfcId outerBoundary,
                     ReadOnlyCollection<IfcId>? innerBoundaries) {
             switch (db.Version) {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: {
                         var item = IfcCurveBoundedPlane.Spawn(db.Database2x3,
                             basisSurface.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, basisSurface),
                             outerBoundary.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, outerBoundary),
@@ -72,7 +72,7 @@ namespace NotIfc.Geometry {
                         return new(db.Version, item.IfcId, basisSurface, outerBoundary, innerBoundaries);
                     }
                     
-                case Obtevia.MicroIfc.IfcVersion.Ifc4: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: {
                         var item = NotIfc.Ifc4.IfcCurveBoundedPlane.Spawn(db.Database4,
                             basisSurface.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, basisSurface),
                             outerBoundary.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, outerBoundary),

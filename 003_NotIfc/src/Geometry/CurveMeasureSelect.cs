@@ -13,8 +13,8 @@ namespace NotIfc.Geometry
 
         public readonly double Value;
 
-        public bool IsNull => DefinedType == DefinedTypeEnum.UNDEF;
-        public bool HasValue => DefinedType != DefinedTypeEnum.UNDEF;
+        public bool IsNull => DefinedType == DefinedTypeEnum.Null;
+        public bool HasValue => DefinedType != DefinedTypeEnum.Null;
 
         public static CurveMeasureSelect Null => new(0);
 
@@ -43,7 +43,7 @@ namespace NotIfc.Geometry
         /// </summary>
         CurveMeasureSelect(int c)
         {
-            DefinedType = DefinedTypeEnum.UNDEF;
+            DefinedType = DefinedTypeEnum.Null;
             Value = 0;
         }
 

@@ -13,7 +13,7 @@ namespace NotIfc.Geometry
         public readonly CurveMeasureSelect SegmentLength;
         public readonly IfcId ParentCurve;
 
-        private CurveSegment(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcTransitionCode transition, IfcId placement, CurveMeasureSelect segmentStart, CurveMeasureSelect segmentLength, IfcId parentCurve) : base(version, ifcId, transition)
+        private CurveSegment(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcCommon.IfcTransitionCode transition, IfcId placement, CurveMeasureSelect segmentStart, CurveMeasureSelect segmentLength, IfcId parentCurve) : base(version, ifcId, transition)
         {
             Placement = placement;
             SegmentStart = segmentStart;
@@ -27,13 +27,13 @@ namespace NotIfc.Geometry
         /// Every argument is kept in its version-neutral form. It is converted only when the record
         /// is written, and only IFC4x3 can be written.
         /// </summary>
-        public static CurveSegment Spawn(Database db, IfcTransitionCode transition, IfcId placement, CurveMeasureSelect segmentStart, CurveMeasureSelect segmentLength, IfcId parentCurve)
+        public static CurveSegment Spawn(Database db, IfcCommon.IfcTransitionCode transition, IfcId placement, CurveMeasureSelect segmentStart, CurveMeasureSelect segmentLength, IfcId parentCurve)
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IFC2x3: throw new Exception("Ifc2x3Tc1." + nameof(IfcCurveSegment) + " does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.IFC4: throw new Exception("Ifc4Add2Tc1." + nameof(IfcCurveSegment) + " does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.IFC4x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1." + nameof(IfcCurveSegment) + " does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw new Exception("Ifc4Add2Tc1." + nameof(IfcCurveSegment) + " does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {                       
                         // The measures are converted against the same database the segment goes
                         // into. This keeps them in the same schema as the segment.
@@ -47,7 +47,7 @@ namespace NotIfc.Geometry
                             parentCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, parentCurve));
                         // The wrapper stores the caller's unconverted values, not the converted
                         // 4x3 entries.
-                        return new CurveSegment(Obtevia.MicroIfc.IfcVersion.IFC4x3, csg.IfcId, transition, placement, segmentStart, segmentLength, parentCurve);
+                        return new CurveSegment(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, csg.IfcId, transition, placement, segmentStart, segmentLength, parentCurve);
                     }
                 default: throw new NotImplementedException(db.Version.ToString());
             }

@@ -21,9 +21,9 @@ namespace NotIfc.Geometry
         /// Only the accessor that matches Version returns a database. The other two throw
         /// ArgumentNullException, so callers must check Version before picking an accessor.
         /// </summary>
-        public Ifc2x3.IfcDatabase Database2x3 { get { if (Version != MicroIfc.IfcVersion.Ifc2x3) { throw new ArgumentNullException(); } return _db2x3; } }
+        public Ifc2x3.IfcDatabase Database2x3 { get { if (Version != MicroIfc.IfcVersion.Ifc2x3Tc1) { throw new ArgumentNullException(); } return _db2x3; } }
         private readonly Ifc4.IfcDatabase _db4;
-        public Ifc4.IfcDatabase Database4 { get { if (Version != MicroIfc.IfcVersion.Ifc4) { throw new ArgumentNullException(); } return _db4; } }
+        public Ifc4.IfcDatabase Database4 { get { if (Version != MicroIfc.IfcVersion.Ifc4Add2Tc1) { throw new ArgumentNullException(); } return _db4; } }
         private readonly Ifc4x3Add2.IfcDatabase _db4x3add2;
         public Ifc4x3Add2.IfcDatabase Database4x3Add2 { get { if (Version != MicroIfc.IfcVersion.Ifc4x3Add2) { throw new ArgumentNullException(); } return _db4x3add2; } }
 
@@ -33,7 +33,7 @@ namespace NotIfc.Geometry
         /// </summary>
         public Database(Ifc2x3.IfcDatabase db)
         {
-            this.Version = MicroIfc.IfcVersion.Ifc2x3;
+            this.Version = MicroIfc.IfcVersion.Ifc2x3Tc1;
             this._db2x3 = db;
             this._db4 = null;
             this._db4x3add2 = null;
@@ -45,7 +45,7 @@ namespace NotIfc.Geometry
         /// </summary>
         public Database(Ifc4.IfcDatabase db)
         {
-            this.Version = MicroIfc.IfcVersion.Ifc4;
+            this.Version = MicroIfc.IfcVersion.Ifc4Add2Tc1;
             this._db2x3 = null;
             this._db4 = db;
             this._db4x3add2 = null;
@@ -76,7 +76,7 @@ namespace NotIfc.Geometry
             {
                 // This branch has no line-index or arc-index tests, unlike the Ifc4 and Ifc4x3Add2
                 // branches. An entity of any other class falls through to null here.
-                case MicroIfc.IfcVersion.Ifc2x3:
+                case MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         Ifc2x3.IfcBase x = this._db2x3.GetObject(ifcId);
                         if (x is Ifc2x3.IfcSurfaceStyleShading xs)
@@ -135,7 +135,7 @@ namespace NotIfc.Geometry
                         }
                         break;
                     }
-                case MicroIfc.IfcVersion.Ifc4:
+                case MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         Ifc4.IfcBase x = this._db4.GetObject(ifcId);
                         if (x is Ifc4.IfcSurfaceStyleShading xs)
@@ -282,8 +282,8 @@ namespace NotIfc.Geometry
                     // The cast relies on GetAllEntitiesOfType returning only entities that can be
                     // cast to the requested class. Any other entity would throw
                     // InvalidCastException during enumeration, not when the property is read.
-                    case MicroIfc.IfcVersion.Ifc2x3: products = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcProduct).Select(x => new Product((Ifc2x3.IfcProduct)x)); break;
-                    case MicroIfc.IfcVersion.Ifc4: products = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcProduct).Select(x => new Product((Ifc4.IfcProduct)x)); break;
+                    case MicroIfc.IfcVersion.Ifc2x3Tc1: products = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcProduct).Select(x => new Product((Ifc2x3.IfcProduct)x)); break;
+                    case MicroIfc.IfcVersion.Ifc4Add2Tc1: products = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcProduct).Select(x => new Product((Ifc4.IfcProduct)x)); break;
                     case MicroIfc.IfcVersion.Ifc4x3Add2: products = _db4x3add2.GetAllEntitiesOfType(Ifc4x3Add2.IfcClassId.IfcProduct).Select(x => new Product((Ifc4x3Add2.IfcProduct)x)); break;
                     default: throw new NotImplementedException(Version.ToString());
                 }
@@ -302,8 +302,8 @@ namespace NotIfc.Geometry
                 IEnumerable<StyledItem> styledItems;
                 switch (Version)
                 {
-                    case MicroIfc.IfcVersion.Ifc2x3: styledItems = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcStyledItem).Select(x => new StyledItem((Ifc2x3.IfcStyledItem)x)); break;
-                    case MicroIfc.IfcVersion.Ifc4: styledItems = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcStyledItem).Select(x => new StyledItem((Ifc4.IfcStyledItem)x)); break;
+                    case MicroIfc.IfcVersion.Ifc2x3Tc1: styledItems = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcStyledItem).Select(x => new StyledItem((Ifc2x3.IfcStyledItem)x)); break;
+                    case MicroIfc.IfcVersion.Ifc4Add2Tc1: styledItems = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcStyledItem).Select(x => new StyledItem((Ifc4.IfcStyledItem)x)); break;
                     case MicroIfc.IfcVersion.Ifc4x3Add2: styledItems = _db4x3add2.GetAllEntitiesOfType(Ifc4x3Add2.IfcClassId.IfcStyledItem).Select(x => new StyledItem((Ifc4x3Add2.IfcStyledItem)x)); break;
                     default: throw new NotImplementedException(Version.ToString());
                 }
@@ -322,8 +322,8 @@ namespace NotIfc.Geometry
                 IEnumerable<ShapeAspect> shapeAspects;
                 switch (Version)
                 {
-                    case MicroIfc.IfcVersion.Ifc2x3: shapeAspects = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcShapeAspect).Select(x => new ShapeAspect((Ifc2x3.IfcShapeAspect)x)); break;
-                    case MicroIfc.IfcVersion.Ifc4: shapeAspects = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcShapeAspect).Select(x => new ShapeAspect((Ifc4.IfcShapeAspect)x)); break;
+                    case MicroIfc.IfcVersion.Ifc2x3Tc1: shapeAspects = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcShapeAspect).Select(x => new ShapeAspect((Ifc2x3.IfcShapeAspect)x)); break;
+                    case MicroIfc.IfcVersion.Ifc4Add2Tc1: shapeAspects = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcShapeAspect).Select(x => new ShapeAspect((Ifc4.IfcShapeAspect)x)); break;
                     case MicroIfc.IfcVersion.Ifc4x3Add2: shapeAspects = _db4x3add2.GetAllEntitiesOfType(Ifc4x3Add2.IfcClassId.IfcShapeAspect).Select(x => new ShapeAspect((Ifc4x3Add2.IfcShapeAspect)x)); break;
                     default: throw new NotImplementedException(Version.ToString());
                 }
@@ -342,8 +342,8 @@ namespace NotIfc.Geometry
                 IEnumerable<RelAggregates> relAggregates;
                 switch (Version)
                 {
-                    case MicroIfc.IfcVersion.Ifc2x3: relAggregates = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcRelAggregates).Select(x => new RelAggregates((Ifc2x3.IfcRelAggregates)x)); break;
-                    case MicroIfc.IfcVersion.Ifc4: relAggregates = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcRelAggregates).Select(x => new RelAggregates((Ifc4.IfcRelAggregates)x)); break;
+                    case MicroIfc.IfcVersion.Ifc2x3Tc1: relAggregates = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcRelAggregates).Select(x => new RelAggregates((Ifc2x3.IfcRelAggregates)x)); break;
+                    case MicroIfc.IfcVersion.Ifc4Add2Tc1: relAggregates = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcRelAggregates).Select(x => new RelAggregates((Ifc4.IfcRelAggregates)x)); break;
                     case MicroIfc.IfcVersion.Ifc4x3Add2: relAggregates = _db4x3add2.GetAllEntitiesOfType(Ifc4x3Add2.IfcClassId.IfcRelAggregates).Select(x => new RelAggregates((Ifc4x3Add2.IfcRelAggregates)x)); break;
                     default: throw new NotImplementedException(Version.ToString());
                 }
@@ -362,8 +362,8 @@ namespace NotIfc.Geometry
                 IEnumerable<RelProjectsElement> relProjectsElements;
                 switch (Version)
                 {
-                    case MicroIfc.IfcVersion.Ifc2x3: relProjectsElements = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcRelProjectsElement).Select(x => new RelProjectsElement((Ifc2x3.IfcRelProjectsElement)x)); break;
-                    case MicroIfc.IfcVersion.Ifc4: relProjectsElements = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcRelProjectsElement).Select(x => new RelProjectsElement((Ifc4.IfcRelProjectsElement)x)); break;
+                    case MicroIfc.IfcVersion.Ifc2x3Tc1: relProjectsElements = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcRelProjectsElement).Select(x => new RelProjectsElement((Ifc2x3.IfcRelProjectsElement)x)); break;
+                    case MicroIfc.IfcVersion.Ifc4Add2Tc1: relProjectsElements = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcRelProjectsElement).Select(x => new RelProjectsElement((Ifc4.IfcRelProjectsElement)x)); break;
                     case MicroIfc.IfcVersion.Ifc4x3Add2: relProjectsElements = _db4x3add2.GetAllEntitiesOfType(Ifc4x3Add2.IfcClassId.IfcRelProjectsElement).Select(x => new RelProjectsElement((Ifc4x3Add2.IfcRelProjectsElement)x)); break;
                     default: throw new NotImplementedException(Version.ToString());
                 }
@@ -382,8 +382,8 @@ namespace NotIfc.Geometry
                 IEnumerable<RelVoidsElement> relVoidsElements;
                 switch (Version)
                 {
-                    case MicroIfc.IfcVersion.Ifc2x3: relVoidsElements = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcRelVoidsElement).Select(x => new RelVoidsElement((Ifc2x3.IfcRelVoidsElement)x)); break;
-                    case MicroIfc.IfcVersion.Ifc4: relVoidsElements = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcRelVoidsElement).Select(x => new RelVoidsElement((Ifc4.IfcRelVoidsElement)x)); break;
+                    case MicroIfc.IfcVersion.Ifc2x3Tc1: relVoidsElements = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcRelVoidsElement).Select(x => new RelVoidsElement((Ifc2x3.IfcRelVoidsElement)x)); break;
+                    case MicroIfc.IfcVersion.Ifc4Add2Tc1: relVoidsElements = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcRelVoidsElement).Select(x => new RelVoidsElement((Ifc4.IfcRelVoidsElement)x)); break;
                     case MicroIfc.IfcVersion.Ifc4x3Add2: relVoidsElements = _db4x3add2.GetAllEntitiesOfType(Ifc4x3Add2.IfcClassId.IfcRelVoidsElement).Select(x => new RelVoidsElement((Ifc4x3Add2.IfcRelVoidsElement)x)); break;
                     default: throw new NotImplementedException(Version.ToString());
                 }
@@ -402,8 +402,8 @@ namespace NotIfc.Geometry
                 IEnumerable<LocalPlacement> localPlacements;
                 switch (Version)
                 {
-                    case MicroIfc.IfcVersion.Ifc2x3: localPlacements = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcLocalPlacement).Select(x => new LocalPlacement((Ifc2x3.IfcLocalPlacement)x)); break;
-                    case MicroIfc.IfcVersion.Ifc4: localPlacements = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcLocalPlacement).Select(x => new LocalPlacement((Ifc4.IfcLocalPlacement)x)); break;
+                    case MicroIfc.IfcVersion.Ifc2x3Tc1: localPlacements = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcLocalPlacement).Select(x => new LocalPlacement((Ifc2x3.IfcLocalPlacement)x)); break;
+                    case MicroIfc.IfcVersion.Ifc4Add2Tc1: localPlacements = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcLocalPlacement).Select(x => new LocalPlacement((Ifc4.IfcLocalPlacement)x)); break;
                     case MicroIfc.IfcVersion.Ifc4x3Add2: localPlacements = _db4x3add2.GetAllEntitiesOfType(Ifc4x3Add2.IfcClassId.IfcLocalPlacement).Select(x => new LocalPlacement((Ifc4x3Add2.IfcLocalPlacement)x)); break;
                     default: throw new NotImplementedException(Version.ToString());
                 }
@@ -422,8 +422,8 @@ namespace NotIfc.Geometry
                 IEnumerable<GeometricRepresentationContext> geometricRepresentationContexts;
                 switch (Version)
                 {
-                    case MicroIfc.IfcVersion.Ifc2x3: geometricRepresentationContexts = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcGeometricRepresentationContext).Select(x => new GeometricRepresentationContext((Ifc2x3.IfcGeometricRepresentationContext)x)); break;
-                    case MicroIfc.IfcVersion.Ifc4: geometricRepresentationContexts = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcGeometricRepresentationContext).Select(x => new GeometricRepresentationContext((Ifc4.IfcGeometricRepresentationContext)x)); break;
+                    case MicroIfc.IfcVersion.Ifc2x3Tc1: geometricRepresentationContexts = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcGeometricRepresentationContext).Select(x => new GeometricRepresentationContext((Ifc2x3.IfcGeometricRepresentationContext)x)); break;
+                    case MicroIfc.IfcVersion.Ifc4Add2Tc1: geometricRepresentationContexts = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcGeometricRepresentationContext).Select(x => new GeometricRepresentationContext((Ifc4.IfcGeometricRepresentationContext)x)); break;
                     case MicroIfc.IfcVersion.Ifc4x3Add2: geometricRepresentationContexts = _db4x3add2.GetAllEntitiesOfType(Ifc4x3Add2.IfcClassId.IfcGeometricRepresentationContext).Select(x => new GeometricRepresentationContext((Ifc4x3Add2.IfcGeometricRepresentationContext)x)); break;
                     default: throw new NotImplementedException(Version.ToString());
                 }
@@ -442,8 +442,8 @@ namespace NotIfc.Geometry
                 IEnumerable<TrimmedCurve> trimmedCurves;
                 switch (Version)
                 {
-                    case MicroIfc.IfcVersion.Ifc2x3: trimmedCurves = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcTrimmedCurve).Select(x => new TrimmedCurve((Ifc2x3.IfcTrimmedCurve)x)); break;
-                    case MicroIfc.IfcVersion.Ifc4: trimmedCurves = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcTrimmedCurve).Select(x => new TrimmedCurve((Ifc4.IfcTrimmedCurve)x)); break;
+                    case MicroIfc.IfcVersion.Ifc2x3Tc1: trimmedCurves = _db2x3.GetAllEntitiesOfType(Ifc2x3.IfcClassId.IfcTrimmedCurve).Select(x => new TrimmedCurve((Ifc2x3.IfcTrimmedCurve)x)); break;
+                    case MicroIfc.IfcVersion.Ifc4Add2Tc1: trimmedCurves = _db4.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcTrimmedCurve).Select(x => new TrimmedCurve((Ifc4.IfcTrimmedCurve)x)); break;
                     case MicroIfc.IfcVersion.Ifc4x3Add2: trimmedCurves = _db4x3add2.GetAllEntitiesOfType(Ifc4x3Add2.IfcClassId.IfcTrimmedCurve).Select(x => new TrimmedCurve((Ifc4x3Add2.IfcTrimmedCurve)x)); break;
                     default: throw new NotImplementedException(Version.ToString());
                 }

@@ -16,7 +16,7 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.DefinedSymbol;
 
         public DefinedSymbol(IfcDefinedSymbol item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.Definition.HasValue?item.Definition!.Value:IfcId.Null,
                   item.Target.HasValue?item.Target!.Value:IfcId.Null) {
@@ -38,13 +38,13 @@ namespace NotIfc.Geometry {
                 IfcId definition,
                 IfcId target) {
             switch (db.Version) {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: {
                         var item = IfcDefinedSymbol.Spawn(db.Database2x3,
                             definition.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, definition),
                             target.IsNull?new(DataEntry.Null, IfcId.Null):new(DataEntry.Value, target));
                         return new(db.Version, item.IfcId, definition, target);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new Exception("Ifc4Add2Tc1." + nameof(IfcDefinedSymbol) + " does not exist.");
                     
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:

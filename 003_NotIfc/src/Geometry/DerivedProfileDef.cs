@@ -26,7 +26,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public DerivedProfileDef(Ifc2x3.IfcDerivedProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -42,7 +42,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public DerivedProfileDef(Ifc4.IfcDerivedProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -58,7 +58,7 @@ namespace NotIfc.Geometry
         /// </summary>
         /// <param name="item">An IFC entity.</param>
         public DerivedProfileDef(Ifc4x3Add2.IfcDerivedProfileDef item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                   item.IfcId,
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
@@ -98,9 +98,9 @@ namespace NotIfc.Geometry
             // must never be mixed across branches.
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1;
                         var db2x3 = db.Database2x3;
 
                         // The parent and operator ids are stored as given. IfcId.Null becomes a
@@ -119,9 +119,9 @@ namespace NotIfc.Geometry
                         
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1;
                         var db4 = db.Database4;
 
                         var item = Ifc4.IfcDerivedProfileDef.Spawn(db4,
@@ -135,9 +135,9 @@ namespace NotIfc.Geometry
 
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
-                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4x3_Add2;
+                        var version = Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2;
                         var db4x3add2 = db.Database4x3Add2;
 
                         var item = Ifc4x3Add2.IfcDerivedProfileDef.Spawn(db4x3add2,

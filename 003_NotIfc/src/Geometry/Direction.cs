@@ -14,13 +14,13 @@ namespace NotIfc.Geometry {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.Direction;
 
         public Direction(IfcDirection item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                   item.IfcId,
                   item.DirectionRatios.HasValue?item.DirectionRatios!.Value:null) {
         }
 
         public Direction(NotIfc.Ifc4.IfcDirection item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                   item.IfcId,
                   item.DirectionRatios.HasValue ? item.DirectionRatios!.Value : null) {
         }
@@ -42,13 +42,13 @@ namespace NotIfc.Geometry {
         /// </summary>
         public static Direction Spawn(Database db, ReadOnlyCollection<double> directionRatios) {
             switch(db.Version) {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: {
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: {
                         var item = IfcDirection.Spawn(db.Database2x3,
                             directionRatios==null?new(DataEntry.Null, null!):new(DataEntry.Value, directionRatios));
                         // The wrapper keeps the caller's collection instance.
                         return new(db.Version,item.IfcId, directionRatios);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = NotIfc.Ifc4.IfcDirection.Spawn(db.Database4,
                             directionRatios==null ? new(DataEntry.Null, null!) : new(DataEntry.Value, directionRatios));

@@ -31,9 +31,9 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IFC2x3: throw new Exception("Ifc2x3Tc1." + nameof(IfcDirectrixCurveSweptAreaSolid) + " does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.IFC4: throw new Exception("Ifc4Add2Tc1." + nameof(IfcDirectrixCurveSweptAreaSolid) + " does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.IFC4x3: throw new Exception("Ifc4x3Add2." + nameof(IfcDirectrixCurveSweptAreaSolid) + " is abstract.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1." + nameof(IfcDirectrixCurveSweptAreaSolid) + " does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: throw new Exception("Ifc4Add2Tc1." + nameof(IfcDirectrixCurveSweptAreaSolid) + " does not exist.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: throw new Exception("Ifc4x3Add2." + nameof(IfcDirectrixCurveSweptAreaSolid) + " is abstract.");
                 default: throw new NotImplementedException(db.Version.ToString());
             }
         }

@@ -32,9 +32,9 @@ namespace NotIfc.Geometry
 			{
 				// Older schemas have no such entity, so the call fails instead of writing a
 				// substitute item.
-				case Obtevia.MicroIfc.IfcVersion.Ifc2X3TC1: { throw new System.Exception("Ifc2x3Tc1.IfcDirectrixDerivedReferenceSweptAreaSolid does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2: { throw new System.Exception("Ifc4Add2Tc1.IfcDirectrixDerivedReferenceSweptAreaSolid does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2:
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { throw new System.Exception("Ifc2x3Tc1.IfcDirectrixDerivedReferenceSweptAreaSolid does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { throw new System.Exception("Ifc4Add2Tc1.IfcDirectrixDerivedReferenceSweptAreaSolid does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 					{
 						var ifcDB = db.Database4x3Add2;
 						// A null id becomes an explicit null entry rather than a reference, so
@@ -45,7 +45,7 @@ namespace NotIfc.Geometry
 							startParam.Convert(ifcDB),
 							endParam.Convert(ifcDB),
 							fixedReference.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, fixedReference));
-						return new DirectrixDerivedReferenceSweptAreaSolid(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, ifc23.IfcId, sweptArea, position, directrix, startParam, endParam, fixedReference);
+						return new DirectrixDerivedReferenceSweptAreaSolid(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc23.IfcId, sweptArea, position, directrix, startParam, endParam, fixedReference);
 					}
 				// Any version not listed above throws, so adding a schema version means adding a
 				// case here.

@@ -10,6 +10,10 @@ namespace NotIfc.Geometry
     {
         public readonly double? SemiAxis1, SemiAxis2;
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.Ellipse;
+
+        public Ellipse(Ifc2x3.IfcEllipse item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.SemiAxis1.HasValue ? item.SemiAxis1.Value : null, item.SemiAxis2.HasValue ? item.SemiAxis2.Value : null) { }
+        public Ellipse(Ifc4.IfcEllipse item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.SemiAxis1.HasValue ? item.SemiAxis1.Value : null, item.SemiAxis2.HasValue ? item.SemiAxis2.Value : null) { }
+        public Ellipse(Ifc4x3Add2.IfcEllipse item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.SemiAxis1.HasValue ? item.SemiAxis1.Value : null, item.SemiAxis2.HasValue ? item.SemiAxis2.Value : null) { }
         /// <summary>
         /// Private so instances come only from Spawn, after the entity exists in the database.
         /// </summary>
@@ -27,7 +31,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var item = NotIfc.Ifc2x3.IfcEllipse.Spawn(db.Database2x3,
                             position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
@@ -35,15 +39,15 @@ namespace NotIfc.Geometry
                             new Entry<double>(DataEntry.Value, semiAxis2));
                         // The wrapper keeps the caller's arguments, not values read back from the
                         // created entity.
-                        return new Ellipse(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, position, semiAxis1, semiAxis2);
+                        return new Ellipse(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, position, semiAxis1, semiAxis2);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = NotIfc.Ifc4.IfcEllipse.Spawn(db.Database4,
                             position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
                             new Entry<double>(DataEntry.Value, semiAxis1),
                             new Entry<double>(DataEntry.Value, semiAxis2));
-                        return new Ellipse(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, position, semiAxis1, semiAxis2);
+                        return new Ellipse(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, position, semiAxis1, semiAxis2);
                     }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {

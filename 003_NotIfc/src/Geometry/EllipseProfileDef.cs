@@ -15,6 +15,9 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.EllipseProfileDef;
 
+        public EllipseProfileDef(Ifc2x3.IfcEllipseProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.SemiAxis1.HasValue ? item.SemiAxis1.Value : null, item.SemiAxis2.HasValue ? item.SemiAxis2.Value : null) { }
+        public EllipseProfileDef(Ifc4.IfcEllipseProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.SemiAxis1.HasValue ? item.SemiAxis1.Value : null, item.SemiAxis2.HasValue ? item.SemiAxis2.Value : null) { }
+        public EllipseProfileDef(Ifc4x3Add2.IfcEllipseProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.SemiAxis1.HasValue ? item.SemiAxis1.Value : null, item.SemiAxis2.HasValue ? item.SemiAxis2.Value : null) { }
         EllipseProfileDef(
             Obtevia.MicroIfc.IfcVersion version,
             IfcId ifcId,
@@ -42,7 +45,7 @@ namespace NotIfc.Geometry
             // version throws before anything is written.
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var sdb = db.Database2x3;
                         // A null profile name and a null position are stored as empty entries; a
@@ -69,7 +72,7 @@ namespace NotIfc.Geometry
                             position, semiAxis1, semiAxis2);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var sdb = db.Database4;
                         var pdef = Ifc4.IfcEllipseProfileDef.Spawn
@@ -86,7 +89,7 @@ namespace NotIfc.Geometry
                         return new EllipseProfileDef(db.Version, pdef.IfcId, profileType, profileName, position, semiAxis1, semiAxis2);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var sdb = db.Database4x3Add2;
                         var pdef = Ifc4x3Add2.IfcEllipseProfileDef.Spawn

@@ -10,6 +10,10 @@ namespace NotIfc.Geometry
         public readonly IfcId ExtrudedDirection;
         public readonly double? Depth;
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.ExtrudedAreaSolid;
+
+        public ExtrudedAreaSolid(Ifc2x3.IfcExtrudedAreaSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.ExtrudedDirection.HasValue ? item.ExtrudedDirection.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null) { }
+        public ExtrudedAreaSolid(Ifc4.IfcExtrudedAreaSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.ExtrudedDirection.HasValue ? item.ExtrudedDirection.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null) { }
+        public ExtrudedAreaSolid(Ifc4x3Add2.IfcExtrudedAreaSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.ExtrudedDirection.HasValue ? item.ExtrudedDirection.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null) { }
         /// <summary>
         /// Depth is nullable here though Spawn always supplies it, so subclasses can record an
         /// absent depth.
@@ -33,7 +37,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var item = NotIfc.Ifc2x3.IfcExtrudedAreaSolid.Spawn(db.Database2x3,
                             sweptArea.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptArea),
@@ -42,16 +46,16 @@ namespace NotIfc.Geometry
                             new Entry<double>(DataEntry.Value, depth));
                         // Stores the identifier the database assigned, alongside the caller's
                         // arguments.
-                        return new ExtrudedAreaSolid(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, sweptArea, position, extrudedDirection, depth);
+                        return new ExtrudedAreaSolid(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, sweptArea, position, extrudedDirection, depth);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = NotIfc.Ifc4.IfcExtrudedAreaSolid.Spawn(db.Database4,
                             sweptArea.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptArea),
                             position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
                             extrudedDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, extrudedDirection),
                             new Entry<double>(DataEntry.Value, depth));
-                        return new ExtrudedAreaSolid(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, sweptArea, position, extrudedDirection, depth);
+                        return new ExtrudedAreaSolid(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, sweptArea, position, extrudedDirection, depth);
                     }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {

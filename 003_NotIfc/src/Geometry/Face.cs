@@ -22,8 +22,8 @@ namespace NotIfc.Geometry
         /// An unset Bounds attribute becomes null, so callers must check Bounds for null before
         /// use.
         /// </summary>
-        public Face(NotIfc.Ifc2x3.IfcFace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.Bounds.HasValue ? item.Bounds.Value : null) { }
-        public Face(NotIfc.Ifc4.IfcFace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.Bounds.HasValue ? item.Bounds.Value : null) { }
+        public Face(NotIfc.Ifc2x3.IfcFace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Bounds.HasValue ? item.Bounds.Value : null) { }
+        public Face(NotIfc.Ifc4.IfcFace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Bounds.HasValue ? item.Bounds.Value : null) { }
         public Face(NotIfc.Ifc4x3Add2.IfcFace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Bounds.HasValue ? item.Bounds.Value : null) { }
 
         protected Face(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, System.Collections.ObjectModel.ReadOnlyCollection<IfcId> bounds) : base(version, ifcId)
@@ -43,17 +43,17 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var item = NotIfc.Ifc2x3.IfcFace.Spawn(db.Database2x3,
                             bounds == null ? new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, bounds));
-                        return new Face(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, bounds);
+                        return new Face(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, bounds);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = NotIfc.Ifc4.IfcFace.Spawn(db.Database4,
                             bounds == null ? new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, bounds));
-                        return new Face(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, bounds);
+                        return new Face(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, bounds);
                     }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {

@@ -20,8 +20,8 @@ namespace NotIfc.Geometry
         /// The three public constructors differ only in the schema type they accept; each turns an
         /// unset faces attribute into null.
         /// </summary>
-        public FaceBasedSurfaceModel(NotIfc.Ifc2x3.IfcFaceBasedSurfaceModel item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.FbsmFaces.HasValue ? item.FbsmFaces.Value : null) { }
-        public FaceBasedSurfaceModel(NotIfc.Ifc4.IfcFaceBasedSurfaceModel item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.FbsmFaces.HasValue ? item.FbsmFaces.Value : null) { }
+        public FaceBasedSurfaceModel(NotIfc.Ifc2x3.IfcFaceBasedSurfaceModel item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.FbsmFaces.HasValue ? item.FbsmFaces.Value : null) { }
+        public FaceBasedSurfaceModel(NotIfc.Ifc4.IfcFaceBasedSurfaceModel item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.FbsmFaces.HasValue ? item.FbsmFaces.Value : null) { }
         public FaceBasedSurfaceModel(NotIfc.Ifc4x3Add2.IfcFaceBasedSurfaceModel item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.FbsmFaces.HasValue ? item.FbsmFaces.Value : null) { }
 
         /// <summary>
@@ -44,18 +44,18 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var item = NotIfc.Ifc2x3.IfcFaceBasedSurfaceModel.Spawn(db.Database2x3,
                             fbsmFaces == null ? new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, fbsmFaces));
                         // The wrapper keeps the same collection instance the caller passed in.
-                        return new FaceBasedSurfaceModel(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, fbsmFaces);
+                        return new FaceBasedSurfaceModel(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, fbsmFaces);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = NotIfc.Ifc4.IfcFaceBasedSurfaceModel.Spawn(db.Database4,
                             fbsmFaces == null ? new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, fbsmFaces));
-                        return new FaceBasedSurfaceModel(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, fbsmFaces);
+                        return new FaceBasedSurfaceModel(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, fbsmFaces);
                     }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {

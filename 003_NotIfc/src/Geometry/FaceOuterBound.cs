@@ -8,6 +8,10 @@ namespace NotIfc.Geometry
     public sealed class FaceOuterBound : FaceBound
     {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.FaceOuterBound;
+
+        public FaceOuterBound(Ifc2x3.IfcFaceOuterBound item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Bound.HasValue ? item.Bound.Value : IfcId.Null, item.Orientation.HasValue ? item.Orientation.Value : null) { }
+        public FaceOuterBound(Ifc4.IfcFaceOuterBound item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Bound.HasValue ? item.Bound.Value : IfcId.Null, item.Orientation.HasValue ? item.Orientation.Value : null) { }
+        public FaceOuterBound(Ifc4x3Add2.IfcFaceOuterBound item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Bound.HasValue ? item.Bound.Value : IfcId.Null, item.Orientation.HasValue ? item.Orientation.Value : null) { }
         FaceOuterBound(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId bound, bool? orientation) : base(version, ifcId, bound, orientation)
         {
         }
@@ -21,19 +25,19 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var item = NotIfc.Ifc2x3.IfcFaceOuterBound.Spawn(db.Database2x3,
                             bound.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, bound),
                             new Entry<bool>(DataEntry.Value, orientation));
-                        return new FaceOuterBound(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, bound, orientation);
+                        return new FaceOuterBound(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, bound, orientation);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = NotIfc.Ifc4.IfcFaceOuterBound.Spawn(db.Database4,
                             bound.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, bound),
                             new Entry<bool>(DataEntry.Value, orientation));
-                        return new FaceOuterBound(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, bound, orientation);
+                        return new FaceOuterBound(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, bound, orientation);
                     }
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {

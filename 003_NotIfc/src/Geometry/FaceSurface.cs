@@ -32,6 +32,9 @@ namespace NotIfc.Geometry
             }
         }
 
+        public FaceSurface(Ifc2x3.IfcFaceSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Bounds.HasValue ? item.Bounds.Value : null, item.FaceSurface.HasValue ? item.FaceSurface.Value : IfcId.Null, item.SameSense.HasValue ? item.SameSense.Value : null) { }
+        public FaceSurface(Ifc4.IfcFaceSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Bounds.HasValue ? item.Bounds.Value : null, item.FaceSurface.HasValue ? item.FaceSurface.Value : IfcId.Null, item.SameSense.HasValue ? item.SameSense.Value : null) { }
+        public FaceSurface(Ifc4x3Add2.IfcFaceSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Bounds.HasValue ? item.Bounds.Value : null, item.FaceSurface.HasValue ? item.FaceSurface.Value : IfcId.Null, item.SameSense.HasValue ? item.SameSense.Value : null) { }
         protected FaceSurface(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, ReadOnlyCollection<IfcId> bounds, IfcId faceSurface, bool? sameSense) : base(version, ifcId, bounds)
         {
             FaceSurface_ = faceSurface;
@@ -47,7 +50,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         NotIfc.Ifc2x3.IfcFaceSurface faceSurface2x3 = NotIfc.Ifc2x3.IfcFaceSurface.Spawn(db.Database2x3,
                             (bounds == null) ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, bounds),
@@ -55,26 +58,26 @@ namespace NotIfc.Geometry
                             new Entry<bool>(DataEntry.Value, sameSense));
 
                         // The wrapper's id is the one the database assigned, not any id passed in.
-                        return new FaceSurface(Obtevia.MicroIfc.IfcVersion.Ifc2x3, faceSurface2x3.IfcId, bounds, faceSurface, sameSense);
+                        return new FaceSurface(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, faceSurface2x3.IfcId, bounds, faceSurface, sameSense);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         NotIfc.Ifc4.IfcFaceSurface faceSurface4 = NotIfc.Ifc4.IfcFaceSurface.Spawn(db.Database4,
                             (bounds == null) ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, bounds),
                             faceSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, faceSurface),
                             new Entry<bool>(DataEntry.Value, sameSense));
 
-                        return new FaceSurface(Obtevia.MicroIfc.IfcVersion.Ifc4, faceSurface4.IfcId, bounds, faceSurface, sameSense);
+                        return new FaceSurface(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, faceSurface4.IfcId, bounds, faceSurface, sameSense);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         NotIfc.Ifc4x3Add2.IfcFaceSurface faceSurface4x3Add2 = NotIfc.Ifc4x3Add2.IfcFaceSurface.Spawn(db.Database4x3Add2,
                             (bounds == null) ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, bounds),
                             faceSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, faceSurface),
                             new Entry<bool>(DataEntry.Value, sameSense));
 
-                        return new FaceSurface(Obtevia.MicroIfc.IfcVersion.Ifc4Add2, faceSurface4x3Add2.IfcId, bounds, faceSurface, sameSense);
+                        return new FaceSurface(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, faceSurface4x3Add2.IfcId, bounds, faceSurface, sameSense);
                     }
                 default:
                     // Any version outside the three handled ones throws, with the version name as

@@ -17,8 +17,8 @@ namespace NotIfc.Geometry
         /// An unset Outer attribute becomes IfcId.Null. Spawn writes that value back as a null
         /// entry, so a read and a write round-trip.
         /// </summary>
-        public FacetedBrep(IfcFacetedBrep item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null) { }
-        public FacetedBrep(Ifc4.IfcFacetedBrep item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null) { }
+        public FacetedBrep(IfcFacetedBrep item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null) { }
+        public FacetedBrep(Ifc4.IfcFacetedBrep item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null) { }
         public FacetedBrep(Ifc4x3Add2.IfcFacetedBrep item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Outer.HasValue ? item.Outer.Value : IfcId.Null) { }
 
         /// <summary>
@@ -40,12 +40,12 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var ifc2x3 = IfcFacetedBrep.Spawn(db.Database2x3, outer.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outer));
-                    return new FacetedBrep(Obtevia.MicroIfc.IfcVersion.Ifc2x3, ifc2x3.IfcId, outer);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                    return new FacetedBrep(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, ifc2x3.IfcId, outer);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var ifc4 = Ifc4.IfcFacetedBrep.Spawn(db.Database4, outer.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outer));
-                    return new FacetedBrep(Obtevia.MicroIfc.IfcVersion.Ifc4, ifc4.IfcId, outer);
+                    return new FacetedBrep(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, ifc4.IfcId, outer);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var ifc4x3Add2 = Ifc4x3Add2.IfcFacetedBrep.Spawn(db.Database4x3Add2, outer.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outer));
                     return new FacetedBrep(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, outer);

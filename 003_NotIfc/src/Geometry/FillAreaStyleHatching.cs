@@ -28,6 +28,9 @@ namespace NotIfc.Geometry
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.FillAreaStyleHatching;
 
+        public FillAreaStyleHatching(Ifc2x3.IfcFillAreaStyleHatching item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.HatchLineAppearance.HasValue ? item.HatchLineAppearance.Value : IfcId.Null, item.StartOfNextHatchLine.HasValue ? item.StartOfNextHatchLine.Value : IfcId.Null, item.PointOfReferenceHatchLine.HasValue ? item.PointOfReferenceHatchLine.Value : IfcId.Null, item.PatternStart.HasValue ? item.PatternStart.Value : IfcId.Null, item.HatchLineAngle.HasValue ? item.HatchLineAngle.Value : null) { }
+        public FillAreaStyleHatching(Ifc4.IfcFillAreaStyleHatching item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.HatchLineAppearance.HasValue ? item.HatchLineAppearance.Value : IfcId.Null, item.StartOfNextHatchLine.HasValue ? item.StartOfNextHatchLine.Value : IfcId.Null, item.PointOfReferenceHatchLine.HasValue ? item.PointOfReferenceHatchLine.Value : IfcId.Null, item.PatternStart.HasValue ? item.PatternStart.Value : IfcId.Null, item.HatchLineAngle.HasValue ? item.HatchLineAngle.Value : null) { }
+        public FillAreaStyleHatching(Ifc4x3Add2.IfcFillAreaStyleHatching item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.HatchLineAppearance.HasValue ? item.HatchLineAppearance.Value : IfcId.Null, item.StartOfNextHatchLine.HasValue ? item.StartOfNextHatchLine.Value : IfcId.Null, item.PointOfReferenceHatchLine.HasValue ? item.PointOfReferenceHatchLine.Value : IfcId.Null, item.PatternStart.HasValue ? item.PatternStart.Value : IfcId.Null, item.HatchLineAngle.HasValue ? item.HatchLineAngle.Value : null) { }
         private FillAreaStyleHatching(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId hatchLineAppearance, IfcId startOfNextHatchLine, IfcId pointOfReferenceHatchLine, IfcId patternStart, double? hatchLineAngle)
             : base(version, ifcId)
         {
@@ -52,14 +55,14 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     // The three cases pass the arguments in the same order. Keep them in step when
                     // any attribute changes.
                     var ifc2x3 = IfcFillAreaStyleHatching.Spawn(db.Database2x3, hatchLineAppearance.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, hatchLineAppearance), startOfNextHatchLine.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, startOfNextHatchLine), pointOfReferenceHatchLine.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, pointOfReferenceHatchLine), patternStart.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, patternStart), new Entry<double>(DataEntry.Value, hatchLineAngle));
-                    return new FillAreaStyleHatching(Obtevia.MicroIfc.IfcVersion.Ifc2x3, ifc2x3.IfcId, hatchLineAppearance, startOfNextHatchLine, pointOfReferenceHatchLine, patternStart, hatchLineAngle);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                    return new FillAreaStyleHatching(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, ifc2x3.IfcId, hatchLineAppearance, startOfNextHatchLine, pointOfReferenceHatchLine, patternStart, hatchLineAngle);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var ifc4 = Ifc4.IfcFillAreaStyleHatching.Spawn(db.Database4, hatchLineAppearance.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, hatchLineAppearance), startOfNextHatchLine.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, startOfNextHatchLine), pointOfReferenceHatchLine.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, pointOfReferenceHatchLine), patternStart.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, patternStart), new Entry<double>(DataEntry.Value, hatchLineAngle));
-                    return new FillAreaStyleHatching(Obtevia.MicroIfc.IfcVersion.Ifc4, ifc4.IfcId, hatchLineAppearance, startOfNextHatchLine, pointOfReferenceHatchLine, patternStart, hatchLineAngle);
+                    return new FillAreaStyleHatching(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, ifc4.IfcId, hatchLineAppearance, startOfNextHatchLine, pointOfReferenceHatchLine, patternStart, hatchLineAngle);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var ifc4x3Add2 = Ifc4x3Add2.IfcFillAreaStyleHatching.Spawn(db.Database4x3Add2, hatchLineAppearance.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, hatchLineAppearance), startOfNextHatchLine.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, startOfNextHatchLine), pointOfReferenceHatchLine.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, pointOfReferenceHatchLine), patternStart.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, patternStart), new Entry<double>(DataEntry.Value, hatchLineAngle));
                     return new FillAreaStyleHatching(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, hatchLineAppearance, startOfNextHatchLine, pointOfReferenceHatchLine, patternStart, hatchLineAngle);

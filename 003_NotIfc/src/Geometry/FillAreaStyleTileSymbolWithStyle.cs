@@ -19,7 +19,7 @@ namespace NotIfc.Geometry
         #region Constructors
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.FillAreaStyleTileSymbolWithStyle;
-        public FillAreaStyleTileSymbolWithStyle(IfcFillAreaStyleTileSymbolWithStyle item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.Symbol.HasValue ? item.Symbol.Value : IfcId.Null) { }
+        public FillAreaStyleTileSymbolWithStyle(IfcFillAreaStyleTileSymbolWithStyle item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Symbol.HasValue ? item.Symbol.Value : IfcId.Null) { }
 
         private FillAreaStyleTileSymbolWithStyle(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId symbol)
             : base(version, ifcId)
@@ -35,13 +35,13 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var ifc2x3 = IfcFillAreaStyleTileSymbolWithStyle.Spawn(db.Database2x3, symbol.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, symbol));
-                    return new FillAreaStyleTileSymbolWithStyle(Obtevia.MicroIfc.IfcVersion.Ifc2x3, ifc2x3.IfcId, symbol);
+                    return new FillAreaStyleTileSymbolWithStyle(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, ifc2x3.IfcId, symbol);
                 // Ifc4 and Ifc4x3Add2 throw a plain Exception, whereas an unknown version throws
                 // NotImplementedException. Callers can use this to tell a missing entity apart
                 // from an unsupported version.
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new Exception("Ifc4Add2Tc1.IfcFillAreaStyleTileSymbolWithStyle does not exist.");
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2.IfcFillAreaStyleTileSymbolWithStyle does not exist.");

@@ -17,8 +17,8 @@ namespace NotIfc.Geometry
         /// An unset Elements attribute gives null, not an empty collection. Spawn writes null back
         /// as a null entry.
         /// </summary>
-        public GeometricCurveSet(IfcGeometricCurveSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
-        public GeometricCurveSet(Ifc4.IfcGeometricCurveSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
+        public GeometricCurveSet(IfcGeometricCurveSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
+        public GeometricCurveSet(Ifc4.IfcGeometricCurveSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
         public GeometricCurveSet(Ifc4x3Add2.IfcGeometricCurveSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
         private GeometricCurveSet(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, ReadOnlyCollection<IfcId> elements) : base(version, ifcId, elements) { }
 
@@ -35,12 +35,12 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var ifc2x3 = IfcGeometricCurveSet.Spawn(db.Database2x3, elements == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, elements));
-                    return new GeometricCurveSet(Obtevia.MicroIfc.IfcVersion.Ifc2x3, ifc2x3.IfcId, elements);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                    return new GeometricCurveSet(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, ifc2x3.IfcId, elements);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var ifc4 = Ifc4.IfcGeometricCurveSet.Spawn(db.Database4, elements == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, elements));
-                    return new GeometricCurveSet(Obtevia.MicroIfc.IfcVersion.Ifc4, ifc4.IfcId, elements);
+                    return new GeometricCurveSet(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, ifc4.IfcId, elements);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var ifc4x3Add2 = Ifc4x3Add2.IfcGeometricCurveSet.Spawn(db.Database4x3Add2, elements == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, elements));
                     return new GeometricCurveSet(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, elements);

@@ -12,8 +12,8 @@ namespace NotIfc.Geometry
         #region Constructors
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.GeometricRepresentationItem;
-        public GeometricRepresentationItem(IfcGeometricRepresentationItem item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId) { }
-        public GeometricRepresentationItem(Ifc4.IfcGeometricRepresentationItem item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId) { }
+        public GeometricRepresentationItem(IfcGeometricRepresentationItem item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId) { }
+        public GeometricRepresentationItem(Ifc4.IfcGeometricRepresentationItem item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId) { }
         public GeometricRepresentationItem(Ifc4x3Add2.IfcGeometricRepresentationItem item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId) { }
         protected GeometricRepresentationItem(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
 
@@ -30,9 +30,9 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     throw new Exception("Ifc2x3Tc1.IfcGeometricRepresentationItem is abstract.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new Exception("Ifc4Add2Tc1.IfcGeometricRepresentationItem is abstract.");
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2.IfcGeometricRepresentationItem is abstract.");

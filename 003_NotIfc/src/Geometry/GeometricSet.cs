@@ -24,8 +24,8 @@ namespace NotIfc.Geometry
         #region Constructors
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.GeometricSet;
-        public GeometricSet(IfcGeometricSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
-        public GeometricSet(Ifc4.IfcGeometricSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
+        public GeometricSet(IfcGeometricSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
+        public GeometricSet(Ifc4.IfcGeometricSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
         public GeometricSet(Ifc4x3Add2.IfcGeometricSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Elements.HasValue ? item.Elements.Value : null) { }
 
         /// <summary>
@@ -50,12 +50,12 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var ifc2x3 = IfcGeometricSet.Spawn(db.Database2x3, elements == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, elements));
-                    return new GeometricSet(Obtevia.MicroIfc.IfcVersion.Ifc2x3, ifc2x3.IfcId, elements);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                    return new GeometricSet(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, ifc2x3.IfcId, elements);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var ifc4 = Ifc4.IfcGeometricSet.Spawn(db.Database4, elements == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, elements));
-                    return new GeometricSet(Obtevia.MicroIfc.IfcVersion.Ifc4, ifc4.IfcId, elements);
+                    return new GeometricSet(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, ifc4.IfcId, elements);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var ifc4x3Add2 = Ifc4x3Add2.IfcGeometricSet.Spawn(db.Database4x3Add2, elements == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, elements));
                     return new GeometricSet(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, elements);

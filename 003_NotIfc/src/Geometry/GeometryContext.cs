@@ -73,7 +73,7 @@ namespace NotIfc.Geometry
                 // Does this work or not for all models? It doesn't work if there is only an arc with an angle greater 2pi
                 if (db.AllTrimmedCurves
                     .Where (trimmedCurve => !trimmedCurve.BasisCurve.IsNull && db.GetObject(trimmedCurve.BasisCurve) is Conic)
-                    .Where(trimmedCurve => trimmedCurve.MasterRepresentation == IfcTrimmingPreference.PARAMETER)
+                    .Where(trimmedCurve => trimmedCurve.MasterRepresentation == IfcCommon.IfcTrimmingPreference.PARAMETER)
                     .Any (trimmedCurve => trimmedCurve.Trim1.Concat(trimmedCurve.Trim2).Any(item => (db.GetObject(item) is ParameterValue pv && pv.Value > 2*Math.PI)))) 
                 {
                     AngleToRadiansConversionFactor = 0.017453292519943295;

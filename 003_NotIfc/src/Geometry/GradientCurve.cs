@@ -21,7 +21,7 @@ namespace NotIfc.Geometry
 		/// SelfIntersect and IfcId.Null for references. Spawn maps the same sentinels back to null
 		/// entries, so reading and writing round-trip.
 		/// </summary>
-		public GradientCurve(IfcGradientCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, item.IfcId, item.Segments.HasValue ? new ReadOnlyCollection<IfcId>(item.Segments.Value) : null,
+		public GradientCurve(IfcGradientCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Segments.HasValue ? new ReadOnlyCollection<IfcId>(item.Segments.Value) : null,
 			item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL,
 			item.BaseCurve.HasValue ? item.BaseCurve.Value : IfcId.Null,
 			item.EndPoint.HasValue ? item.EndPoint.Value : IfcId.Null)
@@ -44,9 +44,9 @@ namespace NotIfc.Geometry
 			{
 				// Only the 4x3 schema defines gradient curves; the older versions throw before
 				// anything is written.
-				case Obtevia.MicroIfc.IfcVersion.Ifc2X3TC1: { throw new System.Exception("Ifc2x3Tc1.IfcGradientCurve does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2: { throw new System.Exception("Ifc4Add2Tc1.IfcGradientCurve does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2:
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { throw new System.Exception("Ifc2x3Tc1.IfcGradientCurve does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { throw new System.Exception("Ifc4Add2Tc1.IfcGradientCurve does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 					{
 						var ifc23 = IfcGradientCurve.Spawn(db.Database4x3Add2, segments == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, segments),
 							selfIntersect == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, selfIntersect),
@@ -54,7 +54,7 @@ namespace NotIfc.Geometry
 							endPoint.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, endPoint));
 						// The returned wrapper shares the caller's segments collection rather than
 						// a copy.
-						return new GradientCurve(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, ifc23.IfcId, segments, selfIntersect, baseCurve, endPoint);
+						return new GradientCurve(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc23.IfcId, segments, selfIntersect, baseCurve, endPoint);
 					}
 				default: { throw new System.NotImplementedException(db.Version.ToString()); }
 			}

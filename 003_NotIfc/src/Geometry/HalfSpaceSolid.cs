@@ -23,6 +23,10 @@ namespace NotIfc.Geometry
         #region Constructors
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.HalfSpaceSolid;
+
+        public HalfSpaceSolid(Ifc2x3.IfcHalfSpaceSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.BaseSurface.HasValue ? item.BaseSurface.Value : IfcId.Null, item.AgreementFlag.HasValue ? item.AgreementFlag.Value : null) { }
+        public HalfSpaceSolid(Ifc4.IfcHalfSpaceSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.BaseSurface.HasValue ? item.BaseSurface.Value : IfcId.Null, item.AgreementFlag.HasValue ? item.AgreementFlag.Value : null) { }
+        public HalfSpaceSolid(Ifc4x3Add2.IfcHalfSpaceSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.BaseSurface.HasValue ? item.BaseSurface.Value : IfcId.Null, item.AgreementFlag.HasValue ? item.AgreementFlag.Value : null) { }
         protected HalfSpaceSolid(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId baseSurface, bool? agreementFlag)
             : base(version, ifcId)
         {
@@ -42,12 +46,12 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var ifc2x3 = IfcHalfSpaceSolid.Spawn(db.Database2x3, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag));
-                    return new HalfSpaceSolid(Obtevia.MicroIfc.IfcVersion.Ifc2x3, ifc2x3.IfcId, baseSurface, agreementFlag);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                    return new HalfSpaceSolid(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, ifc2x3.IfcId, baseSurface, agreementFlag);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var ifc4 = Ifc4.IfcHalfSpaceSolid.Spawn(db.Database4, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag));
-                    return new HalfSpaceSolid(Obtevia.MicroIfc.IfcVersion.Ifc4, ifc4.IfcId, baseSurface, agreementFlag);
+                    return new HalfSpaceSolid(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, ifc4.IfcId, baseSurface, agreementFlag);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var ifc4x3Add2 = Ifc4x3Add2.IfcHalfSpaceSolid.Spawn(db.Database4x3Add2, baseSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, baseSurface), new Entry<bool>(DataEntry.Value, agreementFlag));
                     return new HalfSpaceSolid(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, baseSurface, agreementFlag);

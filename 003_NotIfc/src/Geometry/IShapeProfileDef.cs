@@ -20,6 +20,9 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.IShapeProfileDef;
 
+        public IShapeProfileDef(Ifc2x3.IfcIShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.OverallWidth.HasValue ? item.OverallWidth.Value : null, item.OverallDepth.HasValue ? item.OverallDepth.Value : null, item.WebThickness.HasValue ? item.WebThickness.Value : null, item.FlangeThickness.HasValue ? item.FlangeThickness.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null, null, null) { }
+        public IShapeProfileDef(Ifc4.IfcIShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.OverallWidth.HasValue ? item.OverallWidth.Value : null, item.OverallDepth.HasValue ? item.OverallDepth.Value : null, item.WebThickness.HasValue ? item.WebThickness.Value : null, item.FlangeThickness.HasValue ? item.FlangeThickness.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null, item.FlangeEdgeRadius.HasValue ? item.FlangeEdgeRadius.Value : null, item.FlangeSlope.HasValue ? item.FlangeSlope.Value : null) { }
+        public IShapeProfileDef(Ifc4x3Add2.IfcIShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.OverallWidth.HasValue ? item.OverallWidth.Value : null, item.OverallDepth.HasValue ? item.OverallDepth.Value : null, item.WebThickness.HasValue ? item.WebThickness.Value : null, item.FlangeThickness.HasValue ? item.FlangeThickness.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null, item.FlangeEdgeRadius.HasValue ? item.FlangeEdgeRadius.Value : null, item.FlangeSlope.HasValue ? item.FlangeSlope.Value : null) { }
         IShapeProfileDef(Obtevia.MicroIfc.IfcVersion version,
             IfcId ifcId,
             IfcProfileTypeEnum profileType,
@@ -55,7 +58,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var sdb = db.Database2x3;
                         // The 2x3 branch passes only the fillet radius as an optional value, so
@@ -87,7 +90,7 @@ namespace NotIfc.Geometry
                             filletRadius, flangeEdgeRadius, flangeSlope);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var sdb = db.Database4;
                         // An optional value with no content is written as an empty entry; its zero
@@ -120,7 +123,7 @@ namespace NotIfc.Geometry
                             filletRadius, flangeEdgeRadius, flangeSlope);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var sdb = db.Database4x3Add2;
                         // Same layout as the version 4 call: four required dimensions followed by

@@ -13,7 +13,7 @@ namespace NotIfc.Geometry
 		/// An absent CoordIndex becomes null, since default of a reference type is null, matching
 		/// the null that Spawn writes as a null entry.
 		/// </summary>
-		public IndexedPolygonalFace(NotIfc.Ifc4.IfcIndexedPolygonalFace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.CoordIndex.HasValue ? item.CoordIndex.Value : default) {}
+		public IndexedPolygonalFace(NotIfc.Ifc4.IfcIndexedPolygonalFace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.CoordIndex.HasValue ? item.CoordIndex.Value : default) {}
 		public IndexedPolygonalFace(NotIfc.Ifc4x3Add2.IfcIndexedPolygonalFace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.CoordIndex.HasValue ? item.CoordIndex.Value : default) {}
 
 		protected IndexedPolygonalFace(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, ReadOnlyCollection<int> coordIndex) : base(version, ifcId)
@@ -31,8 +31,8 @@ namespace NotIfc.Geometry
 			NotIfc.Ifc4x3Add2.IfcIndexedPolygonalFace ifc4x3Add2;
 			switch(db.Version)
 			{
-			case Obtevia.MicroIfc.IfcVersion.Ifc2x3: throw new Exception("Ifc2x3Tc1.IfcIndexedPolygonalFace does not exist.");
-			case Obtevia.MicroIfc.IfcVersion.Ifc4: ifc4 = NotIfc.Ifc4.IfcIndexedPolygonalFace.Spawn(db.Database4, coordIndex == null ? new Entry<ReadOnlyCollection<int>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<int>>(DataEntry.Value, coordIndex)); return new IndexedPolygonalFace(Obtevia.MicroIfc.IfcVersion.Ifc4, ifc4.IfcId, coordIndex);
+			case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcIndexedPolygonalFace does not exist.");
+			case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: ifc4 = NotIfc.Ifc4.IfcIndexedPolygonalFace.Spawn(db.Database4, coordIndex == null ? new Entry<ReadOnlyCollection<int>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<int>>(DataEntry.Value, coordIndex)); return new IndexedPolygonalFace(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, ifc4.IfcId, coordIndex);
 			case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: ifc4x3Add2 = NotIfc.Ifc4x3Add2.IfcIndexedPolygonalFace.Spawn(db.Database4x3Add2, coordIndex == null ? new Entry<ReadOnlyCollection<int>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<int>>(DataEntry.Value, coordIndex)); return new IndexedPolygonalFace(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc4x3Add2.IfcId, coordIndex);
 			default: throw new NotImplementedException(db.Version.ToString());
 			}

@@ -19,6 +19,9 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.LShapeProfileDef;
 
+        public LShapeProfileDef(Ifc2x3.IfcLShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null, item.Width.HasValue ? item.Width.Value : null, item.Thickness.HasValue ? item.Thickness.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null, item.EdgeRadius.HasValue ? item.EdgeRadius.Value : null, item.LegSlope.HasValue ? item.LegSlope.Value : null) { }
+        public LShapeProfileDef(Ifc4.IfcLShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null, item.Width.HasValue ? item.Width.Value : null, item.Thickness.HasValue ? item.Thickness.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null, item.EdgeRadius.HasValue ? item.EdgeRadius.Value : null, item.LegSlope.HasValue ? item.LegSlope.Value : null) { }
+        public LShapeProfileDef(Ifc4x3Add2.IfcLShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null, item.Width.HasValue ? item.Width.Value : null, item.Thickness.HasValue ? item.Thickness.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null, item.EdgeRadius.HasValue ? item.EdgeRadius.Value : null, item.LegSlope.HasValue ? item.LegSlope.Value : null) { }
         LShapeProfileDef(Obtevia.MicroIfc.IfcVersion version,
             IfcId ifcId,
             IfcProfileTypeEnum profileType,
@@ -48,7 +51,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var sdb = db.Database2x3;
                         // The 2x3 call takes two more trailing arguments than the later versions;
@@ -87,7 +90,7 @@ namespace NotIfc.Geometry
                             filletRadius, edgeRadius, legSlope);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var sdb = db.Database4;
                         // Version 4 and 4x3Add2 take the same argument list, ending at the leg
@@ -121,7 +124,7 @@ namespace NotIfc.Geometry
                             filletRadius, edgeRadius, legSlope);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var sdb = db.Database4x3Add2;
                         var pdef = Ifc4x3Add2.IfcLShapeProfileDef.Spawn

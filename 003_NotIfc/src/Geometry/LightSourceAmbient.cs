@@ -11,6 +11,9 @@ namespace NotIfc.Geometry
     {
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.LightSourceAmbient;
 
+        public LightSourceAmbient(Ifc2x3.IfcLightSourceAmbient item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.LightColour.HasValue ? item.LightColour.Value : IfcId.Null, item.AmbientIntensity.HasValue ? item.AmbientIntensity.Value : null, item.Intensity.HasValue ? item.Intensity.Value : null) { }
+        public LightSourceAmbient(Ifc4.IfcLightSourceAmbient item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.LightColour.HasValue ? item.LightColour.Value : IfcId.Null, item.AmbientIntensity.HasValue ? item.AmbientIntensity.Value : null, item.Intensity.HasValue ? item.Intensity.Value : null) { }
+        public LightSourceAmbient(Ifc4x3Add2.IfcLightSourceAmbient item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.LightColour.HasValue ? item.LightColour.Value : IfcId.Null, item.AmbientIntensity.HasValue ? item.AmbientIntensity.Value : null, item.Intensity.HasValue ? item.Intensity.Value : null) { }
         /// <summary>
         /// Private, so a handle cannot exist without its store entity; ifcId must be the id that
         /// the store assigned.
@@ -43,7 +46,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IFC2X3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var database = db.Database2x3;
                         // Arguments are evaluated left to right, so a non-null name first gets its
@@ -58,9 +61,9 @@ namespace NotIfc.Geometry
 
                         // The handle keeps the plain name, not the string entity's id, and the
                         // nullable intensities exactly as given.
-                        return new LightSourceAmbient(Obtevia.MicroIfc.IfcVersion.IFC2X3, lightSourceAmbient.IfcId, name, lightColour, ambientIntensity, intensity);
+                        return new LightSourceAmbient(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, lightSourceAmbient.IfcId, name, lightColour, ambientIntensity, intensity);
                     }
-                case Obtevia.MicroIfc.IfcVersion.IFC4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var database = db.Database4;
                         var lightSourceAmbient = Ifc4.IfcLightSourceAmbient.Spawn(database,
@@ -69,9 +72,9 @@ namespace NotIfc.Geometry
                                                                              ambientIntensity == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, (double)ambientIntensity),
                                                                              intensity == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, (double)intensity));
 
-                        return new LightSourceAmbient(Obtevia.MicroIfc.IfcVersion.IFC4, lightSourceAmbient.IfcId, name, lightColour, ambientIntensity, intensity);
+                        return new LightSourceAmbient(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, lightSourceAmbient.IfcId, name, lightColour, ambientIntensity, intensity);
                     }
-                case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var database = db.Database4x3Add2;
                         var lightSourceAmbient = Ifc4x3Add2.IfcLightSourceAmbient.Spawn(database,
@@ -80,7 +83,7 @@ namespace NotIfc.Geometry
                                                                              ambientIntensity == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, (double)ambientIntensity),
                                                                              intensity == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, (double)intensity));
 
-                        return new LightSourceAmbient(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, lightSourceAmbient.IfcId, name, lightColour, ambientIntensity, intensity);
+                        return new LightSourceAmbient(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, lightSourceAmbient.IfcId, name, lightColour, ambientIntensity, intensity);
                     }
                 default:
                     // Any version other than the three above fails here before anything is

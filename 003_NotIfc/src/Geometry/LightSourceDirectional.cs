@@ -17,6 +17,9 @@ namespace NotIfc.Geometry
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.LightSourceDirectional;
 
+        public LightSourceDirectional(Ifc2x3.IfcLightSourceDirectional item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.LightColour.HasValue ? item.LightColour.Value : IfcId.Null, item.AmbientIntensity.HasValue ? item.AmbientIntensity.Value : null, item.Intensity.HasValue ? item.Intensity.Value : null, item.Orientation.HasValue ? item.Orientation.Value : IfcId.Null) { }
+        public LightSourceDirectional(Ifc4.IfcLightSourceDirectional item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.LightColour.HasValue ? item.LightColour.Value : IfcId.Null, item.AmbientIntensity.HasValue ? item.AmbientIntensity.Value : null, item.Intensity.HasValue ? item.Intensity.Value : null, item.Orientation.HasValue ? item.Orientation.Value : IfcId.Null) { }
+        public LightSourceDirectional(Ifc4x3Add2.IfcLightSourceDirectional item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.LightColour.HasValue ? item.LightColour.Value : IfcId.Null, item.AmbientIntensity.HasValue ? item.AmbientIntensity.Value : null, item.Intensity.HasValue ? item.Intensity.Value : null, item.Orientation.HasValue ? item.Orientation.Value : IfcId.Null) { }
         private LightSourceDirectional
             (
                 Obtevia.MicroIfc.IfcVersion version,
@@ -50,7 +53,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IFC2X3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var database = db.Database2x3;
                         // A non-null name is written as its own string entity before the light
@@ -66,9 +69,9 @@ namespace NotIfc.Geometry
 
                         // The version on the handle is this branch's own literal, which equals
                         // db.Version here.
-                        return new LightSourceDirectional(Obtevia.MicroIfc.IfcVersion.IFC2X3, lightSourceDirectional.IfcId, name, lightColour, ambientIntensity, intensity, orientation);
+                        return new LightSourceDirectional(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, lightSourceDirectional.IfcId, name, lightColour, ambientIntensity, intensity, orientation);
                     }
-                case Obtevia.MicroIfc.IfcVersion.IFC4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var database = db.Database4;
                         var lightSourceDirectional = Ifc4.IfcLightSourceDirectional.Spawn(database,
@@ -78,9 +81,9 @@ namespace NotIfc.Geometry
                                                                                      intensity == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, (double)intensity),
                                                                                      orientation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, orientation));
 
-                        return new LightSourceDirectional(Obtevia.MicroIfc.IfcVersion.IFC4, lightSourceDirectional.IfcId, name, lightColour, ambientIntensity, intensity, orientation);
+                        return new LightSourceDirectional(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, lightSourceDirectional.IfcId, name, lightColour, ambientIntensity, intensity, orientation);
                     }
-                case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var database = db.Database4x3Add2;
                         var lightSourceDirectional = Ifc4x3Add2.IfcLightSourceDirectional.Spawn(database,
@@ -90,7 +93,7 @@ namespace NotIfc.Geometry
                                                                                      intensity == null ? new Entry<double>(DataEntry.Null, 0) : new Entry<double>(DataEntry.Value, (double)intensity),
                                                                                      orientation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, orientation));
 
-                        return new LightSourceDirectional(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, lightSourceDirectional.IfcId, name, lightColour, ambientIntensity, intensity, orientation);
+                        return new LightSourceDirectional(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, lightSourceDirectional.IfcId, name, lightColour, ambientIntensity, intensity, orientation);
                     }
                 default:
                     // Unlisted versions throw with the version's name, and nothing is written

@@ -23,6 +23,9 @@ public sealed class LightSourceGoniometric : LightSource
     public readonly IfcLightEmissionSourceEnum LightEmissionSource;
     public readonly IfcId LightDistributionDataSource;
 
+    public LightSourceGoniometric(Ifc2x3.IfcLightSourceGoniometric item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.LightColour.HasValue ? item.LightColour.Value : IfcId.Null, item.AmbientIntensity.HasValue ? item.AmbientIntensity.Value : null, item.Intensity.HasValue ? item.Intensity.Value : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.ColourAppearance.HasValue ? item.ColourAppearance.Value : IfcId.Null, item.ColourTemperature.HasValue ? item.ColourTemperature.Value : null, item.LuminousFlux.HasValue ? item.LuminousFlux.Value : null, item.LightEmissionSource.Convert(), item.LightDistributionDataSource.HasValue ? item.LightDistributionDataSource.Value : IfcId.Null) { }
+    public LightSourceGoniometric(Ifc4.IfcLightSourceGoniometric item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.LightColour.HasValue ? item.LightColour.Value : IfcId.Null, item.AmbientIntensity.HasValue ? item.AmbientIntensity.Value : null, item.Intensity.HasValue ? item.Intensity.Value : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.ColourAppearance.HasValue ? item.ColourAppearance.Value : IfcId.Null, item.ColourTemperature.HasValue ? item.ColourTemperature.Value : null, item.LuminousFlux.HasValue ? item.LuminousFlux.Value : null, item.LightEmissionSource.Convert(), item.LightDistributionDataSource.HasValue ? item.LightDistributionDataSource.Value : IfcId.Null) { }
+    public LightSourceGoniometric(Ifc4x3Add2.IfcLightSourceGoniometric item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.LightColour.HasValue ? item.LightColour.Value : IfcId.Null, item.AmbientIntensity.HasValue ? item.AmbientIntensity.Value : null, item.Intensity.HasValue ? item.Intensity.Value : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.ColourAppearance.HasValue ? item.ColourAppearance.Value : IfcId.Null, item.ColourTemperature.HasValue ? item.ColourTemperature.Value : null, item.LuminousFlux.HasValue ? item.LuminousFlux.Value : null, item.LightEmissionSource.Convert(), item.LightDistributionDataSource.HasValue ? item.LightDistributionDataSource.Value : IfcId.Null) { }
     /// <summary>
     /// Private so that no instance exists without a matching database record. Spawn writes the
     /// record first and passes its IfcId in.
@@ -52,7 +55,7 @@ public sealed class LightSourceGoniometric : LightSource
         {
             // A name string is stored as its own entity before the light, so a non-null name adds
             // two records. A null name adds only the light.
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                 Ifc2x3.IfcDatabase db2x3 = db.Database2x3;
                 Ifc2x3.IfcLightSourceGoniometric lightSourceGoniometric2x3 = Ifc2x3.IfcLightSourceGoniometric.Spawn(db2x3, 
                     name == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db2x3, name).IfcId),
@@ -70,7 +73,7 @@ public sealed class LightSourceGoniometric : LightSource
                 // so its fields mirror what was passed in.
                 return new LightSourceGoniometric(db.Version, lightSourceGoniometric2x3.IfcId, name, lightColour, ambientIntensity, intensity, position, colourAppearance, colourTemperature, luminousFlux, lightEmissionSource, lightDistributionDataSource);
 
-            case Obtevia.MicroIfc.IfcVersion.IFC4:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                 Ifc4.IfcDatabase db4 = db.Database4;
                 Ifc4.IfcLightSourceGoniometric lightSourceGoniometric4 = Ifc4.IfcLightSourceGoniometric.Spawn(db4,
                     name == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db4, name).IfcId),
@@ -88,7 +91,7 @@ public sealed class LightSourceGoniometric : LightSource
 
             // Each version uses its own database and its own conversion of lightEmissionSource. An
             // id from one schema's database is passed through unchanged.
-            case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                 Ifc4x3Add2.IfcDatabase db4x3 = db.Database4x3Add2;
                 Ifc4x3Add2.IfcLightSourceGoniometric lightSourceGoniometric4x3 = Ifc4x3Add2.IfcLightSourceGoniometric.Spawn(db4x3,
                     name == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db4x3, name).IfcId),

@@ -20,6 +20,9 @@ public class LightSourcePositional : LightSource
     public readonly double? DistanceAttenuation;
     public readonly double? QuadricAttenuation;
 
+    public LightSourcePositional(Ifc2x3.IfcLightSourcePositional item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.LightColour.HasValue ? item.LightColour.Value : IfcId.Null, item.AmbientIntensity.HasValue ? item.AmbientIntensity.Value : null, item.Intensity.HasValue ? item.Intensity.Value : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Radius.HasValue ? item.Radius.Value : null, item.ConstantAttenuation.HasValue ? item.ConstantAttenuation.Value : null, item.DistanceAttenuation.HasValue ? item.DistanceAttenuation.Value : null, item.QuadricAttenuation.HasValue ? item.QuadricAttenuation.Value : null) { }
+    public LightSourcePositional(Ifc4.IfcLightSourcePositional item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.LightColour.HasValue ? item.LightColour.Value : IfcId.Null, item.AmbientIntensity.HasValue ? item.AmbientIntensity.Value : null, item.Intensity.HasValue ? item.Intensity.Value : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Radius.HasValue ? item.Radius.Value.Value : null, item.ConstantAttenuation.HasValue ? item.ConstantAttenuation.Value.Value : null, item.DistanceAttenuation.HasValue ? item.DistanceAttenuation.Value.Value : null, item.QuadricAttenuation.HasValue ? item.QuadricAttenuation.Value.Value : null) { }
+    public LightSourcePositional(Ifc4x3Add2.IfcLightSourcePositional item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.LightColour.HasValue ? item.LightColour.Value : IfcId.Null, item.AmbientIntensity.HasValue ? item.AmbientIntensity.Value : null, item.Intensity.HasValue ? item.Intensity.Value : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Radius.HasValue ? item.Radius.Value : null, item.ConstantAttenuation.HasValue ? item.ConstantAttenuation.Value : null, item.DistanceAttenuation.HasValue ? item.DistanceAttenuation.Value : null, item.QuadricAttenuation.HasValue ? item.QuadricAttenuation.Value : null) { }
     /// <summary>
     /// Takes the IfcId of a record that already exists. It creates nothing in the database itself.
     /// </summary>
@@ -43,7 +46,7 @@ public class LightSourcePositional : LightSource
         // schema's Spawn signature for that version, or values land in the wrong attributes.
         switch (db.Version)
         {
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                 Ifc2x3.IfcDatabase db2x3 = db.Database2x3;
                 Ifc2x3.IfcLightSourcePositional lightSourcePositional2x3 = Ifc2x3.IfcLightSourcePositional.Spawn(db2x3,
                     name == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db2x3, name).IfcId),
@@ -60,7 +63,7 @@ public class LightSourcePositional : LightSource
                 // subclass.
                 return new LightSourcePositional(db.Version, lightSourcePositional2x3.IfcId, name, lightColour, ambientIntensity, intensity, position, radius, constantAttenuation, distanceAttenuation, quadricAttenuation);
 
-            case Obtevia.MicroIfc.IfcVersion.IFC4:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                 Ifc4.IfcDatabase db4 = db.Database4;
                 Ifc4.IfcLightSourcePositional lightSourcePositional4 = Ifc4.IfcLightSourcePositional.Spawn(db4,
                     name == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db4, name).IfcId),
@@ -75,7 +78,7 @@ public class LightSourcePositional : LightSource
                     );
                 return new LightSourcePositional(db.Version, lightSourcePositional4.IfcId, name, lightColour, ambientIntensity, intensity, position, radius, constantAttenuation, distanceAttenuation, quadricAttenuation);
 
-            case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                 Ifc4x3Add2.IfcDatabase db4x3 = db.Database4x3Add2;
                 Ifc4x3Add2.IfcLightSourcePositional lightSourcePositional4x3 = Ifc4x3Add2.IfcLightSourcePositional.Spawn(db4x3,
                     name == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db4x3, name).IfcId),

@@ -22,7 +22,7 @@ namespace NotIfc.Geometry {
     /// IFC2X3 TC1
     /// </summary>
     public MaterialDefinitionRepresentation(Ifc2x3.IfcMaterialDefinitionRepresentation item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC2X3, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null, item.RepresentedMaterial.HasValue ? item.RepresentedMaterial.Value : IfcId.Null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null, item.RepresentedMaterial.HasValue ? item.RepresentedMaterial.Value : IfcId.Null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -30,7 +30,7 @@ namespace NotIfc.Geometry {
     /// IFC4 ADD2 TC1
     /// </summary>
     public MaterialDefinitionRepresentation(Ifc4.IfcMaterialDefinitionRepresentation item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null, item.RepresentedMaterial.HasValue ? item.RepresentedMaterial.Value : IfcId.Null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null, item.RepresentedMaterial.HasValue ? item.RepresentedMaterial.Value : IfcId.Null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -38,7 +38,7 @@ namespace NotIfc.Geometry {
     /// IFC4X3 ADD2
     /// </summary>
     public MaterialDefinitionRepresentation(Ifc4x3Add2.IfcMaterialDefinitionRepresentation item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null, item.RepresentedMaterial.HasValue ? item.RepresentedMaterial.Value : IfcId.Null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null, item.RepresentedMaterial.HasValue ? item.RepresentedMaterial.Value : IfcId.Null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -59,7 +59,7 @@ namespace NotIfc.Geometry {
       // All three schema versions allow this concrete class, so each branch spawns a record in its
       // own database.
       switch (db.Version) {
-        case Obtevia.MicroIfc.IfcVersion.IFC2X3: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: {
             var db2x3 = db.Database2x3;
             // The attribute order of name, description, representations and material must follow
             // the schema spawner's parameter order. Swapping two IfcId entries would still
@@ -71,9 +71,9 @@ namespace NotIfc.Geometry {
               representedMaterial.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, representedMaterial));
             // The wrapper carries the caller's values, so it mirrors the record only as far as
             // those inputs were stored unchanged.
-            return new MaterialDefinitionRepresentation(Obtevia.MicroIfc.IfcVersion.IFC2X3, item2x3.IfcId, name, description, representations, representedMaterial);
+            return new MaterialDefinitionRepresentation(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item2x3.IfcId, name, description, representations, representedMaterial);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: {
             var db4 = db.Database4;
             // Same sequence as the 2x3 branch, using the schema 4 string spawner.
             var item4 = Ifc4.IfcMaterialDefinitionRepresentation.Spawn(db4,
@@ -81,9 +81,9 @@ namespace NotIfc.Geometry {
               description == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db4, description).IfcId),
               representations == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, representations),
               representedMaterial.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, representedMaterial));
-            return new MaterialDefinitionRepresentation(Obtevia.MicroIfc.IfcVersion.IFC4, item4.IfcId, name, description, representations, representedMaterial);
+            return new MaterialDefinitionRepresentation(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item4.IfcId, name, description, representations, representedMaterial);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: {
             var db4x3Add2 = db.Database4x3Add2;
             // Same sequence again for the 4x3 Add2 schema.
             var item4x3Add2 = Ifc4x3Add2.IfcMaterialDefinitionRepresentation.Spawn(db4x3Add2,
@@ -91,7 +91,7 @@ namespace NotIfc.Geometry {
               description == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db4x3Add2, description).IfcId),
               representations == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, representations),
               representedMaterial.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, representedMaterial));
-            return new MaterialDefinitionRepresentation(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item4x3Add2.IfcId, name, description, representations, representedMaterial);
+            return new MaterialDefinitionRepresentation(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item4x3Add2.IfcId, name, description, representations, representedMaterial);
           }
         // An unknown version value ends in an exception naming it.
         default:

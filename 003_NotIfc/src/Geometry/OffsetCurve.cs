@@ -18,7 +18,7 @@ namespace NotIfc.Geometry
 		/// A public constructor on an abstract type is reachable only through derived constructors,
 		/// which chain here when reading an item.
 		/// </summary>
-		public OffsetCurve(IfcOffsetCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null)
+		public OffsetCurve(IfcOffsetCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null)
 		{
 
 		}
@@ -36,9 +36,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case Obtevia.MicroIfc.IfcVersion.Ifc2X3TC1: { throw new System.Exception("Ifc2x3Tc1.IfcOffsetCurve does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2: { throw new System.Exception("Ifc4Add2Tc1.IfcOffsetCurve does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2: { throw new System.Exception("Ifc4x3Add2.IfcOffsetCurve is abstract."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { throw new System.Exception("Ifc2x3Tc1.IfcOffsetCurve does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { throw new System.Exception("Ifc4Add2Tc1.IfcOffsetCurve does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: { throw new System.Exception("Ifc4x3Add2.IfcOffsetCurve is abstract."); }
 				default: { throw new System.NotImplementedException(db.Version.ToString()); }
 			}
 		}

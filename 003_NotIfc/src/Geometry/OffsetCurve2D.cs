@@ -27,6 +27,9 @@ public sealed class OffsetCurve2D : OffsetCurve
 
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.OffsetCurve2D;
 
+    public OffsetCurve2D(Ifc2x3.IfcOffsetCurve2D item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null, item.Distance.HasValue ? item.Distance.Value : null, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL) { }
+    public OffsetCurve2D(Ifc4.IfcOffsetCurve2D item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null, item.Distance.HasValue ? item.Distance.Value : null, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL) { }
+    public OffsetCurve2D(Ifc4x3Add2.IfcOffsetCurve2D item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null, item.Distance.HasValue ? item.Distance.Value : null, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL) { }
     /// <summary>
     /// Private, so Spawn is the only way to build one. The basis curve is passed to the OffsetCurve
     /// base; distance and the self-intersect flag are kept here.

@@ -32,6 +32,9 @@ public sealed class OffsetCurve3D : OffsetCurve
 
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.OffsetCurve3D;
 
+    public OffsetCurve3D(Ifc2x3.IfcOffsetCurve3D item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null, item.Distance.HasValue ? item.Distance.Value : null, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL, item.RefDirection.HasValue ? item.RefDirection.Value : IfcId.Null) { }
+    public OffsetCurve3D(Ifc4.IfcOffsetCurve3D item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null, item.Distance.HasValue ? item.Distance.Value : null, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL, item.RefDirection.HasValue ? item.RefDirection.Value : IfcId.Null) { }
+    public OffsetCurve3D(Ifc4x3Add2.IfcOffsetCurve3D item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null, item.Distance.HasValue ? item.Distance.Value : null, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL, item.RefDirection.HasValue ? item.RefDirection.Value : IfcId.Null) { }
     /// <summary>
     /// Private, so Spawn is the only way to build one. The basis curve is passed to the OffsetCurve
     /// base; the other three attributes are kept here.

@@ -21,7 +21,7 @@ namespace NotIfc.Geometry
 		/// The tag is held in the item as a reference to a string entry, so it is resolved through
 		/// the item's database when read; a missing tag stays null.
 		/// </summary>
-		public OffsetCurveByDistances(IfcOffsetCurveByDistances item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, item.IfcId,
+		public OffsetCurveByDistances(IfcOffsetCurveByDistances item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId,
 			item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null,
 			item.OffsetValues.HasValue ? item.OffsetValues.Value : null,
 			item.Tag.HasValue ? item.Database.GetString( item.Tag.Value) : null)
@@ -43,9 +43,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case Obtevia.MicroIfc.IfcVersion.Ifc2X3TC1: { throw new System.Exception("Ifc2x3Tc1.IfcOffsetCurveByDistances does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2: { throw new System.Exception("Ifc4Add2Tc1.IfcOffsetCurveByDistances does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2:
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { throw new System.Exception("Ifc2x3Tc1.IfcOffsetCurveByDistances does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { throw new System.Exception("Ifc4Add2Tc1.IfcOffsetCurveByDistances does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 					{
 						var ifcDB = db.Database4x3Add2;
 						// The tag is not stored inline: a separate string entity is created first
@@ -55,7 +55,7 @@ namespace NotIfc.Geometry
 							tag == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ifcDB, tag).IfcId));
 						// The wrapper keeps the plain tag string, not the id of the string entity
 						// made above.
-						return new OffsetCurveByDistances(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, ifc23.IfcId, basisCurve, offsetValues, tag);
+						return new OffsetCurveByDistances(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc23.IfcId, basisCurve, offsetValues, tag);
 					}
 				default: { throw new System.NotImplementedException(db.Version.ToString()); }
 			}

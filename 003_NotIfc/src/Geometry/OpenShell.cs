@@ -17,11 +17,11 @@ namespace NotIfc.Geometry
         /// A missing face list in the record becomes a null collection here, and Spawn writes a
         /// null collection back as a null entry.
         /// </summary>
-        public OpenShell(NotIfc.Ifc2x3.IfcOpenShell item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.CfsFaces.HasValue ? item.CfsFaces.Value : null) { }
+        public OpenShell(NotIfc.Ifc2x3.IfcOpenShell item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.CfsFaces.HasValue ? item.CfsFaces.Value : null) { }
 
-        public OpenShell(NotIfc.Ifc4.IfcOpenShell item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.CfsFaces.HasValue ? item.CfsFaces.Value : null) { }
+        public OpenShell(NotIfc.Ifc4.IfcOpenShell item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.CfsFaces.HasValue ? item.CfsFaces.Value : null) { }
 
-        public OpenShell(NotIfc.Ifc4x3Add2.IfcOpenShell item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item.IfcId, item.CfsFaces.HasValue ? item.CfsFaces.Value : null) { }
+        public OpenShell(NotIfc.Ifc4x3Add2.IfcOpenShell item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.CfsFaces.HasValue ? item.CfsFaces.Value : null) { }
 
         private OpenShell(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, System.Collections.ObjectModel.ReadOnlyCollection<IfcId> cfsFaces) : base(version, ifcId, cfsFaces) { }
 
@@ -34,21 +34,21 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var item2x3 = NotIfc.Ifc2x3.IfcOpenShell.Spawn(db.Database2x3,
                         cfsFaces == null ? new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, null) :
                         new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, cfsFaces));
-                    return new NotIfc.Geometry.OpenShell(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item2x3.IfcId, cfsFaces);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                    return new NotIfc.Geometry.OpenShell(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item2x3.IfcId, cfsFaces);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var item4 = NotIfc.Ifc4.IfcOpenShell.Spawn(db.Database4,
                         cfsFaces == null ? new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, null) :
                         new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, cfsFaces));
-                    return new NotIfc.Geometry.OpenShell(Obtevia.MicroIfc.IfcVersion.Ifc4, item4.IfcId, cfsFaces);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
+                    return new NotIfc.Geometry.OpenShell(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item4.IfcId, cfsFaces);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var item4x3 = NotIfc.Ifc4x3Add2.IfcOpenShell.Spawn(db.Database4x3Add2,
                         cfsFaces == null ? new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, null) :
                         new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, cfsFaces));
-                    return new NotIfc.Geometry.OpenShell(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item4x3.IfcId, cfsFaces);
+                    return new NotIfc.Geometry.OpenShell(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item4x3.IfcId, cfsFaces);
                 default:
                     // Reached only for a version with no case above. The message carries the
                     // version name.

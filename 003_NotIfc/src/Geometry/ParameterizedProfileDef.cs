@@ -20,7 +20,7 @@ namespace NotIfc.Geometry
         /// </summary>
         public ParameterizedProfileDef(Ifc2x3.IfcParameterizedProfileDef item)
             : this
-                (Obtevia.MicroIfc.IfcVersion.IfcVersion2x3,
+                (Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                 item.IfcId,
                 item.ProfileType.Convert(),
                 item.ProfileName.HasValue ?
@@ -30,7 +30,7 @@ namespace NotIfc.Geometry
 
         public ParameterizedProfileDef(Ifc4.IfcParameterizedProfileDef item)
             : this
-                (Obtevia.MicroIfc.IfcVersion.IfcVersion4,
+                (Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                 item.IfcId,
                 item.ProfileType.Convert(),
                 item.ProfileName.HasValue ?
@@ -40,7 +40,7 @@ namespace NotIfc.Geometry
 
         public ParameterizedProfileDef(Ifc4x3Add2.IfcParameterizedProfileDef item)
             : this
-                (Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2,
+                (Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                 item.IfcId,
                 item.ProfileType.Convert(),
                 item.ProfileName.HasValue ?
@@ -73,13 +73,13 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     throw new Exception("Ifc2x3Tc1.IfcParameterizedProfileDef is abstract.");
 
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new Exception("Ifc4Add2Tc1.IfcParameterizedProfileDef is abstract.");
 
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2.IfcParameterizedProfileDef is abstract.");
 
                 // Unknown versions report NotImplementedException instead of the abstract-type

@@ -16,7 +16,7 @@ namespace NotIfc.Geometry
         /// A missing BasisSurface or ReferenceCurve is held as IfcId.Null; Spawn writes IfcId.Null
         /// back out as an unset attribute, so a read and rewrite keeps it unset.
         /// </summary>
-        public Pcurve(Ifc4.IfcPcurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.BasisSurface.HasValue ? item.BasisSurface.Value : IfcId.Null, item.ReferenceCurve.HasValue ? item.ReferenceCurve.Value : IfcId.Null) { }
+        public Pcurve(Ifc4.IfcPcurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.BasisSurface.HasValue ? item.BasisSurface.Value : IfcId.Null, item.ReferenceCurve.HasValue ? item.ReferenceCurve.Value : IfcId.Null) { }
         public Pcurve(Ifc4x3Add2.IfcPcurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.BasisSurface.HasValue ? item.BasisSurface.Value : IfcId.Null, item.ReferenceCurve.HasValue ? item.ReferenceCurve.Value : IfcId.Null) { }
 
         private Pcurve(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId basisSurface, IfcId referenceCurve) : base(version, ifcId)
@@ -35,11 +35,11 @@ namespace NotIfc.Geometry
             {
                 // IFC 2x3 has no IfcPcurve, so this throws before the database is touched.
                 case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcPcurve does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     Ifc4.IfcPcurve ic = Ifc4.IfcPcurve.Spawn(db.Database4, basisSurface.IsNull ? new Entry<IfcId>(DataEntry.Null) : new Entry<IfcId>(DataEntry.Value, basisSurface), referenceCurve.IsNull ? new Entry<IfcId>(DataEntry.Null) : new Entry<IfcId>(DataEntry.Value, referenceCurve));
                     // The wrapper keeps the caller's ids, not values read back from the new
                     // entity; only the entity id comes from the model.
-                    return new Pcurve(Obtevia.MicroIfc.IfcVersion.Ifc4, ic.IfcId, basisSurface, referenceCurve);
+                    return new Pcurve(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, ic.IfcId, basisSurface, referenceCurve);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     Ifc4x3Add2.IfcPcurve i = Ifc4x3Add2.IfcPcurve.Spawn(db.Database4x3Add2, basisSurface.IsNull ? new Entry<IfcId>(DataEntry.Null) : new Entry<IfcId>(DataEntry.Value, basisSurface), referenceCurve.IsNull ? new Entry<IfcId>(DataEntry.Null) : new Entry<IfcId>(DataEntry.Value, referenceCurve));
                     return new Pcurve(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, i.IfcId, basisSurface, referenceCurve);

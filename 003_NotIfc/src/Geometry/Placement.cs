@@ -15,11 +15,11 @@ namespace NotIfc.Geometry
         /// <summary>
         /// A record without a location yields IfcId.Null rather than failing.
         /// </summary>
-        public Placement(NotIfc.Ifc2x3.IfcPlacement item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null) { }
+        public Placement(NotIfc.Ifc2x3.IfcPlacement item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null) { }
 
-        public Placement(NotIfc.Ifc4.IfcPlacement item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null) { }
+        public Placement(NotIfc.Ifc4.IfcPlacement item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null) { }
 
-        public Placement(NotIfc.Ifc4x3Add2.IfcPlacement item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null) { }
+        public Placement(NotIfc.Ifc4x3Add2.IfcPlacement item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Location.HasValue ? item.Location.Value : NotIfc.IfcId.Null) { }
 
         protected Placement(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId location) : base(version, ifcId)
         {
@@ -35,11 +35,11 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     throw new System.Exception("Ifc2x3Tc1.IfcPlacement is abstract.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new System.Exception("Ifc4Add2Tc1.IfcPlacement is abstract.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new System.Exception("Ifc4x3Add2.IfcPlacement is abstract.");
                 default:
                     throw new System.NotImplementedException(db.Version.ToString());

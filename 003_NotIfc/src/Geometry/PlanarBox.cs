@@ -11,6 +11,9 @@ namespace NotIfc.Geometry
 
         public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.PlanarBox; } }
 
+        public PlanarBox(Ifc2x3.IfcPlanarBox item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.SizeInX.HasValue ? item.SizeInX.Value : null, item.SizeInY.HasValue ? item.SizeInY.Value : null, item.Placement.HasValue ? item.Placement.Value : IfcId.Null) { }
+        public PlanarBox(Ifc4.IfcPlanarBox item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.SizeInX.HasValue ? item.SizeInX.Value : null, item.SizeInY.HasValue ? item.SizeInY.Value : null, item.Placement.HasValue ? item.Placement.Value : IfcId.Null) { }
+        public PlanarBox(Ifc4x3Add2.IfcPlanarBox item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.SizeInX.HasValue ? item.SizeInX.Value : null, item.SizeInY.HasValue ? item.SizeInY.Value : null, item.Placement.HasValue ? item.Placement.Value : IfcId.Null) { }
         /// <summary>
         /// Sizes stay nullable to match the base, but this class's Spawn always passes values.
         /// </summary>
@@ -30,18 +33,18 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var item2x3 = NotIfc.Ifc2x3.IfcPlanarBox.Spawn(db.Database2x3, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY),
                         placement.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement));
-                    return new NotIfc.Geometry.PlanarBox(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item2x3.IfcId, sizeInX, sizeInY, placement);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                    return new NotIfc.Geometry.PlanarBox(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item2x3.IfcId, sizeInX, sizeInY, placement);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var item4 = NotIfc.Ifc4.IfcPlanarBox.Spawn(db.Database4, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY),
                         placement.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement));
-                    return new NotIfc.Geometry.PlanarBox(Obtevia.MicroIfc.IfcVersion.Ifc4, item4.IfcId, sizeInX, sizeInY, placement);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
+                    return new NotIfc.Geometry.PlanarBox(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item4.IfcId, sizeInX, sizeInY, placement);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var item4x3 = NotIfc.Ifc4x3Add2.IfcPlanarBox.Spawn(db.Database4x3Add2, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY),
                         placement.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement));
-                    return new NotIfc.Geometry.PlanarBox(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item4x3.IfcId, sizeInX, sizeInY, placement);
+                    return new NotIfc.Geometry.PlanarBox(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item4x3.IfcId, sizeInX, sizeInY, placement);
                 default:
                     throw new System.NotImplementedException(db.Version.ToString());
             }

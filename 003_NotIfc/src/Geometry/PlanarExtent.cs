@@ -17,6 +17,9 @@ namespace NotIfc.Geometry
         /// </summary>
         public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.PlanarExtent; } }
 
+        public PlanarExtent(Ifc2x3.IfcPlanarExtent item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.SizeInX.HasValue ? item.SizeInX.Value : null, item.SizeInY.HasValue ? item.SizeInY.Value : null) { }
+        public PlanarExtent(Ifc4.IfcPlanarExtent item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.SizeInX.HasValue ? item.SizeInX.Value : null, item.SizeInY.HasValue ? item.SizeInY.Value : null) { }
+        public PlanarExtent(Ifc4x3Add2.IfcPlanarExtent item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.SizeInX.HasValue ? item.SizeInX.Value : null, item.SizeInY.HasValue ? item.SizeInY.Value : null) { }
         protected PlanarExtent(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, double? sizeInX, double? sizeInY) : base(version, ifcId)
         {
             SizeInX = sizeInX;
@@ -32,15 +35,15 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var item2x3 = NotIfc.Ifc2x3.IfcPlanarExtent.Spawn(db.Database2x3, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY));
-                    return new NotIfc.Geometry.PlanarExtent(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item2x3.IfcId, sizeInX, sizeInY);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                    return new NotIfc.Geometry.PlanarExtent(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item2x3.IfcId, sizeInX, sizeInY);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var item4 = NotIfc.Ifc4.IfcPlanarExtent.Spawn(db.Database4, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY));
-                    return new NotIfc.Geometry.PlanarExtent(Obtevia.MicroIfc.IfcVersion.Ifc4, item4.IfcId, sizeInX, sizeInY);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
+                    return new NotIfc.Geometry.PlanarExtent(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item4.IfcId, sizeInX, sizeInY);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var item4x3 = NotIfc.Ifc4x3Add2.IfcPlanarExtent.Spawn(db.Database4x3Add2, new Entry<double>(DataEntry.Value, sizeInX), new Entry<double>(DataEntry.Value, sizeInY));
-                    return new NotIfc.Geometry.PlanarExtent(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item4x3.IfcId, sizeInX, sizeInY);
+                    return new NotIfc.Geometry.PlanarExtent(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item4x3.IfcId, sizeInX, sizeInY);
                 default:
                     throw new System.NotImplementedException(db.Version.ToString());
             }

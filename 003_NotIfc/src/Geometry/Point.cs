@@ -10,11 +10,11 @@ namespace NotIfc.Geometry
     {
         public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.Point; } }
 
-        public Point(NotIfc.Ifc2x3.IfcPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId) { }
+        public Point(NotIfc.Ifc2x3.IfcPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId) { }
 
-        public Point(NotIfc.Ifc4.IfcPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId) { }
+        public Point(NotIfc.Ifc4.IfcPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId) { }
 
-        public Point(NotIfc.Ifc4x3Add2.IfcPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item.IfcId) { }
+        public Point(NotIfc.Ifc4x3Add2.IfcPoint item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId) { }
 
         protected Point(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId) : base(version, ifcId) { }
 
@@ -26,11 +26,11 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     throw new System.Exception("Ifc2x3Tc1.IfcPoint is abstract.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new System.Exception("Ifc4Add2Tc1.IfcPoint is abstract.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new System.Exception("Ifc4x3Add2.IfcPoint is abstract.");
                 default:
                     throw new System.NotImplementedException(db.Version.ToString());

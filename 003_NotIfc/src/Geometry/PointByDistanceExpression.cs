@@ -45,9 +45,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case Obtevia.MicroIfc.IfcVersion.Ifc2X3TC1: { throw new System.Exception("Ifc2x3Tc1.IfcPointByDistanceExpression does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2: { throw new System.Exception("Ifc4Add2Tc1.IfcPointByDistanceExpression does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2:
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { throw new System.Exception("Ifc2x3Tc1.IfcPointByDistanceExpression does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { throw new System.Exception("Ifc4Add2Tc1.IfcPointByDistanceExpression does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 					{
 						// Absent offsets are written as null entries whose payload 0 is ignored,
 						// so a given 0 and a missing offset stay distinct in the file.
@@ -56,7 +56,7 @@ namespace NotIfc.Geometry
 							offsetVertical.HasValue ? new Entry<double>(DataEntry.Value, offsetVertical.Value) : new Entry<double>(DataEntry.Null, 0d),
 							offsetLongitudinal.HasValue ? new Entry<double>(DataEntry.Value, offsetLongitudinal.Value) : new Entry<double>(DataEntry.Null, 0d),
 							basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, basisCurve));
-						return new PointByDistanceExpression(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, ifc23.IfcId, distanceAlong, offsetLateral, offsetVertical, offsetLongitudinal, basisCurve);
+						return new PointByDistanceExpression(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc23.IfcId, distanceAlong, offsetLateral, offsetVertical, offsetLongitudinal, basisCurve);
 					}
 				default: { throw new System.NotImplementedException(db.Version.ToString()); }
 			}

@@ -16,6 +16,9 @@ namespace NotIfc.Geometry
 
         public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.PointOnCurve; } }
 
+        public PointOnCurve(Ifc2x3.IfcPointOnCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null, item.PointParameter.HasValue ? item.PointParameter.Value : null) { }
+        public PointOnCurve(Ifc4.IfcPointOnCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null, item.PointParameter.HasValue ? item.PointParameter.Value : null) { }
+        public PointOnCurve(Ifc4x3Add2.IfcPointOnCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null, item.PointParameter.HasValue ? item.PointParameter.Value : null) { }
         private PointOnCurve(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId basisCurve, double? pointParameter) : base(version, ifcId)
         {
             BasisCurve = basisCurve;
@@ -31,18 +34,18 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var item2x3 = NotIfc.Ifc2x3.IfcPointOnCurve.Spawn(db.Database2x3, basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) :
                         new Entry<IfcId>(DataEntry.Value, basisCurve), new Entry<double>(DataEntry.Value, pointParameter));
-                    return new NotIfc.Geometry.PointOnCurve(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item2x3.IfcId, basisCurve, pointParameter);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                    return new NotIfc.Geometry.PointOnCurve(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item2x3.IfcId, basisCurve, pointParameter);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var item4 = NotIfc.Ifc4.IfcPointOnCurve.Spawn(db.Database4, basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) :
                         new Entry<IfcId>(DataEntry.Value, basisCurve), new Entry<double>(DataEntry.Value, pointParameter));
-                    return new NotIfc.Geometry.PointOnCurve(Obtevia.MicroIfc.IfcVersion.Ifc4, item4.IfcId, basisCurve, pointParameter);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
+                    return new NotIfc.Geometry.PointOnCurve(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item4.IfcId, basisCurve, pointParameter);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var item4x3 = NotIfc.Ifc4x3Add2.IfcPointOnCurve.Spawn(db.Database4x3Add2, basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) :
                         new Entry<IfcId>(DataEntry.Value, basisCurve), new Entry<double>(DataEntry.Value, pointParameter));
-                    return new NotIfc.Geometry.PointOnCurve(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item4x3.IfcId, basisCurve, pointParameter);
+                    return new NotIfc.Geometry.PointOnCurve(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item4x3.IfcId, basisCurve, pointParameter);
                 default:
                     throw new System.NotImplementedException(db.Version.ToString());
             }

@@ -20,11 +20,11 @@ namespace NotIfc.Geometry
         /// A missing polygon becomes null rather than an empty collection, so the absent state
         /// carries through to a later Spawn.
         /// </summary>
-        public PolyLoop(NotIfc.Ifc2x3.IfcPolyLoop item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.Polygon.HasValue ? item.Polygon.Value : null) { }
+        public PolyLoop(NotIfc.Ifc2x3.IfcPolyLoop item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Polygon.HasValue ? item.Polygon.Value : null) { }
 
-        public PolyLoop(NotIfc.Ifc4.IfcPolyLoop item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.Polygon.HasValue ? item.Polygon.Value : null) { }
+        public PolyLoop(NotIfc.Ifc4.IfcPolyLoop item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Polygon.HasValue ? item.Polygon.Value : null) { }
 
-        public PolyLoop(NotIfc.Ifc4x3Add2.IfcPolyLoop item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item.IfcId, item.Polygon.HasValue ? item.Polygon.Value : null) { }
+        public PolyLoop(NotIfc.Ifc4x3Add2.IfcPolyLoop item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Polygon.HasValue ? item.Polygon.Value : null) { }
 
         private PolyLoop(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, System.Collections.ObjectModel.ReadOnlyCollection<IfcId> polygon) : base(version, ifcId)
         {
@@ -40,21 +40,21 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var item2x3 = NotIfc.Ifc2x3.IfcPolyLoop.Spawn(db.Database2x3,
                         polygon == null ? new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, null) :
                         new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, polygon));
-                    return new NotIfc.Geometry.PolyLoop(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item2x3.IfcId, polygon);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                    return new NotIfc.Geometry.PolyLoop(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item2x3.IfcId, polygon);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var item4 = NotIfc.Ifc4.IfcPolyLoop.Spawn(db.Database4,
                         polygon == null ? new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, null) :
                         new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, polygon));
-                    return new NotIfc.Geometry.PolyLoop(Obtevia.MicroIfc.IfcVersion.Ifc4, item4.IfcId, polygon);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4x3:
+                    return new NotIfc.Geometry.PolyLoop(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item4.IfcId, polygon);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var item4x3 = NotIfc.Ifc4x3Add2.IfcPolyLoop.Spawn(db.Database4x3Add2,
                         polygon == null ? new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, null) :
                         new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, polygon));
-                    return new NotIfc.Geometry.PolyLoop(Obtevia.MicroIfc.IfcVersion.Ifc4x3, item4x3.IfcId, polygon);
+                    return new NotIfc.Geometry.PolyLoop(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item4x3.IfcId, polygon);
                 default:
                     throw new System.NotImplementedException(db.Version.ToString());
             }

@@ -14,6 +14,9 @@ namespace NotIfc.Geometry
 
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.PolygonalBoundedHalfSpace;
 
+    public PolygonalBoundedHalfSpace(Ifc2x3.IfcPolygonalBoundedHalfSpace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.BaseSurface.HasValue ? item.BaseSurface.Value : IfcId.Null, item.AgreementFlag.HasValue ? item.AgreementFlag.Value : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.PolygonalBoundary.HasValue ? item.PolygonalBoundary.Value : IfcId.Null) { }
+    public PolygonalBoundedHalfSpace(Ifc4.IfcPolygonalBoundedHalfSpace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.BaseSurface.HasValue ? item.BaseSurface.Value : IfcId.Null, item.AgreementFlag.HasValue ? item.AgreementFlag.Value : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.PolygonalBoundary.HasValue ? item.PolygonalBoundary.Value : IfcId.Null) { }
+    public PolygonalBoundedHalfSpace(Ifc4x3Add2.IfcPolygonalBoundedHalfSpace item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.BaseSurface.HasValue ? item.BaseSurface.Value : IfcId.Null, item.AgreementFlag.HasValue ? item.AgreementFlag.Value : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.PolygonalBoundary.HasValue ? item.PolygonalBoundary.Value : IfcId.Null) { }
     /// <summary>
     /// Private, so instances come only from Spawn, and each one matches an entity already written
     /// to the database.

@@ -23,6 +23,8 @@ namespace NotIfc.Geometry
         /// </summary>
         public readonly ReadOnlyCollection<int> PnIndex;
 
+        public PolygonalFaceSet(Ifc4.IfcPolygonalFaceSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Coordinates.HasValue ? item.Coordinates.Value : IfcId.Null, item.Closed.HasValue ? item.Closed.Value : null, item.Faces.HasValue ? item.Faces.Value : null, item.PnIndex.HasValue ? item.PnIndex.Value : null) { }
+        public PolygonalFaceSet(Ifc4x3Add2.IfcPolygonalFaceSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Coordinates.HasValue ? item.Coordinates.Value : IfcId.Null, item.Closed.HasValue ? item.Closed.Value : null, item.Faces.HasValue ? item.Faces.Value : null, item.PnIndex.HasValue ? item.PnIndex.Value : null) { }
         private PolygonalFaceSet(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId coordinates, bool? closed, ReadOnlyCollection<IfcId> faces, ReadOnlyCollection<int> pnIndex) : base(version, ifcId, coordinates)
         {
             Closed = closed;
@@ -40,11 +42,11 @@ namespace NotIfc.Geometry
             {
                 // IFC 2x3 has no IfcPolygonalFaceSet, so this throws before anything is written.
                 case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcPolygonalFaceSet does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     // Each null or IfcId.Null argument becomes an unset attribute; closed uses a
                     // placeholder false because Entry<bool> needs a payload even when null.
                     Ifc4.IfcPolygonalFaceSet ic = Ifc4.IfcPolygonalFaceSet.Spawn(db.Database4, coordinates.IsNull ? new Entry<IfcId>(DataEntry.Null) : new Entry<IfcId>(DataEntry.Value, coordinates), closed.HasValue ? new Entry<bool>(DataEntry.Value, closed.Value) : new Entry<bool>(DataEntry.Null, false), faces == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, faces), pnIndex == null ? new Entry<ReadOnlyCollection<int>>(DataEntry.Null) : new Entry<ReadOnlyCollection<int>>(DataEntry.Value, pnIndex));
-                    return new PolygonalFaceSet(Obtevia.MicroIfc.IfcVersion.Ifc4, ic.IfcId, coordinates, closed, faces, pnIndex);
+                    return new PolygonalFaceSet(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, ic.IfcId, coordinates, closed, faces, pnIndex);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     Ifc4x3Add2.IfcPolygonalFaceSet i = Ifc4x3Add2.IfcPolygonalFaceSet.Spawn(db.Database4x3Add2, coordinates.IsNull ? new Entry<IfcId>(DataEntry.Null) : new Entry<IfcId>(DataEntry.Value, coordinates), closed.HasValue ? new Entry<bool>(DataEntry.Value, closed.Value) : new Entry<bool>(DataEntry.Null, false), faces == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, faces), pnIndex == null ? new Entry<ReadOnlyCollection<int>>(DataEntry.Null) : new Entry<ReadOnlyCollection<int>>(DataEntry.Value, pnIndex));
                     return new PolygonalFaceSet(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, i.IfcId, coordinates, closed, faces, pnIndex);

@@ -29,7 +29,7 @@ namespace NotIfc.Geometry
 		/// Absent coefficient lists become null here, and Spawn turns null back into an unset
 		/// attribute, so reading then writing keeps them absent.
 		/// </summary>
-		public PolynomialCurve(IfcPolynomialCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null,
+		public PolynomialCurve(IfcPolynomialCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null,
 			item.CoefficientsX.HasValue ? item.CoefficientsX.Value : null,
 			item.CoefficientsY.HasValue ? item.CoefficientsY.Value : null,
 			item.CoefficientsZ.HasValue ? item.CoefficientsZ.Value : null)
@@ -56,9 +56,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case Obtevia.MicroIfc.IfcVersion.Ifc2X3TC1: { throw new System.Exception("Ifc2x3Tc1.IfcPolynomialCurve does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2: { throw new System.Exception("Ifc4Add2Tc1.IfcPolynomialCurve does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2:
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { throw new System.Exception("Ifc2x3Tc1.IfcPolynomialCurve does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { throw new System.Exception("Ifc4Add2Tc1.IfcPolynomialCurve does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 					{
 						// The position reference and all three lists are passed to the 4x3 entity
 						// in the same order as the parameters.
@@ -66,7 +66,7 @@ namespace NotIfc.Geometry
 							coefficientsX == null ? new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<double>>(DataEntry.Value, coefficientsX),
 							coefficientsY == null ? new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<double>>(DataEntry.Value, coefficientsY),
 							coefficientsZ == null ? new Entry<ReadOnlyCollection<double>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<double>>(DataEntry.Value, coefficientsZ));
-						return new PolynomialCurve(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, ifc23.IfcId, position, coefficientsX, coefficientsY, coefficientsZ);
+						return new PolynomialCurve(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc23.IfcId, position, coefficientsX, coefficientsY, coefficientsZ);
 					}
 				default: { throw new System.NotImplementedException(db.Version.ToString()); }
 			}

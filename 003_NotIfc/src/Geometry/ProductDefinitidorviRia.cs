@@ -19,7 +19,7 @@ namespace NotIfc.Geometry {
     /// IFC2X3 TC1
     /// </summary>
     public ProductDefinitidorviRia(Ifc2x3.IfcProductDefinitidorviRia item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC2X3, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -27,7 +27,7 @@ namespace NotIfc.Geometry {
     /// IFC4 ADD2 TC1
     /// </summary>
     public ProductDefinitidorviRia(Ifc4.IfcProductDefinitidorviRia item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -35,7 +35,7 @@ namespace NotIfc.Geometry {
     /// IFC4X3 ADD2
     /// </summary>
     public ProductDefinitidorviRia(Ifc4x3Add2.IfcProductDefinitidorviRia item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -54,7 +54,7 @@ namespace NotIfc.Geometry {
       // Unlike the base class, this subtype is concrete in all three versions, so each version
       // gets a real spawn.
       switch (db.Version) {
-        case Obtevia.MicroIfc.IfcVersion.IFC2X3: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: {
             var db2x3 = db.Database2x3;
             // Each non-null string is first stored as its own string record, and its id is what
             // the shape record refers to. A null input becomes an explicit Null entry, so no empty
@@ -65,9 +65,9 @@ namespace NotIfc.Geometry {
               representations == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, representations));
             // The 2x3 record's id is kept with the 2x3 version tag. Ids from one version's
             // database are not mixed with another's.
-            return new ProductDefinitidorviRia(Obtevia.MicroIfc.IfcVersion.IFC2X3, item2x3.IfcId, name, description, representations);
+            return new ProductDefinitidorviRia(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item2x3.IfcId, name, description, representations);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: {
             var db4 = db.Database4;
             // Same pattern as the 2x3 branch, using the string spawner from the matching schema
             // namespace.
@@ -75,16 +75,16 @@ namespace NotIfc.Geometry {
               name == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db4, name).IfcId),
               description == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db4, description).IfcId),
               representations == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, representations));
-            return new ProductDefinitidorviRia(Obtevia.MicroIfc.IfcVersion.IFC4, item4.IfcId, name, description, representations);
+            return new ProductDefinitidorviRia(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item4.IfcId, name, description, representations);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: {
             var db4x3Add2 = db.Database4x3Add2;
             // Same pattern again for the 4x3 Add2 schema.
             var item4x3Add2 = Ifc4x3Add2.IfcProductDefinitidorviRia.Spawn(db4x3Add2,
               name == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db4x3Add2, name).IfcId),
               description == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db4x3Add2, description).IfcId),
               representations == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, representations));
-            return new ProductDefinitidorviRia(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item4x3Add2.IfcId, name, description, representations);
+            return new ProductDefinitidorviRia(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item4x3Add2.IfcId, name, description, representations);
           }
         // An unknown version value ends in an exception naming it.
         default:

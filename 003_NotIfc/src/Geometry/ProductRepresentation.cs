@@ -28,7 +28,7 @@ namespace NotIfc.Geometry {
     /// IFC2X3 TC1
     /// </summary>
     public ProductRepresentation(Ifc2x3.IfcProductRepresentation item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC2X3, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -36,7 +36,7 @@ namespace NotIfc.Geometry {
     /// IFC4 ADD2 TC1
     /// </summary>
     public ProductRepresentation(Ifc4.IfcProductRepresentation item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -44,7 +44,7 @@ namespace NotIfc.Geometry {
     /// IFC4X3 ADD2
     /// </summary>
     public ProductRepresentation(Ifc4x3Add2.IfcProductRepresentation item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null, item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.Representations.HasValue ? item.Representations.Value : null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -68,7 +68,7 @@ namespace NotIfc.Geometry {
       // Creation depends on the schema version of the target database. Only the 2x3 schema allows
       // a plain instance of this class.
       switch (db.Version) {
-        case Obtevia.MicroIfc.IfcVersion.IFC2X3:
+        case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
           var db2x3 = db.Database2x3;
           var item2x3 = Ifc2x3.IfcProductRepresentation.Spawn(db2x3,
             name == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db2x3, name).IfcId),
@@ -76,12 +76,12 @@ namespace NotIfc.Geometry {
             representations == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, representations));
           // The returned wrapper reuses the caller's inputs rather than re-reading the new record.
           // It therefore matches what was written only as long as the spawn stored them unchanged.
-          return new ProductRepresentation(Obtevia.MicroIfc.IfcVersion.IFC2X3, item2x3.IfcId, name, description, representations);
+          return new ProductRepresentation(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item2x3.IfcId, name, description, representations);
         // The later schemas declare this class abstract, so creating one is refused before
         // anything is written to the database.
-        case Obtevia.MicroIfc.IfcVersion.IFC4:
+        case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
           throw new Exception($"Ifc4Add2Tc1.{nameof(Ifc4.IfcProductRepresentation)} is abstract.");
-        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+        case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
           throw new Exception($"Ifc4x3Add2.{nameof(Ifc4x3Add2.IfcProductRepresentation)} is abstract.");
         // An unknown version value ends in an exception naming it.
         default:

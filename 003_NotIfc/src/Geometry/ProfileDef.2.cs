@@ -21,7 +21,7 @@ namespace NotIfc.Geometry
         /// </summary>
         public ProfileDef(Ifc2x3.IfcProfileDef item)
             : this
-                (Obtevia.MicroIfc.IfcVersion.IfcVersion2x3,
+                (Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                 item.IfcId,
                 item.ProfileType.Convert(),
                 item.ProfileName.HasValue ?
@@ -30,7 +30,7 @@ namespace NotIfc.Geometry
 
         public ProfileDef(Ifc4.IfcProfileDef item)
             : this
-                (Obtevia.MicroIfc.IfcVersion.IfcVersion4,
+                (Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
                 item.IfcId,
                 item.ProfileType.Convert(),
                 item.ProfileName.HasValue ?
@@ -39,7 +39,7 @@ namespace NotIfc.Geometry
 
         public ProfileDef(Ifc4x3Add2.IfcProfileDef item)
             : this
-                (Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2,
+                (Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
                 item.IfcId,
                 item.ProfileType.Convert(),
                 item.ProfileName.HasValue ?
@@ -61,10 +61,10 @@ namespace NotIfc.Geometry
             switch (db.Version)
             {
                 // Under 2x3 the plain profile cannot be created, so this version always throws.
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     throw new Exception("Ifc2x3Tc1.IfcProfileDef is abstract.");
 
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var sdb = db.Database4;
                         // The name, when given, is written as a separate string entity first so
@@ -77,7 +77,7 @@ namespace NotIfc.Geometry
                         return new ProfileDef(db.Version, pdef.IfcId, profileType, profileName);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var sdb = db.Database4x3Add2;
                         var pdef = Ifc4x3Add2.IfcProfileDef.Spawn(sdb,

@@ -19,7 +19,7 @@ namespace NotIfc.Geometry {
     /// IFC2X3 TC1
     /// </summary>
     public ArbitraryClosedProfileDef(Ifc2x3.IfcArbitraryClosedProfileDef item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC2X3, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.OuterCurve.HasValue ? item.OuterCurve.Value : IfcId.Null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.OuterCurve.HasValue ? item.OuterCurve.Value : IfcId.Null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -27,7 +27,7 @@ namespace NotIfc.Geometry {
     /// IFC4 ADD2 TC1
     /// </summary>
     public ArbitraryClosedProfileDef(Ifc4.IfcArbitraryClosedProfileDef item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.OuterCurve.HasValue ? item.OuterCurve.Value : IfcId.Null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.OuterCurve.HasValue ? item.OuterCurve.Value : IfcId.Null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -35,7 +35,7 @@ namespace NotIfc.Geometry {
     /// IFC4X3 ADD2
     /// </summary>
     public ArbitraryClosedProfileDef(Ifc4x3Add2.IfcArbitraryClosedProfileDef item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.OuterCurve.HasValue ? item.OuterCurve.Value : IfcId.Null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.OuterCurve.HasValue ? item.OuterCurve.Value : IfcId.Null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -56,7 +56,7 @@ namespace NotIfc.Geometry {
       // The neutral profile type must be converted to each schema's own enum before spawning. A
       // value with no counterpart in a schema depends on that converter's behaviour.
       switch (db.Version) {
-        case Obtevia.MicroIfc.IfcVersion.IFC2X3: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: {
             var db2x3 = db.Database2x3;
             // The profile name becomes a separate string record referenced by id. A null name
             // becomes a Null entry and no string record.
@@ -65,23 +65,23 @@ namespace NotIfc.Geometry {
               outerCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outerCurve));
             // The returned object carries the caller's values and the id of the record just
             // created in this version's database.
-            return new ArbitraryClosedProfileDef(Obtevia.MicroIfc.IfcVersion.IFC2X3, item2x3.IfcId, profileType, profileName, outerCurve);
+            return new ArbitraryClosedProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item2x3.IfcId, profileType, profileName, outerCurve);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: {
             var db4 = db.Database4;
             // Same steps as the 2x3 branch, using the schema 4 enum converter and string spawner.
             var item4 = Ifc4.IfcArbitraryClosedProfileDef.Spawn(db4, profileType.ConvertTo4(),
               profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db4, profileName).IfcId),
               outerCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outerCurve));
-            return new ArbitraryClosedProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4, item4.IfcId, profileType, profileName, outerCurve);
+            return new ArbitraryClosedProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item4.IfcId, profileType, profileName, outerCurve);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: {
             var db4x3Add2 = db.Database4x3Add2;
             // Same steps again with the 4x3 Add2 converters.
             var item4x3Add2 = Ifc4x3Add2.IfcArbitraryClosedProfileDef.Spawn(db4x3Add2, profileType.ConvertTo4x3Add2(),
               profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db4x3Add2, profileName).IfcId),
               outerCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outerCurve));
-            return new ArbitraryClosedProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item4x3Add2.IfcId, profileType, profileName, outerCurve);
+            return new ArbitraryClosedProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item4x3Add2.IfcId, profileType, profileName, outerCurve);
           }
         // An unknown version value ends in an exception naming it.
         default:
@@ -105,7 +105,7 @@ namespace NotIfc.Geometry {
     /// IFC2X3 TC1
     /// </summary>
     public ArbitraryOpenProfileDef(Ifc2x3.IfcArbitraryOpenProfileDef item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC2X3, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Curve.HasValue ? item.Curve.Value : IfcId.Null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Curve.HasValue ? item.Curve.Value : IfcId.Null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Geometry {
     /// IFC4 ADD2 TC1
     /// </summary>
     public ArbitraryOpenProfileDef(Ifc4.IfcArbitraryOpenProfileDef item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Curve.HasValue ? item.Curve.Value : IfcId.Null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Curve.HasValue ? item.Curve.Value : IfcId.Null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Geometry {
     /// IFC4X3 ADD2
     /// </summary>
     public ArbitraryOpenProfileDef(Ifc4x3Add2.IfcArbitraryOpenProfileDef item)
-      : this(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Curve.HasValue ? item.Curve.Value : IfcId.Null) {
+      : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Curve.HasValue ? item.Curve.Value : IfcId.Null) {
       // next is maintained in SafeIfc code editor:
     }
 
@@ -141,29 +141,29 @@ namespace NotIfc.Geometry {
       // Mirrors the closed-profile spawn: convert the enum, store the name as a string record,
       // write a null curve id as unset.
       switch (db.Version) {
-        case Obtevia.MicroIfc.IfcVersion.IFC2X3: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: {
             var db2x3 = db.Database2x3;
             // A null profile name is written as a Null entry, not as an empty string record.
             var item2x3 = Ifc2x3.IfcArbitraryOpenProfileDef.Spawn(db2x3, profileType.ConvertTo2x3(),
               profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc2x3.ObteviaString.Spawn(db2x3, profileName).IfcId),
               curve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, curve));
-            return new ArbitraryOpenProfileDef(Obtevia.MicroIfc.IfcVersion.IFC2X3, item2x3.IfcId, profileType, profileName, curve);
+            return new ArbitraryOpenProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item2x3.IfcId, profileType, profileName, curve);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: {
             var db4 = db.Database4;
             // Same steps as the 2x3 branch, using the schema 4 converters.
             var item4 = Ifc4.IfcArbitraryOpenProfileDef.Spawn(db4, profileType.ConvertTo4(),
               profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4.ObteviaString.Spawn(db4, profileName).IfcId),
               curve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, curve));
-            return new ArbitraryOpenProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4, item4.IfcId, profileType, profileName, curve);
+            return new ArbitraryOpenProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item4.IfcId, profileType, profileName, curve);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2: {
+        case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: {
             var db4x3Add2 = db.Database4x3Add2;
             // Same steps again for the 4x3 Add2 schema.
             var item4x3Add2 = Ifc4x3Add2.IfcArbitraryOpenProfileDef.Spawn(db4x3Add2, profileType.ConvertTo4x3Add2(),
               profileName == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, Ifc4x3Add2.ObteviaString.Spawn(db4x3Add2, profileName).IfcId),
               curve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, curve));
-            return new ArbitraryOpenProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item4x3Add2.IfcId, profileType, profileName, curve);
+            return new ArbitraryOpenProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item4x3Add2.IfcId, profileType, profileName, curve);
           }
         // An unknown version value ends in an exception naming it.
         default:

@@ -18,6 +18,9 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.RectangleProfileDef;
 
+		public RectangleProfileDef(Ifc2x3.IfcRectangleProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XDim.HasValue ? item.XDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null) { }
+		public RectangleProfileDef(Ifc4.IfcRectangleProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XDim.HasValue ? item.XDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null) { }
+		public RectangleProfileDef(Ifc4x3Add2.IfcRectangleProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XDim.HasValue ? item.XDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null) { }
 		/// <summary>
 		/// Only stores values; nothing is written to the database. Spawn and the derived
 		/// constructor are the only callers shown.
@@ -55,7 +58,7 @@ namespace NotIfc.Geometry
             {
                 // The three branches differ only in schema namespace and enum conversion. A change
                 // to one must be made to all three or the versions will drift apart.
-                case Obtevia.MicroIfc.IfcVersion.IFC2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     Ifc2x3.IfcDatabase db2x3 = db.Database2x3;
                     Ifc2x3.IfcRectangleProfileDef def2x3 = Ifc2x3.IfcRectangleProfileDef.Spawn(
                         db2x3,
@@ -66,8 +69,8 @@ namespace NotIfc.Geometry
                         new Entry<double>(DataEntry.Value, yDim));
                     // The returned object keeps the caller's arguments, not values read back from
                     // the database. Only the identifier comes from the new entity.
-                    return new RectangleProfileDef(Obtevia.MicroIfc.IfcVersion.IFC2x3, def2x3.IfcId, profileType, profileName, position, xDim, yDim);
-                case Obtevia.MicroIfc.IfcVersion.IFC4:
+                    return new RectangleProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, def2x3.IfcId, profileType, profileName, position, xDim, yDim);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     Ifc4.IfcDatabase db4 = db.Database4;
                     Ifc4.IfcRectangleProfileDef def4 = Ifc4.IfcRectangleProfileDef.Spawn(
                         db4,
@@ -78,8 +81,8 @@ namespace NotIfc.Geometry
                         new Entry<double>(DataEntry.Value, yDim));
                     // The version stored on the wrapper must match the branch, because it records
                     // which schema database the IfcId belongs to.
-                    return new RectangleProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4, def4.IfcId, profileType, profileName, position, xDim, yDim);
-                case Obtevia.MicroIfc.IfcVersion.IFC4_3_ADD2:
+                    return new RectangleProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, def4.IfcId, profileType, profileName, position, xDim, yDim);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     Ifc4x3Add2.IfcDatabase db4x3Add2 = db.Database4x3Add2;
                     Ifc4x3Add2.IfcRectangleProfileDef def4x3Add2 = Ifc4x3Add2.IfcRectangleProfileDef.Spawn(
                         db4x3Add2,
@@ -88,7 +91,7 @@ namespace NotIfc.Geometry
                         position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
                         new Entry<double>(DataEntry.Value, xDim),
                         new Entry<double>(DataEntry.Value, yDim));
-                    return new RectangleProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4_3_ADD2, def4x3Add2.IfcId, profileType, profileName, position, xDim, yDim);
+                    return new RectangleProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, def4x3Add2.IfcId, profileType, profileName, position, xDim, yDim);
                 default:
                     // The version is checked before anything is written, so an unsupported version
                     // throws without adding entities. The message is the version name.
@@ -107,6 +110,9 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.RoundedRectangleProfileDef;
 
+        public RoundedRectangleProfileDef(Ifc2x3.IfcRoundedRectangleProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XDim.HasValue ? item.XDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null, item.RoundingRadius.HasValue ? item.RoundingRadius.Value : null) { }
+        public RoundedRectangleProfileDef(Ifc4.IfcRoundedRectangleProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XDim.HasValue ? item.XDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null, item.RoundingRadius.HasValue ? item.RoundingRadius.Value : null) { }
+        public RoundedRectangleProfileDef(Ifc4x3Add2.IfcRoundedRectangleProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XDim.HasValue ? item.XDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null, item.RoundingRadius.HasValue ? item.RoundingRadius.Value : null) { }
         private RoundedRectangleProfileDef(Obtevia.MicroIfc.IfcVersion version,
                                            IfcId ifcId,
                                            IfcCommon.IfcProfileTypeEnum profileType,
@@ -134,7 +140,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IFC2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     Ifc2x3.IfcDatabase db2x3 = db.Database2x3;
                     Ifc2x3.IfcRoundedRectangleProfileDef def2x3 = Ifc2x3.IfcRoundedRectangleProfileDef.Spawn(
                         db2x3,
@@ -144,8 +150,8 @@ namespace NotIfc.Geometry
                         new Entry<double>(DataEntry.Value, xDim),
                         new Entry<double>(DataEntry.Value, yDim),
                         new Entry<double>(DataEntry.Value, roundingRadius));
-                    return new RoundedRectangleProfileDef(Obtevia.MicroIfc.IfcVersion.IFC2x3, def2x3.IfcId, profileType, profileName, position, xDim, yDim, roundingRadius);
-                case Obtevia.MicroIfc.IfcVersion.IFC4:
+                    return new RoundedRectangleProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, def2x3.IfcId, profileType, profileName, position, xDim, yDim, roundingRadius);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     Ifc4.IfcDatabase db4 = db.Database4;
                     Ifc4.IfcRoundedRectangleProfileDef def4 = Ifc4.IfcRoundedRectangleProfileDef.Spawn(
                         db4,
@@ -155,8 +161,8 @@ namespace NotIfc.Geometry
                         new Entry<double>(DataEntry.Value, xDim),
                         new Entry<double>(DataEntry.Value, yDim),
                         new Entry<double>(DataEntry.Value, roundingRadius));
-                    return new RoundedRectangleProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4, def4.IfcId, profileType, profileName, position, xDim, yDim, roundingRadius);
-                case Obtevia.MicroIfc.IfcVersion.IFC4_3_ADD2:
+                    return new RoundedRectangleProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, def4.IfcId, profileType, profileName, position, xDim, yDim, roundingRadius);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     Ifc4x3Add2.IfcDatabase db4x3Add2 = db.Database4x3Add2;
                     Ifc4x3Add2.IfcRoundedRectangleProfileDef def4x3Add2 = Ifc4x3Add2.IfcRoundedRectangleProfileDef.Spawn(
                         db4x3Add2,
@@ -166,7 +172,7 @@ namespace NotIfc.Geometry
                         new Entry<double>(DataEntry.Value, xDim),
                         new Entry<double>(DataEntry.Value, yDim),
                         new Entry<double>(DataEntry.Value, roundingRadius));
-                    return new RoundedRectangleProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4_3_ADD2, def4x3Add2.IfcId, profileType, profileName, position, xDim, yDim, roundingRadius);
+                    return new RoundedRectangleProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, def4x3Add2.IfcId, profileType, profileName, position, xDim, yDim, roundingRadius);
                 default:
                     throw new NotImplementedException(db.Version.ToString());
             }
@@ -191,6 +197,9 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.TShapeProfileDef;
 
+		public TShapeProfileDef(Ifc2x3.IfcTShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null, item.FlangeWidth.HasValue ? item.FlangeWidth.Value : null, item.WebThickness.HasValue ? item.WebThickness.Value : null, item.FlangeThickness.HasValue ? item.FlangeThickness.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null, item.FlangeEdgeRadius.HasValue ? item.FlangeEdgeRadius.Value : null, item.WebEdgeRadius.HasValue ? item.WebEdgeRadius.Value : null, item.WebSlope.HasValue ? item.WebSlope.Value : null, item.FlangeSlope.HasValue ? item.FlangeSlope.Value : null) { }
+		public TShapeProfileDef(Ifc4.IfcTShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null, item.FlangeWidth.HasValue ? item.FlangeWidth.Value : null, item.WebThickness.HasValue ? item.WebThickness.Value : null, item.FlangeThickness.HasValue ? item.FlangeThickness.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null, item.FlangeEdgeRadius.HasValue ? item.FlangeEdgeRadius.Value : null, item.WebEdgeRadius.HasValue ? item.WebEdgeRadius.Value : null, item.WebSlope.HasValue ? item.WebSlope.Value : null, item.FlangeSlope.HasValue ? item.FlangeSlope.Value : null) { }
+		public TShapeProfileDef(Ifc4x3Add2.IfcTShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null, item.FlangeWidth.HasValue ? item.FlangeWidth.Value : null, item.WebThickness.HasValue ? item.WebThickness.Value : null, item.FlangeThickness.HasValue ? item.FlangeThickness.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null, item.FlangeEdgeRadius.HasValue ? item.FlangeEdgeRadius.Value : null, item.WebEdgeRadius.HasValue ? item.WebEdgeRadius.Value : null, item.WebSlope.HasValue ? item.WebSlope.Value : null, item.FlangeSlope.HasValue ? item.FlangeSlope.Value : null) { }
 		private TShapeProfileDef(Obtevia.MicroIfc.IfcVersion version,
                                  IfcId ifcId,
                                  IfcCommon.IfcProfileTypeEnum profileType,
@@ -239,7 +248,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IFC2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     Ifc2x3.IfcDatabase db2x3 = db.Database2x3;
                     Ifc2x3.IfcTShapeProfileDef def2x3 = Ifc2x3.IfcTShapeProfileDef.Spawn(
                         db2x3,
@@ -256,8 +265,8 @@ namespace NotIfc.Geometry
                         webSlope.HasValue ? new Entry<double>(DataEntry.Value, webSlope.Value) : new Entry<double>(DataEntry.Null, 0),
                         flangeSlope.HasValue ? new Entry<double>(DataEntry.Value, flangeSlope.Value) : new Entry<double>(DataEntry.Null, 0),
                         new Entry<double>(DataEntry.Null, 0));
-                    return new TShapeProfileDef(Obtevia.MicroIfc.IfcVersion.IFC2x3, def2x3.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, flangeEdgeRadius, webEdgeRadius, webSlope, flangeSlope);
-                case Obtevia.MicroIfc.IfcVersion.IFC4:
+                    return new TShapeProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, def2x3.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, flangeEdgeRadius, webEdgeRadius, webSlope, flangeSlope);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     Ifc4.IfcDatabase db4 = db.Database4;
                     Ifc4.IfcTShapeProfileDef def4 = Ifc4.IfcTShapeProfileDef.Spawn(
                         db4,
@@ -273,8 +282,8 @@ namespace NotIfc.Geometry
                         webEdgeRadius.HasValue ? new Entry<double>(DataEntry.Value, webEdgeRadius.Value) : new Entry<double>(DataEntry.Null, 0),
                         webSlope.HasValue ? new Entry<double>(DataEntry.Value, webSlope.Value) : new Entry<double>(DataEntry.Null, 0),
                         flangeSlope.HasValue ? new Entry<double>(DataEntry.Value, flangeSlope.Value) : new Entry<double>(DataEntry.Null, 0));
-                    return new TShapeProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4, def4.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, flangeEdgeRadius, webEdgeRadius, webSlope, flangeSlope);
-                case Obtevia.MicroIfc.IfcVersion.IFC4_3_ADD2:
+                    return new TShapeProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, def4.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, flangeEdgeRadius, webEdgeRadius, webSlope, flangeSlope);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     Ifc4x3Add2.IfcDatabase db4x3Add2 = db.Database4x3Add2;
                     Ifc4x3Add2.IfcTShapeProfileDef def4x3Add2 = Ifc4x3Add2.IfcTShapeProfileDef.Spawn(
                         db4x3Add2,
@@ -290,7 +299,7 @@ namespace NotIfc.Geometry
                         webEdgeRadius.HasValue ? new Entry<double>(DataEntry.Value, webEdgeRadius.Value) : new Entry<double>(DataEntry.Null, 0),
                         webSlope.HasValue ? new Entry<double>(DataEntry.Value, webSlope.Value) : new Entry<double>(DataEntry.Null, 0),
                         flangeSlope.HasValue ? new Entry<double>(DataEntry.Value, flangeSlope.Value) : new Entry<double>(DataEntry.Null, 0));
-                    return new TShapeProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4_3_ADD2, def4x3Add2.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, flangeEdgeRadius, webEdgeRadius, webSlope, flangeSlope);
+                    return new TShapeProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, def4x3Add2.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, flangeEdgeRadius, webEdgeRadius, webSlope, flangeSlope);
                 default:
                     throw new NotImplementedException(db.Version.ToString());
             }
@@ -310,6 +319,9 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.TrapeziumProfileDef;
 
+        public TrapeziumProfileDef(Ifc2x3.IfcTrapeziumProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.BottomXDim.HasValue ? item.BottomXDim.Value : null, item.TopXDim.HasValue ? item.TopXDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null, item.TopXOffset.HasValue ? item.TopXOffset.Value : null) { }
+        public TrapeziumProfileDef(Ifc4.IfcTrapeziumProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.BottomXDim.HasValue ? item.BottomXDim.Value : null, item.TopXDim.HasValue ? item.TopXDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null, item.TopXOffset.HasValue ? item.TopXOffset.Value : null) { }
+        public TrapeziumProfileDef(Ifc4x3Add2.IfcTrapeziumProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.BottomXDim.HasValue ? item.BottomXDim.Value : null, item.TopXDim.HasValue ? item.TopXDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null, item.TopXOffset.HasValue ? item.TopXOffset.Value : null) { }
         private TrapeziumProfileDef(Obtevia.MicroIfc.IfcVersion version,
                                     IfcId ifcId,
                                     IfcCommon.IfcProfileTypeEnum profileType,
@@ -344,7 +356,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IFC2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     Ifc2x3.IfcDatabase db2x3 = db.Database2x3;
                     Ifc2x3.IfcTrapeziumProfileDef def2x3 = Ifc2x3.IfcTrapeziumProfileDef.Spawn(
                         db2x3,
@@ -355,8 +367,8 @@ namespace NotIfc.Geometry
                         new Entry<double>(DataEntry.Value, topXDim),
                         new Entry<double>(DataEntry.Value, yDim),
                         new Entry<double>(DataEntry.Value, topXOffset));
-                    return new TrapeziumProfileDef(Obtevia.MicroIfc.IfcVersion.IFC2x3, def2x3.IfcId, profileType, profileName, position, bottomXDim, topXDim, yDim, topXOffset);
-                case Obtevia.MicroIfc.IfcVersion.IFC4:
+                    return new TrapeziumProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, def2x3.IfcId, profileType, profileName, position, bottomXDim, topXDim, yDim, topXOffset);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     Ifc4.IfcDatabase db4 = db.Database4;
                     Ifc4.IfcTrapeziumProfileDef def4 = Ifc4.IfcTrapeziumProfileDef.Spawn(
                         db4,
@@ -367,8 +379,8 @@ namespace NotIfc.Geometry
                         new Entry<double>(DataEntry.Value, topXDim),
                         new Entry<double>(DataEntry.Value, yDim),
                         new Entry<double>(DataEntry.Value, topXOffset));
-                    return new TrapeziumProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4, def4.IfcId, profileType, profileName, position, bottomXDim, topXDim, yDim, topXOffset);
-                case Obtevia.MicroIfc.IfcVersion.IFC4_3_ADD2:
+                    return new TrapeziumProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, def4.IfcId, profileType, profileName, position, bottomXDim, topXDim, yDim, topXOffset);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     Ifc4x3Add2.IfcDatabase db4x3Add2 = db.Database4x3Add2;
                     Ifc4x3Add2.IfcTrapeziumProfileDef def4x3Add2 = Ifc4x3Add2.IfcTrapeziumProfileDef.Spawn(
                         db4x3Add2,
@@ -379,7 +391,7 @@ namespace NotIfc.Geometry
                         new Entry<double>(DataEntry.Value, topXDim),
                         new Entry<double>(DataEntry.Value, yDim),
                         new Entry<double>(DataEntry.Value, topXOffset));
-                    return new TrapeziumProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4_3_ADD2, def4x3Add2.IfcId, profileType, profileName, position, bottomXDim, topXDim, yDim, topXOffset);
+                    return new TrapeziumProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, def4x3Add2.IfcId, profileType, profileName, position, bottomXDim, topXDim, yDim, topXOffset);
                 default:
                     throw new NotImplementedException(db.Version.ToString());
             }
@@ -402,6 +414,9 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.UShapeProfileDef;
 
+        public UShapeProfileDef(Ifc2x3.IfcUShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null, item.FlangeWidth.HasValue ? item.FlangeWidth.Value : null, item.WebThickness.HasValue ? item.WebThickness.Value : null, item.FlangeThickness.HasValue ? item.FlangeThickness.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null, item.EdgeRadius.HasValue ? item.EdgeRadius.Value : null, item.FlangeSlope.HasValue ? item.FlangeSlope.Value : null) { }
+        public UShapeProfileDef(Ifc4.IfcUShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null, item.FlangeWidth.HasValue ? item.FlangeWidth.Value : null, item.WebThickness.HasValue ? item.WebThickness.Value : null, item.FlangeThickness.HasValue ? item.FlangeThickness.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null, item.EdgeRadius.HasValue ? item.EdgeRadius.Value : null, item.FlangeSlope.HasValue ? item.FlangeSlope.Value : null) { }
+        public UShapeProfileDef(Ifc4x3Add2.IfcUShapeProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null, item.FlangeWidth.HasValue ? item.FlangeWidth.Value : null, item.WebThickness.HasValue ? item.WebThickness.Value : null, item.FlangeThickness.HasValue ? item.FlangeThickness.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null, item.EdgeRadius.HasValue ? item.EdgeRadius.Value : null, item.FlangeSlope.HasValue ? item.FlangeSlope.Value : null) { }
         private UShapeProfileDef(Obtevia.MicroIfc.IfcVersion version,
                                  IfcId ifcId,
                                  IfcCommon.IfcProfileTypeEnum profileType,
@@ -444,7 +459,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IFC2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     Ifc2x3.IfcDatabase db2x3 = db.Database2x3;
                     Ifc2x3.IfcUShapeProfileDef def2x3 = Ifc2x3.IfcUShapeProfileDef.Spawn(
                         db2x3,
@@ -459,8 +474,8 @@ namespace NotIfc.Geometry
                         edgeRadius.HasValue ? new Entry<double>(DataEntry.Value, edgeRadius.Value) : new Entry<double>(DataEntry.Null, 0),
                         flangeSlope.HasValue ? new Entry<double>(DataEntry.Value, flangeSlope.Value) : new Entry<double>(DataEntry.Null, 0),
                         new Entry<double>(DataEntry.Null, 0));
-                    return new UShapeProfileDef(Obtevia.MicroIfc.IfcVersion.IFC2x3, def2x3.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, edgeRadius, flangeSlope);
-                case Obtevia.MicroIfc.IfcVersion.IFC4:
+                    return new UShapeProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, def2x3.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, edgeRadius, flangeSlope);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     Ifc4.IfcDatabase db4 = db.Database4;
                     Ifc4.IfcUShapeProfileDef def4 = Ifc4.IfcUShapeProfileDef.Spawn(
                         db4,
@@ -474,8 +489,8 @@ namespace NotIfc.Geometry
                         filletRadius.HasValue ? new Entry<double>(DataEntry.Value, filletRadius.Value) : new Entry<double>(DataEntry.Null, 0),
                         edgeRadius.HasValue ? new Entry<double>(DataEntry.Value, edgeRadius.Value) : new Entry<double>(DataEntry.Null, 0),
                         flangeSlope.HasValue ? new Entry<double>(DataEntry.Value, flangeSlope.Value) : new Entry<double>(DataEntry.Null, 0));
-                    return new UShapeProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4, def4.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, edgeRadius, flangeSlope);
-                case Obtevia.MicroIfc.IfcVersion.IFC4_3_ADD2:
+                    return new UShapeProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, def4.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, edgeRadius, flangeSlope);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     Ifc4x3Add2.IfcDatabase db4x3Add2 = db.Database4x3Add2;
                     Ifc4x3Add2.IfcUShapeProfileDef def4x3Add2 = Ifc4x3Add2.IfcUShapeProfileDef.Spawn(
                         db4x3Add2,
@@ -491,7 +506,7 @@ namespace NotIfc.Geometry
                         flangeSlope.HasValue ? new Entry<double>(DataEntry.Value, flangeSlope.Value) : new Entry<double>(DataEntry.Null, 0));
                     // The wrapper keeps the nullable inputs as given, so null here means the
                     // attribute was written as null.
-                    return new UShapeProfileDef(Obtevia.MicroIfc.IfcVersion.IFC4_3_ADD2, def4x3Add2.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, edgeRadius, flangeSlope);
+                    return new UShapeProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, def4x3Add2.IfcId, profileType, profileName, position, depth, flangeWidth, webThickness, flangeThickness, filletRadius, edgeRadius, flangeSlope);
                 default:
                     throw new NotImplementedException(db.Version.ToString());
             }

@@ -17,6 +17,8 @@ namespace NotIfc.Geometry
         /// </summary>
         public readonly ReadOnlyCollection<double> WeightsData;
 
+        public RationalBSplineCurveWithKnots(Ifc4.IfcRationalBSplineCurveWithKnots item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Degree.HasValue ? item.Degree.Value : null, item.ControlPointsList.HasValue ? item.ControlPointsList.Value : null, item.CurveForm.Convert(), item.ClosedCurve.HasValue ? item.ClosedCurve.Value : LOGICAL.NULL, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL, item.KnotMultiplicities.HasValue ? item.KnotMultiplicities.Value : null, item.Knots.HasValue ? item.Knots.Value : null, item.KnotSpec.Convert(), item.WeightsData.HasValue ? item.WeightsData.Value : null) { }
+        public RationalBSplineCurveWithKnots(Ifc4x3Add2.IfcRationalBSplineCurveWithKnots item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Degree.HasValue ? item.Degree.Value : null, item.ControlPointsList.HasValue ? item.ControlPointsList.Value : null, item.CurveForm.Convert(), item.ClosedCurve.HasValue ? item.ClosedCurve.Value : LOGICAL.NULL, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL, item.KnotMultiplicities.HasValue ? item.KnotMultiplicities.Value : null, item.Knots.HasValue ? item.Knots.Value : null, item.KnotSpec.Convert(), item.WeightsData.HasValue ? item.WeightsData.Value : null) { }
         /// <summary>
         /// Degree is nullable here for the base type, but Spawn always passes a value.
         /// </summary>
@@ -41,7 +43,7 @@ namespace NotIfc.Geometry
             {
                 // IFC 2x3 has no rational B-spline curve entity, so this throws before any write.
                 case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcRationalBSplineCurveWithKnots does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     // Arguments follow the schema attribute order: degree, control points, form,
                     // closed, self-intersect, multiplicities, knots, knot type, weights.
                     // Reordering them writes values into the wrong attributes.
@@ -57,7 +59,7 @@ namespace NotIfc.Geometry
                         weightsData == null ? new Entry<ReadOnlyCollection<double>>(DataEntry.Null) : new Entry<ReadOnlyCollection<double>>(DataEntry.Value, weightsData));
                     // The wrapper stores the caller's collections as given; later changes to their
                     // backing lists show through both the wrapper and anything sharing them.
-                    return new RationalBSplineCurveWithKnots(Obtevia.MicroIfc.IfcVersion.Ifc4, ic.IfcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect, knotMultiplicities, knots, knotSpec, weightsData);
+                    return new RationalBSplineCurveWithKnots(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, ic.IfcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect, knotMultiplicities, knots, knotSpec, weightsData);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     Ifc4x3Add2.IfcRationalBSplineCurveWithKnots i = Ifc4x3Add2.IfcRationalBSplineCurveWithKnots.Spawn(db.Database4x3Add2,
                         new Entry<int>(DataEntry.Value, degree),

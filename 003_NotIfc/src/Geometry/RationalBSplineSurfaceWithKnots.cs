@@ -18,6 +18,8 @@ namespace NotIfc.Geometry
         /// </summary>
         public readonly ReadOnlyCollection<ReadOnlyCollection<double>> WeightsData;
 
+        public RationalBSplineSurfaceWithKnots(Ifc4.IfcRationalBSplineSurfaceWithKnots item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.UDegree.HasValue ? item.UDegree.Value : null, item.VDegree.HasValue ? item.VDegree.Value : null, item.ControlPointsList.HasValue ? item.ControlPointsList.Value : null, item.SurfaceForm.Convert(), item.UClosed.HasValue ? item.UClosed.Value : LOGICAL.NULL, item.VClosed.HasValue ? item.VClosed.Value : LOGICAL.NULL, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL, item.UMultiplicities.HasValue ? item.UMultiplicities.Value : null, item.VMultiplicities.HasValue ? item.VMultiplicities.Value : null, item.UKnots.HasValue ? item.UKnots.Value : null, item.VKnots.HasValue ? item.VKnots.Value : null, item.KnotSpec.Convert(), item.WeightsData.HasValue ? item.WeightsData.Value : null) { }
+        public RationalBSplineSurfaceWithKnots(Ifc4x3Add2.IfcRationalBSplineSurfaceWithKnots item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.UDegree.HasValue ? item.UDegree.Value : null, item.VDegree.HasValue ? item.VDegree.Value : null, item.ControlPointsList.HasValue ? item.ControlPointsList.Value : null, item.SurfaceForm.Convert(), item.UClosed.HasValue ? item.UClosed.Value : LOGICAL.NULL, item.VClosed.HasValue ? item.VClosed.Value : LOGICAL.NULL, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL, item.UMultiplicities.HasValue ? item.UMultiplicities.Value : null, item.VMultiplicities.HasValue ? item.VMultiplicities.Value : null, item.UKnots.HasValue ? item.UKnots.Value : null, item.VKnots.HasValue ? item.VKnots.Value : null, item.KnotSpec.Convert(), item.WeightsData.HasValue ? item.WeightsData.Value : null) { }
         /// <summary>
         /// Degrees are nullable here for the base type, but Spawn always passes values for both.
         /// </summary>
@@ -47,7 +49,7 @@ namespace NotIfc.Geometry
                 // IFC 2x3 has no rational B-spline surface entity, so this throws before any
                 // write.
                 case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcRationalBSplineSurfaceWithKnots does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     // Arguments follow the schema attribute order: u and v degree, control point
                     // grid, form, u and v closed, self-intersect, u and v multiplicities, u and v
                     // knots, knot type, weights. Swapping a u and v pair silently writes a
@@ -68,7 +70,7 @@ namespace NotIfc.Geometry
                         weightsData == null ? new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null) : new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Value, weightsData));
                     // The returned wrapper keeps the caller's nested collections, not copies read
                     // back from the model.
-                    return new RationalBSplineSurfaceWithKnots(Obtevia.MicroIfc.IfcVersion.Ifc4, ic.IfcId, uDegree, vDegree, controlPointsList, surfaceForm, uClosed, vClosed, selfIntersect, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec, weightsData);
+                    return new RationalBSplineSurfaceWithKnots(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, ic.IfcId, uDegree, vDegree, controlPointsList, surfaceForm, uClosed, vClosed, selfIntersect, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec, weightsData);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     // Same sequence as the IFC 4 branch, with the enums converted for IFC 4.3.
                     Ifc4x3Add2.IfcRationalBSplineSurfaceWithKnots i = Ifc4x3Add2.IfcRationalBSplineSurfaceWithKnots.Spawn(db.Database4x3Add2,

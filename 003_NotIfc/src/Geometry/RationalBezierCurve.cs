@@ -13,6 +13,7 @@ namespace NotIfc.Geometry
 
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.RationalBezierCurve;
 
+    public RationalBezierCurve(Ifc2x3.IfcRationalBezierCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Degree.HasValue ? item.Degree.Value : null, item.ControlPointsList.HasValue ? item.ControlPointsList.Value : null, item.CurveForm.Convert(), item.ClosedCurve.HasValue ? item.ClosedCurve.Value : LOGICAL.NULL, item.SelfIntersect.HasValue ? item.SelfIntersect.Value : LOGICAL.NULL, item.WeightsData.HasValue ? item.WeightsData.Value : null) { }
     RationalBezierCurve(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, int? degree, ReadOnlyCollection<IfcId> controlPointsList, IfcBSplineCurveForm curveForm, LOGICAL closedCurve, LOGICAL selfIntersect, ReadOnlyCollection<double> weightsData) : base(version, ifcId, degree, controlPointsList, curveForm, closedCurve, selfIntersect)
     {
       WeightsData = weightsData;

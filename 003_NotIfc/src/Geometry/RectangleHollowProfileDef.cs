@@ -16,6 +16,9 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.RectangleHollowProfileDef;
 
+        public RectangleHollowProfileDef(Ifc2x3.IfcRectangleHollowProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XDim.HasValue ? item.XDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null, item.WallThickness.HasValue ? item.WallThickness.Value : null, item.InnerFilletRadius.HasValue ? item.InnerFilletRadius.Value : null, item.OuterFilletRadius.HasValue ? item.OuterFilletRadius.Value : null) { }
+        public RectangleHollowProfileDef(Ifc4.IfcRectangleHollowProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XDim.HasValue ? item.XDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null, item.WallThickness.HasValue ? item.WallThickness.Value : null, item.InnerFilletRadius.HasValue ? item.InnerFilletRadius.Value : null, item.OuterFilletRadius.HasValue ? item.OuterFilletRadius.Value : null) { }
+        public RectangleHollowProfileDef(Ifc4x3Add2.IfcRectangleHollowProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XDim.HasValue ? item.XDim.Value : null, item.YDim.HasValue ? item.YDim.Value : null, item.WallThickness.HasValue ? item.WallThickness.Value : null, item.InnerFilletRadius.HasValue ? item.InnerFilletRadius.Value : null, item.OuterFilletRadius.HasValue ? item.OuterFilletRadius.Value : null) { }
         /// <summary>
         /// The outer dimensions go to the rectangle base class, which keeps xDim and yDim; this
         /// class stores only the hollow-specific values.
@@ -50,7 +53,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         var sdb = db.Database2x3;
                         // Argument order for every version is name, position, xDim, yDim, wall
@@ -82,7 +85,7 @@ namespace NotIfc.Geometry
                             xDim, yDim, wallThickness, innerFilletRadius, outerFilletRadius);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var sdb = db.Database4;
                         var pdef = Ifc4.IfcRectangleHollowProfileDef.Spawn
@@ -108,7 +111,7 @@ namespace NotIfc.Geometry
                             xDim, yDim, wallThickness, innerFilletRadius, outerFilletRadius);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.IfcVersion4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var sdb = db.Database4x3Add2;
                         var pdef = Ifc4x3Add2.IfcRectangleHollowProfileDef.Spawn

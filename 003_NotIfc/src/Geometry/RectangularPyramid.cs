@@ -15,6 +15,9 @@ namespace NotIfc.Geometry
 
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.RectangularPyramid;
 
+    public RectangularPyramid(Ifc4x3Add2.IfcRectangularPyramid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XLength.HasValue ? item.XLength.Value : null, item.YLength.HasValue ? item.YLength.Value : null, item.Height.HasValue ? item.Height.Value : null) { }
+    public RectangularPyramid(Ifc2x3.IfcRectangularPyramid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XLength.HasValue ? item.XLength.Value : null, item.YLength.HasValue ? item.YLength.Value : null, item.Height.HasValue ? item.Height.Value : null) { }
+    public RectangularPyramid(Ifc4.IfcRectangularPyramid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.XLength.HasValue ? item.XLength.Value : null, item.YLength.HasValue ? item.YLength.Value : null, item.Height.HasValue ? item.Height.Value : null) { }
     RectangularPyramid(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? xLength, double? yLength, double? height) : base(version, ifcId, position)
     {
       XLength = xLength;

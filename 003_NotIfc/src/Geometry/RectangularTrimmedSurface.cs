@@ -22,6 +22,9 @@ namespace NotIfc.Geometry
 
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.RectangularTrimmedSurface;
 
+    public RectangularTrimmedSurface(Ifc2x3.IfcRectangularTrimmedSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.BasisSurface.HasValue ? item.BasisSurface.Value : IfcId.Null, item.U1.HasValue ? item.U1.Value : null, item.V1.HasValue ? item.V1.Value : null, item.U2.HasValue ? item.U2.Value : null, item.V2.HasValue ? item.V2.Value : null, item.Usense.HasValue ? item.Usense.Value : null, item.Vsense.HasValue ? item.Vsense.Value : null) { }
+    public RectangularTrimmedSurface(Ifc4.IfcRectangularTrimmedSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.BasisSurface.HasValue ? item.BasisSurface.Value : IfcId.Null, item.U1.HasValue ? item.U1.Value : null, item.V1.HasValue ? item.V1.Value : null, item.U2.HasValue ? item.U2.Value : null, item.V2.HasValue ? item.V2.Value : null, item.Usense.HasValue ? item.Usense.Value : null, item.Vsense.HasValue ? item.Vsense.Value : null) { }
+    public RectangularTrimmedSurface(Ifc4x3Add2.IfcRectangularTrimmedSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.BasisSurface.HasValue ? item.BasisSurface.Value : IfcId.Null, item.U1.HasValue ? item.U1.Value : null, item.V1.HasValue ? item.V1.Value : null, item.U2.HasValue ? item.U2.Value : null, item.V2.HasValue ? item.V2.Value : null, item.Usense.HasValue ? item.Usense.Value : null, item.Vsense.HasValue ? item.Vsense.Value : null) { }
     RectangularTrimmedSurface(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId basisSurface, double? u1, double? v1, double? u2, double? v2, bool? usense, bool? vsense) : base(version, ifcId)
     {
       BasisSurface = basisSurface;

@@ -14,7 +14,7 @@ namespace NotIfc.Geometry
         public readonly IfcId RelatingObject;
         public readonly ReadOnlyCollection<IfcId> RelatedObjects;
 
-        public RelAggregates(Ifc2x3.IfcRelAggregates item) : base(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId)
+        public RelAggregates(Ifc2x3.IfcRelAggregates item) : base(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId)
         {
             // An unset relating object becomes IfcId.Null, and an unset related list becomes null
             // rather than an empty collection, so readers must check both.
@@ -22,7 +22,7 @@ namespace NotIfc.Geometry
             RelatedObjects = item.RelatedObjects.HasValue ? item.RelatedObjects.Value : null;
         }
 
-        public RelAggregates(Ifc4.IfcRelAggregates item) : base(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId)
+        public RelAggregates(Ifc4.IfcRelAggregates item) : base(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId)
         {
             RelatingObject = item.RelatingObject.HasValue ? item.RelatingObject.Value : IfcId.Null;
             RelatedObjects = item.RelatedObjects.HasValue ? item.RelatedObjects.Value : null;

@@ -13,7 +13,7 @@ namespace NotIfc.Geometry
         public readonly IfcId RelatingElement;
         public readonly IfcId RelatedFeatureElement;
 
-        public RelProjectsElement(Ifc2x3.IfcRelProjectsElement item) : base(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId)
+        public RelProjectsElement(Ifc2x3.IfcRelProjectsElement item) : base(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId)
         {
             // Unset ends become IfcId.Null rather than throwing, so a half-filled relationship
             // still converts.
@@ -21,7 +21,7 @@ namespace NotIfc.Geometry
             RelatedFeatureElement = item.RelatedFeatureElement.HasValue ? item.RelatedFeatureElement.Value : IfcId.Null;
         }
 
-        public RelProjectsElement(Ifc4.IfcRelProjectsElement item) : base(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId)
+        public RelProjectsElement(Ifc4.IfcRelProjectsElement item) : base(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId)
         {
             RelatingElement = item.RelatingElement.HasValue ? item.RelatingElement.Value : IfcId.Null;
             RelatedFeatureElement = item.RelatedFeatureElement.HasValue ? item.RelatedFeatureElement.Value : IfcId.Null;

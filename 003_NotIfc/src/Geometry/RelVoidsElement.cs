@@ -13,7 +13,7 @@ namespace NotIfc.Geometry
         public readonly IfcId RelatingBuildingElement;
         public readonly IfcId RelatedOpeningElement;
 
-        public RelVoidsElement(Ifc2x3.IfcRelVoidsElement item) : base(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId)
+        public RelVoidsElement(Ifc2x3.IfcRelVoidsElement item) : base(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId)
         {
             // Either end may be unset in the source; both are stored as IfcId.Null in that case,
             // so consumers check IsNull before resolving either id.
@@ -21,7 +21,7 @@ namespace NotIfc.Geometry
             RelatedOpeningElement = item.RelatedOpeningElement.HasValue ? item.RelatedOpeningElement.Value : IfcId.Null;
         }
 
-        public RelVoidsElement(Ifc4.IfcRelVoidsElement item) : base(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId)
+        public RelVoidsElement(Ifc4.IfcRelVoidsElement item) : base(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId)
         {
             RelatingBuildingElement = item.RelatingBuildingElement.HasValue ? item.RelatingBuildingElement.Value : IfcId.Null;
             RelatedOpeningElement = item.RelatedOpeningElement.HasValue ? item.RelatedOpeningElement.Value : IfcId.Null;

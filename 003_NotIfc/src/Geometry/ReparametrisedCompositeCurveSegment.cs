@@ -16,6 +16,8 @@ namespace NotIfc.Geometry
         /// </summary>
         public readonly double? ParamLength;
 
+        public ReparametrisedCompositeCurveSegment(Ifc4.IfcReparametrisedCompositeCurveSegment item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Transition.Convert(), item.SameSense.HasValue ? item.SameSense.Value : null, item.ParentCurve.HasValue ? item.ParentCurve.Value : IfcId.Null, item.ParamLength.HasValue ? item.ParamLength.Value : null) { }
+        public ReparametrisedCompositeCurveSegment(Ifc4x3Add2.IfcReparametrisedCompositeCurveSegment item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Transition.Convert(), item.SameSense.HasValue ? item.SameSense.Value : null, item.ParentCurve.HasValue ? item.ParentCurve.Value : IfcId.Null, item.ParamLength.HasValue ? item.ParamLength.Value : null) { }
         /// <summary>
         /// SameSense is nullable here, yet Spawn always passes a set value for it and for
         /// ParamLength.
@@ -36,7 +38,7 @@ namespace NotIfc.Geometry
             {
                 // IFC 2x3 has no reparametrised segment entity, so this throws before any write.
                 case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcReparametrisedCompositeCurveSegment does not exist.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     // Arguments follow the schema order transition, sameSense, parentCurve,
                     // paramLength; the transition code is converted to the target schema's enum.
                     Ifc4.IfcReparametrisedCompositeCurveSegment ic = Ifc4.IfcReparametrisedCompositeCurveSegment.Spawn(db.Database4,
@@ -46,7 +48,7 @@ namespace NotIfc.Geometry
                         new Entry<double>(DataEntry.Value, paramLength));
                     // The wrapper reuses the caller's values; only the entity id comes from the
                     // model.
-                    return new ReparametrisedCompositeCurveSegment(Obtevia.MicroIfc.IfcVersion.Ifc4, ic.IfcId, transition, sameSense, parentCurve, paramLength);
+                    return new ReparametrisedCompositeCurveSegment(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, ic.IfcId, transition, sameSense, parentCurve, paramLength);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     Ifc4x3Add2.IfcReparametrisedCompositeCurveSegment i = Ifc4x3Add2.IfcReparametrisedCompositeCurveSegment.Spawn(db.Database4x3Add2,
                         transition.ConvertTo4x3Add2(),

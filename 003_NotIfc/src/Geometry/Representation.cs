@@ -25,7 +25,7 @@ namespace NotIfc.Geometry
         /// null.
         /// </summary>
         public Representation(Ifc2x3.IfcRepresentation item) : this(
-            Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
             item.IfcId,
             item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null,
             item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null,
@@ -35,7 +35,7 @@ namespace NotIfc.Geometry
         }
 
         public Representation(Ifc4.IfcRepresentation item) : this(
-            Obtevia.MicroIfc.IfcVersion.Ifc4,
+            Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
             item.IfcId,
             item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null,
             item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null,
@@ -74,7 +74,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var dbXx = db.Database2x3;
                     // Each non-null string is first written as its own string record and
                     // referenced by that record's id, so every call adds new string records even
@@ -87,7 +87,7 @@ namespace NotIfc.Geometry
                         items == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, items));
                     // The wrapper takes the id of the newly written record but keeps the caller's
                     // values, not values read back from the database.
-                    return new Representation(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+                    return new Representation(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
                         dbyy.IfcId,
                         contextOfItems,
                         representationIdentifier,
@@ -99,7 +99,7 @@ namespace NotIfc.Geometry
                 // Ifc4 and Ifc4x3Add2 throw because their IfcRepresentation class is abstract and
                 // cannot be written directly; callers must spawn a concrete subtype for those
                 // schemas.
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new System.Exception("Ifc4Add2Tc1.IfcRepresentation is abstract.");
 
 

@@ -27,11 +27,11 @@ namespace NotIfc.Geometry
         /// null from an absent value; the same holds for the other two versions.
         /// </summary>
         public RepresentationMap(NotIfc.Ifc2x3.IfcRepresentationMap item) : this(
-           Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.MappingOrigin.HasValue ? item.MappingOrigin.Value : NotIfc.IfcId.Null, item.MappedRepresentation.HasValue ? item.MappedRepresentation.Value : NotIfc.IfcId.Null)
+           Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.MappingOrigin.HasValue ? item.MappingOrigin.Value : NotIfc.IfcId.Null, item.MappedRepresentation.HasValue ? item.MappedRepresentation.Value : NotIfc.IfcId.Null)
         { }
 
         public RepresentationMap(NotIfc.Ifc4.IfcRepresentationMap item) : this(
-           Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId, item.MappingOrigin.HasValue ? item.MappingOrigin.Value : NotIfc.IfcId.Null, item.MappedRepresentation.HasValue ? item.MappedRepresentation.Value : NotIfc.IfcId.Null)
+           Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.MappingOrigin.HasValue ? item.MappingOrigin.Value : NotIfc.IfcId.Null, item.MappedRepresentation.HasValue ? item.MappedRepresentation.Value : NotIfc.IfcId.Null)
         { }
 
         public RepresentationMap(NotIfc.Ifc4x3Add2.IfcRepresentationMap item) : this(
@@ -63,7 +63,7 @@ namespace NotIfc.Geometry
             // adding a schema version needs a new case here.
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     var i2x3 = NotIfc.Ifc2x3.IfcRepresentationMap.Spawn(db.Database2x3,
                        mappingOrigin.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappingOrigin),
                        mappedRepresentation.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappedRepresentation)
@@ -71,14 +71,14 @@ namespace NotIfc.Geometry
                     // The wrapper keeps the caller's ids rather than reading them back from the
                     // created record.
                     return new RepresentationMap(
-                       Obtevia.MicroIfc.IfcVersion.Ifc2x3, i2x3.IfcId, mappingOrigin, mappedRepresentation);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                       Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, i2x3.IfcId, mappingOrigin, mappedRepresentation);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     var i4 = NotIfc.Ifc4.IfcRepresentationMap.Spawn(db.Database4,
                        mappingOrigin.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappingOrigin),
                        mappedRepresentation.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappedRepresentation)
                     );
                     return new RepresentationMap(
-                       Obtevia.MicroIfc.IfcVersion.Ifc4, i4.IfcId, mappingOrigin, mappedRepresentation);
+                       Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, i4.IfcId, mappingOrigin, mappedRepresentation);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     var i4x3 = NotIfc.Ifc4x3Add2.IfcRepresentationMap.Spawn(db.Database4x3Add2,
                        mappingOrigin.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, mappingOrigin),

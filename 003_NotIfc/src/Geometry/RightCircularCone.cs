@@ -13,6 +13,9 @@ namespace NotIfc.Geometry
 
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.RightCircularCone;
 
+    public RightCircularCone(Ifc4x3Add2.IfcRightCircularCone item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Height.HasValue ? item.Height.Value : null, item.BottomRadius.HasValue ? item.BottomRadius.Value : null) { }
+    public RightCircularCone(Ifc2x3.IfcRightCircularCone item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Height.HasValue ? item.Height.Value : null, item.BottomRadius.HasValue ? item.BottomRadius.Value : null) { }
+    public RightCircularCone(Ifc4.IfcRightCircularCone item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Height.HasValue ? item.Height.Value : null, item.BottomRadius.HasValue ? item.BottomRadius.Value : null) { }
     RightCircularCone(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? height, double? bottomRadius) : base(version, ifcId, position)
     {
       Height = height;

@@ -13,6 +13,9 @@ namespace NotIfc.Geometry
 
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.RightCircularCylinder;
 
+    public RightCircularCylinder(Ifc4x3Add2.IfcRightCircularCylinder item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Height.HasValue ? item.Height.Value : null, item.Radius.HasValue ? item.Radius.Value : null) { }
+    public RightCircularCylinder(Ifc2x3.IfcRightCircularCylinder item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Height.HasValue ? item.Height.Value : null, item.Radius.HasValue ? item.Radius.Value : null) { }
+    public RightCircularCylinder(Ifc4.IfcRightCircularCylinder item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Height.HasValue ? item.Height.Value : null, item.Radius.HasValue ? item.Radius.Value : null) { }
     RightCircularCylinder(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? height, double? radius) : base(version, ifcId, position)
     {
       Height = height;

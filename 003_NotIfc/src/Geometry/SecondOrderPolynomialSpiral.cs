@@ -20,6 +20,7 @@ namespace NotIfc.Geometry
 
 		public override RepresentationItemId RepresentationItemId => RepresentationItemId.SecondOrderPolynomialSpiral;
 
+		public SecondOrderPolynomialSpiral(Ifc4x3Add2.IfcSecondOrderPolynomialSpiral item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.QuadraticTerm.HasValue ? item.QuadraticTerm.Value : null, item.LinearTerm.HasValue ? item.LinearTerm.Value : null, item.ConstantTerm.HasValue ? item.ConstantTerm.Value : null) { }
 		private SecondOrderPolynomialSpiral(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId position, double? quadraticTerm, 
 			double? linearTerm, double? constantTerm) : base(version, ifcId, position)
 		{
@@ -37,9 +38,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case Obtevia.MicroIfc.IfcVersion.Ifc2X3TC1: { throw new System.Exception("Ifc2x3Tc1.IfcSecondOrderPolynomialSpiral does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2: { throw new System.Exception("Ifc4Add2Tc1.IfcSecondOrderPolynomialSpiral does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2:
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { throw new System.Exception("Ifc2x3Tc1.IfcSecondOrderPolynomialSpiral does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { throw new System.Exception("Ifc4Add2Tc1.IfcSecondOrderPolynomialSpiral does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 					{
 						// For a missing term the 0 inside the null entry is only a placeholder and
 						// is not written as a value.
@@ -48,7 +49,7 @@ namespace NotIfc.Geometry
 							new Entry<double>(DataEntry.Value, quadraticTerm),
 							linearTerm.HasValue ? new Entry<double>(DataEntry.Value, linearTerm.Value) : new Entry<double>(DataEntry.Null, 0d),
 							constantTerm.HasValue ? new Entry<double>(DataEntry.Value, constantTerm.Value) : new Entry<double>(DataEntry.Null, 0d));
-						return new SecondOrderPolynomialSpiral(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, ifc23.IfcId, position, quadraticTerm, linearTerm, constantTerm);
+						return new SecondOrderPolynomialSpiral(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc23.IfcId, position, quadraticTerm, linearTerm, constantTerm);
 					}
 				default: { throw new System.NotImplementedException(db.Version.ToString()); }
 			}

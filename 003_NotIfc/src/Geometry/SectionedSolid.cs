@@ -26,7 +26,7 @@ namespace NotIfc.Geometry
 		/// Reached only through derived constructors, since the type is abstract; it maps absent
 		/// attributes to IfcId.Null and null.
 		/// </summary>
-		public SectionedSolid(IfcSectionedSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, item.IfcId,
+		public SectionedSolid(IfcSectionedSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId,
 			item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null,
 			item.CrossSections.HasValue ? item.CrossSections.Value : null)
 		{
@@ -47,9 +47,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case Obtevia.MicroIfc.IfcVersion.Ifc2X3TC1: { throw new System.Exception("Ifc2x3Tc1.IfcSectionedSolid does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2: { throw new System.Exception("Ifc4Add2Tc1.IfcSectionedSolid does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2: { throw new System.Exception("Ifc4x3Add2.IfcSectionedSolid is abstract."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { throw new System.Exception("Ifc2x3Tc1.IfcSectionedSolid does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { throw new System.Exception("Ifc4Add2Tc1.IfcSectionedSolid does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: { throw new System.Exception("Ifc4x3Add2.IfcSectionedSolid is abstract."); }
 				default: { throw new System.NotImplementedException(db.Version.ToString()); }
 			}
 		}

@@ -23,7 +23,7 @@ namespace NotIfc.Geometry
 		/// Absent lists become null, which Spawn writes back as unset attributes, so a read item
 		/// round-trips unchanged.
 		/// </summary>
-		public SectionedSolidHorizontal(IfcSectionedSolidHorizontal item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, item.IfcId,
+		public SectionedSolidHorizontal(IfcSectionedSolidHorizontal item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId,
 			item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null,
 			item.CrossSections.HasValue ? item.CrossSections.Value : null,
 			item.CrossSectionPositions.HasValue ? item.CrossSectionPositions.Value : null)
@@ -43,9 +43,9 @@ namespace NotIfc.Geometry
 		{
 			switch (db.Version)
 			{
-				case Obtevia.MicroIfc.IfcVersion.Ifc2X3TC1: { throw new System.Exception("Ifc2x3Tc1.IfcSectionedSolidHorizontal does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2: { throw new System.Exception("Ifc4Add2Tc1.IfcSectionedSolidHorizontal does not exist."); }
-				case Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2:
+				case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: { throw new System.Exception("Ifc2x3Tc1.IfcSectionedSolidHorizontal does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1: { throw new System.Exception("Ifc4Add2Tc1.IfcSectionedSolidHorizontal does not exist."); }
+				case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
 					{
 						// Null lists become unset attributes and a null directrix id becomes a
 						// null entry; empty lists are written as values.
@@ -53,7 +53,7 @@ namespace NotIfc.Geometry
 							crossSections == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, crossSections),
 							crossSectionPositions == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, crossSectionPositions));
 						// The wrapper holds the caller's collections as given, not copies.
-						return new SectionedSolidHorizontal(Obtevia.MicroIfc.IfcVersion.Ifc4X3Add2, ifc23.IfcId, directrix, crossSections, crossSectionPositions);
+						return new SectionedSolidHorizontal(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, ifc23.IfcId, directrix, crossSections, crossSectionPositions);
 					}
 				default: { throw new System.NotImplementedException(db.Version.ToString()); }
 			}

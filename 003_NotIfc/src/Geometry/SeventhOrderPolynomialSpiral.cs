@@ -71,6 +71,7 @@ namespace NotIfc.Geometry
 
 		public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.SeventhOrderPolynomialSpiral; } }
 
+		public SeventhOrderPolynomialSpiral(Ifc4x3Add2.IfcSeventhOrderPolynomialSpiral item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.SepticTerm.HasValue ? item.SepticTerm.Value : null, item.SexticTerm.HasValue ? item.SexticTerm.Value : null, item.QuinticTerm.HasValue ? item.QuinticTerm.Value : null, item.QuarticTerm.HasValue ? item.QuarticTerm.Value : null, item.CubicTerm.HasValue ? item.CubicTerm.Value : null, item.QuadraticTerm.HasValue ? item.QuadraticTerm.Value : null, item.LinearTerm.HasValue ? item.LinearTerm.Value : null, item.ConstantTerm.HasValue ? item.ConstantTerm.Value : null) { }
 		/// <summary>
 		/// Stores the eight coefficients exactly as given, keeping null for an omitted term. In
 		/// this file only Spawn calls it.

@@ -39,13 +39,13 @@ namespace NotIfc.Geometry
         /// Name and description are stored in the record as ids of string entries, so each is
         /// looked up in the owning database before it is kept.
         /// </summary>
-        public ShapeAspect(NotIfc.Ifc2x3.IfcShapeAspect item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+        public ShapeAspect(NotIfc.Ifc2x3.IfcShapeAspect item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
             item.IfcId, item.ShapeRepresentations.HasValue ? item.ShapeRepresentations.Value : null, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null,
             item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.ProductDefinitional.HasValue ? item.ProductDefinitional.Value : LOGICAL.NULL,
             item.PartOfProductDefinitidorviRia.HasValue ? item.PartOfProductDefinitidorviRia.Value : NotIfc.IfcId.Null)
         { }
 
-        public ShapeAspect(NotIfc.Ifc4.IfcShapeAspect item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4,
+        public ShapeAspect(NotIfc.Ifc4.IfcShapeAspect item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
             item.IfcId, item.ShapeRepresentations.HasValue ? item.ShapeRepresentations.Value : null, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null,
             item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.ProductDefinitional.HasValue ? item.ProductDefinitional.Value : LOGICAL.NULL,
             item.PartOfProductDefinitidorviRia.HasValue ? item.PartOfProductDefinitidorviRia.Value : NotIfc.IfcId.Null)
@@ -84,7 +84,7 @@ namespace NotIfc.Geometry
             // Versions outside the three handled cases throw NotImplementedException.
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     NotIfc.Ifc2x3.IfcDatabase d2x3 = db.Database2x3;
                     // Each non-null name and description first gets its own new string entry in
                     // the same database, so every call adds up to two string records before the
@@ -96,8 +96,8 @@ namespace NotIfc.Geometry
                         productDefinitional == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, productDefinitional),
                         partOfProductDefinitidorviRia.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, partOfProductDefinitidorviRia));
                     // An empty but non-null list is written as a value, not as unset.
-                    return new ShapeAspect(Obtevia.MicroIfc.IfcVersion.Ifc2x3, i2x3.IfcId, shapeRepresentations, name, description, productDefinitional, partOfProductDefinitidorviRia);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                    return new ShapeAspect(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, i2x3.IfcId, shapeRepresentations, name, description, productDefinitional, partOfProductDefinitidorviRia);
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     NotIfc.Ifc4.IfcDatabase d4 = db.Database4;
                     var i4 = NotIfc.Ifc4.IfcShapeAspect.Spawn(d4,
                         shapeRepresentations == null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, shapeRepresentations),
@@ -105,7 +105,7 @@ namespace NotIfc.Geometry
                         description == null ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, NotIfc.Ifc4.ObteviaString.Spawn(d4, description).IfcId),
                         productDefinitional == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, productDefinitional),
                         partOfProductDefinitidorviRia.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, partOfProductDefinitidorviRia));
-                    return new ShapeAspect(Obtevia.MicroIfc.IfcVersion.Ifc4, i4.IfcId, shapeRepresentations, name, description, productDefinitional, partOfProductDefinitidorviRia);
+                    return new ShapeAspect(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, i4.IfcId, shapeRepresentations, name, description, productDefinitional, partOfProductDefinitidorviRia);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     NotIfc.Ifc4x3Add2.IfcDatabase d = db.Database4x3Add2;
                     var i = NotIfc.Ifc4x3Add2.IfcShapeAspect.Spawn(d,

@@ -20,7 +20,7 @@ namespace NotIfc.Geometry
         /// null.
         /// </summary>
         public ShapeModel(Ifc2x3.IfcShapeModel item) : this(
-            Obtevia.MicroIfc.IfcVersion.Ifc2x3,
+            Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
             item.IfcId,
             item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null,
             item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null,
@@ -30,7 +30,7 @@ namespace NotIfc.Geometry
         }
 
         public ShapeModel(Ifc4.IfcShapeModel item) : this(
-            Obtevia.MicroIfc.IfcVersion.Ifc4,
+            Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
             item.IfcId,
             item.ContextOfItems.HasValue ? item.ContextOfItems.Value : IfcId.Null,
             item.RepresentationIdentifier.HasValue ? item.Database.GetString(item.RepresentationIdentifier.Value) : null,
@@ -64,10 +64,10 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     throw new System.Exception("Ifc2x3Tc1.IfcShapeModel is abstract.");
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new System.Exception("Ifc4Add2Tc1.IfcShapeModel is abstract.");
 
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:

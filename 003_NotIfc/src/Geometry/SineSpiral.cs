@@ -37,6 +37,7 @@ namespace NotIfc.Geometry
 
 		public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.SineSpiral; } }
 
+		public SineSpiral(Ifc4x3Add2.IfcSineSpiral item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.SineTerm.HasValue ? item.SineTerm.Value : null, item.LinearTerm.HasValue ? item.LinearTerm.Value : null, item.ConstantTerm.HasValue ? item.ConstantTerm.Value : null) { }
 		/// <summary>
 		/// Stores the three terms as given, keeping null for an omitted linear or constant term.
 		/// </summary>

@@ -257,7 +257,7 @@ namespace NotIfc.Geometry
             {
                 // The oldest version needs an extra presentation style assignment between the
                 // styled item and the surface style.
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     NotIfc.Ifc2x3.IfcDatabase d2x3 = db.Database2x3;
                     var ss = NotIfc.Ifc2x3.IfcSurfaceStyle.Spawn(d2x3,
                         new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null), /* Name (optional) */
@@ -279,7 +279,7 @@ namespace NotIfc.Geometry
                     return new StyledItem(db.Version, si.IfcId, item, side, colour);
                 // The newer versions link the surface style directly from the styled item, with no
                 // assignment record.
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                   NotIfc.Ifc4.IfcDatabase d4 = db.Database4;
                   var ss4 = NotIfc.Ifc4.IfcSurfaceStyle.Spawn(d4,
                      new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null), /* Name (optional) */

@@ -19,7 +19,7 @@ namespace NotIfc.Geometry
 
     // construction
     public SurfaceColour(Ifc2x3.IfcSurfaceStyleShading item)
-      : base(Obtevia.MicroIfc.IfcVersion.IFC2X3, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId)
     {
       // Any of the three channels can be null on its own; a missing surface colour nulls all three
       // together.
@@ -55,7 +55,7 @@ namespace NotIfc.Geometry
       }
     }
     public SurfaceColour(Ifc4.IfcSurfaceStyleShading item)
-      : base(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId)
     {
       if (item.SurfaceColour.HasValue == true)
       {
@@ -80,7 +80,7 @@ namespace NotIfc.Geometry
       Transparency = item.Transparency.HasValue == true ? item.Transparency.Value : (double?)null;
     }
     public SurfaceColour(Ifc4x3Add2.IfcSurfaceStyleShading item)
-      : base(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId)
     {
       if (item.SurfaceColour.HasValue == true)
       {
@@ -133,7 +133,7 @@ namespace NotIfc.Geometry
       }
       switch (db.Version)
       {
-        case Obtevia.MicroIfc.IfcVersion.IFC2X3:
+        case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
           {
             var db2x3 = db.Database2x3;
             // The colour's name is written as null.
@@ -154,14 +154,14 @@ namespace NotIfc.Geometry
             // The id returned is that of the style, not of the colour.
             return new SurfaceColour(db.Version, a.IfcId, red, green, blue, optTransparency);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4:
+        case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
           {
             var db4 = db.Database4;
             var b = Ifc4.IfcColourRgb.Spawn(db4, new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<double>(DataEntry.Value, red), new Entry<double>(DataEntry.Value, green), new Entry<double>(DataEntry.Value, blue));
             var a = Ifc4.IfcSurfaceStyleShading.Spawn(db4, new Entry<IfcId>(DataEntry.Value, b.IfcId), trans);
             return new SurfaceColour(db.Version, a.IfcId, red, green, blue, optTransparency);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+        case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
           {
             var db2342 = db.Database4x3Add2;
             var b = Ifc4x3Add2.IfcColourRgb.Spawn(db2342, new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<double>(DataEntry.Value, red), new Entry<double>(DataEntry.Value, green), new Entry<double>(DataEntry.Value, blue));
@@ -185,13 +185,13 @@ namespace NotIfc.Geometry
 
     // construction
     public ArcIndex(Ifc4.IfcArcIndex item)
-      : base(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId)
     {
       // The collection is stored as a reference, not copied.
       Value = item.Value;
     }
     public ArcIndex(Ifc4x3Add2.IfcArcIndex item)
-      : base(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId)
     {
       Value = item.Value;
     }
@@ -204,15 +204,15 @@ namespace NotIfc.Geometry
     {
       switch (db.Version)
       {
-        case Obtevia.MicroIfc.IfcVersion.IFC2X3:
+        case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
           // Asking for this type on an IFC2X3 database is an error, not a silent no-op.
           throw new Exception("Ifc2x3Tc1.IfcArcIndex does not exist.");
-        case Obtevia.MicroIfc.IfcVersion.IFC4:
+        case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
           {
             var a = Ifc4.IfcArcIndex.Spawn(db.Database4, value);
             return new ArcIndex(db.Version, a.IfcId, value);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+        case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
           {
             var a = Ifc4x3Add2.IfcArcIndex.Spawn(db.Database4x3Add2, value);
             return new ArcIndex(db.Version, a.IfcId, value);
@@ -233,12 +233,12 @@ namespace NotIfc.Geometry
 
     // construction
     public LineIndex(Ifc4.IfcLineIndex item)
-      : base(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId)
     {
       Value = item.Value;
     }
     public LineIndex(Ifc4x3Add2.IfcLineIndex item)
-      : base(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId)
     {
       Value = item.Value;
     }
@@ -251,15 +251,15 @@ namespace NotIfc.Geometry
     {
       switch (db.Version)
       {
-        case Obtevia.MicroIfc.IfcVersion.IFC2X3:
+        case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
           // Asking for this type on an IFC2X3 database is an error, not a silent no-op.
           throw new Exception("Ifc2x3Tc1.IfcLineIndex does not exist.");
-        case Obtevia.MicroIfc.IfcVersion.IFC4:
+        case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
           {
             var a = Ifc4.IfcLineIndex.Spawn(db.Database4, value);
             return new LineIndex(db.Version, a.IfcId, value);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+        case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
           {
             var a = Ifc4x3Add2.IfcLineIndex.Spawn(db.Database4x3Add2, value);
             return new LineIndex(db.Version, a.IfcId, value);
@@ -280,17 +280,17 @@ namespace NotIfc.Geometry
 
     // construction
     public ParameterValue(Ifc2x3.IfcParameterValue item)
-      : base(Obtevia.MicroIfc.IfcVersion.IFC2X3, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId)
     {
       Value = item.Value;
     }
     public ParameterValue(Ifc4.IfcParameterValue item)
-      : base(Obtevia.MicroIfc.IfcVersion.IFC4, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId)
     {
       Value = item.Value;
     }
     public ParameterValue(Ifc4x3Add2.IfcParameterValue item)
-      : base(Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2, item.IfcId)
+      : base(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId)
     {
       Value = item.Value;
     }
@@ -303,17 +303,17 @@ namespace NotIfc.Geometry
     {
       switch (db.Version)
       {
-        case Obtevia.MicroIfc.IfcVersion.IFC2X3:
+        case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
           {
            var a = Ifc2x3.IfcParameterValue.Spawn(db.Database2x3, value);
            return new ParameterValue(db.Version, a.IfcId, value);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4:
+        case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
           {
             var a = Ifc4.IfcParameterValue.Spawn(db.Database4, value);
             return new ParameterValue(db.Version, a.IfcId, value);
           }
-        case Obtevia.MicroIfc.IfcVersion.IFC4X3_ADD2:
+        case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
           {
             var a = Ifc4x3Add2.IfcParameterValue.Spawn(db.Database4x3Add2, value);
             return new ParameterValue(db.Version, a.IfcId, value);

@@ -24,7 +24,7 @@ namespace NotIfc.Geometry
         /// this schema stores them as plain numbers.
         /// </summary>
         public SurfaceCurveSweptAreaSolid(NotIfc.Ifc2x3.IfcSurfaceCurveSweptAreaSolid item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.StartParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.StartParam.Value) : CurveMeasureSelect.Null, item.EndParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.EndParam.Value) : CurveMeasureSelect.Null, item.ReferenceSurface.HasValue ? item.ReferenceSurface.Value : IfcId.Null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.StartParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.StartParam.Value) : CurveMeasureSelect.Null, item.EndParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.EndParam.Value) : CurveMeasureSelect.Null, item.ReferenceSurface.HasValue ? item.ReferenceSurface.Value : IfcId.Null)
         {
         }
 
@@ -32,7 +32,7 @@ namespace NotIfc.Geometry
         /// Same mapping as the 2x3 constructor, and the object is labelled Ifc4Add2.
         /// </summary>
         public SurfaceCurveSweptAreaSolid(NotIfc.Ifc4.IfcSurfaceCurveSweptAreaSolid item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.StartParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.StartParam.Value) : CurveMeasureSelect.Null, item.EndParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.EndParam.Value) : CurveMeasureSelect.Null, item.ReferenceSurface.HasValue ? item.ReferenceSurface.Value : IfcId.Null)
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.StartParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.StartParam.Value) : CurveMeasureSelect.Null, item.EndParam.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, item.EndParam.Value) : CurveMeasureSelect.Null, item.ReferenceSurface.HasValue ? item.ReferenceSurface.Value : IfcId.Null)
         {
         }
 
@@ -56,13 +56,13 @@ namespace NotIfc.Geometry
             {
                 // In this schema both parameters are always written as values. A measure whose
                 // defined type is not IfcParameterValue throws before anything is written.
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     NotIfc.Ifc2x3.IfcSurfaceCurveSweptAreaSolid c = NotIfc.Ifc2x3.IfcSurfaceCurveSweptAreaSolid.Spawn(db.Database2x3, sweptArea.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptArea), position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), directrix.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, directrix), startParam.DefinedType == DefinedTypeEnum.IfcParameterValue ? new Entry<double>(DataEntry.Value, startParam.Value) : throw new NotImplementedException(), endParam.DefinedType == DefinedTypeEnum.IfcParameterValue ? new Entry<double>(DataEntry.Value, endParam.Value) : throw new NotImplementedException(), referenceSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, referenceSurface));
                     return new SurfaceCurveSweptAreaSolid(db.Version, c.IfcId, sweptArea, position, directrix, startParam, endParam, referenceSurface);
                 // Here a null start or end parameter is written as an unset entry, and the 0
                 // beside it is only a placeholder. A non-null measure must still be an
                 // IfcParameterValue, or the call throws.
-                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     NotIfc.Ifc4.IfcSurfaceCurveSweptAreaSolid d = NotIfc.Ifc4.IfcSurfaceCurveSweptAreaSolid.Spawn(db.Database4, sweptArea.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptArea), position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), directrix.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, directrix), startParam.IsNull ? new Entry<double>(DataEntry.Null, 0) : (startParam.DefinedType == DefinedTypeEnum.IfcParameterValue ? new Entry<double>(DataEntry.Value, startParam.Value) : throw new NotImplementedException()), endParam.IsNull ? new Entry<double>(DataEntry.Null, 0) : (endParam.DefinedType == DefinedTypeEnum.IfcParameterValue ? new Entry<double>(DataEntry.Value, endParam.Value) : throw new NotImplementedException()), referenceSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, referenceSurface));
                     return new SurfaceCurveSweptAreaSolid(db.Version, d.IfcId, sweptArea, position, directrix, startParam, endParam, referenceSurface);
                 // This schema accepts other measure kinds, so each parameter converts itself

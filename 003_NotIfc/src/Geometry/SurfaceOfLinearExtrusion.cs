@@ -16,6 +16,9 @@ namespace NotIfc.Geometry
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.SurfaceOfLinearExtrusion;
 
+        public SurfaceOfLinearExtrusion(Ifc2x3.IfcSurfaceOfLinearExtrusion item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.SweptCurve.HasValue ? item.SweptCurve.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.ExtrudedDirection.HasValue ? item.ExtrudedDirection.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null) { }
+        public SurfaceOfLinearExtrusion(Ifc4.IfcSurfaceOfLinearExtrusion item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.SweptCurve.HasValue ? item.SweptCurve.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.ExtrudedDirection.HasValue ? item.ExtrudedDirection.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null) { }
+        public SurfaceOfLinearExtrusion(Ifc4x3Add2.IfcSurfaceOfLinearExtrusion item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.SweptCurve.HasValue ? item.SweptCurve.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.ExtrudedDirection.HasValue ? item.ExtrudedDirection.Value : IfcId.Null, item.Depth.HasValue ? item.Depth.Value : null) { }
         /// <summary>
         /// Private, so Spawn is the only way shown to create an instance, and each instance matches
         /// a record Spawn has just written.
@@ -38,10 +41,10 @@ namespace NotIfc.Geometry
             {
                 // The returned object takes its id from the new record. The arguments are passed
                 // through unchanged.
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     NotIfc.Ifc2x3.IfcSurfaceOfLinearExtrusion c = NotIfc.Ifc2x3.IfcSurfaceOfLinearExtrusion.Spawn(db.Database2x3, sweptCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptCurve), position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), extrudedDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, extrudedDirection), new Entry<double>(DataEntry.Value, depth));
                     return new SurfaceOfLinearExtrusion(db.Version, c.IfcId, sweptCurve, position, extrudedDirection, depth);
-                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     NotIfc.Ifc4.IfcSurfaceOfLinearExtrusion d = NotIfc.Ifc4.IfcSurfaceOfLinearExtrusion.Spawn(db.Database4, sweptCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptCurve), position.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position), extrudedDirection.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, extrudedDirection), new Entry<double>(DataEntry.Value, depth));
                     return new SurfaceOfLinearExtrusion(db.Version, d.IfcId, sweptCurve, position, extrudedDirection, depth);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:

@@ -22,7 +22,7 @@ namespace NotIfc.Geometry
         /// a nullable per version.
         /// </summary>
         public SurfaceOfRevolution(Ifc2x3.IfcSurfaceOfRevolution item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId,
                   item.SweptCurve    .HasValue ? item.SweptCurve    .Value : IfcId.Null,
                   item.Position      .HasValue ? item.Position      .Value : IfcId.Null,
                   item.AxisPosition  .HasValue ? item.AxisPosition  .Value : IfcId.Null
@@ -31,7 +31,7 @@ namespace NotIfc.Geometry
         }
 
         public SurfaceOfRevolution(Ifc4.IfcSurfaceOfRevolution item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId,
                   item.SweptCurve    .HasValue ? item.SweptCurve    .Value : IfcId.Null,
                   item.Position      .HasValue ? item.Position      .Value : IfcId.Null,
                   item.AxisPosition  .HasValue ? item.AxisPosition  .Value : IfcId.Null
@@ -66,7 +66,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         // Each version has its own database and entity type, so the branch must
                         // pick the matching Database property; using another version's database
@@ -75,16 +75,16 @@ namespace NotIfc.Geometry
                                                                                       position    .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
                                                                                       axisPosition.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axisPosition)
                                                                     );
-                        return new SurfaceOfRevolution(Obtevia.MicroIfc.IfcVersion.Ifc2x3, snc.IfcId, sweptCurve, position, axisPosition);
+                        return new SurfaceOfRevolution(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, snc.IfcId, sweptCurve, position, axisPosition);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var snc = Ifc4.IfcSurfaceOfRevolution.Spawn(db.Database4, sweptCurve  .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, sweptCurve),
                                                                                   position    .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, position),
                                                                                   axisPosition.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, axisPosition)
                                                                     );
-                        return new SurfaceOfRevolution(Obtevia.MicroIfc.IfcVersion.Ifc4, snc.IfcId, sweptCurve, position, axisPosition);
+                        return new SurfaceOfRevolution(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, snc.IfcId, sweptCurve, position, axisPosition);
                     }
 
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:

@@ -22,14 +22,14 @@ namespace NotIfc.Geometry
         /// A missing SweptArea or Position is kept as IfcId.Null rather than rejected.
         /// </summary>
         public SweptAreaSolid(Ifc2x3.IfcSweptAreaSolid item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId,
                   item.SweptArea    .HasValue ? item.SweptArea    .Value : IfcId.Null,
                   item.Position     .HasValue ? item.Position     .Value : IfcId.Null)
         {
         }
 
         public SweptAreaSolid(Ifc4.IfcSweptAreaSolid item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId,
                   item.SweptArea    .HasValue ? item.SweptArea    .Value : IfcId.Null,
                   item.Position     .HasValue ? item.Position     .Value : IfcId.Null)
         {
@@ -57,8 +57,8 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: throw new Exception("Ifc2x3Tc1.IfcSweptAreaSolid is abstract.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4  : throw new Exception("Ifc4Add2Tc1.IfcSweptAreaSolid is abstract.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcSweptAreaSolid is abstract.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1  : throw new Exception("Ifc4Add2Tc1.IfcSweptAreaSolid is abstract.");
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: throw new Exception("Ifc4x3Add2.IfcSweptAreaSolid is abstract.");
                 default: throw new NotImplementedException(db.Version.ToString());
             }

@@ -21,6 +21,9 @@ namespace NotIfc.Geometry
         public override RepresentationItemId RepresentationItemId
             => RepresentationItemId.SweptDiskSolid;
 
+        public SweptDiskSolid(Ifc2x3.IfcSweptDiskSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.Radius.HasValue ? item.Radius.Value : null, item.InnerRadius.HasValue ? item.InnerRadius.Value : null, item.StartParam.HasValue ? item.StartParam.Value : null, item.EndParam.HasValue ? item.EndParam.Value : null) { }
+        public SweptDiskSolid(Ifc4.IfcSweptDiskSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.Radius.HasValue ? item.Radius.Value : null, item.InnerRadius.HasValue ? item.InnerRadius.Value : null, item.StartParam.HasValue ? item.StartParam.Value : null, item.EndParam.HasValue ? item.EndParam.Value : null) { }
+        public SweptDiskSolid(Ifc4x3Add2.IfcSweptDiskSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.Radius.HasValue ? item.Radius.Value : null, item.InnerRadius.HasValue ? item.InnerRadius.Value : null, item.StartParam.HasValue ? item.StartParam.Value : null, item.EndParam.HasValue ? item.EndParam.Value : null) { }
         /// <summary>
         /// Protected, so outside this type new instances come from Spawn, which also writes the
         /// entity to the database.
@@ -42,7 +45,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         // Argument order must match the schema entity: directrix, radius, inner
                         // radius, start and end parameter.
@@ -55,7 +58,7 @@ namespace NotIfc.Geometry
                             );
                         // The wrapper stores the arguments as given, not values read back from the
                         // new entity.
-                        return new SweptDiskSolid(Obtevia.MicroIfc.IfcVersion.Ifc2x3, snc.IfcId,
+                        return new SweptDiskSolid(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, snc.IfcId,
                             directrix,
                             radius,
                             innerRadius,
@@ -64,7 +67,7 @@ namespace NotIfc.Geometry
                             );
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var snc = Ifc4.IfcSweptDiskSolid.Spawn(db.Database4,
                             directrix    .IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, directrix),
@@ -73,7 +76,7 @@ namespace NotIfc.Geometry
                             startParam .HasValue ? new Entry<double>(DataEntry.Value, startParam .Value) : new Entry<double>(DataEntry.Null, 0),
                             endParam   .HasValue ? new Entry<double>(DataEntry.Value, endParam   .Value) : new Entry<double>(DataEntry.Null, 0)
                             );
-                        return new SweptDiskSolid(Obtevia.MicroIfc.IfcVersion.Ifc4, snc.IfcId,
+                        return new SweptDiskSolid(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, snc.IfcId,
                             directrix,
                             radius,
                             innerRadius,

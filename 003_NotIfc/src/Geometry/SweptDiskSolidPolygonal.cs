@@ -13,6 +13,8 @@ public sealed class SweptDiskSolidPolygonal : SweptDiskSolid
 
 	public override RepresentationItemId RepresentationItemId => RepresentationItemId.SweptDiskSolidPolygonal;
 
+	public SweptDiskSolidPolygonal(Ifc4.IfcSweptDiskSolidPolygonal item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.Radius.HasValue ? item.Radius.Value : null, item.InnerRadius.HasValue ? item.InnerRadius.Value : null, item.StartParam.HasValue ? item.StartParam.Value : null, item.EndParam.HasValue ? item.EndParam.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null) { }
+	public SweptDiskSolidPolygonal(Ifc4x3Add2.IfcSweptDiskSolidPolygonal item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, item.Radius.HasValue ? item.Radius.Value : null, item.InnerRadius.HasValue ? item.InnerRadius.Value : null, item.StartParam.HasValue ? item.StartParam.Value : null, item.EndParam.HasValue ? item.EndParam.Value : null, item.FilletRadius.HasValue ? item.FilletRadius.Value : null) { }
 	private SweptDiskSolidPolygonal(
 		Obtevia.MicroIfc.IfcVersion version,
 		IfcId ifcId,

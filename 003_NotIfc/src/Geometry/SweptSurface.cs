@@ -16,14 +16,14 @@ namespace NotIfc.Geometry
         public readonly IfcId Position;
 
         public SweptSurface(Ifc2x3.IfcSweptSurface item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId,
                   item.SweptCurve    .HasValue ? item.SweptCurve    .Value : IfcId.Null,
                   item.Position      .HasValue ? item.Position      .Value : IfcId.Null)
         {
         }
 
         public SweptSurface(Ifc4.IfcSweptSurface item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId,
                   item.SweptCurve    .HasValue ? item.SweptCurve    .Value : IfcId.Null,
                   item.Position      .HasValue ? item.Position      .Value : IfcId.Null)
         {
@@ -53,8 +53,8 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3: throw new Exception("Ifc2x3Tc1.IfcSweptSurface is abstract.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4  : throw new Exception("Ifc4Add2Tc1.IfcSweptSurface is abstract.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1: throw new Exception("Ifc2x3Tc1.IfcSweptSurface is abstract.");
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1  : throw new Exception("Ifc4Add2Tc1.IfcSweptSurface is abstract.");
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2: throw new Exception("Ifc4x3Add2.IfcSweptSurface is abstract.");
                 default: throw new NotImplementedException(db.Version.ToString());
             }

@@ -25,7 +25,7 @@ namespace NotIfc.Geometry
         /// looked up in the entity's own database.
         /// </summary>
         public TextLiteral(Ifc2x3.IfcTextLiteral item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3, item.IfcId,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId,
                   item.Literal   .HasValue ? item.Database.GetString(item.Literal.Value) : null,
                   item.Placement .HasValue ? item.Placement.Value : IfcId.Null,
                   item.Path               .Convert()
@@ -34,7 +34,7 @@ namespace NotIfc.Geometry
         }
 
         public TextLiteral(Ifc4.IfcTextLiteral item)
-            : this(Obtevia.MicroIfc.IfcVersion.Ifc4, item.IfcId,
+            : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId,
                   item.Literal.HasValue ? item.Database.GetString(item.Literal.Value) : null,
                   item.Placement.HasValue ? item.Placement.Value : IfcId.Null,
                   item.Path.Convert()
@@ -67,7 +67,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         // The string entity must be created in the same version's database as the
                         // label so the reference resolves.
@@ -77,10 +77,10 @@ namespace NotIfc.Geometry
                             placement.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement),
                             path.ConvertTo2x3()
                             );
-                        return new TextLiteral(Obtevia.MicroIfc.IfcVersion.Ifc2x3, snc.IfcId, literal, placement, path);
+                        return new TextLiteral(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, snc.IfcId, literal, placement, path);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var db4 = db.Database4;
                         var snc = Ifc4.IfcTextLiteral.Spawn(db4,
@@ -88,7 +88,7 @@ namespace NotIfc.Geometry
                             placement.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, placement),
                             path.ConvertTo4()
                             );
-                        return new TextLiteral(Obtevia.MicroIfc.IfcVersion.Ifc4, snc.IfcId, literal, placement, path);
+                        return new TextLiteral(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, snc.IfcId, literal, placement, path);
                     }
 
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:

@@ -47,6 +47,7 @@ namespace NotIfc.Geometry
 
 		public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.ThirdOrderPolynomialSpiral; } }
 
+		public ThirdOrderPolynomialSpiral(Ifc4x3Add2.IfcThirdOrderPolynomialSpiral item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.CubicTerm.HasValue ? item.CubicTerm.Value : null, item.QuadraticTerm.HasValue ? item.QuadraticTerm.Value : null, item.LinearTerm.HasValue ? item.LinearTerm.Value : null, item.ConstantTerm.HasValue ? item.ConstantTerm.Value : null) { }
 		/// <summary>
 		/// Stores the four coefficients as given, keeping null for any omitted lower-order term.
 		/// </summary>

@@ -11,6 +11,8 @@ public sealed class ToroidalSurface : ElementarySurface
 
 	public override RepresentationItemId RepresentationItemId => RepresentationItemId.ToroidalSurface;
 
+	public ToroidalSurface(Ifc4.IfcToroidalSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.MajorRadius.HasValue ? item.MajorRadius.Value : null, item.MinorRadius.HasValue ? item.MinorRadius.Value : null) { }
+	public ToroidalSurface(Ifc4x3Add2.IfcToroidalSurface item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.MajorRadius.HasValue ? item.MajorRadius.Value : null, item.MinorRadius.HasValue ? item.MinorRadius.Value : null) { }
 	private ToroidalSurface(
 		Obtevia.MicroIfc.IfcVersion version,
 		IfcId ifcId,

@@ -18,6 +18,8 @@ public class TriangulatedFaceSet : TessellatedFaceSet
 
 	public override RepresentationItemId RepresentationItemId => RepresentationItemId.TriangulatedFaceSet;
 
+	public TriangulatedFaceSet(Ifc4.IfcTriangulatedFaceSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Coordinates.HasValue ? item.Coordinates.Value : IfcId.Null, item.Normals.HasValue ? item.Normals.Value : null, item.Closed.HasValue ? item.Closed.Value : null, item.CoordIndex.HasValue ? item.CoordIndex.Value : null, item.PnIndex.HasValue ? item.PnIndex.Value : null) { }
+	public TriangulatedFaceSet(Ifc4x3Add2.IfcTriangulatedFaceSet item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Coordinates.HasValue ? item.Coordinates.Value : IfcId.Null, item.Normals.HasValue ? item.Normals.Value : null, item.Closed.HasValue ? item.Closed.Value : null, item.CoordIndex.HasValue ? item.CoordIndex.Value : null, item.PnIndex.HasValue ? item.PnIndex.Value : null) { }
 	protected TriangulatedFaceSet(
 		Obtevia.MicroIfc.IfcVersion version,
 		IfcId ifcId,

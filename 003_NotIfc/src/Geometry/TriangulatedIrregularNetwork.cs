@@ -24,6 +24,7 @@ namespace NotIfc.Geometry
 
 		public override RepresentationItemId RepresentationItemId { get { return RepresentationItemId.TriangulatedIrregularNetwork; } }
 
+		public TriangulatedIrregularNetwork(Ifc4x3Add2.IfcTriangulatedIrregularNetwork item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Coordinates.HasValue ? item.Coordinates.Value : IfcId.Null, item.Normals.HasValue ? item.Normals.Value : null, item.Closed.HasValue ? item.Closed.Value : null, item.CoordIndex.HasValue ? item.CoordIndex.Value : null, item.PnIndex.HasValue ? item.PnIndex.Value : null, item.Flags.HasValue ? item.Flags.Value : null) { }
 		/// <summary>
 		/// Coordinates, normals, closed, coordIndex and pnIndex belong to TriangulatedFaceSet and
 		/// go to the base. Only Flags is kept here.

@@ -22,6 +22,9 @@ namespace NotIfc.Geometry
 
         public override RepresentationItemId RepresentationItemId => RepresentationItemId.TrimmedCurve;
 
+        public TrimmedCurve(Ifc2x3.IfcTrimmedCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null, item.Trim1.HasValue ? item.Trim1.Value : null, item.Trim2.HasValue ? item.Trim2.Value : null, item.SenseAgreement.HasValue ? item.SenseAgreement.Value : null, item.MasterRepresentation.Convert()) { }
+        public TrimmedCurve(Ifc4.IfcTrimmedCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null, item.Trim1.HasValue ? item.Trim1.Value : null, item.Trim2.HasValue ? item.Trim2.Value : null, item.SenseAgreement.HasValue ? item.SenseAgreement.Value : null, item.MasterRepresentation.Convert()) { }
+        public TrimmedCurve(Ifc4x3Add2.IfcTrimmedCurve item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null, item.Trim1.HasValue ? item.Trim1.Value : null, item.Trim2.HasValue ? item.Trim2.Value : null, item.SenseAgreement.HasValue ? item.SenseAgreement.Value : null, item.MasterRepresentation.Convert()) { }
         private TrimmedCurve(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId basisCurve, ReadOnlyCollection<IfcId>? trim1, ReadOnlyCollection<IfcId>? trim2,
             bool? senseAgreement, IfcCommon.IfcTrimmingPreference masterRepresentation) : base(version, ifcId)
         {
@@ -42,7 +45,7 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.IFC2X3_Final:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     {
                         // The trimming preference is converted to the 2x3 enum here. The other
                         // branches convert it to their own schema's enum.
@@ -53,25 +56,25 @@ namespace NotIfc.Geometry
                             new Entry<bool>(DataEntry.Value, senseAgreement), masterRepresentation.ConvertTo2x3());
                         // Only the id comes from the new record. Every other field is the argument
                         // as passed, not read back from the database.
-                        return new TrimmedCurve(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId, basisCurve, trim1, trim2, senseAgreement, masterRepresentation);
+                        return new TrimmedCurve(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, basisCurve, trim1, trim2, senseAgreement, masterRepresentation);
                     }
-                case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     {
                         var item = Ifc4.IfcTrimmedCurve.Spawn(db.Database4, 
                             basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, basisCurve),
                             trim1 is null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, trim1),
                             trim2 is null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, trim2),
                             new Entry<bool>(DataEntry.Value, senseAgreement), masterRepresentation.ConvertTo4());
-                        return new TrimmedCurve(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, basisCurve, trim1, trim2, senseAgreement, masterRepresentation);
+                        return new TrimmedCurve(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, basisCurve, trim1, trim2, senseAgreement, masterRepresentation);
                     }
-                case Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var item = Ifc4x3Add2.IfcTrimmedCurve.Spawn(db.Database4x3Add2, 
                             basisCurve.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, basisCurve),
                             trim1 is null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, trim1),
                             trim2 is null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, trim2),
                             new Entry<bool>(DataEntry.Value, senseAgreement), masterRepresentation.ConvertTo4x3Add2());
-                        return new TrimmedCurve(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, basisCurve, trim1, trim2, senseAgreement, masterRepresentation);
+                        return new TrimmedCurve(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, basisCurve, trim1, trim2, senseAgreement, masterRepresentation);
                     }
                 default:
                     throw new NotImplementedException(db.Version.ToString());

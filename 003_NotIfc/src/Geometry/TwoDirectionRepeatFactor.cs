@@ -17,7 +17,7 @@ public sealed class TwoDirectionRepeatFactor : OneDirectionRepeatFactor
     /// value read here and re-spawned stays unset.
     /// </summary>
     public TwoDirectionRepeatFactor(Ifc2x3.IfcTwoDirectionRepeatFactor item)
-        : this(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId, item.RepeatFactor.HasValue ? item.RepeatFactor.Value : IfcId.Null, item.SecondRepeatFactor.HasValue ? item.SecondRepeatFactor.Value : IfcId.Null)
+        : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.RepeatFactor.HasValue ? item.RepeatFactor.Value : IfcId.Null, item.SecondRepeatFactor.HasValue ? item.SecondRepeatFactor.Value : IfcId.Null)
     {
     }
 
@@ -31,18 +31,18 @@ public sealed class TwoDirectionRepeatFactor : OneDirectionRepeatFactor
     {
         switch (db.Version)
         {
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_Final:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                 {
                     var item = Ifc2x3.IfcTwoDirectionRepeatFactor.Spawn(db.Database2x3, 
                         repeatFactor.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, repeatFactor),
                         secondRepeatFactor.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, secondRepeatFactor));
-                    return new TwoDirectionRepeatFactor(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId, repeatFactor, secondRepeatFactor);
+                    return new TwoDirectionRepeatFactor(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, repeatFactor, secondRepeatFactor);
                 }
             // Versions without the record throw a plain Exception, not NotImplementedException. A
             // handler that catches only unknown versions does not catch these.
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                 throw new Exception("Ifc4Add2Tc1.IfcTwoDirectionRepeatFactor does not exist.");
-            case Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                 throw new Exception("Ifc4x3Add2.IfcTwoDirectionRepeatFactor does not exist.");
             default:
                 throw new NotImplementedException(db.Version.ToString());

@@ -13,6 +13,9 @@ public sealed class Vector : GeometricRepresentationItem
 
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.Vector;
 
+    public Vector(Ifc2x3.IfcVector item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.Orientation.HasValue ? item.Orientation.Value : IfcId.Null, item.Magnitude.HasValue ? item.Magnitude.Value : null) { }
+    public Vector(Ifc4.IfcVector item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.Orientation.HasValue ? item.Orientation.Value : IfcId.Null, item.Magnitude.HasValue ? item.Magnitude.Value : null) { }
+    public Vector(Ifc4x3Add2.IfcVector item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Orientation.HasValue ? item.Orientation.Value : IfcId.Null, item.Magnitude.HasValue ? item.Magnitude.Value : null) { }
     private Vector(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId orientation, double? magnitude)
         : base(version, ifcId)
     {
@@ -28,28 +31,28 @@ public sealed class Vector : GeometricRepresentationItem
     {
         switch (db.Version)
         {
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_Final:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                 {
                     var item = Ifc2x3.IfcVector.Spawn(db.Database2x3, 
                         orientation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, orientation),
                         new Entry<double>(DataEntry.Value, magnitude));
                     // The wrapper keeps the arguments as passed. Only the id is taken from the
                     // created record.
-                    return new Vector(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId, orientation, magnitude);
+                    return new Vector(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, orientation, magnitude);
                 }
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                 {
                     var item = Ifc4.IfcVector.Spawn(db.Database4, 
                         orientation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, orientation),
                         new Entry<double>(DataEntry.Value, magnitude));
-                    return new Vector(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, orientation, magnitude);
+                    return new Vector(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, orientation, magnitude);
                 }
-            case Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                 {
                     var item = Ifc4x3Add2.IfcVector.Spawn(db.Database4x3Add2, 
                         orientation.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, orientation),
                         new Entry<double>(DataEntry.Value, magnitude));
-                    return new Vector(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, orientation, magnitude);
+                    return new Vector(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, orientation, magnitude);
                 }
             default:
                 throw new NotImplementedException(db.Version.ToString());

@@ -10,13 +10,13 @@ public class Vertex : TopologicalRepresentationItem
 {
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.Vertex;
 
-    public Vertex(Ifc2x3.IfcVertex item) : this(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId)
+    public Vertex(Ifc2x3.IfcVertex item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId)
     {
     }
-    public Vertex(Ifc4.IfcVertex item) : this(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId)
+    public Vertex(Ifc4.IfcVertex item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId)
     {
     }
-    public Vertex(Ifc4x3Add2.IfcVertex item) : this(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId)
+    public Vertex(Ifc4x3Add2.IfcVertex item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId)
     {
     }
 
@@ -32,20 +32,20 @@ public class Vertex : TopologicalRepresentationItem
     {
         switch (db.Version)
         {
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_Final:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                 {
                     var item = Ifc2x3.IfcVertex.Spawn(db.Database2x3);
-                    return new Vertex(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId);
+                    return new Vertex(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId);
                 }
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                 {
                     var item = Ifc4.IfcVertex.Spawn(db.Database4);
-                    return new Vertex(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId);
+                    return new Vertex(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId);
                 }
-            case Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                 {
                     var item = Ifc4x3Add2.IfcVertex.Spawn(db.Database4x3Add2);
-                    return new Vertex(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId);
+                    return new Vertex(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId);
                 }
             default:
                 throw new NotImplementedException(db.Version.ToString());

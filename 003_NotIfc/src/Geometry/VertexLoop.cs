@@ -13,15 +13,15 @@ public sealed class VertexLoop : Loop
     /// so reading a loop and re-spawning it keeps the attribute unset.
     /// </summary>
     public VertexLoop(Ifc2x3.IfcVertexLoop item)
-        : this(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId, item.LoopVertex.HasValue ? item.LoopVertex.Value : IfcId.Null)
+        : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.LoopVertex.HasValue ? item.LoopVertex.Value : IfcId.Null)
     {
     }
     public VertexLoop(Ifc4.IfcVertexLoop item)
-        : this(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, item.LoopVertex.HasValue ? item.LoopVertex.Value : IfcId.Null)
+        : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.LoopVertex.HasValue ? item.LoopVertex.Value : IfcId.Null)
     {
     }
     public VertexLoop(Ifc4x3Add2.IfcVertexLoop item)
-        : this(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, item.LoopVertex.HasValue ? item.LoopVertex.Value : IfcId.Null)
+        : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.LoopVertex.HasValue ? item.LoopVertex.Value : IfcId.Null)
     {
     }
 
@@ -39,23 +39,23 @@ public sealed class VertexLoop : Loop
     {
         switch (db.Version)
         {
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_Final:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                 {
                     var item = Ifc2x3.IfcVertexLoop.Spawn(db.Database2x3,
                         loopVertex.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, loopVertex));
-                    return new VertexLoop(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId, loopVertex);
+                    return new VertexLoop(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, loopVertex);
                 }
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                 {
                     var item = Ifc4.IfcVertexLoop.Spawn(db.Database4,
                         loopVertex.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, loopVertex));
-                    return new VertexLoop(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, loopVertex);
+                    return new VertexLoop(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, loopVertex);
                 }
-            case Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                 {
                     var item = Ifc4x3Add2.IfcVertexLoop.Spawn(db.Database4x3Add2,
                         loopVertex.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, loopVertex));
-                    return new VertexLoop(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, loopVertex);
+                    return new VertexLoop(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, loopVertex);
                 }
             default:
                 throw new NotImplementedException(db.Version.ToString());

@@ -16,15 +16,15 @@ public sealed class VertexPoint : Vertex
     /// Null entry".
     /// </summary>
     public VertexPoint(Ifc2x3.IfcVertexPoint item)
-        : this(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId, item.VertexGeometry.HasValue ? item.VertexGeometry.Value : IfcId.Null)
+        : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.VertexGeometry.HasValue ? item.VertexGeometry.Value : IfcId.Null)
     {
     }
     public VertexPoint(Ifc4.IfcVertexPoint item)
-        : this(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, item.VertexGeometry.HasValue ? item.VertexGeometry.Value : IfcId.Null)
+        : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.VertexGeometry.HasValue ? item.VertexGeometry.Value : IfcId.Null)
     {
     }
     public VertexPoint(Ifc4x3Add2.IfcVertexPoint item)
-        : this(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, item.VertexGeometry.HasValue ? item.VertexGeometry.Value : IfcId.Null)
+        : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.VertexGeometry.HasValue ? item.VertexGeometry.Value : IfcId.Null)
     {
     }
 
@@ -41,23 +41,23 @@ public sealed class VertexPoint : Vertex
     {
         switch (db.Version)
         {
-            case Obtevia.MicroIfc.IfcVersion.IFC2X3_Final:
+            case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                 {
                     var item = Ifc2x3.IfcVertexPoint.Spawn(db.Database2x3,
                         vertexGeometry.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, vertexGeometry));
-                    return new VertexPoint(Obtevia.MicroIfc.IfcVersion.IFC2X3_Final, item.IfcId, vertexGeometry);
+                    return new VertexPoint(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, vertexGeometry);
                 }
-            case Obtevia.MicroIfc.IfcVersion.IFC4_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                 {
                     var item = Ifc4.IfcVertexPoint.Spawn(db.Database4,
                         vertexGeometry.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, vertexGeometry));
-                    return new VertexPoint(Obtevia.MicroIfc.IfcVersion.IFC4_ADD2, item.IfcId, vertexGeometry);
+                    return new VertexPoint(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, vertexGeometry);
                 }
-            case Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2:
+            case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                 {
                     var item = Ifc4x3Add2.IfcVertexPoint.Spawn(db.Database4x3Add2,
                         vertexGeometry.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, vertexGeometry));
-                    return new VertexPoint(Obtevia.MicroIfc.IfcVersion.IFC4323_ADD2, item.IfcId, vertexGeometry);
+                    return new VertexPoint(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, vertexGeometry);
                 }
             default:
                 throw new NotImplementedException(db.Version.ToString());
