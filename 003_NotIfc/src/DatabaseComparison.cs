@@ -46,7 +46,7 @@ namespace NotIfc
                     // once, which matters because Dictionary.Add throws on a duplicate key.
                     oldResolved.Add(ch.GetIfcId());
                     newResolved.Add(db.GetIfcId());
-                    if (ch.DeepEquals(origAddOns, db, novelAddOns))
+                    if (ch.DeepEquals(origAddOns, db, novelAddOns, false))
                         map.Add(db.GetIfcId(), ch.GetIfcId());
                     else
                     {
@@ -62,7 +62,7 @@ namespace NotIfc
             // contain several entities per side.
             foreach (IIfcBase ch in original.GetSingleBucket(classNr).Where(x => !oldResolved.Contains(x.GetIfcId())))
             {
-                DeepWrap ctx = new DeepWrap(ch);
+                DeepWrap ctx = new DeepWrap(ch, null, false);
                 if (deeps.TryGetValue(ctx, out var chg))
                     chg.Item1.Add(ch);
                 else
@@ -70,7 +70,7 @@ namespace NotIfc
             }
             foreach (IIfcBase db in novel.GetSingleBucket(classNr).Where(x => !newResolved.Contains(x.GetIfcId())))
             {
-                DeepWrap ctx = new DeepWrap(db);
+                DeepWrap ctx = new DeepWrap(db, null, false);
                 if (deeps.TryGetValue(ctx, out var chg))
                     chg.Item2.Add(db);
                 else
@@ -86,7 +86,7 @@ namespace NotIfc
                     remove.UnionWith(ch.Select(x => x.GetIfcId()));
                 else if (ch.Count == 1 && db.Count == 1)
                 {
-                    if (ch[0].DeepEquals(origAddOns, db[0], novelAddOns))
+                    if (ch[0].DeepEquals(origAddOns, db[0], novelAddOns, false))
                         map.Add(db[0].GetIfcId(), ch[0].GetIfcId());
                     else
                     {
@@ -101,7 +101,7 @@ namespace NotIfc
                     Dictionary<DeepWrap, (List<IIfcBase>, List<IIfcBase>)> ws = new Dictionary<DeepWrap, (List<IIfcBase>, List<IIfcBase>)>();
                     foreach (IIfcBase ch2 in ch)
                     {
-                        DeepWrap ctx = new DeepWrap(ch2, origAddOns);
+                        DeepWrap ctx = new DeepWrap(ch2, origAddOns, false);
                         if (ws.TryGetValue(ctx, out var chg))
                             chg.Item1.Add(ch2);
                         else
@@ -109,7 +109,7 @@ namespace NotIfc
                     }
                     foreach (IIfcBase db2 in db)
                     {
-                        DeepWrap ctx = new DeepWrap(db2, novelAddOns);
+                        DeepWrap ctx = new DeepWrap(db2, novelAddOns, false);
                         if (ws.TryGetValue(ctx, out var chg))
                             chg.Item2.Add(db2);
                         else

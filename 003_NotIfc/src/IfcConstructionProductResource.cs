@@ -192,16 +192,16 @@ namespace NotIfc
             private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> resourceIdentifier_6, Entry<IfcId> resourceGroup_7, Entry<IfcResourceConsumptionEnum> resourceConsumption_8, Entry<IfcId> baseQuantity_9)
             {
                 Crc32 crc32 = new Crc32();
-                name_3.Add(crc32);
-                description_4.Add(crc32);
-                objectType_5.Add(crc32);
-                resourceIdentifier_6.Add(crc32);
-                resourceGroup_7.Add(crc32);
+                crc32.Add(name_3);
+                crc32.Add(description_4);
+                crc32.Add(objectType_5);
+                crc32.Add(resourceIdentifier_6);
+                crc32.Add(resourceGroup_7);
                 // The presence flag goes in before the value, so a Null entry cannot hash like a
                 // set value.
                 crc32.Add((byte)resourceConsumption_8.Data);
                 if (resourceConsumption_8.Data == DataEntry.Value) { crc32.Add((byte)resourceConsumption_8.Value); }
-                baseQuantity_9.Add(crc32);
+                crc32.Add(baseQuantity_9);
                 return crc32.Inverse;
             }
             public override IEnumerable<IfcId> AddOnTo()

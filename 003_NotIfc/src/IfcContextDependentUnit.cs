@@ -136,10 +136,10 @@ namespace NotIfc
             private static uint ComputeContentHash(Entry<IfcId> dimensions_1, Entry<IfcUnitEnum> unitType_2, Entry<IfcId> name_3)
             {
                 Crc32 crc32 = new Crc32();
-                dimensions_1.Add(crc32);
+                crc32.Add(dimensions_1);
                 crc32.Add((byte)unitType_2.Data);
                 if (unitType_2.Data == DataEntry.Value) { crc32.Add((byte)unitType_2.Value); }
-                name_3.Add(crc32);
+                crc32.Add(name_3);
                 return crc32.Inverse;
             }
             public override IEnumerable<IfcId> AddOnTo()

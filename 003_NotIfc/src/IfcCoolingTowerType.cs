@@ -141,7 +141,7 @@ namespace NotIfc
 				// changing the order here breaks reading the text back in.
 				return ImportIO.ToIfcString(IfcId) +
 					"= IFCCOOLINGTOWERTYPE(" +
-					ImportIO.ToIfcString(GlobalId) + ","
+					global::ImportIO.ToIfcString(GlobalId) + ","
 					+ ImportIO.ToIfcString(OwnerHistory) + ","
 					+ ImportIO.SelectToIfcString(Name, Database) + ","
 					+ ImportIO.SelectToIfcString(Description, Database) + ","

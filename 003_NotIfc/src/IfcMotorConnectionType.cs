@@ -146,7 +146,7 @@ namespace NotIfc
 				// Writes the fields in the same order the parser reads them; any change must be
 				// matched in TryMotorConnectionTypeFromIfcString. Select-typed attributes need the
 				// database to resolve the referenced value.
-				return ImportIO.ToIfcString(IfcId) + "= IFCMOTORCONNECTIONTYPE(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name,Database) + "," + ImportIO.SelectToIfcString(Description,Database) + "," + ImportIO.SelectToIfcString(ApplicableOccurrence,Database) + "," + ImportIO.ToIfcString(HasPropertySets) + "," + ImportIO.ToIfcString(RepresentationMaps) + "," + ImportIO.SelectToIfcString(Tag,Database) + "," + ImportIO.SelectToIfcString(ElementType,Database) + "," + ImportIO.ToIfcString(PredefinedType) + ");";
+				return ImportIO.ToIfcString(IfcId) + "= IFCMOTORCONNECTIONTYPE(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name,Database) + "," + ImportIO.SelectToIfcString(Description,Database) + "," + ImportIO.SelectToIfcString(ApplicableOccurrence,Database) + "," + ImportIO.ToIfcString(HasPropertySets) + "," + ImportIO.ToIfcString(RepresentationMaps) + "," + ImportIO.SelectToIfcString(Tag,Database) + "," + ImportIO.SelectToIfcString(ElementType,Database) + "," + ImportIO.ToIfcString(PredefinedType) + ");";
 			}
 			public override IEnumerable<IfcId> ReferencedIfcIds()
 			{

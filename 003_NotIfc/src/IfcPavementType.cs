@@ -220,14 +220,14 @@ Obtevia.QGuid globalId_1, List<string> data)
       public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
       {
         var newId = SharedExtensions.IfcIdCopy(IfcId, map);
-        Entry<IfcId> newOwnerHistory_2 = Ifc4x3Add2.ImportExtensions.IfcIdCopy(OwnerHistory, map);
-        Entry<IfcId> newName_3 = Ifc4x3Add2.ImportExtensions.IfcIdCopy(Name, map);
-        Entry<IfcId> newDescription_4 = Ifc4x3Add2.ImportExtensions.IfcIdCopy(Description, map);
-        Entry<IfcId> newApplicableOccurrence_5 = Ifc4x3Add2.ImportExtensions.IfcIdCopy(ApplicableOccurrence, map);
-        Entry<ReadOnlyCollection<IfcId>> newHasPropertySets_6 = Ifc4x3Add2.ImportExtensions.IfcIdCopy(HasPropertySets, map);
-        Entry<ReadOnlyCollection<IfcId>> newRepresentationMaps_7 = Ifc4x3Add2.ImportExtensions.IfcIdCopy(RepresentationMaps, map);
-        Entry<IfcId> newTag_8 = Ifc4x3Add2.ImportExtensions.IfcIdCopy(Tag, map);
-        Entry<IfcId> newElementType_9 = Ifc4x3Add2.ImportExtensions.IfcIdCopy(ElementType, map);
+        Entry<IfcId> newOwnerHistory_2 = ImportExtensions.IfcIdCopy(OwnerHistory, map);
+        Entry<IfcId> newName_3 = ImportExtensions.IfcIdCopy(Name, map);
+        Entry<IfcId> newDescription_4 = ImportExtensions.IfcIdCopy(Description, map);
+        Entry<IfcId> newApplicableOccurrence_5 = ImportExtensions.IfcIdCopy(ApplicableOccurrence, map);
+        Entry<ReadOnlyCollection<IfcId>> newHasPropertySets_6 = ImportExtensions.IfcIdCopy(HasPropertySets, map);
+        Entry<ReadOnlyCollection<IfcId>> newRepresentationMaps_7 = ImportExtensions.IfcIdCopy(RepresentationMaps, map);
+        Entry<IfcId> newTag_8 = ImportExtensions.IfcIdCopy(Tag, map);
+        Entry<IfcId> newElementType_9 = ImportExtensions.IfcIdCopy(ElementType, map);
         new IfcPavementType(other, newId, GlobalId, newOwnerHistory_2, newName_3, newDescription_4, newApplicableOccurrence_5, newHasPropertySets_6, newRepresentationMaps_7, newTag_8, newElementType_9, PredefinedType);
       }
 
@@ -253,8 +253,8 @@ Obtevia.QGuid globalId_1, List<string> data)
           && Name == i.Name
           && Description == i.Description
           && ApplicableOccurrence == i.ApplicableOccurrence
-          && Ifc4x3Add2.ImportExtensions.ContentEqualsExpressSet(HasPropertySets, i.HasPropertySets)
-          && Ifc4x3Add2.ImportExtensions.ContentEquals(RepresentationMaps, i.RepresentationMaps)
+          && ImportExtensions.ContentEqualsExpressSet(HasPropertySets, i.HasPropertySets)
+          && ImportExtensions.ContentEquals(RepresentationMaps, i.RepresentationMaps)
           && Tag == i.Tag
           && ElementType == i.ElementType
           && PredefinedType == i.PredefinedType;      }
@@ -269,8 +269,8 @@ Obtevia.QGuid globalId_1, List<string> data)
         ImportIO.Add(contentHash, name_3);
         ImportIO.Add(contentHash, description_4);
         ImportIO.Add(contentHash, applicableOccurrence_5);
-      Ifc4x3Add2.ImportExtensions.AddExpressSet(contentHash, hasPropertySets_6);
-      Ifc4x3Add2.ImportExtensions.Add(contentHash, representationMaps_7);
+      ImportExtensions.AddExpressSet(contentHash, hasPropertySets_6);
+      ImportExtensions.Add(contentHash, representationMaps_7);
         ImportIO.Add(contentHash, tag_8);
         ImportIO.Add(contentHash, elementType_9);
         // The marker byte is always added and the value byte only when present, so an unset value
@@ -289,18 +289,18 @@ Obtevia.QGuid globalId_1, List<string> data)
     {
       Crc32 contentHash = new Crc32();
 
-      Ifc4x3Add2.ImportDeepComparison.AddDeepHash(contentHash, Database, Name, addOns);
-      Ifc4x3Add2.ImportDeepComparison.AddDeepHash(contentHash, Database, Description, addOns);
-      Ifc4x3Add2.ImportDeepComparison.AddDeepHash(contentHash, Database, ApplicableOccurrence, addOns);
-      Ifc4x3Add2.ImportDeepComparison.AddDeepHashExpressSet(contentHash, Database, HasPropertySets, addOns);
-      Ifc4x3Add2.ImportDeepComparison.AddDeepHash(contentHash, Database, RepresentationMaps, addOns);
-      Ifc4x3Add2.ImportDeepComparison.AddDeepHash(contentHash, Database, Tag, addOns);
-      Ifc4x3Add2.ImportDeepComparison.AddDeepHash(contentHash, Database, ElementType, addOns);
+      ImportDeepComparison.AddDeepHash(contentHash, Database, Name, addOns);
+      ImportDeepComparison.AddDeepHash(contentHash, Database, Description, addOns);
+      ImportDeepComparison.AddDeepHash(contentHash, Database, ApplicableOccurrence, addOns);
+      ImportDeepComparison.AddDeepHashExpressSet(contentHash, Database, HasPropertySets, addOns);
+      ImportDeepComparison.AddDeepHash(contentHash, Database, RepresentationMaps, addOns);
+      ImportDeepComparison.AddDeepHash(contentHash, Database, Tag, addOns);
+      ImportDeepComparison.AddDeepHash(contentHash, Database, ElementType, addOns);
       contentHash.Add((byte)PredefinedType.Data);
       if (PredefinedType.Data == DataEntry.Value) contentHash.Add((byte)PredefinedType.Value);
       // Without an addOns map, or with no entry for this id, a null list is passed on.
       List<IfcId>? addOnIds = (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId>? l)) ? l : null;
-      contentHash.Add(Ifc4x3Add2.SharedDeepComparison.DeepHashExpressSet(Database, addOnIds, addOns, true));
+      contentHash.Add(SharedDeepComparison.DeepHashExpressSet(Database, addOnIds, addOns, true));
       return contentHash.Inverse;
     }
 
@@ -316,18 +316,18 @@ Obtevia.QGuid globalId_1, List<string> data)
       IfcPavementType? sameSchemaObject = item as IfcPavementType;
       if (sameSchemaObject == null) return false;
 
-      if (!Ifc4x3Add2.ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, sameSchemaObject.Database, sameSchemaObject.Name, itemAddOns)) return false;
-      if (!Ifc4x3Add2.ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, sameSchemaObject.Database, sameSchemaObject.Description, itemAddOns)) return false;
-      if (!Ifc4x3Add2.ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, sameSchemaObject.Database, sameSchemaObject.ApplicableOccurrence, itemAddOns)) return false;
-      if (!Ifc4x3Add2.ImportDeepComparison.DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, sameSchemaObject.Database, sameSchemaObject.HasPropertySets, itemAddOns)) return false;
-      if (!Ifc4x3Add2.ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, sameSchemaObject.Database, sameSchemaObject.RepresentationMaps, itemAddOns)) return false;
-      if (!Ifc4x3Add2.ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, sameSchemaObject.Database, sameSchemaObject.Tag, itemAddOns)) return false;
-      if (!Ifc4x3Add2.ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, sameSchemaObject.Database, sameSchemaObject.ElementType, itemAddOns)) return false;
+      if (!ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, sameSchemaObject.Database, sameSchemaObject.Name, itemAddOns)) return false;
+      if (!ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, sameSchemaObject.Database, sameSchemaObject.Description, itemAddOns)) return false;
+      if (!ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, sameSchemaObject.Database, sameSchemaObject.ApplicableOccurrence, itemAddOns)) return false;
+      if (!ImportDeepComparison.DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, sameSchemaObject.Database, sameSchemaObject.HasPropertySets, itemAddOns)) return false;
+      if (!ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, sameSchemaObject.Database, sameSchemaObject.RepresentationMaps, itemAddOns)) return false;
+      if (!ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, sameSchemaObject.Database, sameSchemaObject.Tag, itemAddOns)) return false;
+      if (!ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, sameSchemaObject.Database, sameSchemaObject.ElementType, itemAddOns)) return false;
       // The enum has no references, so a direct comparison is enough.
       if (PredefinedType != sameSchemaObject.PredefinedType) return false;
       List<IfcId>? addOnIds = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId>? l)) ? l : null;
       List<IfcId>? addOnIds2 = (itemAddOns != null && itemAddOns.TryGetValue(sameSchemaObject.IfcId, out List<IfcId>? l2)) ? l2 : null;
-      if (!Ifc4x3Add2.SharedDeepComparison.DeepEqualsExpressSet(Database, addOnIds, thisAddOns, sameSchemaObject.Database, addOnIds2, itemAddOns, true)) return false;
+      if (!SharedDeepComparison.DeepEqualsExpressSet(Database, addOnIds, thisAddOns, sameSchemaObject.Database, addOnIds2, itemAddOns, true)) return false;
       return true;
     }
   }

@@ -125,8 +125,8 @@ Obtevia.QGuid GlobalId_, List<string> data)
       public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
       {
         var newId = SharedExtensions.IfcIdCopy(IfcId, map);
-        Entry<IfcId> newBasisSurface_1 = Ifc4x3Add2.ImportExtensions.IfcIdCopy(BasisSurface, map);
-        Entry<IfcId> newReferenceCurve_2 = Ifc4x3Add2.ImportExtensions.IfcIdCopy(ReferenceCurve, map);
+        Entry<IfcId> newBasisSurface_1 = ImportExtensions.IfcIdCopy(BasisSurface, map);
+        Entry<IfcId> newReferenceCurve_2 = ImportExtensions.IfcIdCopy(ReferenceCurve, map);
         new IfcPcurve(other, newId, newBasisSurface_1, newReferenceCurve_2);
       }
 
@@ -162,10 +162,10 @@ Obtevia.QGuid GlobalId_, List<string> data)
     {
       Crc32 contentHash = new Crc32();
 
-      Ifc4x3Add2.ImportDeepComparison.AddDeepHash(contentHash, Database, BasisSurface, addOns);
-      Ifc4x3Add2.ImportDeepComparison.AddDeepHash(contentHash, Database, ReferenceCurve, addOns);
+      ImportDeepComparison.AddDeepHash(contentHash, Database, BasisSurface, addOns);
+      ImportDeepComparison.AddDeepHash(contentHash, Database, ReferenceCurve, addOns);
       List<IfcId>? addOnIds = (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId>? l)) ? l : null;
-      contentHash.Add(Ifc4x3Add2.SharedDeepComparison.DeepHashExpressSet(Database, addOnIds, addOns, true));
+      contentHash.Add(SharedDeepComparison.DeepHashExpressSet(Database, addOnIds, addOns, true));
       return contentHash.Inverse;
     }
 
@@ -181,11 +181,11 @@ Obtevia.QGuid GlobalId_, List<string> data)
       IfcPcurve? sameSchemaObject = item as IfcPcurve;
       if (sameSchemaObject == null) return false;
 
-      if (!Ifc4x3Add2.ImportDeepComparison.DeepEquals(Database, BasisSurface, thisAddOns, sameSchemaObject.Database, sameSchemaObject.BasisSurface, itemAddOns)) return false;
-      if (!Ifc4x3Add2.ImportDeepComparison.DeepEquals(Database, ReferenceCurve, thisAddOns, sameSchemaObject.Database, sameSchemaObject.ReferenceCurve, itemAddOns)) return false;
+      if (!ImportDeepComparison.DeepEquals(Database, BasisSurface, thisAddOns, sameSchemaObject.Database, sameSchemaObject.BasisSurface, itemAddOns)) return false;
+      if (!ImportDeepComparison.DeepEquals(Database, ReferenceCurve, thisAddOns, sameSchemaObject.Database, sameSchemaObject.ReferenceCurve, itemAddOns)) return false;
       List<IfcId>? addOnIds = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId>? l)) ? l : null;
       List<IfcId>? addOnIds2 = (itemAddOns != null && itemAddOns.TryGetValue(sameSchemaObject.IfcId, out List<IfcId>? l2)) ? l2 : null;
-      if (!Ifc4x3Add2.SharedDeepComparison.DeepEqualsExpressSet(Database, addOnIds, thisAddOns, sameSchemaObject.Database, addOnIds2, itemAddOns, true)) return false;
+      if (!SharedDeepComparison.DeepEqualsExpressSet(Database, addOnIds, thisAddOns, sameSchemaObject.Database, addOnIds2, itemAddOns, true)) return false;
       return true;
     }
   }

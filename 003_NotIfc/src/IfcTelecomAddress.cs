@@ -295,7 +295,7 @@ namespace NotIfc
                 var addOnsFor_ = null != addOns && addOns.TryGetValue(IfcId, out List<NotIfc.IfcId> addOnList) ? addOnList : null;
                 // The add-on set is hashed last, after all attributes, and must stay in step with
                 // the final check in DeepEquals.
-                c.Add(Database.DeepHashExpressSet(addOnsFor_, addOns, included: true));
+                c.Add(Database.DeepHashExpressSet(addOnsFor_, addOns, callAsAddOn: true));
                 return c.Inverse;
             }
             public override bool DeepEquals(Dictionary<NotIfc.IfcId, List<NotIfc.IfcId>> thisAddOns, IIfcBase item, Dictionary<NotIfc.IfcId, List<NotIfc.IfcId>> itemAddOns, bool callAsAddOn)
@@ -318,7 +318,7 @@ namespace NotIfc
                 // records may come from different models with different ids.
                 var thisAddOnsFor_ = null != thisAddOns && thisAddOns.TryGetValue(IfcId, out List<NotIfc.IfcId> thisAddOnList) ? thisAddOnList : null;
                 var itemAddOnsFor_ = null != itemAddOns && itemAddOns.TryGetValue(o.IfcId, out List<NotIfc.IfcId> itemAddOnList) ? itemAddOnList : null;
-                return Database.DeepEqualsExpressSet(thisAddOnsFor_, thisAddOns, o.Database, itemAddOnsFor_, itemAddOns, included: true);
+                return Database.DeepEqualsExpressSet(thisAddOnsFor_, thisAddOns, o.Database, itemAddOnsFor_, itemAddOns, callAsAddOn: true);
             }
         }
     }

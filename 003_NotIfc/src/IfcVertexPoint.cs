@@ -1,4 +1,5 @@
 using System;
+using static NotIfc.SharedExtensions;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -31,8 +31,8 @@ namespace NotIfc.Geometry
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
                   item.Position.HasValue ? item.Position.Value : IfcId.Null,
-                  item.Radius,
-                  item.WallThickness)
+                  item.Radius.HasValue ? item.Radius.Value : null,
+                  item.WallThickness.HasValue ? item.WallThickness.Value : null)
         {
 
         }
@@ -47,8 +47,8 @@ namespace NotIfc.Geometry
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
                   item.Position.HasValue ? item.Position.Value : IfcId.Null,
-                  item.Radius,
-                  item.WallThickness)
+                  item.Radius.HasValue ? item.Radius.Value : null,
+                  item.WallThickness.HasValue ? item.WallThickness.Value : null)
         {
 
         }
@@ -63,8 +63,8 @@ namespace NotIfc.Geometry
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
                   item.Position.HasValue ? item.Position.Value : IfcId.Null,
-                  item.Radius,
-                  item.WallThickness)
+                  item.Radius.HasValue ? item.Radius.Value : null,
+                  item.WallThickness.HasValue ? item.WallThickness.Value : null)
         {
 
         }

@@ -30,7 +30,7 @@ namespace NotIfc.Geometry
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
                   item.Position.HasValue ? item.Position.Value : IfcId.Null,
-                  item.Radius)
+                  item.Radius.HasValue ? item.Radius.Value : null)
         {
 
         }
@@ -45,7 +45,7 @@ namespace NotIfc.Geometry
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
                   item.Position.HasValue ? item.Position.Value : IfcId.Null,
-                  item.Radius)
+                  item.Radius.HasValue ? item.Radius.Value : null)
         {
 
         }
@@ -60,7 +60,7 @@ namespace NotIfc.Geometry
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
                   item.Position.HasValue ? item.Position.Value : IfcId.Null,
-                  item.Radius)
+                  item.Radius.HasValue ? item.Radius.Value : null)
         {
 
         }

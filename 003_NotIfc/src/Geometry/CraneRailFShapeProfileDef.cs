@@ -31,14 +31,14 @@ namespace NotIfc.Geometry
                   item.ProfileType.Convert(),
                   item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null,
                   item.Position.HasValue ? item.Position.Value : IfcId.Null,
-                  item.OverallHeight,
-                  item.HeadWidth,
-                  item.Radius,
-                  item.HeadDepth2,
-                  item.HeadDepth3,
-                  item.WebThickness,
-                  item.BaseDepth1,
-                  item.BaseDepth2)
+                  item.OverallHeight.HasValue ? item.OverallHeight.Value : null,
+                  item.HeadWidth.HasValue ? item.HeadWidth.Value : null,
+                  item.Radius.HasValue ? item.Radius.Value : null,
+                  item.HeadDepth2.HasValue ? item.HeadDepth2.Value : null,
+                  item.HeadDepth3.HasValue ? item.HeadDepth3.Value : null,
+                  item.WebThickness.HasValue ? item.WebThickness.Value : null,
+                  item.BaseDepth1.HasValue ? item.BaseDepth1.Value : null,
+                  item.BaseDepth2.HasValue ? item.BaseDepth2.Value : null)
         {
 
         }

@@ -70,14 +70,14 @@ namespace NotIfc.Geometry
                         return new FaceSurface(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, faceSurface4.IfcId, bounds, faceSurface, sameSense);
                     }
 
-                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         NotIfc.Ifc4x3Add2.IfcFaceSurface faceSurface4x3Add2 = NotIfc.Ifc4x3Add2.IfcFaceSurface.Spawn(db.Database4x3Add2,
                             (bounds == null) ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, bounds),
                             faceSurface.IsNull ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, faceSurface),
                             new Entry<bool>(DataEntry.Value, sameSense));
 
-                        return new FaceSurface(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, faceSurface4x3Add2.IfcId, bounds, faceSurface, sameSense);
+                        return new FaceSurface(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, faceSurface4x3Add2.IfcId, bounds, faceSurface, sameSense);
                     }
                 default:
                     // Any version outside the three handled ones throws, with the version name as

@@ -34,7 +34,7 @@ namespace NotIfc.Geometry
 
         public FacetedBrepWithVoids(NotIfc.Ifc4.IfcFacetedBrepWithVoids item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, (item.Outer.HasValue) ? item.Outer.Value : IfcId.Null, (item.Voids.HasValue) ? item.Voids.Value : null) { }
 
-        public FacetedBrepWithVoids(NotIfc.Ifc4x3Add2.IfcFacetedBrepWithVoids item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, (item.Outer.HasValue) ? item.Outer.Value : IfcId.Null, (item.Voids.HasValue) ? item.Voids.Value : null) { }
+        public FacetedBrepWithVoids(NotIfc.Ifc4x3Add2.IfcFacetedBrepWithVoids item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, (item.Outer.HasValue) ? item.Outer.Value : IfcId.Null, (item.Voids.HasValue) ? item.Voids.Value : null) { }
 
         /// <summary>
         /// All public paths funnel here so the version and id stay paired with the data they were
@@ -70,13 +70,13 @@ namespace NotIfc.Geometry
 
                         return new FacetedBrepWithVoids(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, facetedBrepWithVoids4.IfcId, outer, voids);
                     }
-                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         NotIfc.Ifc4x3Add2.IfcFacetedBrepWithVoids facetedBrepWithVoids4x3Add2 = NotIfc.Ifc4x3Add2.IfcFacetedBrepWithVoids.Spawn(db.Database4x3Add2,
                             (outer.IsNull) ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, outer),
                             (voids == null) ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, voids));
 
-                        return new FacetedBrepWithVoids(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, facetedBrepWithVoids4x3Add2.IfcId, outer, voids);
+                        return new FacetedBrepWithVoids(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, facetedBrepWithVoids4x3Add2.IfcId, outer, voids);
                     }
                 default:
                     // Unsupported versions throw before anything is written to the database.

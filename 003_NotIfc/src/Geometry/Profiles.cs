@@ -1,4 +1,5 @@
 using System;
+using NotIfc.IfcCommon;
 
 namespace NotIfc.Geometry
 {

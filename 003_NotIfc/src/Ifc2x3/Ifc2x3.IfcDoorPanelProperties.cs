@@ -156,7 +156,7 @@ namespace NotIfc.Ifc2x3
             // Attribute order follows the entity definition, from GlobalId through
             // ShapeAspectStyle. Name and Description go through SelectToIfcString with the
             // database, because they are ids that are resolved when written.
-            return $"{ ImportIO.ToIfcString(IfcId) }= IFCDOORPANELPROPERTIES({ ImportIO.ToIfcString(GlobalId) },{ ImportIO.ToIfcString(OwnerHistory) },{ ImportIO.SelectToIfcString(Name, Database) },{ ImportIO.SelectToIfcString(Description, Database) },{ ImportIO.ToIfcString(PanelDepth) },{ ImportIO.ToIfcString(PanelOperation) },{ ImportIO.ToIfcString(PanelWidth) },{ ImportIO.ToIfcString(PanelPosition) },{ ImportIO.ToIfcString(ShapeAspectStyle) });";
+            return $"{ ImportIO.ToIfcString(IfcId) }= IFCDOORPANELPROPERTIES({ (global::ImportIO.ToIfcString(GlobalId)) },{ ImportIO.ToIfcString(OwnerHistory) },{ ImportIO.SelectToIfcString(Name, Database) },{ ImportIO.SelectToIfcString(Description, Database) },{ ImportIO.ToIfcString(PanelDepth) },{ ImportIO.ToIfcString(PanelOperation) },{ ImportIO.ToIfcString(PanelWidth) },{ ImportIO.ToIfcString(PanelPosition) },{ ImportIO.ToIfcString(ShapeAspectStyle) });";
         }
 
         #region Referenced Ifc Entities
@@ -259,18 +259,18 @@ namespace NotIfc.Ifc2x3
         private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<double> panelDepth_5, Entry<IfcDoorPanelOperationEnum> panelOperation_6, Entry<double> panelWidth_7, Entry<IfcDoorPanelPositionEnum> panelPosition_8, Entry<IfcId> shapeAspectStyle_9)
         {
             Obtevia.Crc32 contentHasher = new Obtevia.Crc32();
-            name_3.Add(contentHasher);
-            description_4.Add(contentHasher);
-            panelDepth_5.Add(contentHasher);
+            contentHasher.Add(name_3);
+            contentHasher.Add(description_4);
+            contentHasher.Add(panelDepth_5);
             // For an enum, the presence flag is hashed first and the value byte only when Data is
             // Value. So a null or unset operation hashes as one byte. It cannot collide with a
             // present value, because the flag byte differs.
             contentHasher.Add((byte)panelOperation_6.Data);
             if (panelOperation_6.Data == DataEntry.Value) { contentHasher.Add((byte)panelOperation_6.Value); }
-            panelWidth_7.Add(contentHasher);
+            contentHasher.Add(panelWidth_7);
             contentHasher.Add((byte)panelPosition_8.Data);
             if (panelPosition_8.Data == DataEntry.Value) { contentHasher.Add((byte)panelPosition_8.Value); }
-            shapeAspectStyle_9.Add(contentHasher);
+            contentHasher.Add(shapeAspectStyle_9);
 
             // The final hash is taken through Inverse of the running CRC. DeepHash ends the same
             // way, so the two results stay comparable in form.
@@ -301,10 +301,10 @@ namespace NotIfc.Ifc2x3
           // different ids.
           contentHasher.AddDeepHash(Database, Name, addOns);
           contentHasher.AddDeepHash(Database, Description, addOns);
-          PanelDepth.Add(contentHasher);
+          contentHasher.Add(PanelDepth);
           contentHasher.Add((byte)PanelOperation.Data);
           if (PanelOperation.Data == DataEntry.Value) { contentHasher.Add((byte)PanelOperation.Value); }
-          PanelWidth.Add(contentHasher);
+          contentHasher.Add(PanelWidth);
           contentHasher.Add((byte)PanelPosition.Data);
           if (PanelPosition.Data == DataEntry.Value) { contentHasher.Add((byte)PanelPosition.Value); }
           contentHasher.AddDeepHash(Database, ShapeAspectStyle, addOns);

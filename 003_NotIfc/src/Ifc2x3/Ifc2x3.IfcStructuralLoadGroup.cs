@@ -164,7 +164,7 @@ namespace NotIfc.Ifc2x3
       // The field order here must match the parse order above, or a written file will not read
       // back to the same values.
       return ImportIO.ToIfcString(IfcId) + "= "
-          + "IFCSTRUCTURALLOADGROUP(" + ImportIO.ToIfcString(GlobalId) + ","
+          + "IFCSTRUCTURALLOADGROUP(" + global::ImportIO.ToIfcString(GlobalId) + ","
           + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + ","
           + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + ","
           + ImportIO.ToIfcString(PredefinedType) + "," + ImportIO.ToIfcString(ActionType) + ","

@@ -117,7 +117,7 @@ namespace NotIfc.Ifc2x3
             Crc32 crc = new Crc32();
             // The set is hashed in an order-independent way, to match the set comparison in
             // SameContent.
-            approvedProperties_1.AddExpressSet(crc);
+            crc.AddExpressSet(approvedProperties_1);
             ImportIO.Add(crc, approval_2);
             return crc.Inverse;
         }

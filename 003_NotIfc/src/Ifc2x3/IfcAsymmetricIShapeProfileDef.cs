@@ -292,8 +292,8 @@ namespace NotIfc.Ifc2x3
 			h.Add((byte)ProfileType.Data);
 			if (ProfileType.Data == DataEntry.Value)
 				h.Add((byte)ProfileType.Value);
-			Database.AddDeepHash(h, ProfileName, addOns);
-			Database.AddDeepHash(h, Position, addOns);
+			h.AddDeepHash(Database, ProfileName, addOns);
+			h.AddDeepHash(Database, Position, addOns);
 			h.Add(OverallWidth);
 			h.Add(OverallDepth);
 			h.Add(WebThickness);

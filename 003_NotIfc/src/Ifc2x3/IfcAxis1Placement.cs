@@ -157,8 +157,8 @@ namespace NotIfc.Ifc2x3
         {
 			var h = new Crc32();
 
-			Database.AddDeepHash(h, Location, addOns);
-			Database.AddDeepHash(h, Axis, addOns);
+			h.AddDeepHash(Database, Location, addOns);
+			h.AddDeepHash(Database, Axis, addOns);
 
 			var x = (addOns != null && addOns.TryGetValue(this.IfcId, out var y) ? y : null);
 			h.Add(Database.DeepHashExpressSet(x, addOns, true));

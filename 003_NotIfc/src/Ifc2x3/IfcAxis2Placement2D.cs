@@ -153,8 +153,8 @@ namespace NotIfc.Ifc2x3
         {
 			var h = new Crc32();
 
-			Database.AddDeepHash(h, Location, addOns);
-			Database.AddDeepHash(h, RefDirection, addOns);
+			h.AddDeepHash(Database, Location, addOns);
+			h.AddDeepHash(Database, RefDirection, addOns);
 
 			var x = (addOns != null && addOns.TryGetValue(this.IfcId, out var y) ? y : null);
 			h.Add(Database.DeepHashExpressSet(x, addOns, true));

@@ -116,9 +116,9 @@ namespace NotIfc.Ifc2x3
     private static uint ComputeContentHash(Entry<IfcId> baseSurface_1, Entry<bool> agreementFlag_2, Entry<IfcId> enclosure_3)
     {
       Crc32 hash = new Crc32();
-      baseSurface_1.Add(hash);
-      agreementFlag_2.Add(hash);
-      enclosure_3.Add(hash);
+      hash.Add(baseSurface_1);
+      hash.Add(agreementFlag_2);
+      hash.Add(enclosure_3);
 
       return hash.Inverse;
     }
@@ -138,9 +138,9 @@ namespace NotIfc.Ifc2x3
     public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
     {
       Crc32 hash = new Crc32();
-      Database.AddDeepHash(hash, BaseSurface, addOns);
-      AgreementFlag.Add(hash);
-      Database.AddDeepHash(hash, Enclosure, addOns);
+      hash.AddDeepHash(Database, BaseSurface, addOns);
+      hash.Add(AgreementFlag);
+      hash.AddDeepHash(Database, Enclosure, addOns);
       List<IfcId> thisContains = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> addOn) ? addOn : null;
       hash.Add(Database.DeepHashExpressSet(thisContains, addOns, true));
       return hash.Inverse;

@@ -123,19 +123,19 @@ namespace NotIfc.Ifc2x3
     private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> longName_8, Entry<IfcElementCompositionEnum> compositionType_9, Entry<double> elevationOfRefHeight_10, Entry<double> elevationOfTerrain_11, Entry<IfcId> buildingAddress_12)
     {
       Crc32 hash = new Crc32();
-      name_3.Add(hash);
-      description_4.Add(hash);
-      objectType_5.Add(hash);
-      objectPlacement_6.Add(hash);
-      representation_7.Add(hash);
-      longName_8.Add(hash);
+      hash.Add(name_3);
+      hash.Add(description_4);
+      hash.Add(objectType_5);
+      hash.Add(objectPlacement_6);
+      hash.Add(representation_7);
+      hash.Add(longName_8);
       // The entry state is always hashed, and the enum byte only when a value is set. An unset
       // entry and a set one therefore differ, even when the stored enum happens to match.
       hash.Add((byte)compositionType_9.Data);
       if (compositionType_9.Data == DataEntry.Value) hash.Add((byte)compositionType_9.Value);
-      elevationOfRefHeight_10.Add(hash);
-      elevationOfTerrain_11.Add(hash);
-      buildingAddress_12.Add(hash);
+      hash.Add(elevationOfRefHeight_10);
+      hash.Add(elevationOfTerrain_11);
+      hash.Add(buildingAddress_12);
 
       return hash.Inverse;
     }
@@ -154,17 +154,17 @@ namespace NotIfc.Ifc2x3
     public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
     {
       Crc32 hash = new Crc32();
-      Database.AddDeepHash(hash, Name, addOns);
-      Database.AddDeepHash(hash, Description, addOns);
-      Database.AddDeepHash(hash, ObjectType, addOns);
-      Database.AddDeepHash(hash, ObjectPlacement, addOns);
-      Database.AddDeepHash(hash, Representation, addOns);
-      Database.AddDeepHash(hash, LongName, addOns);
+      hash.AddDeepHash(Database, Name, addOns);
+      hash.AddDeepHash(Database, Description, addOns);
+      hash.AddDeepHash(Database, ObjectType, addOns);
+      hash.AddDeepHash(Database, ObjectPlacement, addOns);
+      hash.AddDeepHash(Database, Representation, addOns);
+      hash.AddDeepHash(Database, LongName, addOns);
       hash.Add((byte)CompositionType.Data);
       if (CompositionType.Data == DataEntry.Value) hash.Add((byte)CompositionType.Value);
-      ElevationOfRefHeight.Add(hash);
-      ElevationOfTerrain.Add(hash);
-      Database.AddDeepHash(hash, BuildingAddress, addOns);
+      hash.Add(ElevationOfRefHeight);
+      hash.Add(ElevationOfTerrain);
+      hash.AddDeepHash(Database, BuildingAddress, addOns);
       List<IfcId> thisContains = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> addOn) ? addOn : null;
       hash.Add(Database.DeepHashExpressSet(thisContains, addOns, true));
       return hash.Inverse;

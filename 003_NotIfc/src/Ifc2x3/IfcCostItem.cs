@@ -82,7 +82,7 @@ public sealed class IfcCostItem : IfcControl {
 	public override string ToString() =>
 		ImportIO.ToIfcString(IfcId) + "= " + 
 		"IFCCOSTITEM(" +
-			ImportIO.ToIfcString(GlobalId) + "," +
+			global::ImportIO.ToIfcString(GlobalId) + "," +
 			ImportIO.ToIfcString(OwnerHistory) + "," +
 			ImportIO.SelectToIfcString(Name, Database) + "," +
 			ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -140,7 +140,7 @@ public sealed class IfcCostSchedule : IfcControl {
 	public override string ToString() =>
 		ImportIO.ToIfcString(IfcId) + "= " + 
 		"IFCCOSTSCHEDULE(" +
-			ImportIO.ToIfcString(GlobalId) + "," +
+			global::ImportIO.ToIfcString(GlobalId) + "," +
 			ImportIO.ToIfcString(OwnerHistory) + "," +
 			ImportIO.SelectToIfcString(Name, Database) + "," +
 			ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
         {
             return ImportIO.ToIfcString(IfcId)
             + "= IFCDUCTSILENCERTYPE("
-            + ImportIO.ToIfcString(GlobalId) + ","
+            + global::ImportIO.ToIfcString(GlobalId) + ","
             + ImportIO.ToIfcString(OwnerHistory) + ","
             + ImportIO.SelectToIfcString(Name, Database) + ","
             + ImportIO.SelectToIfcString(Description, Database) + ","

@@ -226,19 +226,19 @@ namespace NotIfc.Ifc2x3
         private static uint ComputeContentHash( Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcElectricDistributionPointFunctionEnum> distributionPointFunction_9, Entry<IfcId> userDefinedFunction_10 )
         {
             var h = new Crc32();
-            name_3.Add( h );
-            description_4.Add( h );
-            objectType_5.Add( h );
-            objectPlacement_6.Add( h );
-            representation_7.Add( h );
-            tag_8.Add( h );
+            h.Add(name_3);
+            h.Add(description_4);
+            h.Add(objectType_5);
+            h.Add(objectPlacement_6);
+            h.Add(representation_7);
+            h.Add(tag_8);
             // The data state byte goes in before the value, so a null or omitted enum and a set
             // enum never hash alike. The value byte is only added when the state is Value, because
             // otherwise the stored enum (NULL) carries nothing.
             h.Add( (byte)distributionPointFunction_9.Data );
             if ( distributionPointFunction_9.Data == DataEntry.Value )
                 h.Add( (byte)distributionPointFunction_9.Value );
-            userDefinedFunction_10.Add( h );
+            h.Add(userDefinedFunction_10);
             return h.Inverse;
         }
         /// <summary>

@@ -178,7 +178,7 @@ namespace NotIfc.Ifc2x3
             // Database, while GlobalId, OwnerHistory, the two collections and the enum go through
             // ToIfcString.
             return this.IfcId.ToIfcString() + "= IFCELECTRICFLOWSTORAGEDEVICETYPE(" +
-                ImportIO.ToIfcString(GlobalId) + "," + // IfcRoot.GlobalId
+                global::ImportIO.ToIfcString(GlobalId) + "," + // IfcRoot.GlobalId
                 ImportIO.ToIfcString(OwnerHistory) + "," + // IfcRoot.OwnerHistory
                 ImportIO.SelectToIfcString(Name, Database) + "," + // IfcRoot.Name
                 ImportIO.SelectToIfcString(Description, Database) + "," + // IfcRoot.Description

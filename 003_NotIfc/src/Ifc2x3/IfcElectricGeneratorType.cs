@@ -86,7 +86,7 @@ namespace NotIfc.Ifc2x3
     /// TryElectricGeneratorTypeFromIfcString reads them; select-typed attributes are resolved
     /// through Database so that the value they refer to is written.
     /// </summary>
-    public override string ToString() { return (ImportIO.ToIfcString(IfcId) + "= IFCELECTRICGENERATORTYPE(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ApplicableOccurrence, Database) + "," + ImportIO.ToIfcString(HasPropertySets) + "," + ImportIO.ToIfcString(RepresentationMaps) + "," + ImportIO.SelectToIfcString(Tag, Database) + "," + ImportIO.SelectToIfcString(ElementType, Database) + "," + ImportIO.ToIfcString(PredefinedType) + ");"); }
+    public override string ToString() { return (ImportIO.ToIfcString(IfcId) + "= IFCELECTRICGENERATORTYPE(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ApplicableOccurrence, Database) + "," + ImportIO.ToIfcString(HasPropertySets) + "," + ImportIO.ToIfcString(RepresentationMaps) + "," + ImportIO.SelectToIfcString(Tag, Database) + "," + ImportIO.SelectToIfcString(ElementType, Database) + "," + ImportIO.ToIfcString(PredefinedType) + ");"); }
     public override System.Collections.Generic.IEnumerable<IfcId> ReferencedIfcIds() { return base.ReferencedIfcIds(); }
     /// <summary>
     /// Ids are translated through map so references point into the other database; the constructor

@@ -136,7 +136,7 @@ namespace NotIfc.Ifc2x3
     {
       // The fields are written in the same order the parser reads them. The select-typed
       // attributes need Database so their referenced values can be written out.
-      return ImportIO.ToIfcString((this.IfcId)) + "= IFCELECTRICMOTORTYPE(" + ImportIO.ToIfcString((GlobalId)) + "," + ImportIO.ToIfcString((OwnerHistory)) + "," + ImportIO.SelectToIfcString((Name), (Database)) + "," + ImportIO.SelectToIfcString((Description), (Database)) + "," + ImportIO.SelectToIfcString((ApplicableOccurrence), (Database)) + "," + ImportIO.ToIfcString((HasPropertySets)) + "," + ImportIO.ToIfcString((RepresentationMaps)) + "," + ImportIO.SelectToIfcString((Tag), (Database)) + "," + ImportIO.SelectToIfcString((ElementType), (Database)) + "," + ImportIO.ToIfcString((PredefinedType)) + ");";
+      return ImportIO.ToIfcString((this.IfcId)) + "= IFCELECTRICMOTORTYPE(" + global::ImportIO.ToIfcString((GlobalId)) + "," + ImportIO.ToIfcString((OwnerHistory)) + "," + ImportIO.SelectToIfcString((Name), (Database)) + "," + ImportIO.SelectToIfcString((Description), (Database)) + "," + ImportIO.SelectToIfcString((ApplicableOccurrence), (Database)) + "," + ImportIO.ToIfcString((HasPropertySets)) + "," + ImportIO.ToIfcString((RepresentationMaps)) + "," + ImportIO.SelectToIfcString((Tag), (Database)) + "," + ImportIO.SelectToIfcString((ElementType), (Database)) + "," + ImportIO.ToIfcString((PredefinedType)) + ");";
     }
 
     /// <summary>

@@ -153,7 +153,7 @@ namespace NotIfc.Ifc2x3
         {
             return
                 "" + ImportIO.ToIfcString(this.IfcId) + "= IFCELECTRICTIMECONTROLTYPE(" +
-                ImportIO.ToIfcString(GlobalId) + "," +
+                global::ImportIO.ToIfcString(GlobalId) + "," +
                 ImportIO.ToIfcString(OwnerHistory) + "," +
                 ImportIO.SelectToIfcString(Name, Database) + "," +
                 ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -133,7 +133,7 @@ namespace NotIfc.Ifc2x3
 
         public override string ToString()
         {
-            return ImportIO.ToIfcString(IfcId) + "= IFCELEMENTASSEMBLY(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.SelectToIfcString(Tag, Database) + "," + ImportIO.ToIfcString(AssemblyPlace) + "," + ImportIO.ToIfcString(PredefinedType) + ");";
+            return ImportIO.ToIfcString(IfcId) + "= IFCELEMENTASSEMBLY(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.SelectToIfcString(Tag, Database) + "," + ImportIO.ToIfcString(AssemblyPlace) + "," + ImportIO.ToIfcString(PredefinedType) + ");";
         }
 
         public override IEnumerable<IfcId> ReferencedIfcIds()

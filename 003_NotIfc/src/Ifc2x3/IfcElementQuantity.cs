@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3
 
         public override string ToString()
         {
-            return ImportIO.ToIfcString(IfcId) + "= IFCELEMENTQUANTITY(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(MethodOfMeasurement, Database) + "," + ImportIO.ToIfcString(Quantities) + ");";
+            return ImportIO.ToIfcString(IfcId) + "= IFCELEMENTQUANTITY(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(MethodOfMeasurement, Database) + "," + ImportIO.ToIfcString(Quantities) + ");";
         }
 
         public override IEnumerable<IfcId> ReferencedIfcIds()

@@ -145,7 +145,7 @@ namespace NotIfc.Ifc2x3
 			// writes keeps the indices aligned.
 			return ImportIO.ToIfcString(IfcId) + "= IFCENERGYPROPERTIES"
 				+ "("
-				+ ImportIO.ToIfcString(GlobalId) + ","
+				+ global::ImportIO.ToIfcString(GlobalId) + ","
 				+ ImportIO.ToIfcString(OwnerHistory) + ","
 				+ ImportIO.SelectToIfcString(Name, Database) + ","
 				+ ImportIO.SelectToIfcString(Description, Database) + ","

@@ -193,12 +193,12 @@ namespace NotIfc.Ifc2x3
          Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8)
       {
          Crc32 hasher = new Crc32();
-         name_3.Add(hasher);
-         description_4.Add(hasher);
-         objectType_5.Add(hasher);
-         objectPlacement_6.Add(hasher);
-         representation_7.Add(hasher);
-         tag_8.Add(hasher);
+         hasher.Add(name_3);
+         hasher.Add(description_4);
+         hasher.Add(objectType_5);
+         hasher.Add(objectPlacement_6);
+         hasher.Add(representation_7);
+         hasher.Add(tag_8);
          return hasher.Inverse;
       }
 

@@ -140,9 +140,9 @@ namespace NotIfc.Ifc2x3
       static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5)
       {
          Crc32 hasher = new Crc32();
-         name_3.Add(hasher);
-         description_4.Add(hasher);
-         objectType_5.Add(hasher);
+         hasher.Add(name_3);
+         hasher.Add(description_4);
+         hasher.Add(objectType_5);
          return hasher.Inverse;
       }
 

@@ -154,7 +154,7 @@ namespace NotIfc.Ifc2x3 {
 		public override string ToString() {
 			return
 				ImportIO.ToIfcString(this.IfcId) + "= IFCFANTYPE(" + // "GlobalId"
-				ImportIO.ToIfcString(GlobalId) + ","+ // "OwnerHistory"
+				global::ImportIO.ToIfcString(GlobalId) + ","+ // "OwnerHistory"
 				ImportIO.ToIfcString(OwnerHistory) + ","+ // "Name"
 				ImportIO.SelectToIfcString(Name, Database) + ","+ // "Description"
 				ImportIO.SelectToIfcString(Description, Database) + ","+ // "ApplicableOccurrence"

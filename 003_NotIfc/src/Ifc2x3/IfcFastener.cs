@@ -117,7 +117,7 @@ namespace NotIfc.Ifc2x3 {
 		public override string ToString() {
 			return
 				ImportIO.ToIfcString(this.IfcId) + "= IFCFASTENER(" + // "GlobalId"
-				ImportIO.ToIfcString(GlobalId) + ","+ // "OwnerHistory"
+				global::ImportIO.ToIfcString(GlobalId) + ","+ // "OwnerHistory"
 				ImportIO.ToIfcString(OwnerHistory) + ","+ // "Name"
 				ImportIO.SelectToIfcString(Name, Database) + ","+ // "Description"
 				ImportIO.SelectToIfcString(Description, Database) + ","+ // "ObjectType"

@@ -459,7 +459,7 @@ namespace NotIfc.Ifc2x3 {
 			string result =
 				ImportIO.ToIfcString(this.IfcId) + "= IFCFLUIDFLOWPROPERTIES(" +
 				// globalId_1 : QGuid
-				ImportIO.ToIfcString(GlobalId) + "," +
+				global::ImportIO.ToIfcString(GlobalId) + "," +
 				// ownerHistory_2 : Entry<IfcId>
 				ImportIO.ToIfcString(OwnerHistory) + "," +
 				// name_3 : Entry<IfcId>

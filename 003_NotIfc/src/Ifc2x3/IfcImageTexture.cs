@@ -189,13 +189,13 @@ namespace NotIfc.Ifc2x3
         private static uint ComputeContentHash(Entry<bool> repeatS_1, Entry<bool> repeatT_2, Entry<IfcSurfaceTextureEnum> textureType_3, Entry<IfcId> textureTransform_4, Entry<IfcId> urlReference_5)
         {
             Crc32 tmpHash = new Crc32();
-            repeatS_1.Add(tmpHash);
-            repeatT_2.Add(tmpHash);
+            tmpHash.Add(repeatS_1);
+            tmpHash.Add(repeatT_2);
             tmpHash.Add((byte)textureType_3.Data);
             if (textureType_3.Data == DataEntry.Value)
                 tmpHash.Add((byte)textureType_3.Value);
-            textureTransform_4.Add(tmpHash);
-            urlReference_5.Add(tmpHash);
+            tmpHash.Add(textureTransform_4);
+            tmpHash.Add(urlReference_5);
 
             return tmpHash.Inverse;
         } // ComputeContentHash()
@@ -216,8 +216,8 @@ namespace NotIfc.Ifc2x3
         {
             Crc32 tmpHash = new Crc32();
 
-            RepeatS.Add(tmpHash);
-            RepeatT.Add(tmpHash);
+            tmpHash.Add(RepeatS);
+            tmpHash.Add(RepeatT);
             tmpHash.Add((byte)TextureType.Data);
             if (TextureType.Data == DataEntry.Value)
                 tmpHash.Add((byte)TextureType.Value);

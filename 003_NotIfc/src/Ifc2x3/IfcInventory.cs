@@ -280,17 +280,17 @@ namespace NotIfc.Ifc2x3
         private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcInventoryTypeEnum> inventoryType_6, Entry<IfcId> jurisdiction_7, Entry<ReadOnlyCollection<IfcId>> responsiblePersons_8, Entry<IfcId> lastUpdateDate_9, Entry<IfcId> currentValue_10, Entry<IfcId> originalValue_11)
         {
             Crc32 tmpHash = new Crc32();
-            name_3.Add(tmpHash);
-            description_4.Add(tmpHash);
-            objectType_5.Add(tmpHash);
+            tmpHash.Add(name_3);
+            tmpHash.Add(description_4);
+            tmpHash.Add(objectType_5);
             tmpHash.Add((byte)inventoryType_6.Data);
             if (inventoryType_6.Data == DataEntry.Value)
                 tmpHash.Add((byte)inventoryType_6.Value);
-            jurisdiction_7.Add(tmpHash);
-            responsiblePersons_8.AddExpressSet(tmpHash);
-            lastUpdateDate_9.Add(tmpHash);
-            currentValue_10.Add(tmpHash);
-            originalValue_11.Add(tmpHash);
+            tmpHash.Add(jurisdiction_7);
+            tmpHash.AddExpressSet(responsiblePersons_8);
+            tmpHash.Add(lastUpdateDate_9);
+            tmpHash.Add(currentValue_10);
+            tmpHash.Add(originalValue_11);
 
             return tmpHash.Inverse;
         } // ComputeContentHash()

@@ -118,7 +118,7 @@ namespace NotIfc.Ifc2x3 {
 		/// Returns the ifc string representation.
 		/// </summary>
 		/// <returns>An ifc string representation</returns>
-		public override string ToString() => ImportIO.ToIfcString(this.IfcId) + "= IFCMEMBER(" + ImportIO.ToIfcString(this.GlobalId) + ',' + ImportIO.ToIfcString(this.OwnerHistory) + ',' + ImportIO.SelectToIfcString(this.Name, this.Database) + ',' + ImportIO.SelectToIfcString(this.Description, this.Database) + ',' + ImportIO.SelectToIfcString(this.ObjectType, this.Database) + ',' + ImportIO.ToIfcString(this.ObjectPlacement) + ',' + ImportIO.ToIfcString(this.Representation) + ',' + ImportIO.SelectToIfcString(this.Tag, this.Database) + ");";
+		public override string ToString() => ImportIO.ToIfcString(this.IfcId) + "= IFCMEMBER(" + global::ImportIO.ToIfcString(this.GlobalId) + ',' + ImportIO.ToIfcString(this.OwnerHistory) + ',' + ImportIO.SelectToIfcString(this.Name, this.Database) + ',' + ImportIO.SelectToIfcString(this.Description, this.Database) + ',' + ImportIO.SelectToIfcString(this.ObjectType, this.Database) + ',' + ImportIO.ToIfcString(this.ObjectPlacement) + ',' + ImportIO.ToIfcString(this.Representation) + ',' + ImportIO.SelectToIfcString(this.Tag, this.Database) + ");";
 		/// <summary>
 		/// Returns a collection of all referenced ifc ids.
 		/// </summary>

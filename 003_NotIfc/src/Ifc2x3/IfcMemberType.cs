@@ -137,7 +137,7 @@ namespace NotIfc.Ifc2x3 {
 		/// Returns the ifc string representation.
 		/// </summary>
 		/// <returns>An ifc string representation</returns>
-		public override string ToString() => ImportIO.ToIfcString(this.IfcId) + "= IFCMEMBERTYPE(" + ImportIO.ToIfcString(this.GlobalId) + ',' + ImportIO.ToIfcString(this.OwnerHistory) + ',' + ImportIO.SelectToIfcString(this.Name, this.Database) + ',' + ImportIO.SelectToIfcString(this.Description, this.Database) + ',' + ImportIO.SelectToIfcString(this.ApplicableOccurrence, this.Database) + ',' + ImportIO.ToIfcString(this.HasPropertySets) + ',' + ImportIO.ToIfcString(this.RepresentationMaps) + ',' + ImportIO.SelectToIfcString(this.Tag, this.Database) + ',' + ImportIO.SelectToIfcString(this.ElementType, this.Database) + ',' + ImportIO.ToIfcString(this.PredefinedType) + ");";
+		public override string ToString() => ImportIO.ToIfcString(this.IfcId) + "= IFCMEMBERTYPE(" + global::ImportIO.ToIfcString(this.GlobalId) + ',' + ImportIO.ToIfcString(this.OwnerHistory) + ',' + ImportIO.SelectToIfcString(this.Name, this.Database) + ',' + ImportIO.SelectToIfcString(this.Description, this.Database) + ',' + ImportIO.SelectToIfcString(this.ApplicableOccurrence, this.Database) + ',' + ImportIO.ToIfcString(this.HasPropertySets) + ',' + ImportIO.ToIfcString(this.RepresentationMaps) + ',' + ImportIO.SelectToIfcString(this.Tag, this.Database) + ',' + ImportIO.SelectToIfcString(this.ElementType, this.Database) + ',' + ImportIO.ToIfcString(this.PredefinedType) + ");";
 		/// <summary>
 		/// Returns a collection of all referenced ifc ids.
 		/// </summary>

@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
 
 		public override string ToString()
 		{
-			return ImportIO.ToIfcString(IfcId) + "= IFCPERMIT(" + ImportIO.ToIfcString(GlobalId)
+			return ImportIO.ToIfcString(IfcId) + "= IFCPERMIT(" + global::ImportIO.ToIfcString(GlobalId)
 				+ "," + ImportIO.ToIfcString(OwnerHistory)
 				+ "," + ImportIO.SelectToIfcString(Name,Database)
 				+ "," + ImportIO.SelectToIfcString(Description,Database)

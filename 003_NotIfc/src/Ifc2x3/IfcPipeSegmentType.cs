@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3
 			// The field order here must match the parse order of TryPipeSegmentTypeFromIfcString
 			// so that written text reads back to the same attributes.
 			return ImportIO.ToIfcString(IfcId) + "= IFCPIPESEGMENTTYPE("
-			   + ImportIO.ToIfcString(GlobalId) + ","
+			   + global::ImportIO.ToIfcString(GlobalId) + ","
 			   + ImportIO.ToIfcString(OwnerHistory) + ","
 			   + ImportIO.SelectToIfcString(Name, Database) + ","
 			   + ImportIO.SelectToIfcString(Description, Database) + ","

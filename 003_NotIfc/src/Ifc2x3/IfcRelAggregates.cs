@@ -154,7 +154,7 @@ namespace NotIfc.Ifc2x3
     {
       // The field order follows the schema attribute order and must match the indices read in
       // TryRelAggregatesFromIfcString, or a written file will not read back.
-      return ImportIO.ToIfcString(IfcId) + "= IFCRELAGGREGATES(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(RelatingObject) + "," + ImportIO.ToIfcString(RelatedObjects) + ");";
+      return ImportIO.ToIfcString(IfcId) + "= IFCRELAGGREGATES(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(RelatingObject) + "," + ImportIO.ToIfcString(RelatedObjects) + ");";
     }
 
     public override IfcId GetRelatingObjectId()

@@ -198,7 +198,7 @@ namespace NotIfc.Ifc2x3
     {
       // The write order must match the indices read in TryRelAssignsTasksFromIfcString so that a
       // written record reads back the same.
-      return ImportIO.ToIfcString(IfcId) + "= IFCRELASSIGNSTASKS(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(RelatedObjects) + "," + ImportIO.ToIfcString(RelatedObjectsType) + "," + ImportIO.ToIfcString(RelatingControl) + "," + ImportIO.ToIfcString(TimeForTask) + ");";
+      return ImportIO.ToIfcString(IfcId) + "= IFCRELASSIGNSTASKS(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(RelatedObjects) + "," + ImportIO.ToIfcString(RelatedObjectsType) + "," + ImportIO.ToIfcString(RelatingControl) + "," + ImportIO.ToIfcString(TimeForTask) + ");";
     }
 
     public override IfcId GetRelatingObjectId()

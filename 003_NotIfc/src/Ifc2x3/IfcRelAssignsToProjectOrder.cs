@@ -104,7 +104,7 @@ namespace NotIfc.Ifc2x3
         public override string ToString()
         {
             return ImportIO.ToIfcString(this.IfcId) +  "= IFCRELASSIGNSTOPROJECTORDER(" +
-                                   ImportIO.ToIfcString(GlobalId) + ","
+                                   global::ImportIO.ToIfcString(GlobalId) + ","
                                  + ImportIO.ToIfcString(OwnerHistory) + ","
                                  + ImportIO.SelectToIfcString(Name,Database) + ","
                                  + ImportIO.SelectToIfcString(Description,Database) + ","

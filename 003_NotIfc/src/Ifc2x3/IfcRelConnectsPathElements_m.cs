@@ -255,13 +255,13 @@ namespace NotIfc.Ifc2x3
         private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> connectionGeometry_5, Entry<IfcId> relatingElement_6, Entry<IfcId> relatedElement_7, Entry<System.Collections.ObjectModel.ReadOnlyCollection<int>> relatingPriorities_8, Entry<System.Collections.ObjectModel.ReadOnlyCollection<int>> relatedPriorities_9, Entry<IfcConnectionTypeEnum> relatedConnectionType_10, Entry<IfcConnectionTypeEnum> relatingConnectionType_11)
         {
             Obtevia.Crc32 crc32 = new Obtevia.Crc32();
-            name_3.Add(crc32);
-            description_4.Add(crc32);
-            connectionGeometry_5.Add(crc32);
-            relatingElement_6.Add(crc32);
-            relatedElement_7.Add(crc32);
-            relatingPriorities_8.Add(crc32);
-            relatedPriorities_9.Add(crc32);
+            crc32.Add(name_3);
+            crc32.Add(description_4);
+            crc32.Add(connectionGeometry_5);
+            crc32.Add(relatingElement_6);
+            crc32.Add(relatedElement_7);
+            crc32.Add(relatingPriorities_8);
+            crc32.Add(relatedPriorities_9);
             // The data state is hashed before the value, so a null entry and an entry holding the
             // NULL enum member hash differently. The value byte is added only when present.
             crc32.Add((byte)relatedConnectionType_10.Data);
@@ -292,8 +292,8 @@ namespace NotIfc.Ifc2x3
             ConnectionGeometry.AddDeepHash(crc32, Database, addOns);
             RelatingElement.AddDeepHash(crc32, Database, addOns);
             RelatedElement.AddDeepHash(crc32, Database, addOns);
-            RelatingPriorities.Add(crc32);
-            RelatedPriorities.Add(crc32);
+            crc32.Add(RelatingPriorities);
+            crc32.Add(RelatedPriorities);
             crc32.Add((byte)RelatedConnectionType.Data);
             if (RelatedConnectionType.Data == DataEntry.Value) crc32.Add((byte)RelatedConnectionType.Value);
             crc32.Add((byte)RelatingConnectionType.Data);

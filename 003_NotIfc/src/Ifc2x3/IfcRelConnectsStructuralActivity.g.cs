@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
 		public override string ToString()
 		{
 			var db = Database;
-			return ImportIO.ToIfcString(IfcId) + "= IFCRELCONNECTSSTRUCTURALACTIVITY(" + ImportIO.ToIfcString(GlobalId) + "," +
+			return ImportIO.ToIfcString(IfcId) + "= IFCRELCONNECTSSTRUCTURALACTIVITY(" + global::ImportIO.ToIfcString(GlobalId) + "," +
 				ImportIO.ToIfcString(OwnerHistory) + "," +
 				ImportIO.SelectToIfcString(Name, db) + "," +
 				ImportIO.SelectToIfcString(Description, db) + "," +

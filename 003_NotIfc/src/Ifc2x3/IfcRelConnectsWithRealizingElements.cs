@@ -224,7 +224,7 @@ namespace NotIfc.Ifc2x3
 			// database, unlike the plain references around them.
 			return
 				ImportIO.ToIfcString(IfcId) + "= IFCRELCONNECTSWITHREALIZINGELEMENTS("
-				+ ImportIO.ToIfcString(GlobalId) + ","
+				+ global::ImportIO.ToIfcString(GlobalId) + ","
 				+ ImportIO.ToIfcString(OwnerHistory) + ","
 				+ ImportIO.SelectToIfcString(Name, Database) + ","
 				+ ImportIO.SelectToIfcString(Description, Database) + ","

@@ -94,7 +94,7 @@ namespace NotIfc.Ifc2x3
          // coverings. Name and description may be select values, so they go through the
          // database-aware writer.
          return ImportIO.ToIfcString(this.IfcId) + "= IFCRELCOVERSSPACES("
-            + ImportIO.ToIfcString(GlobalId) + ","
+            + global::ImportIO.ToIfcString(GlobalId) + ","
             + ImportIO.ToIfcString(OwnerHistory) + ","
             + ImportIO.SelectToIfcString(Name, Database) + ","
             + ImportIO.SelectToIfcString(Description, Database) + ","

@@ -124,7 +124,7 @@ namespace NotIfc.Ifc2x3 {
 		/// </summary>
 		public override string ToString() {
 			string str = this.IfcId.ToIfcString() + "= IFCROUNDEDEDGEFEATURE(";
-			str += ImportIO.ToIfcString(GlobalId) + ",";
+			str += global::ImportIO.ToIfcString(GlobalId) + ",";
 			str += ImportIO.ToIfcString(OwnerHistory) + ",";
 			str += ImportIO.SelectToIfcString(Name,Database) + ",";
 			str += ImportIO.SelectToIfcString(Description,Database) + ",";

@@ -86,7 +86,7 @@ namespace NotIfc.Ifc2x3
 			// because their written form depends on the referenced item rather than on the id
 			// alone. The field order must match the order read in
 			// TryStructuralPlanarActionFromIfcString.
-			return ImportIO.ToIfcString(IfcId) + "= " + "IFCSTRUCTURALPLANARACTION" + "(" + ImportIO.ToIfcString(GlobalId) + ","
+			return ImportIO.ToIfcString(IfcId) + "= " + "IFCSTRUCTURALPLANARACTION" + "(" + global::ImportIO.ToIfcString(GlobalId) + ","
 				+ ImportIO.ToIfcString(OwnerHistory) + ","
 				+ ImportIO.SelectToIfcString(Name, Database) + ","
 				+ ImportIO.SelectToIfcString(Description, Database) + ","

@@ -145,7 +145,7 @@ namespace NotIfc.Ifc2x3
             // TryStructuralSurfaceConnectionFromIfcString, with OwnerHistory at index 1 through
             // AppliedCondition at index 7.
             string str = ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALSURFACECONNECTION(";
-            str += ImportIO.ToIfcString(GlobalId) + ",";
+            str += global::ImportIO.ToIfcString(GlobalId) + ",";
             str += ImportIO.ToIfcString(OwnerHistory) + ",";
             // Name, Description and ObjectType use the select writer, which needs the database to
             // resolve what the referenced id holds.

@@ -164,7 +164,7 @@ namespace NotIfc.Ifc2x3
             // The field order must match the parse indices 1 to 8, with PredefinedType and
             // Thickness last.
             string str = ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALSURFACEMEMBER(";
-            str += ImportIO.ToIfcString(GlobalId) + ",";
+            str += global::ImportIO.ToIfcString(GlobalId) + ",";
             str += ImportIO.ToIfcString(OwnerHistory) + ",";
             str += ImportIO.SelectToIfcString(Name, Database) + ",";
             str += ImportIO.SelectToIfcString(Description, Database) + ",";

@@ -319,7 +319,7 @@ namespace NotIfc.Ifc2x3
 			ImportIO.Add(h, Thickness);
 			// Thickness values are hashed by value: they reference nothing, so no add-ons or
 			// database lookups apply.
-			SubsequentThickness.Add(h);
+			h.Add(SubsequentThickness);
 			ImportDeepComparison.AddDeepHash(h, Database, VaryingThicknessLocation, addOns);
 			// Add-ons registered for this id are folded into the hash; with no dictionary or no
 			// entry, an empty set is hashed instead.

@@ -131,7 +131,7 @@ namespace NotIfc.Ifc2x3
 		/// Attribute order must match IFCTENDONANCHOR exactly. Select-typed attributes go through
 		/// SelectToIfcString with the database so their inline value can be written.
 		/// </summary>
-		public override string ToString() => $"{IfcId.ToIfcString()}= IFCTENDONANCHOR({ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.SelectToIfcString(SteelGrade, Database)});";
+		public override string ToString() => $"{IfcId.ToIfcString()}= IFCTENDONANCHOR({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.SelectToIfcString(SteelGrade, Database)});";
 		#endregion Export
 		#region Properties
 		public override IEnumerable<IfcId> ReferencedIfcIds() => base.ReferencedIfcIds();

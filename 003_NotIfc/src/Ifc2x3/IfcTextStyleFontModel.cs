@@ -199,12 +199,12 @@ public sealed class IfcTextStyleFontModel : IfcPreDefinedTextFont
     static private uint ComputeContentHash(Entry<IfcId> name_1, Entry<ReadOnlyCollection<IfcId>> fontFamily_2, Entry<IfcId> fontStyle_3, Entry<IfcId> fontVariant_4, Entry<IfcId> fontWeight_5, Entry<IfcId> fontSize_6)
     {
         var crc = new Crc32();
-        name_1.Add(crc);
-        fontFamily_2.Add(crc);
-        fontStyle_3.Add(crc);
-        fontVariant_4.Add(crc);
-        fontWeight_5.Add(crc);
-        fontSize_6.Add(crc);
+        crc.Add(name_1);
+        crc.Add(fontFamily_2);
+        crc.Add(fontStyle_3);
+        crc.Add(fontVariant_4);
+        crc.Add(fontWeight_5);
+        crc.Add(fontSize_6);
         return crc.Inverse;
     }
 

@@ -127,8 +127,8 @@ public sealed class IfcTextStyleForDefinedFont : IfcBase, IIfcCharacterStyleSele
     static private uint ComputeContentHash(Entry<IfcId> colour_1, Entry<IfcId> backgroundColour_2)
     {
         var crc = new Crc32();
-        colour_1.Add(crc);
-        backgroundColour_2.Add(crc);
+        crc.Add(colour_1);
+        crc.Add(backgroundColour_2);
         return crc.Inverse;
     }
 

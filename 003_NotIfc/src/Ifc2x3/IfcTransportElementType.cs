@@ -262,7 +262,7 @@ namespace NotIfc.Ifc2x3
         public override string ToString()
         {
             return $"{ImportIO.ToIfcString( IfcId )}= IFCTRANSPORTELEMENTTYPE(" +
-                $"{ImportIO.ToIfcString( GlobalId )}," +
+                $"{(global::ImportIO.ToIfcString( GlobalId ))}," +
                 $"{ImportIO.ToIfcString( OwnerHistory )}," +
                 $"{ImportIO.SelectToIfcString( Name, Database )}," +
                 $"{ImportIO.SelectToIfcString( Description, Database )}," +

@@ -145,7 +145,7 @@ namespace NotIfc.Ifc2x3
 		public override string ToString()
 		{
 			return IfcId.ToIfcString() + "= IFCTUBEBUNDLETYPE("
- + ImportIO.ToIfcString(GlobalId) + ","
+ + global::ImportIO.ToIfcString(GlobalId) + ","
  + ImportIO.ToIfcString(OwnerHistory) + ","
  + Name.SelectToIfcString(Database) + ","
  + Description.SelectToIfcString(Database) + ","

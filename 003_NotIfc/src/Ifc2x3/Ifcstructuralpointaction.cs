@@ -138,7 +138,7 @@ public sealed class IfcStructuralPointAction : IfcStructuralAction {
 	/// </summary>
 	public override string ToString()
 	{
-		return $"{ImportIO.ToIfcString(IfcId)}= IFCSTRUCTURALPOINTACTION({ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.ToIfcString(AppliedLoad)},{ImportIO.ToIfcString(GlobalOrLocal)},{ImportIO.ToIfcString(DestabilizingLoad)},{ImportIO.ToIfcString(CausedBy)});";
+		return $"{ImportIO.ToIfcString(IfcId)}= IFCSTRUCTURALPOINTACTION({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.ToIfcString(AppliedLoad)},{ImportIO.ToIfcString(GlobalOrLocal)},{ImportIO.ToIfcString(DestabilizingLoad)},{ImportIO.ToIfcString(CausedBy)});";
 	}
 	
 	public override IEnumerable<IfcId> ReferencedIfcIds()

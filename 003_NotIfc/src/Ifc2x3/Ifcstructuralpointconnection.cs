@@ -105,7 +105,7 @@ public sealed class IfcStructuralPointConnection : IfcStructuralConnection {
 	{
 		// Name, Description and ObjectType are written with SelectToIfcString and the database;
 		// the remaining references are written as plain ids.
-		return $"{ImportIO.ToIfcString(IfcId)}= IFCSTRUCTURALPOINTCONNECTION({ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.ToIfcString(AppliedCondition)});";
+		return $"{ImportIO.ToIfcString(IfcId)}= IFCSTRUCTURALPOINTCONNECTION({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.ToIfcString(AppliedCondition)});";
 	}
 	
 	public override IEnumerable<IfcId> ReferencedIfcIds()

@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4{
       return (success, new IfcPileType(database, id, globalId_1, ownerHistory_2, name_3,description_4,applicableOccurrence_5,hasPropertySets_6,representationMaps_7,tag_8,elementType_9,predefinedType_10));
     }
     public override string ToString() => ImportIO.ToIfcString(IfcId) + "= IFCPILETYPE(" 
-         + ImportIO.ToIfcString(GlobalId) + "," 
+         + global::ImportIO.ToIfcString(GlobalId) + "," 
          + ImportIO.ToIfcString(OwnerHistory) + ","
          + ImportIO.SelectToIfcString(Name, Database) + ","
          + ImportIO.SelectToIfcString(Description, Database) + ","

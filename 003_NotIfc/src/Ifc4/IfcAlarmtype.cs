@@ -199,7 +199,7 @@ namespace NotIfc.Ifc4
 			// The output field order must match the order the parser reads, with GlobalId first
 			// and PredefinedType last, or a written record will not read back.
 			return ((ImportIO.ToIfcString(IfcId)) + "= IFCALARMTYPE(" +
-			(ImportIO.ToIfcString(GlobalId)) + "," +
+			(global::ImportIO.ToIfcString(GlobalId)) + "," +
 			(ImportIO.ToIfcString(OwnerHistory)) + "," +
 			(ImportIO.SelectToIfcString(Name, Database)) + "," +
 			(ImportIO.SelectToIfcString(Description, Database)) + "," +

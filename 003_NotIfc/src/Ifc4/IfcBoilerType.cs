@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4 {
         /// </summary>
         public override string ToString() {
             return ImportIO.ToIfcString(this.IfcId) + "= IFCBOILERTYPE(" +
-        ImportIO.ToIfcString(GlobalId) + "," +
+        global::ImportIO.ToIfcString(GlobalId) + "," +
         ImportIO.ToIfcString(OwnerHistory) + "," +
         ImportIO.SelectToIfcString(Name, Database) + "," +
         ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -196,15 +196,15 @@ namespace NotIfc.Ifc4
         private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcBuildingElementPartTypeEnum> predefinedType_10)
         {
             var crc = new Crc32();
-            name_3.Add(crc);
-            description_4.Add(crc);
-            applicableOccurrence_5.Add(crc);
+            crc.Add(name_3);
+            crc.Add(description_4);
+            crc.Add(applicableOccurrence_5);
             // Property sets are hashed as a set, so their order does not change the hash, which
             // agrees with the set comparison in the content comparison.
-            hasPropertySets_6.AddExpressSet(crc);
-            representationMaps_7.Add(crc);
-            tag_8.Add(crc);
-            elementType_9.Add(crc);
+            crc.AddExpressSet(hasPropertySets_6);
+            crc.Add(representationMaps_7);
+            crc.Add(tag_8);
+            crc.Add(elementType_9);
             // The entry state is hashed before the value, so an unset or null predefined type
             // hashes differently from any actual value.
             crc.Add((byte)predefinedType_10.Data);

@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4
             // TryCableCarrierFittingTypeFromIfcString reads, so this text can be parsed back into
             // an equal item.
             return ImportIO.ToIfcString(IfcId) + "= IFCCABLECARRIERFITTINGTYPE("
-             + ImportIO.ToIfcString(GlobalId) + ","
+             + global::ImportIO.ToIfcString(GlobalId) + ","
              + ImportIO.ToIfcString(OwnerHistory) + ","
              + ImportIO.SelectToIfcString(Name, Database) + ","
              + ImportIO.SelectToIfcString(Description, Database) + ","

@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4
 			return (newItem, new IfcChimney(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
 		}
 
-		public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCCHIMNEY({ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.ToIfcString(PredefinedType)});";
+		public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCCHIMNEY({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.ToIfcString(PredefinedType)});";
 
 		/// <summary>
 		/// Returns a new object with the same id and guid; an id that is null yields a null entry

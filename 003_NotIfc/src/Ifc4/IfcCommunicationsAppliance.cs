@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4
             // through Database when they are written.
             return $"{ImportIO.ToIfcString(this.IfcId)}=" +
                 $" IFCCOMMUNICATIONSAPPLIANCE(" +
-                $"{ImportIO.ToIfcString(GlobalId)}," +
+                $"{(global::ImportIO.ToIfcString(GlobalId))}," +
                 $"{ImportIO.ToIfcString(OwnerHistory)}," +
                 $"{ImportIO.SelectToIfcString(Name, Database)}," +
                 $"{ImportIO.SelectToIfcString(Description, Database)}," +

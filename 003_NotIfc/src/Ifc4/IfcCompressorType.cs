@@ -140,7 +140,7 @@ namespace NotIfc.Ifc4
 		{
 			return
 					ImportIO.ToIfcString(IfcId) + "= IFCCOMPRESSORTYPE("
-					+ ImportIO.ToIfcString(GlobalId) + ","
+					+ global::ImportIO.ToIfcString(GlobalId) + ","
 					+ ImportIO.ToIfcString(OwnerHistory) + ","
 					+ ImportIO.SelectToIfcString(Name, Database) + ","
 					+ ImportIO.SelectToIfcString(Description, Database) + ","

@@ -243,7 +243,7 @@ namespace NotIfc.Ifc4
 			return
 			ImportIO.ToIfcString(IfcId)
 			+ "= IFCCONDENSERTYPE("
-			+ ImportIO.ToIfcString(GlobalId) + ","
+			+ global::ImportIO.ToIfcString(GlobalId) + ","
 			+ ImportIO.ToIfcString(OwnerHistory) + ","
 			+ ImportIO.SelectToIfcString(Name, Database) + ","
 			+ ImportIO.SelectToIfcString(Description, Database) + ","

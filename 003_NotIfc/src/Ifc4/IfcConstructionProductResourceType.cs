@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4 {
             // written file will not read back. Select-typed attributes resolve through Database to
             // pick their written form.
             return $"{ImportIO.ToIfcString(this.IfcId)}= IFCCONSTRUCTIONPRODUCTRESOURCETYPE("
-                + $"{ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)}"
+                + $"{(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)}"
                 + $",{ImportIO.SelectToIfcString(ApplicableOccurrence, Database)}"
                 + $",{ImportIO.ToIfcString(HasPropertySets)}"
                 + $",{ImportIO.SelectToIfcString(Identification, Database)}"

@@ -140,7 +140,7 @@ public sealed class IfcCooledBeam : IfcEnergyConversionDevice
    public override string ToString()
    {
        return ImportIO.ToIfcString(IfcId) + "= IFCCOOLEDBEAM(" +
-           ImportIO.ToIfcString(GlobalId) + "," +
+           global::ImportIO.ToIfcString(GlobalId) + "," +
            ImportIO.ToIfcString(OwnerHistory) + "," +
            ImportIO.SelectToIfcString(Name, Database) + "," +
            ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4
 		{
 			// Fields are written in the same order the parser reads them: GlobalId, then
 			// attributes 2 through 11.
-			return IfcId.ToIfcString() + "= IFCCREWRESOURCE(" + ImportIO.ToIfcString(GlobalId) + "," + ((OwnerHistory).ToIfcString()) + "," + (Name).SelectToIfcString(Database) + "," + (Description).SelectToIfcString(Database) + "," + (ObjectType).SelectToIfcString(Database) + "," + (Identification).SelectToIfcString(Database) + "," + (LongDescription).SelectToIfcString(Database) + "," + ((Usage).ToIfcString()) + "," + ((BaseCosts).ToIfcString()) + "," + ((BaseQuantity).ToIfcString()) + "," + ((PredefinedType).ToIfcString()) + ");";
+			return IfcId.ToIfcString() + "= IFCCREWRESOURCE(" + global::ImportIO.ToIfcString(GlobalId) + "," + ((OwnerHistory).ToIfcString()) + "," + (Name).SelectToIfcString(Database) + "," + (Description).SelectToIfcString(Database) + "," + (ObjectType).SelectToIfcString(Database) + "," + (Identification).SelectToIfcString(Database) + "," + (LongDescription).SelectToIfcString(Database) + "," + ((Usage).ToIfcString()) + "," + ((BaseCosts).ToIfcString()) + "," + ((BaseQuantity).ToIfcString()) + "," + ((PredefinedType).ToIfcString()) + ");";
 		}
 
 		public override IEnumerable<IfcId> ReferencedIfcIds()

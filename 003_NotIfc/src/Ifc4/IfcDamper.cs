@@ -207,7 +207,7 @@ namespace NotIfc.Ifc4
       // Name, Description, ObjectType and Tag are written through SelectToIfcString with the
       // database. The other references are written directly.
       return ImportIO.ToIfcString(IfcId) + "= IFCDAMPER("
-       + ImportIO.ToIfcString(GlobalId) + ","
+       + global::ImportIO.ToIfcString(GlobalId) + ","
        + ImportIO.ToIfcString(OwnerHistory) + ","
        + ImportIO.SelectToIfcString(Name, Database) + ","
        + ImportIO.SelectToIfcString(Description, Database) + ","

@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4
         {
             // The attributes are written in the same order the parser reads them. Select-typed
             // fields are written through the database so their value can be resolved there.
-            return ImportIO.ToIfcString(IfcId) + "= IFCDISTRIBUTIONELEMENTTYPE(" + ImportIO.ToIfcString(GlobalId) + "," +
+            return ImportIO.ToIfcString(IfcId) + "= IFCDISTRIBUTIONELEMENTTYPE(" + global::ImportIO.ToIfcString(GlobalId) + "," +
                                                              ImportIO.ToIfcString(OwnerHistory) + "," +
                                                              ImportIO.SelectToIfcString(Name, Database) + "," +
                                                              ImportIO.SelectToIfcString(Description, Database) + "," +

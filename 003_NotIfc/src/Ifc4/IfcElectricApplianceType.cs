@@ -149,7 +149,7 @@ public sealed class IfcElectricApplianceType : IfcFlowTerminalType
 	{
 		// Field order here must match the parse order above, so that written text reads back into
 		// the same fields.
-		return ImportIO.ToIfcString( IfcId ) + "= IFCELECTRICAPPLIANCETYPE(" + ImportIO.ToIfcString( GlobalId ) + "," + ImportIO.ToIfcString( OwnerHistory ) + "," + ImportIO.SelectToIfcString( Name, Database ) + "," + ImportIO.SelectToIfcString( Description, Database ) + "," + ImportIO.SelectToIfcString( ApplicableOccurrence, Database ) + "," + ImportIO.ToIfcString( HasPropertySets ) + "," + ImportIO.ToIfcString( RepresentationMaps ) + "," + ImportIO.SelectToIfcString( Tag, Database ) + "," + ImportIO.SelectToIfcString( ElementType, Database ) + "," + ImportIO.ToIfcString( PredefinedType ) + ");";
+		return ImportIO.ToIfcString( IfcId ) + "= IFCELECTRICAPPLIANCETYPE(" + global::ImportIO.ToIfcString( GlobalId ) + "," + ImportIO.ToIfcString( OwnerHistory ) + "," + ImportIO.SelectToIfcString( Name, Database ) + "," + ImportIO.SelectToIfcString( Description, Database ) + "," + ImportIO.SelectToIfcString( ApplicableOccurrence, Database ) + "," + ImportIO.ToIfcString( HasPropertySets ) + "," + ImportIO.ToIfcString( RepresentationMaps ) + "," + ImportIO.SelectToIfcString( Tag, Database ) + "," + ImportIO.SelectToIfcString( ElementType, Database ) + "," + ImportIO.ToIfcString( PredefinedType ) + ");";
 	}
 
 	public override IEnumerable<IfcId> ReferencedIfcIds()

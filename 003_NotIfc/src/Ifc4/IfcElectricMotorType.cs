@@ -156,7 +156,7 @@ namespace NotIfc.Ifc4
 			// Attribute order must match the parse order in TryElectricMotorTypeFromIfcString so
 			// written text reads back into the same fields.
 			return ImportIO.ToIfcString(IfcId) + "= IFCELECTRICMOTORTYPE(" +
-				ImportIO.ToIfcString(GlobalId) + "," +
+				global::ImportIO.ToIfcString(GlobalId) + "," +
 				ImportIO.ToIfcString(OwnerHistory) + "," +
 				ImportIO.SelectToIfcString(Name, Database) + "," +
 				ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -282,13 +282,13 @@ namespace NotIfc.Ifc4
           Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcElementAssemblyTypeEnum> predefinedType_10)
         {
             var crc = new Crc32();
-            name_3.Add(crc);
-            description_4.Add(crc);
-            applicableOccurrence_5.Add(crc);
-            hasPropertySets_6.AddExpressSet(crc);
-            representationMaps_7.Add(crc);
-            tag_8.Add(crc);
-            elementType_9.Add(crc);
+            crc.Add(name_3);
+            crc.Add(description_4);
+            crc.Add(applicableOccurrence_5);
+            crc.AddExpressSet(hasPropertySets_6);
+            crc.Add(representationMaps_7);
+            crc.Add(tag_8);
+            crc.Add(elementType_9);
             // The entry state is hashed first, so an unset value and a set value that happen to
             // share a byte still hash differently. The value is added only when present.
             crc.Add((byte)predefinedType_10.Data);

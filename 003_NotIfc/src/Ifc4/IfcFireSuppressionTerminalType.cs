@@ -121,14 +121,14 @@ namespace NotIfc.Ifc4
 		public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
 		{
 			var newId = SharedExtensions.IfcIdCopy(IfcId, map);
-			var newOwnerHistory = NotIfc.Ifc4.ImportExtensions.IfcIdCopy(OwnerHistory, map);
-			var newName = NotIfc.Ifc4.ImportExtensions.IfcIdCopy(Name, map);
-			var newDescription = NotIfc.Ifc4.ImportExtensions.IfcIdCopy(Description, map);
-			var newApplicableOccurrence = NotIfc.Ifc4.ImportExtensions.IfcIdCopy(ApplicableOccurrence, map);
-			var newHasPropertySets = NotIfc.Ifc4.ImportExtensions.IfcIdCopy(HasPropertySets, map);
-			var newRepresentationMaps = NotIfc.Ifc4.ImportExtensions.IfcIdCopy(RepresentationMaps, map);
-			var newTag = NotIfc.Ifc4.ImportExtensions.IfcIdCopy(Tag, map);
-			var newElementType = NotIfc.Ifc4.ImportExtensions.IfcIdCopy(ElementType, map);
+			var newOwnerHistory = ImportExtensions.IfcIdCopy(OwnerHistory, map);
+			var newName = ImportExtensions.IfcIdCopy(Name, map);
+			var newDescription = ImportExtensions.IfcIdCopy(Description, map);
+			var newApplicableOccurrence = ImportExtensions.IfcIdCopy(ApplicableOccurrence, map);
+			var newHasPropertySets = ImportExtensions.IfcIdCopy(HasPropertySets, map);
+			var newRepresentationMaps = ImportExtensions.IfcIdCopy(RepresentationMaps, map);
+			var newTag = ImportExtensions.IfcIdCopy(Tag, map);
+			var newElementType = ImportExtensions.IfcIdCopy(ElementType, map);
 			new NotIfc.Ifc4.IfcFireSuppressionTerminalType(other, newId, GlobalId, newOwnerHistory, newName, newDescription, newApplicableOccurrence, newHasPropertySets, newRepresentationMaps, newTag, newElementType, PredefinedType);
 		}
 		public override void SpawnDeepCopyTo(
@@ -143,14 +143,14 @@ namespace NotIfc.Ifc4
 			{
 				// Referenced objects are copied before this one so that their new ids are known
 				// for the duplicate check and the hash.
-				Entry<IfcId> newOwnerHistory = NotIfc.Ifc4.ImportExtensions.IfcIdSpawn(OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
-				Entry<IfcId> newName = NotIfc.Ifc4.ImportExtensions.IfcIdSpawn(Name, Database, thisAddOns, target, targetAddOns, map);
-				Entry<IfcId> newDescription = NotIfc.Ifc4.ImportExtensions.IfcIdSpawn(Description, Database, thisAddOns, target, targetAddOns, map);
-				Entry<IfcId> newApplicableOccurrence = NotIfc.Ifc4.ImportExtensions.IfcIdSpawn(ApplicableOccurrence, Database, thisAddOns, target, targetAddOns, map);
-				Entry<ReadOnlyCollection<IfcId>> newHasPropertySets = NotIfc.Ifc4.ImportExtensions.IfcIdSpawn(HasPropertySets, Database, thisAddOns, target, targetAddOns, map);
-				Entry<ReadOnlyCollection<IfcId>> newRepresentationMaps = NotIfc.Ifc4.ImportExtensions.IfcIdSpawn(RepresentationMaps, Database, thisAddOns, target, targetAddOns, map);
-				Entry<IfcId> newTag = NotIfc.Ifc4.ImportExtensions.IfcIdSpawn(Tag, Database, thisAddOns, target, targetAddOns, map);
-				Entry<IfcId> newElementType = NotIfc.Ifc4.ImportExtensions.IfcIdSpawn(ElementType, Database, thisAddOns, target, targetAddOns, map);
+				Entry<IfcId> newOwnerHistory = ImportExtensions.IfcIdSpawn(OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
+				Entry<IfcId> newName = ImportExtensions.IfcIdSpawn(Name, Database, thisAddOns, target, targetAddOns, map);
+				Entry<IfcId> newDescription = ImportExtensions.IfcIdSpawn(Description, Database, thisAddOns, target, targetAddOns, map);
+				Entry<IfcId> newApplicableOccurrence = ImportExtensions.IfcIdSpawn(ApplicableOccurrence, Database, thisAddOns, target, targetAddOns, map);
+				Entry<ReadOnlyCollection<IfcId>> newHasPropertySets = ImportExtensions.IfcIdSpawn(HasPropertySets, Database, thisAddOns, target, targetAddOns, map);
+				Entry<ReadOnlyCollection<IfcId>> newRepresentationMaps = ImportExtensions.IfcIdSpawn(RepresentationMaps, Database, thisAddOns, target, targetAddOns, map);
+				Entry<IfcId> newTag = ImportExtensions.IfcIdSpawn(Tag, Database, thisAddOns, target, targetAddOns, map);
+				Entry<IfcId> newElementType = ImportExtensions.IfcIdSpawn(ElementType, Database, thisAddOns, target, targetAddOns, map);
 				// The GlobalId is kept unless the target already uses it, and then a new one is
 				// made, so guids stay unique in the target.
 				var guidToUse = !target.GetIfcIdForGuid(GlobalId).HasValue ? GlobalId : target.SpawnGuid();
@@ -209,7 +209,7 @@ namespace NotIfc.Ifc4
 			var i = item as NotIfc.Ifc4.IfcFireSuppressionTerminalType;
 			// HasPropertySets is compared as a set, ignoring order; RepresentationMaps is compared
 			// as an ordered list.
-			return i != null && Name==i.Name && Description==i.Description && ApplicableOccurrence==i.ApplicableOccurrence && NotIfc.Ifc4.ImportExtensions.ContentEqualsExpressSet(HasPropertySets,i.HasPropertySets) && NotIfc.Ifc4.ImportExtensions.ContentEquals(RepresentationMaps,i.RepresentationMaps) && Tag==i.Tag && ElementType==i.ElementType && PredefinedType==i.PredefinedType;
+			return i != null && Name==i.Name && Description==i.Description && ApplicableOccurrence==i.ApplicableOccurrence && ImportExtensions.ContentEqualsExpressSet(HasPropertySets,i.HasPropertySets) && ImportExtensions.ContentEquals(RepresentationMaps,i.RepresentationMaps) && Tag==i.Tag && ElementType==i.ElementType && PredefinedType==i.PredefinedType;
 		}
 		static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcFireSuppressionTerminalTypeEnum> predefinedType_10)
 		{
@@ -219,8 +219,8 @@ namespace NotIfc.Ifc4
 			NotIfc.Ifc4.ImportIO.Add(crc, applicableOccurrence_5);
 			// The set is hashed without regard to order to agree with the set comparison in
 			// SameContent; changing either alone would let equal objects hash differently.
-			NotIfc.Ifc4.ImportExtensions.AddExpressSet(crc, hasPropertySets_6);
-			NotIfc.Ifc4.ImportExtensions.Add(crc, representationMaps_7);
+			ImportExtensions.AddExpressSet(crc, hasPropertySets_6);
+			ImportExtensions.Add(crc, representationMaps_7);
 			NotIfc.Ifc4.ImportIO.Add(crc, tag_8);
 			NotIfc.Ifc4.ImportIO.Add(crc, elementType_9);
 			// The enum is hashed as its Null or Value marker and, only when set, its value as one
@@ -235,13 +235,13 @@ namespace NotIfc.Ifc4
 			var crc = new Crc32();
 			// Unlike ComputeContentHash, this follows references into the store, so equal content
 			// under different ids in two stores gives the same hash.
-			NotIfc.Ifc4.ImportDeepComparison.AddDeepHash(crc, Database, Name, addOns);
-			NotIfc.Ifc4.ImportDeepComparison.AddDeepHash(crc, Database, Description, addOns);
-			NotIfc.Ifc4.ImportDeepComparison.AddDeepHash(crc, Database, ApplicableOccurrence, addOns);
-			NotIfc.Ifc4.ImportDeepComparison.AddDeepHashExpressSet(crc, Database, HasPropertySets, addOns);
-			NotIfc.Ifc4.ImportDeepComparison.AddDeepHash(crc, Database, RepresentationMaps, addOns);
-			NotIfc.Ifc4.ImportDeepComparison.AddDeepHash(crc, Database, Tag, addOns);
-			NotIfc.Ifc4.ImportDeepComparison.AddDeepHash(crc, Database, ElementType, addOns);
+			ImportDeepComparison.AddDeepHash(crc, Database, Name, addOns);
+			ImportDeepComparison.AddDeepHash(crc, Database, Description, addOns);
+			ImportDeepComparison.AddDeepHash(crc, Database, ApplicableOccurrence, addOns);
+			ImportDeepComparison.AddDeepHashExpressSet(crc, Database, HasPropertySets, addOns);
+			ImportDeepComparison.AddDeepHash(crc, Database, RepresentationMaps, addOns);
+			ImportDeepComparison.AddDeepHash(crc, Database, Tag, addOns);
+			ImportDeepComparison.AddDeepHash(crc, Database, ElementType, addOns);
 			crc.Add((byte)PredefinedType.Data);
 			if (PredefinedType.Data == DataEntry.Value) crc.Add((byte)PredefinedType.Value);
 			var addOnIds = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> addOnIds_tmp) ? addOnIds_tmp : null;
@@ -254,13 +254,13 @@ namespace NotIfc.Ifc4
 			if (item == null) return false;
 			var i = item as NotIfc.Ifc4.IfcFireSuppressionTerminalType;
 			if (i == null) return false;
-			if (!NotIfc.Ifc4.ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, i.Database, i.Name, itemAddOns)) return false;
-			if (!NotIfc.Ifc4.ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, i.Database, i.Description, itemAddOns)) return false;
-			if (!NotIfc.Ifc4.ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, i.Database, i.ApplicableOccurrence, itemAddOns)) return false;
-			if (!NotIfc.Ifc4.ImportDeepComparison.DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, i.Database, i.HasPropertySets, itemAddOns)) return false;
-			if (!NotIfc.Ifc4.ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, i.Database, i.RepresentationMaps, itemAddOns)) return false;
-			if (!NotIfc.Ifc4.ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, i.Database, i.Tag, itemAddOns)) return false;
-			if (!NotIfc.Ifc4.ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, i.Database, i.ElementType, itemAddOns)) return false;
+			if (!ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, i.Database, i.Name, itemAddOns)) return false;
+			if (!ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, i.Database, i.Description, itemAddOns)) return false;
+			if (!ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, i.Database, i.ApplicableOccurrence, itemAddOns)) return false;
+			if (!ImportDeepComparison.DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, i.Database, i.HasPropertySets, itemAddOns)) return false;
+			if (!ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, i.Database, i.RepresentationMaps, itemAddOns)) return false;
+			if (!ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, i.Database, i.Tag, itemAddOns)) return false;
+			if (!ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, i.Database, i.ElementType, itemAddOns)) return false;
 			if (PredefinedType != i.PredefinedType) return false;
 			// A missing add-on map or a missing entry counts as having no add-ons, so null and an
 			// absent key compare equal.

@@ -139,7 +139,7 @@ public class IfcFlowFitting : IfcDistributionFlowElement
         // Name, Description, ObjectType and Tag are written through SelectToIfcString with the
         // database. The remaining attributes are written as plain references. The field order must
         // match the slot order read by TryFlowFittingFromIfcString.
-        return ImportIO.ToIfcString(IfcId) + "= IFCFLOWFITTING(" + ImportIO.ToIfcString(GlobalId) + "," +
+        return ImportIO.ToIfcString(IfcId) + "= IFCFLOWFITTING(" + global::ImportIO.ToIfcString(GlobalId) + "," +
                ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," +
                ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) +
                "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," +

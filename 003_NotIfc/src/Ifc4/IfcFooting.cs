@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4
             // with the database because their value is looked up there.
             return ImportIO.ToIfcString(IfcId) + "= " +
                 "IFCFOOTING" + "("
-                + ImportIO.ToIfcString(GlobalId) + ","
+                + global::ImportIO.ToIfcString(GlobalId) + ","
                 + ImportIO.ToIfcString(OwnerHistory) + ","
                 + ImportIO.SelectToIfcString(Name, Database) + ","
                 + ImportIO.SelectToIfcString(Description, Database) + ","

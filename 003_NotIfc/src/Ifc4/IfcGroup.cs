@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
 	    // Writes the exchange-file line in attribute order: GlobalId, OwnerHistory, Name,
 	    // Description, ObjectType.
 	    result += ImportIO.ToIfcString(IfcId)+"= IFCGROUP(";
-			result += ImportIO.ToIfcString(GlobalId)+",";
+			result += global::ImportIO.ToIfcString(GlobalId)+",";
 			result += ToIfcString(OwnerHistory)+",";
 			result += ImportIO.SelectToIfcString(Name, Database)+",";
 			result += ImportIO.SelectToIfcString(Description, Database)+",";

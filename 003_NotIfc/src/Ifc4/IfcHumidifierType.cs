@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         public override string ToString() => ImportIO.ToIfcString(IfcId) + 
             "= IFCHUMIDIFIERTYPE("
-            + ImportIO.ToIfcString(GlobalId) + ","
+            + global::ImportIO.ToIfcString(GlobalId) + ","
             + ImportIO.ToIfcString(OwnerHistory) + ","
             + ImportIO.SelectToIfcString(Name, Database) + ","
             + ImportIO.SelectToIfcString(Description, Database) + ","

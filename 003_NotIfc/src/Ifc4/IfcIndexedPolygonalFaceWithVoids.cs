@@ -205,8 +205,8 @@ namespace NotIfc.Ifc4
         innerCoordIndices_2)
         {
             Crc32 hash = new Crc32();
-            coordIndex_1.Add(hash);
-            innerCoordIndices_2.Add(hash);
+            hash.Add(coordIndex_1);
+            hash.Add(innerCoordIndices_2);
             return hash.Inverse;
         }
 
@@ -220,8 +220,8 @@ namespace NotIfc.Ifc4
         public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
         {
             var hash = new Crc32();
-            CoordIndex.Add(hash);
-            InnerCoordIndices.Add(hash);
+            hash.Add(CoordIndex);
+            hash.Add(InnerCoordIndices);
             List<IfcId> list, addOn;
             list = addOns != null && addOns.TryGetValue(IfcId, out addOn) ? addOn : null;
             hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, list, addOns, true));

@@ -275,10 +275,10 @@ namespace NotIfc.Ifc4
         texCoordIndex_4)
         {
             Crc32 hash = new Crc32();
-            maps_1.Add(hash);
+            hash.Add(maps_1);
             ImportIO.Add(hash, mappedTo_2);
             ImportIO.Add(hash, texCoords_3);
-            texCoordIndex_4.Add(hash);
+            hash.Add(texCoordIndex_4);
             return hash.Inverse;
         }
 
@@ -302,7 +302,7 @@ namespace NotIfc.Ifc4
             if (!callAsAddOn)
                 ImportDeepComparison.AddDeepHash(hash, Database, MappedTo, addOns);
             ImportDeepComparison.AddDeepHash(hash, Database, TexCoords, addOns);
-            TexCoordIndex.Add(hash);
+            hash.Add(TexCoordIndex);
             List<IfcId> list, addOn;
             list = addOns != null && addOns.TryGetValue(IfcId, out addOn) ? addOn : null;
             hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, list, addOns, true));

@@ -189,7 +189,7 @@ namespace NotIfc.Ifc4
             // The new id and the layer set reference are both translated through map, so the
             // referenced layer set should already have been mapped before this is called.
             var id = IfcId.IfcIdCopy(map);
-            var entry_forLayerSet_1 = NotIfc.Ifc4.ImportExtensions.IfcIdCopy(ForLayerSet, map);
+            var entry_forLayerSet_1 = ImportExtensions.IfcIdCopy(ForLayerSet, map);
             new IfcMaterialLayerSetUsage(other, id, entry_forLayerSet_1, this.LayerSetDirection, this.DirectionSense, this.OffsetFromReferenceLine, this.ReferenceExtent);
         }
 
@@ -202,7 +202,7 @@ namespace NotIfc.Ifc4
             {
                 // The layer set is spawned into the target before hashing, so the hash and the
                 // lookup below work on the id as it exists in the target.
-                var entry_forLayerSet_1 = NotIfc.Ifc4.ImportExtensions.IfcIdSpawn(ForLayerSet,Database, thisAddOns,target, targetAddOns,map);
+                var entry_forLayerSet_1 = ImportExtensions.IfcIdSpawn(ForLayerSet,Database, thisAddOns,target, targetAddOns,map);
                 var contentHash = ComputeContentHash(entry_forLayerSet_1, this.LayerSetDirection, this.DirectionSense, this.OffsetFromReferenceLine, this.ReferenceExtent);
 
                 //Search for existing

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
 		/// The field order must follow the constructor order of the exchange format; select-typed
 		/// fields are written through the database so that inline values are resolved.
 		/// </summary>
-		public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCMECHANICALFASTENERTYPE(" + ImportIO.ToIfcString(GlobalId) + ","+ ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + ","+ ImportIO.SelectToIfcString(Description, Database) + ","+ ImportIO.SelectToIfcString(ApplicableOccurrence, Database) + ","+ ImportIO.ToIfcString(HasPropertySets) + ","+ ImportIO.ToIfcString(RepresentationMaps) + ","+ ImportIO.SelectToIfcString(Tag, Database) + ","+ ImportIO.SelectToIfcString(ElementType, Database) + ","+ ImportIO.ToIfcString(PredefinedType) + ","+ ImportIO.ToIfcString(NominalDiameter) + ","+ ImportIO.ToIfcString(NominalLength) + ");"; }
+		public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCMECHANICALFASTENERTYPE(" + global::ImportIO.ToIfcString(GlobalId) + ","+ ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + ","+ ImportIO.SelectToIfcString(Description, Database) + ","+ ImportIO.SelectToIfcString(ApplicableOccurrence, Database) + ","+ ImportIO.ToIfcString(HasPropertySets) + ","+ ImportIO.ToIfcString(RepresentationMaps) + ","+ ImportIO.SelectToIfcString(Tag, Database) + ","+ ImportIO.SelectToIfcString(ElementType, Database) + ","+ ImportIO.ToIfcString(PredefinedType) + ","+ ImportIO.ToIfcString(NominalDiameter) + ","+ ImportIO.ToIfcString(NominalLength) + ");"; }
 		public override IEnumerable<IfcId> ReferencedIfcIds()
 		{
 			return base.ReferencedIfcIds();

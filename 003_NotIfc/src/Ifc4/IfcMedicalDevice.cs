@@ -115,7 +115,7 @@ public sealed class IfcMedicalDevice : IfcFlowTerminal
 	/// Name, Description, ObjectType and Tag are written as select values and need the database to
 	/// resolve the referenced value, while the other fields are written as plain references.
 	/// </summary>
-	public override string ToString() => ImportIO.ToIfcString(IfcId)+"= IFCMEDICALDEVICE("+ImportIO.ToIfcString(this.GlobalId)+","+ImportIO.ToIfcString(this.OwnerHistory)+","+ImportIO.SelectToIfcString(this.Name,this.Database)+","+ImportIO.SelectToIfcString(this.Description,this.Database)+","+ImportIO.SelectToIfcString(this.ObjectType,this.Database)+","+ImportIO.ToIfcString(this.ObjectPlacement)+","+ImportIO.ToIfcString(this.Representation)+","+ImportIO.SelectToIfcString(this.Tag,this.Database)+","+ImportIO.ToIfcString(this.PredefinedType)+");";
+	public override string ToString() => ImportIO.ToIfcString(IfcId)+"= IFCMEDICALDEVICE("+global::ImportIO.ToIfcString(this.GlobalId)+","+ImportIO.ToIfcString(this.OwnerHistory)+","+ImportIO.SelectToIfcString(this.Name,this.Database)+","+ImportIO.SelectToIfcString(this.Description,this.Database)+","+ImportIO.SelectToIfcString(this.ObjectType,this.Database)+","+ImportIO.ToIfcString(this.ObjectPlacement)+","+ImportIO.ToIfcString(this.Representation)+","+ImportIO.SelectToIfcString(this.Tag,this.Database)+","+ImportIO.ToIfcString(this.PredefinedType)+");";
 	/// <summary>
 	/// A null id becomes a null entry rather than a value entry that holds a null id, so placement
 	/// or representation can be cleared.

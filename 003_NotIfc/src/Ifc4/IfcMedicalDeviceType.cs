@@ -215,13 +215,13 @@ namespace NotIfc.Ifc4
     private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcMedicalDeviceTypeEnum> predefinedType_10)
     {
       var hasher = new Crc32();
-      name_3.Add(hasher);
-      description_4.Add(hasher);
-      applicableOccurrence_5.Add(hasher);
-      hasPropertySets_6.AddExpressSet(hasher);
-      representationMaps_7.Add(hasher);
-      tag_8.Add(hasher);
-      elementType_9.Add(hasher);
+      hasher.Add(name_3);
+      hasher.Add(description_4);
+      hasher.Add(applicableOccurrence_5);
+      hasher.AddExpressSet(hasPropertySets_6);
+      hasher.Add(representationMaps_7);
+      hasher.Add(tag_8);
+      hasher.Add(elementType_9);
       {
         // The entry state is hashed first and the value only when one is present, so a null entry
         // and a set value produce different hashes.

@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
             // database, since their ids may stand for typed values whose form depends on the
             // referenced object.
             return ImportIO.ToIfcString(IfcId) + "= IFCMOTORCONNECTION("
-                + ImportIO.ToIfcString(GlobalId) + ","
+                + global::ImportIO.ToIfcString(GlobalId) + ","
                 + ImportIO.ToIfcString(OwnerHistory) + ","
                 + ImportIO.SelectToIfcString(Name, Database) + ","
                 + ImportIO.SelectToIfcString(Description, Database) + ","

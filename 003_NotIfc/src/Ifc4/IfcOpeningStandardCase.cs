@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
     /// </summary>
     public override string ToString()
     {
-      return base.IfcId.ToIfcString() + "= IFCOPENINGSTANDARDCASE(" + ImportIO.ToIfcString(GlobalId) + "," + OwnerHistory.ToIfcString() + "," + Name.SelectToIfcString(Database) + "," +  Description.SelectToIfcString(Database) + "," +  ObjectType.SelectToIfcString(Database) + "," +  ObjectPlacement.ToIfcString() + "," + Representation.ToIfcString() + "," +  Tag.SelectToIfcString(Database) + "," +  PredefinedType.ToIfcString() + ");";
+      return base.IfcId.ToIfcString() + "= IFCOPENINGSTANDARDCASE(" + global::ImportIO.ToIfcString(GlobalId) + "," + OwnerHistory.ToIfcString() + "," + Name.SelectToIfcString(Database) + "," +  Description.SelectToIfcString(Database) + "," +  ObjectType.SelectToIfcString(Database) + "," +  ObjectPlacement.ToIfcString() + "," + Representation.ToIfcString() + "," +  Tag.SelectToIfcString(Database) + "," +  PredefinedType.ToIfcString() + ");";
     }
     
     /// <summary>

@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4
         public override string ToString()
         {
             string text = this.IfcId.ToIfcString() + "= IFCOUTLETTYPE(";
-            string text2 = ImportIO.ToIfcString(this.GlobalId);
+            string text2 = global::ImportIO.ToIfcString(this.GlobalId);
             string text3 = text + text2 + ",";
             string text4 = ImportIO.ToIfcString(this.OwnerHistory);
             string text5 = text3 + text4 + ",";

@@ -249,17 +249,17 @@ namespace NotIfc.Ifc4 {
 		/// </summary>
 		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcPermeableCoveringOperationEnum> operationType_5, Entry<IfcWindowPanelPositionEnum> panelPosition_6, Entry<double> frameDepth_7, Entry<double> frameThickness_8, Entry<IfcId> shapeAspectStyle_9) {
 			Crc32 newContentHash = new Crc32();
-			name_3.Add(newContentHash);
-			description_4.Add(newContentHash);
+			newContentHash.Add(name_3);
+			newContentHash.Add(description_4);
 			newContentHash.Add((byte)operationType_5.Data);
 			if (operationType_5.Data == DataEntry.Value)
 				newContentHash.Add((byte)operationType_5.Value);
 			newContentHash.Add((byte)panelPosition_6.Data);
 			if (panelPosition_6.Data == DataEntry.Value)
 				newContentHash.Add((byte)panelPosition_6.Value);
-			frameDepth_7.Add(newContentHash);
-			frameThickness_8.Add(newContentHash);
-			shapeAspectStyle_9.Add(newContentHash);
+			newContentHash.Add(frameDepth_7);
+			newContentHash.Add(frameThickness_8);
+			newContentHash.Add(shapeAspectStyle_9);
 			// The inverted CRC is returned, and DeepHash ends the same way.
 			return newContentHash.Inverse;
 		}

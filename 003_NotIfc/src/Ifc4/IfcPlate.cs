@@ -177,7 +177,7 @@ namespace NotIfc.Ifc4
       // Select-typed fields are written with the database so their referenced values can be
       // resolved. Plain reference fields are written as ids.
       return ImportIO.ToIfcString(IfcId) + "= IFCPLATE(" 
-      + ImportIO.ToIfcString(GlobalId) + ","
+      + global::ImportIO.ToIfcString(GlobalId) + ","
       + ImportIO.ToIfcString(OwnerHistory) + ","
       + ImportIO.SelectToIfcString(Name, Database) + ","
       + ImportIO.SelectToIfcString(Description, Database) + ","

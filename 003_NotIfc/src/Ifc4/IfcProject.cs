@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4{
     ///<summary>Content as IFC-SPF-string</summary>
     public override string ToString() { 
       return ImportIO.ToIfcString(this.IfcId)+"= IFCPROJECT("+
-      ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+
+      global::ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+
       ImportIO.SelectToIfcString(Name, Database)+","+ImportIO.SelectToIfcString(Description, Database)+","+ImportIO.SelectToIfcString(ObjectType, Database)+","+
       ImportIO.SelectToIfcString(LongName, Database)+","+ImportIO.SelectToIfcString(Phase, Database)+","+ImportIO.ToIfcString(RepresentationContexts)+","+ImportIO.ToIfcString(UnitsInContext)+");"; 
     }

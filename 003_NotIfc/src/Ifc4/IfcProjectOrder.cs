@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         public override string ToString()
            => ImportIO.ToIfcString(IfcId) + "= IFCPROJECTORDER(" +
-                        ImportIO.ToIfcString(GlobalId) + "," +
+                        global::ImportIO.ToIfcString(GlobalId) + "," +
                         ImportIO.ToIfcString(OwnerHistory) + "," +
                         ImportIO.SelectToIfcString(Name, Database) + "," +
                         ImportIO.SelectToIfcString(Description, Database) + "," +
@@ -303,17 +303,17 @@ namespace NotIfc.Ifc4
         private static uint ComputeContentHash(Entry<IfcId> name_3 /*IfcLabel*/, Entry<IfcId> description_4 /*IfcText*/, Entry<IfcId> objectType_5 /*IfcLabel*/, Entry<IfcId> identification_6 /*IfcIdentifier*/, Entry<IfcProjectOrderTypeEnum> predefinedType_7 /*IfcProjectOrderTypeEnum*/, Entry<IfcId> status_8 /*IfcLabel*/, Entry<IfcId> longDescription_9 /*IfcText*/)
         {
             var c = new Crc32();
-            name_3.Add(c);
-            description_4.Add(c);
-            objectType_5.Add(c);
-            identification_6.Add(c);
+            c.Add(name_3);
+            c.Add(description_4);
+            c.Add(objectType_5);
+            c.Add(identification_6);
             // The presence flag is hashed before the value, so an omitted entry and a present one
             // hash differently even when the value bytes would match.
             c.Add((byte)predefinedType_7.Data);
             if (predefinedType_7.Data == DataEntry.Value)
                 c.Add((byte)predefinedType_7.Value);
-            status_8.Add(c);
-            longDescription_9.Add(c);
+            c.Add(status_8);
+            c.Add(longDescription_9);
             return c.Inverse;
         }
 

@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
          return (success, new IfcProjectionElement(database, id, globalId_1, tmp_2, tmp_3, tmp_4, tmp_5, tmp_6, tmp_7, tmp_8, tmp_9));
       }
       public override string ToString() {
-         return ImportIO.ToIfcString(IfcId)+"= IFCPROJECTIONELEMENT("+ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+ImportIO.SelectToIfcString(Name, Database)+","+ImportIO.SelectToIfcString(Description, Database)+","+ImportIO.SelectToIfcString(ObjectType, Database)+","+ImportIO.ToIfcString(ObjectPlacement)+","+ImportIO.ToIfcString(Representation)+","+ImportIO.SelectToIfcString(Tag, Database)+","+ImportIO.ToIfcString(PredefinedType)+");";
+         return ImportIO.ToIfcString(IfcId)+"= IFCPROJECTIONELEMENT("+global::ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+ImportIO.SelectToIfcString(Name, Database)+","+ImportIO.SelectToIfcString(Description, Database)+","+ImportIO.SelectToIfcString(ObjectType, Database)+","+ImportIO.ToIfcString(ObjectPlacement)+","+ImportIO.ToIfcString(Representation)+","+ImportIO.SelectToIfcString(Tag, Database)+","+ImportIO.ToIfcString(PredefinedType)+");";
       }
       /// <summary>
       /// Returns a new element with the same id and guid rather than changing this one; a null id

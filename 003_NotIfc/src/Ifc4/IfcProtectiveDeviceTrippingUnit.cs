@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4 {
         {
             return ImportIO.ToIfcString(IfcId)
                 + "= IFCPROTECTIVEDEVICETRIPPINGUNIT("
-                + ImportIO.ToIfcString(GlobalId) + ","
+                + global::ImportIO.ToIfcString(GlobalId) + ","
                 + ImportIO.ToIfcString(OwnerHistory) + ","
                 + ImportIO.SelectToIfcString(Name, Database) + ","
                 + ImportIO.SelectToIfcString(Description, Database) + ","

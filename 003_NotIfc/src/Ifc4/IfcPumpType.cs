@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		public override string ToString() => ImportIO.ToIfcString(this.IfcId)
 			+ "= IFCPUMPTYPE("
-			+ ImportIO.ToIfcString(GlobalId) + ","
+			+ global::ImportIO.ToIfcString(GlobalId) + ","
 			+ ImportIO.ToIfcString(OwnerHistory) + ","
 			+ ImportIO.SelectToIfcString(Name, Database) + ","
 			+ ImportIO.SelectToIfcString(Description, Database) + ","

@@ -226,16 +226,16 @@ namespace NotIfc.Ifc4
 		{
 			
 			var crc = new Crc32();
-			name_3.Add(crc);
-			description_4.Add(crc);
-			applicableOccurrence_5.Add(crc);
+			crc.Add(name_3);
+			crc.Add(description_4);
+			crc.Add(applicableOccurrence_5);
 			// HasPropertySets is hashed as a set and RepresentationMaps as an ordered list, which
 			// matches SameContent and DeepEquals. Reordering property sets keeps the hash;
 			// reordering maps changes it.
-			hasPropertySets_6.AddExpressSet(crc);
-			representationMaps_7.Add(crc);
-			tag_8.Add(crc);
-			elementType_9.Add(crc);
+			crc.AddExpressSet(hasPropertySets_6);
+			crc.Add(representationMaps_7);
+			crc.Add(tag_8);
+			crc.Add(elementType_9);
 			// The presence flag is hashed before the enum value, so a null, derived or valued
 			// entry hashes differently even though there is no value to add. The value is cast to
 			// a byte, so enum values above 255 would collide.

@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4
             // Description and DefinitionType go through SelectToIfcString because they may point
             // to select-type items held in the database.
             return this.IfcId.ToIfcString() + "= IFCREINFORCEMENTDEFINITIONPROPERTIES(" +
-            ImportIO.ToIfcString(GlobalId) + "," +
+            global::ImportIO.ToIfcString(GlobalId) + "," +
             OwnerHistory.ToIfcString() + "," +
             Name.SelectToIfcString(Database) + "," +
             Description.SelectToIfcString(Database) + "," +

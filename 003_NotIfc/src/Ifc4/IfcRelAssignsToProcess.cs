@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
             // Name, Description and RelatingProcess are written as selects so that they round-trip
             // with the parsing above.
             return ImportIO.ToIfcString(IfcId) + "= IFCRELASSIGNSTOPROCESS("
-                            + ImportIO.ToIfcString(GlobalId) + ","
+                            + global::ImportIO.ToIfcString(GlobalId) + ","
                             + ImportIO.ToIfcString(OwnerHistory) + ","
                             + ImportIO.SelectToIfcString(Name, Database) + ","
                             + ImportIO.SelectToIfcString(Description, Database) + ","
@@ -311,7 +311,7 @@ namespace NotIfc.Ifc4
             ImportIO.Add(crc32, description_4);
             // Related objects are hashed as a set through AddExpressSet, matching the
             // ContentEqualsExpressSet comparison in SameContent.
-            relatedObjects_5.AddExpressSet(crc32);
+            crc32.AddExpressSet(relatedObjects_5);
             // The Data flag is hashed before the value, so an unset enum and a set one never feed
             // identical bytes. The value byte is only added when Data is Value.
             crc32.Add((byte)relatedObjectsType_6.Data);

@@ -89,7 +89,7 @@ using global::System.Text;
         public override string ToString() {
             // Emits the record in the same field order that the parser reads it.
             return ImportIO.ToIfcString(IfcId) + "= IFCRELASSOCIATESMATERIAL("
-                                               + ImportIO.ToIfcString(GlobalId) + ","
+                                               + global::ImportIO.ToIfcString(GlobalId) + ","
                                                + ImportIO.ToIfcString(OwnerHistory) + ","
                                                + ImportIO.SelectToIfcString(Name, Database) + ","
                                                + ImportIO.SelectToIfcString(Description, Database) + ","

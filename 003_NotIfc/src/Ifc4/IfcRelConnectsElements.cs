@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4
          return (parseSuccessful, new IfcRelConnectsElements(database, id, globalId_1, ownerHistory_2, name_3, description_4, connectionGeometry_5, relatingElement_6, relatedElement_7));
       }
 
-      public override string ToString() => ImportIO.ToIfcString(IfcId) + "= IFCRELCONNECTSELEMENTS(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(ConnectionGeometry) + "," + ImportIO.ToIfcString(RelatingElement) + "," + ImportIO.ToIfcString(RelatedElement) + ");";
+      public override string ToString() => ImportIO.ToIfcString(IfcId) + "= IFCRELCONNECTSELEMENTS(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(ConnectionGeometry) + "," + ImportIO.ToIfcString(RelatingElement) + "," + ImportIO.ToIfcString(RelatedElement) + ");";
       /// <summary>
       /// Returns the stored value without checking whether the entry holds a value.
       /// </summary>

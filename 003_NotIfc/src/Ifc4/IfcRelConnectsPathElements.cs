@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4 {
  }
  
  
- public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELCONNECTSPATHELEMENTS(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(ConnectionGeometry) + "," + ImportIO.ToIfcString(RelatingElement) + "," + ImportIO.ToIfcString(RelatedElement) + "," + ImportIO.ToIfcString(RelatingPriorities) + "," + ImportIO.ToIfcString(RelatedPriorities) + "," + ImportIO.ToIfcString(RelatedConnectionType) + "," + ImportIO.ToIfcString(RelatingConnectionType) + ");"; }
+ public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELCONNECTSPATHELEMENTS(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(ConnectionGeometry) + "," + ImportIO.ToIfcString(RelatingElement) + "," + ImportIO.ToIfcString(RelatedElement) + "," + ImportIO.ToIfcString(RelatingPriorities) + "," + ImportIO.ToIfcString(RelatedPriorities) + "," + ImportIO.ToIfcString(RelatedConnectionType) + "," + ImportIO.ToIfcString(RelatingConnectionType) + ");"; }
  
  
  /// <summary>

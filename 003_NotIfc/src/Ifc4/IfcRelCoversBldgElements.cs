@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4
 			// Field order here follows the parameter order read by
 			// TryRelCoversBldgElementsFromIfcString, so a written instance can be read back.
 			return ImportIO.ToIfcString(IfcId) + "= IFCRELCOVERSBLDGELEMENTS(" +
-				ImportIO.ToIfcString(GlobalId) + "," +
+				global::ImportIO.ToIfcString(GlobalId) + "," +
 				ImportIO.ToIfcString(OwnerHistory) + "," +
 				ImportIO.SelectToIfcString(Name, Database) + "," +
 				ImportIO.SelectToIfcString(Description, Database) + "," +

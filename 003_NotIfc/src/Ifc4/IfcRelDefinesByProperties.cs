@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
 		public override string ToString()
 		{
 			return IfcId.ToIfcString() + "= IFCRELDEFINESBYPROPERTIES(" +
-				ImportIO.ToIfcString(GlobalId) + "," +
+				global::ImportIO.ToIfcString(GlobalId) + "," +
 				ImportIO.ToIfcString(OwnerHistory) + "," +
 				ImportIO.SelectToIfcString(Name,Database) + "," +
 				ImportIO.SelectToIfcString(Description,Database) + "," +

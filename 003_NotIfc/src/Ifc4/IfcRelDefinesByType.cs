@@ -220,11 +220,11 @@ namespace NotIfc.Ifc4
             {
                 // Referenced objects are spawned into the target first, so the resulting entries
                 // already carry target ids before the hash and the duplicate search use them.
-                NotIfc.Entry<NotIfc.IfcId> OwnerHistory = Ifc4.ImportExtensions.IfcIdSpawn(this.OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
-                NotIfc.Entry<NotIfc.IfcId> Name = Ifc4.ImportExtensions.IfcIdSpawn(this.Name, Database, thisAddOns, target, targetAddOns, map);
-                NotIfc.Entry<NotIfc.IfcId> Description = Ifc4.ImportExtensions.IfcIdSpawn(this.Description, Database, thisAddOns, target, targetAddOns, map);
-                NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> RelatedObjects = Ifc4.ImportExtensions.IfcIdSpawn(this.RelatedObjects, Database, thisAddOns, target, targetAddOns, map);
-                NotIfc.Entry<NotIfc.IfcId> RelatingType = Ifc4.ImportExtensions.IfcIdSpawn(this.RelatingType, Database, thisAddOns, target, targetAddOns, map);
+                NotIfc.Entry<NotIfc.IfcId> OwnerHistory = ImportExtensions.IfcIdSpawn(this.OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
+                NotIfc.Entry<NotIfc.IfcId> Name = ImportExtensions.IfcIdSpawn(this.Name, Database, thisAddOns, target, targetAddOns, map);
+                NotIfc.Entry<NotIfc.IfcId> Description = ImportExtensions.IfcIdSpawn(this.Description, Database, thisAddOns, target, targetAddOns, map);
+                NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> RelatedObjects = ImportExtensions.IfcIdSpawn(this.RelatedObjects, Database, thisAddOns, target, targetAddOns, map);
+                NotIfc.Entry<NotIfc.IfcId> RelatingType = ImportExtensions.IfcIdSpawn(this.RelatingType, Database, thisAddOns, target, targetAddOns, map);
                 // A guid that is already taken in the target is replaced by a fresh one, so the
                 // copy never breaks guid uniqueness.
                 Obtevia.QGuid GlobalId = target.GetIfcIdForGuid(this.GlobalId).HasValue ? target.SpawnGuid() : this.GlobalId;
@@ -305,13 +305,13 @@ namespace NotIfc.Ifc4
             // objects are dropped, and only hookId remains.
             if (!map.ContainsKey(this.IfcId))
             {
-                NotIfc.Entry<NotIfc.IfcId> OwnerHistory = Ifc4.ImportExtensions.IfcIdSpawn(this.OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
-                NotIfc.Entry<NotIfc.IfcId> Name = Ifc4.ImportExtensions.IfcIdSpawn(this.Name, Database, thisAddOns, target, targetAddOns, map);
-                NotIfc.Entry<NotIfc.IfcId> Description = Ifc4.ImportExtensions.IfcIdSpawn(this.Description, Database, thisAddOns, target, targetAddOns, map);
+                NotIfc.Entry<NotIfc.IfcId> OwnerHistory = ImportExtensions.IfcIdSpawn(this.OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
+                NotIfc.Entry<NotIfc.IfcId> Name = ImportExtensions.IfcIdSpawn(this.Name, Database, thisAddOns, target, targetAddOns, map);
+                NotIfc.Entry<NotIfc.IfcId> Description = ImportExtensions.IfcIdSpawn(this.Description, Database, thisAddOns, target, targetAddOns, map);
                 // The single member is hookId, which is already a target id, so it is not spawned
                 // or mapped.
                 NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> RelatedObjects = new NotIfc.Entry<ReadOnlyCollection<IfcId>>(NotIfc.DataEntry.Value, new ReadOnlyCollection<IfcId>(new [] { hookId }));
-                NotIfc.Entry<NotIfc.IfcId> RelatingType = Ifc4.ImportExtensions.IfcIdSpawn(this.RelatingType, Database, thisAddOns, target, targetAddOns, map);
+                NotIfc.Entry<NotIfc.IfcId> RelatingType = ImportExtensions.IfcIdSpawn(this.RelatingType, Database, thisAddOns, target, targetAddOns, map);
                 // A fresh guid is always drawn because several hooks may each receive a copy of
                 // the same source relationship. This also keeps Spawn from throwing on a duplicate
                 // guid.

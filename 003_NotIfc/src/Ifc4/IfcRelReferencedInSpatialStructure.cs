@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4
 			return (success, new IfcRelReferencedInSpatialStructure(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedElements_5, relatingStructure_6));
 		}
 
-		public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELREFERENCEDINSPATIALSTRUCTURE(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(RelatedElements) + "," + ImportIO.ToIfcString(RelatingStructure) + ");"; }
+		public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELREFERENCEDINSPATIALSTRUCTURE(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(RelatedElements) + "," + ImportIO.ToIfcString(RelatingStructure) + ");"; }
 
 		public override IfcId GetRelatingObjectId() { return RelatingStructure.Value; }
 		public override IEnumerable<IfcId> GetRelatedObjectIds()

@@ -168,24 +168,24 @@ public class IfcRelSpaceBoundary : IfcRelConnects {
 	/// </summary>
 	public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other) {
 		var newId = SharedExtensions.IfcIdCopy(IfcId, map);
-		var ownerHistory_2 = Ifc4.ImportExtensions.IfcIdCopy(OwnerHistory, map);
-		var name_3 = Ifc4.ImportExtensions.IfcIdCopy(Name, map);
-		var description_4 = Ifc4.ImportExtensions.IfcIdCopy(Description, map);
-		var relatingSpace_5 = Ifc4.ImportExtensions.IfcIdCopy(RelatingSpace, map);
-		var relatedBuildingElement_6 = Ifc4.ImportExtensions.IfcIdCopy(RelatedBuildingElement, map);
-		var connectionGeometry_7 = Ifc4.ImportExtensions.IfcIdCopy(ConnectionGeometry, map);
+		var ownerHistory_2 = ImportExtensions.IfcIdCopy(OwnerHistory, map);
+		var name_3 = ImportExtensions.IfcIdCopy(Name, map);
+		var description_4 = ImportExtensions.IfcIdCopy(Description, map);
+		var relatingSpace_5 = ImportExtensions.IfcIdCopy(RelatingSpace, map);
+		var relatedBuildingElement_6 = ImportExtensions.IfcIdCopy(RelatedBuildingElement, map);
+		var connectionGeometry_7 = ImportExtensions.IfcIdCopy(ConnectionGeometry, map);
 		new IfcRelSpaceBoundary(other, newId, GlobalId, ownerHistory_2, name_3, description_4, relatingSpace_5, relatedBuildingElement_6, connectionGeometry_7, PhysicalOrVirtualBoundary, InternalOrExternalBoundary);
 	}
 
 	public override void SpawnDeepCopyTo (Dictionary<IfcId, IfcId> map, Dictionary<IfcId, List<IfcId>> thisAddOns, IfcDatabase target, Dictionary<IfcId, List<IfcId>> targetAddOns) {
 		// Objects already in the map were copied earlier, so repeated or cyclic visits do nothing.
 		if(!map.ContainsKey(IfcId)) {
-			var ownerHistory_2 = Ifc4.ImportExtensions.IfcIdSpawn(OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
-			var name_3 = Ifc4.ImportExtensions.IfcIdSpawn(Name, Database, thisAddOns, target, targetAddOns, map);
-			var description_4 = Ifc4.ImportExtensions.IfcIdSpawn(Description, Database, thisAddOns, target, targetAddOns, map);
-			var relatingSpace_5 = Ifc4.ImportExtensions.IfcIdSpawn(RelatingSpace, Database, thisAddOns, target, targetAddOns, map);
-			var relatedBuildingElement_6 = Ifc4.ImportExtensions.IfcIdSpawn(RelatedBuildingElement, Database, thisAddOns, target, targetAddOns, map);
-			var connectionGeometry_7 = Ifc4.ImportExtensions.IfcIdSpawn(ConnectionGeometry, Database, thisAddOns, target, targetAddOns, map);
+			var ownerHistory_2 = ImportExtensions.IfcIdSpawn(OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
+			var name_3 = ImportExtensions.IfcIdSpawn(Name, Database, thisAddOns, target, targetAddOns, map);
+			var description_4 = ImportExtensions.IfcIdSpawn(Description, Database, thisAddOns, target, targetAddOns, map);
+			var relatingSpace_5 = ImportExtensions.IfcIdSpawn(RelatingSpace, Database, thisAddOns, target, targetAddOns, map);
+			var relatedBuildingElement_6 = ImportExtensions.IfcIdSpawn(RelatedBuildingElement, Database, thisAddOns, target, targetAddOns, map);
+			var connectionGeometry_7 = ImportExtensions.IfcIdSpawn(ConnectionGeometry, Database, thisAddOns, target, targetAddOns, map);
 			// Keeps the source guid unless the target already holds it, in which case a new guid
 			// is spawned so guids stay unique in the target.
 			var globalId_1 = target.GetIfcIdForGuid(GlobalId).HasValue ? target.SpawnGuid() : GlobalId;

@@ -185,7 +185,7 @@ public override string ToString()
 	// Fields are written in the same order in which the parser reads them from data, with GlobalId
 	// first. Changing the order here breaks the round trip through the text format.
 	return ImportIO.ToIfcString(this.IfcId) + "= IFCRELSPACEBOUNDARY2NDLEVEL("
-	+ ImportIO.ToIfcString(this.GlobalId) + "," 
+	+ global::ImportIO.ToIfcString(this.GlobalId) + "," 
 	+ ImportIO.ToIfcString(this.OwnerHistory) + "," 
 	+ ImportIO.SelectToIfcString(this.Name, this.Database) + "," 
 	+ ImportIO.SelectToIfcString(this.Description, this.Database) + "," 

@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
         public override string ToString()
         {
             return ImportIO.ToIfcString(IfcId) + "= " + "IFCROOF(" +
-                ImportIO.ToIfcString(GlobalId) + "," +
+                global::ImportIO.ToIfcString(GlobalId) + "," +
                 ImportIO.ToIfcString(OwnerHistory) + "," +
                 ImportIO.SelectToIfcString(Name, Database) + "," +
                 ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4
 			// Attribute order must match the schema's positional order; the loader reads the same
 			// fields by index 1 to 9.
 			return ImportIO.ToIfcString(IfcId) + "= IFCSANITARYTERMINALTYPE("
-				+ ImportIO.ToIfcString(GlobalId) + ","
+				+ global::ImportIO.ToIfcString(GlobalId) + ","
 				+ ImportIO.ToIfcString(OwnerHistory) + ","
 				+ ImportIO.SelectToIfcString(Name, Database) + ","
 				+ ImportIO.SelectToIfcString(Description, Database) + ","

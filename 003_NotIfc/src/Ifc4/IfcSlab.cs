@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4
             // Label and text attributes are written through SelectToIfcString with the database,
             // because they are stored as id references.
             return ImportIO.ToIfcString(IfcId) + "= IFCSLAB(" +
-                /* Attribute GlobalId : IfcGloballyUniqueId */ ImportIO.ToIfcString(GlobalId) + "," +
+                /* Attribute GlobalId : IfcGloballyUniqueId */ global::ImportIO.ToIfcString(GlobalId) + "," +
                 /* Attribute OwnerHistory : IfcOwnerHistory */ ImportIO.ToIfcString(OwnerHistory) + "," +
                 /* Attribute Name : IfcLabel */ ImportIO.SelectToIfcString(Name,Database) + "," +
                 /* Attribute Description : IfcText */ ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4
         /// be read back; select-typed fields need the database to write their values.
         /// </summary>
         public override string ToString() => ImportIO.ToIfcString(IfcId) + "= IFCSLABTYPE(" +
-                ImportIO.ToIfcString(GlobalId) + "," +
+                global::ImportIO.ToIfcString(GlobalId) + "," +
                 ImportIO.ToIfcString(OwnerHistory) + "," +
                 ImportIO.SelectToIfcString(Name, Database) + "," +
                 ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -199,7 +199,7 @@ namespace NotIfc.Ifc4
             builder += ImportIO.ToIfcString(IfcId) + "= IFCSTACKTERMINAL";
             builder += "(";
             
-            builder += ImportIO.ToIfcString(GlobalId);
+            builder += global::ImportIO.ToIfcString(GlobalId);
             builder += ",";
             builder += ImportIO.ToIfcString(OwnerHistory);
             builder += ",";

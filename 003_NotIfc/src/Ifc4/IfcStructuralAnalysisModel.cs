@@ -176,7 +176,7 @@ namespace NotIfc.Ifc4
 
     public override string ToString()
     {
-      return this.IfcId.ToIfcString() + "= IFCSTRUCTURALANALYSISMODEL(" + ImportIO.ToIfcString(this.GlobalId) + "," + this.OwnerHistory.ToIfcString() + "," + this.Name.SelectToIfcString(this.Database) + "," + this.Description.SelectToIfcString(this.Database) + "," + this.ObjectType.SelectToIfcString(this.Database) + "," + this.PredefinedType.ToIfcString() + "," + this.OrientationOf2DPlane.ToIfcString() + "," + this.LoadedBy.ToIfcString() + "," + this.HasResults.ToIfcString() + "," + this.SharedPlacement.ToIfcString() + ");";
+      return this.IfcId.ToIfcString() + "= IFCSTRUCTURALANALYSISMODEL(" + global::ImportIO.ToIfcString(this.GlobalId) + "," + this.OwnerHistory.ToIfcString() + "," + this.Name.SelectToIfcString(this.Database) + "," + this.Description.SelectToIfcString(this.Database) + "," + this.ObjectType.SelectToIfcString(this.Database) + "," + this.PredefinedType.ToIfcString() + "," + this.OrientationOf2DPlane.ToIfcString() + "," + this.LoadedBy.ToIfcString() + "," + this.HasResults.ToIfcString() + "," + this.SharedPlacement.ToIfcString() + ");";
     }
 
     public override IEnumerable<IfcId> ReferencedIfcIds()

@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4
         {
             // Name, Description and ObjectType are written through SelectToIfcString with the
             // database, while the other references are written as plain ids.
-            return ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALCURVECONNECTION(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.ToIfcString(AppliedCondition) + "," + ImportIO.ToIfcString(Axis) + ");";
+            return ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALCURVECONNECTION(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.ToIfcString(AppliedCondition) + "," + ImportIO.ToIfcString(Axis) + ");";
         }
 
 

@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
 
 		public override string ToString()
 		{
-			string s = ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALCURVEMEMBER(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.ToIfcString(PredefinedType) + "," + ImportIO.ToIfcString(Axis)
+			string s = ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALCURVEMEMBER(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.ToIfcString(PredefinedType) + "," + ImportIO.ToIfcString(Axis)
 
 				+ ");";
 			return s;

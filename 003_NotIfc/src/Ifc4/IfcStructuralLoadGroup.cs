@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4
         {
             // Name, Description, ObjectType and Purpose are written through the database-aware
             // select writer, while the enum and coefficient fields are written directly.
-            return ImportIO.ToIfcString(this.IfcId) + "= IFCSTRUCTURALLOADGROUP(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(PredefinedType) + "," + ImportIO.ToIfcString(ActionType) + "," + ImportIO.ToIfcString(ActionSource) + "," + ImportIO.ToIfcString(Coefficient) + "," + ImportIO.SelectToIfcString(Purpose, Database) + ");";
+            return ImportIO.ToIfcString(this.IfcId) + "= IFCSTRUCTURALLOADGROUP(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(PredefinedType) + "," + ImportIO.ToIfcString(ActionType) + "," + ImportIO.ToIfcString(ActionSource) + "," + ImportIO.ToIfcString(Coefficient) + "," + ImportIO.SelectToIfcString(Purpose, Database) + ");";
         }
         /// <summary>
         /// Yields the base references first, then Purpose only when it holds a value whose id is

@@ -432,9 +432,9 @@ namespace NotIfc.Ifc4
                             Entry<bool> isLinear_8)
         {
             var hash = new Obtevia.Crc32();
-            name_3.Add(hash);
-            description_4.Add(hash);
-            objectType_5.Add(hash);
+            hash.Add(name_3);
+            hash.Add(description_4);
+            hash.Add(objectType_5);
             // The data state is hashed before the value, so an unset entry and a set entry differ
             // even when their stored value is equal.
             hash.Add((byte)theoryType_6.Data);
@@ -444,8 +444,8 @@ namespace NotIfc.Ifc4
                 // value they hold.
                 hash.Add((byte)theoryType_6.Value);
             }
-            resultForLoadGroup_7.Add(hash);
-            isLinear_8.Add(hash);
+            hash.Add(resultForLoadGroup_7);
+            hash.Add(isLinear_8);
             return hash.Inverse;
         }
 
@@ -484,7 +484,7 @@ namespace NotIfc.Ifc4
                 hash.Add((byte)TheoryType.Value);
             }
             AddDeepHash(hash, Database, ResultForLoadGroup, addOns);
-            IsLinear.Add(hash);
+            hash.Add(IsLinear);
             // Add-ons hanging on this instance are hashed as a set, so their order in the list
             // does not change the result.
             List<IfcId> list = null;

@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4
         /// than written like the plain id fields around them.
         /// </summary>
         public override string ToString() => ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALSURFACEACTION("
-			+ ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.ToIfcString(AppliedLoad) + "," + ImportIO.ToIfcString(GlobalOrLocal) + "," + ImportIO.ToIfcString(DestabilizingLoad) + "," + ImportIO.ToIfcString(ProjectedOrTrue) + "," + ImportIO.ToIfcString(PredefinedType)  + ");";
+			+ global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.ToIfcString(AppliedLoad) + "," + ImportIO.ToIfcString(GlobalOrLocal) + "," + ImportIO.ToIfcString(DestabilizingLoad) + "," + ImportIO.ToIfcString(ProjectedOrTrue) + "," + ImportIO.ToIfcString(PredefinedType)  + ");";
 		
 		/// <summary>
 		/// The replacement keeps this entity's IfcId and all other fields. An id that is null

@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             // as plain references.
             return ImportIO.ToIfcString(IfcId)
                 + "= IFCSTRUCTURALSURFACECONNECTION("
-                + ImportIO.ToIfcString(GlobalId) + ","
+                + global::ImportIO.ToIfcString(GlobalId) + ","
                 + ImportIO.ToIfcString(OwnerHistory) + ","
                 + ImportIO.SelectToIfcString(Name, Database) + ","
                 + ImportIO.SelectToIfcString(Description, Database) + ","

@@ -161,7 +161,7 @@ namespace NotIfc.Ifc4
 			// The field order written here must match the indices read by
 			// TrySubContractResourceFromIfcString, or a round trip shifts the fields.
 			return  $"{ImportIO.ToIfcString(IfcId)}= IFCSUBCONTRACTRESOURCE("
-				+ $"{ImportIO.ToIfcString(GlobalId)},"
+				+ $"{(global::ImportIO.ToIfcString(GlobalId))},"
 				+ $"{ownerHistory_2},"
 				+ $"{name_3},"
 				+ $"{description_4},"

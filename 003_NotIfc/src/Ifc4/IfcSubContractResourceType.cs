@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4
         {
             return ImportIO.ToIfcString(IfcId) + "= IFCSUBCONTRACTRESOURCETYPE("
               // 1 : GlobalId
-              + ImportIO.ToIfcString(GlobalId) + ","
+              + global::ImportIO.ToIfcString(GlobalId) + ","
               // 2 : OwnerHistory
               + ImportIO.ToIfcString(OwnerHistory) + ","
               // 3 : Name

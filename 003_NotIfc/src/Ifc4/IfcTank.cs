@@ -165,7 +165,7 @@ namespace NotIfc.Ifc4
 
         public override string ToString()
         {
-            return ImportIO.ToIfcString(IfcId) + "= IFCTANK(" + ImportIO.ToIfcString(GlobalId) + "," +
+            return ImportIO.ToIfcString(IfcId) + "= IFCTANK(" + global::ImportIO.ToIfcString(GlobalId) + "," +
 			ImportIO.ToIfcString(OwnerHistory) + "," +
 			ImportIO.SelectToIfcString(Name, Database) + "," +
 			ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -220,7 +220,7 @@ namespace NotIfc.Ifc4
 		public override string ToString()
 		{
 			return ToIfcString(IfcId) + "= IFCTASK("
-				+ ImportIO.ToIfcString(GlobalId) + ","
+				+ global::ImportIO.ToIfcString(GlobalId) + ","
 + ImportIO.ToIfcString(OwnerHistory) + ","
 + ImportIO.SelectToIfcString(Name, Database) + ","
 + ImportIO.SelectToIfcString(Description, Database) + ","

@@ -148,7 +148,7 @@ namespace NotIfc.Ifc4
         {
             // Attribute order must match the entity's attribute order in the exchange format,
             // since records are read back by position.
-            return ImportIO.ToIfcString(IfcId) + "= " + "IFCTENDONANCHOR" + "(" + ImportIO.ToIfcString(GlobalId) + "," +
+            return ImportIO.ToIfcString(IfcId) + "= " + "IFCTENDONANCHOR" + "(" + global::ImportIO.ToIfcString(GlobalId) + "," +
                 ImportIO.ToIfcString(OwnerHistory) + "," +
                 ImportIO.SelectToIfcString(Name, Database) + "," +
                 ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -246,7 +246,7 @@ namespace NotIfc.Ifc4
 
         public override string ToString() =>
               ImportIO.ToIfcString(IfcId) + "= IFCTRANSPORTELEMENT(" +
-            ImportIO.ToIfcString(GlobalId) + "," +
+            global::ImportIO.ToIfcString(GlobalId) + "," +
             ImportIO.ToIfcString(OwnerHistory) + "," +
             ImportIO.SelectToIfcString(Name, Database) + "," +
             ImportIO.SelectToIfcString(Description, Database) + "," +

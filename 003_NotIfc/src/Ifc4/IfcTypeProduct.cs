@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4
             // The argument order here must match the order read by TryTypeProductFromIfcString,
             // since data[1] onward are read back in this same sequence.
             return ImportIO.ToIfcString(this.IfcId) + "= IFCTYPEPRODUCT(" +
-                ImportIO.ToIfcString(GlobalId) + "," +
+                global::ImportIO.ToIfcString(GlobalId) + "," +
                 ImportIO.ToIfcString(OwnerHistory) + "," +
                 ImportIO.SelectToIfcString(Name, Database) + "," +
                 ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4 {
       var tag_8 = ImportIO.SelectToIfcString(Tag, Database);
       var elementType_9 = ImportIO.SelectToIfcString(ElementType, Database);
       var predefinedType_10 = ImportIO.ToIfcString(PredefinedType);
-      return ImportIO.ToIfcString(IfcId) + "= IFCUNITARYCONTROLELEMENTTYPE(" + ImportIO.ToIfcString(GlobalId) + "," + ownerHistory_2 + "," + name_3 + "," + description_4 + "," + applicableOccurrence_5 + "," + hasPropertySets_6 + "," + representationMaps_7 + "," + tag_8 + "," + elementType_9 + "," + predefinedType_10 + ");";
+      return ImportIO.ToIfcString(IfcId) + "= IFCUNITARYCONTROLELEMENTTYPE(" + global::ImportIO.ToIfcString(GlobalId) + "," + ownerHistory_2 + "," + name_3 + "," + description_4 + "," + applicableOccurrence_5 + "," + hasPropertySets_6 + "," + representationMaps_7 + "," + tag_8 + "," + elementType_9 + "," + predefinedType_10 + ");";
     }
 
     /// <summary>

@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         public override string ToString()
         {
-            return ImportIO.ToIfcString(IfcId) + "= IFCUNITARYEQUIPMENTTYPE(" + ImportIO.ToIfcString(GlobalId) + "," +
+            return ImportIO.ToIfcString(IfcId) + "= IFCUNITARYEQUIPMENTTYPE(" + global::ImportIO.ToIfcString(GlobalId) + "," +
                                                                                   ImportIO.ToIfcString(OwnerHistory) + "," +
                                                                                   ImportIO.SelectToIfcString(Name, Database) + "," +
                                                                                   ImportIO.SelectToIfcString(Description, Database) + "," +

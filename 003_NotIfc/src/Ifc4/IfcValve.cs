@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
 			return (success, new IfcValve(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
 		}
 		public override string ToString() => ImportIO.ToIfcString(IfcId) + "= IFCVALVE("
-				+ ImportIO.ToIfcString(GlobalId) + ","
+				+ global::ImportIO.ToIfcString(GlobalId) + ","
 				+ ImportIO.ToIfcString(OwnerHistory) + ","
 				+ ImportIO.SelectToIfcString(Name, Database) + ","
 				+ ImportIO.SelectToIfcString(Description, Database) + ","

@@ -258,7 +258,7 @@ namespace NotIfc.Ifc4
 			// TryWindowLiningPropertiesFromIfcString reads them, so a written record parses back
 			// to the same fields.
 			return ImportIO.ToIfcString(IfcId) + "= IFCWINDOWLININGPROPERTIES(" +
-			ImportIO.ToIfcString(GlobalId) + "," +
+			global::ImportIO.ToIfcString(GlobalId) + "," +
 			ImportIO.ToIfcString(OwnerHistory) + "," +
 			ImportIO.SelectToIfcString(Name, Database) + "," +
 			ImportIO.SelectToIfcString(Description, Database) + "," +

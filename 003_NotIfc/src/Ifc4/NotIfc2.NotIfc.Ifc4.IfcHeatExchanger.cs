@@ -279,12 +279,12 @@ namespace NotIfc.Ifc4
     private static uint ComputeContentHash( Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcHeatExchangerTypeEnum> predefinedType_9)
     {
       var hash = new Crc32();
-      name_3.Add( hash );
-      description_4.Add( hash );
-      objectType_5.Add( hash );
-      objectPlacement_6.Add( hash );
-      representation_7.Add( hash );
-      tag_8.Add( hash );
+      hash.Add(name_3);
+      hash.Add(description_4);
+      hash.Add(objectType_5);
+      hash.Add(objectPlacement_6);
+      hash.Add(representation_7);
+      hash.Add(tag_8);
       // The presence flag is hashed before the value, so a null type and a value whose byte is the
       // same still hash differently; the value is only added when present.
       hash.Add((byte)predefinedType_9.Data);

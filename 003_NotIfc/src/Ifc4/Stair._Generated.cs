@@ -77,7 +77,7 @@ public sealed partial class IfcStair : IfcBuildingElement
 
 	public override string ToString() 
 	{	return ImportIO.ToIfcString( IfcId ) + "= IFCSTAIR(" +
-		 ImportIO.ToIfcString( GlobalId ) + "," +
+		 global::ImportIO.ToIfcString( GlobalId ) + "," +
 		ImportIO.ToIfcString( OwnerHistory ) + "," +
 		ImportIO.SelectToIfcString( Name, Database ) + "," +
 		ImportIO.SelectToIfcString( Description, Database ) + "," +

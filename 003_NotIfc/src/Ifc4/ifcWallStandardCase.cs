@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
 
 #region Functions
 
-         public override string ToString() { return ToIfcString(IfcId) + "= IFCWALLSTANDARDCASE(" + ImportIO.ToIfcString(GlobalId) + "," + ToIfcString( OwnerHistory) + "," + SelectToIfcString(Name,Database) + "," + SelectToIfcString(Description,Database) + "," + SelectToIfcString(ObjectType,Database) + "," + ToIfcString( ObjectPlacement) + "," + ToIfcString( Representation) + "," + SelectToIfcString(Tag,Database) + "," + ToIfcString( PredefinedType) + ");"; }
+         public override string ToString() { return ToIfcString(IfcId) + "= IFCWALLSTANDARDCASE(" + global::ImportIO.ToIfcString(GlobalId) + "," + ToIfcString( OwnerHistory) + "," + SelectToIfcString(Name,Database) + "," + SelectToIfcString(Description,Database) + "," + SelectToIfcString(ObjectType,Database) + "," + ToIfcString( ObjectPlacement) + "," + ToIfcString( Representation) + "," + SelectToIfcString(Tag,Database) + "," + ToIfcString( PredefinedType) + ");"; }
 
         /// <summary>
         /// Returns a new wall with the same id and guid but a new placement and representation. A

@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
 		public override string ToString()
 		{
 			return ImportIO.ToIfcString(IfcId) + "= " + "IFCELEMENTASSEMBLY" + "("
-				  + ImportIO.ToIfcString(GlobalId) + ","
+				  + global::ImportIO.ToIfcString(GlobalId) + ","
 				  + ImportIO.ToIfcString(OwnerHistory) + ","
 				  + ImportIO.SelectToIfcString(Name, Database) + ","
 				  + ImportIO.SelectToIfcString(Description, Database) + ","
@@ -264,7 +264,7 @@ namespace NotIfc.Ifc4x3Add2
 		public override string ToString()
 		{
 			return ImportIO.ToIfcString(IfcId) + "= " + "IFCELEMENTASSEMBLYTYPE" + "("
-				  + ImportIO.ToIfcString(GlobalId) + ","
+				  + global::ImportIO.ToIfcString(GlobalId) + ","
 				  + ImportIO.ToIfcString(OwnerHistory) + ","
 				  + ImportIO.SelectToIfcString(Name, Database) + ","
 				  + ImportIO.SelectToIfcString(Description, Database) + ","

@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4x3Add2
             // Writes the fields in schema order. Fields that can hold select values are written
             // through the database, and plain references are written as ids.
             return ImportIO.ToIfcString(IfcId) + "= IFCBOILER(" +
-             ImportIO.ToIfcString(GlobalId) + "," +
+             global::ImportIO.ToIfcString(GlobalId) + "," +
              ImportIO.ToIfcString(OwnerHistory) + "," +
              ImportIO.SelectToIfcString(Name, Database) + "," +
              ImportIO.SelectToIfcString(Description, Database) + "," +

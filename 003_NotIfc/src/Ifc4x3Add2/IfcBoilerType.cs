@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4x3Add2
             // Writes the fields in schema order. Select-capable fields are resolved through the
             // database, and lists and references are written as ids.
             return ImportIO.ToIfcString(IfcId) + "= IFCBOILERTYPE(" +
-             ImportIO.ToIfcString(GlobalId) + "," +
+             global::ImportIO.ToIfcString(GlobalId) + "," +
              ImportIO.ToIfcString(OwnerHistory) + "," +
              ImportIO.SelectToIfcString(Name, Database) + "," +
              ImportIO.SelectToIfcString(Description, Database) + "," +

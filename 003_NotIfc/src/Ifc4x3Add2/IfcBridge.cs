@@ -254,7 +254,7 @@ namespace NotIfc.Ifc4x3Add2
             var sb = new StringBuilder();
             sb.Append(ImportIO.ToIfcString(IfcId));
             sb.Append("= IFCBRIDGE(");
-            sb.Append(ImportIO.ToIfcString(GlobalId));
+            sb.Append(global::ImportIO.ToIfcString(GlobalId));
             sb.Append(",");
             sb.Append(ImportIO.ToIfcString(OwnerHistory));
             sb.Append(",");

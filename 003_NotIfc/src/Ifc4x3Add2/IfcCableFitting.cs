@@ -351,12 +351,12 @@ namespace NotIfc.Ifc4x3Add2
         )
         {
             var hash = new Obtevia.Crc32();
-            name_3.Add(hash);
-            description_4.Add(hash);
-            objectType_5.Add(hash);
-            objectPlacement_6.Add(hash);
-            representation_7.Add(hash);
-            tag_8.Add(hash);
+            hash.Add(name_3);
+            hash.Add(description_4);
+            hash.Add(objectType_5);
+            hash.Add(objectPlacement_6);
+            hash.Add(representation_7);
+            hash.Add(tag_8);
             // The data flag is hashed before the value, so an unset entry and a set value hash
             // differently even when the underlying enum numbers happen to match.
             hash.Add((byte)predefinedType_9.Data);

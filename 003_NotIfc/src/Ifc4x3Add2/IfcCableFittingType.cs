@@ -352,15 +352,15 @@ namespace NotIfc.Ifc4x3Add2
         )
         {
             var hash = new Obtevia.Crc32();
-            name_3.Add(hash);
-            description_4.Add(hash);
-            applicableOccurrence_5.Add(hash);
+            hash.Add(name_3);
+            hash.Add(description_4);
+            hash.Add(applicableOccurrence_5);
             // Hashed as a set, so that reordering the property sets does not change the hash.
             // RepresentationMaps is hashed in order on the next line.
-            hasPropertySets_6.AddExpressSet(hash);
-            representationMaps_7.Add(hash);
-            tag_8.Add(hash);
-            elementType_9.Add(hash);
+            hash.AddExpressSet(hasPropertySets_6);
+            hash.Add(representationMaps_7);
+            hash.Add(tag_8);
+            hash.Add(elementType_9);
             // The data flag is hashed first, and the enum value only when one is present, so null
             // entries hash alike.
             hash.Add((byte)predefinedType_10.Data);

@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4x3Add2 {
         /// </summary>
         public override String ToString() {
             return ImportIO.ToIfcString(IfcId) + "= IFCCOLUMN("
-                + ImportIO.ToIfcString(GlobalId) + ","
+                + global::ImportIO.ToIfcString(GlobalId) + ","
                 + ImportIO.ToIfcString(OwnerHistory) + ","
                 + ImportIO.SelectToIfcString(Name, Database) + ","
                 + ImportIO.SelectToIfcString(Description, Database) + ","

@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2 {
         /// </summary>
         public override String ToString() {
             return ImportIO.ToIfcString(IfcId) + "= IFCCOLUMNTYPE("
-                + ImportIO.ToIfcString(GlobalId) + ","
+                + global::ImportIO.ToIfcString(GlobalId) + ","
                 + ImportIO.ToIfcString(OwnerHistory) + ","
                 + ImportIO.SelectToIfcString(Name, Database) + ","
                 + ImportIO.SelectToIfcString(Description, Database) + ","

@@ -76,7 +76,7 @@ public sealed class IfcConstructionMaterialResource : IfcConstructionResource
         // TryConstructionMaterialResourceFromIfcString, or written text will not parse back the
         // same way. Select-typed attributes need the database to format them.
         return  ImportIO.ToIfcString(this.IfcId) + "= IFCCONSTRUCTIONMATERIALRESOURCE("
-         + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name , Database) + "," + ImportIO.SelectToIfcString(Description , Database) + "," + ImportIO.SelectToIfcString(ObjectType , Database) + "," + ImportIO.SelectToIfcString(Identification , Database) + "," + ImportIO.SelectToIfcString(LongDescription , Database) + "," + ImportIO.ToIfcString(Usage) + "," +  ImportIO.ToIfcString(BaseCosts) +  "," + ImportIO.ToIfcString(BaseQuantity) +  "," + ImportIO.ToIfcString(PredefinedType)
+         + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name , Database) + "," + ImportIO.SelectToIfcString(Description , Database) + "," + ImportIO.SelectToIfcString(ObjectType , Database) + "," + ImportIO.SelectToIfcString(Identification , Database) + "," + ImportIO.SelectToIfcString(LongDescription , Database) + "," + ImportIO.ToIfcString(Usage) + "," +  ImportIO.ToIfcString(BaseCosts) +  "," + ImportIO.ToIfcString(BaseQuantity) +  "," + ImportIO.ToIfcString(PredefinedType)
          + ");";
     }
 

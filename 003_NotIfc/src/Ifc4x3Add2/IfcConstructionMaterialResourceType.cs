@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
 
     public override string ToString()
     {
-      return ImportIO.ToIfcString(IfcId) + "= IFCCONSTRUCTIONMATERIALRESOURCETYPE(" + ImportIO.ToIfcString(GlobalId) + "," 
+      return ImportIO.ToIfcString(IfcId) + "= IFCCONSTRUCTIONMATERIALRESOURCETYPE(" + global::ImportIO.ToIfcString(GlobalId) + "," 
                                          + ImportIO.ToIfcString(OwnerHistory) + "," 
                                          + ImportIO.SelectToIfcString(Name, Database) + "," 
                                          + ImportIO.SelectToIfcString(Description, Database) + "," 

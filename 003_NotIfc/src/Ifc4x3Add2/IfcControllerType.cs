@@ -162,13 +162,13 @@ namespace NotIfc.Ifc4x3Add2
         static UInt32 ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcControllerTypeEnum> predefinedType_10)
         {
             Crc32 crc = new Crc32();
-            name_3.Add(crc);
-            description_4.Add(crc);
-            applicableOccurrence_5.Add(crc);
-            hasPropertySets_6.AddExpressSet(crc);
-            representationMaps_7.Add(crc);
-            tag_8.Add(crc);
-            elementType_9.Add(crc);
+            crc.Add(name_3);
+            crc.Add(description_4);
+            crc.Add(applicableOccurrence_5);
+            crc.AddExpressSet(hasPropertySets_6);
+            crc.Add(representationMaps_7);
+            crc.Add(tag_8);
+            crc.Add(elementType_9);
             crc.Add((byte)predefinedType_10.Data);
             if (predefinedType_10.Data == DataEntry.Value) crc.Add((byte)predefinedType_10.Value);
             return crc.Inverse;

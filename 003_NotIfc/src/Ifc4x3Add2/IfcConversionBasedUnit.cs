@@ -157,11 +157,11 @@ namespace NotIfc.Ifc4x3Add2
         static UInt32 ComputeContentHash(Entry<IfcId> dimensions_1, Entry<IfcUnitEnum> unitType_2, Entry<IfcId> name_3, Entry<IfcId> conversionFactor_4)
         {
             Crc32 crc = new Crc32();
-            dimensions_1.Add(crc);
+            crc.Add(dimensions_1);
             crc.Add((byte)unitType_2.Data);
             if (unitType_2.Data == DataEntry.Value) crc.Add((byte)unitType_2.Value);
-            name_3.Add(crc);
-            conversionFactor_4.Add(crc);
+            crc.Add(name_3);
+            crc.Add(conversionFactor_4);
             return crc.Inverse;
         }
         public override IEnumerable<IfcId> AddOnTo()

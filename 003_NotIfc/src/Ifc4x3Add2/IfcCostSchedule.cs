@@ -240,7 +240,7 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         public override string ToString()
         {
-            return ImportIO.ToIfcString(this.IfcId) + "= IFCCOSTSCHEDULE(" + ImportIO.ToIfcString(GlobalId) + "," +
+            return ImportIO.ToIfcString(this.IfcId) + "= IFCCOSTSCHEDULE(" + global::ImportIO.ToIfcString(GlobalId) + "," +
                ImportIO.ToIfcString(OwnerHistory) + "," +
                ImportIO.SelectToIfcString(Name, Database) + "," +
                ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -168,7 +168,7 @@ namespace NotIfc.Ifc4x3Add2
             // data[8]. Name, Description, ObjectType and Tag are written with the database passed
             // in, unlike the other references.
             return ImportIO.ToIfcString(this.IfcId) +
-                "= IFCDAMPER(" + ImportIO.ToIfcString(this.GlobalId) + "," + 
+                "= IFCDAMPER(" + global::ImportIO.ToIfcString(this.GlobalId) + "," + 
                 ImportIO.ToIfcString(this.OwnerHistory) + "," +
                 ImportIO.SelectToIfcString(this.Name,Database) + "," + 
                 ImportIO.SelectToIfcString(this.Description,Database) + "," + 

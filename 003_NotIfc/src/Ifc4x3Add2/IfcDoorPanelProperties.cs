@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			// Name and Description go through SelectToIfcString with the database, while the other
 			// references are written by id only.
-			return ImportIO.ToIfcString(this.IfcId) + "= IFCDOORPANELPROPERTIES(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name,Database) + "," + ImportIO.SelectToIfcString(Description,Database) + "," + ImportIO.ToIfcString(PanelDepth) + "," + ImportIO.ToIfcString(PanelOperation) + "," + ImportIO.ToIfcString(PanelWidth) + "," + ImportIO.ToIfcString(PanelPosition) + "," + ImportIO.ToIfcString(ShapeAspectStyle) + ");";
+			return ImportIO.ToIfcString(this.IfcId) + "= IFCDOORPANELPROPERTIES(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name,Database) + "," + ImportIO.SelectToIfcString(Description,Database) + "," + ImportIO.ToIfcString(PanelDepth) + "," + ImportIO.ToIfcString(PanelOperation) + "," + ImportIO.ToIfcString(PanelWidth) + "," + ImportIO.ToIfcString(PanelPosition) + "," + ImportIO.ToIfcString(ShapeAspectStyle) + ");";
 		}
 
 		// Included ids

@@ -192,7 +192,7 @@ return (ok, new IfcDoorType(database , id , globalId_1 , ownerHistory_2 , name_3
 public override string ToString() 
 {
 return ImportIO.ToIfcString(IfcId) + "= IFCDOORTYPE(" + 
-ImportIO.ToIfcString(GlobalId) + "," +
+global::ImportIO.ToIfcString(GlobalId) + "," +
 ImportIO.ToIfcString(OwnerHistory) + "," +
 ImportIO.SelectToIfcString(Name, Database) + "," +
 ImportIO.SelectToIfcString(Description, Database) + "," +

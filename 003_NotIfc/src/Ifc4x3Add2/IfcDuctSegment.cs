@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
         /// TryDuctSegmentFromIfcString reads. Select-typed attributes are resolved through the
         /// database.
         /// </summary>
-        public override string ToString() { return ImportIO.ToIfcString(this.IfcId) + "= IFCDUCTSEGMENT(" + ImportIO.ToIfcString(this.GlobalId) + "," + ImportIO.ToIfcString(this.OwnerHistory) + "," + ImportIO.SelectToIfcString(this.Name,this.Database) + "," + ImportIO.SelectToIfcString(this.Description,this.Database) + "," + ImportIO.SelectToIfcString(this.ObjectType,this.Database) + "," + ImportIO.ToIfcString(this.ObjectPlacement) + "," + ImportIO.ToIfcString(this.Representation) + "," + ImportIO.SelectToIfcString(this.Tag,this.Database) + "," + ImportIO.ToIfcString(this.PredefinedType) + ");"; }
+        public override string ToString() { return ImportIO.ToIfcString(this.IfcId) + "= IFCDUCTSEGMENT(" + global::ImportIO.ToIfcString(this.GlobalId) + "," + ImportIO.ToIfcString(this.OwnerHistory) + "," + ImportIO.SelectToIfcString(this.Name,this.Database) + "," + ImportIO.SelectToIfcString(this.Description,this.Database) + "," + ImportIO.SelectToIfcString(this.ObjectType,this.Database) + "," + ImportIO.ToIfcString(this.ObjectPlacement) + "," + ImportIO.ToIfcString(this.Representation) + "," + ImportIO.SelectToIfcString(this.Tag,this.Database) + "," + ImportIO.ToIfcString(this.PredefinedType) + ");"; }
 
         public override IEnumerable<IfcId> ReferencedIfcIds() { return base.ReferencedIfcIds(); }
 

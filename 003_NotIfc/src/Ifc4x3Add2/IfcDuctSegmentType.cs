@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <summary>
         /// The field order must mirror TryDuctSegmentTypeFromIfcString.
         /// </summary>
-        public override string ToString() { return ImportIO.ToIfcString(this.IfcId) + "= IFCDUCTSEGMENTTYPE(" + ImportIO.ToIfcString(this.GlobalId) + "," + ImportIO.ToIfcString(this.OwnerHistory) + "," + ImportIO.SelectToIfcString(this.Name,this.Database) + "," + ImportIO.SelectToIfcString(this.Description,this.Database) + "," + ImportIO.SelectToIfcString(this.ApplicableOccurrence,this.Database) + "," + ImportIO.ToIfcString(this.HasPropertySets) + "," + ImportIO.ToIfcString(this.RepresentationMaps) + "," + ImportIO.SelectToIfcString(this.Tag,this.Database) + "," + ImportIO.SelectToIfcString(this.ElementType,this.Database) + "," + ImportIO.ToIfcString(this.PredefinedType) + ");"; }
+        public override string ToString() { return ImportIO.ToIfcString(this.IfcId) + "= IFCDUCTSEGMENTTYPE(" + global::ImportIO.ToIfcString(this.GlobalId) + "," + ImportIO.ToIfcString(this.OwnerHistory) + "," + ImportIO.SelectToIfcString(this.Name,this.Database) + "," + ImportIO.SelectToIfcString(this.Description,this.Database) + "," + ImportIO.SelectToIfcString(this.ApplicableOccurrence,this.Database) + "," + ImportIO.ToIfcString(this.HasPropertySets) + "," + ImportIO.ToIfcString(this.RepresentationMaps) + "," + ImportIO.SelectToIfcString(this.Tag,this.Database) + "," + ImportIO.SelectToIfcString(this.ElementType,this.Database) + "," + ImportIO.ToIfcString(this.PredefinedType) + ");"; }
 
         public override IEnumerable<IfcId> ReferencedIfcIds() { return base.ReferencedIfcIds(); }
 

@@ -125,7 +125,7 @@ return ( ok, new IfcEvaporatorType( database, id, globalId_1, _ownerHistory_2, _
     /// (GlobalId first, PredefinedType tenth), or a written file will not read back. Select-typed
     /// attributes are given the database, which they need to format themselves.
     /// </summary>
-    public override string ToString() { return ImportIO.ToIfcString( IfcId ) + "= IFCEVAPORATORTYPE(" + ImportIO.ToIfcString( GlobalId ) + "," + ImportIO.ToIfcString( OwnerHistory ) + "," + ImportIO.SelectToIfcString( Name, Database ) + "," + ImportIO.SelectToIfcString( Description, Database ) + "," + ImportIO.SelectToIfcString( ApplicableOccurrence, Database ) + "," + ImportIO.ToIfcString( HasPropertySets ) + "," + ImportIO.ToIfcString( RepresentationMaps ) + "," + ImportIO.SelectToIfcString( Tag, Database ) + "," + ImportIO.SelectToIfcString( ElementType, Database ) + "," + ImportIO.ToIfcString( PredefinedType ) + ");"; }
+    public override string ToString() { return ImportIO.ToIfcString( IfcId ) + "= IFCEVAPORATORTYPE(" + global::ImportIO.ToIfcString( GlobalId ) + "," + ImportIO.ToIfcString( OwnerHistory ) + "," + ImportIO.SelectToIfcString( Name, Database ) + "," + ImportIO.SelectToIfcString( Description, Database ) + "," + ImportIO.SelectToIfcString( ApplicableOccurrence, Database ) + "," + ImportIO.ToIfcString( HasPropertySets ) + "," + ImportIO.ToIfcString( RepresentationMaps ) + "," + ImportIO.SelectToIfcString( Tag, Database ) + "," + ImportIO.SelectToIfcString( ElementType, Database ) + "," + ImportIO.ToIfcString( PredefinedType ) + ");"; }
     /// <summary>
     /// PredefinedType is an enumeration rather than a reference, so this type adds no referenced
     /// ids beyond those of the base.

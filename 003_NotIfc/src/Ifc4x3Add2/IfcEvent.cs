@@ -247,11 +247,11 @@ namespace NotIfc.Ifc4x3Add2
 		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> identification_6, Entry<IfcId> longDescription_7, Entry<IfcEventTypeEnum> predefinedType_8, Entry<IfcEventTriggerTypeEnum> eventTriggerType_9, Entry<IfcId> userDefinedEventTriggerType_10, Entry<IfcId> eventOccurenceTime_11)
 		{
 			Crc32 crc32_temp = new Crc32();
-			name_3.Add(crc32_temp);
-			description_4.Add(crc32_temp);
-			objectType_5.Add(crc32_temp);
-			identification_6.Add(crc32_temp);
-			longDescription_7.Add(crc32_temp);
+			crc32_temp.Add(name_3);
+			crc32_temp.Add(description_4);
+			crc32_temp.Add(objectType_5);
+			crc32_temp.Add(identification_6);
+			crc32_temp.Add(longDescription_7);
 			// The entry state is hashed before the value, and the value only when one is present.
 			// This keeps a null entry distinct from a set value and stops an unused value from
 			// leaking into the hash.
@@ -265,8 +265,8 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				crc32_temp.Add((byte)eventTriggerType_9.Value);
 			}
-			userDefinedEventTriggerType_10.Add(crc32_temp);
-			eventOccurenceTime_11.Add(crc32_temp);
+			crc32_temp.Add(userDefinedEventTriggerType_10);
+			crc32_temp.Add(eventOccurenceTime_11);
 			return crc32_temp.Inverse;
 		}
 

@@ -214,17 +214,17 @@ namespace NotIfc.Ifc4x3Add2
 		private static uint ComputeContentHash(Entry<IfcId> name_1, Entry<IfcDataOriginEnum> dataOrigin_2, Entry<IfcId> userDefinedDataOrigin_3, Entry<IfcId> actualDate_4, Entry<IfcId> earlyDate_5, Entry<IfcId> lateDate_6, Entry<IfcId> scheduleDate_7)
 		{
 			Crc32 crc32_temp = new Crc32();
-			name_1.Add(crc32_temp);
+			crc32_temp.Add(name_1);
 			crc32_temp.Add((byte)dataOrigin_2.Data);
 			if (dataOrigin_2.Data == DataEntry.Value)
 			{
 				crc32_temp.Add((byte)dataOrigin_2.Value);
 			}
-			userDefinedDataOrigin_3.Add(crc32_temp);
-			actualDate_4.Add(crc32_temp);
-			earlyDate_5.Add(crc32_temp);
-			lateDate_6.Add(crc32_temp);
-			scheduleDate_7.Add(crc32_temp);
+			crc32_temp.Add(userDefinedDataOrigin_3);
+			crc32_temp.Add(actualDate_4);
+			crc32_temp.Add(earlyDate_5);
+			crc32_temp.Add(lateDate_6);
+			crc32_temp.Add(scheduleDate_7);
 			return crc32_temp.Inverse;
 		}
 

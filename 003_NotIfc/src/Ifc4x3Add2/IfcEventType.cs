@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4x3Add2
       // Field order must match the schema attribute order exactly (GlobalId first,
       // UserDefinedEventTriggerType last), because the import reads fields by position.
       return ImportIO.ToIfcString(this.IfcId) + "= IFCEVENTTYPE(" +
-        ImportIO.ToIfcString(this.GlobalId) + "," +
+        global::ImportIO.ToIfcString(this.GlobalId) + "," +
         ImportIO.ToIfcString(this.OwnerHistory) + "," +
         ImportIO.SelectToIfcString(this.Name, this.Database) + "," +
         ImportIO.SelectToIfcString(this.Description, this.Database) + "," +

@@ -201,7 +201,7 @@ namespace NotIfc.Ifc4x3Add2
     {
       return
         ImportIO.ToIfcString(IfcId) + "= IFCGRID(" +
-        ImportIO.ToIfcString(GlobalId) + "," +
+        global::ImportIO.ToIfcString(GlobalId) + "," +
         ImportIO.ToIfcString(OwnerHistory) + "," +
         ImportIO.SelectToIfcString(Name, Database) + "," +
         ImportIO.SelectToIfcString(Description, Database) + "," +

@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4x3Add2
             var crc32 = new Crc32();
             // The set form of the hash is used so that equal contents in a different order give
             // the same hash.
-            materialClassifications_1.AddExpressSet(crc32);
+            crc32.AddExpressSet(materialClassifications_1);
             ImportIO.Add(crc32, classifiedMaterial_2);
             return crc32.Inverse;
         }

@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4x3Add2
             ImportIO.Add(crc32, description_2);
             // The constituents are hashed as a set so that their order does not affect the result.
             // Name and description come first, in fixed order.
-            materialConstituents_3.AddExpressSet(crc32);
+            crc32.AddExpressSet(materialConstituents_3);
             return crc32.Inverse;
         }
         public override IEnumerable<IfcId> AddOnTo()

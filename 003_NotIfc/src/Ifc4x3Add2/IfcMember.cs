@@ -215,12 +215,12 @@ namespace NotIfc.Ifc4x3Add2
         private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcMemberTypeEnum> predefinedType_9)
         {
             Crc32 crc = new Crc32();
-            name_3.Add(crc);
-            description_4.Add(crc);
-            objectType_5.Add(crc);
-            objectPlacement_6.Add(crc);
-            representation_7.Add(crc);
-            tag_8.Add(crc);
+            crc.Add(name_3);
+            crc.Add(description_4);
+            crc.Add(objectType_5);
+            crc.Add(objectPlacement_6);
+            crc.Add(representation_7);
+            crc.Add(tag_8);
             crc.Add((byte)predefinedType_9.Data);
             if (predefinedType_9.Data == DataEntry.Value) crc.Add((byte)predefinedType_9.Value);
             return crc.Inverse;

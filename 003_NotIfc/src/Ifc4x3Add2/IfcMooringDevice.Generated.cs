@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
         {
             // Attribute order here must match the positions read in TryMooringDeviceFromIfcString
             // so written text parses back the same.
-            return $"{ImportIO.ToIfcString(IfcId)}= IFCMOORINGDEVICE({ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.ToIfcString(PredefinedType)});";
+            return $"{ImportIO.ToIfcString(IfcId)}= IFCMOORINGDEVICE({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.ToIfcString(PredefinedType)});";
         }
 
         public override IEnumerable<IfcId> ReferencedIfcIds()

@@ -65,7 +65,7 @@ return (all_ok, new IfcProject(database, id, globalId_1, ownerHistory_2, name_3,
 public override string ToString()
 {
 return ImportIO.ToIfcString(IfcId) + "= IFCPROJECT("
-+ ImportIO.ToIfcString(GlobalId) + ","
++ global::ImportIO.ToIfcString(GlobalId) + ","
 + ImportIO.ToIfcString(OwnerHistory) + ","
 + ImportIO.SelectToIfcString(this.Name, Database) + ","
 + ImportIO.SelectToIfcString(this.Description, Database) + ","

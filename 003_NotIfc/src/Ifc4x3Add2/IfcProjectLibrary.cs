@@ -180,7 +180,7 @@ namespace NotIfc.Ifc4x3Add2
     {
       Crc32 crc = new Crc32();
       // The set is hashed order-independently, in line with the set comparison in SameContent.
-      name_3.Add(crc); description_4.Add(crc); objectType_5.Add(crc); longName_6.Add(crc); phase_7.Add(crc); representationContexts_8.AddExpressSet(crc); unitsInContext_9.Add(crc);
+      crc.Add(name_3); description_4.Add(crc); objectType_5.Add(crc); longName_6.Add(crc); phase_7.Add(crc); representationContexts_8.AddExpressSet(crc); unitsInContext_9.Add(crc);
       return crc.Inverse;
     }
 

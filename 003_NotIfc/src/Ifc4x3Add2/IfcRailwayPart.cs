@@ -209,7 +209,7 @@ namespace NotIfc.Ifc4x3Add2
             // Description, ObjectType and LongName go through SelectToIfcString with the database,
             // while the other fields are written directly.
             return ImportIO.ToIfcString(IfcId) + "= IFCRAILWAYPART("
-            + ImportIO.ToIfcString(GlobalId) + ","
+            + global::ImportIO.ToIfcString(GlobalId) + ","
             + ImportIO.ToIfcString(OwnerHistory) + ","
             + ImportIO.SelectToIfcString(Name, Database) + ","
             + ImportIO.SelectToIfcString(Description, Database) + ","

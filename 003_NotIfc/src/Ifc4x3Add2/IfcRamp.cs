@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4x3Add2
             // Description, ObjectType and Tag are written with SelectToIfcString using the
             // database.
             return ImportIO.ToIfcString(IfcId) + "= IFCRAMP("
-            + ImportIO.ToIfcString(GlobalId) + ","
+            + global::ImportIO.ToIfcString(GlobalId) + ","
             + ImportIO.ToIfcString(OwnerHistory) + ","
             + ImportIO.SelectToIfcString(Name, Database) + ","
             + ImportIO.SelectToIfcString(Description, Database) + ","

@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
       /// Writes the exchange-file line in attribute order; Name and Description go through the
       /// select writer, which needs the database.
       /// </summary>
-      public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELASSIGNSTOACTOR(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(RelatedObjects) + "," + ImportIO.ToIfcString(RelatedObjectsType) + "," + ImportIO.ToIfcString(RelatingActor) + "," + ImportIO.ToIfcString(ActingRole) + ");"; }
+      public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELASSIGNSTOACTOR(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(RelatedObjects) + "," + ImportIO.ToIfcString(RelatedObjectsType) + "," + ImportIO.ToIfcString(RelatingActor) + "," + ImportIO.ToIfcString(ActingRole) + ");"; }
 
       /// <summary>
       /// Returns the actor id as stored, even when the entry is unset; callers see the null id in

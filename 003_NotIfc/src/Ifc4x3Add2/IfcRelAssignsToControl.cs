@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
       /// Attributes are written in schema order; Name and Description use the select writer with
       /// the database.
       /// </summary>
-      public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELASSIGNSTOCONTROL(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(RelatedObjects) + "," + ImportIO.ToIfcString(RelatedObjectsType) + "," + ImportIO.ToIfcString(RelatingControl) + ");"; }
+      public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELASSIGNSTOCONTROL(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(RelatedObjects) + "," + ImportIO.ToIfcString(RelatedObjectsType) + "," + ImportIO.ToIfcString(RelatingControl) + ");"; }
 
       /// <summary>
       /// Returns the stored control id without checking whether it is set.

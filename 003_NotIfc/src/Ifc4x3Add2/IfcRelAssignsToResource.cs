@@ -56,7 +56,7 @@ s = data.Count>6? data[6] :"$"; Entry<IfcId> relatingResource_7;
 if (!ImportIO.TrySelectFromIfcString(s,database, out relatingResource_7)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<SELECT (IfcId)> from "+s);relatingResource_7=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
 return (result, new IfcRelAssignsToResource(database,id,globalId_1,ownerHistory_2,name_3,description_4,relatedObjects_5,relatedObjectsType_6,relatingResource_7));
 }
-public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELASSIGNSTORESOURCE(" +ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+ImportIO.SelectToIfcString(Name,Database)+","+ImportIO.SelectToIfcString(Description,Database)+","+ImportIO.ToIfcString(RelatedObjects)+","+ImportIO.ToIfcString(RelatedObjectsType)+","+ImportIO.SelectToIfcString(RelatingResource,Database)+");"; }
+public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELASSIGNSTORESOURCE(" +global::ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+ImportIO.SelectToIfcString(Name,Database)+","+ImportIO.SelectToIfcString(Description,Database)+","+ImportIO.ToIfcString(RelatedObjects)+","+ImportIO.ToIfcString(RelatedObjectsType)+","+ImportIO.SelectToIfcString(RelatingResource,Database)+");"; }
 
 public override IfcId GetRelatingObjectId()
 {

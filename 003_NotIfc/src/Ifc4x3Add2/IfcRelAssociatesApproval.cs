@@ -42,7 +42,7 @@ s = data.Count>5? data[5] :"$"; Entry<IfcId> relatingApproval_6;
 if (!ImportIO.TryFromIfcString(s, out relatingApproval_6)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssociatesApproval "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);relatingApproval_6=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
 return (result, new IfcRelAssociatesApproval(database,id,globalId_1,ownerHistory_2,name_3,description_4,relatedObjects_5,relatingApproval_6));
 }
-public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELASSOCIATESAPPROVAL(" +ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+ImportIO.SelectToIfcString(Name,Database)+","+ImportIO.SelectToIfcString(Description,Database)+","+ImportIO.SelectToIfcString(RelatedObjects,Database)+","+ImportIO.ToIfcString(RelatingApproval)+");"; }
+public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELASSOCIATESAPPROVAL(" +global::ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+ImportIO.SelectToIfcString(Name,Database)+","+ImportIO.SelectToIfcString(Description,Database)+","+ImportIO.SelectToIfcString(RelatedObjects,Database)+","+ImportIO.ToIfcString(RelatingApproval)+");"; }
 
 public override IfcId GetRelatingObjectId()
 {

@@ -126,7 +126,7 @@ if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> attribute5)) 
 		{
 			return ImportIO.ToIfcString(IfcId) + "= IFCRELASSOCIATESCLASSIFICATION("
 			+ string.Join(",",
-			ImportIO.ToIfcString(GlobalId)
+			global::ImportIO.ToIfcString(GlobalId)
 ,ImportIO.ToIfcString(OwnerHistory)
 ,ImportIO.SelectToIfcString(Name,Database)
 ,ImportIO.SelectToIfcString(Description,Database)

@@ -119,7 +119,7 @@ if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> attribute6)) { good = false; 
 		{
 			return ImportIO.ToIfcString(IfcId) + "= IFCRELASSOCIATESCONSTRAINT("
 			+ string.Join(",",
-			ImportIO.ToIfcString(GlobalId)
+			global::ImportIO.ToIfcString(GlobalId)
 ,ImportIO.ToIfcString(OwnerHistory)
 ,ImportIO.SelectToIfcString(Name,Database)
 ,ImportIO.SelectToIfcString(Description,Database)

@@ -135,7 +135,7 @@ public class IfcRelConnectsElements : IfcRelConnects
         // with GlobalId. Name and Description go through the select writer, which needs the
         // database to resolve them.
         return ImportIO.ToIfcString(IfcId) + "= IFCRELCONNECTSELEMENTS(" +
-          ImportIO.ToIfcString(GlobalId)
+          global::ImportIO.ToIfcString(GlobalId)
           + "," + ImportIO.ToIfcString(OwnerHistory)
           + "," + ImportIO.SelectToIfcString(Name, Database)
           + "," + ImportIO.SelectToIfcString(Description, Database)

@@ -141,7 +141,7 @@ public sealed class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 
 	public override string ToString()
 	{
-		return $"{ImportIO.ToIfcString(IfcId)}= IFCRELCONNECTSWITHREALIZINGELEMENTS({ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.ToIfcString(ConnectionGeometry)},{ImportIO.ToIfcString(RelatingElement)},{ImportIO.ToIfcString(RelatedElement)},{ImportIO.ToIfcString(RealizingElements)},{ImportIO.SelectToIfcString(ConnectionType, Database)});";
+		return $"{ImportIO.ToIfcString(IfcId)}= IFCRELCONNECTSWITHREALIZINGELEMENTS({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.ToIfcString(ConnectionGeometry)},{ImportIO.ToIfcString(RelatingElement)},{ImportIO.ToIfcString(RelatedElement)},{ImportIO.ToIfcString(RealizingElements)},{ImportIO.SelectToIfcString(ConnectionType, Database)});";
 	}
 
 	public override IfcId GetRelatingObjectId()

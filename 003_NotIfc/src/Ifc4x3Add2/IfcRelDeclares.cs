@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         public override string ToString()
         {
-            return ImportIO.ToIfcString(IfcId) + "= IFCRELDECLARES(" + ImportIO.ToIfcString(GlobalId) + ","
+            return ImportIO.ToIfcString(IfcId) + "= IFCRELDECLARES(" + global::ImportIO.ToIfcString(GlobalId) + ","
                                                + ImportIO.ToIfcString(OwnerHistory) + ","
                                                + ImportIO.SelectToIfcString(Name, Database) + ","
                                                + ImportIO.SelectToIfcString(Description, Database) + ","

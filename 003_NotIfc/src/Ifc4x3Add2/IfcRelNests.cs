@@ -176,10 +176,10 @@ namespace NotIfc.Ifc4x3Add2
         private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> relatingObject_5, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedObjects_6)
         {
 			Obtevia.Crc32 hash = new Obtevia.Crc32();
-			name_3.Add(hash);
-			description_4.Add(hash);
-			relatingObject_5.Add(hash);
-			relatedObjects_6.Add(hash);
+			hash.Add(name_3);
+			hash.Add(description_4);
+			hash.Add(relatingObject_5);
+			hash.Add(relatedObjects_6);
 			return hash.Inverse;
         }
         /// <summary>

@@ -156,12 +156,12 @@ namespace NotIfc.Ifc4x3Add2
         private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> relatingPositioningElement_5, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedProducts_6)
         {
 			Obtevia.Crc32 hash = new Obtevia.Crc32();
-			name_3.Add(hash);
-			description_4.Add(hash);
-			relatingPositioningElement_5.Add(hash);
+			hash.Add(name_3);
+			hash.Add(description_4);
+			hash.Add(relatingPositioningElement_5);
 			// Hashed as a set, so that reordered products give the same hash, in line with the set
 			// comparison in SameContent.
-			relatedProducts_6.AddExpressSet(hash);
+			hash.AddExpressSet(relatedProducts_6);
 			return hash.Inverse;
         }
         /// <summary>

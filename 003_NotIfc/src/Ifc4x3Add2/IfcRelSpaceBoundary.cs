@@ -125,7 +125,7 @@ public class IfcRelSpaceBoundary : IfcRelConnects
 	{
 		return ImportIO.ToIfcString(IfcId)
 			+ "= IFCRELSPACEBOUNDARY(" 
-			+ ImportIO.ToIfcString(GlobalId) + "," 
+			+ global::ImportIO.ToIfcString(GlobalId) + "," 
 			+ ImportIO.ToIfcString(OwnerHistory) + "," 
 			+ ImportIO.SelectToIfcString(Name, Database) + "," 
 			+ ImportIO.SelectToIfcString(Description, Database) + "," 

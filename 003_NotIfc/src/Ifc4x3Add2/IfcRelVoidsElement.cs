@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4x3Add2 {
     public override string ToString() {
       // Name and Description are written through SelectToIfcString with the database, unlike the
       // plain id attributes.
-      return ImportIO.ToIfcString(IfcId) + "= IFCRELVOIDSELEMENT(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(RelatingBuildingElement) + "," + ImportIO.ToIfcString(RelatedOpeningElement) + ");";
+      return ImportIO.ToIfcString(IfcId) + "= IFCRELVOIDSELEMENT(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(RelatingBuildingElement) + "," + ImportIO.ToIfcString(RelatedOpeningElement) + ");";
     }// ToString
     public override IfcId GetRelatingObjectId() {
       // Returns Value without checking Data, so a null or unset relating element yields whatever

@@ -82,7 +82,7 @@ public sealed class IfcRoof: IfcBuiltElement
 	{
 		return
 			  ImportIO.ToIfcString(this.IfcId) + "=" + " IFCROOF("
-			+ ImportIO.ToIfcString(GlobalId) + ","
+			+ global::ImportIO.ToIfcString(GlobalId) + ","
 			+ ImportIO.ToIfcString(OwnerHistory) + ","
 			+ ImportIO.SelectToIfcString(Name, Database) + ","
 			+ ImportIO.SelectToIfcString(Description, Database) + ","

@@ -78,7 +78,7 @@ public sealed class IfcRoofType: IfcBuiltElementType
 	{
 		return
 			  ImportIO.ToIfcString(this.IfcId) + "=" + " IFCROOFTYPE("
-			+ ImportIO.ToIfcString(GlobalId) + ","
+			+ global::ImportIO.ToIfcString(GlobalId) + ","
 			+ ImportIO.ToIfcString(OwnerHistory) + ","
 			+ ImportIO.SelectToIfcString(Name, Database) + ","
 			+ ImportIO.SelectToIfcString(Description, Database) + ","
@@ -142,9 +142,9 @@ public sealed class IfcRoofType: IfcBuiltElementType
 		ImportIO.Add(crc32, description_4);
 		ImportIO.Add(crc32, applicableOccurrence_5);
 		// Set hash: a reordering of the same property sets gives the same value.
-		hasPropertySets_6.AddExpressSet(crc32);
+		crc32.AddExpressSet(hasPropertySets_6);
 		// Ordered hash: swapping two maps changes the value.
-		representationMaps_7.Add(crc32);
+		crc32.Add(representationMaps_7);
 		ImportIO.Add(crc32, tag_8);
 		ImportIO.Add(crc32, elementType_9);
 		crc32.Add((byte)predefinedType_10.Data);

@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4x3Add2 {
 
         private static uint ComputeContentHash(Entry<IfcId> dimensions_1, Entry<IfcUnitEnum> unitType_2, Entry<IfcSIPrefix> prefix_3, Entry<IfcSIUnitName> name_4) {
             Crc32 crc = new();
-            dimensions_1.Add(crc);
+            crc.Add(dimensions_1);
             crc.Add((byte)unitType_2.Data);
             if (unitType_2.Data == DataEntry.Value) {
                 crc.Add((byte)unitType_2.Value);

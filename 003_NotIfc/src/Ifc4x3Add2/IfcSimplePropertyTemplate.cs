@@ -274,7 +274,7 @@ accessState_12 ));
 public override string ToString()
 {
 return ImportIO.ToIfcString( this.IfcId ) + "= IFCSIMPLEPROPERTYTEMPLATE(" +
-ImportIO.ToIfcString(GlobalId) + "," + // attribute 0: IfcRoot.GlobalId : IfcGloballyUniqueId
+global::ImportIO.ToIfcString(GlobalId) + "," + // attribute 0: IfcRoot.GlobalId : IfcGloballyUniqueId
 ImportIO.ToIfcString(OwnerHistory) + "," + // attribute 1: IfcRoot.OwnerHistory : IfcOwnerHistory
 ImportIO.SelectToIfcString(Name,Database) + "," + // attribute 2: IfcRoot.Name : OPTIONAL IfcLabel
 ImportIO.SelectToIfcString(Description,Database) + "," + // attribute 3: IfcRoot.Description : OPTIONAL IfcText

@@ -247,12 +247,12 @@ namespace NotIfc.Ifc4x3Add2 {
         /// </summary>
         private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> longName_8, Entry<IfcElementCompositionEnum> compositionType_9, Entry<ReadOnlyCollection<int>> refLatitude_10, Entry<ReadOnlyCollection<int>> refLongitude_11, Entry<double> refElevation_12, Entry<IfcId> landTitleNumber_13, Entry<IfcId> siteAddress_14) {
             Crc32 crc = new();
-            name_3.Add(crc);
-            description_4.Add(crc);
-            objectType_5.Add(crc);
-            objectPlacement_6.Add(crc);
-            representation_7.Add(crc);
-            longName_8.Add(crc);
+            crc.Add(name_3);
+            crc.Add(description_4);
+            crc.Add(objectType_5);
+            crc.Add(objectPlacement_6);
+            crc.Add(representation_7);
+            crc.Add(longName_8);
             // The Data state is hashed before the value, so an unset attribute and a set one with
             // the same underlying enum number hash differently. The value is added only when it is
             // set.
@@ -260,11 +260,11 @@ namespace NotIfc.Ifc4x3Add2 {
             if (compositionType_9.Data == DataEntry.Value) {
                 crc.Add((byte)compositionType_9.Value);
             }
-            refLatitude_10.Add(crc);
-            refLongitude_11.Add(crc);
-            refElevation_12.Add(crc);
-            landTitleNumber_13.Add(crc);
-            siteAddress_14.Add(crc);
+            crc.Add(refLatitude_10);
+            crc.Add(refLongitude_11);
+            crc.Add(refElevation_12);
+            crc.Add(landTitleNumber_13);
+            crc.Add(siteAddress_14);
 
             // A hash of a different type is written differently here than in DeepHash. Both must
             // cover the same attributes for hashing and equality to agree.
@@ -287,9 +287,9 @@ namespace NotIfc.Ifc4x3Add2 {
             if (CompositionType.Data == DataEntry.Value) {
                 crc.Add((byte)CompositionType.Value);
             }
-            RefLatitude.Add(crc);
-            RefLongitude.Add(crc);
-            RefElevation.Add(crc);
+            crc.Add(RefLatitude);
+            crc.Add(RefLongitude);
+            crc.Add(RefElevation);
             ImportDeepComparison.AddDeepHash(crc, Database, LandTitleNumber, addOns);
             ImportDeepComparison.AddDeepHash(crc, Database, SiteAddress, addOns);
             // Add-on entities registered for this id are folded into the hash. A null addOns map,

@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// fields are resolved through the database.
 		/// </summary>
 		public override string ToString() =>
-			ImportIO.ToIfcString(IfcId) + "= IFCSTAIR(" + ImportIO.ToIfcString( GlobalId ) + "," + ImportIO.ToIfcString( OwnerHistory ) + "," + ImportIO.SelectToIfcString( Name,Database ) + "," + ImportIO.SelectToIfcString( Description,Database ) + "," + ImportIO.SelectToIfcString( ObjectType,Database ) + "," + ImportIO.ToIfcString( ObjectPlacement ) + "," + ImportIO.ToIfcString( Representation ) + "," + ImportIO.SelectToIfcString( Tag,Database ) + "," + ImportIO.ToIfcString( PredefinedType ) + ");";
+			ImportIO.ToIfcString(IfcId) + "= IFCSTAIR(" + global::ImportIO.ToIfcString( GlobalId ) + "," + ImportIO.ToIfcString( OwnerHistory ) + "," + ImportIO.SelectToIfcString( Name,Database ) + "," + ImportIO.SelectToIfcString( Description,Database ) + "," + ImportIO.SelectToIfcString( ObjectType,Database ) + "," + ImportIO.ToIfcString( ObjectPlacement ) + "," + ImportIO.ToIfcString( Representation ) + "," + ImportIO.SelectToIfcString( Tag,Database ) + "," + ImportIO.ToIfcString( PredefinedType ) + ");";
 		#endregion
 
 		/// <summary>

@@ -131,7 +131,7 @@ public	sealed	class	IfcStructuralCurveConnection	:	IfcStructuralConnection	{
 		// Name, Description and ObjectType are written through the select form, which needs the
 		// database to resolve the referenced value.
 		return	ImportIO.ToIfcString(IfcId)+"= IFCSTRUCTURALCURVECONNECTION("
-			+	ImportIO.ToIfcString(GlobalId)	+	","
+			+	global::ImportIO.ToIfcString(GlobalId)	+	","
 			+	ImportIO.ToIfcString(OwnerHistory)	+	","
 			+	ImportIO.SelectToIfcString(Name,	Database)	+	","
 			+	ImportIO.SelectToIfcString(Description,	Database)	+	","

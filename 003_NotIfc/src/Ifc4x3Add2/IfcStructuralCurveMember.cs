@@ -124,7 +124,7 @@ public	class	IfcStructuralCurveMember	:	IfcStructuralMember	{
 	override public	string	ToString()	{
 
 		return	ImportIO.ToIfcString(IfcId)+"= IFCSTRUCTURALCURVEMEMBER("
-			+	ImportIO.ToIfcString(GlobalId)	+	","
+			+	global::ImportIO.ToIfcString(GlobalId)	+	","
 			+	ImportIO.ToIfcString(OwnerHistory)	+	","
 			+	ImportIO.SelectToIfcString(Name,	Database)	+	","
 			+	ImportIO.SelectToIfcString(Description,	Database)	+	","

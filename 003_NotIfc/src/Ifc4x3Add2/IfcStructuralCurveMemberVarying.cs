@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// Attribute order here must match the order read by the parser, or written files will not
 		/// read back into the same fields.
 		/// </summary>
-		public override string ToString() { return ImportIO.ToIfcString(IfcId)+"= IFCSTRUCTURALCURVEMEMBERVARYING("+ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+ImportIO.SelectToIfcString(Name,Database)+","+ImportIO.SelectToIfcString(Description,Database)+","+ImportIO.SelectToIfcString(ObjectType,Database)+","+ImportIO.ToIfcString(ObjectPlacement)+","+ImportIO.ToIfcString(Representation)+","+ImportIO.ToIfcString(PredefinedType)+","+ImportIO.ToIfcString(Axis)+");"; }
+		public override string ToString() { return ImportIO.ToIfcString(IfcId)+"= IFCSTRUCTURALCURVEMEMBERVARYING("+global::ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+ImportIO.SelectToIfcString(Name,Database)+","+ImportIO.SelectToIfcString(Description,Database)+","+ImportIO.SelectToIfcString(ObjectType,Database)+","+ImportIO.ToIfcString(ObjectPlacement)+","+ImportIO.ToIfcString(Representation)+","+ImportIO.ToIfcString(PredefinedType)+","+ImportIO.ToIfcString(Axis)+");"; }
 
 		public override IEnumerable<IfcId> ReferencedIfcIds()
 		{

@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// Output order must stay aligned with the parser's indices, or a record will not
 		/// round-trip.
 		/// </summary>
-		public override string ToString() { return ImportIO.ToIfcString(IfcId)+"= IFCSTRUCTURALCURVEREACTION("+ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+ImportIO.SelectToIfcString(Name,Database)+","+ImportIO.SelectToIfcString(Description,Database)+","+ImportIO.SelectToIfcString(ObjectType,Database)+","+ImportIO.ToIfcString(ObjectPlacement)+","+ImportIO.ToIfcString(Representation)+","+ImportIO.ToIfcString(AppliedLoad)+","+ImportIO.ToIfcString(GlobalOrLocal)+","+ImportIO.ToIfcString(PredefinedType)+");"; }
+		public override string ToString() { return ImportIO.ToIfcString(IfcId)+"= IFCSTRUCTURALCURVEREACTION("+global::ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+ImportIO.SelectToIfcString(Name,Database)+","+ImportIO.SelectToIfcString(Description,Database)+","+ImportIO.SelectToIfcString(ObjectType,Database)+","+ImportIO.ToIfcString(ObjectPlacement)+","+ImportIO.ToIfcString(Representation)+","+ImportIO.ToIfcString(AppliedLoad)+","+ImportIO.ToIfcString(GlobalOrLocal)+","+ImportIO.ToIfcString(PredefinedType)+");"; }
 
 		public override IEnumerable<IfcId> ReferencedIfcIds()
 		{

@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// The field order must match the order TryStructuralLoadCaseFromIfcString reads, or a
 		/// write then read round trip shifts the fields.
 		/// </summary>
-		public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALLOADCASE(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(PredefinedType) + "," + ImportIO.ToIfcString(ActionType) + "," + ImportIO.ToIfcString(ActionSource) + "," + ImportIO.ToIfcString(Coefficient) + "," + ImportIO.SelectToIfcString(Purpose, Database) + "," + ImportIO.ToIfcString(SelfWeightCoefficients) + ");"; }
+		public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALLOADCASE(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(PredefinedType) + "," + ImportIO.ToIfcString(ActionType) + "," + ImportIO.ToIfcString(ActionSource) + "," + ImportIO.ToIfcString(Coefficient) + "," + ImportIO.SelectToIfcString(Purpose, Database) + "," + ImportIO.ToIfcString(SelfWeightCoefficients) + ");"; }
 		public override System.Collections.Generic.IEnumerable<IfcId> ReferencedIfcIds()
 		{
 			// The self-weight coefficients are plain numbers and reference no other objects, so

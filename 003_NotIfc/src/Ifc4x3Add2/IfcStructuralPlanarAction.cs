@@ -232,17 +232,17 @@ namespace NotIfc.Ifc4x3Add2
         static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> appliedLoad_8, Entry<IfcGlobalOrLocalEnum> globalOrLocal_9, Entry<bool> destabilizingLoad_10, Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_11, Entry<IfcStructuralSurfaceActivityTypeEnum> predefinedType_12)
         {
             var crc32 = new Crc32();
-            name_3.Add(crc32);
-            description_4.Add(crc32);
-            objectType_5.Add(crc32);
-            objectPlacement_6.Add(crc32);
-            representation_7.Add(crc32);
-            appliedLoad_8.Add(crc32);
+            crc32.Add(name_3);
+            crc32.Add(description_4);
+            crc32.Add(objectType_5);
+            crc32.Add(objectPlacement_6);
+            crc32.Add(representation_7);
+            crc32.Add(appliedLoad_8);
             // The presence byte is hashed first and the enum byte only when a value is present.
             // This keeps a Null entry distinct from one whose value casts to the same byte.
             crc32.Add((byte)globalOrLocal_9.Data);
             if (globalOrLocal_9.Data == DataEntry.Value) crc32.Add((byte)globalOrLocal_9.Value);
-            destabilizingLoad_10.Add(crc32);
+            crc32.Add(destabilizingLoad_10);
             crc32.Add((byte)projectedOrTrue_11.Data);
             if (projectedOrTrue_11.Data == DataEntry.Value) crc32.Add((byte)projectedOrTrue_11.Value);
             crc32.Add((byte)predefinedType_12.Data);
@@ -274,7 +274,7 @@ namespace NotIfc.Ifc4x3Add2
             ImportDeepComparison.AddDeepHash(crc32, Database, AppliedLoad, addOns);
             crc32.Add((byte)GlobalOrLocal.Data);
             if (GlobalOrLocal.Data == DataEntry.Value) crc32.Add((byte)GlobalOrLocal.Value);
-            DestabilizingLoad.Add(crc32);
+            crc32.Add(DestabilizingLoad);
             crc32.Add((byte)ProjectedOrTrue.Data);
             if (ProjectedOrTrue.Data == DataEntry.Value) crc32.Add((byte)ProjectedOrTrue.Value);
             crc32.Add((byte)PredefinedType.Data);

@@ -149,12 +149,12 @@ namespace NotIfc.Ifc4x3Add2
 		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> appliedLoad_8, Entry<IfcGlobalOrLocalEnum> globalOrLocal_9, Entry<IfcStructuralSurfaceActivityTypeEnum> predefinedType_10)
 		{
 			var crc = new Obtevia.Crc32();
-			name_3.Add(crc);
-			description_4.Add(crc);
-			objectType_5.Add(crc);
-			objectPlacement_6.Add(crc);
-			representation_7.Add(crc);
-			appliedLoad_8.Add(crc);
+			crc.Add(name_3);
+			crc.Add(description_4);
+			crc.Add(objectType_5);
+			crc.Add(objectPlacement_6);
+			crc.Add(representation_7);
+			crc.Add(appliedLoad_8);
 			// The Data state is hashed before the value, and the value only when it is set, so an
 			// unset entry and a set entry of equal byte value hash differently.
 			crc.Add((byte)globalOrLocal_9.Data);

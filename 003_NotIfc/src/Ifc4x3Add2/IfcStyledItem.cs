@@ -109,11 +109,11 @@ namespace NotIfc.Ifc4x3Add2
 		private static uint ComputeContentHash(Entry<IfcId> item_1, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> styles_2, Entry<IfcId> name_3)
 		{
 			var crc = new Obtevia.Crc32();
-			item_1.Add(crc);
+			crc.Add(item_1);
 			// Styles is hashed as a set as well, which keeps the hash in step with the set
 			// comparison in SameContent.
-			styles_2.AddExpressSet(crc);
-			name_3.Add(crc);
+			crc.AddExpressSet(styles_2);
+			crc.Add(name_3);
 			return crc.Inverse;
 		}
 

@@ -209,15 +209,15 @@ namespace NotIfc.Ifc4x3Add2
         private static uint ComputeContentHash(Entry<IfcId> name_3,  Entry<IfcId> description_4,  Entry<IfcId> applicableOccurrence_5,  Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6,  Entry<ReadOnlyCollection<IfcId>> representationMaps_7,  Entry<IfcId> tag_8,  Entry<IfcId> elementType_9,  Entry<IfcSwitchingDeviceTypeEnum> predefinedType_10)
         {
             var crc32 = new Crc32();
-            name_3.Add(crc32);
-            description_4.Add(crc32);
-            applicableOccurrence_5.Add(crc32);
+            crc32.Add(name_3);
+            crc32.Add(description_4);
+            crc32.Add(applicableOccurrence_5);
             // The set form of the hash must not depend on element order, in line with the set
             // comparison in SameContent; RepresentationMaps is hashed in order.
-            hasPropertySets_6.AddExpressSet(crc32);
-            representationMaps_7.Add(crc32);
-            tag_8.Add(crc32);
-            elementType_9.Add(crc32);
+            crc32.AddExpressSet(hasPropertySets_6);
+            crc32.Add(representationMaps_7);
+            crc32.Add(tag_8);
+            crc32.Add(elementType_9);
             // The state byte is always hashed; the value byte is added only when a value is
             // present.
             crc32.Add((byte)predefinedType_10.Data);

@@ -239,7 +239,7 @@ namespace NotIfc.Ifc4x3Add2
 			// written text reads back the same. Select-typed attributes need the database to write
 			// their value.
 			return $"{ImportIO.ToIfcString(IfcId)}= IFCTANKTYPE(" +
-			$"{ImportIO.ToIfcString(GlobalId)}," +
+			$"{(global::ImportIO.ToIfcString(GlobalId))}," +
 			$"{ImportIO.ToIfcString(OwnerHistory)}," +
 			$"{ImportIO.SelectToIfcString(Name, Database)}," +
 			$"{ImportIO.SelectToIfcString(Description, Database)}," +

@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         public override string ToString() =>
             ImportIO.ToIfcString(IfcId) + $"= IFCTENDON("
-                + ImportIO.ToIfcString(GlobalId) + ","
+                + global::ImportIO.ToIfcString(GlobalId) + ","
                 + ImportIO.ToIfcString(OwnerHistory) + ","
                 + ImportIO.SelectToIfcString(Name, Database) + ","
                 + ImportIO.SelectToIfcString(Description, Database) + ","

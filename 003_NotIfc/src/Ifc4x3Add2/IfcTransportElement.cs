@@ -204,12 +204,12 @@ namespace NotIfc.Ifc4x3Add2
       // Must hash the same fields in the same order as SameContent compares them, or equal
       // contents could give different hashes.
       Crc32 crc32Builder = new Crc32();
-      name_3.Add(crc32Builder);
-      description_4.Add(crc32Builder);
-      objectType_5.Add(crc32Builder);
-      objectPlacement_6.Add(crc32Builder);
-      representation_7.Add(crc32Builder);
-      tag_8.Add(crc32Builder);
+      crc32Builder.Add(name_3);
+      crc32Builder.Add(description_4);
+      crc32Builder.Add(objectType_5);
+      crc32Builder.Add(objectPlacement_6);
+      crc32Builder.Add(representation_7);
+      crc32Builder.Add(tag_8);
       // The null or value state is hashed first, so an unset value and a set value cannot collide.
       // The enum value is added only when present and is truncated to one byte.
       crc32Builder.Add((byte)predefinedType_9.Data);

@@ -210,15 +210,15 @@ namespace NotIfc.Ifc4x3Add2
     private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>>  hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>>  representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcTransportElementTypeEnum> predefinedType_10)
     {
       Crc32 crc32Builder = new Crc32();
-      name_3.Add(crc32Builder);
-      description_4.Add(crc32Builder);
-      applicableOccurrence_5.Add(crc32Builder);
+      crc32Builder.Add(name_3);
+      crc32Builder.Add(description_4);
+      crc32Builder.Add(applicableOccurrence_5);
       // Set hashing must stay order-independent, or two sets equal under ContentEqualsExpressSet
       // could hash differently.
-      hasPropertySets_6.AddExpressSet(crc32Builder);
-      representationMaps_7.Add(crc32Builder);
-      tag_8.Add(crc32Builder);
-      elementType_9.Add(crc32Builder);
+      crc32Builder.AddExpressSet(hasPropertySets_6);
+      crc32Builder.Add(representationMaps_7);
+      crc32Builder.Add(tag_8);
+      crc32Builder.Add(elementType_9);
       // The state byte keeps an unset value apart from a set one; the enum is cast to a single
       // byte.
       crc32Builder.Add((byte)predefinedType_10.Data);

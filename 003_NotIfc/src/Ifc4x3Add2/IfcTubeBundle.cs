@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4x3Add2
       /// </summary>
       public override string ToString()
       {
-         return ImportIO.ToIfcString(IfcId) + "= IFCTUBEBUNDLE(" +ImportIO.ToIfcString(GlobalId)  + "," +ImportIO.ToIfcString(OwnerHistory) + "," +ImportIO.SelectToIfcString(Name,Database) + "," +ImportIO.SelectToIfcString(Description,Database) + "," +ImportIO.SelectToIfcString(ObjectType,Database)  + "," +ImportIO.ToIfcString(ObjectPlacement) + "," +ImportIO.ToIfcString(Representation) + "," +ImportIO.SelectToIfcString(Tag,Database) + "," +ImportIO.ToIfcString(PredefinedType) + ");";
+         return ImportIO.ToIfcString(IfcId) + "= IFCTUBEBUNDLE(" +global::ImportIO.ToIfcString(GlobalId)  + "," +ImportIO.ToIfcString(OwnerHistory) + "," +ImportIO.SelectToIfcString(Name,Database) + "," +ImportIO.SelectToIfcString(Description,Database) + "," +ImportIO.SelectToIfcString(ObjectType,Database)  + "," +ImportIO.ToIfcString(ObjectPlacement) + "," +ImportIO.ToIfcString(Representation) + "," +ImportIO.SelectToIfcString(Tag,Database) + "," +ImportIO.ToIfcString(PredefinedType) + ");";
       }
 
       public override IEnumerable<IfcId> ReferencedIfcIds()

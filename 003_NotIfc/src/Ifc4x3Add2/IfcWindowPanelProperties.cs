@@ -159,7 +159,7 @@ namespace NotIfc.Ifc4x3Add2
 			// TryWindowPanelPropertiesFromIfcString, or written files will not read back. Name and
 			// Description are written through the database because they are select values.
 			return	ImportIO.ToIfcString(IfcId) + "= IFCWINDOWPANELPROPERTIES(" +
-					ImportIO.ToIfcString(GlobalId) + "," +
+					global::ImportIO.ToIfcString(GlobalId) + "," +
 					ImportIO.ToIfcString(OwnerHistory) + "," +
 					ImportIO.SelectToIfcString(Name, Database) + "," +
 					ImportIO.SelectToIfcString(Description, Database) + "," +
