@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg2, out Entry<IfcId> ownerHistory_2))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.MalformedIfcLine, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg2);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg2);
                 ownerHistory_2 = new(DataEntry.Null, IfcId.Null);
             }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg3, out Entry<IfcId> name_3))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.MalformedIfcLine, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg3);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg3);
                 name_3 = new(DataEntry.Null, IfcId.Null);
             }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg4, out Entry<IfcId> description_4))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.MalformedIfcLine, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg4);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg4);
                 description_4 = new(DataEntry.Null, IfcId.Null);
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg5, out Entry<IfcId> objectType_5))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.MalformedIfcLine, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg5);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg5);
                 objectType_5 = new(DataEntry.Null, IfcId.Null);
             }
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg6, out Entry<IfcId> identification_6))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.MalformedIfcLine, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg6);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg6);
                 identification_6 = new(DataEntry.Null, IfcId.Null);
             }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg7, out Entry<IfcProjectOrderTypeEnum> predefinedType_7))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.MalformedIfcLine, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProjectOrderTypeEnum> from " + arg7);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProjectOrderTypeEnum> from " + arg7);
                 // The enum field falls back to the NULL enum member rather than IfcId.Null.
                 predefinedType_7 = new(DataEntry.Null, IfcProjectOrderTypeEnum.NULL);
             }
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg8, out Entry<IfcId> status_8))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.MalformedIfcLine, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg8);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg8);
                 status_8 = new(DataEntry.Null, IfcId.Null);
             }
 
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg9, out Entry<IfcId> longDescription_9))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.MalformedIfcLine, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg9);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg9);
                 longDescription_9 = new(DataEntry.Null, IfcId.Null);
             }
             // assemble entity
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         public override string ToString()
            => ImportIO.ToIfcString(IfcId) + "= IFCPROJECTORDER(" +
-                        ImportIO.ToIfcString(GlobalId) + "," +
+                        global::ImportIO.ToIfcString(GlobalId) + "," +
                         ImportIO.ToIfcString(OwnerHistory) + "," +
                         ImportIO.SelectToIfcString(Name, Database) + "," +
                         ImportIO.SelectToIfcString(Description, Database) + "," +
@@ -303,17 +303,17 @@ namespace NotIfc.Ifc4
         private static uint ComputeContentHash(Entry<IfcId> name_3 /*IfcLabel*/, Entry<IfcId> description_4 /*IfcText*/, Entry<IfcId> objectType_5 /*IfcLabel*/, Entry<IfcId> identification_6 /*IfcIdentifier*/, Entry<IfcProjectOrderTypeEnum> predefinedType_7 /*IfcProjectOrderTypeEnum*/, Entry<IfcId> status_8 /*IfcLabel*/, Entry<IfcId> longDescription_9 /*IfcText*/)
         {
             var c = new Crc32();
-            name_3.Add(c);
-            description_4.Add(c);
-            objectType_5.Add(c);
-            identification_6.Add(c);
+            c.Add(name_3);
+            c.Add(description_4);
+            c.Add(objectType_5);
+            c.Add(identification_6);
             // The presence flag is hashed before the value, so an omitted entry and a present one
             // hash differently even when the value bytes would match.
             c.Add((byte)predefinedType_7.Data);
             if (predefinedType_7.Data == DataEntry.Value)
                 c.Add((byte)predefinedType_7.Value);
-            status_8.Add(c);
-            longDescription_9.Add(c);
+            c.Add(status_8);
+            c.Add(longDescription_9);
             return c.Inverse;
         }
 
