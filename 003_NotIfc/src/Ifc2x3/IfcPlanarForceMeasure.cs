@@ -8,7 +8,7 @@ namespace NotIfc.Ifc2x3;
 /// Immutable real-valued planar force measure; instances are deduplicated per database by content
 /// hash, so equal values share one stored object.
 /// </summary>
-public sealed class IfcPlanarForceMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+public sealed class IfcPlanarForceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
 {
     public readonly double Value;
 

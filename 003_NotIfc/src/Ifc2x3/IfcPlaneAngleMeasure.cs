@@ -8,7 +8,7 @@ namespace NotIfc.Ifc2x3;
 /// Immutable plane angle measure, deduplicated per database by content hash; any real value,
 /// including negative or zero, is accepted.
 /// </summary>
-public sealed class IfcPlaneAngleMeasure : IfcBase, IIfcMeasureValue, IIfcOrientationSelect, IReal
+public sealed class IfcPlaneAngleMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IIfcOrientationSelect, IReal
 {
     public readonly double Value;
 

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc2x3;
 /// Immutable length measure restricted to strictly positive values; deduplicated per database by
 /// content hash.
 /// </summary>
-public sealed class IfcPositiveLengthMeasure : IfcBase, IIfcHatchLineDistanceSelect, IIfcMeasureValue, IIfcSizeSelect, IReal
+public sealed class IfcPositiveLengthMeasure : IfcBase, IIfcInline, IIfcHatchLineDistanceSelect, IIfcMeasureValue, IIfcSizeSelect, IReal
 {
     public readonly double Value;
 

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc2x3;
 /// <summary>
 /// Immutable plane angle that must be strictly positive; deduplicated per database by content hash.
 /// </summary>
-public sealed class IfcPositivePlaneAngleMeasure : IfcBase, IIfcMeasureValue, IReal
+public sealed class IfcPositivePlaneAngleMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IReal
 {
     public readonly double Value;
 

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc2x3;
 /// <summary>
 /// Immutable ratio that must be strictly positive; deduplicated per database by content hash.
 /// </summary>
-public sealed class IfcPositiveRatioMeasure : IfcBase, IIfcMeasureValue, IIfcSizeSelect, IReal
+public sealed class IfcPositiveRatioMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IIfcSizeSelect, IReal
 {
     public readonly double Value;
 

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc2x3;
 /// <summary>
 /// Immutable power measure accepting any real; deduplicated per database by content hash.
 /// </summary>
-public sealed class IfcPowerMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+public sealed class IfcPowerMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
 {
     public readonly double Value;
 

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc2x3;
 /// <summary>
 /// Text wrapper holding the id of a stored string object rather than the characters themselves.
 /// </summary>
-public sealed class IfcPresentableText : IfcBase
+public sealed class IfcPresentableText : IfcBase, IIfcInline
 {
     public readonly IfcId Value;
     public string String => Database.GetString(Value);

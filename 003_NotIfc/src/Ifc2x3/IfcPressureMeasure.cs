@@ -7,7 +7,7 @@ namespace NotIfc.Ifc2x3;
 /// <summary>
 /// Immutable pressure measure accepting any real; deduplicated per database by content hash.
 /// </summary>
-public sealed class IfcPressureMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+public sealed class IfcPressureMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
 {
     public readonly double Value;
 

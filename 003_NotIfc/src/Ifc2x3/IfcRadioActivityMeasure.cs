@@ -7,7 +7,7 @@ namespace NotIfc.Ifc2x3;
 /// <summary>
 /// Immutable radioactivity measure accepting any real; deduplicated per database by content hash.
 /// </summary>
-public sealed class IfcRadioActivityMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+public sealed class IfcRadioActivityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
 {
     public readonly double Value;
 

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc2x3;
 /// Immutable ratio accepting any real, including zero and negatives, unlike the positive ratio;
 /// deduplicated per database by content hash.
 /// </summary>
-public sealed class IfcRatioMeasure : IfcBase, IIfcAppliedValueSelect, IIfcMeasureValue, IIfcSizeSelect, IReal
+public sealed class IfcRatioMeasure : IfcBase, IIfcInline, IIfcAppliedValueSelect, IIfcMeasureValue, IIfcSizeSelect, IReal
 {
     public readonly double Value;
 

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4
     {
         public readonly NotIfc.IfcId IfcId;
 
-        public readonly NotIfc.IfcDatabase Database;
+        public readonly NotIfc.Ifc4.IfcDatabase Database;
 
         /// <summary>
         /// Fixed at construction; subclasses compute it from the values they store.
@@ -45,7 +45,7 @@ namespace NotIfc.Ifc4
             return ToString();
         }
 
-        protected IfcBase(NotIfc.IfcDatabase db, NotIfc.IfcId ifcId, uint contentHash)
+        protected IfcBase(NotIfc.Ifc4.IfcDatabase db, NotIfc.IfcId ifcId, uint contentHash)
         {
             IfcId = ifcId;
             Database = db;
@@ -72,11 +72,11 @@ namespace NotIfc.Ifc4
 
         public abstract System.Collections.Generic.IEnumerable<NotIfc.IfcId> ReferencedIfcIds();
 
-        public abstract void AddCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.IfcDatabase other);
+        public abstract void AddCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.Ifc4.IfcDatabase other);
 
-        public abstract void SpawnDeepCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> thisAddOns, NotIfc.IfcDatabase target, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> targetAddOns);
+        public abstract void SpawnDeepCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> thisAddOns, NotIfc.Ifc4.IfcDatabase target, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> targetAddOns);
 
-        public abstract void SpawnAddOnTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> thisAddOns, NotIfc.IfcDatabase target, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> targetAddOns, NotIfc.IfcId hookId);
+        public abstract void SpawnAddOnTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> thisAddOns, NotIfc.Ifc4.IfcDatabase target, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> targetAddOns, NotIfc.IfcId hookId);
 
         public uint ContentHashCode()
         {

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// IfcElectricCapacitanceMeasure &lt;= IfcDerivedMeasureValue
     /// </summary>
-	public sealed class IfcElectricCapacitanceMeasure : IfcBase, IIfcDerivedMeasureValue, IValue, IReal
+	public sealed class IfcElectricCapacitanceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IValue, IReal
     {
 		/// <summary>
 		/// The only content field; equality, the content hash and the text form all derive from it.

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// IfcElectricConductanceMeasure &lt;= IfcDerivedMeasureValue
     /// </summary>
-	public sealed class IfcElectricConductanceMeasure : IfcBase, IIfcDerivedMeasureValue, IValue, IReal
+	public sealed class IfcElectricConductanceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IValue, IReal
     {
 		/// <summary>
 		/// The only content field; equality, the content hash and the text form all derive from it.

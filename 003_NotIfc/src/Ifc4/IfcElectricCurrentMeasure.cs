@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// IfcElectricCurrentMeasure &lt;= IfcMeasureValue
     /// </summary>
-	public sealed class IfcElectricCurrentMeasure : IfcBase, IIfcMeasureValue, IValue, IReal
+	public sealed class IfcElectricCurrentMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IValue, IReal
     {
 		/// <summary>
 		/// The only content field; equality, the content hash and the text form all derive from it.

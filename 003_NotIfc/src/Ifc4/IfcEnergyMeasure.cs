@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// IfcEnergyMeasure &lt;= IfcDerivedMeasureValue
     /// </summary>
-	public sealed class IfcEnergyMeasure : IfcBase, IIfcDerivedMeasureValue, IValue, IReal
+	public sealed class IfcEnergyMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IValue, IReal
     {
 		/// <summary>
 		/// The only content field; equality, the content hash and the text form all derive from it.

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4
   /// A single real value with no references to other records. Instances are shared in a store by
   /// content, so equal values map to one record.
   /// </summary>
-  public sealed class IfcModulusOfRotationalSubgradeReactionMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcModulusOfRotationalSubgradeReactionSelect, IReal
+  public sealed class IfcModulusOfRotationalSubgradeReactionMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcModulusOfRotationalSubgradeReactionSelect, IReal
   {
     public readonly Double Value;
 

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4
   /// Holds one real value with no links to other records. A store keeps one shared record per
   /// distinct value.
   /// </summary>
-  public sealed class IfcModulusOfSubgradeReactionMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcModulusOfSubgradeReactionSelect, IReal
+  public sealed class IfcModulusOfSubgradeReactionMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcModulusOfSubgradeReactionSelect, IReal
   {
     public readonly Double Value;
 

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4
   /// <summary>
   /// A record holding one real value and nothing else. It is reused by content within a store.
   /// </summary>
-  public sealed class IfcMoistureDiffusivityMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+  public sealed class IfcMoistureDiffusivityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
   {
     public readonly Double Value;
 

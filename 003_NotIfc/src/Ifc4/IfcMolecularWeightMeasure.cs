@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4
   /// <summary>
   /// Holds one real value with no outgoing references. Equal values share one record per store.
   /// </summary>
-  public sealed class IfcMolecularWeightMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+  public sealed class IfcMolecularWeightMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
   {
     public readonly Double Value;
 

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4
   /// <summary>
   /// A single real value with no references to other records. It is stored once per distinct value.
   /// </summary>
-  public sealed class IfcMomentOfInertiaMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+  public sealed class IfcMomentOfInertiaMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
   {
     public readonly Double Value;
 

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4
   /// One real money value with no references to other records. It is shared per value within a
   /// store.
   /// </summary>
-  public sealed class IfcMonetaryMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+  public sealed class IfcMonetaryMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
   {
     public readonly Double Value;
 

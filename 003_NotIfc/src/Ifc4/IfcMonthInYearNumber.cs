@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4
   /// <summary>
   /// An integer month record. Unlike the measures here, it implements no real-value interfaces.
   /// </summary>
-  public sealed class IfcMonthInYearNumber : IfcBase
+  public sealed class IfcMonthInYearNumber : IfcBase, IIfcInline
   {
     public readonly Int32 Value;
 

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4
     /// Immutable single-number measure; equal values are shared within one database through Spawn
     /// rather than duplicated.
     /// </summary>
-    public sealed class IfcSoundPressureLevelMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+    public sealed class IfcSoundPressureLevelMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
 

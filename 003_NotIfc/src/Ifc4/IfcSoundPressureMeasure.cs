@@ -6,7 +6,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// Immutable sound pressure value; equal values are reused within a database via Spawn.
     /// </summary>
-    public sealed class IfcSoundPressureMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+    public sealed class IfcSoundPressureMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
 

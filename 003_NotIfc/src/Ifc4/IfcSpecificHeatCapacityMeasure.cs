@@ -6,7 +6,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// Immutable specific heat capacity value, shared by content within a database.
     /// </summary>
-    public sealed class IfcSpecificHeatCapacityMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+    public sealed class IfcSpecificHeatCapacityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
 

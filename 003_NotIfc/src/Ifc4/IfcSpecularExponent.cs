@@ -6,7 +6,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// Specular highlight given as an exponent; any double is accepted.
     /// </summary>
-    public sealed class IfcSpecularExponent : IfcBase, IIfcSpecularHighlightSelect
+    public sealed class IfcSpecularExponent : IfcBase, IIfcInline, IIfcSpecularHighlightSelect
     {
         public readonly double Value;
 

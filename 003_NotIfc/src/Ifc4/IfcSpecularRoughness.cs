@@ -6,7 +6,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// Specular highlight given as a roughness between 0 and 1.
     /// </summary>
-    public sealed class IfcSpecularRoughness : IfcBase, IIfcSpecularHighlightSelect
+    public sealed class IfcSpecularRoughness : IfcBase, IIfcInline, IIfcSpecularHighlightSelect
     {
         public readonly double Value;
 

@@ -6,7 +6,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// Immutable temperature gradient value, deduplicated by content within a database.
     /// </summary>
-    public sealed class IfcTemperatureGradientMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+    public sealed class IfcTemperatureGradientMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
 

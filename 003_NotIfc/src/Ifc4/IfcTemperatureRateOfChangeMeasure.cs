@@ -6,7 +6,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// Immutable temperature rate of change value, shared per value within a database.
     /// </summary>
-    public sealed class IfcTemperatureRateOfChangeMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+    public sealed class IfcTemperatureRateOfChangeMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
 

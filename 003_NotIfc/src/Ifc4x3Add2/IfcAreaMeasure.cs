@@ -5,7 +5,7 @@ namespace NotIfc.Ifc4x3Add2 {
   /// <summary>
   /// Area value with no range check. Each distinct value is stored once per database through Spawn.
   /// </summary>
-  public sealed class IfcAreaMeasure : IfcBase, IIfcMetricValueSelect, IIfcAppliedValueSelect, IIfcMeasureValue, IReal {
+  public sealed class IfcAreaMeasure : IfcBase, IIfcInline, IIfcMetricValueSelect, IIfcAppliedValueSelect, IIfcMeasureValue, IReal {
     public readonly double Value;
 
     public override IfcClassId ClassId() { return IfcClassId.IfcAreaMeasure; }

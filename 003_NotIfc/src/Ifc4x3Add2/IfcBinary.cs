@@ -5,7 +5,7 @@ namespace NotIfc.Ifc4x3Add2 {
   /// <summary>
   /// Binary data stored as the id of a string in the database, not as the text itself.
   /// </summary>
-  public sealed class IfcBinary : IfcBase, IIfcSimpleValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IString {
+  public sealed class IfcBinary : IfcBase, IIfcInline, IIfcSimpleValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IString {
     public readonly IfcId Value;
 
     public string String { get { return Database.GetString(Value); } }

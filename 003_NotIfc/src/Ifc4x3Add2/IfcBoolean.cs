@@ -6,7 +6,7 @@ namespace NotIfc.Ifc4x3Add2 {
   /// Boolean value. There are only two distinct contents, so a database holds at most two instances
   /// when every one is created through Spawn.
   /// </summary>
-  public sealed class IfcBoolean : IfcBase, IIfcRotationalStiffnessSelect, IIfcTranslationalStiffnessSelect, IIfcWarpingStiffnessSelect, IIfcModulusOfSubgradeReactionSelect, IIfcModulusOfTranslationalSubgradeReactionSelect, IIfcModulusOfRotationalSubgradeReactionSelect, IIfcSimpleValue, IIfcMetricValueSelect, IIfcAppliedValueSelect, IBoolean {
+  public sealed class IfcBoolean : IfcBase, IIfcInline, IIfcRotationalStiffnessSelect, IIfcTranslationalStiffnessSelect, IIfcWarpingStiffnessSelect, IIfcModulusOfSubgradeReactionSelect, IIfcModulusOfTranslationalSubgradeReactionSelect, IIfcModulusOfRotationalSubgradeReactionSelect, IIfcSimpleValue, IIfcMetricValueSelect, IIfcAppliedValueSelect, IBoolean {
     public readonly bool Value;
 
     public override IfcClassId ClassId() { return IfcClassId.IfcBoolean; }

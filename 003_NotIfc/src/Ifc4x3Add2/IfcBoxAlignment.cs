@@ -5,7 +5,7 @@ namespace NotIfc.Ifc4x3Add2 {
   /// <summary>
   /// Alignment keyword held as the id of a string in the database.
   /// </summary>
-  public sealed class IfcBoxAlignment : IfcBase {
+  public sealed class IfcBoxAlignment : IfcBase, IIfcInline {
     public readonly IfcId Value;
 
     public string String { get { return Database.GetString(Value); } }

@@ -5,7 +5,7 @@ namespace NotIfc.Ifc4x3Add2 {
   /// <summary>
   /// Integer cardinal point reference kept once per database.
   /// </summary>
-  public sealed class IfcCardinalPointReference : IfcBase {
+  public sealed class IfcCardinalPointReference : IfcBase, IIfcInline {
     public readonly int Value;
 
     public override IfcClassId ClassId() { return IfcClassId.IfcCardinalPointReference; }

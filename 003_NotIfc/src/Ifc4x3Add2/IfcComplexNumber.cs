@@ -6,7 +6,7 @@ namespace NotIfc.Ifc4x3Add2 {
   /// <summary>
   /// Complex number held as a read-only list of doubles.
   /// </summary>
-  public sealed class IfcComplexNumber : IfcBase, IIfcMeasureValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IComplexNumber {
+  public sealed class IfcComplexNumber : IfcBase, IIfcInline, IIfcMeasureValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IComplexNumber {
     public readonly ReadOnlyCollection<double> Value;
 
     public override IfcClassId ClassId() { return IfcClassId.IfcComplexNumber; }

@@ -6,7 +6,7 @@ namespace NotIfc.Ifc4x3Add2 {
   /// <summary>
   /// Compound angle stored as three or four integers.
   /// </summary>
-  public sealed class IfcCompoundPlaneAngleMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, ICompoundPlaneAngleMeasure {
+  public sealed class IfcCompoundPlaneAngleMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, ICompoundPlaneAngleMeasure {
     public readonly ReadOnlyCollection<int> Value;
 
     public override IfcClassId ClassId() { return IfcClassId.IfcCompoundPlaneAngleMeasure; }

@@ -5,7 +5,7 @@ namespace NotIfc.Ifc4x3Add2 {
   /// <summary>
   /// Measure whose meaning depends on context, stored as an unchecked double.
   /// </summary>
-  public sealed class IfcContextDependentMeasure : IfcBase, IIfcMeasureValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IReal {
+  public sealed class IfcContextDependentMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IReal {
     public readonly double Value;
 
     public override IfcClassId ClassId() { return IfcClassId.IfcContextDependentMeasure; }

@@ -5,7 +5,7 @@ namespace NotIfc.Ifc4x3Add2 {
   /// <summary>
   /// Count stored as an int. Negative values and zero are not rejected.
   /// </summary>
-  public sealed class IfcCountMeasure : IfcBase, IIfcMeasureValue, IIfcMetricValueSelect, IIfcAppliedValueSelect, IInteger {
+  public sealed class IfcCountMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IIfcMetricValueSelect, IIfcAppliedValueSelect, IInteger {
     public readonly int Value;
 
     public override IfcClassId ClassId() { return IfcClassId.IfcCountMeasure; }

@@ -12,7 +12,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Date value kept as the id of a stored string, not as the text itself. Instances are shared
     /// through Spawn.
     /// </summary>
-    public sealed class IfcDate : IfcBase, IIfcSimpleValue
+    public sealed class IfcDate : IfcBase, IIfcInline, IIfcSimpleValue
     {
         public readonly IfcId Value;
 

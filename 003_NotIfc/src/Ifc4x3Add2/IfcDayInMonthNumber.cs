@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Day of month, with ValidData accepting 1 to 31. Spawn itself does not call ValidData, so
     /// callers check the value first.
     /// </summary>
-    public sealed class IfcDayInMonthNumber : IfcBase
+    public sealed class IfcDayInMonthNumber : IfcBase, IIfcInline
     {
         public readonly int Value;
 

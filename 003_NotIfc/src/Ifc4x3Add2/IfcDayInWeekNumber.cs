@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Day of week, where ValidData accepts 1 to 7. Spawn does not enforce the range, so callers
     /// validate before spawning.
     /// </summary>
-    public sealed class IfcDayInWeekNumber : IfcBase
+    public sealed class IfcDayInWeekNumber : IfcBase, IIfcInline
     {
         public readonly int Value;
 

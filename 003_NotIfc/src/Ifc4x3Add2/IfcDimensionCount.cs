@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Number of dimensions, accepted by ValidData only as 1, 2 or 3. Spawn does not check it, so
     /// validate first.
     /// </summary>
-    public sealed class IfcDimensionCount : IfcBase
+    public sealed class IfcDimensionCount : IfcBase, IIfcInline
     {
         public readonly int Value;
 

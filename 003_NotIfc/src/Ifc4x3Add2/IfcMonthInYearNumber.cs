@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Month number held as an int. It implements no select or measure interfaces, unlike the
     /// double measures.
     /// </summary>
-    public sealed class IfcMonthInYearNumber : IfcBase
+    public sealed class IfcMonthInYearNumber : IfcBase, IIfcInline
     {
         public readonly int Value;
         public override IfcClassId ClassId()

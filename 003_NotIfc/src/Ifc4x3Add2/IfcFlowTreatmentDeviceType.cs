@@ -1,0 +1,25 @@
+using Obtevia;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+                                        
+namespace NotIfc.Ifc4x3Add2 {
+  /// <summary>
+  /// Abstract type level with no attributes of its own; concrete types supply the content hash and
+  /// registration.
+  /// </summary>
+  public abstract class IfcFlowTreatmentDeviceType : IfcDistributionFlowElementType {
+
+    
+    protected IfcFlowTreatmentDeviceType(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, uint contentHash) : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, contentHash) {
+    }
+
+    /// <summary>
+    /// Adds no links beyond the inherited ones.
+    /// </summary>
+    public override IEnumerable<IfcId> ReferencedIfcIds() {
+      foreach(var item in base.ReferencedIfcIds())
+          yield return item;
+    }
+  }
+}
