@@ -183,9 +183,9 @@ namespace NotIfc.Ifc2x3
         }
         static void DefaultConvertDocumentReference(Ifc4.IfcDatabase db4, Ifc2x3.IfcDocumentReference entity2x3)
         {
-            // The two trailing newer ids are marked Null with IfcId.Null, so the converted
-            // reference links to no further entities.
-            new Ifc4.IfcDocumentReference(db4, entity2x3.IfcId, entity2x3.Location, entity2x3.ItemReference, entity2x3.Name, new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<IfcId>(DataEntry.Null, IfcId.Null));
+            // The description is new and marked Null. ReferencedDocument is the document
+            // information whose DocumentReferences lists this reference in the older schema.
+            new Ifc4.IfcDocumentReference(db4, entity2x3.IfcId, entity2x3.Location, entity2x3.ItemReference, entity2x3.Name, new Entry<IfcId>(DataEntry.Null, IfcId.Null), FirstOwner(entity2x3.ReferenceToDocument));
         }
         static void DefaultConvertDoor(Ifc4.IfcDatabase db4, Ifc2x3.IfcDoor entity2x3)
         {

@@ -89,7 +89,9 @@ namespace NotIfc.Ifc2x3
         /// <summary>
         /// The three trailing references are new and start null. No older field is moved into them.
         /// </summary>
-        private static void DefaultConvertLibraryReference(Ifc4.IfcDatabase db4, IfcLibraryReference entity2x3) { _ =  new Ifc4.IfcLibraryReference(db4, entity2x3.IfcId, entity2x3.Location, entity2x3.ItemReference, entity2x3.Name, new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<IfcId>(DataEntry.Null, IfcId.Null)); }
+        // ReferencedLibrary is the library information whose LibraryReference lists this reference
+        // in the older schema; description and language are new and null.
+        private static void DefaultConvertLibraryReference(Ifc4.IfcDatabase db4, IfcLibraryReference entity2x3) { _ =  new Ifc4.IfcLibraryReference(db4, entity2x3.IfcId, entity2x3.Location, entity2x3.ItemReference, entity2x3.Name, new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<IfcId>(DataEntry.Null, IfcId.Null), FirstOwner(entity2x3.ReferenceIntoLibrary)); }
         private static void DefaultConvertLightDistributionData(Ifc4.IfcDatabase db4, IfcLightDistributionData entity2x3) { _ =  new Ifc4.IfcLightDistributionData(db4, entity2x3.IfcId, entity2x3.MainPlaneAngle, entity2x3.SecondaryPlaneAngle, entity2x3.LuminousIntensity); }
         private static void DefaultConvertLightFixtureType(Ifc4.IfcDatabase db4, IfcLightFixtureType entity2x3) { _ =  new Ifc4.IfcLightFixtureType(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, entity2x3.ApplicableOccurrence, entity2x3.HasPropertySets, entity2x3.RepresentationMaps, entity2x3.Tag, entity2x3.ElementType, ConvertLightFixtureTypeEnum(entity2x3.PredefinedType)); }
         /// <summary>

@@ -15,7 +15,7 @@ namespace NotIfc.Ifc2x3
     /// </summary>
     public readonly IfcId IfcId;
     /// <summary>
-    /// <see cref="NotIfc.IfcDatabase"/> the <see cref="NotIfc.Ifc2x3.IfcBase"/> is, or will be added to.
+    /// <see cref="NotIfc.Ifc2x3.IfcDatabase"/> the <see cref="NotIfc.Ifc2x3.IfcBase"/> is, or will be added to.
     /// </summary>
     public readonly IfcDatabase Database;
     /// <summary>
@@ -33,7 +33,7 @@ namespace NotIfc.Ifc2x3
     /// <returns></returns>
     public abstract IEnumerable<IfcId> ReferencedIfcIds();
     /// <summary>
-    /// Add a copy of this to <paramref name="other"/> <see cref="NotIfc.IfcDatabase"/> and <paramref name="map"/>.
+    /// Add a copy of this to <paramref name="other"/> <see cref="NotIfc.Ifc2x3.IfcDatabase"/> and <paramref name="map"/>.
     /// Map updated values.
     /// </summary>
     /// <param name="map"></param>

@@ -16,7 +16,7 @@ namespace NotIfc.Ifc2x3
         /// in.
         /// </summary>
         public IfcDistributionChamberElement(
-            NotIfc.IfcDatabase database, NotIfc.IfcId id, QGuid globalId_1,
+            NotIfc.Ifc2x3.IfcDatabase database, NotIfc.IfcId id, QGuid globalId_1,
             Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3,
             Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> objectType_5,
             Entry<NotIfc.IfcId> objectPlacement_6, Entry<NotIfc.IfcId> representation_7,
@@ -34,7 +34,7 @@ namespace NotIfc.Ifc2x3
         /// public constructor chains to it, and that one registers afterwards.
         /// </summary>
         private IfcDistributionChamberElement(
-            NotIfc.IfcDatabase database, NotIfc.IfcId id, QGuid globalId_1,
+            NotIfc.Ifc2x3.IfcDatabase database, NotIfc.IfcId id, QGuid globalId_1,
             Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3,
             Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> objectType_5,
             Entry<NotIfc.IfcId> objectPlacement_6, Entry<NotIfc.IfcId> representation_7,
@@ -49,7 +49,7 @@ namespace NotIfc.Ifc2x3
         /// Creates a new entity whose id is one above the database's current maximum. It throws if
         /// the guid is already present, so one database never holds the same GlobalId twice.
         /// </summary>
-        public static IfcDistributionChamberElement Spawn(NotIfc.IfcDatabase db, QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> objectType_5, Entry<NotIfc.IfcId> objectPlacement_6, Entry<NotIfc.IfcId> representation_7, Entry<NotIfc.IfcId> tag_8)
+        public static IfcDistributionChamberElement Spawn(NotIfc.Ifc2x3.IfcDatabase db, QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> objectType_5, Entry<NotIfc.IfcId> objectPlacement_6, Entry<NotIfc.IfcId> representation_7, Entry<NotIfc.IfcId> tag_8)
         {
             if (db.GetIfcIdForGuid(globalId_1).HasValue) throw new System.Exception("IfcDistributionChamberElement.Spawn : database already contains guid " + globalId_1.IfcGuid);
             return new IfcDistributionChamberElement(db, new NotIfc.IfcId(db.MaxIfcId()+1), globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8);
@@ -60,7 +60,7 @@ namespace NotIfc.Ifc2x3
         /// GlobalId, which the caller has already parsed. A field missing from the list is read as
         /// "$", the unset value.
         /// </summary>
-        public new static (bool, NotIfc.IfcBase) TryDistributionChamberElementFromIfcString(NotIfc.IfcDatabase database, NotIfc.IfcId id, QGuid globalId_1, System.Collections.Generic.List<string> data)
+        public new static (bool, NotIfc.Ifc2x3.IfcBase) TryDistributionChamberElementFromIfcString(NotIfc.Ifc2x3.IfcDatabase database, NotIfc.IfcId id, QGuid globalId_1, System.Collections.Generic.List<string> data)
         {
             string s;
             // A field that cannot be parsed is logged and replaced by a null entry. Parsing then

@@ -16,7 +16,7 @@ namespace NotIfc.Ifc2x3
         /// entity in the database.
         /// </summary>
         public IfcDistributionChamberElementType(
-            NotIfc.IfcDatabase database, NotIfc.IfcId id, QGuid globalId_1,
+            NotIfc.Ifc2x3.IfcDatabase database, NotIfc.IfcId id, QGuid globalId_1,
             Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3,
             Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> applicableOccurrence_5,
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6,
@@ -37,7 +37,7 @@ namespace NotIfc.Ifc2x3
         /// because the base class does not know about it.
         /// </summary>
         private IfcDistributionChamberElementType(
-            NotIfc.IfcDatabase database, NotIfc.IfcId id, QGuid globalId_1,
+            NotIfc.Ifc2x3.IfcDatabase database, NotIfc.IfcId id, QGuid globalId_1,
             Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3,
             Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> applicableOccurrence_5,
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6,
@@ -55,7 +55,7 @@ namespace NotIfc.Ifc2x3
         /// Same as the occurrence Spawn: it rejects a duplicate guid and takes the next id above
         /// the database maximum.
         /// </summary>
-        public static IfcDistributionChamberElementType Spawn(NotIfc.IfcDatabase db, QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> applicableOccurrence_5, Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6, Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.IfcId> elementType_9, Entry<IfcDistributionChamberElementTypeEnum> predefinedType_10)
+        public static IfcDistributionChamberElementType Spawn(NotIfc.Ifc2x3.IfcDatabase db, QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> applicableOccurrence_5, Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6, Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.IfcId> elementType_9, Entry<IfcDistributionChamberElementTypeEnum> predefinedType_10)
         {
             if (db.GetIfcIdForGuid(globalId_1).HasValue) throw new System.Exception("IfcDistributionChamberElementType.Spawn : database already contains guid " + globalId_1.IfcGuid);
             return new IfcDistributionChamberElementType(db, new NotIfc.IfcId(db.MaxIfcId()+1), globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10);
@@ -65,7 +65,7 @@ namespace NotIfc.Ifc2x3
         /// Parses a record with nine fields after the GlobalId. As with the occurrence, each
         /// failing field is logged and a null default is used in its place.
         /// </summary>
-        public new static (bool, NotIfc.IfcBase) TryDistributionChamberElementTypeFromIfcString(NotIfc.IfcDatabase database, NotIfc.IfcId id, QGuid globalId_1, System.Collections.Generic.List<string> data)
+        public new static (bool, NotIfc.Ifc2x3.IfcBase) TryDistributionChamberElementTypeFromIfcString(NotIfc.Ifc2x3.IfcDatabase database, NotIfc.IfcId id, QGuid globalId_1, System.Collections.Generic.List<string> data)
         {
             string s;
             bool good = true;

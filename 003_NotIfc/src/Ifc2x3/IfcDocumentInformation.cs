@@ -3,10 +3,10 @@ using System.Linq;
 
 namespace NotIfc.Ifc2x3
 {
-	public sealed class IfcDocumentInformation : NotIfc.IfcBase, NotIfc.Ifc2x3.IIfcDocumentSelect
+	public sealed class IfcDocumentInformation : NotIfc.Ifc2x3.IfcBase, NotIfc.Ifc2x3.IIfcDocumentSelect
 	{
-		public override NotIfc.IfcClassId ClassId() {
-			return NotIfc.IfcClassId.IfcDocumentInformation;
+		public override NotIfc.Ifc2x3.IfcClassId ClassId() {
+			return NotIfc.Ifc2x3.IfcClassId.IfcDocumentInformation;
 		}
 
 		/// <summary>
@@ -14,7 +14,7 @@ namespace NotIfc.Ifc2x3
 		/// private constructor stores and then registers the record, so every record built this way
 		/// has a hash that agrees with its fields.
 		/// </summary>
-		public IfcDocumentInformation(NotIfc.IfcDatabase database, NotIfc.IfcId id, NotIfc.Entry<NotIfc.IfcId> documentId_1, NotIfc.Entry<NotIfc.IfcId> name_2, NotIfc.Entry<NotIfc.IfcId> description_3, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> documentReferences_4, NotIfc.Entry<NotIfc.IfcId> purpose_5, NotIfc.Entry<NotIfc.IfcId> intendedUse_6, NotIfc.Entry<NotIfc.IfcId> scope_7, NotIfc.Entry<NotIfc.IfcId> revision_8, NotIfc.Entry<NotIfc.IfcId> documentOwner_9, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> editors_10, NotIfc.Entry<NotIfc.IfcId> creationTime_11, NotIfc.Entry<NotIfc.IfcId> lastRevisionTime_12, NotIfc.Entry<NotIfc.IfcId> electronicFormat_13, NotIfc.Entry<NotIfc.IfcId> validFrom_14, NotIfc.Entry<NotIfc.IfcId> validUntil_15, NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentConfidentialityEnum> confidentiality_16, NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentStatusEnum> status_17) : this(database, id, documentId_1, name_2, description_3, documentReferences_4, purpose_5, intendedUse_6, scope_7, revision_8, documentOwner_9, editors_10, creationTime_11, lastRevisionTime_12, electronicFormat_13, validFrom_14, validUntil_15, confidentiality_16, status_17, ComputeContentHash(documentId_1, name_2, description_3, documentReferences_4, purpose_5, intendedUse_6, scope_7, revision_8, documentOwner_9, editors_10, creationTime_11, lastRevisionTime_12, electronicFormat_13, validFrom_14, validUntil_15, confidentiality_16, status_17)) {
+		public IfcDocumentInformation(NotIfc.Ifc2x3.IfcDatabase database, NotIfc.IfcId id, NotIfc.Entry<NotIfc.IfcId> documentId_1, NotIfc.Entry<NotIfc.IfcId> name_2, NotIfc.Entry<NotIfc.IfcId> description_3, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> documentReferences_4, NotIfc.Entry<NotIfc.IfcId> purpose_5, NotIfc.Entry<NotIfc.IfcId> intendedUse_6, NotIfc.Entry<NotIfc.IfcId> scope_7, NotIfc.Entry<NotIfc.IfcId> revision_8, NotIfc.Entry<NotIfc.IfcId> documentOwner_9, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> editors_10, NotIfc.Entry<NotIfc.IfcId> creationTime_11, NotIfc.Entry<NotIfc.IfcId> lastRevisionTime_12, NotIfc.Entry<NotIfc.IfcId> electronicFormat_13, NotIfc.Entry<NotIfc.IfcId> validFrom_14, NotIfc.Entry<NotIfc.IfcId> validUntil_15, NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentConfidentialityEnum> confidentiality_16, NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentStatusEnum> status_17) : this(database, id, documentId_1, name_2, description_3, documentReferences_4, purpose_5, intendedUse_6, scope_7, revision_8, documentOwner_9, editors_10, creationTime_11, lastRevisionTime_12, electronicFormat_13, validFrom_14, validUntil_15, confidentiality_16, status_17, ComputeContentHash(documentId_1, name_2, description_3, documentReferences_4, purpose_5, intendedUse_6, scope_7, revision_8, documentOwner_9, editors_10, creationTime_11, lastRevisionTime_12, electronicFormat_13, validFrom_14, validUntil_15, confidentiality_16, status_17)) {
 			AddToDatabase();
 		}
 
@@ -22,7 +22,7 @@ namespace NotIfc.Ifc2x3
 		/// The private constructor only stores values and never registers the record. Spawn uses
 		/// this to build a throwaway probe, and then a record it adds itself.
 		/// </summary>
-		private IfcDocumentInformation(NotIfc.IfcDatabase database, NotIfc.IfcId id, NotIfc.Entry<NotIfc.IfcId> documentId_1, NotIfc.Entry<NotIfc.IfcId> name_2, NotIfc.Entry<NotIfc.IfcId> description_3, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> documentReferences_4, NotIfc.Entry<NotIfc.IfcId> purpose_5, NotIfc.Entry<NotIfc.IfcId> intendedUse_6, NotIfc.Entry<NotIfc.IfcId> scope_7, NotIfc.Entry<NotIfc.IfcId> revision_8, NotIfc.Entry<NotIfc.IfcId> documentOwner_9, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> editors_10, NotIfc.Entry<NotIfc.IfcId> creationTime_11, NotIfc.Entry<NotIfc.IfcId> lastRevisionTime_12, NotIfc.Entry<NotIfc.IfcId> electronicFormat_13, NotIfc.Entry<NotIfc.IfcId> validFrom_14, NotIfc.Entry<NotIfc.IfcId> validUntil_15, NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentConfidentialityEnum> confidentiality_16, NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentStatusEnum> status_17, uint contentHash) : base(database, id, contentHash) {
+		private IfcDocumentInformation(NotIfc.Ifc2x3.IfcDatabase database, NotIfc.IfcId id, NotIfc.Entry<NotIfc.IfcId> documentId_1, NotIfc.Entry<NotIfc.IfcId> name_2, NotIfc.Entry<NotIfc.IfcId> description_3, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> documentReferences_4, NotIfc.Entry<NotIfc.IfcId> purpose_5, NotIfc.Entry<NotIfc.IfcId> intendedUse_6, NotIfc.Entry<NotIfc.IfcId> scope_7, NotIfc.Entry<NotIfc.IfcId> revision_8, NotIfc.Entry<NotIfc.IfcId> documentOwner_9, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> editors_10, NotIfc.Entry<NotIfc.IfcId> creationTime_11, NotIfc.Entry<NotIfc.IfcId> lastRevisionTime_12, NotIfc.Entry<NotIfc.IfcId> electronicFormat_13, NotIfc.Entry<NotIfc.IfcId> validFrom_14, NotIfc.Entry<NotIfc.IfcId> validUntil_15, NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentConfidentialityEnum> confidentiality_16, NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentStatusEnum> status_17, uint contentHash) : base(database, id, contentHash) {
 			DocumentId = documentId_1;
 			Name = name_2;
 			Description = description_3;
@@ -42,7 +42,7 @@ namespace NotIfc.Ifc2x3
 			Status = status_17;
 		}
 
-		public static NotIfc.Ifc2x3.IfcDocumentInformation Spawn(NotIfc.IfcDatabase db, NotIfc.Entry<NotIfc.IfcId> documentId_1, NotIfc.Entry<NotIfc.IfcId> name_2, NotIfc.Entry<NotIfc.IfcId> description_3, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> documentReferences_4, NotIfc.Entry<NotIfc.IfcId> purpose_5, NotIfc.Entry<NotIfc.IfcId> intendedUse_6, NotIfc.Entry<NotIfc.IfcId> scope_7, NotIfc.Entry<NotIfc.IfcId> revision_8, NotIfc.Entry<NotIfc.IfcId> documentOwner_9, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> editors_10, NotIfc.Entry<NotIfc.IfcId> creationTime_11, NotIfc.Entry<NotIfc.IfcId> lastRevisionTime_12, NotIfc.Entry<NotIfc.IfcId> electronicFormat_13, NotIfc.Entry<NotIfc.IfcId> validFrom_14, NotIfc.Entry<NotIfc.IfcId> validUntil_15, NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentConfidentialityEnum> confidentiality_16, NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentStatusEnum> status_17) {
+		public static NotIfc.Ifc2x3.IfcDocumentInformation Spawn(NotIfc.Ifc2x3.IfcDatabase db, NotIfc.Entry<NotIfc.IfcId> documentId_1, NotIfc.Entry<NotIfc.IfcId> name_2, NotIfc.Entry<NotIfc.IfcId> description_3, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> documentReferences_4, NotIfc.Entry<NotIfc.IfcId> purpose_5, NotIfc.Entry<NotIfc.IfcId> intendedUse_6, NotIfc.Entry<NotIfc.IfcId> scope_7, NotIfc.Entry<NotIfc.IfcId> revision_8, NotIfc.Entry<NotIfc.IfcId> documentOwner_9, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> editors_10, NotIfc.Entry<NotIfc.IfcId> creationTime_11, NotIfc.Entry<NotIfc.IfcId> lastRevisionTime_12, NotIfc.Entry<NotIfc.IfcId> electronicFormat_13, NotIfc.Entry<NotIfc.IfcId> validFrom_14, NotIfc.Entry<NotIfc.IfcId> validUntil_15, NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentConfidentialityEnum> confidentiality_16, NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentStatusEnum> status_17) {
 			var contentHash = ComputeContentHash(documentId_1, name_2, description_3, documentReferences_4, purpose_5, intendedUse_6, scope_7, revision_8, documentOwner_9, editors_10, creationTime_11, lastRevisionTime_12, electronicFormat_13, validFrom_14, validUntil_15, confidentiality_16, status_17);
 			// The probe is built with a null database and a null id, so it is never added to a
 			// database; it only carries the content and hash that ExistingIfcId matches against.
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
 		/// entry. A record is therefore always returned, and the flag tells the caller whether
 		/// every argument was read.
 		/// </summary>
-		public static System.ValueTuple<bool, NotIfc.IfcBase> TryDocumentInformationFromIfcString(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid c, List<string> data) {
+		public static System.ValueTuple<bool, NotIfc.Ifc2x3.IfcBase> TryDocumentInformationFromIfcString(NotIfc.Ifc2x3.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid c, List<string> data) {
 			var success = true;
 			string text;
 			// With fewer arguments than expected, the missing trailing ones are read as "$"
@@ -217,7 +217,7 @@ namespace NotIfc.Ifc2x3
 		/// built. The enums are copied as they are. The public constructor adds the copy to the
 		/// other database, so nothing needs to be returned.
 		/// </summary>
-		public override void AddCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.IfcDatabase other) {
+		public override void AddCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.Ifc2x3.IfcDatabase other) {
 			var id = this.IfcId.IfcIdCopy(map);
 			var documentId_copy = DocumentId.IfcIdCopy(map);
 			var name_copy = Name.IfcIdCopy(map);
@@ -365,9 +365,9 @@ namespace NotIfc.Ifc2x3
 		/// This scans every relationship in the database on each enumeration, so the cost grows
 		/// with the model size and nothing is cached.
 		/// </summary>
-		public System.Collections.Generic.IEnumerable<NotIfc.Ifc2x3.IfcDocumentInformationRelationship> IsPointedTo => Database.GetAllEntitiesOfType(NotIfc.IfcClassId.IfcDocumentInformationRelationship).Select(x => (NotIfc.Ifc2x3.IfcDocumentInformationRelationship)x).Where(x => x.RelatedDocuments.Data == NotIfc.DataEntry.Value && x.RelatedDocuments.Value != null && x.RelatedDocuments.Value.Contains(IfcId));
+		public System.Collections.Generic.IEnumerable<NotIfc.Ifc2x3.IfcDocumentInformationRelationship> IsPointedTo => Database.GetAllEntitiesOfType(NotIfc.Ifc2x3.IfcClassId.IfcDocumentInformationRelationship).Select(x => (NotIfc.Ifc2x3.IfcDocumentInformationRelationship)x).Where(x => x.RelatedDocuments.Data == NotIfc.DataEntry.Value && x.RelatedDocuments.Value != null && x.RelatedDocuments.Value.Contains(IfcId));
 
-		public System.Collections.Generic.IEnumerable<NotIfc.Ifc2x3.IfcDocumentInformationRelationship> IsPointer => Database.GetAllEntitiesOfType(NotIfc.IfcClassId.IfcDocumentInformationRelationship).Select(x => (NotIfc.Ifc2x3.IfcDocumentInformationRelationship)x).Where(x => x.RelatingDocument.Data == NotIfc.DataEntry.Value && x.RelatingDocument.Value == IfcId);
+		public System.Collections.Generic.IEnumerable<NotIfc.Ifc2x3.IfcDocumentInformationRelationship> IsPointer => Database.GetAllEntitiesOfType(NotIfc.Ifc2x3.IfcClassId.IfcDocumentInformationRelationship).Select(x => (NotIfc.Ifc2x3.IfcDocumentInformationRelationship)x).Where(x => x.RelatingDocument.Data == NotIfc.DataEntry.Value && x.RelatingDocument.Value == IfcId);
 
 		public readonly NotIfc.Entry<NotIfc.IfcId> DocumentId;
 		public readonly NotIfc.Entry<NotIfc.IfcId> Name;

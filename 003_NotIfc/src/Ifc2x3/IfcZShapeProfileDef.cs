@@ -19,9 +19,9 @@ namespace NotIfc.Ifc2x3
     public readonly  Entry<double> FilletRadius;
     public readonly  Entry<double> EdgeRadius;
     /// <summary>
-    /// Returns <see cref="NotIfc.IfcClassId.IfcZShapeProfileDef"/>.
+    /// Returns <see cref="NotIfc.Ifc2x3.IfcClassId.IfcZShapeProfileDef"/>.
     /// </summary>
-    /// <returns><see cref="NotIfc.IfcClassId.IfcZShapeProfileDef"/></returns>
+    /// <returns><see cref="NotIfc.Ifc2x3.IfcClassId.IfcZShapeProfileDef"/></returns>
     public override IfcClassId ClassId() { return IfcClassId.IfcZShapeProfileDef; }
     /// <summary>
     /// Constructor of <see cref="NotIfc.Ifc2x3.IfcZShapeProfileDef"/>.
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc2x3
       return base.ReferencedIfcIds();
     }
     /// <summary>
-    /// Add a copy of this to <paramref name="other"/> <see cref="NotIfc.IfcDatabase"/> and <paramref name="map"/>.
+    /// Add a copy of this to <paramref name="other"/> <see cref="NotIfc.Ifc2x3.IfcDatabase"/> and <paramref name="map"/>.
     /// Map updated values.
     /// </summary>
     /// <param name="map"></param>

@@ -45,7 +45,7 @@ public sealed class IfcCircle : IfcConic
         /// Unlike the chimney type, the fields start at data[0]; globalId_1 is not used because
         /// circles have no global id.
         /// </summary>
-        public static (bool, NotIfc.IfcBase) TryCircleFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
+        public static (bool, NotIfc.Ifc4.IfcBase) TryCircleFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
         {
             bool success = true;
             string entryStr;

@@ -48,7 +48,7 @@ namespace NotIfc.Ifc4 {
         }
 
         /// <summary>Parse constructor FromIfcString</summary>
-        public static System.ValueTuple<bool, IfcBase> TryConstructionProductResourceTypeFromIfcString(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, System.Collections.Generic.List<string> data) {
+        public static System.ValueTuple<bool, IfcBase> TryConstructionProductResourceTypeFromIfcString(NotIfc.Ifc4.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, System.Collections.Generic.List<string> data) {
             // A bad attribute does not abort the parse. It is logged, replaced by a null entry,
             // and makes the returned flag false, while the entity is still built and returned.
             var ok = true;

@@ -46,10 +46,10 @@ namespace NotIfc.Ifc4 {
         }
 
         /// <summary>INVERSE: IsDefinedBy</summary>
-        public System.Collections.Generic.IEnumerable<NotIfc.Ifc4.IfcRelDefinesByProperties> IsDefinedBy { get { return Database.GetAllEntitiesOfType(NotIfc.IfcClassId.IfcRelDefinesByProperties).Select(x=> (NotIfc.Ifc4.IfcRelDefinesByProperties)x).Where(x => x.RelatedObjects.Data == DataEntry.Value && x.RelatedObjects.Value != null && x.RelatedObjects.Value.Contains(this.IfcId)); } }
+        public System.Collections.Generic.IEnumerable<NotIfc.Ifc4.IfcRelDefinesByProperties> IsDefinedBy { get { return Database.GetAllEntitiesOfType(NotIfc.Ifc4.IfcClassId.IfcRelDefinesByProperties).Select(x=> (NotIfc.Ifc4.IfcRelDefinesByProperties)x).Where(x => x.RelatedObjects.Data == DataEntry.Value && x.RelatedObjects.Value != null && x.RelatedObjects.Value.Contains(this.IfcId)); } }
 
         /// <summary>INVERSE: Declares</summary>
-        public System.Collections.Generic.IEnumerable<NotIfc.Ifc4.IfcRelDeclares> Declares { get { return Database.GetAllEntitiesOfType(NotIfc.IfcClassId.IfcRelDeclares).Select(x=> (NotIfc.Ifc4.IfcRelDeclares)x).Where(x => x.RelatingContext.Data == DataEntry.Value && x.RelatingContext.Value == this.IfcId); } }
+        public System.Collections.Generic.IEnumerable<NotIfc.Ifc4.IfcRelDeclares> Declares { get { return Database.GetAllEntitiesOfType(NotIfc.Ifc4.IfcClassId.IfcRelDeclares).Select(x=> (NotIfc.Ifc4.IfcRelDeclares)x).Where(x => x.RelatingContext.Data == DataEntry.Value && x.RelatingContext.Value == this.IfcId); } }
     }
 #pragma warning restore
 }

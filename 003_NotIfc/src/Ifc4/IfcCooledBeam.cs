@@ -17,7 +17,7 @@ public sealed class IfcCooledBeam : IfcEnergyConversionDevice
 {
    public readonly Entry<IfcCooledBeamTypeEnum> PredefinedType;
 
-   public override IfcClassId ClassId() { return NotIfc.IfcClassId.IfcCooledBeam; }
+   public override IfcClassId ClassId() { return NotIfc.Ifc4.IfcClassId.IfcCooledBeam; }
 
    /// <summary>
    /// The public constructor computes the content hash from the attributes and registers the object

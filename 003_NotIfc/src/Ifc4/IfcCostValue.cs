@@ -13,7 +13,7 @@ namespace NotIfc.Ifc4
     //  INSTANCE IDENTIFICATION
     public override IfcClassId ClassId()
     {
-      return NotIfc.IfcClassId.IfcCostValue;
+      return NotIfc.Ifc4.IfcClassId.IfcCostValue;
     }
 
 public IfcCostValue(IfcDatabase database, IfcId id, 

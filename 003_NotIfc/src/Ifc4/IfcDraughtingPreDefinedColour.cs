@@ -48,7 +48,7 @@ namespace NotIfc.Ifc4
             return toRet;
         }
 
-        public static (bool, NotIfc.IfcBase) TryDraughtingPreDefinedColourFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid c, List<string> data)
+        public static (bool, NotIfc.Ifc4.IfcBase) TryDraughtingPreDefinedColourFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid c, List<string> data)
         {
             var error = false;
             // A missing first field is read as "$", so a short record is treated as an unset Name

@@ -45,7 +45,7 @@ namespace NotIfc.Ifc4
 
     public sealed class IfcLightSourceAmbient : IfcLightSource
     {
-        public override IfcClassId ClassId() => NotIfc.IfcClassId.IfcLightSourceAmbient;
+        public override IfcClassId ClassId() => NotIfc.Ifc4.IfcClassId.IfcLightSourceAmbient;
 
         #region Constructors
 
@@ -289,7 +289,7 @@ namespace NotIfc.Ifc4
     {
         public readonly Entry<IfcId> Orientation;
 
-        public override IfcClassId ClassId() => NotIfc.IfcClassId.IfcLightSourceDirectional;
+        public override IfcClassId ClassId() => NotIfc.Ifc4.IfcClassId.IfcLightSourceDirectional;
 
         #region Constructors
 

@@ -22,7 +22,7 @@ namespace NotIfc.Ifc4
         /// <summary>
         /// Constructor method.
         /// </summary>
-        public IfcRelDefinesByType(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> relatedObjects_5, NotIfc.Entry<NotIfc.IfcId> relatingType_6)
+        public IfcRelDefinesByType(NotIfc.Ifc4.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> relatedObjects_5, NotIfc.Entry<NotIfc.IfcId> relatingType_6)
             : this(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatingType_6, IfcRelDefinesByType.ComputeContentHash(name_3, description_4, relatedObjects_5, relatingType_6))
         {
             // The public constructor registers itself in the database. The private constructor
@@ -34,7 +34,7 @@ namespace NotIfc.Ifc4
         /// Constructor method with content hash specified (internal when associated with a database).
         /// <para>The content hash can be queried with the method <see cref="IfcBase.ContentHash" /></para>
         /// </summary>
-        private IfcRelDefinesByType(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> relatedObjects_5, NotIfc.Entry<NotIfc.IfcId> relatingType_6, uint contentHash) : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, contentHash)
+        private IfcRelDefinesByType(NotIfc.Ifc4.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> relatedObjects_5, NotIfc.Entry<NotIfc.IfcId> relatingType_6, uint contentHash) : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, contentHash)
         {
             this.RelatedObjects = relatedObjects_5;
             this.RelatingType = relatingType_6;
@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4
         /// Instantiate an object of this class in a database provided that the database
         /// as not yet an object with the same GlobalId. Entity attribute values as provided.
         /// </summary>
-        public static IfcRelDefinesByType Spawn(NotIfc.IfcDatabase db, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> relatedObjects_5, NotIfc.Entry<NotIfc.IfcId> relatingType_6)
+        public static IfcRelDefinesByType Spawn(NotIfc.Ifc4.IfcDatabase db, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> relatedObjects_5, NotIfc.Entry<NotIfc.IfcId> relatingType_6)
         {
             // A GlobalId may appear only once per database, so a duplicate throws instead of
             // creating a second object with the same guid.
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
         /// (unset). A token that fails to parse is logged, replaced by a Null entry, and clears the
         /// returned flag, but the object is still built and added to the database.
         /// </summary>
-        public static (bool, NotIfc.IfcBase) TryRelDefinesByTypeFromIfcString(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, List<string> data)
+        public static (bool, NotIfc.Ifc4.IfcBase) TryRelDefinesByTypeFromIfcString(NotIfc.Ifc4.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, List<string> data)
         {
             string secondPossibleParseCandidate;
             bool parseSucceeded;
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4
         }
 
         /// <inheritdoc cref="IfcBase.AddCopyTo" />
-        public override void AddCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.IfcDatabase other)
+        public override void AddCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.Ifc4.IfcDatabase other)
         {
             // Every id, including this object's own, is translated through the map. The map must
             // therefore already hold entries for all referenced ids before this is called.
@@ -212,7 +212,7 @@ namespace NotIfc.Ifc4
         }
 
         /// <inheritdoc cref="IfcBase.SpawnDeepCopyTo" />
-        public override void SpawnDeepCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> thisAddOns, NotIfc.IfcDatabase target, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> targetAddOns)
+        public override void SpawnDeepCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> thisAddOns, NotIfc.Ifc4.IfcDatabase target, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> targetAddOns)
         {
             // An object already in the map was copied or matched earlier. Returning early stops
             // repeated copies and endless recursion through cycles.
@@ -299,7 +299,7 @@ namespace NotIfc.Ifc4
         }
 
         /// <inheritdoc cref="IfcBase.SpawnAddOnTo" />
-        public override void SpawnAddOnTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> thisAddOns, NotIfc.IfcDatabase target, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> targetAddOns, NotIfc.IfcId hookId)
+        public override void SpawnAddOnTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> thisAddOns, NotIfc.Ifc4.IfcDatabase target, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> targetAddOns, NotIfc.IfcId hookId)
         {
             // Copies this relationship as an add-on of one target object. The original related
             // objects are dropped, and only hookId remains.

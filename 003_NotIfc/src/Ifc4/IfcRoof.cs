@@ -10,9 +10,9 @@ namespace NotIfc.Ifc4
     {
         public readonly Entry<IfcRoofTypeEnum> PredefinedType;
 
-        public override NotIfc.IfcClassId ClassId()
+        public override NotIfc.Ifc4.IfcClassId ClassId()
         {
-            return NotIfc.IfcClassId.IfcRoof;
+            return NotIfc.Ifc4.IfcClassId.IfcRoof;
         }
 
         public IfcRoof(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcRoofTypeEnum> predefinedType_9)

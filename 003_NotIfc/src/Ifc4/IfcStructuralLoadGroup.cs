@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4
         /// logged as a warning, set to a null entry and makes the first tuple item false, but an
         /// entity is still built and registered.
         /// </summary>
-        public static (bool, NotIfc.IfcBase) TryStructuralLoadGroupFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, List<string> data)
+        public static (bool, NotIfc.Ifc4.IfcBase) TryStructuralLoadGroupFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, List<string> data)
         {
             string s;
             bool ret = true;

@@ -19,21 +19,21 @@ namespace NotIfc.Ifc4
 
         public readonly Entry<double> EdgeRadius;
 
-        public override NotIfc.IfcClassId ClassId()
+        public override NotIfc.Ifc4.IfcClassId ClassId()
         {
-            return NotIfc.IfcClassId.IfcZShapeProfileDef;
+            return NotIfc.Ifc4.IfcClassId.IfcZShapeProfileDef;
         }
 
         /// <summary>
         /// Every object built through this constructor is registered at once; the private
         /// constructor below skips that so lookup probes stay out of any database.
         /// </summary>
-        public IfcZShapeProfileDef(NotIfc.IfcDatabase database, NotIfc.IfcId id, NotIfc.Entry<NotIfc.Ifc4.IfcProfileTypeEnum> profileType_1, NotIfc.Entry<NotIfc.IfcId> profileName_2, NotIfc.Entry<NotIfc.IfcId> position_3, NotIfc.Entry<double> depth_4, NotIfc.Entry<double> flangeWidth_5, NotIfc.Entry<double> webThickness_6, NotIfc.Entry<double> flangeThickness_7, NotIfc.Entry<double> filletRadius_8, NotIfc.Entry<double> edgeRadius_9) : this(database, id, profileType_1, profileName_2, position_3, depth_4, flangeWidth_5, webThickness_6, flangeThickness_7, filletRadius_8, edgeRadius_9, ComputeContentHash(profileType_1, profileName_2, position_3, depth_4, flangeWidth_5, webThickness_6, flangeThickness_7, filletRadius_8, edgeRadius_9))
+        public IfcZShapeProfileDef(NotIfc.Ifc4.IfcDatabase database, NotIfc.IfcId id, NotIfc.Entry<NotIfc.Ifc4.IfcProfileTypeEnum> profileType_1, NotIfc.Entry<NotIfc.IfcId> profileName_2, NotIfc.Entry<NotIfc.IfcId> position_3, NotIfc.Entry<double> depth_4, NotIfc.Entry<double> flangeWidth_5, NotIfc.Entry<double> webThickness_6, NotIfc.Entry<double> flangeThickness_7, NotIfc.Entry<double> filletRadius_8, NotIfc.Entry<double> edgeRadius_9) : this(database, id, profileType_1, profileName_2, position_3, depth_4, flangeWidth_5, webThickness_6, flangeThickness_7, filletRadius_8, edgeRadius_9, ComputeContentHash(profileType_1, profileName_2, position_3, depth_4, flangeWidth_5, webThickness_6, flangeThickness_7, filletRadius_8, edgeRadius_9))
         {
             AddToDatabase();
         }
 
-        private IfcZShapeProfileDef(NotIfc.IfcDatabase database, NotIfc.IfcId id, NotIfc.Entry<NotIfc.Ifc4.IfcProfileTypeEnum> profileType_1, NotIfc.Entry<NotIfc.IfcId> profileName_2, NotIfc.Entry<NotIfc.IfcId> position_3, NotIfc.Entry<double> depth_4, NotIfc.Entry<double> flangeWidth_5, NotIfc.Entry<double> webThickness_6, NotIfc.Entry<double> flangeThickness_7, NotIfc.Entry<double> filletRadius_8, NotIfc.Entry<double> edgeRadius_9, uint contentHash) : base(database, id, profileType_1, profileName_2, position_3, contentHash)
+        private IfcZShapeProfileDef(NotIfc.Ifc4.IfcDatabase database, NotIfc.IfcId id, NotIfc.Entry<NotIfc.Ifc4.IfcProfileTypeEnum> profileType_1, NotIfc.Entry<NotIfc.IfcId> profileName_2, NotIfc.Entry<NotIfc.IfcId> position_3, NotIfc.Entry<double> depth_4, NotIfc.Entry<double> flangeWidth_5, NotIfc.Entry<double> webThickness_6, NotIfc.Entry<double> flangeThickness_7, NotIfc.Entry<double> filletRadius_8, NotIfc.Entry<double> edgeRadius_9, uint contentHash) : base(database, id, profileType_1, profileName_2, position_3, contentHash)
         {
             Depth = depth_4;
             FlangeWidth = flangeWidth_5;
@@ -50,7 +50,7 @@ namespace NotIfc.Ifc4
         /// rather than an empty sequence when nothing matches, because Min throws on an empty
         /// sequence.
         /// </summary>
-        public static NotIfc.Ifc4.IfcZShapeProfileDef Spawn(NotIfc.IfcDatabase db, NotIfc.Entry<NotIfc.Ifc4.IfcProfileTypeEnum> profileType_1, NotIfc.Entry<NotIfc.IfcId> profileName_2, NotIfc.Entry<NotIfc.IfcId> position_3, NotIfc.Entry<double> depth_4, NotIfc.Entry<double> flangeWidth_5, NotIfc.Entry<double> webThickness_6, NotIfc.Entry<double> flangeThickness_7, NotIfc.Entry<double> filletRadius_8, NotIfc.Entry<double> edgeRadius_9)
+        public static NotIfc.Ifc4.IfcZShapeProfileDef Spawn(NotIfc.Ifc4.IfcDatabase db, NotIfc.Entry<NotIfc.Ifc4.IfcProfileTypeEnum> profileType_1, NotIfc.Entry<NotIfc.IfcId> profileName_2, NotIfc.Entry<NotIfc.IfcId> position_3, NotIfc.Entry<double> depth_4, NotIfc.Entry<double> flangeWidth_5, NotIfc.Entry<double> webThickness_6, NotIfc.Entry<double> flangeThickness_7, NotIfc.Entry<double> filletRadius_8, NotIfc.Entry<double> edgeRadius_9)
         {
             uint hash = ComputeContentHash(profileType_1, profileName_2, position_3, depth_4, flangeWidth_5, webThickness_6, flangeThickness_7, filletRadius_8, edgeRadius_9);
             // The probe comes from the private constructor: it carries the precomputed hash but
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
         /// data is read as "$". A field that fails to parse is logged and set to an unset entry,
         /// and parsing goes on, so one call reports every bad field.
         /// </summary>
-        public static (bool, IfcBase) TryZShapeProfileDefFromIfcString(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid c, System.Collections.Generic.List<string> data)
+        public static (bool, IfcBase) TryZShapeProfileDefFromIfcString(NotIfc.Ifc4.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid c, System.Collections.Generic.List<string> data)
         {
             bool success = true;
             string entryString = (0 < data.Count) ? data[0] : "$";
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc4
         /// map; the dimensions are carried over unchanged. The public constructor registers the
         /// copy.
         /// </summary>
-        public override void AddCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.IfcDatabase other)
+        public override void AddCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.Ifc4.IfcDatabase other)
         {
             NotIfc.IfcId id = this.IfcId.IfcIdCopy(map);
             NotIfc.Entry<NotIfc.IfcId> profileName_2 = ProfileName.IfcIdCopy(map);
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc4
         /// there when one exists. The map records what has already been copied, so a second call
         /// for the same IfcId does nothing.
         /// </summary>
-        public override void SpawnDeepCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> thisAddOns, NotIfc.IfcDatabase target, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> targetAddOns)
+        public override void SpawnDeepCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> thisAddOns, NotIfc.Ifc4.IfcDatabase target, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> targetAddOns)
         {
             if (!map.ContainsKey(this.IfcId))
             {
@@ -238,7 +238,7 @@ namespace NotIfc.Ifc4
         /// Does nothing: AddOnTo declares no hosts for this type, so there is nothing to attach to
         /// hookId.
         /// </summary>
-        public override void SpawnAddOnTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> thisAddOns, NotIfc.IfcDatabase target, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> targetAddOns, NotIfc.IfcId hookId)
+        public override void SpawnAddOnTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> thisAddOns, NotIfc.Ifc4.IfcDatabase target, System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collections.Generic.List<NotIfc.IfcId>> targetAddOns, NotIfc.IfcId hookId)
         {
         }
 

@@ -17,7 +17,7 @@ namespace NotIfc.Ifc4
         public static UnitContext GenerateUnitContext(IfcDatabase db) {
             // Only the first unit assignment counts; any further assignments in the model are
             // ignored.
-            var assignment = db.GetAllEntitiesOfType(NotIfc.IfcClassId.IfcUnitAssignment).OfType<NotIfc.IUnitAssignment>().FirstOrDefault();
+            var assignment = db.GetAllEntitiesOfType(NotIfc.Ifc4.IfcClassId.IfcUnitAssignment).OfType<NotIfc.IUnitAssignment>().FirstOrDefault();
             // With no unit assignment in the model, the default table stays empty, but the second
             // loop below still registers every unit entity.
             var units = assignment?.AssignedUnits ?? new List<NotIfc.IUnit>();
@@ -34,9 +34,9 @@ namespace NotIfc.Ifc4
             // This second pass runs after the defaults are assigned, so units already produced by
             // the first loop go through ToUnit again here as well.
             foreach (var unit in
-                db.GetAllEntitiesOfType(NotIfc.IfcClassId.IfcNamedUnit).
-                Concat(db.GetAllEntitiesOfType(NotIfc.IfcClassId.IfcDerivedUnit)).
-                Concat(db.GetAllEntitiesOfType(NotIfc.IfcClassId.IfcMonetaryUnit)).OfType<NotIfc.IUnit>())
+                db.GetAllEntitiesOfType(NotIfc.Ifc4.IfcClassId.IfcNamedUnit).
+                Concat(db.GetAllEntitiesOfType(NotIfc.Ifc4.IfcClassId.IfcDerivedUnit)).
+                Concat(db.GetAllEntitiesOfType(NotIfc.Ifc4.IfcClassId.IfcMonetaryUnit)).OfType<NotIfc.IUnit>())
             {
                 // ToUnit is called only for its effect on result; every named, derived and
                 // monetary unit gets registered in the context even if no assignment uses it. The
@@ -50,7 +50,7 @@ namespace NotIfc.Ifc4
         /// Writes each lining field to every guid given; an absent field writes NoValue, so an
         /// existing value for that property is overwritten rather than kept.
         /// </summary>
-        static void InsertWindowLiningProperties(PropertyTableModifications diff, IList<Obtevia.QGuid> guids, NotIfc.IfcWindowLiningProperties source, UnitTable unitTable) {
+        static void InsertWindowLiningProperties(PropertyTableModifications diff, IList<Obtevia.QGuid> guids, NotIfc.Ifc4.IfcWindowLiningProperties source, UnitTable unitTable) {
             var LiningDepth = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_LiningDepth);
             // Depth uses the positive-length default unit while thicknesses use the non-negative
             // one; each value takes the unit of its own measure kind, and these may differ if the
@@ -84,17 +84,17 @@ namespace NotIfc.Ifc4
         /// <summary>
         /// Same rule as the lining properties: a missing field writes NoValue for all guids.
         /// </summary>
-        static void InsertWindowPanelProperties(PropertyTableModifications diff, IList<Obtevia.QGuid> guids, NotIfc.IfcWindowPanelProperties source, UnitTable unitTable) {
+        static void InsertWindowPanelProperties(PropertyTableModifications diff, IList<Obtevia.QGuid> guids, NotIfc.Ifc4.IfcWindowPanelProperties source, UnitTable unitTable) {
             var OperationType = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowPanelProperties_OperationType);
             // A missing operation type is folded into the NULL member so that both cases take one
             // path and write no value.
-            var psetWindow_Common_OperationType = source.OperationType.HasValue ? source.OperationType.Value : NotIfc.IfcWindowPanelOperationEnum.NULL;
+            var psetWindow_Common_OperationType = source.OperationType.HasValue ? source.OperationType.Value : NotIfc.Ifc4.IfcWindowPanelOperationEnum.NULL;
             // The enum member name is stored as the label text, so renaming an enum member changes
             // the stored string.
-            diff.StringDiffs.Import(guids, OperationType, psetWindow_Common_OperationType != NotIfc.IfcWindowPanelOperationEnum.NULL ? StringProperty.Create(DefinedTypeEnum.IfcLabel, psetWindow_Common_OperationType.ToString()) : StringProperty.NoValue);
+            diff.StringDiffs.Import(guids, OperationType, psetWindow_Common_OperationType != NotIfc.Ifc4.IfcWindowPanelOperationEnum.NULL ? StringProperty.Create(DefinedTypeEnum.IfcLabel, psetWindow_Common_OperationType.ToString()) : StringProperty.NoValue);
             var PanelPosition = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowPanelProperties_PanelPosition);
-            var psetWindow_Common_PanelPosition = source.PanelPosition.HasValue ? source.PanelPosition.Value : NotIfc.IfcWindowPanelPositionEnum.NULL;
-            diff.StringDiffs.Import(guids, PanelPosition, psetWindow_Common_PanelPosition != NotIfc.IfcWindowPanelPositionEnum.NULL ? StringProperty.Create(DefinedTypeEnum.IfcLabel, psetWindow_Common_PanelPosition.ToString()) : StringProperty.NoValue);
+            var psetWindow_Common_PanelPosition = source.PanelPosition.HasValue ? source.PanelPosition.Value : NotIfc.Ifc4.IfcWindowPanelPositionEnum.NULL;
+            diff.StringDiffs.Import(guids, PanelPosition, psetWindow_Common_PanelPosition != NotIfc.Ifc4.IfcWindowPanelPositionEnum.NULL ? StringProperty.Create(DefinedTypeEnum.IfcLabel, psetWindow_Common_PanelPosition.ToString()) : StringProperty.NoValue);
             var FrameDepth = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowPanelProperties_FrameDepth);
             diff.DoubleDiffs.Import(guids, FrameDepth, source.FrameDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.FrameDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
             var FrameThickness = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowPanelProperties_FrameThickness);

@@ -15,12 +15,12 @@ namespace NotIfc.Ifc4x3Add2 {
 		/// Must stay IfcCurtainWall; the shared IfcCurtainWallTypeEnum does not tell the occurrence
 		/// from its type.
 		/// </summary>
-		public override NotIfc.IfcClassId ClassId() => NotIfc.IfcClassId.IfcCurtainWall;
+		public override NotIfc.Ifc4x3Add2.IfcClassId ClassId() => NotIfc.Ifc4x3Add2.IfcClassId.IfcCurtainWall;
 
 		/// <summary>
 		/// Direct handle to database content construct
 		/// </summary>
-		public IfcCurtainWall(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> objectType_5, NotIfc.Entry<NotIfc.IfcId> objectPlacement_6, NotIfc.Entry<NotIfc.IfcId> representation_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_9) : this(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9, ComputeContentHash(name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9)) {
+		public IfcCurtainWall(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> objectType_5, NotIfc.Entry<NotIfc.IfcId> objectPlacement_6, NotIfc.Entry<NotIfc.IfcId> representation_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_9) : this(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9, ComputeContentHash(name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9)) {
 			AddToDatabase();
 		}
 
@@ -28,14 +28,14 @@ namespace NotIfc.Ifc4x3Add2 {
 		/// Takes a precomputed hash and does not register itself; the public constructor chains
 		/// here and then calls AddToDatabase.
 		/// </summary>
-		private IfcCurtainWall(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> objectType_5, NotIfc.Entry<NotIfc.IfcId> objectPlacement_6, NotIfc.Entry<NotIfc.IfcId> representation_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_9, uint contentHash) : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, contentHash) {
+		private IfcCurtainWall(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> objectType_5, NotIfc.Entry<NotIfc.IfcId> objectPlacement_6, NotIfc.Entry<NotIfc.IfcId> representation_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_9, uint contentHash) : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, contentHash) {
 			PredefinedType = predefinedType_9;
 		}
 		
 		/// <summary>
 		/// Spawn a new entity and add it to the indicated database
 		/// </summary>
-		public static IfcCurtainWall Spawn(NotIfc.IfcDatabase db, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> objectType_5, NotIfc.Entry<NotIfc.IfcId> objectPlacement_6, NotIfc.Entry<NotIfc.IfcId> representation_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_9) {
+		public static IfcCurtainWall Spawn(NotIfc.Ifc4x3Add2.IfcDatabase db, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> objectType_5, NotIfc.Entry<NotIfc.IfcId> objectPlacement_6, NotIfc.Entry<NotIfc.IfcId> representation_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_9) {
 			// Global ids must be unique within one database, so a duplicate throws rather than
 			// yielding two entities with one guid.
 			if (db.GetIfcIdForGuid(globalId_1).HasValue) {
@@ -50,7 +50,7 @@ namespace NotIfc.Ifc4x3Add2 {
 		/// <summary>
 		/// Parse a line from stp and collect variables to create a new entity
 		/// </summary>
-		public static (bool success, NotIfc.IfcBase entity) TryCurtainWallFromIfcString(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, System.Collections.Generic.List<string> data) {
+		public static (bool success, NotIfc.Ifc4x3Add2.IfcBase entity) TryCurtainWallFromIfcString(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, System.Collections.Generic.List<string> data) {
 			// A failed field is logged, set to Null and parsing continues. The entity is always
 			// built and registered; success only reports whether any field fell back.
 			bool success = true; // start with assuming no parse errors and prove assumption wrong
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4x3Add2 {
 		/// entries for the referenced entities. GlobalId and PredefinedType are copied unchanged.
 		/// The public constructor registers the copy in other.
 		/// </summary>
-		public override void AddCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.IfcDatabase other) {
+		public override void AddCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.Ifc4x3Add2.IfcDatabase other) {
 			var i = this.IfcId.IfcIdCopy(map);
 			var ownerHistory_2 = OwnerHistory.IfcIdCopy(map);
 			var name_3 = Name.IfcIdCopy(map);

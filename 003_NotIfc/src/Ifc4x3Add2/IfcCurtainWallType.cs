@@ -9,23 +9,23 @@ namespace NotIfc.Ifc4x3Add2 {
 	public sealed class IfcCurtainWallType : IfcBuiltElementType {
 		public readonly NotIfc.Entry<IfcCurtainWallTypeEnum> PredefinedType;
 		
-		public override NotIfc.IfcClassId ClassId() => NotIfc.IfcClassId.IfcCurtainWallType;
+		public override NotIfc.Ifc4x3Add2.IfcClassId ClassId() => NotIfc.Ifc4x3Add2.IfcClassId.IfcCurtainWallType;
 
 		/// <summary>
 		/// Direct handle to database content construct
 		/// </summary>
-		public IfcCurtainWallType(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> applicableOccurrence_5, NotIfc.Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6, NotIfc.Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<NotIfc.IfcId> elementType_9, NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_10) : this(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10, ComputeContentHash(name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10)) {
+		public IfcCurtainWallType(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> applicableOccurrence_5, NotIfc.Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6, NotIfc.Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<NotIfc.IfcId> elementType_9, NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_10) : this(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10, ComputeContentHash(name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10)) {
 			AddToDatabase();
 		}
 
-		private IfcCurtainWallType(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> applicableOccurrence_5, NotIfc.Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6, NotIfc.Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<NotIfc.IfcId> elementType_9, NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_10, uint contentHash) : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, contentHash) {
+		private IfcCurtainWallType(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> applicableOccurrence_5, NotIfc.Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6, NotIfc.Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<NotIfc.IfcId> elementType_9, NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_10, uint contentHash) : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, contentHash) {
 			PredefinedType = predefinedType_10;
 		}
 		
 		/// <summary>
 		/// Spawn a new entity and add it to the indicated database
 		/// </summary>
-		public static IfcCurtainWallType Spawn(NotIfc.IfcDatabase db, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> applicableOccurrence_5, NotIfc.Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6, NotIfc.Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<NotIfc.IfcId> elementType_9, NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_10) {
+		public static IfcCurtainWallType Spawn(NotIfc.Ifc4x3Add2.IfcDatabase db, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> applicableOccurrence_5, NotIfc.Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6, NotIfc.Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<NotIfc.IfcId> elementType_9, NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_10) {
 			// A global id already present in the database makes Spawn throw.
 			if (db.GetIfcIdForGuid(globalId_1).HasValue) {
 				throw new System.Exception("IfcCurtainWallType.Spawn : database already contains guid " + globalId_1.IfcGuid);
@@ -37,7 +37,7 @@ namespace NotIfc.Ifc4x3Add2 {
 		/// <summary>
 		/// Parse a line from stp and collect variables to create a new entity
 		/// </summary>
-		public static (bool success, NotIfc.IfcBase entity) TryCurtainWallTypeFromIfcString(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, System.Collections.Generic.List<string> data) {
+		public static (bool success, NotIfc.Ifc4x3Add2.IfcBase entity) TryCurtainWallTypeFromIfcString(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, System.Collections.Generic.List<string> data) {
 			bool success = true; // start with assuming no parse errors and prove assumption wrong
 			string s;
 			
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2 {
 		/// Every id, including the ids inside both collections, is remapped through map, so map has
 		/// to cover them. GlobalId and PredefinedType are copied as they are.
 		/// </summary>
-		public override void AddCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.IfcDatabase other) {
+		public override void AddCopyTo(System.Collections.Generic.Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.Ifc4x3Add2.IfcDatabase other) {
 			var i = this.IfcId.IfcIdCopy(map);
 			var ownerHistory_2 = OwnerHistory.IfcIdCopy(map);
 			var name_3 = Name.IfcIdCopy(map);

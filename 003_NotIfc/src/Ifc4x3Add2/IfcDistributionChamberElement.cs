@@ -31,7 +31,7 @@ namespace NotIfc.Ifc4x3Add2
         /// adds the entity. GlobalId and OwnerHistory are left out of the content hash, so two
         /// entities differing only in those get the same hash.
         /// </summary>
-        public IfcDistributionChamberElement(NotIfc.IfcDatabase database, NotIfc.IfcId id,Obtevia.QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> objectType_5, Entry<NotIfc.IfcId> objectPlacement_6, Entry<NotIfc.IfcId> representation_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_9) :
+        public IfcDistributionChamberElement(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id,Obtevia.QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> objectType_5, Entry<NotIfc.IfcId> objectPlacement_6, Entry<NotIfc.IfcId> representation_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_9) :
             this(database,id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9, 
                 ComputeContentHash( name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9))
         {
@@ -43,7 +43,7 @@ namespace NotIfc.Ifc4x3Add2
         /// Takes a precomputed hash and does not register; only the public constructor chains here,
         /// which keeps the hash computed exactly once per instance.
         /// </summary>
-        private IfcDistributionChamberElement(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> objectType_5, Entry<NotIfc.IfcId> objectPlacement_6, Entry<NotIfc.IfcId> representation_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_9, uint contentHash)
+        private IfcDistributionChamberElement(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> objectType_5, Entry<NotIfc.IfcId> objectPlacement_6, Entry<NotIfc.IfcId> representation_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_9, uint contentHash)
             : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, contentHash)
         {
             (PredefinedType) = (predefinedType_9);

@@ -30,14 +30,14 @@ namespace NotIfc.Ifc4x3Add2
         /// The public constructor computes the content hash and registers the instance. GlobalId
         /// and OwnerHistory are excluded from the hash.
         /// </summary>
-        public IfcDistributionChamberElementType(NotIfc.IfcDatabase database, NotIfc.IfcId id,Obtevia.QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.IfcId> elementType_9, Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_10) :
+        public IfcDistributionChamberElementType(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id,Obtevia.QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.IfcId> elementType_9, Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_10) :
             this(database,id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10, 
                 ComputeContentHash( name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10))
         {
             // Registration happens only after every field, PredefinedType included, has been set.
             AddToDatabase();
         }
-        private IfcDistributionChamberElementType(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.IfcId> elementType_9, Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_10, uint contentHash)
+        private IfcDistributionChamberElementType(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.IfcId> elementType_9, Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_10, uint contentHash)
             : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, contentHash)
         {
             (PredefinedType) = (predefinedType_10);

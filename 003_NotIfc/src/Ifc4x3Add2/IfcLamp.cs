@@ -28,7 +28,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// </summary>
 	public sealed class IfcLamp : IfcFlowTerminal // ENTITY
 	{
-		public override IfcClassId ClassId() { return global::NotIfc.IfcClassId.IfcLamp; }
+		public override IfcClassId ClassId() { return global::NotIfc.Ifc4x3Add2.IfcClassId.IfcLamp; }
 
 		public readonly Entry<IfcLampTypeEnum> PredefinedType;
 

@@ -19,7 +19,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// </summary>
 	public sealed class IfcLampType : IfcFlowTerminalType // ENTITY
 	{
-		public override IfcClassId ClassId() { return global::NotIfc.IfcClassId.IfcLampType; }
+		public override IfcClassId ClassId() { return global::NotIfc.Ifc4x3Add2.IfcClassId.IfcLampType; }
 
 		public readonly Entry<IfcLampTypeEnum> PredefinedType;
 

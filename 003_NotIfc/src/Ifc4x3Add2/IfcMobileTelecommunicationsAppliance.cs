@@ -22,7 +22,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// </summary>
 		public override IfcClassId ClassId()
 		{
-			return global::NotIfc.IfcClassId.IfcMobileTelecommunicationsAppliance;
+			return global::NotIfc.Ifc4x3Add2.IfcClassId.IfcMobileTelecommunicationsAppliance;
 		}
 		/// <summary>
 		/// Public entry point for building an entity with a known id. The content hash is worked

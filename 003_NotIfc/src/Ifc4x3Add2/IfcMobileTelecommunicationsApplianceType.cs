@@ -23,7 +23,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// </summary>
 		public override IfcClassId ClassId()
 		{
-			return global::NotIfc.IfcClassId.IfcMobileTelecommunicationsApplianceType;
+			return global::NotIfc.Ifc4x3Add2.IfcClassId.IfcMobileTelecommunicationsApplianceType;
 		}
 		/// <summary>
 		/// The content hash is computed from the arguments before chaining. Registration happens

@@ -12,7 +12,7 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         public readonly global::Obtevia.Entry<global::NotIfc.IfcId> Position;
 
-        protected IfcParameterizedProfileDef(global::NotIfc.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcProfileTypeEnum> profileType_1, global::Obtevia.Entry<global::NotIfc.IfcId> profileName_2, global::Obtevia.Entry<global::NotIfc.IfcId> position_3, uint contentHash)
+        protected IfcParameterizedProfileDef(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcProfileTypeEnum> profileType_1, global::Obtevia.Entry<global::NotIfc.IfcId> profileName_2, global::Obtevia.Entry<global::NotIfc.IfcId> position_3, uint contentHash)
         : base(database, id, profileType_1, profileName_2, contentHash)
         {
             Position = position_3;

@@ -21,9 +21,9 @@ namespace NotIfc.Ifc4x3Add2
         /// Get the class id of this instance.
         /// </summary>
         /// <returns>The class id</returns>
-        public override global::NotIfc.IfcClassId ClassId()
+        public override global::NotIfc.Ifc4x3Add2.IfcClassId ClassId()
         {
-            return global::NotIfc.IfcClassId.IfcPath;
+            return global::NotIfc.Ifc4x3Add2.IfcClassId.IfcPath;
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <param name="database">The instance database.</param>
         /// <param name="id">The IfcId of the instance. The value NotIfc.IfcId.Null can be given as IfcId which will generate a unique identifier for the instance.</param>
         /// <param name="edgeList_1">A list of references to IfcOrientedEdge objects.</param>
-        public IfcPath(global::NotIfc.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1):
+        public IfcPath(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1):
             this(database, id, edgeList_1, ComputeContentHash(edgeList_1))
         {
             // Only the public constructor registers the instance; the private one leaves it out of
@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4x3Add2
         /// Builds an instance without registering it. Spawn calls it with a null database to get a
         /// throwaway instance for lookup.
         /// </summary>
-        private IfcPath(global::NotIfc.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1, uint contentHash)
+        private IfcPath(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1, uint contentHash)
         : base(database, id, contentHash)
         {
             EdgeList = edgeList_1;
@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <param name="db">The instance database.</param>
         /// <param name="edgeList_1">A list of references to IfcOrientedEdge objects.</param>
         /// <returns>An instance (of IfcPath) with given content.</returns>
-        public static global::NotIfc.Ifc4x3Add2.IfcPath Spawn(global::NotIfc.IfcDatabase db, global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1)
+        public static global::NotIfc.Ifc4x3Add2.IfcPath Spawn(global::NotIfc.Ifc4x3Add2.IfcDatabase db, global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1)
         {
             // The hash is computed once and shared by the probe and the new instance, so both
             // carry the same value.
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <param name="globalId">The global id (note - this has already been set on the instance and would notmally be ignored).</param>
         /// <param name="data">The list of strings with encoded data.</param>
         /// <returns>A boolean and the new instance.</returns>
-        public static (Boolean, global::NotIfc.IfcBase) TryPathFromIfcString(global::NotIfc.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.QGuid globalId, global::System.Collections.Generic.List<string> data)
+        public static (Boolean, global::NotIfc.Ifc4x3Add2.IfcBase) TryPathFromIfcString(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.QGuid globalId, global::System.Collections.Generic.List<string> data)
         {
             string s;
             Boolean success = true;

@@ -20,9 +20,9 @@ namespace NotIfc.Ifc4x3Add2
         /// Get the class id of this instance.
         /// </summary>
         /// <returns>The class id</returns>
-        public override global::NotIfc.IfcClassId ClassId()
+        public override global::NotIfc.Ifc4x3Add2.IfcClassId ClassId()
         {
-            return global::NotIfc.IfcClassId.IfcPavement;
+            return global::NotIfc.Ifc4x3Add2.IfcClassId.IfcPavement;
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <param name="representation_7">Optional shape representation of the element (including, for example, 'Axis', 'FootPrint' or 'Body' representation).</param>
         /// <param name="tag_8">Optional identifying tag of the element.</param>
         /// <param name="predefinedType_9">Identification of the predefined types of a pavement element from which the required type is to be selected.</param>
-        public IfcPavement(global::NotIfc.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.QGuid globalId_1, global::Obtevia.Entry<global::NotIfc.IfcId> ownerHistory_2, global::Obtevia.Entry<global::NotIfc.IfcId> name_3, global::Obtevia.Entry<global::NotIfc.IfcId> description_4, global::Obtevia.Entry<global::NotIfc.IfcId> objectType_5, global::Obtevia.Entry<global::NotIfc.IfcId> objectPlacement_6, global::Obtevia.Entry<global::NotIfc.IfcId> representation_7, global::Obtevia.Entry<global::NotIfc.IfcId> tag_8, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9):
+        public IfcPavement(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.QGuid globalId_1, global::Obtevia.Entry<global::NotIfc.IfcId> ownerHistory_2, global::Obtevia.Entry<global::NotIfc.IfcId> name_3, global::Obtevia.Entry<global::NotIfc.IfcId> description_4, global::Obtevia.Entry<global::NotIfc.IfcId> objectType_5, global::Obtevia.Entry<global::NotIfc.IfcId> objectPlacement_6, global::Obtevia.Entry<global::NotIfc.IfcId> representation_7, global::Obtevia.Entry<global::NotIfc.IfcId> tag_8, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9):
             this(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9, ComputeContentHash(name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9))
         {
             // Only the public constructor registers the instance; the private one only assigns
@@ -47,7 +47,7 @@ namespace NotIfc.Ifc4x3Add2
             AddToDatabase();
         }
 
-        private IfcPavement(global::NotIfc.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.QGuid globalId_1, global::Obtevia.Entry<global::NotIfc.IfcId> ownerHistory_2, global::Obtevia.Entry<global::NotIfc.IfcId> name_3, global::Obtevia.Entry<global::NotIfc.IfcId> description_4, global::Obtevia.Entry<global::NotIfc.IfcId> objectType_5, global::Obtevia.Entry<global::NotIfc.IfcId> objectPlacement_6, global::Obtevia.Entry<global::NotIfc.IfcId> representation_7, global::Obtevia.Entry<global::NotIfc.IfcId> tag_8, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9, uint contentHash)
+        private IfcPavement(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.QGuid globalId_1, global::Obtevia.Entry<global::NotIfc.IfcId> ownerHistory_2, global::Obtevia.Entry<global::NotIfc.IfcId> name_3, global::Obtevia.Entry<global::NotIfc.IfcId> description_4, global::Obtevia.Entry<global::NotIfc.IfcId> objectType_5, global::Obtevia.Entry<global::NotIfc.IfcId> objectPlacement_6, global::Obtevia.Entry<global::NotIfc.IfcId> representation_7, global::Obtevia.Entry<global::NotIfc.IfcId> tag_8, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9, uint contentHash)
         : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, contentHash)
         {
             PredefinedType = predefinedType_9;
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <param name="tag_8">Optional identifying tag of the element.</param>
         /// <param name="predefinedType_9">Identification of the predefined types of a pavement element from which the required type is to be selected.</param>
         /// <returns>An instance (of IfcPavement) with given content.</returns>
-        public static global::NotIfc.Ifc4x3Add2.IfcPavement Spawn(global::NotIfc.IfcDatabase db, global::Obtevia.QGuid globalId_1, global::Obtevia.Entry<global::NotIfc.IfcId> ownerHistory_2, global::Obtevia.Entry<global::NotIfc.IfcId> name_3, global::Obtevia.Entry<global::NotIfc.IfcId> description_4, global::Obtevia.Entry<global::NotIfc.IfcId> objectType_5, global::Obtevia.Entry<global::NotIfc.IfcId> objectPlacement_6, global::Obtevia.Entry<global::NotIfc.IfcId> representation_7, global::Obtevia.Entry<global::NotIfc.IfcId> tag_8, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9)
+        public static global::NotIfc.Ifc4x3Add2.IfcPavement Spawn(global::NotIfc.Ifc4x3Add2.IfcDatabase db, global::Obtevia.QGuid globalId_1, global::Obtevia.Entry<global::NotIfc.IfcId> ownerHistory_2, global::Obtevia.Entry<global::NotIfc.IfcId> name_3, global::Obtevia.Entry<global::NotIfc.IfcId> description_4, global::Obtevia.Entry<global::NotIfc.IfcId> objectType_5, global::Obtevia.Entry<global::NotIfc.IfcId> objectPlacement_6, global::Obtevia.Entry<global::NotIfc.IfcId> representation_7, global::Obtevia.Entry<global::NotIfc.IfcId> tag_8, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9)
         {
             // Pavements are identified by guid, not content, so a guid that already exists is an
             // error rather than a match.
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <param name="globalId_1">Assignment of a globally unique identifier within the entire software world, see IfcGloballyUniqueId.</param>
         /// <param name="data">The list of strings with encoded data.</param>
         /// <returns>A boolean and the new instance.</returns>
-        public static (Boolean, global::NotIfc.IfcBase) TryPavementFromIfcString(global::NotIfc.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.QGuid globalId_1, global::System.Collections.Generic.List<string> data)
+        public static (Boolean, global::NotIfc.Ifc4x3Add2.IfcBase) TryPavementFromIfcString(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.QGuid globalId_1, global::System.Collections.Generic.List<string> data)
         {
             string s;
             Boolean success = true;

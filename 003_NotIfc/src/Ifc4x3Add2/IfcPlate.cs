@@ -39,7 +39,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// and owner history, then registers the instance in the database. Building an instance
 		/// always adds it to the database.
 		/// </summary>
-		public IfcPlate(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> objectType_5, NotIfc.Entry<NotIfc.IfcId> objectPlacement_6, NotIfc.Entry<NotIfc.IfcId> representation_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<NotIfc.Ifc4x3Add2.IfcPlateTypeEnum> predefinedType_9) : this(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9, ComputeContentHash(name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9))
+		public IfcPlate(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> objectType_5, NotIfc.Entry<NotIfc.IfcId> objectPlacement_6, NotIfc.Entry<NotIfc.IfcId> representation_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<NotIfc.Ifc4x3Add2.IfcPlateTypeEnum> predefinedType_9) : this(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9, ComputeContentHash(name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9))
 		{
 			AddToDatabase();
 		}
@@ -48,7 +48,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// Only assigns fields, so the content hash is final before AddToDatabase runs in the
 		/// public constructor.
 		/// </summary>
-		private IfcPlate(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> objectType_5, NotIfc.Entry<NotIfc.IfcId> objectPlacement_6, NotIfc.Entry<NotIfc.IfcId> representation_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<NotIfc.Ifc4x3Add2.IfcPlateTypeEnum> predefinedType_9, uint contentHash) : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, contentHash)
+		private IfcPlate(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> objectType_5, NotIfc.Entry<NotIfc.IfcId> objectPlacement_6, NotIfc.Entry<NotIfc.IfcId> representation_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<NotIfc.Ifc4x3Add2.IfcPlateTypeEnum> predefinedType_9, uint contentHash) : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, contentHash)
 		{
 			this.PredefinedType = predefinedType_9;
 		}
@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// Creates a new plate with the next free id, one above the database maximum. A maximum of
 		/// 41 gives id 42.
 		/// </summary>
-		public static NotIfc.Ifc4x3Add2.IfcPlate Spawn(NotIfc.IfcDatabase db, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> objectType_5, NotIfc.Entry<NotIfc.IfcId> objectPlacement_6, NotIfc.Entry<NotIfc.IfcId> representation_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<NotIfc.Ifc4x3Add2.IfcPlateTypeEnum> predefinedType_9)
+		public static NotIfc.Ifc4x3Add2.IfcPlate Spawn(NotIfc.Ifc4x3Add2.IfcDatabase db, Obtevia.QGuid globalId_1, NotIfc.Entry<NotIfc.IfcId> ownerHistory_2, NotIfc.Entry<NotIfc.IfcId> name_3, NotIfc.Entry<NotIfc.IfcId> description_4, NotIfc.Entry<NotIfc.IfcId> objectType_5, NotIfc.Entry<NotIfc.IfcId> objectPlacement_6, NotIfc.Entry<NotIfc.IfcId> representation_7, NotIfc.Entry<NotIfc.IfcId> tag_8, NotIfc.Entry<NotIfc.Ifc4x3Add2.IfcPlateTypeEnum> predefinedType_9)
 		{
 			// A global id may appear only once per database, so a repeat throws before anything is
 			// built or registered.
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// the result false, but the plate is still built and registered, so callers must check the
 		/// flag.
 		/// </summary>
-		public static (bool,NotIfc.IfcBase) TryPlateFromIfcString(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, List<string> data)
+		public static (bool,NotIfc.Ifc4x3Add2.IfcBase) TryPlateFromIfcString(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, List<string> data)
 		{
 			bool result = true;
 			string entryStr;
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// through the map, while the global id and the enum are carried over unchanged. The
 		/// constructor then registers the copy in the other database.
 		/// </summary>
-		public override void AddCopyTo(Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.IfcDatabase other)
+		public override void AddCopyTo(Dictionary<NotIfc.IfcId, NotIfc.IfcId> map, NotIfc.Ifc4x3Add2.IfcDatabase other)
 		{
 			NotIfc.IfcId id = NotIfc.SharedExtensions.IfcIdCopy(this.IfcId, map);
 			var newOwnerHistory_2 = NotIfc.ImportExtensions.IfcIdCopy(OwnerHistory, map);

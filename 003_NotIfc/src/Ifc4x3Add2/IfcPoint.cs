@@ -20,7 +20,7 @@ namespace NotIfc.Ifc4x3Add2
 	public abstract partial class IfcPoint : IfcGeometricRepresentationItem, NotIfc.Ifc4x3Add2.IIfcGeometricSetSelect, NotIfc.IIfcBase, System.IEquatable<NotIfc.IIfcBase>, NotIfc.Ifc4x3Add2.IIfcPointOrVertexPoint
 	{
 		//no attribute
-		protected IfcPoint(NotIfc.IfcDatabase database, NotIfc.IfcId id, uint contentHash) : base (database, id, contentHash)
+		protected IfcPoint(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, uint contentHash) : base (database, id, contentHash)
 		{ 
 			//no property found
 		}

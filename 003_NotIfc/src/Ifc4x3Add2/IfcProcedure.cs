@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4x3Add2 {
 			return base.ReferencedIfcIds();
 		}
 		/// <summary>Creates a copy of this object and adds it to other. IfcId's of referenced objects are taken from map.</summary>
-		public override void AddCopyTo(System.Collections.Generic.Dictionary<IfcId, IfcId> map, NotIfc.IfcDatabase other) {
+		public override void AddCopyTo(System.Collections.Generic.Dictionary<IfcId, IfcId> map, NotIfc.Ifc4x3Add2.IfcDatabase other) {
 			// Every referenced id, including this object's own, must already be present in map
 			// before copying; the GlobalId and the enum are carried over unchanged.
 			var id = IfcId.IfcIdCopy(map);
