@@ -136,11 +136,11 @@ namespace RevitGeometryTranslation.RevitToObtevia
                     PointPolygonRelation rel;
                     int? start = null;
                     int? end = null;
-                    rel = pointOnILoop.CheckPointInPolygon(sample, tol, ref start, ref end);
+                    rel = Misc.CheckPointInPolygon(pointOnILoop, sample, tol, out start, out end);
 
                     // A point on the boundary counts as inside, so a hole touching its outer loop
                     // is still assigned; the first outer loop that does not exclude it wins.
-                    if (rel != PointPolygonRelation.Exterior)
+                    if (rel != PointPolygonRelation.Outside)
                     {
                         ilist.Add(il);
                         placed = true;
