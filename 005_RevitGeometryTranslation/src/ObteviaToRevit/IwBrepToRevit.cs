@@ -453,14 +453,14 @@ namespace RevitGeometryTranslation.ObteviaToRevit
             int vDegree = 0;
             IwKnotType knotType = default;
             spline.GetCanonical(
-                ref uDegree,
-                ref vDegree,
+                out uDegree,
+                out vDegree,
                 controlPoints,
                 uKnotMultiplicities,
                 vKnotMultiplicities,
                 uKnots,
                 vKnots,
-                ref knotType,
+                out knotType,
                 weights);
 
             // Convert knots to Revit format
@@ -608,13 +608,13 @@ namespace RevitGeometryTranslation.ObteviaToRevit
             IwBSplineCurveForm curveForm = default;
             IwKnotType knotType = default;
             spline.GetCanonical(
-                ref isPeriodic,
-                ref degree,
+                out isPeriodic,
+                out degree,
                 controlPoints,
-                ref curveForm,
+                out curveForm,
                 knotMultiplicities,
                 knots,
-                ref knotType,
+                out knotType,
                 weights);
 
             // Check if the spline's ends are clamped
@@ -633,15 +633,15 @@ namespace RevitGeometryTranslation.ObteviaToRevit
                 double approximationError = 0;
                 // The approximation produces a clamped spline of the same degree, with as many
                 // control points as the spline had before, minus one.
-                spline.ApproximateCurveG2(1e-10, degree, IwCurveParameterizationType.Centripetal, 1, controlPoints.Count - 1, ref spline, ref approximationError);
+                spline.ApproximateCurveG2(1e-10, degree, IwCurveParameterizationType.Centripetal, 1, controlPoints.Count - 1, out spline, out approximationError);
                 spline.GetCanonical(
-                    ref isPeriodic,
-                    ref degree,
+                    out isPeriodic,
+                    out degree,
                     controlPoints,
-                    ref curveForm,
+                    out curveForm,
                     knotMultiplicities,
                     knots,
-                    ref knotType,
+                    out knotType,
                     weights);
             }
 

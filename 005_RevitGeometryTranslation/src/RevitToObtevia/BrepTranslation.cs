@@ -44,7 +44,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
             if (!faceInfos.Any()) return (null, error);
 
             // The shell is always marked closed, regardless of any faces that were dropped.
-            return (new ShellInfo(faceInfos, closed: true), error);
+            return (new ShellInfo(faceInfos, isClosed: true), error);
         }
 
         private static (List<FaceInfo> faceInfos, TranslationError? error) GetFaces(Autodesk.Revit.DB.Face revitFace, EdgeInfoCache<Autodesk.Revit.DB.Edge, Autodesk.Revit.DB.Reference> cache)
@@ -144,7 +144,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
                 edgeUseInfos.Add(edgeUse.Value);
             }
 
-            return new LoopInfo(edgeUseInfos, isOuterLoop: false);
+            return new LoopInfo(edgeUseInfos, isPolygon: false);
         }
 
         private static EdgeUseInfo? GetEdge(this Autodesk.Revit.DB.Edge revitEdge, Autodesk.Revit.DB.Face revitFace, bool reversedLoop, EdgeInfoCache<Autodesk.Revit.DB.Edge, Autodesk.Revit.DB.Reference> cache, double tol = 1e-10)
