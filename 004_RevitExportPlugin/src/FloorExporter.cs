@@ -21,7 +21,7 @@ namespace RevitExportPlugin
             exporter.SetName(slabGuid, name);
 
             FullPropertyPathId ifcPredefPath = new FullPropertyPathId(EntityPropertyPathEnum.IfcSlab_PredefinedType);
-            StringProperty ifcPredefVal = StringProperty.Create(DefinedTypeEnum.IfcSlabTypeEnum, IfcSlabTypeEnum.FLOOR.ToString());
+            StringProperty ifcPredefVal = StringProperty.Create(DefinedTypeEnum.IfcLabel, IfcSlabTypeEnum.FLOOR.ToString());
             exporter.Properties.StringDiffs.Import(slabGuid, ifcPredefPath, ifcPredefVal);
 
             // A floor of several layers is exported as its parts, aggregated under the slab.

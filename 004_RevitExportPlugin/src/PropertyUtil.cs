@@ -132,12 +132,12 @@ namespace RevitExportPlugin
             if (idValue != ElementId.InvalidElementId)
             {
               var refstr = param.AsValueString();
-              associateStringBaseProperty(guid, pset, propName, refstr, DefinedTypeEnum.Label, exporter);
+              associateStringBaseProperty(guid, pset, propName, refstr, DefinedTypeEnum.IfcLabel, exporter);
             }
             continue;
           case StorageType.String:
             var str = param.AsString();
-            associateStringBaseProperty(guid, pset, propName, str, DefinedTypeEnum.String, exporter);
+            associateStringBaseProperty(guid, pset, propName, str, DefinedTypeEnum.IfcText, exporter);
             continue;
           case StorageType.Integer:
             var intValue = param.AsInteger();
@@ -148,7 +148,7 @@ namespace RevitExportPlugin
             if (definition.GetDataType() == SpecTypeId.Boolean.YesNo)
               associateBooleanProperty(guid, pset, propName, intValue != 0, exporter);
             else if (definition.GetDataType().Empty() && strValue != null)
-              associateStringBaseProperty(guid, pset, propName, strValue, DefinedTypeEnum.ShortString, exporter);
+              associateStringBaseProperty(guid, pset, propName, strValue, DefinedTypeEnum.IfcLabel, exporter);
             else
               associateIntegerProperty(guid, pset, propName, intValue, exporter);
             continue;
@@ -186,7 +186,7 @@ namespace RevitExportPlugin
 
     static void associateBooleanProperty(QGuid guid, string psetName, string propName, bool value, IxnoMex exporter)
     {
-      FullPropertyPathId fpId = GetFullPropertyPathIdSingleValue(psetName, propName, DefinedTypeEnum.Boolean);
+      FullPropertyPathId fpId = GetFullPropertyPathIdSingleValue(psetName, propName, DefinedTypeEnum.IfcBoolean);
       var bucket = fpId.Info.Bucket();
       if (bucket != BucketEnum.Boolean)
         throw new Exception("Expected BucketEnum.Boolean");
@@ -195,11 +195,11 @@ namespace RevitExportPlugin
 
     static void associateIntegerProperty(QGuid guid, string psetName, string propName, int value, IxnoMex exporter)
     {
-      FullPropertyPathId fpId = GetFullPropertyPathIdSingleValue(psetName, propName, DefinedTypeEnum.Integer);
+      FullPropertyPathId fpId = GetFullPropertyPathIdSingleValue(psetName, propName, DefinedTypeEnum.IfcInteger);
       var bucket = fpId.Info.Bucket();
       if (bucket != BucketEnum.Integer)
         throw new Exception("Expected BucketEnum.Integer");
-      exporter.Properties.IntegerDiffs.Import(guid, fpId, new IntegerProperty(DefinedTypeEnum.Integer, value, exporter.Units.DefaultUnit(DefinedTypeEnum.Integer)));
+      exporter.Properties.IntegerDiffs.Import(guid, fpId, new IntegerProperty(DefinedTypeEnum.IfcInteger, value, exporter.Units.DefaultUnit(DefinedTypeEnum.IfcInteger)));
     }
 
     static void associateRealProperty(QGuid guid, string psetName, string propName, Parameter parameter, double value, IxnoMex exporter)
@@ -208,7 +208,7 @@ namespace RevitExportPlugin
         return;
       MeasureType? measureType = UnitUtil.ToMeasureType(parameter.Definition.GetDataType());
       // When the spec has no measure type, the value is treated as a length.
-      DefinedTypeEnum definedType = measureType != null ? measureType.Value.ToDefinedTypeEnum() : DefinedTypeEnum.Length;
+      DefinedTypeEnum definedType = measureType != null ? measureType.Value.ToDefinedTypeEnum() : DefinedTypeEnum.IfcLengthMeasure;
       Unit unit = UnitUtil.ToUnit(parameter.GetUnitTypeId());
       // When the parameter's unit does not map to a known unit, the value is labelled in metres.
       if (unit.IsNull)

@@ -31,7 +31,7 @@ namespace RevitExportPlugin
             
             FullPropertyPathId predefinedTypePropertyPath = new FullPropertyPathId(EntityPropertyPathEnum.IfcRoof_PredefinedType);
             // The predefined type is set to ROOF as a string value.
-            StringProperty typeAttrProp = StringProperty.Create(DefinedTypeEnum.IfcRoofTypeEnum, IfcSlabTypeEnum.ROOF.ToString());
+            StringProperty typeAttrProp = StringProperty.Create(DefinedTypeEnum.IfcLabel, IfcSlabTypeEnum.ROOF.ToString());
             exporter.Properties.StringDiffs.Import(roofId, predefinedTypePropertyPath, typeAttrProp);
 
             exporter.ProductMapper.Add(roofId, data.GeometryId);

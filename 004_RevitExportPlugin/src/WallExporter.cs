@@ -42,7 +42,7 @@ namespace RevitExportPlugin
             exporter.SetName(wallGuid, name);
 
             FullPropertyPathId ifcPredefPath = new FullPropertyPathId(EntityPropertyPathEnum.IfcWall_PredefinedType);
-            StringProperty ifcPredefVal = StringProperty.Create(DefinedTypeEnum.IfcWall_PredefinedType, NotIfc.Ifc4.IfcWallTypeEnum.STANDARD.ToString());
+            StringProperty ifcPredefVal = StringProperty.Create(DefinedTypeEnum.IfcLabel, NotIfc.Ifc4.IfcWallTypeEnum.STANDARD.ToString());
             exporter.Properties.StringDiffs.Import(wallGuid, ifcPredefPath, ifcPredefVal);
             List<string> wallLayers = MaterialUtil.CollectMaterialLayerSet(wall);
 
