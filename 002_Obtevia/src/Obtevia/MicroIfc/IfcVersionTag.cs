@@ -44,10 +44,11 @@ namespace Obtevia.MicroIfc
         public override string ToString()
         {
             var parts = new System.Collections.Generic.List<string>();
-            foreach (IfcVersion version in Enum.GetValues(typeof(IfcVersion)))
+            // The enum has several spellings per value, so the names are written here.
+            foreach (var (version, name) in new[] { (IfcVersion.Ifc2x3Tc1, "Ifc2x3Tc1"), (IfcVersion.Ifc4Add2Tc1, "Ifc4Add2Tc1"), (IfcVersion.Ifc4x3Add2, "Ifc4x3Add2") })
             {
                 if (Contains(version))
-                    parts.Add(version.ToString());
+                    parts.Add(name);
             }
             return "{" + string.Join(", ", parts) + "}";
         }

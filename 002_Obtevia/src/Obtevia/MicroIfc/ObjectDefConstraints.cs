@@ -12,7 +12,7 @@ namespace Obtevia.MicroIfc
 		/// ReadOnlyCollection wrapper stops callers from adding or removing entries through the
 		/// field.
 		/// </summary>
-		internal static class ObjectDefConstraints
+		internal static partial class ObjectDefConstraints
 		{
 			/// <summary>
 			/// A single null entry tagged with Ifc2x3 and Ifc4x3 but not Ifc4. The middle version

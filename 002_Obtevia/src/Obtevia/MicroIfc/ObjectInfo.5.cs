@@ -210,8 +210,8 @@ public static partial class ObjectInfo {
     /// </summary>
     public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(
       descendants: _descendants,
-      minApplicabilityVersion: new IfcVersionTag(IfcVersion.XFF1, IfcVersion.X8, IfcVersion.X9),
-      maxInclusiveApplicabilityVersion: new IfcVersionTag(IfcVersion.XFF1, IfcVersion.X8, IfcVersion.X9),
+      new IfcVersionTag(IfcVersion.XFF1, IfcVersion.X8, IfcVersion.X9),
+      new IfcVersionTag(IfcVersion.XFF1, IfcVersion.X8, IfcVersion.X9),
       propertyGroups: null
     );
   }
@@ -239,12 +239,12 @@ public static partial class ObjectInfo {
     /// </summary>
     private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _groups = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(new [] {
       new DeclarationTable.PropertyGroup(
-        path: _entityPaths,
-        constraints: null
+        _entityPaths,
+        null
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsRisk,
-        constraints: ObjectInfo.ObjectDefConstraints.X596486ad
+        PsetInfo.PathsRisk,
+        ObjectInfo.ObjectDefConstraints.X596486ad
       ),
     });
 
@@ -268,8 +268,8 @@ public static partial class ObjectInfo {
     /// </summary>
     public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(
       descendants: _descendants,
-      minApplicabilityVersion: new IfcVersionTag(IfcVersion.XFF1, IfcVersion.X8, IfcVersion.X9),
-      maxInclusiveApplicabilityVersion: default,
+      new IfcVersionTag(IfcVersion.XFF1, IfcVersion.X8, IfcVersion.X9),
+      default,
       propertyGroups: _groups
     );
   }
@@ -296,68 +296,68 @@ public static partial class ObjectInfo {
     /// </summary>
     private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _groups = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(new [] {
       new DeclarationTable.PropertyGroup(
-        path: _entityPaths,
-        constraints: null
+        _entityPaths,
+        null
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsAirSideSystemInformation,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsAirSideSystemInformation,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsCondition,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsCondition,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsDrainageCulvert,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsDrainageCulvert,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsDuctDesignCriteria,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsDuctDesignCriteria,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsInstallationOccurrence,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsInstallationOccurrence,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsMaintenanceStrategy,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsMaintenanceStrategy,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsMaintenanceTriggerCondition,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsMaintenanceTriggerCondition,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsMaintenanceTriggerDuration,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsMaintenanceTriggerDuration,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsMaintenanceTriggerPerformance,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsMaintenanceTriggerPerformance,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsRepairOccurrence,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsRepairOccurrence,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsRisk,
-        constraints: ObjectInfo.ObjectDefConstraints.X596486ad
+        PsetInfo.PathsRisk,
+        ObjectInfo.ObjectDefConstraints.X596486ad
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsServiceLifeFactors,
-        constraints: ObjectInfo.ObjectDefConstraints.Xb49a920b
+        PsetInfo.PathsServiceLifeFactors,
+        ObjectInfo.ObjectDefConstraints.Xb49a920b
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsThermalLoadAggregate,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsThermalLoadAggregate,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsThermalLoadDesignCriteria,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsThermalLoadDesignCriteria,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsWarranty,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsWarranty,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
     });
 
@@ -378,8 +378,8 @@ public static partial class ObjectInfo {
     /// </summary>
     public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(
       descendants: _descendants,
-      minApplicabilityVersion: new IfcVersionTag(IfcVersion.XFF1, IfcVersion.X8, IfcVersion.X9),
-      maxInclusiveApplicabilityVersion: default,
+      new IfcVersionTag(IfcVersion.XFF1, IfcVersion.X8, IfcVersion.X9),
+      default,
       propertyGroups: _groups
     );
   }
@@ -408,84 +408,84 @@ public static partial class ObjectInfo {
     /// </summary>
     private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _groups = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(new [] {
       new DeclarationTable.PropertyGroup(
-        path: _entityPaths,
-        constraints: null
+        _entityPaths,
+        null
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsAirSideSystemInformation,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsAirSideSystemInformation,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsBuildingSystemCommon,
-        constraints: ObjectInfo.ObjectDefConstraints.Xb49a920b
+        PsetInfo.PathsBuildingSystemCommon,
+        ObjectInfo.ObjectDefConstraints.Xb49a920b
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsBuiltSystemRailwayLine,
-        constraints: ObjectInfo.ObjectDefConstraints.X4edaff26
+        PsetInfo.PathsBuiltSystemRailwayLine,
+        ObjectInfo.ObjectDefConstraints.X4edaff26
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsBuiltSystemRailwayTrack,
-        constraints: ObjectInfo.ObjectDefConstraints.Xb3958ccf
+        PsetInfo.PathsBuiltSystemRailwayTrack,
+        ObjectInfo.ObjectDefConstraints.Xb3958ccf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsCondition,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsCondition,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsDrainageCulvert,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsDrainageCulvert,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsDuctDesignCriteria,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsDuctDesignCriteria,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsInstallationOccurrence,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsInstallationOccurrence,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsMaintenanceStrategy,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsMaintenanceStrategy,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsMaintenanceTriggerCondition,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsMaintenanceTriggerCondition,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsMaintenanceTriggerDuration,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsMaintenanceTriggerDuration,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsMaintenanceTriggerPerformance,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsMaintenanceTriggerPerformance,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsProcessCapacity,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsProcessCapacity,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsRepairOccurrence,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsRepairOccurrence,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsRisk,
-        constraints: ObjectInfo.ObjectDefConstraints.X596486ad
+        PsetInfo.PathsRisk,
+        ObjectInfo.ObjectDefConstraints.X596486ad
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsServiceLifeFactors,
-        constraints: ObjectInfo.ObjectDefConstraints.Xb49a920b
+        PsetInfo.PathsServiceLifeFactors,
+        ObjectInfo.ObjectDefConstraints.Xb49a920b
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsThermalLoadAggregate,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsThermalLoadAggregate,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsThermalLoadDesignCriteria,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsThermalLoadDesignCriteria,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsWarranty,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsWarranty,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
     });
 
@@ -504,8 +504,8 @@ public static partial class ObjectInfo {
     /// </summary>
     public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(
       descendants: _descendants,
-      minApplicabilityVersion: new IfcVersionTag(IfcVersion.X8, IfcVersion.X9),
-      maxInclusiveApplicabilityVersion: default,
+      new IfcVersionTag(IfcVersion.X8, IfcVersion.X9),
+      default,
       propertyGroups: _groups
     );
   }
@@ -536,92 +536,92 @@ public static partial class ObjectInfo {
     /// </summary>
     private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _groups = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(new [] {
       new DeclarationTable.PropertyGroup(
-        path: _entityPaths,
-        constraints: null
+        _entityPaths,
+        null
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsAirSideSystemInformation,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsAirSideSystemInformation,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsCondition,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsCondition,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsDistributionSystemCommon,
-        constraints: ObjectInfo.ObjectDefConstraints.Xb49a920b
+        PsetInfo.PathsDistributionSystemCommon,
+        ObjectInfo.ObjectDefConstraints.Xb49a920b
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsDistributionSystemTypeElectrical,
-        constraints: ObjectInfo.ObjectDefConstraints.Xee25a193
+        PsetInfo.PathsDistributionSystemTypeElectrical,
+        ObjectInfo.ObjectDefConstraints.Xee25a193
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsDistributionSystemTypeOverheadContactlineSystem,
-        constraints: ObjectInfo.ObjectDefConstraints.X8dcb015f
+        PsetInfo.PathsDistributionSystemTypeOverheadContactlineSystem,
+        ObjectInfo.ObjectDefConstraints.X8dcb015f
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsDistributionSystemTypeVentilation,
-        constraints: ObjectInfo.ObjectDefConstraints.Xc6f19e95
+        PsetInfo.PathsDistributionSystemTypeVentilation,
+        ObjectInfo.ObjectDefConstraints.Xc6f19e95
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsDrainageCulvert,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsDrainageCulvert,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsDuctDesignCriteria,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsDuctDesignCriteria,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsInstallationOccurrence,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsInstallationOccurrence,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsMaintenanceStrategy,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsMaintenanceStrategy,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsMaintenanceTriggerCondition,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsMaintenanceTriggerCondition,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsMaintenanceTriggerDuration,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsMaintenanceTriggerDuration,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsMaintenanceTriggerPerformance,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsMaintenanceTriggerPerformance,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsProcessCapacity,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsProcessCapacity,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsRepairOccurrence,
-        constraints: ObjectInfo.ObjectDefConstraints.X6e8050bf
+        PsetInfo.PathsRepairOccurrence,
+        ObjectInfo.ObjectDefConstraints.X6e8050bf
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsRisk,
-        constraints: ObjectInfo.ObjectDefConstraints.X596486ad
+        PsetInfo.PathsRisk,
+        ObjectInfo.ObjectDefConstraints.X596486ad
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsServiceLifeFactors,
-        constraints: ObjectInfo.ObjectDefConstraints.Xb49a920b
+        PsetInfo.PathsServiceLifeFactors,
+        ObjectInfo.ObjectDefConstraints.Xb49a920b
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsThermalLoadAggregate,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsThermalLoadAggregate,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsThermalLoadDesignCriteria,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsThermalLoadDesignCriteria,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsTractionPowerSystem,
-        constraints: ObjectInfo.ObjectDefConstraints.X8af81c0a
+        PsetInfo.PathsTractionPowerSystem,
+        ObjectInfo.ObjectDefConstraints.X8af81c0a
       ),
       new DeclarationTable.PropertyGroup(
-        path: PsetInfo.PathsWarranty,
-        constraints: ObjectInfo.ObjectDefConstraints.X3d587489
+        PsetInfo.PathsWarranty,
+        ObjectInfo.ObjectDefConstraints.X3d587489
       ),
     });
 
@@ -640,8 +640,8 @@ public static partial class ObjectInfo {
     /// </summary>
     public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(
       descendants: _descendants,
-      minApplicabilityVersion: new IfcVersionTag(IfcVersion.X8, IfcVersion.X9),
-      maxInclusiveApplicabilityVersion: default,
+      new IfcVersionTag(IfcVersion.X8, IfcVersion.X9),
+      default,
       propertyGroups: _groups
     );
   }

@@ -13,7 +13,7 @@ namespace Obtevia.MicroIfc
         public const ushort End = 4;
 
         private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _g1 = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(
-            new DeclarationTable.PropertyGroup[]{new DeclarationTable.PropertyGroup(_all: new ReadOnlyCollection<FullPropertyPathId>(
+            new DeclarationTable.PropertyGroup[]{new DeclarationTable.PropertyGroup(new ReadOnlyCollection<FullPropertyPathId>(
                 new FullPropertyPathId[]{
                     new FullPropertyPathId(ObteviaPropertyPathEnum.Reference)}),
                     _inverse: default)
@@ -24,7 +24,7 @@ namespace Obtevia.MicroIfc
         /// Reference.
         /// </summary>
         private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _g2 = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(
-            new DeclarationTable.PropertyGroup[]{new DeclarationTable.PropertyGroup(_all: new ReadOnlyCollection<FullPropertyPathId>(
+            new DeclarationTable.PropertyGroup[]{new DeclarationTable.PropertyGroup(new ReadOnlyCollection<FullPropertyPathId>(
                 new FullPropertyPathId[]{
                     new FullPropertyPathId(ObteviaPropertyPathEnum.Reference),
                     new FullPropertyPathId(ObteviaPropertyPathEnum.QueryString)}),
