@@ -1,0 +1,54 @@
+using System.IO;
+using Obtevia.Units;
+
+namespace Obtevia.Tests.Units;
+
+public class UnitConversionTests
+{
+    [Fact]
+    public void FeetConvertToMetersAndBack()
+    {
+        Assert.True(10.0.TryConvert(new Unit(UnitName.Foot), new Unit(UnitName.Meter), out var meters));
+        Assert.Equal(3.048, meters, 9);
+        Assert.Equal(10.0, meters.ConvertToSI(new Unit(UnitName.Meter)).ConvertFromSI(new Unit(UnitName.Foot)), 9);
+    }
+
+    [Fact]
+    public void CompoundAndPrefixedUnitsConvert()
+    {
+        Assert.True(1.0.TryConvert(new Unit(UnitName.KilometerPerHour), new Unit(UnitName.MeterPerSecond), out var speed));
+        Assert.Equal(1000.0 / 3600.0, speed, 12);
+        Assert.True(2.0.TryConvert(new Unit(UnitName.SquareMeter), new Unit(UnitName.SquareCentimeter), out var area));
+        Assert.Equal(20000.0, area, 6);
+    }
+
+    [Fact]
+    public void TemperaturesConvertWithTheirOffsets()
+    {
+        Assert.True(100.0.TryConvert(new Unit(UnitName.DegreeCelsius), new Unit(UnitName.DegreeFahrenheit), out var fahrenheit));
+        Assert.Equal(212.0, fahrenheit, 9);
+        Assert.True(0.0.TryConvert(new Unit(UnitName.DegreeCelsius), new Unit(UnitName.Kelvin), out var kelvin));
+        Assert.Equal(273.15, kelvin, 9);
+    }
+
+    [Fact]
+    public void UnitsOfDifferentDimensionsDoNotConvert()
+    {
+        Assert.False(1.0.TryConvert(new Unit(UnitName.Meter), new Unit(UnitName.Second), out var output));
+        Assert.Equal(0, output);
+        // Currencies have no exchange rate: each only converts to itself.
+        Assert.False(1.0.TryConvert(new Unit(UnitName.EUR), new Unit(UnitName.GBP), out _));
+    }
+
+    [Fact]
+    public void UnitsRoundTripThroughTheirBinaryForm()
+    {
+        foreach (var unit in new[] { new Unit(UnitName.NewtonPerSquareMeter), Unit.Null })
+        {
+            using var stream = new MemoryStream();
+            unit.Serialize(new BinaryWriter(stream));
+            stream.Position = 0;
+            Assert.Equal(unit, Unit.Read(new BinaryReader(stream)));
+        }
+    }
+}
