@@ -1,3 +1,4 @@
+using static Obtevia.Library.MaterialTable;
 using Obtevia.MeshModel;
 using Obtevia.SystemNumericsExtensions;
 using OblaVio.BrepVariants;

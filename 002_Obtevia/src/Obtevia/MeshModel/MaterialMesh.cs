@@ -1,3 +1,4 @@
+using static Obtevia.Library.MaterialTable;
 using Obtevia.SystemNumericsExtensions;
 using System;
 using System.Collections.Generic;

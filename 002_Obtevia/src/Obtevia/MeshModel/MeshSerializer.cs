@@ -1,3 +1,4 @@
+using static Obtevia.Library.MaterialTable;
 using System;
 using System.IO;
 using System.Text;

@@ -1,3 +1,4 @@
+using static Obtevia.Library.MaterialTable;
 using Newtonsoft.Json.Serialization;
 using Obtevia.SystemNumericsExtensions;
 using System;

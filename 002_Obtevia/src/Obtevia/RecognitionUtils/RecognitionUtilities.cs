@@ -1,3 +1,4 @@
+using static Obtevia.GeometryTable;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;

@@ -1,3 +1,4 @@
+using static Obtevia.GeometryTable;
 using System;
 using System.Collections.Generic;
 using System.IO;
