@@ -17,7 +17,7 @@ namespace Obtevia.MeshModel
         public static Vector3<uint> AsVector3Uint(in Vector3<byte> v) => new Vector3<uint>(v.X, v.Y, v.Z);
         public static Vector3<uint> AsVector3Uint(in Vector3<ushort> v) => new Vector3<uint>(v.X, v.Y, v.Z);
 
-        public static bool Collinear(in Vector3<uint> v1, in Vector3<uint> v2, in Vector3<uint> v3) =>
+        public static bool Collinear(this in Vector3<uint> v1, in Vector3<uint> v2, in Vector3<uint> v3) =>
              Collinear(v1.X, v1.Y, v1.Z,
                       v2.X, v2.Y, v2.Z,
                       v3.X, v3.Y, v3.Z);
