@@ -49,7 +49,7 @@ namespace OblaVio.Geometry
             }
             else if (curve is IwCircle)
             {
-                IsCircle(curve, out var position, out var radius, out _, out _);
+                curve.IsCircle(out var position, out var radius, out _, out _);
                 var X = position.Origin;
                 var Z = position.XAxis;
                 var Y = position.YAxis;
@@ -81,7 +81,7 @@ namespace OblaVio.Geometry
                     return false;
                 ExtendOrTrimToParam(line, angle, start);
             }
-            else if (IsCircle(curve, out var position, out var radius, out _, out _))
+            else if (curve.IsCircle(out var position, out var radius, out _, out _))
             {
                 //At certain positions the circle is in the plane, it then has to be clarified which of the two points is the closest one.
 
@@ -405,7 +405,7 @@ namespace OblaVio.Geometry
                                 return point == point1 ? targetCurve.NaturalInterval.Min : targetCurve.NaturalInterval.Max;
                             }
                         }
-                        else if (IsCircle(curve, out var circle, out var radius, out _, out _))
+                        else if (curve.IsCircle(out var circle, out var radius, out _, out _))
                         {
                             var localOrigin = circle.Origin;
                             var dir = circle.ZAxis;
@@ -513,7 +513,7 @@ namespace OblaVio.Geometry
                 position = revSrf.Position;
                 revSrf.CreateGeneratorFromAngle(0, out var profile);
                 IwVector3d center;
-                if (profile.IsClosed() && IsEllipse(profile, out var axes, out var rMinor, out var rMajor, out _, out _))
+                if (profile.IsClosed() && profile.IsEllipse(out var axes, out var rMinor, out var rMajor, out _, out _))
                 {
                     center = axes.Origin;
                     // The larger semi-axis is used, so the tube radius encloses the whole elliptic

@@ -304,7 +304,7 @@ public static partial class Curve3DSweeping
         var result = SweepingBasis.SweepCurveToSurface(curve, new Curve3DSweepAlgorithm(sweepCurve, referenceDir, referenceDirFixed, tol));
         // The replay is only filled when debug logging creates one; otherwise replay is null and
         // nothing is recorded.
-        replay?.SetResult(result.ConvertToBrep());
+        (replay as SweepReplay)?.SetResult(result.ConvertToBrep());
 
         return result;
     }
@@ -342,10 +342,10 @@ public static partial class Curve3DSweeping
         // in one shell, so shells and regions are rebuilt to separate the inner voids.
         if (!options.CombineCurves && sweepCurve.IsClosed() && profile.InnerLoops.Any())
         {
-            sweepResult.RecreateShellsAndRegions();
+            BrepRepairer.RecreateShellsAndRegions(sweepResult);
         }
 
-        replay?.SetResult(sweepResult);
+        (replay as SweepReplay)?.SetResult(sweepResult);
 
         return sweepResult;
     }
@@ -389,7 +389,7 @@ public static partial class Curve3DSweeping
             result.Add(constructionData.MakeBrep());
         }
 
-        replay?.SetResult(result);
+        (replay as SweepReplay)?.SetResult(result);
         return result;
     }
 

@@ -97,7 +97,7 @@ public static partial class LinearSweeping
         }
 
         var result = SweepingBasis.SweepCurveToSurface(curve, new LinearSweepAlgorithm(line, tol));
-        replay?.SetResult(result.ConvertToBrep());
+        (replay as SweepReplay)?.SetResult(result.ConvertToBrep());
         return result;
     }
 
@@ -118,7 +118,7 @@ public static partial class LinearSweeping
             return null;
         }
         var sweepResult = data.Last().MakeBrep();
-        replay?.SetResult(sweepResult);
+        (replay as SweepReplay)?.SetResult(sweepResult);
         return sweepResult;
     }
 

@@ -165,7 +165,7 @@ namespace OblaVio.Sweeping
                 var yDir = _revolutionSystem.YAxis;
                 // The angle runs from 0 to the rotation angle about the axis system's X/Y plane;
                 // the revolve runs along U, matching the U direction used by accuracy checks.
-                return (profileCurve.CreateSurfOfRevolution(in origin, in xDir, in yDir, 0, _rotationAngle,
+                return (SurfaceCreation.CreateSurfOfRevolution(profileCurve, in origin, in xDir, in yDir, 0, _rotationAngle,
                     GeometryType.PureAnalytic), IwSrfParamType.UDirection);
             }
     

@@ -1163,7 +1163,7 @@ namespace OblaVio.Sweeping
             }
             else
             {
-                capSurface = curveLoops.CreatePlanarPatchSurface(tol);
+                capSurface = GeometryUtilities.CreatePlanarPatchSurface(curveLoops, tol);
                 // With no planar patch, a B-spline patch is fitted instead. Each loop curve has to
                 // be bordered by exactly one adjacent face so that surface and orientation can be
                 // taken from it.

@@ -13,7 +13,7 @@ namespace OblaVio.Transformations
         /// <param name="xAxis">Image direction of the X axis, a unit vector.</param>
         /// <param name="yAxis">Image direction of the Y axis, a unit vector orthogonal to xAxis.</param>
         /// <param name="scale">Uniform scale; negative for a flip.</param>
-        public TransformSRT(IwVector3d translation, IwVector3d xAxis, IwVector3d yAxis, double scale)
+        public TransformSRT(IwVector3d translation, IwVector3d xAxis, IwVector3d yAxis, double scale = 1.0)
         {
             Translation = translation;
             XAxis = xAxis;
