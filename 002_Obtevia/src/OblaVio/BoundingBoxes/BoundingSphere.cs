@@ -8,7 +8,7 @@ namespace OblaVio.BoundingBoxes;
 /// <summary>
 /// The fields are never set here, so Get returns null unless _isValid has been set elsewhere.
 /// </summary>
-public struct BoundingSphereBuilder
+public partial struct BoundingSphereBuilder
 {
 	private IwVector3d _center;
 	private double     _radius;
