@@ -30,7 +30,7 @@ namespace NotIfc.Ifc4x3Add2
         /// adds the entity. GlobalId and OwnerHistory are left out of the content hash, so two
         /// entities differing only in those get the same hash.
         /// </summary>
-        public IfcDistributionChamberElement(NotIfc.IfcDatabase database, NotIfc.IfcId id,Obtevia.QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> objectType_5, Entry<NotIfc.IfcId> objectPlacement_6, Entry<NotIfc.IfcId> representation_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_9) :
+        public IfcDistributionChamberElement(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id,Obtevia.QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> objectType_5, Entry<NotIfc.IfcId> objectPlacement_6, Entry<NotIfc.IfcId> representation_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_9) :
             this(database,id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9, 
                 ComputeContentHash( name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9))
         {
@@ -42,7 +42,7 @@ namespace NotIfc.Ifc4x3Add2
         /// Takes a precomputed hash and does not register; only the public constructor chains here,
         /// which keeps the hash computed exactly once per instance.
         /// </summary>
-        private IfcDistributionChamberElement(NotIfc.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> objectType_5, Entry<NotIfc.IfcId> objectPlacement_6, Entry<NotIfc.IfcId> representation_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_9, uint contentHash)
+        private IfcDistributionChamberElement(NotIfc.Ifc4x3Add2.IfcDatabase database, NotIfc.IfcId id, Obtevia.QGuid globalId_1, Entry<NotIfc.IfcId> ownerHistory_2, Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> objectType_5, Entry<NotIfc.IfcId> objectPlacement_6, Entry<NotIfc.IfcId> representation_7, Entry<NotIfc.IfcId> tag_8, Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_9, uint contentHash)
             : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, contentHash)
         {
             (PredefinedType) = (predefinedType_9);
@@ -78,56 +78,56 @@ namespace NotIfc.Ifc4x3Add2
             if( !TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> ownerHistory_2))
             {
                 ok = false;
-                Handle(Type.CriticalError, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 ownerHistory_2 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(2 < data.Count) ? data[2] : "$";
             if( !TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> name_3))
             {
                 ok = false;
-                Handle(Type.CriticalError, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 name_3 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(3 < data.Count) ? data[3] : "$";
             if( !TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> description_4))
             {
                 ok = false;
-                Handle(Type.CriticalError, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 description_4 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(4 < data.Count) ? data[4] : "$";
             if( !TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> objectType_5))
             {
                 ok = false;
-                Handle(Type.CriticalError, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 objectType_5 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(5 < data.Count) ? data[5] : "$";
             if( !TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> objectPlacement_6))
             {
                 ok = false;
-                Handle(Type.CriticalError, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 objectPlacement_6 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(6 < data.Count) ? data[6] : "$";
             if( !TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> representation_7))
             {
                 ok = false;
-                Handle(Type.CriticalError, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 representation_7 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(7 < data.Count) ? data[7] : "$";
             if( !TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> tag_8))
             {
                 ok = false;
-                Handle(Type.CriticalError, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 tag_8 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(8 < data.Count) ? data[8] : "$";
             if( !TryFromIfcString( attributeString, out Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_9))
             {
                 ok = false;
-                Handle(Type.CriticalError, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> from " + attributeString );
                 predefinedType_9 = new Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum>(DataEntry.Null,NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum.NULL);
             }
             // The entity is constructed and added to the database even when ok is false, so a
