@@ -129,7 +129,7 @@ namespace NotIfc.Ifc2x3
          // rather than an index error. data[0] is the guid, which the caller has already parsed,
          // so reading starts at index 1.
          token = 1 < data.Count ? data[1] : "$";
-         if (!TryFromIfcString(token, out Entry<IfcId> ownerHistory_2))
+         if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> ownerHistory_2))
          {
             rc = false;
             // A failed attribute does not stop parsing: the error is reported, the attribute is
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc2x3
          }
 
          token = 2 < data.Count ? data[2] : "$";
-         if (!TryFromIfcString(token, out Entry<IfcId> name_3))
+         if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> name_3))
          {
             rc = false;
             Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc2x3
          }
 
          token = 3 < data.Count ? data[3] : "$";
-         if (!TryFromIfcString(token, out Entry<IfcId> description_4))
+         if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> description_4))
          {
             rc = false;
             Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc2x3
          }
 
          token = 4 < data.Count ? data[4] : "$";
-         if (!TryFromIfcString(token, out Entry<IfcId> objectType_5))
+         if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> objectType_5))
          {
             rc = false;
             Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc2x3
          }
 
          token = 5 < data.Count ? data[5] : "$";
-         if (!TryFromIfcString(token, out Entry<IfcId> assetID_6))
+         if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> assetID_6))
          {
             rc = false;
             Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc2x3
          }
 
          token = 6 < data.Count ? data[6] : "$";
-         if (!TryFromIfcString(token, out Entry<IfcId> originalValue_7))
+         if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> originalValue_7))
          {
             rc = false;
             Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
@@ -180,7 +180,7 @@ namespace NotIfc.Ifc2x3
          }
 
          token = 7 < data.Count ? data[7] : "$";
-         if (!TryFromIfcString(token, out Entry<IfcId> currentValue_8))
+         if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> currentValue_8))
          {
             rc = false;
             Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc2x3
          }
 
          token = 8 < data.Count ? data[8] : "$";
-         if (!TryFromIfcString(token, out Entry<IfcId> totalReplacementCost_9))
+         if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> totalReplacementCost_9))
          {
             rc = false;
             Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
@@ -198,7 +198,7 @@ namespace NotIfc.Ifc2x3
          token = 9 < data.Count ? data[9] : "$";
          // Owner and User are select-typed, so they are parsed against the database to resolve
          // which type the token refers to; the other attributes are parsed without the database.
-         if (!TrySelectFromIfcString(token, database, out Entry<IfcId> owner_10))
+         if (!ImportIO.TrySelectFromIfcString(token, database, out Entry<IfcId> owner_10))
          {
             rc = false;
             Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {token}");
@@ -206,7 +206,7 @@ namespace NotIfc.Ifc2x3
          }
 
          token = 10 < data.Count ? data[10] : "$";
-         if (!TrySelectFromIfcString(token, database, out Entry<IfcId> user_11))
+         if (!ImportIO.TrySelectFromIfcString(token, database, out Entry<IfcId> user_11))
          {
             rc = false;
             Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {token}");
@@ -214,7 +214,7 @@ namespace NotIfc.Ifc2x3
          }
 
          token = 11 < data.Count ? data[11] : "$";
-         if (!TryFromIfcString(token, out Entry<IfcId> responsiblePerson_12))
+         if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> responsiblePerson_12))
          {
             rc = false;
             Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
@@ -222,7 +222,7 @@ namespace NotIfc.Ifc2x3
          }
 
          token = 12 < data.Count ? data[12] : "$";
-         if (!TryFromIfcString(token, out Entry<IfcId> incorporationDate_13))
+         if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> incorporationDate_13))
          {
             rc = false;
             Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
@@ -230,7 +230,7 @@ namespace NotIfc.Ifc2x3
          }
 
          token = 13 < data.Count ? data[13] : "$";
-         if (!TryFromIfcString(token, out Entry<IfcId> depreciatedValue_14))
+         if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> depreciatedValue_14))
          {
             rc = false;
             Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");

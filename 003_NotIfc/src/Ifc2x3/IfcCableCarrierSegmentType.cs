@@ -49,78 +49,78 @@ namespace NotIfc.Ifc2x3
             // caller has already parsed, so reading starts at 1.
             var data1 = data.Count > 1 ? data[1] : "$";
             Entry<IfcId> element1;
-            if (!TryFromIfcString(data1, out element1))
+            if (!ImportIO.TryFromIfcString(data1, out element1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ToIfcString(id)} : Cannot parse Entry<IfcId> from {data1}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data1}");
                 // On a parse failure the field falls back to a null entry and parsing continues.
                 // This lets every bad field be reported in one pass.
                 element1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data2 = data.Count > 2 ? data[2] : "$";
             Entry<IfcId> element2;
-            if (!TryFromIfcString(data2, out element2))
+            if (!ImportIO.TryFromIfcString(data2, out element2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ToIfcString(id)} : Cannot parse Entry<IfcId> from {data2}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data2}");
                 element2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data3 = data.Count > 3 ? data[3] : "$";
             Entry<IfcId> element3;
-            if (!TryFromIfcString(data3, out element3))
+            if (!ImportIO.TryFromIfcString(data3, out element3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ToIfcString(id)} : Cannot parse Entry<IfcId> from {data3}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data3}");
                 element3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data4 = data.Count > 4 ? data[4] : "$";
             Entry<IfcId> element4;
-            if (!TryFromIfcString(data4, out element4))
+            if (!ImportIO.TryFromIfcString(data4, out element4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ToIfcString(id)} : Cannot parse Entry<IfcId> from {data4}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data4}");
                 element4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data5 = data.Count > 5 ? data[5] : "$";
             Entry<ReadOnlyCollection<IfcId>> element5;
-            if (!TryFromIfcString(data5, out element5))
+            if (!ImportIO.TryFromIfcString(data5, out element5))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data5}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data5}");
                 // Collection fields fall back to the shared empty collection instead of null, so
                 // later set and list comparisons never see a null list.
                 element5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
             }
             var data6 = data.Count > 6 ? data[6] : "$";
             Entry<ReadOnlyCollection<IfcId>> element6;
-            if (!TryFromIfcString(data6, out element6))
+            if (!ImportIO.TryFromIfcString(data6, out element6))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data6}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data6}");
                 element6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
             }
             var data7 = data.Count > 7 ? data[7] : "$";
             Entry<IfcId> element7;
-            if (!TryFromIfcString(data7, out element7))
+            if (!ImportIO.TryFromIfcString(data7, out element7))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ToIfcString(id)} : Cannot parse Entry<IfcId> from {data7}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data7}");
                 element7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data8 = data.Count > 8 ? data[8] : "$";
             Entry<IfcId> element8;
-            if (!TryFromIfcString(data8, out element8))
+            if (!ImportIO.TryFromIfcString(data8, out element8))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ToIfcString(id)} : Cannot parse Entry<IfcId> from {data8}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data8}");
                 element8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data9 = data.Count > 9 ? data[9] : "$";
             Entry<IfcCableCarrierSegmentTypeEnum> element9;
-            if (!TryFromIfcString(data9, out element9))
+            if (!ImportIO.TryFromIfcString(data9, out element9))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcCableCarrierSegmentTypeEnum> from {data9}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcCableCarrierSegmentTypeEnum> from {data9}");
                 element9 = new Entry<IfcCableCarrierSegmentTypeEnum>(DataEntry.Null, IfcCableCarrierSegmentTypeEnum.NULL);
             }
             // The record is built and registered even when result is false. The flag only tells
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc2x3
         /// The select-typed attributes are rendered through the database because their text depends
         /// on the referenced record. The rest are written directly.
         /// </summary>
-        public override string ToString() => $"{ToIfcString(this.IfcId)}= IFCCABLECARRIERSEGMENTTYPE({ToIfcString(GlobalId)},{ToIfcString(OwnerHistory)},{SelectToIfcString(Name, Database)},{SelectToIfcString(Description, Database)},{SelectToIfcString(ApplicableOccurrence, Database)},{ToIfcString(HasPropertySets)},{ToIfcString(RepresentationMaps)},{SelectToIfcString(Tag, Database)},{SelectToIfcString(ElementType, Database)},{ToIfcString(PredefinedType)});";
+        public override string ToString() => $"{ImportIO.ToIfcString(this.IfcId)}= IFCCABLECARRIERSEGMENTTYPE({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ApplicableOccurrence, Database)},{ImportIO.ToIfcString(HasPropertySets)},{ImportIO.ToIfcString(RepresentationMaps)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.SelectToIfcString(ElementType, Database)},{ImportIO.ToIfcString(PredefinedType)});";
 
         /// <summary>
         /// PredefinedType is an enum and refers to no record, so this type adds no references

@@ -128,36 +128,36 @@ namespace NotIfc.Ifc2x3
 			string s;
 			bool ok = true;
 			s = 0 < data.Count ? data[0] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> ContextIdentifier_1))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ContextIdentifier_1))
 			{
-				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
 					s);
 				ok = false;
 				ContextIdentifier_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			s = 1 < data.Count ? data[1] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> ContextType_2))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ContextType_2))
 			{
-				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
 					s);
 				ok = false;
 				ContextType_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			s = 2 < data.Count ? data[2] : "$";
-			if (!TryFromIfcString(s, out Entry<int> CoordinateSpaceDimension_3))
+			if (!ImportIO.TryFromIfcString(s, out Entry<int> CoordinateSpaceDimension_3))
 			{
-				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ToIfcString(id) + " : Cannot parse Entry<int> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " +
 					s);
 				ok = false;
 				CoordinateSpaceDimension_3 = new Entry<int>(DataEntry.Null, 0);
 			}
 
 			s = 3 < data.Count ? data[3] : "$";
-			if (!TryFromIfcString(s, out Entry<double> Precision_4))
+			if (!ImportIO.TryFromIfcString(s, out Entry<double> Precision_4))
 			{
-				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ToIfcString(id) + " : Cannot parse Entry<double> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " +
 					s);
 				ok = false;
 				Precision_4 = new Entry<double>(DataEntry.Null, 0d);
@@ -166,18 +166,18 @@ namespace NotIfc.Ifc2x3
 			s = 4 < data.Count ? data[4] : "$";
 			// Only this field is parsed as a select, against the database, because it may name
 			// more than one entity type.
-			if (!TrySelectFromIfcString(s, database, out Entry<IfcId> WorldCoordinateSystem_5))
+			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> WorldCoordinateSystem_5))
 			{
-				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " +
 					s);
 				ok = false;
 				WorldCoordinateSystem_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			s = 5 < data.Count ? data[5] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> TrueNorth_6))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> TrueNorth_6))
 			{
-				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
 					s);
 				ok = false;
 				TrueNorth_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -191,7 +191,7 @@ namespace NotIfc.Ifc2x3
 		public override string ToString()
 		{
 			return
-				ToIfcString(IfcId) + "= IFCGEOMETRICREPRESENTATIONCONTEXT(" +
+				ImportIO.ToIfcString(IfcId) + "= IFCGEOMETRICREPRESENTATIONCONTEXT(" +
 				ContextIdentifier.SelectToIfcString(Database) + "," +
 				ContextType.SelectToIfcString(Database) + "," +
 				CoordinateSpaceDimension.ToIfcString() + "," +

@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
 			// A missing trailing attribute is read as "$", the unset marker, so short attribute
 			// lists still parse.
 			s = 0 < data.Count ? data[0] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> AxisTag_1))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> AxisTag_1))
 			{
 				allOk = false;
 				Messages.Handle(Messages.Type.Error, "IfcGridAxis " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -89,14 +89,14 @@ namespace NotIfc.Ifc2x3
 				AxisTag_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 1 < data.Count ? data[1] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> AxisCurve_2))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> AxisCurve_2))
 			{
 				allOk = false;
 				Messages.Handle(Messages.Type.Error, "IfcGridAxis " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				AxisCurve_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
-			if (!TryFromIfcString(s, out Entry<bool> SameSense_3))
+			if (!ImportIO.TryFromIfcString(s, out Entry<bool> SameSense_3))
 			{
 				allOk = false;
 				Messages.Handle(Messages.Type.Error, "IfcGridAxis " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + s);
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc2x3
 			// typed literal rather than a plain reference.
 			return IfcId.ToIfcString() +
 				"= IFCGRIDAXIS(" +
-				SelectToIfcString(AxisTag, Database) + "," +
+				ImportIO.SelectToIfcString(AxisTag, Database) + "," +
 				AxisCurve.ToIfcString() + "," +
 				SameSense.ToIfcString() +
 				");";

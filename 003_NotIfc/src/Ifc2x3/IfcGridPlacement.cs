@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3
 			string s;
 			// An absent attribute defaults to "$", the unset marker.
 			s = 0 < data.Count ? data[0] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> PlacementLocation_1))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> PlacementLocation_1))
 			{
 				allOk = false;
 				Messages.Handle(Messages.Type.Error, "IfcGridPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
 				PlacementLocation_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 1 < data.Count ? data[1] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> PlacementRefDirection_2))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> PlacementRefDirection_2))
 			{
 				allOk = false;
 				Messages.Handle(Messages.Type.Error, "IfcGridPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);

@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
 			// Index 0 holds the GlobalId, which the caller has already parsed and passed in, so
 			// attribute parsing starts at index 1.
 			s = 1 < data.Count ? data[1] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				allOk = false;
 				Messages.Handle(Messages.Type.Error, "IfcGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -89,21 +89,21 @@ namespace NotIfc.Ifc2x3
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> name_3))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				allOk = false;
 				Messages.Handle(Messages.Type.Error, "IfcGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> description_4))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				allOk = false;
 				Messages.Handle(Messages.Type.Error, "IfcGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> objectType_5))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
 			{
 				allOk = false;
 				Messages.Handle(Messages.Type.Error, "IfcGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -123,9 +123,9 @@ namespace NotIfc.Ifc2x3
 				"= IFCGROUP(" +
 				GlobalId.ToIfcString() + "," +
 				OwnerHistory.ToIfcString() + "," +
-				SelectToIfcString(Name, Database) + "," +
-				SelectToIfcString(Description, Database) + "," +
-				SelectToIfcString(ObjectType, Database) +
+				ImportIO.SelectToIfcString(Name, Database) + "," +
+				ImportIO.SelectToIfcString(Description, Database) + "," +
+				ImportIO.SelectToIfcString(ObjectType, Database) +
 				");";
 		}
 

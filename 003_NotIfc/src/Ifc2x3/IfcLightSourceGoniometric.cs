@@ -181,86 +181,86 @@ namespace NotIfc.Ifc2x3
             // A short record is padded with "$", the unset marker, so missing trailing attributes
             // are parsed as null rather than causing an index error.
             raw = 0 < data.Count ? data[0] : "$";
-            if (!TryFromIfcString(raw, out Entry<IfcId> name_1))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> name_1))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourceGoniometric " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                    "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             raw = 1 < data.Count ? data[1] : "$";
-            if (!TryFromIfcString(raw, out Entry<IfcId> lightColour_2))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> lightColour_2))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourceGoniometric " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                    "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 lightColour_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             raw = 2 < data.Count ? data[2] : "$";
-            if (!TryFromIfcString(raw, out Entry<double> ambientIntensity_3))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<double> ambientIntensity_3))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourceGoniometric " + ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
+                    "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 ambientIntensity_3 = new Entry<double>(DataEntry.Null, 0);
             }
             raw = 3 < data.Count ? data[3] : "$";
-            if (!TryFromIfcString(raw, out Entry<double> intensity_4))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<double> intensity_4))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourceGoniometric " + ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
+                    "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 intensity_4 = new Entry<double>(DataEntry.Null, 0);
             }
             raw = 4 < data.Count ? data[4] : "$";
-            if (!TryFromIfcString(raw, out Entry<IfcId> position_5))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> position_5))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourceGoniometric " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                    "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 position_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             raw = 5 < data.Count ? data[5] : "$";
-            if (!TryFromIfcString(raw, out Entry<IfcId> colourAppearance_6))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> colourAppearance_6))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourceGoniometric " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                    "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 colourAppearance_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             raw = 6 < data.Count ? data[6] : "$";
-            if (!TryFromIfcString(raw, out Entry<double> colourTemperature_7))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<double> colourTemperature_7))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourceGoniometric " + ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
+                    "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 colourTemperature_7 = new Entry<double>(DataEntry.Null, 0);
             }
             raw = 7 < data.Count ? data[7] : "$";
-            if (!TryFromIfcString(raw, out Entry<double> luminousFlux_8))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<double> luminousFlux_8))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourceGoniometric " + ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
+                    "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 luminousFlux_8 = new Entry<double>(DataEntry.Null, 0);
             }
             raw = 8 < data.Count ? data[8] : "$";
-            if (!TryFromIfcString(raw, out Entry<IfcLightEmissionSourceEnum> lightEmissionSource_9))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<IfcLightEmissionSourceEnum> lightEmissionSource_9))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourceGoniometric " + ToIfcString(id) + " : Cannot parse Entry<" + 
+                    "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<" + 
                     "Ifc2x3.IfcLightEmissionSourceEnum" + "> from " + raw);
                 lightEmissionSource_9 = new Entry<IfcLightEmissionSourceEnum>(DataEntry.Null, IfcLightEmissionSourceEnum.NULL);
             }
             raw = 9 < data.Count ? data[9] : "$";
             // This attribute is a select type, so it is parsed against the database and written
             // back with SelectToIfcString, unlike the plain references before it.
-            if (!TrySelectFromIfcString(raw, database, out Entry<IfcId> lightDistributionDataSource_10))
+            if (!ImportIO.TrySelectFromIfcString(raw, database, out Entry<IfcId> lightDistributionDataSource_10))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourceGoniometric " + ToIfcString(id) + " : Cannot parse Entry<SELECT (" + 
+                    "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (" + 
                     "IfcId" + ")> from " + raw);
                 lightDistributionDataSource_10 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -284,17 +284,17 @@ namespace NotIfc.Ifc2x3
         /// <summary>
         /// String that may be written in an Ifc file. 
         /// </summary>
-        public override string ToString() => ToIfcString(IfcId) + "= IFCLIGHTSOURCEGONIOMETRIC(" + 
-            SelectToIfcString(Name, Database) + "," + 
-            ToIfcString(LightColour) + "," + 
-            ToIfcString(AmbientIntensity) + "," + 
-            ToIfcString(Intensity) + "," + 
-            ToIfcString(Position) + "," + 
-            ToIfcString(ColourAppearance) + "," + 
-            ToIfcString(ColourTemperature) + "," + 
-            ToIfcString(LuminousFlux) + "," + 
-            ToIfcString(LightEmissionSource) + "," + 
-            SelectToIfcString(LightDistributionDataSource, Database) + ");";
+        public override string ToString() => ImportIO.ToIfcString(IfcId) + "= IFCLIGHTSOURCEGONIOMETRIC(" + 
+            ImportIO.SelectToIfcString(Name, Database) + "," + 
+            ImportIO.ToIfcString(LightColour) + "," + 
+            ImportIO.ToIfcString(AmbientIntensity) + "," + 
+            ImportIO.ToIfcString(Intensity) + "," + 
+            ImportIO.ToIfcString(Position) + "," + 
+            ImportIO.ToIfcString(ColourAppearance) + "," + 
+            ImportIO.ToIfcString(ColourTemperature) + "," + 
+            ImportIO.ToIfcString(LuminousFlux) + "," + 
+            ImportIO.ToIfcString(LightEmissionSource) + "," + 
+            ImportIO.SelectToIfcString(LightDistributionDataSource, Database) + ");";
         #endregion
 
         /// <summary>

@@ -166,75 +166,75 @@ namespace NotIfc.Ifc2x3
             // A missing trailing attribute is read as "$", the unset marker, instead of causing an
             // index error.
             raw = 0 < data.Count ? data[0] : "$";
-            if (!TryFromIfcString(raw, out Entry<IfcId> name_1))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> name_1))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourcePositional " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                    "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             raw = 1 < data.Count ? data[1] : "$";
-            if (!TryFromIfcString(raw, out Entry<IfcId> lightColour_2))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> lightColour_2))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourcePositional " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                    "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 lightColour_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             raw = 2 < data.Count ? data[2] : "$";
-            if (!TryFromIfcString(raw, out Entry<double> ambientIntensity_3))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<double> ambientIntensity_3))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourcePositional " + ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
+                    "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 ambientIntensity_3 = new Entry<double>(DataEntry.Null, 0);
             }
             raw = 3 < data.Count ? data[3] : "$";
-            if (!TryFromIfcString(raw, out Entry<double> intensity_4))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<double> intensity_4))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourcePositional " + ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
+                    "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 intensity_4 = new Entry<double>(DataEntry.Null, 0);
             }
             raw = 4 < data.Count ? data[4] : "$";
-            if (!TryFromIfcString(raw, out Entry<IfcId> position_5))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> position_5))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourcePositional " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                    "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 position_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             raw = 5 < data.Count ? data[5] : "$";
-            if (!TryFromIfcString(raw, out Entry<double> radius_6))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<double> radius_6))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourcePositional " + ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
+                    "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 radius_6 = new Entry<double>(DataEntry.Null, 0);
             }
             raw = 6 < data.Count ? data[6] : "$";
-            if (!TryFromIfcString(raw, out Entry<double> constantAttenuation_7))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<double> constantAttenuation_7))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourcePositional " + ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
+                    "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 constantAttenuation_7 = new Entry<double>(DataEntry.Null, 0);
             }
             raw = 7 < data.Count ? data[7] : "$";
-            if (!TryFromIfcString(raw, out Entry<double> distanceAttenuation_8))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<double> distanceAttenuation_8))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourcePositional " + ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
+                    "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 distanceAttenuation_8 = new Entry<double>(DataEntry.Null, 0);
             }
             raw = 8 < data.Count ? data[8] : "$";
-            if (!TryFromIfcString(raw, out Entry<double> quadricAttenuation_9))
+            if (!ImportIO.TryFromIfcString(raw, out Entry<double> quadricAttenuation_9))
             {
                 con = false;
                 Messages.Handle(Messages.Type.Error, 
-                    "IfcLightSourcePositional " + ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
+                    "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 quadricAttenuation_9 = new Entry<double>(DataEntry.Null, 0);
             }
             // The object is registered even when the flag is false.
@@ -255,16 +255,16 @@ namespace NotIfc.Ifc2x3
         /// <summary>
         /// String that may be written in an Ifc file. 
         /// </summary>
-        public override string ToString() => ToIfcString(IfcId) + "= IFCLIGHTSOURCEPOSITIONAL(" + 
-            SelectToIfcString(Name, Database) + "," + 
-            ToIfcString(LightColour) + "," + 
-            ToIfcString(AmbientIntensity) + "," + 
-            ToIfcString(Intensity) + "," + 
-            ToIfcString(Position) + "," + 
-            ToIfcString(Radius) + "," + 
-            ToIfcString(ConstantAttenuation) + "," + 
-            ToIfcString(DistanceAttenuation) + "," + 
-            ToIfcString(QuadricAttenuation) + ");";
+        public override string ToString() => ImportIO.ToIfcString(IfcId) + "= IFCLIGHTSOURCEPOSITIONAL(" + 
+            ImportIO.SelectToIfcString(Name, Database) + "," + 
+            ImportIO.ToIfcString(LightColour) + "," + 
+            ImportIO.ToIfcString(AmbientIntensity) + "," + 
+            ImportIO.ToIfcString(Intensity) + "," + 
+            ImportIO.ToIfcString(Position) + "," + 
+            ImportIO.ToIfcString(Radius) + "," + 
+            ImportIO.ToIfcString(ConstantAttenuation) + "," + 
+            ImportIO.ToIfcString(DistanceAttenuation) + "," + 
+            ImportIO.ToIfcString(QuadricAttenuation) + ");";
         #endregion
 
         /// <summary>

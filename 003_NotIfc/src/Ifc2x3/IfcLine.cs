@@ -54,14 +54,14 @@ namespace NotIfc.Ifc2x3
 
 			string stringValue;
 			stringValue = (0 < data.Count) ? data[0] : "$";
-			if (!TryFromIfcString(stringValue, out Entry<IfcId> pnt_1))
+			if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> pnt_1))
     		{
 				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcLine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
 				pnt_1 = new Entry < IfcId > (DataEntry.Null, IfcId.Null);
 			}
 			stringValue = (1 < data.Count) ? data[1] : "$";
-			if (!TryFromIfcString(stringValue, out Entry<IfcId> dir_2))
+			if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> dir_2))
     		{
 				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcLine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);

@@ -45,7 +45,7 @@ namespace NotIfc.Ifc2x3
 			stringValue = (0 < data.Count) ? data[0] : "$";
 			// Contents is a select-typed set, so parsing needs the database to resolve the
 			// referenced ids.
-			if (!TrySelectFromIfcString(stringValue, database, out Entry<ReadOnlyCollection<IfcId>> contents_1))
+			if (!ImportIO.TrySelectFromIfcString(stringValue, database, out Entry<ReadOnlyCollection<IfcId>> contents_1))
     		{
 				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcLinearDimension " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);

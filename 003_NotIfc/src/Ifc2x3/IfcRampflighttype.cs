@@ -63,76 +63,76 @@ namespace NotIfc.Ifc2x3
       string s;
       s = (1 < data.Count) ? data[1] : "$";
       Entry<IfcId> ownerHistoryParsed;
-      if(!TryFromIfcString(s, out ownerHistoryParsed))
+      if(!ImportIO.TryFromIfcString(s, out ownerHistoryParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         ownerHistoryParsed = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (2 < data.Count) ? data[2] : "$";
       Entry<IfcId> nameParsed;
-      if(!TryFromIfcString(s, out nameParsed))
+      if(!ImportIO.TryFromIfcString(s, out nameParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         nameParsed = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (3 < data.Count) ? data[3] : "$";
       Entry<IfcId> descriptionParsed;
-      if(!TryFromIfcString(s, out descriptionParsed))
+      if(!ImportIO.TryFromIfcString(s, out descriptionParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         descriptionParsed = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (4 < data.Count) ? data[4] : "$";
       Entry<IfcId> applicableOccurrenceParsed;
-      if(!TryFromIfcString(s, out applicableOccurrenceParsed))
+      if(!ImportIO.TryFromIfcString(s, out applicableOccurrenceParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         applicableOccurrenceParsed = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (5 < data.Count) ? data[5] : "$";
       Entry<ReadOnlyCollection<IfcId>> hasPropertySetsParsed;
-      if(!TryFromIfcString(s, out hasPropertySetsParsed))
+      if(!ImportIO.TryFromIfcString(s, out hasPropertySetsParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // An empty collection is used rather than null, so later hashing and comparison can read
         // the value without a null check.
         hasPropertySetsParsed = new Entry<ReadOnlyCollection<IfcId>> (DataEntry.Null, EmptyIfcIdCollection);
       }
       s = (6 < data.Count) ? data[6] : "$";
       Entry<ReadOnlyCollection<IfcId>> representationMapsParsed;
-      if(!TryFromIfcString(s, out representationMapsParsed))
+      if(!ImportIO.TryFromIfcString(s, out representationMapsParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         representationMapsParsed = new Entry<ReadOnlyCollection<IfcId>> (DataEntry.Null, EmptyIfcIdCollection);
       }
       s = (7 < data.Count) ? data[7] : "$";
       Entry<IfcId> tagParsed;
-      if(!TryFromIfcString(s, out tagParsed))
+      if(!ImportIO.TryFromIfcString(s, out tagParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         tagParsed = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (8 < data.Count) ? data[8] : "$";
       Entry<IfcId> elementTypeParsed;
-      if(!TryFromIfcString(s, out elementTypeParsed))
+      if(!ImportIO.TryFromIfcString(s, out elementTypeParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         elementTypeParsed = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (9 < data.Count) ? data[9] : "$";
       Entry<IfcRampFlightTypeEnum> predefinedTypeParsed;
-      if(!TryFromIfcString(s, out predefinedTypeParsed))
+      if(!ImportIO.TryFromIfcString(s, out predefinedTypeParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcRampFlightTypeEnum> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcRampFlightTypeEnum> from " + s);
         predefinedTypeParsed = new Entry<IfcRampFlightTypeEnum>(DataEntry.Null, IfcRampFlightTypeEnum.NULL);
       }
       // Built with the public constructor, so even a partly failed parse adds the record to the
@@ -148,17 +148,17 @@ namespace NotIfc.Ifc2x3
     public override string ToString()
     {
       return
-        ToIfcString(IfcId) + "= IFCRAMPFLIGHTTYPE(" +
-        ToIfcString(GlobalId) + "," +                                    // GlobalId
-        ToIfcString(OwnerHistory) + "," +                                       // OwnerHistory
-        SelectToIfcString(Name, Database) + "," +                                                 // Name
-        SelectToIfcString(Description, Database) + "," +                                                 // Description
-        SelectToIfcString(ApplicableOccurrence, Database) + "," +                                                 // ApplicableOccurrence
-        ToIfcString(HasPropertySets) + "," +                              // HasPropertySets
-        ToIfcString(RepresentationMaps) + "," +                             // RepresentationMaps
-        SelectToIfcString(Tag, Database) + "," +                                                 // Tag
-        SelectToIfcString(ElementType, Database) + "," +                                                 // ElementType
-        ToIfcString(PredefinedType) +                                   // PredefinedType
+        ImportIO.ToIfcString(IfcId) + "= IFCRAMPFLIGHTTYPE(" +
+        global::ImportIO.ToIfcString(GlobalId) + "," +                                    // GlobalId
+        ImportIO.ToIfcString(OwnerHistory) + "," +                                       // OwnerHistory
+        ImportIO.SelectToIfcString(Name, Database) + "," +                                                 // Name
+        ImportIO.SelectToIfcString(Description, Database) + "," +                                                 // Description
+        ImportIO.SelectToIfcString(ApplicableOccurrence, Database) + "," +                                                 // ApplicableOccurrence
+        ImportIO.ToIfcString(HasPropertySets) + "," +                              // HasPropertySets
+        ImportIO.ToIfcString(RepresentationMaps) + "," +                             // RepresentationMaps
+        ImportIO.SelectToIfcString(Tag, Database) + "," +                                                 // Tag
+        ImportIO.SelectToIfcString(ElementType, Database) + "," +                                                 // ElementType
+        ImportIO.ToIfcString(PredefinedType) +                                   // PredefinedType
         ");";
     }
 

@@ -67,52 +67,52 @@ namespace NotIfc.Ifc2x3
       string s;
       s = (0 < data.Count) ? data[0] : "$";
       Entry<int> degreeParsed;
-      if(!TryFromIfcString(s, out degreeParsed))
+      if(!ImportIO.TryFromIfcString(s, out degreeParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
         // The 0 only fills the slot. The entry is marked Null, and hashing and comparison see that
         // state.
         degreeParsed = new Entry<int>(DataEntry.Null, 0);
       }
       s = (1 < data.Count) ? data[1] : "$";
       Entry<ReadOnlyCollection<IfcId>> controlPointsListParsed;
-      if(!TryFromIfcString(s, out controlPointsListParsed))
+      if(!ImportIO.TryFromIfcString(s, out controlPointsListParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         controlPointsListParsed = new Entry<ReadOnlyCollection<IfcId>> (DataEntry.Null, EmptyIfcIdCollection);
       }
       s = (2 < data.Count) ? data[2] : "$";
       Entry<IfcBSplineCurveForm> curveFormParsed;
-      if(!TryFromIfcString(s, out curveFormParsed))
+      if(!ImportIO.TryFromIfcString(s, out curveFormParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcBSplineCurveForm> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcBSplineCurveForm> from " + s);
         curveFormParsed = new Entry<IfcBSplineCurveForm>(DataEntry.Null, IfcBSplineCurveForm.NULL);
       }
       s = (3 < data.Count) ? data[3] : "$";
       Entry<LOGICAL> closedCurveParsed;
-      if(!TryFromIfcString(s, out closedCurveParsed))
+      if(!ImportIO.TryFromIfcString(s, out closedCurveParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
         closedCurveParsed = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
       s = (4 < data.Count) ? data[4] : "$";
       Entry<LOGICAL> selfIntersectParsed;
-      if(!TryFromIfcString(s, out selfIntersectParsed))
+      if(!ImportIO.TryFromIfcString(s, out selfIntersectParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
         selfIntersectParsed = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
       s = (5 < data.Count) ? data[5] : "$";
       Entry<ReadOnlyCollection<double>> weightsDataParsed;
-      if(!TryFromIfcString(s, out weightsDataParsed))
+      if(!ImportIO.TryFromIfcString(s, out weightsDataParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
         weightsDataParsed = new Entry<ReadOnlyCollection<double>> (DataEntry.Null, EmptyDoubleCollection);
       }
       var entityParsed = new IfcRationalBezierCurve(database, id, degreeParsed, controlPointsListParsed, curveFormParsed, closedCurveParsed, selfIntersectParsed, weightsDataParsed);
@@ -125,13 +125,13 @@ namespace NotIfc.Ifc2x3
     public override string ToString()
     {
       return
-        ToIfcString(IfcId) + "= IFCRATIONALBEZIERCURVE(" +
-        ToIfcString(Degree) + "," +                                         // Degree
-        ToIfcString(ControlPointsList) + "," +                              // ControlPointsList
-        ToIfcString(CurveForm) + "," +                                      // CurveForm
-        ToIfcString(ClosedCurve) + "," +                                    // ClosedCurve
-        ToIfcString(SelfIntersect) + "," +                                  // SelfIntersect
-        ToIfcString(WeightsData) +                                          // WeightsData
+        ImportIO.ToIfcString(IfcId) + "= IFCRATIONALBEZIERCURVE(" +
+        ImportIO.ToIfcString(Degree) + "," +                                         // Degree
+        ImportIO.ToIfcString(ControlPointsList) + "," +                              // ControlPointsList
+        ImportIO.ToIfcString(CurveForm) + "," +                                      // CurveForm
+        ImportIO.ToIfcString(ClosedCurve) + "," +                                    // ClosedCurve
+        ImportIO.ToIfcString(SelfIntersect) + "," +                                  // SelfIntersect
+        ImportIO.ToIfcString(WeightsData) +                                          // WeightsData
         ");";
     }
 

@@ -43,27 +43,27 @@ namespace NotIfc.Ifc2x3
         public static (bool valid, IfcBase item) TrySIUnitFromIfcString(IfcDatabase database, IfcId id, QGuid globalId, List<string> data) {
             string str; var valid = true;
             str = 0 < data.Count ? data[0] : "$";
-            if (!TryFromIfcString(str, out Entry<IfcId> dimensions_1)) {
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> dimensions_1)) {
                 valid = false;
-                Messages.Handle(Messages.Type.Error, "IfcSIUnit " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 dimensions_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 1 < data.Count ? data[1] : "$";
-            if (!TryFromIfcString(str, out Entry<IfcUnitEnum> unitType_2)) {
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcUnitEnum> unitType_2)) {
                 valid = false;
-                Messages.Handle(Messages.Type.Error, "IfcSIUnit " + ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcUnitEnum> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcUnitEnum> from " + str);
                 unitType_2 = new Entry<IfcUnitEnum>(DataEntry.Null, IfcUnitEnum.NULL);
             }
             str = 2 < data.Count ? data[2] : "$";
-            if (!TryFromIfcString(str, out Entry<IfcSIPrefix> prefix_3)) {
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcSIPrefix> prefix_3)) {
                 valid = false;
-                Messages.Handle(Messages.Type.Error, "IfcSIUnit " + ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSIPrefix> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSIPrefix> from " + str);
                 prefix_3 = new Entry<IfcSIPrefix>(DataEntry.Null, IfcSIPrefix.NULL);
             }
             str = 3 < data.Count ? data[3] : "$";
-            if (!TryFromIfcString(str, out Entry<IfcSIUnitName> name_4)) {
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcSIUnitName> name_4)) {
                 valid = false;
-                Messages.Handle(Messages.Type.Error, "IfcSIUnit " + ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSIUnitName> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSIUnitName> from " + str);
                 name_4 = new Entry<IfcSIUnitName>(DataEntry.Null, IfcSIUnitName.NULL);
             }
             // The unit is built and registered even when some attributes failed and were replaced
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc2x3
             return (valid, new IfcSIUnit(database, id, dimensions_1, unitType_2, prefix_3, name_4));
         }
 
-        public override string ToString() { return ToIfcString(IfcId) + "= IFCSIUNIT(" + ToIfcString(Dimensions) + "," + ToIfcString(UnitType) + "," + ToIfcString(Prefix) + "," + ToIfcString(Name) + ");"; }
+        public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCSIUNIT(" + ImportIO.ToIfcString(Dimensions) + "," + ImportIO.ToIfcString(UnitType) + "," + ImportIO.ToIfcString(Prefix) + "," + ImportIO.ToIfcString(Name) + ");"; }
 
         public override IEnumerable<IfcId> ReferencedIfcIds() { return base.ReferencedIfcIds(); }
 

@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
 			// Fields missing from a short record are read as "$", so they parse as unset rather
 			// than failing on the index.
 			e=(0<data.Count) ? data[0] : "$";
-			if (!TryFromIfcString(e,out Entry<IfcId> directrix_1))
+			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> directrix_1))
 			{
 				flag=false;
 				// A parse failure is logged and the field falls back to a null entry; parsing
@@ -79,28 +79,28 @@ namespace NotIfc.Ifc2x3
 				directrix_1=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(1<data.Count) ? data[1] : "$";
-			if (!TryFromIfcString(e,out Entry<Double> radius_2))
+			if (!ImportIO.TryFromIfcString(e,out Entry<Double> radius_2))
 			{
 				flag=false;
 				Messages.Handle(Messages.Type.Error,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+e);
 				radius_2=new Entry<Double>(DataEntry.Null,0);
 			}
 			e=(2<data.Count) ? data[2] : "$";
-			if (!TryFromIfcString(e,out Entry<Double> innerRadius_3))
+			if (!ImportIO.TryFromIfcString(e,out Entry<Double> innerRadius_3))
 			{
 				flag=false;
 				Messages.Handle(Messages.Type.Error,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+e);
 				innerRadius_3=new Entry<Double>(DataEntry.Null,0);
 			}
 			e=(3<data.Count) ? data[3] : "$";
-			if (!TryFromIfcString(e,out Entry<Double> startParam_4))
+			if (!ImportIO.TryFromIfcString(e,out Entry<Double> startParam_4))
 			{
 				flag=false;
 				Messages.Handle(Messages.Type.Error,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+e);
 				startParam_4=new Entry<Double>(DataEntry.Null,0);
 			}
 			e=(4<data.Count) ? data[4] : "$";
-			if (!TryFromIfcString(e,out Entry<Double> endParam_5))
+			if (!ImportIO.TryFromIfcString(e,out Entry<Double> endParam_5))
 			{
 				flag=false;
 				Messages.Handle(Messages.Type.Error,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+e);

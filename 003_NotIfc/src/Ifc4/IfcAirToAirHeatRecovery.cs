@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4 {
 			// A missing trailing field is read as "$", the unset marker, so a short record parses
 			// with null entries rather than failing on the index.
 			item = data.Count > 1 ? data[1] : "$";
-			if(!TryFromIfcString(item, out Entry<IfcId> ownerHistory_2)) {
+			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
 				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				// On a parse failure the field falls back to a null entry and ok turns false; the
@@ -52,43 +52,43 @@ namespace NotIfc.Ifc4 {
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 2 ? data[2] : "$";
-			if(!TryFromIfcString(item, out Entry<IfcId> name_3)) {
+			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3)) {
 				ok = false;
 				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				name_3 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 3 ? data[3] : "$";
-			if(!TryFromIfcString(item, out Entry<IfcId> description_4)) {
+			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4)) {
 				ok = false;
 				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				description_4 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 4 ? data[4] : "$";
-			if(!TryFromIfcString(item, out Entry<IfcId> objectType_5)) {
+			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectType_5)) {
 				ok = false;
 				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 5 ? data[5] : "$";
-			if(!TryFromIfcString(item, out Entry<IfcId> objectPlacement_6)) {
+			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectPlacement_6)) {
 				ok = false;
 				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 6 ? data[6] : "$";
-			if(!TryFromIfcString(item, out Entry<IfcId> representation_7)) {
+			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> representation_7)) {
 				ok = false;
 				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				representation_7 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 7 ? data[7] : "$";
-			if(!TryFromIfcString(item, out Entry<IfcId> tag_8)) {
+			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8)) {
 				ok = false;
 				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				tag_8 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 8 ? data[8] : "$";
-			if(!TryFromIfcString(item, out Entry<IfcAirToAirHeatRecoveryTypeEnum> predefinedType_9)) {
+			if(!ImportIO.TryFromIfcString(item, out Entry<IfcAirToAirHeatRecoveryTypeEnum> predefinedType_9)) {
 				ok = false;
 				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcAirToAirHeatRecoveryTypeEnum> from " + item);
 				predefinedType_9 = new Entry<IfcAirToAirHeatRecoveryTypeEnum>(DataEntry.Null,IfcAirToAirHeatRecoveryTypeEnum.NULL);

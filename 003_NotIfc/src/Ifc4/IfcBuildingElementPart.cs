@@ -52,32 +52,32 @@ namespace NotIfc.Ifc4
 			bool success = true;
 
 			var token = 1 < data.Count ? data[1] : "$";
-			if(!TryFromIfcString(token, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 2 < data.Count ? data[2] : "$";
-			if(!TryFromIfcString(token, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 3 < data.Count ? data[3] : "$";
-			if(!TryFromIfcString(token, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 4 < data.Count ? data[4] : "$";
-			if(!TryFromIfcString(token, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 5 < data.Count ? data[5] : "$";
-			if(!TryFromIfcString(token, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 6 < data.Count ? data[6] : "$";
-			if(!TryFromIfcString(token, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 7 < data.Count ? data[7] : "$";
-			if(!TryFromIfcString(token, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 8 < data.Count ? data[8] : "$";
-			if(!TryFromIfcString(token, out Entry<IfcBuildingElementPartTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcBuildingElementPartTypeEnum> from {token}"); predefinedType_9 = new Entry<IfcBuildingElementPartTypeEnum>(DataEntry.Null, IfcBuildingElementPartTypeEnum.NULL); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcBuildingElementPartTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcBuildingElementPartTypeEnum> from {token}"); predefinedType_9 = new Entry<IfcBuildingElementPartTypeEnum>(DataEntry.Null, IfcBuildingElementPartTypeEnum.NULL); }
 
 			return (success, new IfcBuildingElementPart(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
 		}
-		public override string ToString() => $"{ToIfcString(IfcId)}= IFCBUILDINGELEMENTPART({ToIfcString(GlobalId)},{ToIfcString(OwnerHistory)},{SelectToIfcString(Name, Database)},{SelectToIfcString(Description, Database)},{SelectToIfcString(ObjectType, Database)},{ToIfcString(ObjectPlacement)},{ToIfcString(Representation)},{SelectToIfcString(Tag, Database)},{ToIfcString(PredefinedType)});";
+		public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCBUILDINGELEMENTPART({(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ObjectType, Database)},{ImportIO.ToIfcString(ObjectPlacement)},{ImportIO.ToIfcString(Representation)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.ToIfcString(PredefinedType)});";
 		public override IfcProduct UpdateWithGeometry(IfcId representationId, IfcId objectPlacementId)
 		{
 			// Returns a new entity with the same id and guid; an id given as null gives a null

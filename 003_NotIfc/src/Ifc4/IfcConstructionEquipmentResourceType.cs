@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
          s = data.Count > 1 ? data[1] : "$";
          // Every attribute is tried even after one fails, so one bad field only clears that field
          // and records a warning.
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> ownerHistory_2))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> ownerHistory_2))
          {
             good = false;
             s = data.Count > 1 ? data[1] : "$";
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
          }
 
          s = data.Count > 2 ? data[2] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> name_3))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> name_3))
          {
             good = false;
             s = data.Count > 2 ? data[2] : "$";
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4
          }
 
          s = data.Count > 3 ? data[3] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> description_4))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> description_4))
          {
             good = false;
             s = data.Count > 3 ? data[3] : "$";
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4
          }
 
          s = data.Count > 4 ? data[4] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> applicableOccurrence_5))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> applicableOccurrence_5))
          {
             good = false;
             s = data.Count > 4 ? data[4] : "$";
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
          }
 
          s = data.Count > 5 ? data[5] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
          {
             good = false;
             s = data.Count > 5 ? data[5] : "$";
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc4
          }
 
          s = data.Count > 6 ? data[6] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> identification_7))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> identification_7))
          {
             good = false;
             s = data.Count > 6 ? data[6] : "$";
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc4
          }
 
          s = data.Count > 7 ? data[7] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> longDescription_8))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> longDescription_8))
          {
             good = false;
             s = data.Count > 7 ? data[7] : "$";
@@ -174,7 +174,7 @@ namespace NotIfc.Ifc4
          }
 
          s = data.Count > 8 ? data[8] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> resourceType_9))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> resourceType_9))
          {
             good = false;
             s = data.Count > 8 ? data[8] : "$";
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4
          }
 
          s = data.Count > 9 ? data[9] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<ReadOnlyCollection<IfcId>> baseCosts_10))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<ReadOnlyCollection<IfcId>> baseCosts_10))
          {
             good = false;
             s = data.Count > 9 ? data[9] : "$";
@@ -192,7 +192,7 @@ namespace NotIfc.Ifc4
          }
 
          s = data.Count > 10 ? data[10] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> baseQuantity_11))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> baseQuantity_11))
          {
             good = false;
             s = data.Count > 10 ? data[10] : "$";
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc4
          }
 
          s = data.Count > 11 ? data[11] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcConstructionEquipmentResourceTypeEnum> predefinedType_12))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcConstructionEquipmentResourceTypeEnum> predefinedType_12))
          {
             good = false;
             s = data.Count > 11 ? data[11] : "$";
@@ -236,19 +236,19 @@ namespace NotIfc.Ifc4
          // Fields that may hold several kinds of value are written through SelectToIfcString with
          // the database so the right form of value is emitted; plain references and lists are
          // written directly.
-         return ToIfcString(IfcId) + "= IFCCONSTRUCTIONEQUIPMENTRESOURCETYPE(" +
-            ToIfcString(GlobalId) +
-            ","+ToIfcString(OwnerHistory) +
+         return ImportIO.ToIfcString(IfcId) + "= IFCCONSTRUCTIONEQUIPMENTRESOURCETYPE(" +
+            global::ImportIO.ToIfcString(GlobalId) +
+            ","+ImportIO.ToIfcString(OwnerHistory) +
             ","+Name.SelectToIfcString(Database) +
             ","+Description.SelectToIfcString(Database) +
             ","+ApplicableOccurrence.SelectToIfcString(Database) +
-            ","+ToIfcString(HasPropertySets) +
+            ","+ImportIO.ToIfcString(HasPropertySets) +
             ","+Identification.SelectToIfcString(Database) +
             ","+LongDescription.SelectToIfcString(Database) +
             ","+ResourceType.SelectToIfcString(Database) +
-            ","+ToIfcString(BaseCosts) +
-            ","+ToIfcString(BaseQuantity) +
-            ","+ToIfcString(PredefinedType) +
+            ","+ImportIO.ToIfcString(BaseCosts) +
+            ","+ImportIO.ToIfcString(BaseQuantity) +
+            ","+ImportIO.ToIfcString(PredefinedType) +
             ");";
       }
 

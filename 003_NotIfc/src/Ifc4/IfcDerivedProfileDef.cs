@@ -84,46 +84,46 @@ namespace NotIfc.Ifc4
       // schema.
       s = 0 < data.Count ? data[0] : "$";
       Entry<IfcProfileTypeEnum> profileType_1;
-      if (!TryFromIfcString(s, out profileType_1))
+      if (!ImportIO.TryFromIfcString(s, out profileType_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s);
         profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
       }
 
       s = 1 < data.Count ? data[1] : "$";
       Entry<IfcId> profileName_2;
-      if (!TryFromIfcString(s, out profileName_2))
+      if (!ImportIO.TryFromIfcString(s, out profileName_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       s = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> parentProfile_3;
-      if (!TryFromIfcString(s, out parentProfile_3))
+      if (!ImportIO.TryFromIfcString(s, out parentProfile_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         parentProfile_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       s = 3 < data.Count ? data[3] : "$";
       Entry<IfcId> operator_4;
-      if (!TryFromIfcString(s, out operator_4))
+      if (!ImportIO.TryFromIfcString(s, out operator_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         operator_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       s = 4 < data.Count ? data[4] : "$";
       Entry<IfcId> label_5;
-      if (!TryFromIfcString(s, out label_5))
+      if (!ImportIO.TryFromIfcString(s, out label_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         label_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -134,12 +134,12 @@ namespace NotIfc.Ifc4
     {
       // ProfileName and Label are written via SelectToIfcString because they may resolve to select
       // values held in the database. The other references are written as plain ids.
-      return ToIfcString(this.IfcId) + "= IFCDERIVEDPROFILEDEF(" +
-        ToIfcString(ProfileType) + "," +
-        SelectToIfcString(ProfileName, Database) + "," +
-        ToIfcString(ParentProfile) + "," +
-        ToIfcString(Operator) + "," +
-        SelectToIfcString(Label, Database) + ");";
+      return ImportIO.ToIfcString(this.IfcId) + "= IFCDERIVEDPROFILEDEF(" +
+        ImportIO.ToIfcString(ProfileType) + "," +
+        ImportIO.SelectToIfcString(ProfileName, Database) + "," +
+        ImportIO.ToIfcString(ParentProfile) + "," +
+        ImportIO.ToIfcString(Operator) + "," +
+        ImportIO.SelectToIfcString(Label, Database) + ");";
     }
 
     /// <summary>

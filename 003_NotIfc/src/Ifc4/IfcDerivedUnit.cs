@@ -84,10 +84,10 @@ namespace NotIfc.Ifc4
 
       s = 0 < data.Count ? data[0] : "$";
       Entry<ReadOnlyCollection<IfcId>> elements_1;
-      if (!TryFromIfcString(s, out elements_1))
+      if (!ImportIO.TryFromIfcString(s, out elements_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // On failure the collection is the shared empty one rather than null, so later code may
         // read Value without a null check.
         elements_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -95,19 +95,19 @@ namespace NotIfc.Ifc4
 
       s = 1 < data.Count ? data[1] : "$";
       Entry<IfcDerivedUnitEnum> unitType_2;
-      if (!TryFromIfcString(s, out unitType_2))
+      if (!ImportIO.TryFromIfcString(s, out unitType_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDerivedUnitEnum> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDerivedUnitEnum> from " + s);
         unitType_2 = new Entry<IfcDerivedUnitEnum>(DataEntry.Null, IfcDerivedUnitEnum.NULL);
       }
 
       s = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> userDefinedType_3;
-      if (!TryFromIfcString(s, out userDefinedType_3))
+      if (!ImportIO.TryFromIfcString(s, out userDefinedType_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         userDefinedType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -116,10 +116,10 @@ namespace NotIfc.Ifc4
 
     public override string ToString()
     {
-      return ToIfcString(this.IfcId) + "= IFCDERIVEDUNIT(" +
-        ToIfcString(Elements) + "," +
-        ToIfcString(UnitType) + "," +
-        SelectToIfcString(UserDefinedType, Database) + ");";
+      return ImportIO.ToIfcString(this.IfcId) + "= IFCDERIVEDUNIT(" +
+        ImportIO.ToIfcString(Elements) + "," +
+        ImportIO.ToIfcString(UnitType) + "," +
+        ImportIO.SelectToIfcString(UserDefinedType, Database) + ");";
     }
 
     public override IEnumerable<IfcId> ReferencedIfcIds()

@@ -50,49 +50,49 @@ namespace NotIfc.Ifc4
             var parseData = true;
             string s;
             s = 1 < data.Count ? data[1] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> data_2)) {
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> data_2)) {
         parseData = false;
         Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEvaporativeCooler " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       data_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> data_3)) {
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> data_3)) {
         parseData = false;
         Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEvaporativeCooler " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       data_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> data_4)) {
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> data_4)) {
         parseData = false;
         Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEvaporativeCooler " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       data_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> data_5)) {
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> data_5)) {
         parseData = false;
         Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEvaporativeCooler " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       data_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> data_6)) {
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> data_6)) {
         parseData = false;
         Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEvaporativeCooler " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       data_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> data_7)) {
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> data_7)) {
         parseData = false;
         Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEvaporativeCooler " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       data_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 7 < data.Count ? data[7] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> data_8)) {
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> data_8)) {
         parseData = false;
         Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEvaporativeCooler " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       data_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 8 < data.Count ? data[8] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcEvaporativeCoolerTypeEnum> data_9)) {
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcEvaporativeCoolerTypeEnum> data_9)) {
         parseData = false;
         Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEvaporativeCooler " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcEvaporativeCoolerTypeEnum> from " + s);
       data_9 = new Entry<IfcEvaporativeCoolerTypeEnum>(DataEntry.Null, IfcEvaporativeCoolerTypeEnum.NULL);

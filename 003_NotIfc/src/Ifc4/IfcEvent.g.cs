@@ -43,34 +43,34 @@ public sealed class IfcEvent : IfcProcess {
 		//in class IfcRoot.GlobalId = globalId_1 : Entry<IfcGloballyUniqueId>
 		//in class IfcRoot.OwnerHistory = ownerHistory_2 : Entry<IfcOwnerHistory>
 		string ownerHistoryStr = 1 < data.Count ? data[1] : "$";
-		if (!TryFromIfcString(ownerHistoryStr, out Entry<IfcId> ownerHistory_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ownerHistoryStr}"); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
+		if (!ImportIO.TryFromIfcString(ownerHistoryStr, out Entry<IfcId> ownerHistory_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ownerHistoryStr}"); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 		//in class IfcRoot.Name = name_3 : Entry<IfcLabel>
 		string nameStr = 2 < data.Count ? data[2] : "$";
-		if (!TryFromIfcString(nameStr, out Entry<IfcId> name_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {nameStr}"); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
+		if (!ImportIO.TryFromIfcString(nameStr, out Entry<IfcId> name_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {nameStr}"); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 		//in class IfcRoot.Description = description_4 : Entry<IfcText>
 		string descriptionStr = 3 < data.Count ? data[3] : "$";
-		if (!TryFromIfcString(descriptionStr, out Entry<IfcId> description_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {descriptionStr}"); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
+		if (!ImportIO.TryFromIfcString(descriptionStr, out Entry<IfcId> description_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {descriptionStr}"); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 		//in class IfcObject.ObjectType = objectType_5 : Entry<IfcLabel>
 		string objectTypeStr = 4 < data.Count ? data[4] : "$";
-		if (!TryFromIfcString(objectTypeStr, out Entry<IfcId> objectType_5)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {objectTypeStr}"); objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
+		if (!ImportIO.TryFromIfcString(objectTypeStr, out Entry<IfcId> objectType_5)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {objectTypeStr}"); objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 		//in class IfcProcess.Identification = identification_6 : Entry<IfcIdentifier>
 		string identificationStr = 5 < data.Count ? data[5] : "$";
-		if (!TryFromIfcString(identificationStr, out Entry<IfcId> identification_6)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {identificationStr}"); identification_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
+		if (!ImportIO.TryFromIfcString(identificationStr, out Entry<IfcId> identification_6)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {identificationStr}"); identification_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 		//in class IfcProcess.LongDescription = longDescription_7 : Entry<IfcText>
 		string longDescriptionStr = 6 < data.Count ? data[6] : "$";
-		if (!TryFromIfcString(longDescriptionStr, out Entry<IfcId> longDescription_7)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {longDescriptionStr}"); longDescription_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
+		if (!ImportIO.TryFromIfcString(longDescriptionStr, out Entry<IfcId> longDescription_7)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {longDescriptionStr}"); longDescription_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 		//in class IfcEvent.PredefinedType = predefinedType_8 : Entry<IfcEventTypeEnum>
 		string predefinedTypeStr = 7 < data.Count ? data[7] : "$";
-		if (!TryFromIfcString(predefinedTypeStr, out Entry<IfcEventTypeEnum> predefinedType_8)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcEventTypeEnum> from {predefinedTypeStr}"); predefinedType_8 = new Entry<IfcEventTypeEnum>( DataEntry.Null, IfcEventTypeEnum.NULL);}
+		if (!ImportIO.TryFromIfcString(predefinedTypeStr, out Entry<IfcEventTypeEnum> predefinedType_8)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcEventTypeEnum> from {predefinedTypeStr}"); predefinedType_8 = new Entry<IfcEventTypeEnum>( DataEntry.Null, IfcEventTypeEnum.NULL);}
 		//in class IfcEvent.EventTriggerType = eventTriggerType_9 : Entry<IfcEventTriggerTypeEnum>
 		string eventTriggerTypeStr = 8 < data.Count ? data[8] : "$";
-		if (!TryFromIfcString(eventTriggerTypeStr, out Entry<IfcEventTriggerTypeEnum> eventTriggerType_9)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcEventTriggerTypeEnum> from {eventTriggerTypeStr}"); eventTriggerType_9 = new Entry<IfcEventTriggerTypeEnum>( DataEntry.Null, IfcEventTriggerTypeEnum.NULL);}
+		if (!ImportIO.TryFromIfcString(eventTriggerTypeStr, out Entry<IfcEventTriggerTypeEnum> eventTriggerType_9)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcEventTriggerTypeEnum> from {eventTriggerTypeStr}"); eventTriggerType_9 = new Entry<IfcEventTriggerTypeEnum>( DataEntry.Null, IfcEventTriggerTypeEnum.NULL);}
 		//in class IfcEvent.UserDefinedEventTriggerType = userDefinedEventTriggerType_10 : Entry<IfcLabel>
 		string userDefinedEventTriggerTypeStr = 9 < data.Count ? data[9] : "$";
-		if (!TryFromIfcString(userDefinedEventTriggerTypeStr, out Entry<IfcId> userDefinedEventTriggerType_10)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {userDefinedEventTriggerTypeStr}"); userDefinedEventTriggerType_10 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
+		if (!ImportIO.TryFromIfcString(userDefinedEventTriggerTypeStr, out Entry<IfcId> userDefinedEventTriggerType_10)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {userDefinedEventTriggerTypeStr}"); userDefinedEventTriggerType_10 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 		//in class IfcEvent.EventOccurenceTime = eventOccurenceTime_11 : Entry<IfcDateTimeSelect>
 		string eventOccurenceTimeStr = 10 < data.Count ? data[10] : "$";
-		if (!TryFromIfcString(eventOccurenceTimeStr, out Entry<IfcId> eventOccurenceTime_11)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {eventOccurenceTimeStr}"); eventOccurenceTime_11 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
+		if (!ImportIO.TryFromIfcString(eventOccurenceTimeStr, out Entry<IfcId> eventOccurenceTime_11)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {eventOccurenceTimeStr}"); eventOccurenceTime_11 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 		return (success, new IfcEvent(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, longDescription_7, predefinedType_8, eventTriggerType_9, userDefinedEventTriggerType_10, eventOccurenceTime_11));
 	}
 	public override string ToString() { return $"{IfcId.ToIfcString()}= IFCEVENT({(global::ImportIO.ToIfcString(GlobalId))},{OwnerHistory.ToIfcString()},{Name.SelectToIfcString(Database)},{Description.SelectToIfcString(Database)},{ObjectType.SelectToIfcString(Database)},{Identification.SelectToIfcString(Database)},{LongDescription.SelectToIfcString(Database)},{PredefinedType.ToIfcString()},{EventTriggerType.ToIfcString()},{UserDefinedEventTriggerType.SelectToIfcString(Database)},{EventOccurenceTime.ToIfcString()});"; }

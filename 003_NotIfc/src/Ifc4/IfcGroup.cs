@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
       Entry<IfcId> ownerHistory_2;
       // On a parse failure the method logs the error, stores a null entry and keeps going. The
       // object is still built, and only the returned Success flag reports the failure.
-      if (!TryFromIfcString(s, out ownerHistory_2))
+      if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
       {
 	      result = false;
 	      Messages.Handle(Messages.Type.Error, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
 
       s = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> name_3;
-      if (!TryFromIfcString(s, out name_3))
+      if (!ImportIO.TryFromIfcString(s, out name_3))
       {
 	      result = false;
 	      Messages.Handle(Messages.Type.Error, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
 
       s = 3 < data.Count ? data[3] : "$";
       Entry<IfcId> description_4;
-      if (!TryFromIfcString(s, out description_4))
+      if (!ImportIO.TryFromIfcString(s, out description_4))
       {
 	      result = false;
 	      Messages.Handle(Messages.Type.Error, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
 
       s = 4 < data.Count ? data[4] : "$";
       Entry<IfcId> objectType_5;
-      if (!TryFromIfcString(s, out objectType_5))
+      if (!ImportIO.TryFromIfcString(s, out objectType_5))
       {
 	      result = false;
 	      Messages.Handle(Messages.Type.Error, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
 	    // Description, ObjectType.
 	    result += ImportIO.ToIfcString(IfcId)+"= IFCGROUP(";
 			result += global::ImportIO.ToIfcString(GlobalId)+",";
-			result += ToIfcString(OwnerHistory)+",";
+			result += ImportIO.ToIfcString(OwnerHistory)+",";
 			result += ImportIO.SelectToIfcString(Name, Database)+",";
 			result += ImportIO.SelectToIfcString(Description, Database)+",";
 			result += ImportIO.SelectToIfcString(ObjectType, Database);

@@ -64,7 +64,7 @@ AgreementFlag = agreementFlag_2;
 
       s = 0 < data.Count ? data[0] : "$";
       Entry<IfcId> baseSurface_1;
-      if (!TryFromIfcString(s, out baseSurface_1))
+      if (!ImportIO.TryFromIfcString(s, out baseSurface_1))
       {
 	      result = false;
 	      Messages.Handle(Messages.Type.Error, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
@@ -73,7 +73,7 @@ AgreementFlag = agreementFlag_2;
 
       s = 1 < data.Count ? data[1] : "$";
       Entry<bool> agreementFlag_2;
-      if (!TryFromIfcString(s, out agreementFlag_2))
+      if (!ImportIO.TryFromIfcString(s, out agreementFlag_2))
       {
 	      result = false;
 	      Messages.Handle(Messages.Type.Error, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from "+s);

@@ -93,31 +93,31 @@ namespace NotIfc.Ifc4
             string unparsedString;
             bool ret = true;
             unparsedString = data.Count > 0 ? data[0] : "$";
-            if (!TryFromIfcString(unparsedString, out name))
+            if (!ImportIO.TryFromIfcString(unparsedString, out name))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             unparsedString = data.Count > 1 ? data[1] : "$";
-            if (!TryFromIfcString(unparsedString, out lightColour))
+            if (!ImportIO.TryFromIfcString(unparsedString, out lightColour))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 lightColour = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             unparsedString = data.Count > 2 ? data[2] : "$";
-            if (!TryFromIfcString(unparsedString, out ambientIntensity))
+            if (!ImportIO.TryFromIfcString(unparsedString, out ambientIntensity))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
                 ambientIntensity = new Entry<double>(DataEntry.Null, default(double));
             }
             unparsedString = data.Count > 3 ? data[3] : "$";
-            if (!TryFromIfcString(unparsedString, out intensity))
+            if (!ImportIO.TryFromIfcString(unparsedString, out intensity))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
                 intensity = new Entry<double>(DataEntry.Null, default(double));
             }
             return (ret, new IfcLightSourceAmbient(database, id, name, lightColour, ambientIntensity, intensity));
@@ -128,11 +128,11 @@ namespace NotIfc.Ifc4
         /// Name is written through SelectToIfcString together with the store, while the other
         /// fields use plain ToIfcString.
         /// </summary>
-        public override string ToString() => $"{ToIfcString(IfcId)}= IFCLIGHTSOURCEAMBIENT" +
-                                   $"({SelectToIfcString(Name, Database)}," +
-                                   $"{ToIfcString(LightColour)}," +
-                                   $"{ToIfcString(AmbientIntensity)}," +
-                                   $"{ToIfcString(Intensity)});";
+        public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCLIGHTSOURCEAMBIENT" +
+                                   $"({ImportIO.SelectToIfcString(Name, Database)}," +
+                                   $"{ImportIO.ToIfcString(LightColour)}," +
+                                   $"{ImportIO.ToIfcString(AmbientIntensity)}," +
+                                   $"{ImportIO.ToIfcString(Intensity)});";
         public override IEnumerable<IfcId> ReferencedIfcIds()
         {
             return base.ReferencedIfcIds();
@@ -329,50 +329,50 @@ namespace NotIfc.Ifc4
             string unparsedString;
             bool ret = true;
             unparsedString = data.Count > 0 ? data[0] : "$";
-            if (!TryFromIfcString(unparsedString, out name))
+            if (!ImportIO.TryFromIfcString(unparsedString, out name))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             unparsedString = data.Count > 1 ? data[1] : "$";
-            if (!TryFromIfcString(unparsedString, out lightColour))
+            if (!ImportIO.TryFromIfcString(unparsedString, out lightColour))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 lightColour = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             unparsedString = data.Count > 2 ? data[2] : "$";
-            if (!TryFromIfcString(unparsedString, out ambientIntensity))
+            if (!ImportIO.TryFromIfcString(unparsedString, out ambientIntensity))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
                 ambientIntensity = new Entry<double>(DataEntry.Null, default(double));
             }
             unparsedString = data.Count > 3 ? data[3] : "$";
-            if (!TryFromIfcString(unparsedString, out intensity))
+            if (!ImportIO.TryFromIfcString(unparsedString, out intensity))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
                 intensity = new Entry<double>(DataEntry.Null, default(double));
             }
             unparsedString = data.Count > 4 ? data[4] : "$";
-            if (!TryFromIfcString(unparsedString, out orientation))
+            if (!ImportIO.TryFromIfcString(unparsedString, out orientation))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 orientation = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (ret, new IfcLightSourceDirectional(database, id, name, lightColour, ambientIntensity, intensity, orientation));
         }
 
         #endregion
-        public override string ToString() => $"{ToIfcString(IfcId)}= IFCLIGHTSOURCEDIRECTIONAL" +
-                                   $"({SelectToIfcString(Name, Database)}," +
-                                   $"{ToIfcString(LightColour)}," +
-                                   $"{ToIfcString(AmbientIntensity)}," +
-                                   $"{ToIfcString(Intensity)}," +
-                                   $"{ToIfcString(Orientation)});";
+        public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCLIGHTSOURCEDIRECTIONAL" +
+                                   $"({ImportIO.SelectToIfcString(Name, Database)}," +
+                                   $"{ImportIO.ToIfcString(LightColour)}," +
+                                   $"{ImportIO.ToIfcString(AmbientIntensity)}," +
+                                   $"{ImportIO.ToIfcString(Intensity)}," +
+                                   $"{ImportIO.ToIfcString(Orientation)});";
         public override IEnumerable<IfcId> ReferencedIfcIds()
         {
             // Inherited references come first, followed by Orientation under the same

@@ -106,20 +106,20 @@ namespace NotIfc.Ifc4
     {
       var s = string.Empty;
       var good = true;
-      s = data.Count > 0 ? data[0] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> name_1)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfile " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = data.Count > 1 ? data[1] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> description_2)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfile " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = data.Count > 2 ? data[2] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> material_3)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfile " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); material_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = data.Count > 3 ? data[3] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> profile_4)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfile " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); profile_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = data.Count > 4 ? data[4] : "$"; if (!TryFromIfcString(s, out Entry<Int32> priority_5)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfile " + ToIfcString(id) + " : Cannot parse Entry<Int32> from " + s); priority_5 = new Entry<Int32>(DataEntry.Null, 0); }
-      s = data.Count > 5 ? data[5] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> category_6)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfile " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); category_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = data.Count > 2 ? data[2] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> material_3)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); material_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = data.Count > 3 ? data[3] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> profile_4)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); profile_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = data.Count > 4 ? data[4] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<Int32> priority_5)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Int32> from " + s); priority_5 = new Entry<Int32>(DataEntry.Null, 0); }
+      s = data.Count > 5 ? data[5] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> category_6)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); category_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var ret = new IfcMaterialProfile(database, id, name_1, description_2, material_3, profile_4, priority_5, category_6);
       return (good, ret);
     }
 
     public override string ToString()
     {
-      return ToIfcString(IfcId) + "= IFCMATERIALPROFILE("
-        + SelectToIfcString(Name, Database) + ","+ SelectToIfcString(Description, Database) + ","+ ToIfcString(Material) + ","+ ToIfcString(Profile) + ","+ ToIfcString(Priority) + ","+ SelectToIfcString(Category, Database) + ");";
+      return ImportIO.ToIfcString(IfcId) + "= IFCMATERIALPROFILE("
+        + ImportIO.SelectToIfcString(Name, Database) + ","+ ImportIO.SelectToIfcString(Description, Database) + ","+ ImportIO.ToIfcString(Material) + ","+ ImportIO.ToIfcString(Profile) + ","+ ImportIO.ToIfcString(Priority) + ","+ ImportIO.SelectToIfcString(Category, Database) + ");";
     }
 
     public override IEnumerable<IfcId> ReferencedIfcIds()

@@ -94,28 +94,28 @@ namespace NotIfc.Ifc4
             var allOk = true;
             s = 0 < data.Count ? data[0] : "$";
             Entry<IfcId> forProfileSet;
-            if (!TryFromIfcString(s, out forProfileSet))
+            if (!ImportIO.TryFromIfcString(s, out forProfileSet))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsage)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsage)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 forProfileSet = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             s = 1 < data.Count ? data[1] : "$";
             Entry<int> cardinalPoint;
-            if (!TryFromIfcString(s, out cardinalPoint))
+            if (!ImportIO.TryFromIfcString(s, out cardinalPoint))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsage)} {ToIfcString(id)} : Cannot parse Entry<int> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsage)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {s}");
                 cardinalPoint = new Entry<int>(DataEntry.Null, 0);
             }
 
             s = 2 < data.Count ? data[2] : "$";
             Entry<double> referenceExtent;
-            if (!TryFromIfcString(s, out referenceExtent))
+            if (!ImportIO.TryFromIfcString(s, out referenceExtent))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsage)} {ToIfcString(id)} : Cannot parse Entry<double> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsage)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}");
                 referenceExtent = new Entry<double>(DataEntry.Null, 0d);
             }
             return (allOk, new IfcMaterialProfileSetUsage(
@@ -125,10 +125,10 @@ namespace NotIfc.Ifc4
         public override string ToString()
         {
             return
-                $"{ToIfcString(IfcId)}= IFCMATERIALPROFILESETUSAGE(" + 
-                $"{ToIfcString(ForProfileSet)}," + 
-                $"{ToIfcString(CardinalPoint)}," + 
-                $"{ToIfcString(ReferenceExtent)}" + 
+                $"{ImportIO.ToIfcString(IfcId)}= IFCMATERIALPROFILESETUSAGE(" + 
+                $"{ImportIO.ToIfcString(ForProfileSet)}," + 
+                $"{ImportIO.ToIfcString(CardinalPoint)}," + 
+                $"{ImportIO.ToIfcString(ReferenceExtent)}" + 
                 $");";
         }
         /// <summary>

@@ -83,46 +83,46 @@ namespace NotIfc.Ifc4
             var allOk = true;
             s = 0 < data.Count ? data[0] : "$";
             Entry<IfcId> forProfileSet;
-            if (!TryFromIfcString(s, out forProfileSet))
+            if (!ImportIO.TryFromIfcString(s, out forProfileSet))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 forProfileSet = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             s = 1 < data.Count ? data[1] : "$";
             Entry<int> cardinalPoint;
-            if (!TryFromIfcString(s, out cardinalPoint))
+            if (!ImportIO.TryFromIfcString(s, out cardinalPoint))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ToIfcString(id)} : Cannot parse Entry<int> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {s}");
                 cardinalPoint = new Entry<int>(DataEntry.Null, 0);
             }
 
             s = 2 < data.Count ? data[2] : "$";
             Entry<double> referenceExtent;
-            if (!TryFromIfcString(s, out referenceExtent))
+            if (!ImportIO.TryFromIfcString(s, out referenceExtent))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ToIfcString(id)} : Cannot parse Entry<double> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}");
                 referenceExtent = new Entry<double>(DataEntry.Null, 0d);
             }
 
             s = 3 < data.Count ? data[3] : "$";
             Entry<IfcId> forProfileEndSet;
-            if (!TryFromIfcString(s, out forProfileEndSet))
+            if (!ImportIO.TryFromIfcString(s, out forProfileEndSet))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 forProfileEndSet = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             s = 4 < data.Count ? data[4] : "$";
             Entry<int> cardinalEndPoint;
-            if (!TryFromIfcString(s, out cardinalEndPoint))
+            if (!ImportIO.TryFromIfcString(s, out cardinalEndPoint))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ToIfcString(id)} : Cannot parse Entry<int> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {s}");
                 cardinalEndPoint = new Entry<int>(DataEntry.Null, 0);
             }
             return (allOk, new IfcMaterialProfileSetUsageTapering(
@@ -135,12 +135,12 @@ namespace NotIfc.Ifc4
         public override string ToString()
         {
             return
-                $"{ToIfcString(IfcId)}= IFCMATERIALPROFILESETUSAGETAPERING(" + 
-                $"{ToIfcString(ForProfileSet)}," + 
-                $"{ToIfcString(CardinalPoint)}," + 
-                $"{ToIfcString(ReferenceExtent)}," + 
-                $"{ToIfcString(ForProfileEndSet)}," + 
-                $"{ToIfcString(CardinalEndPoint)}" + 
+                $"{ImportIO.ToIfcString(IfcId)}= IFCMATERIALPROFILESETUSAGETAPERING(" + 
+                $"{ImportIO.ToIfcString(ForProfileSet)}," + 
+                $"{ImportIO.ToIfcString(CardinalPoint)}," + 
+                $"{ImportIO.ToIfcString(ReferenceExtent)}," + 
+                $"{ImportIO.ToIfcString(ForProfileEndSet)}," + 
+                $"{ImportIO.ToIfcString(CardinalEndPoint)}" + 
                 $");";
         }
         /// <summary>

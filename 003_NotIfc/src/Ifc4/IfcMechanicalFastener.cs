@@ -94,70 +94,70 @@ namespace NotIfc.Ifc4
 			// A parse failure is logged, then the attribute falls back to a null entry, so parsing
 			// continues and still returns an object. The caller must check the returned flag to
 			// tell a complete record from a repaired one.
-			if (!TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				ok = false;
 				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> name_3))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				ok = false;
 				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> description_4))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				ok = false;
 				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> objectType_5))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
 			{
 				ok = false;
 				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
 			{
 				ok = false;
 				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 6 < data.Count ? data[6] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> representation_7))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
 			{
 				ok = false;
 				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 7 < data.Count ? data[7] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> tag_8))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
 			{
 				ok = false;
 				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 8 < data.Count ? data[8] : "$";
-			if (!TryFromIfcString(s, out Entry<double> nominalDiameter_9))
+			if (!ImportIO.TryFromIfcString(s, out Entry<double> nominalDiameter_9))
 			{
 				ok = false;
 				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				nominalDiameter_9 = new Entry<double>(DataEntry.Null, 0);
 			}
 			s = 9 < data.Count ? data[9] : "$";
-			if (!TryFromIfcString(s, out Entry<double> nominalLength_10))
+			if (!ImportIO.TryFromIfcString(s, out Entry<double> nominalLength_10))
 			{
 				ok = false;
 				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				nominalLength_10 = new Entry<double>(DataEntry.Null, 0);
 			}
 			s = 10 < data.Count ? data[10] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcMechanicalFastenerTypeEnum> predefinedType_11))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcMechanicalFastenerTypeEnum> predefinedType_11))
 			{
 				ok = false;
 				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcMechanicalFastenerTypeEnum> from " + s);

@@ -45,45 +45,45 @@ namespace NotIfc.Ifc4
             var val_1 = data.Count > 1 ? data[1] : "$";
             // Each field that fails to parse is logged and replaced by a null entry, so the object
             // is still built and only the success flag reports the failure.
-            if (!TryFromIfcString(val_1, out Entry<IfcId> ownerHistory_2))
+            if (!ImportIO.TryFromIfcString(val_1, out Entry<IfcId> ownerHistory_2))
             {
                 success_1 = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_1}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_1}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var val_2 = data.Count > 2 ? data[2] : "$";
-            if (!TryFromIfcString(val_2, out Entry<IfcId> name_3))
+            if (!ImportIO.TryFromIfcString(val_2, out Entry<IfcId> name_3))
             {
                 success_1 = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_2}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_2}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var val_3 = data.Count > 3 ? data[3] : "$";
-            if (!TryFromIfcString(val_3, out Entry<IfcId> description_4))
+            if (!ImportIO.TryFromIfcString(val_3, out Entry<IfcId> description_4))
             {
                 success_1 = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_3}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_3}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var val_4 = data.Count > 4 ? data[4] : "$";
-            if (!TrySelectFromIfcString(val_4, database, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
+            if (!ImportIO.TrySelectFromIfcString(val_4, database, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
             {
                 success_1 = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {val_4}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {val_4}");
                 relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var val_5 = data.Count > 5 ? data[5] : "$";
-            if (!TryFromIfcString(val_5, out Entry<IfcId> intent_6))
+            if (!ImportIO.TryFromIfcString(val_5, out Entry<IfcId> intent_6))
             {
                 success_1 = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_5}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_5}");
                 intent_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var val_6 = data.Count > 6 ? data[6] : "$";
-            if (!TryFromIfcString(val_6, out Entry<IfcId> relatingConstraint_7))
+            if (!ImportIO.TryFromIfcString(val_6, out Entry<IfcId> relatingConstraint_7))
             {
                 success_1 = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_6}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_6}");
                 relatingConstraint_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (success_1, new IfcRelAssociatesConstraint(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, intent_6, relatingConstraint_7));
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
 
         public override string ToString()
         {
-            return ToIfcString(IfcId) + "= IFCRELASSOCIATESCONSTRAINT" + $"({ToIfcString(this.GlobalId)},{ToIfcString(OwnerHistory)},{SelectToIfcString(Name, Database)},{SelectToIfcString(Description, Database)},{SelectToIfcString(RelatedObjects, Database)},{SelectToIfcString(Intent, Database)},{ToIfcString(RelatingConstraint)});";
+            return ImportIO.ToIfcString(IfcId) + "= IFCRELASSOCIATESCONSTRAINT" + $"({(global::ImportIO.ToIfcString(this.GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(RelatedObjects, Database)},{ImportIO.SelectToIfcString(Intent, Database)},{ImportIO.ToIfcString(RelatingConstraint)});";
         }
 
         public override IfcId GetRelatingObjectId() { return RelatingConstraint.Value; }

@@ -97,36 +97,36 @@ namespace NotIfc.Ifc4
             // A missing trailing attribute is treated as "$", the unset marker, so short lists
             // parse as unset entries and do not throw.
             d = 0 < data.Count ? data[0] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcId>  sweptArea_1))
+            if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  sweptArea_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 // A failed field becomes a null entry, so the entity can still be built and the
                 // remaining fields are still checked and reported.
                 sweptArea_1 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
             d = 1 < data.Count ? data[1] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcId>  position_2))
+            if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  position_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 position_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
             d = 2 < data.Count ? data[2] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcId>  axis_3))
+            if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  axis_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 axis_3 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
             d = 3 < data.Count ? data[3] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcReal>  angle_4))
+            if (!ImportIO.TryFromIfcString(d, out Entry<IfcReal>  angle_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
                 // A failed Angle is stored as a null entry holding 0.0. Comparisons look at the
                 // whole entry, not just the number.
                 angle_4 = new Entry<IfcReal>(DataEntry.Null,default(IfcReal));
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4
         /// The argument order must match the parse order in TryRevolvedAreaSolidFromIfcString, or
         /// written files will not read back.
         /// </summary>
-        public override string ToString() => $"{ToIfcString(IfcId)}= IFCREVOLVEDAREASOLID({ToIfcString(SweptArea)},{ToIfcString(Position)},{ToIfcString(Axis)},{ToIfcString(Angle)});";
+        public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCREVOLVEDAREASOLID({ImportIO.ToIfcString(SweptArea)},{ImportIO.ToIfcString(Position)},{ImportIO.ToIfcString(Axis)},{ImportIO.ToIfcString(Angle)});";
         #endregion
         public override IEnumerable<IfcId> ReferencedIfcIds()
         {

@@ -87,43 +87,43 @@ namespace NotIfc.Ifc4
             var success = true;
             
             d = 0 < data.Count ? data[0] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcId>  sweptArea_1))
+            if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  sweptArea_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 sweptArea_1 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
             d = 1 < data.Count ? data[1] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcId>  position_2))
+            if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  position_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 position_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
             d = 2 < data.Count ? data[2] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcId>  axis_3))
+            if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  axis_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 axis_3 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
             d = 3 < data.Count ? data[3] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcReal>  angle_4))
+            if (!ImportIO.TryFromIfcString(d, out Entry<IfcReal>  angle_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
                 angle_4 = new Entry<IfcReal>(DataEntry.Null,default(IfcReal));
             }
             
             // A list with only four fields still parses, leaving EndSweptArea unset.
             d = 4 < data.Count ? data[4] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcId>  endSweptArea_5))
+            if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  endSweptArea_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 endSweptArea_5 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4
         /// <summary>
         /// The field order must match the parse order, with EndSweptArea last.
         /// </summary>
-        public override string ToString() => $"{ToIfcString(IfcId)}= IFCREVOLVEDAREASOLIDTAPERED({ToIfcString(SweptArea)},{ToIfcString(Position)},{ToIfcString(Axis)},{ToIfcString(Angle)},{ToIfcString(EndSweptArea)});";
+        public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCREVOLVEDAREASOLIDTAPERED({ImportIO.ToIfcString(SweptArea)},{ImportIO.ToIfcString(Position)},{ImportIO.ToIfcString(Axis)},{ImportIO.ToIfcString(Angle)},{ImportIO.ToIfcString(EndSweptArea)});";
         #endregion
         public override IEnumerable<IfcId> ReferencedIfcIds()
         {

@@ -62,85 +62,85 @@ public static (bool success, IfcBase result) TrySiteFromIfcString(IfcDatabase da
     // Fields missing at the end of the list are read as "$", the null token, so short records
     // parse as nulls instead of failing.
     var = 1 < data.Count ? data[1] : "$";
-    if (!TryFromIfcString(var, out Entry<IfcId> ownerHistory_2)) {
+    if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> ownerHistory_2)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 2 < data.Count ? data[2] : "$";
-    if (!TryFromIfcString(var, out Entry<IfcId> name_3)) {
+    if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> name_3)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 3 < data.Count ? data[3] : "$";
-    if (!TryFromIfcString(var, out Entry<IfcId> description_4)) {
+    if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> description_4)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 4 < data.Count ? data[4] : "$";
-    if (!TryFromIfcString(var, out Entry<IfcId> objectType_5)) {
+    if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> objectType_5)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 5 < data.Count ? data[5] : "$";
-    if (!TryFromIfcString(var, out Entry<IfcId> objectPlacement_6)) {
+    if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> objectPlacement_6)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 6 < data.Count ? data[6] : "$";
-    if (!TryFromIfcString(var, out Entry<IfcId> representation_7)) {
+    if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> representation_7)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 7 < data.Count ? data[7] : "$";
-    if (!TryFromIfcString(var, out Entry<IfcId> longName_8)) {
+    if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> longName_8)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         longName_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 8 < data.Count ? data[8] : "$";
-    if (!TryFromIfcString(var, out Entry<IfcElementCompositionEnum> compositionType_9))
+    if (!ImportIO.TryFromIfcString(var, out Entry<IfcElementCompositionEnum> compositionType_9))
     {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcElementCompositionEnum> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcElementCompositionEnum> from " + var);
         compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
     }
     var = 9 < data.Count ? data[9] : "$";
-    if (!TryFromIfcString(var, out Entry<ReadOnlyCollection<int>> refLatitude_10)) {
+    if (!ImportIO.TryFromIfcString(var, out Entry<ReadOnlyCollection<int>> refLatitude_10)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + var);
         // The fallback for a bad coordinate is a null entry holding an empty collection, not a
         // null reference.
         refLatitude_10 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, EmptyInt32Collection);
     }
     var = 10 < data.Count ? data[10] : "$";
-    if (!TryFromIfcString(var, out Entry<ReadOnlyCollection<int>> refLongitude_11)) {
+    if (!ImportIO.TryFromIfcString(var, out Entry<ReadOnlyCollection<int>> refLongitude_11)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + var);
         refLongitude_11 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, EmptyInt32Collection);
     }
     var = 11 < data.Count ? data[11] : "$";
-    if (!TryFromIfcString(var, out Entry<double> refElevation_12)) {
+    if (!ImportIO.TryFromIfcString(var, out Entry<double> refElevation_12)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<double> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + var);
         // The fallback elevation is a null entry whose stored value is 0.
         refElevation_12 = new Entry<double>(DataEntry.Null, 0);
     }
     var = 12 < data.Count ? data[12] : "$";
-    if (!TryFromIfcString(var, out Entry<IfcId> landTitleNumber_13)) {
+    if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> landTitleNumber_13)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         landTitleNumber_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 13 < data.Count ? data[13] : "$";
-    if (!TryFromIfcString(var, out Entry<IfcId> siteAddress_14)) {
+    if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> siteAddress_14)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         siteAddress_14 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     // The site is constructed and registered even when success is false.
@@ -152,7 +152,7 @@ public override string ToString()
      // Label-like fields are written through SelectToIfcString with the database, while plain
      // references are written as ids. The field order matches the parse indices 1 to 13 after the
      // guid.
-     return ToIfcString(IfcId) + "= IFCSITE(" + ToIfcString(GlobalId) + "," + ToIfcString(OwnerHistory) + "," + SelectToIfcString(Name, Database) + "," + SelectToIfcString(Description, Database) + "," + SelectToIfcString(ObjectType, Database) + "," + ToIfcString(ObjectPlacement) + "," + ToIfcString(Representation) + "," + SelectToIfcString(LongName, Database) + "," + ToIfcString(CompositionType) + "," + ToIfcString(RefLatitude) + "," + ToIfcString(RefLongitude) + "," + ToIfcString(RefElevation) + "," + SelectToIfcString(LandTitleNumber, Database) + "," + ToIfcString(SiteAddress) + ");";
+     return ImportIO.ToIfcString(IfcId) + "= IFCSITE(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.SelectToIfcString(LongName, Database) + "," + ImportIO.ToIfcString(CompositionType) + "," + ImportIO.ToIfcString(RefLatitude) + "," + ImportIO.ToIfcString(RefLongitude) + "," + ImportIO.ToIfcString(RefElevation) + "," + ImportIO.SelectToIfcString(LandTitleNumber, Database) + "," + ImportIO.ToIfcString(SiteAddress) + ");";
 }
 
 public override IfcProduct UpdateWithGeometry(IfcId representationId, IfcId objectPlacementId)

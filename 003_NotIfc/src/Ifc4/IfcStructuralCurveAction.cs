@@ -65,77 +65,77 @@ namespace NotIfc.Ifc4
 			// Slot 0 is the guid, which the caller has already parsed, so parsing starts at slot
 			// 1.
 			var data2 = (1 < data.Count) ? data[1] : "$";
-			if (!TryFromIfcString(data2, out Entry<IfcId> ownerHistory_2)) 
+			if (!ImportIO.TryFromIfcString(data2, out Entry<IfcId> ownerHistory_2)) 
 			{
 				noerr = false;
 				Messages.Handle(Messages.Type.WARNING, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data2);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var data3 = (2 < data.Count) ? data[2] : "$";
-			if (!TryFromIfcString(data3, out Entry<IfcId> name_3)) 
+			if (!ImportIO.TryFromIfcString(data3, out Entry<IfcId> name_3)) 
 			{
 				noerr = false;
 				Messages.Handle(Messages.Type.WARNING, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data3);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var data4 = (3 < data.Count) ? data[3] : "$";
-			if (!TryFromIfcString(data4, out Entry<IfcId> description_4)) 
+			if (!ImportIO.TryFromIfcString(data4, out Entry<IfcId> description_4)) 
 			{
 				noerr = false;
 				Messages.Handle(Messages.Type.WARNING, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data4);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var data5 = (4 < data.Count) ? data[4] : "$";
-			if (!TryFromIfcString(data5, out Entry<IfcId> objectType_5)) 
+			if (!ImportIO.TryFromIfcString(data5, out Entry<IfcId> objectType_5)) 
 			{
 				noerr = false;
 				Messages.Handle(Messages.Type.WARNING, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data5);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var data6 = (5 < data.Count) ? data[5] : "$";
-			if (!TryFromIfcString(data6, out Entry<IfcId> objectPlacement_6)) 
+			if (!ImportIO.TryFromIfcString(data6, out Entry<IfcId> objectPlacement_6)) 
 			{
 				noerr = false;
 				Messages.Handle(Messages.Type.WARNING, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data6);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var data7 = (6 < data.Count) ? data[6] : "$";
-			if (!TryFromIfcString(data7, out Entry<IfcId> representation_7)) 
+			if (!ImportIO.TryFromIfcString(data7, out Entry<IfcId> representation_7)) 
 			{
 				noerr = false;
 				Messages.Handle(Messages.Type.WARNING, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data7);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var data8 = (7 < data.Count) ? data[7] : "$";
-			if (!TryFromIfcString(data8, out Entry<IfcId> appliedLoad_8)) 
+			if (!ImportIO.TryFromIfcString(data8, out Entry<IfcId> appliedLoad_8)) 
 			{
 				noerr = false;
 				Messages.Handle(Messages.Type.WARNING, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data8);
 				appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var data9 = (8 < data.Count) ? data[8] : "$";
-			if (!TryFromIfcString(data9, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9)) 
+			if (!ImportIO.TryFromIfcString(data9, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9)) 
 			{
 				noerr = false;
 				Messages.Handle(Messages.Type.WARNING, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from " + data9);
 				globalOrLocal_9 = new Entry<Ifc4.IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
 			}
 			var data10 = (9 < data.Count) ? data[9] : "$";
-			if (!TryFromIfcString(data10, out Entry<bool> destabilizingLoad_10)) 
+			if (!ImportIO.TryFromIfcString(data10, out Entry<bool> destabilizingLoad_10)) 
 			{
 				noerr = false;
 				Messages.Handle(Messages.Type.WARNING, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + data10);
 				destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false);
 			}
 			var data11 = (10 < data.Count) ? data[10] : "$";
-			if (!TryFromIfcString(data11, out Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_11)) 
+			if (!ImportIO.TryFromIfcString(data11, out Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_11)) 
 			{
 				noerr = false;
 				Messages.Handle(Messages.Type.WARNING, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProjectedOrTrueLengthEnum> from " + data11);
 				projectedOrTrue_11 = new Entry<Ifc4.IfcProjectedOrTrueLengthEnum>(DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL);
 			}
 			var data12 = (11 < data.Count) ? data[11] : "$";
-			if (!TryFromIfcString(data12, out Entry<IfcStructuralCurveActivityTypeEnum> predefinedType_12)) 
+			if (!ImportIO.TryFromIfcString(data12, out Entry<IfcStructuralCurveActivityTypeEnum> predefinedType_12)) 
 			{
 				noerr = false;
 				Messages.Handle(Messages.Type.WARNING, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStructuralCurveActivityTypeEnum> from " + data12);

@@ -71,16 +71,16 @@ if(!ImportIO.TryFromIfcString(val_11, out Entry<IfcStructuralCurveActivityTypeEn
 // create STEP data from this, spacing here corresponds to the EXPRESS definition, including the optional $
 public override string ToString() => 
 		  ImportIO.ToIfcString(IfcId)+ "= IFCSTRUCTURALCURVEREACTION(" 
-				+ ToIfcString(GlobalId)+"," 
-				+ ToIfcString(OwnerHistory)+","
+				+ global::ImportIO.ToIfcString(GlobalId)+"," 
+				+ ImportIO.ToIfcString(OwnerHistory)+","
 				+ Name.SelectToIfcString(Database)+","
 				+ Description.SelectToIfcString(Database)+","
 				+ ObjectType.SelectToIfcString(Database)+","
-				+ ToIfcString(ObjectPlacement)+","
-				+ ToIfcString(Representation)+","
-				+ ToIfcString(AppliedLoad)+","
-				+ ToIfcString(GlobalOrLocal)+","
-				+ ToIfcString(PredefinedType) 
+				+ ImportIO.ToIfcString(ObjectPlacement)+","
+				+ ImportIO.ToIfcString(Representation)+","
+				+ ImportIO.ToIfcString(AppliedLoad)+","
+				+ ImportIO.ToIfcString(GlobalOrLocal)+","
+				+ ImportIO.ToIfcString(PredefinedType) 
 		  + ");" ;
 
 //////////////////////////////////////////////

@@ -51,74 +51,74 @@ namespace NotIfc.Ifc4
             // Field 0, the global id, is passed in already parsed, so reading starts at index 1.
             entryString = 1 < data.Count ? data[1] : "$";
             Entry<IfcId> ownerHistory_2;
-            if (!TryFromIfcString(entryString, out ownerHistory_2))
+            if (!ImportIO.TryFromIfcString(entryString, out ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 2 < data.Count ? data[2] : "$";
             Entry<IfcId> name_3;
-            if (!TryFromIfcString(entryString, out name_3))
+            if (!ImportIO.TryFromIfcString(entryString, out name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 3 < data.Count ? data[3] : "$";
             Entry<IfcId> description_4;
-            if (!TryFromIfcString(entryString, out description_4))
+            if (!ImportIO.TryFromIfcString(entryString, out description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 4 < data.Count ? data[4] : "$";
             Entry<IfcId> objectType_5;
-            if (!TryFromIfcString(entryString, out objectType_5))
+            if (!ImportIO.TryFromIfcString(entryString, out objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 5 < data.Count ? data[5] : "$";
             Entry<IfcId> objectPlacement_6;
-            if (!TryFromIfcString(entryString, out objectPlacement_6))
+            if (!ImportIO.TryFromIfcString(entryString, out objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 6 < data.Count ? data[6] : "$";
             Entry<IfcId> representation_7;
-            if (!TryFromIfcString(entryString, out representation_7))
+            if (!ImportIO.TryFromIfcString(entryString, out representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 7 < data.Count ? data[7] : "$";
             Entry<IfcId> appliedLoad_8;
-            if (!TryFromIfcString(entryString, out appliedLoad_8))
+            if (!ImportIO.TryFromIfcString(entryString, out appliedLoad_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 8 < data.Count ? data[8] : "$";
             Entry<IfcGlobalOrLocalEnum> globalOrLocal_9;
-            if (!TryFromIfcString(entryString, out globalOrLocal_9))
+            if (!ImportIO.TryFromIfcString(entryString, out globalOrLocal_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from {entryString}");
                 globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
             }
             entryString = 9 < data.Count ? data[9] : "$";
             Entry<bool> destabilizingLoad_10;
-            if (!TryFromIfcString(entryString, out destabilizingLoad_10))
+            if (!ImportIO.TryFromIfcString(entryString, out destabilizingLoad_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ToIfcString(id)} : Cannot parse Entry<bool> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {entryString}");
                 destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false);
             }
             return (success, new IfcStructuralPointAction(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9, destabilizingLoad_10));
@@ -128,12 +128,12 @@ namespace NotIfc.Ifc4
         {
             // Field order here must match the parse order above, index 1 to 9 after the global id,
             // or a written element reads back with fields shifted.
-            return ToIfcString(IfcId) + "= IFCSTRUCTURALPOINTACTION(" +
+            return ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALPOINTACTION(" +
 				GlobalId.ToIfcString() + "," +
 				OwnerHistory.ToIfcString() + "," +
-				SelectToIfcString(Name, Database) + "," +
-				SelectToIfcString(Description, Database) + "," +
-				SelectToIfcString(ObjectType, Database) + "," +
+				ImportIO.SelectToIfcString(Name, Database) + "," +
+				ImportIO.SelectToIfcString(Description, Database) + "," +
+				ImportIO.SelectToIfcString(ObjectType, Database) + "," +
 				ObjectPlacement.ToIfcString() + "," +
 				Representation.ToIfcString() + "," +
 				AppliedLoad.ToIfcString() + "," +

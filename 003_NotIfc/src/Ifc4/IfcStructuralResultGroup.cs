@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4
             // A missing trailing field is read as "$", the unset marker, so short records parse
             // instead of failing.
             elem = 1 < data.Count ? data[1] : "$";
-            if (!TryFromIfcString(elem, out Entry<IfcId> ownerHistory_2))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<IfcId> ownerHistory_2))
             {
                 // Parsing goes on after a bad field; the field falls back to Null and the caller
                 // learns from the returned flag that data was lost.
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4
             }
 
             elem = 2 < data.Count ? data[2] : "$";
-            if (!TryFromIfcString(elem, out Entry<IfcId> name_3))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<IfcId> name_3))
             {
                 allUnderstood = false;
                 Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + id.ToIfcString() + " : " +
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4
             }
 
             elem = 3 < data.Count ? data[3] : "$";
-            if (!TryFromIfcString(elem, out Entry<IfcId> description_4))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<IfcId> description_4))
             {
                 allUnderstood = false;
                 Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + id.ToIfcString() + " : " +
@@ -161,7 +161,7 @@ namespace NotIfc.Ifc4
             }
 
             elem = 4 < data.Count ? data[4] : "$";
-            if (!TryFromIfcString(elem, out Entry<IfcId> objectType_5))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<IfcId> objectType_5))
             {
                 allUnderstood = false;
                 Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + id.ToIfcString() + " : " +
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4
             }
 
             elem = 5 < data.Count ? data[5] : "$";
-            if (!TryFromIfcString(elem, out Entry<IfcAnalysisTheoryTypeEnum> theoryType_6))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<IfcAnalysisTheoryTypeEnum> theoryType_6))
             {
                 allUnderstood = false;
                 Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + id.ToIfcString() + " : " +
@@ -179,7 +179,7 @@ namespace NotIfc.Ifc4
             }
 
             elem = 6 < data.Count ? data[6] : "$";
-            if (!TryFromIfcString(elem, out Entry<IfcId> resultForLoadGroup_7))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<IfcId> resultForLoadGroup_7))
             {
                 allUnderstood = false;
                 Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + id.ToIfcString() + " : " +
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc4
             }
 
             elem = 7 < data.Count ? data[7] : "$";
-            if (!TryFromIfcString(elem, out Entry<bool> isLinear_8))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<bool> isLinear_8))
             {
                 allUnderstood = false;
                 Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + id.ToIfcString() + " : " +

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
 			bool succes_all=true;
 			text= 1 < data.Count ? data[1] : "$";
 			Entry<IfcId> ownerHistory_2;
-			if(!TryFromIfcString(text, out ownerHistory_2))
+			if(!ImportIO.TryFromIfcString(text, out ownerHistory_2))
 			{
 				succes_all=false;
 				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
 			}
 			text= 2 < data.Count ? data[2] : "$";
 			Entry<IfcId> name_3;
-			if(!TryFromIfcString(text, out name_3))
+			if(!ImportIO.TryFromIfcString(text, out name_3))
 			{
 				succes_all=false;
 				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
 			}
 			text= 3 < data.Count ? data[3] : "$";
 			Entry<IfcId> description_4;
-			if(!TryFromIfcString(text, out description_4))
+			if(!ImportIO.TryFromIfcString(text, out description_4))
 			{
 				succes_all=false;
 				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
 			}
 			text= 4 < data.Count ? data[4] : "$";
 			Entry<IfcId> objectType_5;
-			if(!TryFromIfcString(text, out objectType_5))
+			if(!ImportIO.TryFromIfcString(text, out objectType_5))
 			{
 				succes_all=false;
 				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
 			}
 			text= 5 < data.Count ? data[5] : "$";
 			Entry<IfcId> identification_6;
-			if(!TryFromIfcString(text, out identification_6))
+			if(!ImportIO.TryFromIfcString(text, out identification_6))
 			{
 				succes_all=false;
 				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
 			}
 			text= 6 < data.Count ? data[6] : "$";
 			Entry<IfcId> longDescription_7;
-			if(!TryFromIfcString(text, out longDescription_7))
+			if(!ImportIO.TryFromIfcString(text, out longDescription_7))
 			{
 				succes_all=false;
 				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
 			}
 			text= 7 < data.Count ? data[7] : "$";
 			Entry<IfcId> usage_8;
-			if(!TryFromIfcString(text, out usage_8))
+			if(!ImportIO.TryFromIfcString(text, out usage_8))
 			{
 				succes_all=false;
 				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
 			}
 			text= 8 < data.Count ? data[8] : "$";
 			Entry<ReadOnlyCollection<IfcId>> baseCosts_9;
-			if(!TryFromIfcString(text, out baseCosts_9))
+			if(!ImportIO.TryFromIfcString(text, out baseCosts_9))
 			{
 				succes_all=false;
 				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+text);
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4
 			}
 			text= 9 < data.Count ? data[9] : "$";
 			Entry<IfcId> baseQuantity_10;
-			if(!TryFromIfcString(text, out baseQuantity_10))
+			if(!ImportIO.TryFromIfcString(text, out baseQuantity_10))
 			{
 				succes_all=false;
 				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4
 			}
 			text= 10 < data.Count ? data[10] : "$";
 			Entry<IfcSubContractResourceTypeEnum> predefinedType_11;
-			if(!TryFromIfcString(text, out predefinedType_11))
+			if(!ImportIO.TryFromIfcString(text, out predefinedType_11))
 			{
 				succes_all=false;
 				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<Ifc4.IfcSubContractResourceTypeEnum> from "+text);

@@ -219,7 +219,7 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		public override string ToString()
 		{
-			return ToIfcString(IfcId) + "= IFCTASK("
+			return ImportIO.ToIfcString(IfcId) + "= IFCTASK("
 				+ global::ImportIO.ToIfcString(GlobalId) + ","
 + ImportIO.ToIfcString(OwnerHistory) + ","
 + ImportIO.SelectToIfcString(Name, Database) + ","

@@ -75,21 +75,21 @@ namespace NotIfc.Ifc4
       int index = 0;
 
       string attrIndex = index < data.Count ? data[index] : "$"; index++;
-      if (!TryFromIfcString(attrIndex, out Entry<IfcId> surfaceColour_1))
+      if (!ImportIO.TryFromIfcString(attrIndex, out Entry<IfcId> surfaceColour_1))
       {
         ok=false;
         Handle(
           Type.Warning,
-          $"IfcSurfaceStyleShading {ToIfcString(id)} : Cannot parse Entry<IfcId> from {attrIndex}" );
+          $"IfcSurfaceStyleShading {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attrIndex}" );
         surfaceColour_1=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       attrIndex = index < data.Count ? data[index] : "$"; index++;
-      if (!TryFromIfcString(attrIndex, out Entry<double> transparency_2))
+      if (!ImportIO.TryFromIfcString(attrIndex, out Entry<double> transparency_2))
       {
         ok=false;
         Handle(
           Type.Warning,
-          $"IfcSurfaceStyleShading {ToIfcString(id)} : Cannot parse Entry<double> from {attrIndex}" );
+          $"IfcSurfaceStyleShading {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {attrIndex}" );
         transparency_2=new Entry<double>(DataEntry.Null, 0);
       }
       return (ok, new IfcSurfaceStyleShading(database, id,
@@ -100,9 +100,9 @@ namespace NotIfc.Ifc4
 
     public override string ToString()
     {
-      return ToIfcString(IfcId) + "= IFCSURFACESTYLESHADING(" +
-               ToIfcString(SurfaceColour) + "," +
-               ToIfcString(Transparency) + ");";
+      return ImportIO.ToIfcString(IfcId) + "= IFCSURFACESTYLESHADING(" +
+               ImportIO.ToIfcString(SurfaceColour) + "," +
+               ImportIO.ToIfcString(Transparency) + ");";
     }
 
 

@@ -71,12 +71,12 @@ namespace NotIfc.Ifc4
       int index = 0;
 
       string attrIndex = index < data.Count ? data[index] : "$"; index++;
-      if (!TryFromIfcString(attrIndex, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> textures_1))
+      if (!ImportIO.TryFromIfcString(attrIndex, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> textures_1))
       {
         ok=false;
         Handle(
           Type.Warning,
-          $"IfcSurfaceStyleWithTextures {ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {attrIndex}" );
+          $"IfcSurfaceStyleWithTextures {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {attrIndex}" );
         textures_1=new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null,(System.Collections.ObjectModel.ReadOnlyCollection<IfcId>) EmptyIfcIdCollection);
       }
       return (ok, new IfcSurfaceStyleWithTextures(database, id,
@@ -86,8 +86,8 @@ namespace NotIfc.Ifc4
 
     public override string ToString()
     {
-      return ToIfcString(IfcId) + "= IFCSURFACESTYLEWITHTEXTURES(" +
-               ToIfcString(Textures) + ");";
+      return ImportIO.ToIfcString(IfcId) + "= IFCSURFACESTYLEWITHTEXTURES(" +
+               ImportIO.ToIfcString(Textures) + ");";
     }
 
 

@@ -73,14 +73,14 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			string item;
 			var ok = true;
-			item = 0 < data.Count ?  data[0] : "$";  if (!TryFromIfcString(item, out Entry<IfcId> /* (IfcCartesianPoint) */ f0)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcAxis2Placement2D " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); f0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-			item = 1 < data.Count ?  data[1] : "$";  if (!TryFromIfcString(item, out Entry<IfcId> /* (IfcDirection) */ f1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcAxis2Placement2D " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); f1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			item = 0 < data.Count ?  data[0] : "$";  if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> /* (IfcCartesianPoint) */ f0)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcAxis2Placement2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); f0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			item = 1 < data.Count ?  data[1] : "$";  if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> /* (IfcDirection) */ f1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcAxis2Placement2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); f1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (ok, new IfcAxis2Placement2D(database, id, f0, f1));
 		}
 	
-		public override string ToString() => ToIfcString(IfcId) + "= IFCAXIS2PLACEMENT2D("
-				+ ToIfcString(Location) + "," // Entry#0:(IfcCartesianPoint)
-				+ ToIfcString(RefDirection) + ");" // Entry#1:(IfcDirection)
+		public override string ToString() => ImportIO.ToIfcString(IfcId) + "= IFCAXIS2PLACEMENT2D("
+				+ ImportIO.ToIfcString(Location) + "," // Entry#0:(IfcCartesianPoint)
+				+ ImportIO.ToIfcString(RefDirection) + ");" // Entry#1:(IfcDirection)
 			;
 		
 		public override IEnumerable<IfcId> ReferencedIfcIds() 

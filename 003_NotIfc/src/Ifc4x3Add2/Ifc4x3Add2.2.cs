@@ -89,40 +89,40 @@ namespace NotIfc.Ifc4x3Add2
 			bool result = true;
 			// On failure the error is logged and the attribute is set to a null entry, and parsing
 			// goes on. All five attributes are tried even after an earlier one fails.
-			if (!TryFromIfcString(text, out Entry<IfcId> entry))
+			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> entry))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				entry = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = ((1 < data.Count) ? data[1] : "$");
-			if (!TryFromIfcString(text, out Entry<IfcId> entry2))
+			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> entry2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				entry2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = ((2 < data.Count) ? data[2] : "$");
-			if (!TryFromIfcString(text, out Entry<IfcId> entry3))
+			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> entry3))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				entry3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = ((3 < data.Count) ? data[3] : "$");
 			// Depth is the only value attribute here. On failure it falls back to a null entry
 			// holding 0.0, and that 0.0 is not a real depth.
-			if (!TryFromIfcString(text, out Entry<double> entry4))
+			if (!ImportIO.TryFromIfcString(text, out Entry<double> entry4))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
 				entry4 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			text = ((4 < data.Count) ? data[4] : "$");
-			if (!TryFromIfcString(text, out Entry<IfcId> entry5))
+			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> entry5))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				entry5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The entity is always built and added to the database, even when result is false.
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4x3Add2
 			// The attribute order must match the order the parser reads: SweptArea, Position,
 			// ExtrudedDirection, Depth, EndSweptArea. Otherwise a written entity will not read
 			// back the same.
-			return ToIfcString(IfcId) + "= IFCEXTRUDEDAREASOLIDTAPERED(" + ToIfcString(SweptArea) + "," + ToIfcString(Position) + "," + ToIfcString(ExtrudedDirection) + "," + ToIfcString(Depth) + "," + ToIfcString(EndSweptArea) + ");";
+			return ImportIO.ToIfcString(IfcId) + "= IFCEXTRUDEDAREASOLIDTAPERED(" + ImportIO.ToIfcString(SweptArea) + "," + ImportIO.ToIfcString(Position) + "," + ImportIO.ToIfcString(ExtrudedDirection) + "," + ImportIO.ToIfcString(Depth) + "," + ImportIO.ToIfcString(EndSweptArea) + ");";
 		}
 		/// <inheritdoc />
 		public override IEnumerable<IfcId> ReferencedIfcIds()
@@ -327,10 +327,10 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			string text = ((data.Count > 0) ? data[0] : "$");
 			bool result = true;
-			if (!TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> entry))
+			if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> entry))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.Error, "IfcFace " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcFace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 				// On failure Bounds becomes a null entry over the shared empty collection, not a
 				// null list, so readers of Value do not meet null.
 				entry = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -343,7 +343,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// <remarks>string of form EntityName(attributes);</remarks>
 		public override string ToString()
 		{
-			return ToIfcString(IfcId) + "= IFCFACE(" + ToIfcString(Bounds) + ");";
+			return ImportIO.ToIfcString(IfcId) + "= IFCFACE(" + ImportIO.ToIfcString(Bounds) + ");";
 		}
 		/// <inheritdoc />
 		public override IEnumerable<IfcId> ReferencedIfcIds()
@@ -502,10 +502,10 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			string text = ((data.Count > 0) ? data[0] : "$");
 			bool result = true;
-			if (!TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> entry))
+			if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> entry))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.Error, "IfcFaceBasedSurfaceModel " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcFaceBasedSurfaceModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 				// A failed parse leaves a null entry over the empty id collection, so Value is
 				// never null.
 				entry = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -517,7 +517,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// <remarks>string of form EntityName(attributes);</remarks>
 		public override string ToString()
 		{
-			return ToIfcString(IfcId) + "= IFCFACEBASEDSURFACEMODEL(" + ToIfcString(FbsmFaces) + ");";
+			return ImportIO.ToIfcString(IfcId) + "= IFCFACEBASEDSURFACEMODEL(" + ImportIO.ToIfcString(FbsmFaces) + ");";
 		}
 		/// <inheritdoc />
 		public override IEnumerable<IfcId> ReferencedIfcIds()
@@ -664,19 +664,19 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			string text = ((data.Count > 0) ? data[0] : "$");
 			bool result = true;
-			if (!TryFromIfcString(text, out Entry<IfcId> entry))
+			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> entry))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.Error, "IfcFaceBound " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcFaceBound " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				entry = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = ((1 < data.Count) ? data[1] : "$");
 			// Orientation falls back to a null entry holding false on failure. That false is not a
 			// parsed value.
-			if (!TryFromIfcString(text, out Entry<bool> entry2))
+			if (!ImportIO.TryFromIfcString(text, out Entry<bool> entry2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.Error, "IfcFaceBound " + ToIfcString(id) + " : Cannot parse Entry<bool> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcFaceBound " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + text);
 				entry2 = new Entry<bool>(DataEntry.Null, false);
 			}
 			// The entity is registered even when parsing failed, and callers must check the flag.
@@ -686,7 +686,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// <remarks>string of form EntityName(attributes);</remarks>
 		public override string ToString()
 		{
-			return ToIfcString(IfcId) + "= IFCFACEBOUND(" + ToIfcString(Bound) + "," + ToIfcString(Orientation) + ");";
+			return ImportIO.ToIfcString(IfcId) + "= IFCFACEBOUND(" + ImportIO.ToIfcString(Bound) + "," + ImportIO.ToIfcString(Orientation) + ");";
 		}
 		/// <inheritdoc />
 		public override IEnumerable<IfcId> ReferencedIfcIds()

@@ -203,94 +203,94 @@ namespace NotIfc.Ifc4x3Add2
             // rather than throwing. For example, a list of three strings leaves attributes four to
             // thirteen unset.
             var read_string = (0 < data.Count) ? data[0] : "$";
-            if (!TryFromIfcString(read_string, out Entry<IfcId> name_1))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<IfcId> name_1))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             read_string = (1 < data.Count) ? data[1] : "$";
-            if (!TryFromIfcString(read_string, out Entry<IfcId> lightColour_2))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<IfcId> lightColour_2))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
                 lightColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             read_string = (2 < data.Count) ? data[2] : "$";
-            if (!TryFromIfcString(read_string, out Entry<double> ambientIntensity_3))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<double> ambientIntensity_3))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 ambientIntensity_3 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (3 < data.Count) ? data[3] : "$";
-            if (!TryFromIfcString(read_string, out Entry<double> intensity_4))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<double> intensity_4))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 intensity_4 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (4 < data.Count) ? data[4] : "$";
-            if (!TryFromIfcString(read_string, out Entry<IfcId> position_5))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<IfcId> position_5))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
                 position_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             read_string = (5 < data.Count) ? data[5] : "$";
-            if (!TryFromIfcString(read_string, out Entry<double> radius_6))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<double> radius_6))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 radius_6 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (6 < data.Count) ? data[6] : "$";
-            if (!TryFromIfcString(read_string, out Entry<double> constantAttenuation_7))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<double> constantAttenuation_7))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 constantAttenuation_7 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (7 < data.Count) ? data[7] : "$";
-            if (!TryFromIfcString(read_string, out Entry<double> distanceAttenuation_8))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<double> distanceAttenuation_8))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 distanceAttenuation_8 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (8 < data.Count) ? data[8] : "$";
-            if (!TryFromIfcString(read_string, out Entry<double> quadricAttenuation_9))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<double> quadricAttenuation_9))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 quadricAttenuation_9 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (9 < data.Count) ? data[9] : "$";
-            if (!TryFromIfcString(read_string, out Entry<IfcId> orientation_10))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<IfcId> orientation_10))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
                 orientation_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             read_string = (10 < data.Count) ? data[10] : "$";
-            if (!TryFromIfcString(read_string, out Entry<double> concentrationExponent_11))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<double> concentrationExponent_11))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 concentrationExponent_11 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (11 < data.Count) ? data[11] : "$";
-            if (!TryFromIfcString(read_string, out Entry<double> spreadAngle_12))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<double> spreadAngle_12))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 spreadAngle_12 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (12 < data.Count) ? data[12] : "$";
-            if (!TryFromIfcString(read_string, out Entry<double> beamWidthAngle_13))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<double> beamWidthAngle_13))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 beamWidthAngle_13 = new Entry<double>(DataEntry.Null, 0d);
             }
             return (ret, new IfcLightSourceSpot(database, id,
@@ -314,20 +314,20 @@ namespace NotIfc.Ifc4x3Add2
             // Name is written through SelectToIfcString with the database, unlike the other
             // attributes. The output order must match the parser's index order, or a written
             // record will not read back the same.
-            return ToIfcString(IfcId) + "= IFCLIGHTSOURCESPOT(" +
-                SelectToIfcString(Name, Database) + "," +
-                ToIfcString(LightColour) + "," +
-                ToIfcString(AmbientIntensity) + "," +
-                ToIfcString(Intensity) + "," +
-                ToIfcString(Position) + "," +
-                ToIfcString(Radius) + "," +
-                ToIfcString(ConstantAttenuation) + "," +
-                ToIfcString(DistanceAttenuation) + "," +
-                ToIfcString(QuadricAttenuation) + "," +
-                ToIfcString(Orientation) + "," +
-                ToIfcString(ConcentrationExponent) + "," +
-                ToIfcString(SpreadAngle) + "," +
-                ToIfcString(BeamWidthAngle) +
+            return ImportIO.ToIfcString(IfcId) + "= IFCLIGHTSOURCESPOT(" +
+                ImportIO.SelectToIfcString(Name, Database) + "," +
+                ImportIO.ToIfcString(LightColour) + "," +
+                ImportIO.ToIfcString(AmbientIntensity) + "," +
+                ImportIO.ToIfcString(Intensity) + "," +
+                ImportIO.ToIfcString(Position) + "," +
+                ImportIO.ToIfcString(Radius) + "," +
+                ImportIO.ToIfcString(ConstantAttenuation) + "," +
+                ImportIO.ToIfcString(DistanceAttenuation) + "," +
+                ImportIO.ToIfcString(QuadricAttenuation) + "," +
+                ImportIO.ToIfcString(Orientation) + "," +
+                ImportIO.ToIfcString(ConcentrationExponent) + "," +
+                ImportIO.ToIfcString(SpreadAngle) + "," +
+                ImportIO.ToIfcString(BeamWidthAngle) +
                 ");";
         }
 

@@ -85,17 +85,17 @@ namespace NotIfc.Ifc4x3Add2
         {
             bool ret = true;
             var read_string = (0 < data.Count) ? data[0] : "$";
-            if (!TryFromIfcString(read_string, out Entry<IfcId> pnt_1))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<IfcId> pnt_1))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLine {ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLine {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
                 pnt_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             read_string = (1 < data.Count) ? data[1] : "$";
-            if (!TryFromIfcString(read_string, out Entry<IfcId> dir_2))
+            if (!ImportIO.TryFromIfcString(read_string, out Entry<IfcId> dir_2))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"IfcLine {ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLine {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
                 dir_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (ret, new IfcLine(database, id,
@@ -105,9 +105,9 @@ namespace NotIfc.Ifc4x3Add2
 
         public override string ToString()
         {
-            return ToIfcString(IfcId) + "= IFCLINE(" +
-                ToIfcString(Pnt) + "," +
-                ToIfcString(Dir) +
+            return ImportIO.ToIfcString(IfcId) + "= IFCLINE(" +
+                ImportIO.ToIfcString(Pnt) + "," +
+                ImportIO.ToIfcString(Dir) +
                 ");";
         }
 

@@ -62,42 +62,42 @@ public class IfcLinearElement :
         // On a parse failure the field falls back to a null entry and the error is reported, but
         // parsing goes on, so one bad field doesn't hide errors in the later fields. The returned
         // flag is then false.
-        if (!TryFromIfcString(s, out Entry<IfcId> ownerHistory))
+        if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory))
         {
             ok = false;
             Handle(Messages.Type.Error, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 2 < data.Count ? data[2] : "$";
-        if (!TryFromIfcString(s, out Entry<IfcId> name))
+        if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name))
         {
             ok = false;
             Handle(Messages.Type.Error, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 3 < data.Count ? data[3] : "$";
-        if (!TryFromIfcString(s, out Entry<IfcId> description))
+        if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description))
         {
             ok = false;
             Handle(Messages.Type.Error, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 4 < data.Count ? data[4] : "$";
-        if (!TryFromIfcString(s, out Entry<IfcId> objectType))
+        if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType))
         {
             ok = false;
             Handle(Messages.Type.Error, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             objectType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 5 < data.Count ? data[5] : "$";
-        if (!TryFromIfcString(s, out Entry<IfcId> objectPlacement))
+        if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement))
         {
             ok = false;
             Handle(Messages.Type.Error, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             objectPlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 6 < data.Count ? data[6] : "$";
-        if (!TryFromIfcString(s, out Entry<IfcId> representation))
+        if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation))
         {
             ok = false;
             Handle(Messages.Type.Error, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);

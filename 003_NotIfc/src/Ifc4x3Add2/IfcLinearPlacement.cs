@@ -63,21 +63,21 @@ public sealed class IfcLinearPlacement : IfcObjectPlacement
         bool ok = true;
         string s;
         s = 0 < data.Count ? data[0] : "$";
-		if (!TryFromIfcString(s, out Entry<IfcId> placementRelTo))
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> placementRelTo))
 		{
 			ok = false;
 			Handle(Messages.Type.Error, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 			placementRelTo = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
         s = 1 < data.Count ? data[1] : "$";
-		if (!TryFromIfcString(s, out Entry<IfcId> relativePlacement))
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relativePlacement))
 		{
 			ok = false;
 			Handle(Messages.Type.Error, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 			relativePlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
         s = 2 < data.Count ? data[2] : "$";
-		if (!TryFromIfcString(s, out Entry<IfcId> cartesianPosition))
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> cartesianPosition))
 		{
 			ok = false;
 			Handle(Messages.Type.Error, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);

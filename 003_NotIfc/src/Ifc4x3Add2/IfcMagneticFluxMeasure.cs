@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMAGNETICFLUXMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMAGNETICFLUXMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMASSDENSITYMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMASSDENSITYMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMASSFLOWRATEMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMASSFLOWRATEMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMASSMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMASSMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

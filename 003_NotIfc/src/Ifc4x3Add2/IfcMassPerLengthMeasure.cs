@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMASSPERLENGTHMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMASSPERLENGTHMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

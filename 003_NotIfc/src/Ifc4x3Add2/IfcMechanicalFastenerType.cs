@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4x3Add2
 			// Missing trailing attributes are read as "$" (unset), so a short attribute list still
 			// builds an entity. The success flag tells the caller whether anything was defaulted.
 			string s = 1 < data.Count ? data[1] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			
 			s = 2 < data.Count ? data[2] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> name_3))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -167,7 +167,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			
 			s = 3 < data.Count ? data[3] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> description_4))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			
 			s = 4 < data.Count ? data[4] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			
 			s = 5 < data.Count ? data[5] : "$";
-			if (!TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
+			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
@@ -191,7 +191,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			
 			s = 6 < data.Count ? data[6] : "$";
-			if (!TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
+			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
@@ -199,7 +199,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			
 			s = 7 < data.Count ? data[7] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> tag_8))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -207,7 +207,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			
 			s = 8 < data.Count ? data[8] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcId> elementType_9))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -215,7 +215,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			
 			s = 9 < data.Count ? data[9] : "$";
-			if (!TryFromIfcString(s, out Entry<IfcMechanicalFastenerTypeEnum> predefinedType_10))
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcMechanicalFastenerTypeEnum> predefinedType_10))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMechanicalFastenerTypeEnum> from " + s);
@@ -223,7 +223,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			
 			s = 10 < data.Count ? data[10] : "$";
-			if (!TryFromIfcString(s, out Entry<double> nominalDiameter_11))
+			if (!ImportIO.TryFromIfcString(s, out Entry<double> nominalDiameter_11))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
@@ -233,7 +233,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			
 			s = 11 < data.Count ? data[11] : "$";
-			if (!TryFromIfcString(s, out Entry<double> nominalLength_12))
+			if (!ImportIO.TryFromIfcString(s, out Entry<double> nominalLength_12))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);

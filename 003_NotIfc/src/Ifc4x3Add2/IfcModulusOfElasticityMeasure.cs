@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMODULUSOFELASTICITYMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMODULUSOFELASTICITYMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

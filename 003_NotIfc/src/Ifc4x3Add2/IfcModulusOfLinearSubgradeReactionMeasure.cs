@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMODULUSOFLINEARSUBGRADEREACTIONMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMODULUSOFLINEARSUBGRADEREACTIONMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

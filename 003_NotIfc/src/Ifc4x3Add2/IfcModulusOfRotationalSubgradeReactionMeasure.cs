@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMODULUSOFROTATIONALSUBGRADEREACTIONMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMODULUSOFROTATIONALSUBGRADEREACTIONMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

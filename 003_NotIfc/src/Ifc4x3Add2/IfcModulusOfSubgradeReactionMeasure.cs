@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMODULUSOFSUBGRADEREACTIONMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMODULUSOFSUBGRADEREACTIONMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

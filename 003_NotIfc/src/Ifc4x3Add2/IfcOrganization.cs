@@ -93,37 +93,37 @@ namespace NotIfc.Ifc4x3Add2
 
       // Identification
       string v = 0 < data.Count ? data[0] : "$";
-      if (!TryFromIfcString(v, out Entry<IfcId> identification_1))
+      if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> identification_1))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
         identification_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       // Name
       v = 1 < data.Count ? data[1] : "$";
-      if (!TryFromIfcString(v, out Entry<IfcId> name_2))
+      if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> name_2))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
         name_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       // Description
       v = 2 < data.Count ? data[2] : "$";
-      if (!TryFromIfcString(v, out Entry<IfcId> description_3))
+      if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> description_3))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
         description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       // Roles
       v = 3 < data.Count ? data[3] : "$";
-      if (!TryFromIfcString(v, out Entry<ReadOnlyCollection<IfcId>> roles_4))
+      if (!ImportIO.TryFromIfcString(v, out Entry<ReadOnlyCollection<IfcId>> roles_4))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
         // A failed list falls back to a null entry that holds an empty collection rather than a
         // null reference.
         roles_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
@@ -131,10 +131,10 @@ namespace NotIfc.Ifc4x3Add2
 
       // Addresses
       v = 4 < data.Count ? data[4] : "$";
-      if (!TryFromIfcString(v, out Entry<ReadOnlyCollection<IfcId>> addresses_5))
+      if (!ImportIO.TryFromIfcString(v, out Entry<ReadOnlyCollection<IfcId>> addresses_5))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
         addresses_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
       }
 
@@ -142,12 +142,12 @@ namespace NotIfc.Ifc4x3Add2
     }
 
     public override string ToString()
-      => ToIfcString(IfcId) + "= IFCORGANIZATION("
-      + SelectToIfcString(Identification, Database) + ","
-      + SelectToIfcString(Name, Database) + ","
-      + SelectToIfcString(Description, Database) + ","
-      + ToIfcString(Roles) + ","
-      + ToIfcString(Addresses) + ");";
+      => ImportIO.ToIfcString(IfcId) + "= IFCORGANIZATION("
+      + ImportIO.SelectToIfcString(Identification, Database) + ","
+      + ImportIO.SelectToIfcString(Name, Database) + ","
+      + ImportIO.SelectToIfcString(Description, Database) + ","
+      + ImportIO.ToIfcString(Roles) + ","
+      + ImportIO.ToIfcString(Addresses) + ");";
 
     #region Generic Utilities
     /// <summary>

@@ -73,37 +73,37 @@ namespace NotIfc.Ifc4x3Add2
 
       // Name
       string v = 0 < data.Count ? data[0] : "$";
-      if (!TryFromIfcString(v, out Entry<IfcId> name_1))
+      if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> name_1))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.Error, $"IfcOrganizationRelationship {ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       // Description
       v = 1 < data.Count ? data[1] : "$";
-      if (!TryFromIfcString(v, out Entry<IfcId> description_2))
+      if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> description_2))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.Error, $"IfcOrganizationRelationship {ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       // RelatingOrganization
       v = 2 < data.Count ? data[2] : "$";
-      if (!TryFromIfcString(v, out Entry<IfcId> relatingOrganization_3))
+      if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> relatingOrganization_3))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.Error, $"IfcOrganizationRelationship {ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
         relatingOrganization_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       // RelatedOrganizations
       v = 3 < data.Count ? data[3] : "$";
-      if (!TryFromIfcString(v, out Entry<ReadOnlyCollection<IfcId>> relatedOrganizations_4))
+      if (!ImportIO.TryFromIfcString(v, out Entry<ReadOnlyCollection<IfcId>> relatedOrganizations_4))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.Error, $"IfcOrganizationRelationship {ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
         relatedOrganizations_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
       }
 
@@ -111,11 +111,11 @@ namespace NotIfc.Ifc4x3Add2
     }
 
     public override string ToString()
-      => ToIfcString(IfcId) + "= IFCORGANIZATIONRELATIONSHIP("
-      + SelectToIfcString(Name, Database) + ","
-      + SelectToIfcString(Description, Database) + ","
-      + ToIfcString(RelatingOrganization) + ","
-      + ToIfcString(RelatedOrganizations) + ");";
+      => ImportIO.ToIfcString(IfcId) + "= IFCORGANIZATIONRELATIONSHIP("
+      + ImportIO.SelectToIfcString(Name, Database) + ","
+      + ImportIO.SelectToIfcString(Description, Database) + ","
+      + ImportIO.ToIfcString(RelatingOrganization) + ","
+      + ImportIO.ToIfcString(RelatedOrganizations) + ");";
 
     #region Generic Utilities
     public override IEnumerable<IfcId> ReferencedIfcIds()

@@ -74,156 +74,156 @@ namespace NotIfc.Ifc4x3Add2
             string value;
             value = 1 < data.Count ? data[1] : "$";
             Entry<IfcId> ownerHistory_2;
-            if (!TryFromIfcString(value, out ownerHistory_2))
+            if (!ImportIO.TryFromIfcString(value, out ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 2 < data.Count ? data[2] : "$";
             Entry<IfcId> name_3;
-            if (!TryFromIfcString(value, out name_3))
+            if (!ImportIO.TryFromIfcString(value, out name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 3 < data.Count ? data[3] : "$";
             Entry<IfcId> description_4;
-            if (!TryFromIfcString(value, out description_4))
+            if (!ImportIO.TryFromIfcString(value, out description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 4 < data.Count ? data[4] : "$";
             Entry<IfcId> applicableOccurrence_5;
-            if (!TryFromIfcString(value, out applicableOccurrence_5))
+            if (!ImportIO.TryFromIfcString(value, out applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 5 < data.Count ? data[5] : "$";
             Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
-            if (!TryFromIfcString(value, out hasPropertySets_6))
+            if (!ImportIO.TryFromIfcString(value, out hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
             }
             value = 6 < data.Count ? data[6] : "$";
             Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
-            if (!TryFromIfcString(value, out representationMaps_7))
+            if (!ImportIO.TryFromIfcString(value, out representationMaps_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
             }
             value = 7 < data.Count ? data[7] : "$";
             Entry<IfcId> tag_8;
-            if (!TryFromIfcString(value, out tag_8))
+            if (!ImportIO.TryFromIfcString(value, out tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 8 < data.Count ? data[8] : "$";
             Entry<IfcId> elementType_9;
-            if (!TryFromIfcString(value, out elementType_9))
+            if (!ImportIO.TryFromIfcString(value, out elementType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 9 < data.Count ? data[9] : "$";
             Entry<IfcReinforcingMeshTypeEnum> predefinedType_10;
-            if (!TryFromIfcString(value, out predefinedType_10))
+            if (!ImportIO.TryFromIfcString(value, out predefinedType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingMeshTypeEnum> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingMeshTypeEnum> from " + value);
                 predefinedType_10 = new Entry<IfcReinforcingMeshTypeEnum>(DataEntry.Null, IfcReinforcingMeshTypeEnum.NULL);
             }
             value = 10 < data.Count ? data[10] : "$";
             Entry<double> meshLength_11;
-            if (!TryFromIfcString(value, out meshLength_11))
+            if (!ImportIO.TryFromIfcString(value, out meshLength_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
                 meshLength_11 = new Entry<double>(DataEntry.Null, 0d);
             }
             value = 11 < data.Count ? data[11] : "$";
             Entry<double> meshWidth_12;
-            if (!TryFromIfcString(value, out meshWidth_12))
+            if (!ImportIO.TryFromIfcString(value, out meshWidth_12))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
                 meshWidth_12 = new Entry<double>(DataEntry.Null, 0d);
             }
             value = 12 < data.Count ? data[12] : "$";
             Entry<double> longitudinalBarNominalDiameter_13;
-            if (!TryFromIfcString(value, out longitudinalBarNominalDiameter_13))
+            if (!ImportIO.TryFromIfcString(value, out longitudinalBarNominalDiameter_13))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
                 longitudinalBarNominalDiameter_13 = new Entry<double>(DataEntry.Null, 0d);
             }
             value = 13 < data.Count ? data[13] : "$";
             Entry<double> transverseBarNominalDiameter_14;
-            if (!TryFromIfcString(value, out transverseBarNominalDiameter_14))
+            if (!ImportIO.TryFromIfcString(value, out transverseBarNominalDiameter_14))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
                 transverseBarNominalDiameter_14 = new Entry<double>(DataEntry.Null, 0d);
             }
             value = 14 < data.Count ? data[14] : "$";
             Entry<double> longitudinalBarCrossSectionArea_15;
-            if (!TryFromIfcString(value, out longitudinalBarCrossSectionArea_15))
+            if (!ImportIO.TryFromIfcString(value, out longitudinalBarCrossSectionArea_15))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
                 longitudinalBarCrossSectionArea_15 = new Entry<double>(DataEntry.Null, 0d);
             }
             value = 15 < data.Count ? data[15] : "$";
             Entry<double> transverseBarCrossSectionArea_16;
-            if (!TryFromIfcString(value, out transverseBarCrossSectionArea_16))
+            if (!ImportIO.TryFromIfcString(value, out transverseBarCrossSectionArea_16))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
                 transverseBarCrossSectionArea_16 = new Entry<double>(DataEntry.Null, 0d);
             }
             value = 16 < data.Count ? data[16] : "$";
             Entry<double> longitudinalBarSpacing_17;
-            if (!TryFromIfcString(value, out longitudinalBarSpacing_17))
+            if (!ImportIO.TryFromIfcString(value, out longitudinalBarSpacing_17))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
                 longitudinalBarSpacing_17 = new Entry<double>(DataEntry.Null, 0d);
             }
             value = 17 < data.Count ? data[17] : "$";
             Entry<double> transverseBarSpacing_18;
-            if (!TryFromIfcString(value, out transverseBarSpacing_18))
+            if (!ImportIO.TryFromIfcString(value, out transverseBarSpacing_18))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + value);
                 transverseBarSpacing_18 = new Entry<double>(DataEntry.Null, 0d);
             }
             value = 18 < data.Count ? data[18] : "$";
             Entry<IfcId> bendingShapeCode_19;
-            if (!TryFromIfcString(value, out bendingShapeCode_19))
+            if (!ImportIO.TryFromIfcString(value, out bendingShapeCode_19))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 bendingShapeCode_19 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // BendingParameters is a SELECT, so its parser needs the database to resolve which
             // kind each member is. The other fields parse from text alone.
             value = 19 < data.Count ? data[19] : "$";
             Entry<ReadOnlyCollection<IfcId>> bendingParameters_20;
-            if (!TrySelectFromIfcString(value, database, out bendingParameters_20))
+            if (!ImportIO.TrySelectFromIfcString(value, database, out bendingParameters_20))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
+                Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
                 bendingParameters_20 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
             }
 
@@ -238,25 +238,25 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         public override string ToString()
         {
-            return ToIfcString(IfcId) + "= IFCREINFORCINGMESHTYPE("
-                + ToIfcString(GlobalId) + ","
-                + ToIfcString(OwnerHistory) + ","
+            return ImportIO.ToIfcString(IfcId) + "= IFCREINFORCINGMESHTYPE("
+                + global::ImportIO.ToIfcString(GlobalId) + ","
+                + ImportIO.ToIfcString(OwnerHistory) + ","
                 + Name.SelectToIfcString(Database) + ","
                 + Description.SelectToIfcString(Database) + ","
                 + ApplicableOccurrence.SelectToIfcString(Database) + ","
-                + ToIfcString(HasPropertySets) + ","
-                + ToIfcString(RepresentationMaps) + ","
+                + ImportIO.ToIfcString(HasPropertySets) + ","
+                + ImportIO.ToIfcString(RepresentationMaps) + ","
                 + Tag.SelectToIfcString(Database) + ","
                 + ElementType.SelectToIfcString(Database) + ","
-                + ToIfcString(PredefinedType) + ","
-                + ToIfcString(MeshLength) + ","
-                + ToIfcString(MeshWidth) + ","
-                + ToIfcString(LongitudinalBarNominalDiameter) + ","
-                + ToIfcString(TransverseBarNominalDiameter) + ","
-                + ToIfcString(LongitudinalBarCrossSectionArea) + ","
-                + ToIfcString(TransverseBarCrossSectionArea) + ","
-                + ToIfcString(LongitudinalBarSpacing) + ","
-                + ToIfcString(TransverseBarSpacing) + ","
+                + ImportIO.ToIfcString(PredefinedType) + ","
+                + ImportIO.ToIfcString(MeshLength) + ","
+                + ImportIO.ToIfcString(MeshWidth) + ","
+                + ImportIO.ToIfcString(LongitudinalBarNominalDiameter) + ","
+                + ImportIO.ToIfcString(TransverseBarNominalDiameter) + ","
+                + ImportIO.ToIfcString(LongitudinalBarCrossSectionArea) + ","
+                + ImportIO.ToIfcString(TransverseBarCrossSectionArea) + ","
+                + ImportIO.ToIfcString(LongitudinalBarSpacing) + ","
+                + ImportIO.ToIfcString(TransverseBarSpacing) + ","
                 + BendingShapeCode.SelectToIfcString(Database) + ","
                 + BendingParameters.SelectToIfcString(Database) + ");";
         }

@@ -56,43 +56,43 @@ namespace NotIfc.Ifc4x3Add2
 			// A missing trailing field is read as "$" (unset), so a short record still parses,
 			// with those attributes unset.
 			a = 1 < data.Count ? data[1] : "$";
-			if (!TryFromIfcString(a, out Entry<IfcId> ownerHistory_2))
+			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> ownerHistory_2))
 			{
 				// A field that fails to parse is logged, set to unset and flagged invalid, and
 				// parsing continues. The item is still built and registered, and the caller
 				// decides what to do with the false flag.
 				isValid = false;
-				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 2 < data.Count ? data[2] : "$";
-			if (!TryFromIfcString(a, out Entry<IfcId> name_3))
+			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> name_3))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 3 < data.Count ? data[3] : "$";
-			if (!TryFromIfcString(a, out Entry<IfcId> description_4))
+			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> description_4))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 4 < data.Count ? data[4] : "$";
-			if (!TryFromIfcString(a, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedElements_5))
+			if (!ImportIO.TryFromIfcString(a, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedElements_5))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {a}");
 				// An unparseable list falls back to an empty collection rather than null, so later
 				// code reading Value finds a collection.
 				relatedElements_5 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
 			}
 			a = 5 < data.Count ? data[5] : "$";
-			if (!TryFromIfcString(a, out Entry<IfcId> relatingStructure_6))
+			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> relatingStructure_6))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				relatingStructure_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			return (isValid, new IfcRelContainedInSpatialStructure(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedElements_5, relatingStructure_6));
@@ -103,13 +103,13 @@ namespace NotIfc.Ifc4x3Add2
 			// Attributes are written in the schema's positional order, and the reader expects the
 			// same order. Name and Description go through the select writer because they may hold
 			// inline values rather than references.
-			return ToIfcString(IfcId) + "= IFCRELCONTAINEDINSPATIALSTRUCTURE(" +
-				ToIfcString(GlobalId) + "," +
-				ToIfcString(OwnerHistory) + "," +
-				SelectToIfcString(Name, Database) + "," +
-				SelectToIfcString(Description, Database) + "," +
-				ToIfcString(RelatedElements) + "," +
-				ToIfcString(RelatingStructure) + ");";
+			return ImportIO.ToIfcString(IfcId) + "= IFCRELCONTAINEDINSPATIALSTRUCTURE(" +
+				global::ImportIO.ToIfcString(GlobalId) + "," +
+				ImportIO.ToIfcString(OwnerHistory) + "," +
+				ImportIO.SelectToIfcString(Name, Database) + "," +
+				ImportIO.SelectToIfcString(Description, Database) + "," +
+				ImportIO.ToIfcString(RelatedElements) + "," +
+				ImportIO.ToIfcString(RelatingStructure) + ");";
 		}
 
 		public override IfcId GetRelatingObjectId() => RelatingStructure.Value;

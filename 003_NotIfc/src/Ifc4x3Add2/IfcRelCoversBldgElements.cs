@@ -50,40 +50,40 @@ namespace NotIfc.Ifc4x3Add2
 			string a;
 			// Missing trailing fields parse as "$" (unset).
 			a = 1 < data.Count ? data[1] : "$";
-			if (!TryFromIfcString(a, out Entry<IfcId> ownerHistory_2))
+			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> ownerHistory_2))
 			{
 				// A parse failure is logged, the field is set to unset, and the record is flagged
 				// invalid while parsing continues. The item is still built and registered.
 				isValid = false;
-				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 2 < data.Count ? data[2] : "$";
-			if (!TryFromIfcString(a, out Entry<IfcId> name_3))
+			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> name_3))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 3 < data.Count ? data[3] : "$";
-			if (!TryFromIfcString(a, out Entry<IfcId> description_4))
+			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> description_4))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 4 < data.Count ? data[4] : "$";
-			if (!TryFromIfcString(a, out Entry<IfcId> relatingBuildingElement_5))
+			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> relatingBuildingElement_5))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				relatingBuildingElement_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 5 < data.Count ? data[5] : "$";
-			if (!TryFromIfcString(a, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedCoverings_6))
+			if (!ImportIO.TryFromIfcString(a, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedCoverings_6))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {a}");
 				// Falls back to an empty collection so that Value is never null after a failed
 				// parse.
 				relatedCoverings_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
@@ -95,13 +95,13 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			// Attributes are written in the positional order the schema defines. Name and
 			// Description go through the select writer.
-			return ToIfcString(IfcId) + "= IFCRELCOVERSBLDGELEMENTS(" +
-				ToIfcString(GlobalId) + "," +
-				ToIfcString(OwnerHistory) + "," +
-				SelectToIfcString(Name, Database) + "," +
-				SelectToIfcString(Description, Database) + "," +
-				ToIfcString(RelatingBuildingElement) + "," +
-				ToIfcString(RelatedCoverings) + ");";
+			return ImportIO.ToIfcString(IfcId) + "= IFCRELCOVERSBLDGELEMENTS(" +
+				global::ImportIO.ToIfcString(GlobalId) + "," +
+				ImportIO.ToIfcString(OwnerHistory) + "," +
+				ImportIO.SelectToIfcString(Name, Database) + "," +
+				ImportIO.SelectToIfcString(Description, Database) + "," +
+				ImportIO.ToIfcString(RelatingBuildingElement) + "," +
+				ImportIO.ToIfcString(RelatedCoverings) + ");";
 		}
 
 		public override IfcId GetRelatingObjectId() => RelatingBuildingElement.Value;

@@ -61,27 +61,27 @@ namespace NotIfc.Ifc4x3Add2
         {
             bool success = true;
             string argumentData = 1 < data.Count ? data[1] : "$";
-            if (!TryFromIfcString(argumentData, out Entry<IfcId> ownerHistory_2)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(argumentData, out Entry<IfcId> ownerHistory_2)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             argumentData = 2 < data.Count ? data[2] : "$";
-            if (!TryFromIfcString(argumentData, out Entry<IfcId> name_3)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(argumentData, out Entry<IfcId> name_3)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             argumentData = 3 < data.Count ? data[3] : "$";
-            if (!TryFromIfcString(argumentData, out Entry<IfcId> description_4)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(argumentData, out Entry<IfcId> description_4)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             argumentData = 4 < data.Count ? data[4] : "$";
-            if (!TryFromIfcString(argumentData, out Entry<IfcId> applicableOccurrence_5)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(argumentData, out Entry<IfcId> applicableOccurrence_5)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             argumentData = 5 < data.Count ? data[5] : "$";
-            if (!TryFromIfcString(argumentData, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; ReportUnparsed(id, "Entry<ReadOnlyCollection<IfcId>>", argumentData); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(argumentData, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; ReportUnparsed(id, "Entry<ReadOnlyCollection<IfcId>>", argumentData); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection); }
             argumentData = 6 < data.Count ? data[6] : "$";
-            if (!TryFromIfcString(argumentData, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; ReportUnparsed(id, "Entry<ReadOnlyCollection<IfcId>>", argumentData); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(argumentData, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; ReportUnparsed(id, "Entry<ReadOnlyCollection<IfcId>>", argumentData); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection); }
             argumentData = 7 < data.Count ? data[7] : "$";
-            if (!TryFromIfcString(argumentData, out Entry<IfcId> tag_8)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(argumentData, out Entry<IfcId> tag_8)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             argumentData = 8 < data.Count ? data[8] : "$";
-            if (!TryFromIfcString(argumentData, out Entry<IfcId> elementType_9)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(argumentData, out Entry<IfcId> elementType_9)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             argumentData = 9 < data.Count ? data[9] : "$";
             // The predefined type falls back to IfcSpaceTypeEnum.NULL, not an IfcId. The error
             // text names the namespaced enum type.
-            if (!TryFromIfcString(argumentData, out Entry<IfcSpaceTypeEnum> predefinedType_10)) { success = false; ReportUnparsed(id, "Entry<Ifc4x3Add2.IfcSpaceTypeEnum>", argumentData); predefinedType_10 = new Entry<IfcSpaceTypeEnum>(DataEntry.Null, IfcSpaceTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(argumentData, out Entry<IfcSpaceTypeEnum> predefinedType_10)) { success = false; ReportUnparsed(id, "Entry<Ifc4x3Add2.IfcSpaceTypeEnum>", argumentData); predefinedType_10 = new Entry<IfcSpaceTypeEnum>(DataEntry.Null, IfcSpaceTypeEnum.NULL); }
             argumentData = 10 < data.Count ? data[10] : "$";
-            if (!TryFromIfcString(argumentData, out Entry<IfcId> longName_11)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); longName_11 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(argumentData, out Entry<IfcId> longName_11)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); longName_11 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             return (success, new IfcSpaceType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10, longName_11));
         }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
         /// The output argument order must match the order read in TrySpaceTypeFromIfcString, or a
         /// written file will not read back.
         /// </summary>
-        public override string ToString() { return ToIfcString(IfcId) + "= IFCSPACETYPE(" + global::ImportIO.ToIfcString(GlobalId) + "," + ToIfcString(OwnerHistory) + "," + SelectToIfcString(Name, Database) + "," + SelectToIfcString(Description, Database) + "," + SelectToIfcString(ApplicableOccurrence, Database) + "," + ToIfcString(HasPropertySets) + "," + ToIfcString(RepresentationMaps) + "," + SelectToIfcString(Tag, Database) + "," + SelectToIfcString(ElementType, Database) + "," + ToIfcString(PredefinedType) + "," + SelectToIfcString(LongName, Database) + ");"; }
+        public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCSPACETYPE(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ApplicableOccurrence, Database) + "," + ImportIO.ToIfcString(HasPropertySets) + "," + ImportIO.ToIfcString(RepresentationMaps) + "," + ImportIO.SelectToIfcString(Tag, Database) + "," + ImportIO.SelectToIfcString(ElementType, Database) + "," + ImportIO.ToIfcString(PredefinedType) + "," + ImportIO.SelectToIfcString(LongName, Database) + ");"; }
 
         public override IEnumerable<IfcId> ReferencedIfcIds()
         {

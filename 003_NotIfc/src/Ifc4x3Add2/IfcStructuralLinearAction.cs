@@ -60,80 +60,80 @@ namespace NotIfc.Ifc4x3Add2
             string s;
             bool goodRead = true;
             s = 1 >= data.Count ? "$" : data[1];
-            if (!TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 >= data.Count ? "$" : data[2];
-            if (!TryFromIfcString(s, out Entry<IfcId> name_3))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 >= data.Count ? "$" : data[3];
-            if (!TryFromIfcString(s, out Entry<IfcId> description_4))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 >= data.Count ? "$" : data[4];
-            if (!TryFromIfcString(s, out Entry<IfcId> objectType_5))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 >= data.Count ? "$" : data[5];
-            if (!TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 6 >= data.Count ? "$" : data[6];
-            if (!TryFromIfcString(s, out Entry<IfcId> representation_7))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 7 >= data.Count ? "$" : data[7];
-            if (!TryFromIfcString(s, out Entry<IfcId> appliedLoad_8))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> appliedLoad_8))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 8 >= data.Count ? "$" : data[8];
-            if (!TryFromIfcString(s, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + s);
                 globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
             }
             s = 9 >= data.Count ? "$" : data[9];
-            if (!TryFromIfcString(s, out Entry<bool> destabilizingLoad_10))
+            if (!ImportIO.TryFromIfcString(s, out Entry<bool> destabilizingLoad_10))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
                 destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false);
             }
             s = 10 >= data.Count ? "$" : data[10];
-            if (!TryFromIfcString(s, out Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_11))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_11))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProjectedOrTrueLengthEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProjectedOrTrueLengthEnum> from " + s);
                 projectedOrTrue_11 = new Entry<IfcProjectedOrTrueLengthEnum>(DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL);
             }
             s = 11 >= data.Count ? "$" : data[11];
-            if (!TryFromIfcString(s, out Entry<IfcStructuralCurveActivityTypeEnum> predefinedType_12))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcStructuralCurveActivityTypeEnum> predefinedType_12))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStructuralCurveActivityTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStructuralCurveActivityTypeEnum> from " + s);
                 predefinedType_12 = new Entry<IfcStructuralCurveActivityTypeEnum>(DataEntry.Null, IfcStructuralCurveActivityTypeEnum.NULL);
             }
             return (goodRead, new IfcStructuralLinearAction(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9, destabilizingLoad_10, projectedOrTrue_11, predefinedType_12));
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
             // not read back the same. Name, Description and ObjectType go through
             // SelectToIfcString with the database, while the other references are written as plain
             // ids.
-            return ToIfcString(IfcId) + "= IFCSTRUCTURALLINEARACTION(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.ToIfcString(AppliedLoad) + "," + ImportIO.ToIfcString(GlobalOrLocal) + "," + ImportIO.ToIfcString(DestabilizingLoad) + "," + ImportIO.ToIfcString(ProjectedOrTrue) + "," + ImportIO.ToIfcString(PredefinedType) + ");";
+            return ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALLINEARACTION(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.ToIfcString(AppliedLoad) + "," + ImportIO.ToIfcString(GlobalOrLocal) + "," + ImportIO.ToIfcString(DestabilizingLoad) + "," + ImportIO.ToIfcString(ProjectedOrTrue) + "," + ImportIO.ToIfcString(PredefinedType) + ");";
         }
         public override IEnumerable<IfcId> ReferencedIfcIds()
         {

@@ -83,17 +83,17 @@ namespace NotIfc.Ifc4x3Add2
 	      // Index 0 holds the GlobalId, already parsed by the caller, so attributes start at index
 	      // 1. A missing trailing attribute is read as "$", the unset marker, and a field that
 	      // fails to parse falls back to Null.
-	      str = 1 < data.Count ? data[1] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 2 < data.Count ? data[2] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> name_3)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 3 < data.Count ? data[3] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> description_4)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 4 < data.Count ? data[4] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> objectType_5)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 5 < data.Count ? data[5] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 6 < data.Count ? data[6] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> representation_7)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 7 < data.Count ? data[7] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> appliedLoad_8)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 8 < data.Count ? data[8] : "$"; if (!TryFromIfcString(str, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + str); globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);}
+	      str = 1 < data.Count ? data[1] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 2 < data.Count ? data[2] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 3 < data.Count ? data[3] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 4 < data.Count ? data[4] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 5 < data.Count ? data[5] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 6 < data.Count ? data[6] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 7 < data.Count ? data[7] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> appliedLoad_8)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 8 < data.Count ? data[8] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + str); globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);}
 	      // A bad boolean becomes Null with a default value, so SameContent and hashing still
 	      // treat it as unset, not as false.
-	      str = 9 < data.Count ? data[9] : "$"; if (!TryFromIfcString(str, out Entry<bool> destabilizingLoad_10)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ToIfcString(id) + " : Cannot parse Entry<bool> from " + str); destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, default);}
+	      str = 9 < data.Count ? data[9] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<bool> destabilizingLoad_10)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + str); destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, default);}
 
 		// This runs the registering constructor, so even a result flagged as failed has already
 		// been added to the database.
@@ -106,16 +106,16 @@ namespace NotIfc.Ifc4x3Add2
 		/// hold select values that need the database to be written.
 		/// </summary>
 		public override string ToString()	
-		=> ToIfcString(IfcId) + "= IFCSTRUCTURALPOINTACTION("+ToIfcString(GlobalId)
-			+ "," + ToIfcString(OwnerHistory)
-			+ "," + SelectToIfcString(Name, Database)
-			+ "," + SelectToIfcString(Description, Database)
-			+ "," + SelectToIfcString(ObjectType, Database)
-			+ "," + ToIfcString(ObjectPlacement)
-			+ "," + ToIfcString(Representation)
-			+ "," + ToIfcString(AppliedLoad)
-			+ "," + ToIfcString(GlobalOrLocal)
-			+ "," + ToIfcString(DestabilizingLoad) + ");";
+		=> ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALPOINTACTION("+global::ImportIO.ToIfcString(GlobalId)
+			+ "," + ImportIO.ToIfcString(OwnerHistory)
+			+ "," + ImportIO.SelectToIfcString(Name, Database)
+			+ "," + ImportIO.SelectToIfcString(Description, Database)
+			+ "," + ImportIO.SelectToIfcString(ObjectType, Database)
+			+ "," + ImportIO.ToIfcString(ObjectPlacement)
+			+ "," + ImportIO.ToIfcString(Representation)
+			+ "," + ImportIO.ToIfcString(AppliedLoad)
+			+ "," + ImportIO.ToIfcString(GlobalOrLocal)
+			+ "," + ImportIO.ToIfcString(DestabilizingLoad) + ");";
 			
 		/// <summary>
 		/// This class adds no references of its own; all referenced ids come from the base class

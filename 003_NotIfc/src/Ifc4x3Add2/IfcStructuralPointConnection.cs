@@ -77,14 +77,14 @@ namespace NotIfc.Ifc4x3Add2
 	      string str;
 	      // Attributes start at index 1 because the caller already parsed the GlobalId. Missing
 	      // fields read as "$", and a parse failure becomes Null and clears ok.
-	      str = 1 < data.Count ? data[1] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 2 < data.Count ? data[2] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> name_3)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 3 < data.Count ? data[3] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> description_4)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 4 < data.Count ? data[4] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> objectType_5)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 5 < data.Count ? data[5] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 6 < data.Count ? data[6] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> representation_7)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 7 < data.Count ? data[7] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> appliedCondition_8)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); appliedCondition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
-	      str = 8 < data.Count ? data[8] : "$"; if (!TryFromIfcString(str, out Entry<IfcId> conditionCoordinateSystem_9)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); conditionCoordinateSystem_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 1 < data.Count ? data[1] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 2 < data.Count ? data[2] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 3 < data.Count ? data[3] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 4 < data.Count ? data[4] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 5 < data.Count ? data[5] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 6 < data.Count ? data[6] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 7 < data.Count ? data[7] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> appliedCondition_8)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); appliedCondition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+	      str = 8 < data.Count ? data[8] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> conditionCoordinateSystem_9)) { ok = false;  Messages.Handle(Messages.Type.Error, "IfcStructuralPointConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); conditionCoordinateSystem_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
 
 		// The entity is built and registered whether or not parsing succeeded; callers must check
 		// the flag.
@@ -96,15 +96,15 @@ namespace NotIfc.Ifc4x3Add2
 		/// last at index 8.
 		/// </summary>
 		public override string ToString()	
-		=> ToIfcString(IfcId) + "= IFCSTRUCTURALPOINTCONNECTION("+ToIfcString(GlobalId)
-			+ "," + ToIfcString(OwnerHistory)
-			+ "," + SelectToIfcString(Name, Database)
-			+ "," + SelectToIfcString(Description, Database)
-			+ "," + SelectToIfcString(ObjectType, Database)
-			+ "," + ToIfcString(ObjectPlacement)
-			+ "," + ToIfcString(Representation)
-			+ "," + ToIfcString(AppliedCondition)
-			+ "," + ToIfcString(ConditionCoordinateSystem) + ");";
+		=> ImportIO.ToIfcString(IfcId) + "= IFCSTRUCTURALPOINTCONNECTION("+global::ImportIO.ToIfcString(GlobalId)
+			+ "," + ImportIO.ToIfcString(OwnerHistory)
+			+ "," + ImportIO.SelectToIfcString(Name, Database)
+			+ "," + ImportIO.SelectToIfcString(Description, Database)
+			+ "," + ImportIO.SelectToIfcString(ObjectType, Database)
+			+ "," + ImportIO.ToIfcString(ObjectPlacement)
+			+ "," + ImportIO.ToIfcString(Representation)
+			+ "," + ImportIO.ToIfcString(AppliedCondition)
+			+ "," + ImportIO.ToIfcString(ConditionCoordinateSystem) + ");";
 			
 		public override IEnumerable<IfcId> ReferencedIfcIds()
 		{

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4x3Add2
             // Index 0 is skipped because the global id arrives already parsed. A missing trailing
             // field counts as "$", the unset marker, so a short list still parses.
             s = data.Count > 1 ? data[1] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 // A bad field does not stop parsing. The error is reported, the field falls back
                 // to a null entry, and the record is still built, with success set to false.
@@ -73,42 +73,42 @@ namespace NotIfc.Ifc4x3Add2
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 2 ? data[2] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> name_3))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 3 ? data[3] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> description_4))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 4 ? data[4] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> objectType_5))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 5 ? data[5] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 6 ? data[6] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> representation_7))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 7 ? data[7] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> tag_8))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
             s = data.Count > 8 ? data[8] : "$";
             // The predefined type is the last field, index 8. If it fails to parse it falls back
             // to the enum's NULL member with a null state.
-            if (!TryFromIfcString(s, out Entry<IfcSwitchingDeviceTypeEnum> predefinedType_9))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcSwitchingDeviceTypeEnum> predefinedType_9))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDevice " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSwitchingDeviceTypeEnum> from " + s);

@@ -56,28 +56,28 @@ namespace NotIfc.Ifc4x3Add2
             // The global id arrives already parsed, so parsing starts at index 1. Missing trailing
             // fields count as "$", the unset marker.
             s = data.Count > 1 ? data[1] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 2 ? data[2] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> name_3))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 3 ? data[3] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> description_4))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 4 ? data[4] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -86,28 +86,28 @@ namespace NotIfc.Ifc4x3Add2
             s = data.Count > 5 ? data[5] : "$";
             // If a collection field fails to parse, it falls back to a null entry holding the
             // shared empty id collection, never a null collection.
-            if (!TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
+            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.ImportIO.EmptyIfcIdCollection);
             }
             s = data.Count > 6 ? data[6] : "$";
-            if (!TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
+            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.ImportIO.EmptyIfcIdCollection);
             }
             s = data.Count > 7 ? data[7] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> tag_8))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 8 ? data[8] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcId> elementType_9))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4x3Add2
             // This type has one more field than the occurrence class, so the predefined type sits
             // at index 9 here rather than 8.
             s = data.Count > 9 ? data[9] : "$";
-            if (!TryFromIfcString(s, out Entry<IfcSwitchingDeviceTypeEnum> predefinedType_10))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcSwitchingDeviceTypeEnum> predefinedType_10))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSwitchingDeviceTypeEnum> from " + s);

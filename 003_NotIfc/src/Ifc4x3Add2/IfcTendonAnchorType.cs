@@ -58,76 +58,76 @@ namespace NotIfc.Ifc4x3Add2
       bool success = true;
 
       string dataString_x1 = data.Count > 1 ? data[1] : "$";
-      if (!TryFromIfcString(dataString_x1, out Entry<IfcId> ownerHistory_x3))
+      if (!ImportIO.TryFromIfcString(dataString_x1, out Entry<IfcId> ownerHistory_x3))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x1);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x1);
         ownerHistory_x3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       string dataString_x2 = data.Count > 2 ? data[2] : "$";
-      if (!TryFromIfcString(dataString_x2, out Entry<IfcId> name_x4))
+      if (!ImportIO.TryFromIfcString(dataString_x2, out Entry<IfcId> name_x4))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x2);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x2);
         name_x4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       string dataString_x3 = data.Count > 3 ? data[3] : "$";
-      if (!TryFromIfcString(dataString_x3, out Entry<IfcId> description_x5))
+      if (!ImportIO.TryFromIfcString(dataString_x3, out Entry<IfcId> description_x5))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x3);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x3);
         description_x5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       string dataString_x4 = data.Count > 4 ? data[4] : "$";
-      if (!TryFromIfcString(dataString_x4, out Entry<IfcId> applicableOccurrence_x6))
+      if (!ImportIO.TryFromIfcString(dataString_x4, out Entry<IfcId> applicableOccurrence_x6))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x4);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x4);
         applicableOccurrence_x6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       string dataString_x5 = data.Count > 5 ? data[5] : "$";
-      if (!TryFromIfcString(dataString_x5, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_x7))
+      if (!ImportIO.TryFromIfcString(dataString_x5, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_x7))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_x5);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_x5);
         // A list that fails to parse becomes Null with an empty collection rather than a null
         // reference, so later set and list comparisons have something to iterate.
         hasPropertySets_x7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
       }
 
       string dataString_x6 = data.Count > 6 ? data[6] : "$";
-      if (!TryFromIfcString(dataString_x6, out Entry<ReadOnlyCollection<IfcId>> representationMaps_x8))
+      if (!ImportIO.TryFromIfcString(dataString_x6, out Entry<ReadOnlyCollection<IfcId>> representationMaps_x8))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_x6);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_x6);
         representationMaps_x8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
       }
 
       string dataString_x7 = data.Count > 7 ? data[7] : "$";
-      if (!TryFromIfcString(dataString_x7, out Entry<IfcId> tag_x9))
+      if (!ImportIO.TryFromIfcString(dataString_x7, out Entry<IfcId> tag_x9))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x7);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x7);
         tag_x9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       string dataString_x8 = data.Count > 8 ? data[8] : "$";
-      if (!TryFromIfcString(dataString_x8, out Entry<IfcId> elementType_x10))
+      if (!ImportIO.TryFromIfcString(dataString_x8, out Entry<IfcId> elementType_x10))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x8);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x8);
         elementType_x10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       string dataString_x9 = data.Count > 9 ? data[9] : "$";
-      if (!TryFromIfcString(dataString_x9, out Entry<IfcTendonAnchorTypeEnum> predefinedType_x11))
+      if (!ImportIO.TryFromIfcString(dataString_x9, out Entry<IfcTendonAnchorTypeEnum> predefinedType_x11))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTendonAnchorTypeEnum> from " + dataString_x9);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTendonAnchorTypeEnum> from " + dataString_x9);
         predefinedType_x11 = new Entry<IfcTendonAnchorTypeEnum>(DataEntry.Null, IfcTendonAnchorTypeEnum.NULL);
       }
 
@@ -139,17 +139,17 @@ namespace NotIfc.Ifc4x3Add2
     /// </summary>
     public override string ToString()
     {
-      return ToIfcString(IfcId) + "= IFCTENDONANCHORTYPE("
-        + ToIfcString(GlobalId) + ","
-        + ToIfcString(OwnerHistory) + ","
-        + SelectToIfcString(Name, Database) + ","
-        + SelectToIfcString(Description, Database) + ","
-        + SelectToIfcString(ApplicableOccurrence, Database) + ","
-        + ToIfcString(HasPropertySets) + ","
-        + ToIfcString(RepresentationMaps) + ","
-        + SelectToIfcString(Tag, Database) + ","
-        + SelectToIfcString(ElementType, Database) + ","
-        + ToIfcString(PredefinedType) + ");";
+      return ImportIO.ToIfcString(IfcId) + "= IFCTENDONANCHORTYPE("
+        + global::ImportIO.ToIfcString(GlobalId) + ","
+        + ImportIO.ToIfcString(OwnerHistory) + ","
+        + ImportIO.SelectToIfcString(Name, Database) + ","
+        + ImportIO.SelectToIfcString(Description, Database) + ","
+        + ImportIO.SelectToIfcString(ApplicableOccurrence, Database) + ","
+        + ImportIO.ToIfcString(HasPropertySets) + ","
+        + ImportIO.ToIfcString(RepresentationMaps) + ","
+        + ImportIO.SelectToIfcString(Tag, Database) + ","
+        + ImportIO.SelectToIfcString(ElementType, Database) + ","
+        + ImportIO.ToIfcString(PredefinedType) + ");";
     }
 
     public override IEnumerable<IfcId> ReferencedIfcIds()
