@@ -1,5 +1,4 @@
 using System;
-using static NotIfc.SharedExtensions;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -89,7 +88,7 @@ namespace NotIfc
 			{
 				// The copy registers itself in the other database through the public constructor,
 				// so the unused local is still needed for its side effect.
-				var newIfcId = IfcIdCopy( IfcId, map );
+				var newIfcId = SharedExtensions.IfcIdCopy( IfcId, map );
 				var newTarget = new IfcVertex( other,
 					newIfcId
 					);

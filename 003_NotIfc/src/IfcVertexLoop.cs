@@ -1,5 +1,4 @@
 using System;
-using static NotIfc.SharedExtensions;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -109,7 +108,7 @@ namespace NotIfc
 
 			public override void AddCopyTo( Dictionary<IfcId, IfcId> map, IfcDatabase other )
 			{
-				var newIfcId = IfcIdCopy( IfcId, map );
+				var newIfcId = SharedExtensions.IfcIdCopy( IfcId, map );
 				// Remaps the referenced vertex through the id map so the copy points at the copied
 				// vertex in the other database.
 				var newLoopVertex = LoopVertex.IfcIdCopy( map );

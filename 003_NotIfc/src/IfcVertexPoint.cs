@@ -1,5 +1,4 @@
 using System;
-using static NotIfc.SharedExtensions;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -107,7 +106,7 @@ namespace NotIfc
 
 			public override void AddCopyTo( Dictionary<IfcId, IfcId> map, IfcDatabase other )
 			{
-				var newIfcId = IfcIdCopy( IfcId, map );
+				var newIfcId = SharedExtensions.IfcIdCopy( IfcId, map );
 				// Geometry reference is translated through the map so the copy refers into the
 				// other database.
 				var newVertexGeometry = VertexGeometry.IfcIdCopy( map );

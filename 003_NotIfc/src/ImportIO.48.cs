@@ -131,10 +131,10 @@ namespace NotIfc
         {
             switch (value)
             {
-                case LOGICAL.TRUE: return PropertyTable.LogicalEnum.TRUE;
-                case LOGICAL.FALSE: return PropertyTable.LogicalEnum.FALSE;
-                case LOGICAL.UNKNOWN: return PropertyTable.LogicalEnum.UNKNOWN;
-                default: return PropertyTable.LogicalEnum.NULL;
+                case LOGICAL.TRUE: return PropertyTable.LogicalEnum.True;
+                case LOGICAL.FALSE: return PropertyTable.LogicalEnum.False;
+                case LOGICAL.UNKNOWN: return PropertyTable.LogicalEnum.Unknown;
+                default: return PropertyTable.LogicalEnum.Null;
             }
         }
 

@@ -194,7 +194,7 @@ namespace NotIfc
 					_value = value;
 				}
 				public string ToIfcString() => _value ? "IFCBOOLEAN(.TRUE.)" : "IFCBOOLEAN(.FALSE.)";
-				public DefinedTypeEnum DefinedType => DefinedTypeEnum.Boolean;
+				public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcBoolean;
 			}
 
 			private readonly struct Real : IReal

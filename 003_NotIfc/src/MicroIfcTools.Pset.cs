@@ -219,7 +219,7 @@ namespace NotIfc
 					}
 					else
 					{
-						value = StringProperty.Create(DefinedTypeEnum.Label, data.GetData);
+						value = StringProperty.Create(DefinedTypeEnum.IfcLabel, data.GetData);
 					}
 				}
 				else

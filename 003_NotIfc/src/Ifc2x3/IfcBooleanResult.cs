@@ -96,12 +96,12 @@ public class IfcBooleanResult : IfcGeometricRepresentationItem, IIfcBooleanOpera
   }
 
   public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other ) {
-    IfcId ifcId = IfcIdCopy(IfcId, map);
+    IfcId ifcId = IfcId.IfcIdCopy(map);
     Entry<Ifc2x3.IfcBooleanOperator> operator_1 = Operator;
     // Operand ids are remapped through the map so the copy points at the copies in the other
     // database; the operator is a plain value and is copied as is.
-    Entry<IfcId> firstOperand_2 = IfcIdCopy(FirstOperand, map);
-    Entry<IfcId> secondOperand_3 = IfcIdCopy(SecondOperand, map);
+    Entry<IfcId> firstOperand_2 = FirstOperand.IfcIdCopy(map);
+    Entry<IfcId> secondOperand_3 = SecondOperand.IfcIdCopy(map);
     new IfcBooleanResult(other, ifcId, operator_1, firstOperand_2, secondOperand_3);
   }
 

@@ -147,10 +147,10 @@ public sealed class IfcBoundaryEdgeCondition : IfcBoundaryCondition {
   }
 
   public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other ) {
-    IfcId ifcId = IfcIdCopy(IfcId, map);
+    IfcId ifcId = IfcId.IfcIdCopy(map);
     // Only Name is remapped into the target database; the stiffness entries are value data and are
     // passed over unchanged.
-    Entry<IfcId> name_1 = IfcIdCopy(Name, map);
+    Entry<IfcId> name_1 = Name.IfcIdCopy(map);
     new IfcBoundaryEdgeCondition(other, ifcId, name_1, LinearStiffnessByLengthX, LinearStiffnessByLengthY, LinearStiffnessByLengthZ, RotationalStiffnessByLengthX, RotationalStiffnessByLengthY, RotationalStiffnessByLengthZ);
   }
 

@@ -34,10 +34,10 @@ namespace NotIfc.Ifc2x3
 			FullPropertyPathId frameDepthPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringCommon_FrameDepth);
 			// Both frame values are stored as normalised ratios in the default unit for that
 			// measure. An unset value is written as NoValue.
-			diff.DoubleDiffs.Import(guids, frameDepthPath, source.FrameDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.NormalisedRatioMeasure, source.FrameDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.NormalisedRatioMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, frameDepthPath, source.FrameDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FrameDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
 
 			FullPropertyPathId frameThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringCommon_FrameThickness);
-			diff.DoubleDiffs.Import(guids, frameThicknessPath, source.FrameThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.NormalisedRatioMeasure, source.FrameThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.NormalisedRatioMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, frameThicknessPath, source.FrameThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FrameThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
 		}
 
 

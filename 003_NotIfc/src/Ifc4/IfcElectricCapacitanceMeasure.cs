@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
 		public readonly double Value;
 
 		public override IfcClassId ClassId() => IfcClassId.IfcElectricCapacitanceMeasure;
-		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCELECTRICCAPACITANCEMEASURE;
+		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcElectricCapacitanceMeasure;
 
 		public double GetData => Value;
 

@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
 		public readonly double Value;
 
 		public override IfcClassId ClassId() => IfcClassId.IfcElectricChargeMeasure;
-		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCELECTRICCHARGEMEASURE;
+		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcElectricChargeMeasure;
 
 		public double GetData => Value;
 

@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
 		public readonly double Value;
 
 		public override IfcClassId ClassId() => IfcClassId.IfcElectricConductanceMeasure;
-		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCELECTRICCONDUCTANCEMEASURE;
+		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcElectricConductanceMeasure;
 
 		public double GetData => Value;
 

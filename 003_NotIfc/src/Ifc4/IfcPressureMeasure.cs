@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
         public override IfcClassId ClassId()
             => IfcClassId.IfcPressureMeasure;
         public Obtevia.MicroIfc.DefinedTypeEnum DefinedType
-            => Obtevia.MicroIfc.DefinedTypeEnum.PRESSUREMEASURE;
+            => Obtevia.MicroIfc.DefinedTypeEnum.IfcPressureMeasure;
 
         //ARRIBUTES
         public double GetData

@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
         public override IfcClassId ClassId()
             => IfcClassId.IfcRadioActivityMeasure;
         public Obtevia.MicroIfc.DefinedTypeEnum DefinedType
-            => Obtevia.MicroIfc.DefinedTypeEnum.RADIOACTIVITYMEASURE;
+            => Obtevia.MicroIfc.DefinedTypeEnum.IfcRadioActivityMeasure;
 
         //ARRIBUTES
         public double GetData

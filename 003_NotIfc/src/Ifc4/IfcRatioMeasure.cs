@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
         public override IfcClassId ClassId()
             => IfcClassId.IfcRatioMeasure;
         public Obtevia.MicroIfc.DefinedTypeEnum DefinedType
-            => Obtevia.MicroIfc.DefinedTypeEnum.RATIOMEASURE;
+            => Obtevia.MicroIfc.DefinedTypeEnum.IfcRatioMeasure;
 
         //ARRIBUTES
         public double GetData

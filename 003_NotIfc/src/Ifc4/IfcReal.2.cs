@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
         public override IfcClassId ClassId()
             => IfcClassId.IfcReal;
         public Obtevia.MicroIfc.DefinedTypeEnum DefinedType
-            => Obtevia.MicroIfc.DefinedTypeEnum.REAL;
+            => Obtevia.MicroIfc.DefinedTypeEnum.IfcReal;
 
         //ARRIBUTES
         public double GetData

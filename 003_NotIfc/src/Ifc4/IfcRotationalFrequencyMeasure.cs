@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
         public override IfcClassId ClassId()
             => IfcClassId.IfcRotationalFrequencyMeasure;
         public Obtevia.MicroIfc.DefinedTypeEnum DefinedType
-            => Obtevia.MicroIfc.DefinedTypeEnum.ROTATIONALFREQUENCYMEASURE;
+            => Obtevia.MicroIfc.DefinedTypeEnum.IfcRotationalFrequencyMeasure;
 
         //ARRIBUTES
         public double GetData

@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
         public override IfcClassId ClassId()
             => IfcClassId.IfcRotationalMassMeasure;
         public Obtevia.MicroIfc.DefinedTypeEnum DefinedType
-            => Obtevia.MicroIfc.DefinedTypeEnum.ROTATIONALMASSMEASURE;
+            => Obtevia.MicroIfc.DefinedTypeEnum.IfcRotationalMassMeasure;
 
         //ARRIBUTES
         public double GetData

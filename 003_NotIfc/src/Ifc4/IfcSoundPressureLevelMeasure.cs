@@ -13,7 +13,7 @@ namespace NotIfc.Ifc4
 
         public override IfcClassId ClassId() => IfcClassId.IfcSoundPressureLevelMeasure;
 
-        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCSOUNDPRESSURELEVELMEASURE;
+        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcSoundPressureLevelMeasure;
         public double GetData => Value;
 
         public static bool ValidData(IfcDatabase database, double value) => true;

@@ -12,7 +12,7 @@ namespace NotIfc.Ifc4
 
         public override IfcClassId ClassId() => IfcClassId.IfcSoundPressureMeasure;
 
-        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCSOUNDPRESSUREMEASURE;
+        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcSoundPressureMeasure;
         public double GetData => Value;
 
         public static bool ValidData(IfcDatabase database, double value) => true;

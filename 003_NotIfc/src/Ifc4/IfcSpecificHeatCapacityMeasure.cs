@@ -12,7 +12,7 @@ namespace NotIfc.Ifc4
 
         public override IfcClassId ClassId() => IfcClassId.IfcSpecificHeatCapacityMeasure;
 
-        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCSPECIFICHEATCAPACITYMEASURE;
+        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcSpecificHeatCapacityMeasure;
         public double GetData => Value;
 
         public static bool ValidData(IfcDatabase database, double value) => true;

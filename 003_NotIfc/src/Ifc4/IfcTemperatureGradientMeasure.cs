@@ -12,7 +12,7 @@ namespace NotIfc.Ifc4
 
         public override IfcClassId ClassId() => IfcClassId.IfcTemperatureGradientMeasure;
 
-        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCTEMPERATUREGRADIENTMEASURE;
+        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcTemperatureGradientMeasure;
         public double GetData => Value;
 
         public static bool ValidData(IfcDatabase database, double value) => true;

@@ -12,7 +12,7 @@ namespace NotIfc.Ifc4
 
         public override IfcClassId ClassId() => IfcClassId.IfcTemperatureRateOfChangeMeasure;
 
-        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCTEMPERATURERATEOFCHANGEMEASURE;
+        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcTemperatureRateOfChangeMeasure;
         public double GetData => Value;
 
         public static bool ValidData(IfcDatabase database, double value) => true;

@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4
 		public readonly IfcId Value;
 		public string String => Database.GetString(Value);
 		public override IfcClassId ClassId() => IfcClassId.IfcText;
-		public DefinedTypeEnum DefinedType => DefinedTypeEnum.TEXT;
+		public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcText;
 		public string GetData => String;
 		public static bool ValidData(IfcDatabase database, IfcId value)
 		{

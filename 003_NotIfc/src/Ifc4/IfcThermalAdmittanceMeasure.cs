@@ -13,7 +13,7 @@ namespace NotIfc.Ifc4
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() => IfcClassId.IfcThermalAdmittanceMeasure;
-		public DefinedTypeEnum DefinedType => DefinedTypeEnum.THERMALADMITTANCEMEASURE;
+		public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcThermalAdmittanceMeasure;
 		public double GetData => Value;
 		public static bool ValidData(IfcDatabase database, Double value)
 		{

@@ -12,7 +12,7 @@ namespace NotIfc.Ifc4
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() => IfcClassId.IfcThermalConductivityMeasure;
-		public DefinedTypeEnum DefinedType => DefinedTypeEnum.THERMALCONDUCTIVITYMEASURE;
+		public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcThermalConductivityMeasure;
 		public double GetData => Value;
 		public static bool ValidData(IfcDatabase database, Double value)
 		{

@@ -279,10 +279,10 @@ namespace NotIfc.Ifc4 {
             if (door.OverallHeight.HasValue) {
                 // The stored value is tagged with the table's default length unit as it stands; no
                 // unit conversion takes place.
-                diff.DoubleDiffs.Import(door.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.OverallHeight, new Obtevia.MicroIfc.PropertyTable.DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.LengthMeasure, door.OverallHeight.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.LengthMeasure)));
+                diff.DoubleDiffs.Import(door.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.OverallHeight, new Obtevia.MicroIfc.PropertyTable.DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, door.OverallHeight.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure)));
             }
             if (door.OverallWidth.HasValue) {
-                diff.DoubleDiffs.Import(door.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.OverallWidth, new Obtevia.MicroIfc.PropertyTable.DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.LengthMeasure, door.OverallWidth.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.LengthMeasure)));
+                diff.DoubleDiffs.Import(door.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.OverallWidth, new Obtevia.MicroIfc.PropertyTable.DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, door.OverallWidth.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure)));
             }
 
             // userDefined is taken from the type only when the type itself supplied USERDEFINED.
@@ -338,7 +338,7 @@ namespace NotIfc.Ifc4 {
 
             if (stairflight.NumberOfRisers.HasValue) {
                 var key = Obtevia.MicroIfc.DefaultPsetPropertyPaths.NumberOfRisers;
-                var found = new IntegerProperty(Obtevia.MicroIfc.DefinedTypeEnum.Integer, stairflight.NumberOfRisers.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.Integer));
+                var found = new IntegerProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger, stairflight.NumberOfRisers.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger));
                 // Only an existing entry that actually holds a value blocks the import; an entry
                 // that is present but empty is overwritten by the attribute.
                 if (diff.IntegerDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
@@ -351,7 +351,7 @@ namespace NotIfc.Ifc4 {
             }
             if (stairflight.NumberOfTreads.HasValue) {
                 var key = Obtevia.MicroIfc.DefaultPsetPropertyPaths.NumberOfTreads;
-                var found = new IntegerProperty(Obtevia.MicroIfc.DefinedTypeEnum.Integer, stairflight.NumberOfTreads.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.Integer));
+                var found = new IntegerProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger, stairflight.NumberOfTreads.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger));
                 if (diff.IntegerDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
                         Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value.");
@@ -365,7 +365,7 @@ namespace NotIfc.Ifc4 {
             // favour of the attribute.
             if (stairflight.RiserHeight.HasValue) {
                 var key = Obtevia.MicroIfc.DefaultPsetPropertyPaths.RiserHeight;
-                var found = new DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.LengthMeasure, stairflight.RiserHeight.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.LengthMeasure));
+                var found = new DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, stairflight.RiserHeight.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure));
                 if (diff.DoubleDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
                         Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value (the latter is often erroneously in ft).");
@@ -376,7 +376,7 @@ namespace NotIfc.Ifc4 {
             }
             if (stairflight.TreadLength.HasValue) {
                 var key = Obtevia.MicroIfc.DefaultPsetPropertyPaths.TreadLength;
-                var found = new DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.LengthMeasure, stairflight.TreadLength.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.LengthMeasure));
+                var found = new DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, stairflight.TreadLength.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure));
                 if (diff.DoubleDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
                         Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value (the latter is often erroneously in ft).");

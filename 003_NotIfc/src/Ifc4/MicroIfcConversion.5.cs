@@ -21,12 +21,12 @@ namespace NotIfc.Ifc4
             // are written in the unit table's default length unit.
             if (target.OverallHeight != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P90_Window_OverallHeight), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.OverallHeight.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P90_Window_OverallHeight), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.OverallHeight.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
 
             if (target.OverallWidth != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P91_Window_OverallWidth), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.OverallWidth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P91_Window_OverallWidth), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.OverallWidth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
 
             string value = null;
@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
             }
             if (value is not null)
             {
-                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P269_Window_PartitioningType), StringProperty.Create(DefinedTypeEnum.IfcLabel_as_STRING_nullable, value));
+                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P269_Window_PartitioningType), StringProperty.Create(DefinedTypeEnum.IfcLabel, value));
             }
 
             // The element's own label is a fallback here, not an override. A label the type
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
             // was exported at all. The only check is that a non-null string was found.
             if (userValue is not null)
             {
-                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P329_Window_UserDefinedPartitioningType), new StringProperty(DefinedTypeEnum.IfcLabel_as_STRING_nullable, userValue));
+                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P329_Window_UserDefinedPartitioningType), new StringProperty(DefinedTypeEnum.IfcLabel, userValue));
             }
         }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
 
             if (value is not null)
             {
-                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P12_ElementAssembly_AssemblyPlace), StringProperty.Create(DefinedTypeEnum.IfcLabel_as_STRING_nullable, value));
+                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P12_ElementAssembly_AssemblyPlace), StringProperty.Create(DefinedTypeEnum.IfcLabel, value));
             }
         }
 
@@ -112,25 +112,25 @@ namespace NotIfc.Ifc4
             var typeRoleTyped = typeObject as IfcMechanicalFastenerType;
             if (target.NominalDiameter != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P80_MechanicalFastener_NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.NominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P80_MechanicalFastener_NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.NominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.NominalDiameter != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P80_MechanicalFastener_NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, typeRoleTyped.NominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P80_MechanicalFastener_NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, typeRoleTyped.NominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
                 }
             }
 
             if (target.NominalLength != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P81_MechanicalFastener_NominalLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.NominalLength.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P81_MechanicalFastener_NominalLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.NominalLength.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.NominalLength != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P81_MechanicalFastener_NominalLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, typeRoleTyped.NominalLength.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P81_MechanicalFastener_NominalLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, typeRoleTyped.NominalLength.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
                 }
             }
         }
@@ -151,20 +151,20 @@ namespace NotIfc.Ifc4
 
             if (steelGrade is not null)
             {
-                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P223_Reinforcement_SteelGrade), new StringProperty(DefinedTypeEnum.IfcLabel_as_STRING_nullable, steelGrade));
+                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P223_Reinforcement_SteelGrade), new StringProperty(DefinedTypeEnum.IfcLabel, steelGrade));
             }
 
             // The diameter is stored under the same property path used for mechanical fasteners,
             // so both element kinds share one table column.
             if (target.NominalDiameter != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P80_MechanicalFastener_NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.NominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P80_MechanicalFastener_NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.NominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.NominalDiameter != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P80_MechanicalFastener_NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, typeRoleTyped.NominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P80_MechanicalFastener_NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, typeRoleTyped.NominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
                 }
             }
 
@@ -172,25 +172,25 @@ namespace NotIfc.Ifc4
             // area unit, not a length unit.
             if (target.CrossSectionArea != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P30_Area_AreaValue), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure_as_REAL, target.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P30_Area_AreaValue), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, target.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.CrossSectionArea != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P30_Area_AreaValue), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure_as_REAL, typeRoleTyped.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P30_Area_AreaValue), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, typeRoleTyped.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
                 }
             }
 
             if (target.BarLength != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P13_Bar_BarLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.BarLength.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P13_Bar_BarLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.BarLength.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.BarLength != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P13_Bar_BarLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, typeRoleTyped.BarLength.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P13_Bar_BarLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, typeRoleTyped.BarLength.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
                 }
             }
 
@@ -213,7 +213,7 @@ namespace NotIfc.Ifc4
             }
             if (barSurface is not null)
             {
-                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P14_Bar_BarSurface), StringProperty.Create(DefinedTypeEnum.IfcLabel_as_STRING_nullable, barSurface));
+                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P14_Bar_BarSurface), StringProperty.Create(DefinedTypeEnum.IfcLabel, barSurface));
             }
         }
 
@@ -231,30 +231,30 @@ namespace NotIfc.Ifc4
 
             if (steelGrade is not null)
             {
-                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P223_Reinforcement_SteelGrade), new StringProperty(DefinedTypeEnum.IfcLabel_as_STRING_nullable, steelGrade));
+                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P223_Reinforcement_SteelGrade), new StringProperty(DefinedTypeEnum.IfcLabel, steelGrade));
             }
 
             if (target.MeshLength != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P73_ReinforcingMesh_MeshLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.MeshLength.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P73_ReinforcingMesh_MeshLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.MeshLength.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.MeshLength != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P73_ReinforcingMesh_MeshLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, typeRoleTyped.MeshLength.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P73_ReinforcingMesh_MeshLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, typeRoleTyped.MeshLength.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
                 }
             }
 
             if (target.MeshWidth != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P74_ReinforcingMesh_MeshWidth), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.MeshWidth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P74_ReinforcingMesh_MeshWidth), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.MeshWidth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.MeshWidth != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P74_ReinforcingMesh_MeshWidth), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, typeRoleTyped.MeshWidth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P74_ReinforcingMesh_MeshWidth), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, typeRoleTyped.MeshWidth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
                 }
             }
 
@@ -262,25 +262,25 @@ namespace NotIfc.Ifc4
             // paths would exchange the directions silently.
             if (target.LongitudinalBarNominalDiameter != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P69_ReinforcingMesh_LongitudinalBarNominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.LongitudinalBarNominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P69_ReinforcingMesh_LongitudinalBarNominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.LongitudinalBarNominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.LongitudinalBarNominalDiameter != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P69_ReinforcingMesh_LongitudinalBarNominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, typeRoleTyped.LongitudinalBarNominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P69_ReinforcingMesh_LongitudinalBarNominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, typeRoleTyped.LongitudinalBarNominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
                 }
             }
 
             if (target.TransverseBarNominalDiameter != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P241_ReinforcingMesh_TransverseBarNominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.TransverseBarNominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P241_ReinforcingMesh_TransverseBarNominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.TransverseBarNominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.TransverseBarNominalDiameter != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P241_ReinforcingMesh_TransverseBarNominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, typeRoleTyped.TransverseBarNominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P241_ReinforcingMesh_TransverseBarNominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, typeRoleTyped.TransverseBarNominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
                 }
             }
 
@@ -288,49 +288,49 @@ namespace NotIfc.Ifc4
             // use the positive length measure.
             if (target.LongitudinalBarCrossSectionArea != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P68_ReinforcingMesh_LongitudinalBarCrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure_as_REAL, target.LongitudinalBarCrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P68_ReinforcingMesh_LongitudinalBarCrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, target.LongitudinalBarCrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.LongitudinalBarCrossSectionArea != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P68_ReinforcingMesh_LongitudinalBarCrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure_as_REAL, typeRoleTyped.LongitudinalBarCrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P68_ReinforcingMesh_LongitudinalBarCrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, typeRoleTyped.LongitudinalBarCrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
                 }
             }
 
             if (target.TransverseBarCrossSectionArea != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P240_ReinforcingMesh_TransverseBarCrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure_as_REAL, target.TransverseBarCrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P240_ReinforcingMesh_TransverseBarCrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, target.TransverseBarCrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.TransverseBarCrossSectionArea != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P240_ReinforcingMesh_TransverseBarCrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure_as_REAL, typeRoleTyped.TransverseBarCrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P240_ReinforcingMesh_TransverseBarCrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, typeRoleTyped.TransverseBarCrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
                 }
             }
 
             if (target.LongitudinalBarSpacing != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P70_ReinforcingMesh_LongitudinalBarSpacing), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.LongitudinalBarSpacing.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P70_ReinforcingMesh_LongitudinalBarSpacing), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.LongitudinalBarSpacing.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.LongitudinalBarSpacing != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P70_ReinforcingMesh_LongitudinalBarSpacing), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, typeRoleTyped.LongitudinalBarSpacing.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P70_ReinforcingMesh_LongitudinalBarSpacing), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, typeRoleTyped.LongitudinalBarSpacing.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
                 }
             }
 
             if (target.TransverseBarSpacing != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P242_ReinforcingMesh_TransverseBarSpacing), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.TransverseBarSpacing.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P242_ReinforcingMesh_TransverseBarSpacing), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.TransverseBarSpacing.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.TransverseBarSpacing != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P242_ReinforcingMesh_TransverseBarSpacing), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, typeRoleTyped.TransverseBarSpacing.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P242_ReinforcingMesh_TransverseBarSpacing), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, typeRoleTyped.TransverseBarSpacing.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
                 }
             }
         }
@@ -349,31 +349,31 @@ namespace NotIfc.Ifc4
 
             if (steelGrade is not null)
             {
-                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P223_Reinforcement_SteelGrade), new StringProperty(DefinedTypeEnum.IfcLabel_as_STRING_nullable, steelGrade));
+                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P223_Reinforcement_SteelGrade), new StringProperty(DefinedTypeEnum.IfcLabel, steelGrade));
             }
 
             // This shares the nominal diameter path with fasteners and bars.
             if (target.NominalDiameter != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P80_MechanicalFastener_NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.NominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P80_MechanicalFastener_NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.NominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.NominalDiameter != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P80_MechanicalFastener_NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, typeRoleTyped.NominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P80_MechanicalFastener_NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, typeRoleTyped.NominalDiameter.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
                 }
             }
 
             if (target.CrossSectionArea != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P30_Area_AreaValue), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure_as_REAL, target.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P30_Area_AreaValue), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, target.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.CrossSectionArea != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P30_Area_AreaValue), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure_as_REAL, typeRoleTyped.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure_as_REAL)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P30_Area_AreaValue), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, typeRoleTyped.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
                 }
             }
 
@@ -382,27 +382,27 @@ namespace NotIfc.Ifc4
             // unit table.
             if (target.TensionForce != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P232_Tendon_TensionForce), new DoubleProperty(DefinedTypeEnum.IfcForceMeasure_as_REAL, target.TensionForce.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcForceMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P232_Tendon_TensionForce), new DoubleProperty(DefinedTypeEnum.IfcForceMeasure, target.TensionForce.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcForceMeasure)));
             }
 
             if (target.PreStress != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P189_Tendon_PreStress), new DoubleProperty(DefinedTypeEnum.IfcPressureMeasure_as_REAL, target.PreStress.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPressureMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P189_Tendon_PreStress), new DoubleProperty(DefinedTypeEnum.IfcPressureMeasure, target.PreStress.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPressureMeasure)));
             }
 
             if (target.FrictionCoefficient != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P49_Tendon_FrictionCoefficient), new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure_as_REAL, target.FrictionCoefficient.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P49_Tendon_FrictionCoefficient), new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, target.FrictionCoefficient.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)));
             }
 
             if (target.AnchorageSlip != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P7_Tendon_AnchorageSlip), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.AnchorageSlip.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P7_Tendon_AnchorageSlip), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.AnchorageSlip.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
 
             if (target.MinCurvatureRadius != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P75_Tendon_MinCurvatureRadius), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL, target.MinCurvatureRadius.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure_as_REAL)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P75_Tendon_MinCurvatureRadius), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, target.MinCurvatureRadius.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             }
         }
 
@@ -418,7 +418,7 @@ namespace NotIfc.Ifc4
 
             if (steelGrade is not null)
             {
-                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P223_Reinforcement_SteelGrade), new StringProperty(DefinedTypeEnum.IfcLabel_as_STRING_nullable, steelGrade));
+                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P223_Reinforcement_SteelGrade), new StringProperty(DefinedTypeEnum.IfcLabel, steelGrade));
             }
         }
 
@@ -440,7 +440,7 @@ namespace NotIfc.Ifc4
             }
             if (flowDirection is not null)
             {
-                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P47_DistributionPort_FlowDirection), StringProperty.Create(DefinedTypeEnum.IfcLabel_as_STRING_nullable, flowDirection));
+                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P47_DistributionPort_FlowDirection), StringProperty.Create(DefinedTypeEnum.IfcLabel, flowDirection));
             }
             
             string systemType = null;
@@ -450,7 +450,7 @@ namespace NotIfc.Ifc4
             }
             if (systemType is not null)
             {
-                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P324_DistributionPort_SystemType), StringProperty.Create(DefinedTypeEnum.IfcLabel_as_STRING_nullable, systemType));
+                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P324_DistributionPort_SystemType), StringProperty.Create(DefinedTypeEnum.IfcLabel, systemType));
             }
         }
 
@@ -468,7 +468,7 @@ namespace NotIfc.Ifc4
             var longName = target.LongName.HasValue && !target.LongName.Value.IsNull ? target.Database.GetString(target.LongName.Value) : null;
             if (longName is not null)
             {
-                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P71_Facility_LongName), new StringProperty(DefinedTypeEnum.IfcLabel_as_STRING_nullable, longName));
+                diff.StringDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P71_Facility_LongName), new StringProperty(DefinedTypeEnum.IfcLabel, longName));
             }
         }
     }

@@ -24,7 +24,7 @@ namespace NotIfc.Ifc4 {
             }
             if (longName is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongName), new StringProperty(DefinedTypeEnum.Label, longName));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongName), new StringProperty(DefinedTypeEnum.IfcLabel, longName));
             string compositionTypeString;
             {
                 // Zero is treated as "no composition type given". Any other value is stored as its
@@ -36,15 +36,15 @@ namespace NotIfc.Ifc4 {
             }
             if (compositionTypeString is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CompositionType), StringProperty.Create(DefinedTypeEnum.Label, compositionTypeString));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CompositionType), StringProperty.Create(DefinedTypeEnum.IfcLabel, compositionTypeString));
             // The stored number is the attribute value unchanged. It is tagged with the model's
             // default length unit, and no conversion happens here.
             if (element.ElevationOfRefHeight is { } elevationOfRefHeight)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.ElevationOfRefHeight), new DoubleProperty(DefinedTypeEnum.LengthMeasure, elevationOfRefHeight, unitTable.DefaultUnit(DefinedTypeEnum.LengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.ElevationOfRefHeight), new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, elevationOfRefHeight, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)));
             if (element.ElevationOfTerrain is { } elevationOfTerrain)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.ElevationOfTerrain), new DoubleProperty(DefinedTypeEnum.LengthMeasure, elevationOfTerrain, unitTable.DefaultUnit(DefinedTypeEnum.LengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.ElevationOfTerrain), new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, elevationOfTerrain, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)));
             // Only postal addresses are imported. A handle that resolves to any other kind of
             // address is skipped without notice. The address entries go under the building's
             // GlobalId, not under a separate address object.
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4 {
             }
             if (longName is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongName), new StringProperty(DefinedTypeEnum.Label, longName));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongName), new StringProperty(DefinedTypeEnum.IfcLabel, longName));
             string compositionTypeString;
             {
                 // Zero counts as unset, as in the other spatial elements.
@@ -81,11 +81,11 @@ namespace NotIfc.Ifc4 {
             }
             if (compositionTypeString is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CompositionType), StringProperty.Create(DefinedTypeEnum.Label, compositionTypeString));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CompositionType), StringProperty.Create(DefinedTypeEnum.IfcLabel, compositionTypeString));
             // Tagged with the default length unit and stored without conversion.
             if (element.Elevation is { } elevation)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Elevation), new DoubleProperty(DefinedTypeEnum.LengthMeasure, elevation, unitTable.DefaultUnit(DefinedTypeEnum.LengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Elevation), new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, elevation, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)));
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4 {
             }
             if (longName is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongName), new StringProperty(DefinedTypeEnum.Label, longName));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongName), new StringProperty(DefinedTypeEnum.IfcLabel, longName));
             string compositionTypeString;
             {
                 if (element.CompositionType is { } value && value != 0)
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4 {
             }
             if (compositionTypeString is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CompositionType), StringProperty.Create(DefinedTypeEnum.Label, compositionTypeString));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CompositionType), StringProperty.Create(DefinedTypeEnum.IfcLabel, compositionTypeString));
             // Latitude and longitude are compound angles, not single numbers, so they go to the
             // compound-angle table rather than DoubleDiffs. They carry no unit from unitTable.
             if (element.RefLatitude is { } refLatitude && refLatitude != null)
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4 {
             // Reference elevation uses the default length unit, like the other elevations.
             if (element.RefElevation is { } refElevation)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.RefElevation), new DoubleProperty(DefinedTypeEnum.LengthMeasure, refElevation, unitTable.DefaultUnit(DefinedTypeEnum.LengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.RefElevation), new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, refElevation, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)));
             string landTitleNumber;
             {
                 // The land title number is stored as a plain label. Only a present, non-null
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4 {
             }
             if (landTitleNumber is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LandTitleNumber), new StringProperty(DefinedTypeEnum.Label, landTitleNumber));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LandTitleNumber), new StringProperty(DefinedTypeEnum.IfcLabel, landTitleNumber));
             // As with buildings, only an IfcPostalAddress is imported, keyed by the site's
             // GlobalId.
             if (element.SiteAddress is { } siteAddress && !siteAddress.IsNull && element.Database.GetObject(siteAddress) is IfcPostalAddress postalAddress)
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4 {
             }
             if (longName is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongName), new StringProperty(DefinedTypeEnum.Label, longName));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongName), new StringProperty(DefinedTypeEnum.IfcLabel, longName));
             string compositionTypeString;
             {
                 if (element.CompositionType is { } value && value != 0)
@@ -173,11 +173,11 @@ namespace NotIfc.Ifc4 {
             }
             if (compositionTypeString is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CompositionType), StringProperty.Create(DefinedTypeEnum.Label, compositionTypeString));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CompositionType), StringProperty.Create(DefinedTypeEnum.IfcLabel, compositionTypeString));
             // Stored with the default length unit and no conversion.
             if (element.ElevationWithFlooring is { } elevationWithFlooring)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.ElevationWithFlooring), new DoubleProperty(DefinedTypeEnum.LengthMeasure, elevationWithFlooring, unitTable.DefaultUnit(DefinedTypeEnum.LengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.ElevationWithFlooring), new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, elevationWithFlooring, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)));
         }
         /// <summary>
         /// A spatial zone adds only LongName. It imports no composition type and no elevation.
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc4 {
             }
             if (longName is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongName), new StringProperty(DefinedTypeEnum.Label, longName));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongName), new StringProperty(DefinedTypeEnum.IfcLabel, longName));
         }
 
         /// <summary>
@@ -215,7 +215,7 @@ namespace NotIfc.Ifc4 {
             }
             if (iOSPECSTypeEnumString is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.OperationType), StringProperty.Create(DefinedTypeEnum.Label, iOSPECSTypeEnumString));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.OperationType), StringProperty.Create(DefinedTypeEnum.IfcLabel, iOSPECSTypeEnumString));
             // Stored whenever the flag is present, including when it is false.
             if (element.ParameterTakesPrecedence is { } parameterTakesPrecedence)
                 diff.BooleanDiffs
@@ -231,7 +231,7 @@ namespace NotIfc.Ifc4 {
             }
             if (userDefinedOperationType is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.UserDefinedOperationType), new StringProperty(DefinedTypeEnum.Label, userDefinedOperationType));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.UserDefinedOperationType), new StringProperty(DefinedTypeEnum.IfcLabel, userDefinedOperationType));
         }
 
         /// <summary>
@@ -248,7 +248,7 @@ namespace NotIfc.Ifc4 {
             }
             if (iWindowPartitioningTypeString is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.PartitioningType), StringProperty.Create(DefinedTypeEnum.Label, iWindowPartitioningTypeString));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.PartitioningType), StringProperty.Create(DefinedTypeEnum.IfcLabel, iWindowPartitioningTypeString));
             // Present values are stored whether true or false.
             if (element.ParameterTakesPrecedence is { } parameterTakesPrecedence)
                 diff.BooleanDiffs
@@ -262,7 +262,7 @@ namespace NotIfc.Ifc4 {
             }
             if (userDefinedPartitioningType is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.UserDefinedPartitioningType), new StringProperty(DefinedTypeEnum.Label, userDefinedPartitioningType));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.UserDefinedPartitioningType), new StringProperty(DefinedTypeEnum.IfcLabel, userDefinedPartitioningType));
         }
 
         /// <summary>
@@ -274,10 +274,10 @@ namespace NotIfc.Ifc4 {
             IfcMechanicalFastenerType element = (IfcMechanicalFastenerType)basis;
             if (element.NominalDiameter is { } nominalDiameter)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.NominalDiameter), new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, nominalDiameter, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, nominalDiameter, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             if (element.NominalLength is { } nominalLength)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.NominalLength), new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, nominalLength, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.NominalLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, nominalLength, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
         }
 
         /// <summary>
@@ -289,13 +289,13 @@ namespace NotIfc.Ifc4 {
             IfcReinforcingBarType element = (IfcReinforcingBarType)basis;
             if (element.NominalDiameter is { } nominalDiameter)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.NominalDiameter), new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, nominalDiameter, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, nominalDiameter, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             if (element.CrossSectionArea is { } crossSectionArea)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CrossSectionArea), new DoubleProperty(DefinedTypeEnum.AreaMeasure, crossSectionArea, unitTable.DefaultUnit(DefinedTypeEnum.AreaMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, crossSectionArea, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
             if (element.BarLength is { } barLength)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.BarLength), new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, barLength, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.BarLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, barLength, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             string barSurfaceString = null;
             {
                 // Unlike the door, window and furniture enums, only zero is skipped here. Any
@@ -305,7 +305,7 @@ namespace NotIfc.Ifc4 {
             }
             if (barSurfaceString is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.BarSurface), StringProperty.Create(DefinedTypeEnum.Label, barSurfaceString));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.BarSurface), StringProperty.Create(DefinedTypeEnum.IfcLabel, barSurfaceString));
             string bendingShapeCode;
             {
                 // The bending shape code is kept as a plain label.
@@ -316,7 +316,7 @@ namespace NotIfc.Ifc4 {
             }
             if (bendingShapeCode is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.BendingShapeCode), new StringProperty(DefinedTypeEnum.Label, bendingShapeCode));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.BendingShapeCode), new StringProperty(DefinedTypeEnum.IfcLabel, bendingShapeCode));
             // The bending parameters are a list of select values, converted as a whole by
             // GetSelectList against the model's units. The last argument is passed as null.
             if (element.BendingParameters is { } bendingParameters && bendingParameters != null)
@@ -333,29 +333,29 @@ namespace NotIfc.Ifc4 {
             IfcReinforcingMeshType element = (IfcReinforcingMeshType)basis;
             if (element.MeshLength is { } meshLength)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.MeshLength), new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, meshLength, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.MeshLength), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, meshLength, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             if (element.MeshWidth is { } meshWidth)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.MeshWidth), new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, meshWidth, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.MeshWidth), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, meshWidth, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             if (element.LongitudinalBarNominalDiameter is { } longitudinalBarNominalDiameter)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongitudinalBarNominalDiameter), new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, longitudinalBarNominalDiameter, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongitudinalBarNominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, longitudinalBarNominalDiameter, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             if (element.TransverseBarNominalDiameter is { } transverseBarNominalDiameter)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.TransverseBarNominalDiameter), new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, transverseBarNominalDiameter, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.TransverseBarNominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, transverseBarNominalDiameter, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             // Area entries take the default area unit, not the length unit.
             if (element.LongitudinalBarCrossSectionArea is { } longitudinalBarCrossSectionArea)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongitudinalBarCrossSectionArea), new DoubleProperty(DefinedTypeEnum.AreaMeasure, longitudinalBarCrossSectionArea, unitTable.DefaultUnit(DefinedTypeEnum.AreaMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongitudinalBarCrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, longitudinalBarCrossSectionArea, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
             if (element.TransverseBarCrossSectionArea is { } transverseBarCrossSectionArea)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.TransverseBarCrossSectionArea), new DoubleProperty(DefinedTypeEnum.AreaMeasure, transverseBarCrossSectionArea, unitTable.DefaultUnit(DefinedTypeEnum.AreaMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.TransverseBarCrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, transverseBarCrossSectionArea, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
             if (element.LongitudinalBarSpacing is { } longitudinalBarSpacing)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongitudinalBarSpacing), new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, longitudinalBarSpacing, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongitudinalBarSpacing), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, longitudinalBarSpacing, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             if (element.TransverseBarSpacing is { } transverseBarSpacing)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.TransverseBarSpacing), new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, transverseBarSpacing, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.TransverseBarSpacing), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, transverseBarSpacing, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             // Bending data is handled exactly as in InsertReinforcingBarType.
             string bendingShapeCode;
             {
@@ -366,7 +366,7 @@ namespace NotIfc.Ifc4 {
             }
             if (bendingShapeCode is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.BendingShapeCode), new StringProperty(DefinedTypeEnum.Label, bendingShapeCode));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.BendingShapeCode), new StringProperty(DefinedTypeEnum.IfcLabel, bendingShapeCode));
             if (element.BendingParameters is { } bendingParameters && bendingParameters != null)
                 diff.SelectListDiffs
                     .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.BendingParameters), GetSelectList(element.Database, bendingParameters, unitTable, null));
@@ -381,13 +381,13 @@ namespace NotIfc.Ifc4 {
             IfcTendonType element = (IfcTendonType)basis;
             if (element.NominalDiameter is { } nominalDiameter)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.NominalDiameter), new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, nominalDiameter, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.NominalDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, nominalDiameter, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
             if (element.CrossSectionArea is { } crossSectionArea)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CrossSectionArea), new DoubleProperty(DefinedTypeEnum.AreaMeasure, crossSectionArea, unitTable.DefaultUnit(DefinedTypeEnum.AreaMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, crossSectionArea, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
             if (element.SheathDiameter is { } sheathDiameter)
                 diff.DoubleDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.SheathDiameter), new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, sheathDiameter, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.SheathDiameter), new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, sheathDiameter, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)));
         }
 
         /// <summary>
@@ -405,7 +405,7 @@ namespace NotIfc.Ifc4 {
             }
             if (assemblyPlaceString is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.AssemblyPlace), StringProperty.Create(DefinedTypeEnum.Label, assemblyPlaceString));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.AssemblyPlace), StringProperty.Create(DefinedTypeEnum.IfcLabel, assemblyPlaceString));
         }
 
         /// <summary>
@@ -427,7 +427,7 @@ namespace NotIfc.Ifc4 {
             }
             if (elementType is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), new StringProperty(DefinedTypeEnum.Label, elementType));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), new StringProperty(DefinedTypeEnum.IfcLabel, elementType));
             string longName;
             {
                 if (element.LongName is { } value && !value.IsNull)
@@ -437,7 +437,7 @@ namespace NotIfc.Ifc4 {
             }
             if (longName is not null)
                 diff.StringDiffs
-                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongName), new StringProperty(DefinedTypeEnum.Label, longName));
+                    .Import(element.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.LongName), new StringProperty(DefinedTypeEnum.IfcLabel, longName));
         }
     }
 }

@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
             {
                 diff.StringDiffs.Import(src.GlobalId,
                                         new FullPropertyPathId(EntityPropertyPathEnum.DoorStyle_OperationType),
-                                        StringProperty.Create(DefinedTypeEnum.Text, operationType_str));
+                                        StringProperty.Create(DefinedTypeEnum.IfcText, operationType_str));
             }
 
             // The flag is written only when present; both door and window styles share the same
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4
             {
                 diff.StringDiffs.Import(src.GlobalId,
                                         new FullPropertyPathId(EntityPropertyPathEnum.WindowStyle_OperationType),
-                                        StringProperty.Create(DefinedTypeEnum.Text, operationType_str));
+                                        StringProperty.Create(DefinedTypeEnum.IfcText, operationType_str));
             }
 
             if (src.ParameterTakesPrecedence.HasValue)
@@ -162,45 +162,45 @@ namespace NotIfc.Ifc4
             diff.DoubleDiffs.Import(guids,
                                     liningDepth,
                                     source.LiningDepth.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.Length,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure,
                                                              source.LiningDepth.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.Length))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure))
                                         : DoubleProperty.NoValue);
 
             var liningThickness = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningThickness);
             diff.DoubleDiffs.Import(guids,
                                     liningThickness,
                                     source.LiningThickness.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure,
                                                              source.LiningThickness.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure))
                                         : DoubleProperty.NoValue);
 
             var thresholdDepth = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_ThresholdDepth);
             diff.DoubleDiffs.Import(guids,
                                     thresholdDepth,
                                     source.ThresholdDepth.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.Length,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure,
                                                              source.ThresholdDepth.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.Length))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure))
                                         : DoubleProperty.NoValue);
 
             var thresholdThickness = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_ThresholdThickness);
             diff.DoubleDiffs.Import(guids,
                                     thresholdThickness,
                                     source.ThresholdThickness.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure,
                                                              source.ThresholdThickness.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure))
                                         : DoubleProperty.NoValue);
 
             var transomThickness = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_TransomThickness);
             diff.DoubleDiffs.Import(guids,
                                     transomThickness,
                                     source.TransomThickness.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure,
                                                              source.TransomThickness.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure))
                                         : DoubleProperty.NoValue);
 
             var transomOffset = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_TransomOffset);
@@ -209,63 +209,63 @@ namespace NotIfc.Ifc4
             diff.DoubleDiffs.Import(guids,
                                     transomOffset,
                                     source.TransomOffset.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.NormalisedRatioMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure,
                                                              source.TransomOffset.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.NormalisedRatioMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure))
                                         : DoubleProperty.NoValue);
 
             var liningOffset = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningOffset);
             diff.DoubleDiffs.Import(guids,
                                     liningOffset,
                                     source.LiningOffset.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.NormalisedRatioMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure,
                                                              source.LiningOffset.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.NormalisedRatioMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure))
                                         : DoubleProperty.NoValue);
 
             var thresholdOffset = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_ThresholdOffset);
             diff.DoubleDiffs.Import(guids,
                                     thresholdOffset,
                                     source.ThresholdOffset.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.NormalisedRatioMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure,
                                                              source.ThresholdOffset.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.NormalisedRatioMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure))
                                         : DoubleProperty.NoValue);
 
             var casingThickness = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_CasingThickness);
             diff.DoubleDiffs.Import(guids,
                                     casingThickness,
                                     source.CasingThickness.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.Length,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure,
                                                              source.CasingThickness.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.Length))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure))
                                         : DoubleProperty.NoValue);
 
             var casingDepth = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_CasingDepth);
             diff.DoubleDiffs.Import(guids,
                                     casingDepth,
                                     source.CasingDepth.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.Length,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure,
                                                              source.CasingDepth.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.Length))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure))
                                         : DoubleProperty.NoValue);
 
             var liningToPanelOffsetX = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningToPanelOffsetX);
             diff.DoubleDiffs.Import(guids,
                                     liningToPanelOffsetX,
                                     source.LiningToPanelOffsetX.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.NormalisedRatioMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure,
                                                              source.LiningToPanelOffsetX.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.NormalisedRatioMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure))
                                         : DoubleProperty.NoValue);
 
             var liningToPanelOffsetY = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningToPanelOffsetY);
             diff.DoubleDiffs.Import(guids,
                                     liningToPanelOffsetY,
                                     source.LiningToPanelOffsetY.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.NormalisedRatioMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure,
                                                              source.LiningToPanelOffsetY.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.NormalisedRatioMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure))
                                         : DoubleProperty.NoValue);
 
         }
@@ -282,9 +282,9 @@ namespace NotIfc.Ifc4
             diff.DoubleDiffs.Import(guids,
                                     panelDepth,
                                     source.PanelDepth.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.Length,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure,
                                                              source.PanelDepth.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.Length))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure))
                                         : DoubleProperty.NoValue);
 
             var operation = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelOperation);
@@ -294,16 +294,16 @@ namespace NotIfc.Ifc4
             diff.StringDiffs.Import(guids,
                                     operation,
                                     doorPanelOperationEnum != IfcDoorPanelOperationEnum.NULL
-                                        ? StringProperty.Create(DefinedTypeEnum.Text, doorPanelOperationEnum.ToString())
+                                        ? StringProperty.Create(DefinedTypeEnum.IfcText, doorPanelOperationEnum.ToString())
                                         : StringProperty.NoValue);
 
             var panelWidth = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelWidth);
             diff.DoubleDiffs.Import(guids,
                                     panelWidth,
                                     source.PanelWidth.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.RatioMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcRatioMeasure,
                                                              source.PanelWidth.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.RatioMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcRatioMeasure))
                                         : DoubleProperty.NoValue);
 
             var position = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelPosition);
@@ -312,7 +312,7 @@ namespace NotIfc.Ifc4
             diff.StringDiffs.Import(guids,
                                     position,
                                     panelPosition != IfcDoorPanelPositionEnum.NULL
-                                        ? StringProperty.Create(DefinedTypeEnum.Text, panelPosition.ToString())
+                                        ? StringProperty.Create(DefinedTypeEnum.IfcText, panelPosition.ToString())
                                         : StringProperty.NoValue);
         }
 

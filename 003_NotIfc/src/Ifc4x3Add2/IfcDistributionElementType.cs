@@ -169,13 +169,13 @@ namespace NotIfc.Ifc4x3Add2
 		public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
 		{
 			Crc32 hash = new Crc32();
-			AddDeepHash(hash, Database, Name, addOns);
-			AddDeepHash(hash, Database, Description, addOns);
-			AddDeepHash(hash, Database, ApplicableOccurrence, addOns);
-			AddDeepHashExpressSet(hash, Database, HasPropertySets, addOns);
-			AddDeepHash(hash, Database, RepresentationMaps, addOns);
-			AddDeepHash(hash, Database, Tag, addOns);
-			AddDeepHash(hash, Database, ElementType, addOns);
+			hash.AddDeepHash(Database, Name, addOns);
+			hash.AddDeepHash(Database, Description, addOns);
+			hash.AddDeepHash(Database, ApplicableOccurrence, addOns);
+			hash.AddDeepHashExpressSet(Database, HasPropertySets, addOns);
+			hash.AddDeepHash(Database, RepresentationMaps, addOns);
+			hash.AddDeepHash(Database, Tag, addOns);
+			hash.AddDeepHash(Database, ElementType, addOns);
 			IEnumerable<IfcId> ie = (addOns != null && addOns.TryGetValue(IfcId, out var l)) ? l : null;
 			hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, ie, addOns, true));
 			return hash.Inverse;

@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4x3Add2 {
 
 		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType {
 			get {
-				return Obtevia.MicroIfc.DefinedTypeEnum.IFCDYNAMICVISCOSITYMEASURE;
+				return Obtevia.MicroIfc.DefinedTypeEnum.IfcDynamicViscosityMeasure;
 			}
 		}
 

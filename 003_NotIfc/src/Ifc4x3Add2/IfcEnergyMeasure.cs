@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4x3Add2 {
 
 		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType {
 			get {
-				return Obtevia.MicroIfc.DefinedTypeEnum.IFCENERGYMEASURE;
+				return Obtevia.MicroIfc.DefinedTypeEnum.IfcEnergyMeasure;
 			}
 		}
 

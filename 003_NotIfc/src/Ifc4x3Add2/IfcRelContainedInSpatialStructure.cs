@@ -220,10 +220,10 @@ namespace NotIfc.Ifc4x3Add2
 		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedElements_5, Entry<IfcId> relatingStructure_6)
 		{
 			Crc32 crc = new Crc32();
-			Add(crc, name_3);
-			Add(crc, description_4);
+			crc.Add(name_3);
+			crc.Add(description_4);
 			crc.AddExpressSet(relatedElements_5);
-			Add(crc, relatingStructure_6);
+			crc.Add(relatingStructure_6);
 			return crc.Inverse;
 		}
 

@@ -205,9 +205,9 @@ namespace NotIfc.Ifc4x3Add2
 		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> relatingBuildingElement_5, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedCoverings_6)
 		{
 			Crc32 crc = new Crc32();
-			Add(crc, name_3);
-			Add(crc, description_4);
-			Add(crc, relatingBuildingElement_5);
+			crc.Add(name_3);
+			crc.Add(description_4);
+			crc.Add(relatingBuildingElement_5);
 			crc.AddExpressSet(relatedCoverings_6);
 			return crc.Inverse;
 		}

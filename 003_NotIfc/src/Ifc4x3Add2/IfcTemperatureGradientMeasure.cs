@@ -13,7 +13,7 @@ namespace NotIfc.Ifc4x3Add2 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcTemperatureGradientMeasure; }
 
-    public DefinedTypeEnum DefinedType { get { return DefinedTypeEnum.IFCTEMPERATUREGRADIENTMEASURE; } }
+    public DefinedTypeEnum DefinedType { get { return DefinedTypeEnum.IfcTemperatureGradientMeasure; } }
 
     public double GetData { get { return Value; } }
 

@@ -12,7 +12,7 @@ namespace NotIfc.Ifc4x3Add2 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcTemperatureRateOfChangeMeasure; }
 
-    public DefinedTypeEnum DefinedType { get { return DefinedTypeEnum.IFCTEMPERATURERATEOFCHANGEMEASURE; } }
+    public DefinedTypeEnum DefinedType { get { return DefinedTypeEnum.IfcTemperatureRateOfChangeMeasure; } }
 
     public double GetData { get { return Value; } }
 

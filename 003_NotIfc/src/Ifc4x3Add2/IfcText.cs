@@ -17,7 +17,7 @@ namespace NotIfc.Ifc4x3Add2 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcText; }
 
-    public DefinedTypeEnum DefinedType { get { return DefinedTypeEnum.IFCTEXT; } }
+    public DefinedTypeEnum DefinedType { get { return DefinedTypeEnum.IfcText; } }
 
     public string GetData { get { return String; } }
 

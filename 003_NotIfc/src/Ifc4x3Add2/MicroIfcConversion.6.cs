@@ -20,7 +20,7 @@ namespace NotIfc.Ifc4x3Add2
             const PsetPropertyPathEnum fieldEnum_frameThickness = PsetPropertyPathEnum.Pset_PermeableCoveringCommon_FrameThickness;
             const DefinedTypeEnum t_operationType = DefinedTypeEnum.IfcLabel;
             const DefinedTypeEnum t_panelPosition = DefinedTypeEnum.IfcLabel;
-            const DefinedTypeEnum t_frame = DefinedTypeEnum.DistanceMeasure;
+            const DefinedTypeEnum t_frame = DefinedTypeEnum.IfcPositiveLengthMeasure;
 
             // Absent values and the NULL enum member both import NoValue instead of being skipped,
             // so an existing value on these guids is overwritten with an empty one.

@@ -37,29 +37,29 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			FullPropertyPathId path;
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_LiningDepth);
-			diff.DoubleDiffs.Import(guids, path, (source.LiningDepth.HasValue) ? new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, source.LiningDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.LiningDepth.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.LiningDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_LiningThickness);
-			diff.DoubleDiffs.Import(guids, path, (source.LiningThickness.HasValue) ? new DoubleProperty(DefinedTypeEnum.NonNegativeLengthMeasure, source.LiningThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.NonNegativeLengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.LiningThickness.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.LiningThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_ThresholdDepth);
-			diff.DoubleDiffs.Import(guids, path, (source.ThresholdDepth.HasValue) ? new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, source.ThresholdDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.ThresholdDepth.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.ThresholdDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_ThresholdThickness);
-			diff.DoubleDiffs.Import(guids, path, (source.ThresholdThickness.HasValue) ? new DoubleProperty(DefinedTypeEnum.NonNegativeLengthMeasure, source.ThresholdThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.NonNegativeLengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.ThresholdThickness.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.ThresholdThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_TransomThickness);
-			diff.DoubleDiffs.Import(guids, path, (source.TransomThickness.HasValue) ? new DoubleProperty(DefinedTypeEnum.NonNegativeLengthMeasure, source.TransomThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.NonNegativeLengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.TransomThickness.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.TransomThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_TransomOffset);
-			diff.DoubleDiffs.Import(guids, path, (source.TransomOffset.HasValue) ? new DoubleProperty(DefinedTypeEnum.LengthMeasure, source.TransomOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.LengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.TransomOffset.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.TransomOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_LiningOffset);
-			diff.DoubleDiffs.Import(guids, path, (source.LiningOffset.HasValue) ? new DoubleProperty(DefinedTypeEnum.LengthMeasure, source.LiningOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.LengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.LiningOffset.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_ThresholdOffset);
-			diff.DoubleDiffs.Import(guids, path, (source.ThresholdOffset.HasValue) ? new DoubleProperty(DefinedTypeEnum.LengthMeasure, source.ThresholdOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.LengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.ThresholdOffset.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.ThresholdOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_CasingThickness);
-			diff.DoubleDiffs.Import(guids, path, (source.CasingThickness.HasValue) ? new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, source.CasingThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.CasingThickness.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.CasingThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_CasingDepth);
-			diff.DoubleDiffs.Import(guids, path, (source.CasingDepth.HasValue) ? new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, source.CasingDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.CasingDepth.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.CasingDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_LiningToPanelOffsetX);
-			diff.DoubleDiffs.Import(guids, path, (source.LiningToPanelOffsetX.HasValue) ? new DoubleProperty(DefinedTypeEnum.LengthMeasure, source.LiningToPanelOffsetX.Value, unitTable.DefaultUnit(DefinedTypeEnum.LengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.LiningToPanelOffsetX.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningToPanelOffsetX.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_LiningToPanelOffsetY);
-			diff.DoubleDiffs.Import(guids, path, (source.LiningToPanelOffsetY.HasValue) ? new DoubleProperty(DefinedTypeEnum.LengthMeasure, source.LiningToPanelOffsetY.Value, unitTable.DefaultUnit(DefinedTypeEnum.LengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.LiningToPanelOffsetY.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningToPanelOffsetY.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
 		}
 
 		/// <summary>
@@ -70,19 +70,19 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			FullPropertyPathId path;
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorPanelProperties_PanelDepth);
-			diff.DoubleDiffs.Import(guids, path, (source.PanelDepth.HasValue) ? new DoubleProperty(DefinedTypeEnum.PositiveLengthMeasure, source.PanelDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.PositiveLengthMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.PanelDepth.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.PanelDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorPanelProperties_PanelOperation);
 			// An absent enum and an explicit NULL enum member are treated alike. Both become
 			// StringProperty.NoValue, so the literal name "NULL" is never stored.
 			IfcDoorPanelOperationEnum operation = (source.PanelOperation.HasValue) ? source.PanelOperation.Value : IfcDoorPanelOperationEnum.NULL;
 			// The stored label is the enum member name produced by ToString. Renaming an enum
 			// member therefore changes the stored value.
-			diff.StringDiffs.Import(guids, path, (operation != IfcDoorPanelOperationEnum.NULL) ? StringProperty.Create(DefinedTypeEnum.Label, operation.ToString()) : StringProperty.NoValue);
+			diff.StringDiffs.Import(guids, path, (operation != IfcDoorPanelOperationEnum.NULL) ? StringProperty.Create(DefinedTypeEnum.IfcLabel, operation.ToString()) : StringProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorPanelProperties_PanelWidth);
-			diff.DoubleDiffs.Import(guids, path, (source.PanelWidth.HasValue) ? new DoubleProperty(DefinedTypeEnum.NormalisedRatioMeasure, source.PanelWidth.Value, unitTable.DefaultUnit(DefinedTypeEnum.NormalisedRatioMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, path, (source.PanelWidth.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.PanelWidth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
 			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorPanelProperties_PanelPosition);
 			IfcDoorPanelPositionEnum position = (source.PanelPosition.HasValue) ? source.PanelPosition.Value : IfcDoorPanelPositionEnum.NULL;
-			diff.StringDiffs.Import(guids, path, (position != IfcDoorPanelPositionEnum.NULL) ? StringProperty.Create(DefinedTypeEnum.Label, position.ToString()) : StringProperty.NoValue);
+			diff.StringDiffs.Import(guids, path, (position != IfcDoorPanelPositionEnum.NULL) ? StringProperty.Create(DefinedTypeEnum.IfcLabel, position.ToString()) : StringProperty.NoValue);
 		}
 
 		/// <summary>
@@ -194,12 +194,12 @@ namespace NotIfc.Ifc4x3Add2
 			string description = ((!ifcObject.Description.HasValue || ifcObject.Description.Value.IsNull) ? null : ifcObject.Database.GetString(ifcObject.Description.Value));
 			if (description != null)
 			{
-				diff.StringDiffs.Import(ifcObject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_Description), new StringProperty(DefinedTypeEnum.Text, description));
+				diff.StringDiffs.Import(ifcObject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_Description), new StringProperty(DefinedTypeEnum.IfcText, description));
 			}
 			string objectType = ((!ifcObject.ObjectType.HasValue || ifcObject.ObjectType.Value.IsNull) ? null : ifcObject.Database.GetString(ifcObject.ObjectType.Value));
 			if (objectType != null)
 			{
-				diff.StringDiffs.Import(ifcObject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_ObjectType), new StringProperty(DefinedTypeEnum.Label, objectType));
+				diff.StringDiffs.Import(ifcObject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_ObjectType), new StringProperty(DefinedTypeEnum.IfcLabel, objectType));
 			}
 		}
 
@@ -233,12 +233,12 @@ namespace NotIfc.Ifc4x3Add2
 			string description = ((!ifcTypeObject.Description.HasValue || ifcTypeObject.Description.Value.IsNull) ? null : ifcTypeObject.Database.GetString(ifcTypeObject.Description.Value));
 			if (description != null)
 			{
-				diff.StringDiffs.Import(ifcTypeObject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_Description), new StringProperty(DefinedTypeEnum.Text, description));
+				diff.StringDiffs.Import(ifcTypeObject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_Description), new StringProperty(DefinedTypeEnum.IfcText, description));
 			}
 			string applicableOccurrence = ((!ifcTypeObject.ApplicableOccurrence.HasValue || ifcTypeObject.ApplicableOccurrence.Value.IsNull) ? null : ifcTypeObject.Database.GetString(ifcTypeObject.ApplicableOccurrence.Value));
 			if (applicableOccurrence != null)
 			{
-				diff.StringDiffs.Import(ifcTypeObject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_ApplicableOccurrence), new StringProperty(DefinedTypeEnum.Identifier, applicableOccurrence));
+				diff.StringDiffs.Import(ifcTypeObject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_ApplicableOccurrence), new StringProperty(DefinedTypeEnum.IfcIdentifier, applicableOccurrence));
 			}
 		}
 
@@ -268,7 +268,7 @@ namespace NotIfc.Ifc4x3Add2
 			string elementType = ((!ifcElementType.ElementType.HasValue || ifcElementType.ElementType.Value.IsNull) ? null : ifcElementType.Database.GetString(ifcElementType.ElementType.Value));
 			if (elementType != null)
 			{
-				diff.StringDiffs.Import(ifcElementType.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.ElementType_ElementType), new StringProperty(DefinedTypeEnum.Label, elementType));
+				diff.StringDiffs.Import(ifcElementType.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.ElementType_ElementType), new StringProperty(DefinedTypeEnum.IfcLabel, elementType));
 			}
 		}
 
@@ -287,22 +287,22 @@ namespace NotIfc.Ifc4x3Add2
 			string description = ((!ifcProject.Description.HasValue || ifcProject.Description.Value.IsNull) ? null : ifcProject.Database.GetString(ifcProject.Description.Value));
 			if (description != null)
 			{
-				diff.StringDiffs.Import(ifcProject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_Description), new StringProperty(DefinedTypeEnum.Text, description));
+				diff.StringDiffs.Import(ifcProject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_Description), new StringProperty(DefinedTypeEnum.IfcText, description));
 			}
 			string objectType = ((!ifcProject.ObjectType.HasValue || ifcProject.ObjectType.Value.IsNull) ? null : ifcProject.Database.GetString(ifcProject.ObjectType.Value));
 			if (objectType != null)
 			{
-				diff.StringDiffs.Import(ifcProject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_ObjectType), new StringProperty(DefinedTypeEnum.Label, objectType));
+				diff.StringDiffs.Import(ifcProject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_ObjectType), new StringProperty(DefinedTypeEnum.IfcLabel, objectType));
 			}
 			string longName = ((!ifcProject.LongName.HasValue || ifcProject.LongName.Value.IsNull) ? null : ifcProject.Database.GetString(ifcProject.LongName.Value));
 			if (longName != null)
 			{
-				diff.StringDiffs.Import(ifcProject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_LongName), new StringProperty(DefinedTypeEnum.Label, longName));
+				diff.StringDiffs.Import(ifcProject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_LongName), new StringProperty(DefinedTypeEnum.IfcLabel, longName));
 			}
 			string phase = ((!ifcProject.Phase.HasValue || ifcProject.Phase.Value.IsNull) ? null : ifcProject.Database.GetString(ifcProject.Phase.Value));
 			if (phase != null)
 			{
-				diff.StringDiffs.Import(ifcProject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_Phase), new StringProperty(DefinedTypeEnum.Label, phase));
+				diff.StringDiffs.Import(ifcProject.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_Phase), new StringProperty(DefinedTypeEnum.IfcLabel, phase));
 			}
 		}
 
@@ -320,22 +320,22 @@ namespace NotIfc.Ifc4x3Add2
 			string description = ((!ifcProjectLibrary.Description.HasValue || ifcProjectLibrary.Description.Value.IsNull) ? null : ifcProjectLibrary.Database.GetString(ifcProjectLibrary.Description.Value));
 			if (description != null)
 			{
-				diff.StringDiffs.Import(ifcProjectLibrary.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_Description), new StringProperty(DefinedTypeEnum.Text, description));
+				diff.StringDiffs.Import(ifcProjectLibrary.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_Description), new StringProperty(DefinedTypeEnum.IfcText, description));
 			}
 			string objectType = ((!ifcProjectLibrary.ObjectType.HasValue || ifcProjectLibrary.ObjectType.Value.IsNull) ? null : ifcProjectLibrary.Database.GetString(ifcProjectLibrary.ObjectType.Value));
 			if (objectType != null)
 			{
-				diff.StringDiffs.Import(ifcProjectLibrary.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_ObjectType), new StringProperty(DefinedTypeEnum.Label, objectType));
+				diff.StringDiffs.Import(ifcProjectLibrary.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Object_ObjectType), new StringProperty(DefinedTypeEnum.IfcLabel, objectType));
 			}
 			string longName = ((!ifcProjectLibrary.LongName.HasValue || ifcProjectLibrary.LongName.Value.IsNull) ? null : ifcProjectLibrary.Database.GetString(ifcProjectLibrary.LongName.Value));
 			if (longName != null)
 			{
-				diff.StringDiffs.Import(ifcProjectLibrary.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_LongName), new StringProperty(DefinedTypeEnum.Label, longName));
+				diff.StringDiffs.Import(ifcProjectLibrary.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_LongName), new StringProperty(DefinedTypeEnum.IfcLabel, longName));
 			}
 			string phase = ((!ifcProjectLibrary.Phase.HasValue || ifcProjectLibrary.Phase.Value.IsNull) ? null : ifcProjectLibrary.Database.GetString(ifcProjectLibrary.Phase.Value));
 			if (phase != null)
 			{
-				diff.StringDiffs.Import(ifcProjectLibrary.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_Phase), new StringProperty(DefinedTypeEnum.Label, phase));
+				diff.StringDiffs.Import(ifcProjectLibrary.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_Phase), new StringProperty(DefinedTypeEnum.IfcLabel, phase));
 			}
 		}
 
@@ -349,7 +349,7 @@ namespace NotIfc.Ifc4x3Add2
 			string longName = ((!ifcBuildingSystem.LongName.HasValue || ifcBuildingSystem.LongName.Value.IsNull) ? null : ifcBuildingSystem.Database.GetString(ifcBuildingSystem.LongName.Value));
 			if (longName != null)
 			{
-				diff.StringDiffs.Import(ifcBuildingSystem.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_LongName), new StringProperty(DefinedTypeEnum.Label, longName));
+				diff.StringDiffs.Import(ifcBuildingSystem.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_LongName), new StringProperty(DefinedTypeEnum.IfcLabel, longName));
 			}
 		}
 
@@ -360,7 +360,7 @@ namespace NotIfc.Ifc4x3Add2
 			string longName = ((!ifcBuiltSystem.LongName.HasValue || ifcBuiltSystem.LongName.Value.IsNull) ? null : ifcBuiltSystem.Database.GetString(ifcBuiltSystem.LongName.Value));
 			if (longName != null)
 			{
-				diff.StringDiffs.Import(ifcBuiltSystem.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_LongName), new StringProperty(DefinedTypeEnum.Label, longName));
+				diff.StringDiffs.Import(ifcBuiltSystem.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_LongName), new StringProperty(DefinedTypeEnum.IfcLabel, longName));
 			}
 		}
 
@@ -371,7 +371,7 @@ namespace NotIfc.Ifc4x3Add2
 			string longName = ((!ifcDistributionSystem.LongName.HasValue || ifcDistributionSystem.LongName.Value.IsNull) ? null : ifcDistributionSystem.Database.GetString(ifcDistributionSystem.LongName.Value));
 			if (longName != null)
 			{
-				diff.StringDiffs.Import(ifcDistributionSystem.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_LongName), new StringProperty(DefinedTypeEnum.Label, longName));
+				diff.StringDiffs.Import(ifcDistributionSystem.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.Context_LongName), new StringProperty(DefinedTypeEnum.IfcLabel, longName));
 			}
 		}
 	}

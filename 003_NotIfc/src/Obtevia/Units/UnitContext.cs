@@ -15,7 +15,7 @@ namespace Obtevia.Units
         /// This is one shared instance for every context, with a fresh Guid per process. Callers
         /// can compare results against it by reference.
         /// </summary>
-        public static readonly Unit UnknownUnit = Unit.CreateUnit(Source.Imported, Guid.NewGuid(), "Unknown", "", 1, null, 0);
+        public static readonly Unit UnknownUnit = Unit.CreateUnit(Source.Import, Guid.NewGuid(), "Unknown", "", 1, null, 0);
 
         /// <summary>
         /// Every table unit is indexed at construction, so imported units can match built-in ones.

@@ -72,7 +72,7 @@ namespace Shared.MicroIfcConversion
         {      
             // Built before any lookup so its dimensions and conversion can be compared. It is
             // thrown away when an existing unit matches.
-            var newUnit = Obtevia.Units.Unit.CreateUnit(Obtevia.Source.Imported, Guid.Empty, name, symbol, prefactor, elements, offset);
+            var newUnit = Obtevia.Units.Unit.CreateUnit(Obtevia.Source.Import, Guid.Empty, name, symbol, prefactor, elements, offset);
 
             // The default unit for the measure type is preferred over any other match, so imported
             // files map to the table's own units where possible.
@@ -137,7 +137,7 @@ namespace Shared.MicroIfcConversion
                 return existingCurrency;
             }
 
-            var newCurrency      = Obtevia.Units.Unit.CreateCurrency(Obtevia.Source.Imported, Guid.Empty, name, symbol);
+            var newCurrency      = Obtevia.Units.Unit.CreateCurrency(Obtevia.Source.Import, Guid.Empty, name, symbol);
             ctx.AddToDimensionsMap(newCurrency);
             return newCurrency;
         }
