@@ -47,6 +47,30 @@ namespace NotIfc.Geometry
             Value = 0;
         }
 
+        /// <summary>
+        /// Reads the select back from an entity attribute. Before 4x3 Add2 the attribute is a plain
+        /// parameter value; an unset attribute gives Null.
+        /// </summary>
+        public static CurveMeasureSelect From(Entry<double> value)
+            => value.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, value.Value) : Null;
+
+        /// <summary>
+        /// In 4x3 Add2 the attribute names an inline length measure or parameter value; an unset
+        /// attribute or any other kind gives Null.
+        /// </summary>
+        public static CurveMeasureSelect From(Ifc4x3Add2.IfcDatabase db, Entry<IfcId> value)
+        {
+            if (value.HasValue)
+            {
+                switch (db.GetObject(value.Value))
+                {
+                    case Ifc4x3Add2.IfcLengthMeasure length: return new CurveMeasureSelect(DefinedTypeEnum.IfcLengthMeasure, length.Value);
+                    case Ifc4x3Add2.IfcParameterValue parameter: return new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, parameter.Value);
+                }
+            }
+            return Null;
+        }
+
         public Entry<IfcId> Convert(Ifc4x3Add2.IfcDatabase db)
         {
             switch(DefinedType)

@@ -13,6 +13,7 @@ namespace NotIfc.Geometry
         public readonly CurveMeasureSelect SegmentLength;
         public readonly IfcId ParentCurve;
 
+        public CurveSegment(Ifc4x3Add2.IfcCurveSegment item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.Transition.Convert(), item.Placement.HasValue ? item.Placement.Value : IfcId.Null, CurveMeasureSelect.From(item.Database, item.SegmentStart), CurveMeasureSelect.From(item.Database, item.SegmentLength), item.ParentCurve.HasValue ? item.ParentCurve.Value : IfcId.Null) { }
         private CurveSegment(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcCommon.IfcTransitionCode transition, IfcId placement, CurveMeasureSelect segmentStart, CurveMeasureSelect segmentLength, IfcId parentCurve) : base(version, ifcId, transition)
         {
             Placement = placement;

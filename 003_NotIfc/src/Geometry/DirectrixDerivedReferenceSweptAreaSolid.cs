@@ -13,6 +13,7 @@ namespace NotIfc.Geometry
 	{
 		public override RepresentationItemId RepresentationItemId => RepresentationItemId.DirectrixDerivedReferenceSweptAreaSolid;
 
+		public DirectrixDerivedReferenceSweptAreaSolid(Ifc4x3Add2.IfcDirectrixDerivedReferenceSweptAreaSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, CurveMeasureSelect.From(item.Database, item.StartParam), CurveMeasureSelect.From(item.Database, item.EndParam), item.FixedReference.HasValue ? item.FixedReference.Value : IfcId.Null) { }
 		/// <summary>
 		/// There is no constructor from an IfcDirectrixDerivedReferenceSweptAreaSolid item, so
 		/// instances of this wrapper come only from Spawn.

@@ -23,6 +23,7 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.OpenCrossProfileDef;
 
+        public OpenCrossProfileDef(Ifc4x3Add2.IfcOpenCrossProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.HorizontalWidths.HasValue ? item.HorizontalWidths.Value : null, item.Widths.HasValue ? item.Widths.Value : null, item.Slopes.HasValue ? item.Slopes.Value : null, item.Tags.HasValue ? new ReadOnlyCollection<string>(item.Tags.Value.Select(x => x.IsNull ? null : item.Database.GetString(x)).ToArray()) : null, item.OffsetPoint.HasValue ? item.OffsetPoint.Value : IfcId.Null) { }
         private OpenCrossProfileDef(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcCommon.IfcProfileTypeEnum profileType, string? profileName, bool? horizontalWidths, ReadOnlyCollection<double> widths, ReadOnlyCollection<double> slopes, ReadOnlyCollection<string> tags, IfcId offsetPoint)
         : base(version, ifcId, profileType, profileName)
         {

@@ -23,6 +23,7 @@ namespace NotIfc.Geometry
 
 		public override RepresentationItemId RepresentationItemId => RepresentationItemId.PointByDistanceExpression;
 
+		public PointByDistanceExpression(Ifc4x3Add2.IfcPointByDistanceExpression item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, CurveMeasureSelect.From(item.Database, item.DistanceAlong), item.OffsetLateral.HasValue ? item.OffsetLateral.Value : null, item.OffsetVertical.HasValue ? item.OffsetVertical.Value : null, item.OffsetLongitudinal.HasValue ? item.OffsetLongitudinal.Value : null, item.BasisCurve.HasValue ? item.BasisCurve.Value : IfcId.Null) { }
 		/// <summary>
 		/// Only Spawn creates instances; there is no constructor reading an existing
 		/// IfcPointByDistanceExpression.
