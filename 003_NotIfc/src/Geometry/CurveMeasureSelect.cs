@@ -48,15 +48,8 @@ namespace NotIfc.Geometry
         }
 
         /// <summary>
-        /// Reads the select back from an entity attribute. Before 4x3 Add2 the attribute is a plain
-        /// parameter value; an unset attribute gives Null.
-        /// </summary>
-        public static CurveMeasureSelect From(Entry<double> value)
-            => value.HasValue ? new CurveMeasureSelect(DefinedTypeEnum.IfcParameterValue, value.Value) : Null;
-
-        /// <summary>
-        /// In 4x3 Add2 the attribute names an inline length measure or parameter value; an unset
-        /// attribute or any other kind gives Null.
+        /// Reads the select back from a 4x3 Add2 attribute, which names an inline length measure or
+        /// parameter value; an unset attribute or any other kind gives Null.
         /// </summary>
         public static CurveMeasureSelect From(Ifc4x3Add2.IfcDatabase db, Entry<IfcId> value)
         {

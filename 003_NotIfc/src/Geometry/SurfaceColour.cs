@@ -3,7 +3,7 @@ using Obtevia.MicroIfc;
 
 namespace NotIfc.Geometry
 {
-  using Obtevia.MicroIfc.IfcVersion = Obtevia.MicroIfc.IfcVersion;
+  using IfcVersion = Obtevia.MicroIfc.IfcVersion;
 
   #region entities and types
   /// <summary>

@@ -36,8 +36,6 @@ namespace NotIfc.Geometry
         {
         }
 
-        public SurfaceCurveSweptAreaSolid(Ifc2x3.IfcSurfaceCurveSweptAreaSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, CurveMeasureSelect.From(item.StartParam), CurveMeasureSelect.From(item.EndParam), item.ReferenceSurface.HasValue ? item.ReferenceSurface.Value : IfcId.Null) { }
-        public SurfaceCurveSweptAreaSolid(Ifc4.IfcSurfaceCurveSweptAreaSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, CurveMeasureSelect.From(item.StartParam), CurveMeasureSelect.From(item.EndParam), item.ReferenceSurface.HasValue ? item.ReferenceSurface.Value : IfcId.Null) { }
         public SurfaceCurveSweptAreaSolid(Ifc4x3Add2.IfcSurfaceCurveSweptAreaSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, CurveMeasureSelect.From(item.Database, item.StartParam), CurveMeasureSelect.From(item.Database, item.EndParam), item.ReferenceSurface.HasValue ? item.ReferenceSurface.Value : IfcId.Null) { }
         /// <summary>
         /// Stores the values exactly as given. The ifcId must be the id of the record these values

@@ -1,3 +1,4 @@
+using NotIfc.IfcCommon;
 namespace NotIfc.Geometry
 {
     using System;

@@ -1,3 +1,4 @@
+using NotIfc.IfcCommon;
 using Obtevia.MicroIfc;
 
 namespace NotIfc.Geometry
