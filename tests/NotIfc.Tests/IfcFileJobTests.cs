@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+
+namespace NotIfc.Tests
+{
+    // Jobs 7, 8, 9 and 12: read a STEP file into its schema database (IfcFileTools.ReadFile), write
+    // it back (WriteFile), convert IFC2x3 to IFC4 (ConvertToIfc4) and view its geometry through the
+    // schema-neutral Geometry.Database. The files under Data hold a project, a site, a storey, a
+    // wall with a name and a property set, a unit assignment and an extruded area solid (#25).
+    public class IfcFileJobTests
+    {
+        private const string WallGuid = "1TT1_NXa0IrleG6woopoDz";
+
+        private static string DataFile(string name) => Path.Combine(AppContext.BaseDirectory, "Data", name);
+
+        private static IfcFileTools.IfcFile Read(string path)
+        {
+            // check = true: every line is written back and compared with the source while reading.
+            Assert.True(IfcFileTools.ReadFile(path, out var file, true, BucketVersion.FileRead));
+            return file;
+        }
+
+        private static string[] WrittenData(IfcFileTools.IfcFile file, string path)
+        {
+            IfcFileTools.WriteFile(path, file);
+            return File.ReadAllLines(path).SkipWhile(l => l != "DATA;").ToArray();
+        }
+
+        [Theory]
+        [InlineData("wall-ifc2x3.ifc", IfcVersion.IFC2X3)]
+        [InlineData("wall-ifc4.ifc", IfcVersion.IFC4)]
+        [InlineData("wall-ifc4x3.ifc", IfcVersion.IFC4X3_ADD2)]
+        public void ReadsWritesAndReadsBackEqual(string name, IfcVersion version)
+        {
+            var first = Read(DataFile(name));
+            Assert.Equal(version, first.FileSchema.Version);
+            var path = Path.GetTempFileName();
+            try
+            {
+                var written = WrittenData(first, path);
+                Assert.Contains(written, l => l.Contains("IFCWALL('" + WallGuid + "'") && l.Contains("'Wall A'"));
+                Assert.Contains(written, l => l.StartsWith("#29=IFCPROPERTYSET(") && l.Contains("'Pset_WallCommon'"));
+                var second = Read(path);
+                Assert.Equal(version, second.FileSchema.Version);
+                Assert.True(first.DataStorage.Equals(second.DataStorage));
+                Assert.Equal(written, WrittenData(second, path));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ConvertsIfc2x3ToIfc4KeepingTheWall()
+        {
+            var file = IfcFileTools.ConvertToIfc4(Read(DataFile("wall-ifc2x3.ifc")), false, BucketVersion.FileRead);
+            Assert.Equal(IfcVersion.IFC4, file.FileSchema.Version);
+            var db = Assert.IsType<Ifc4.IfcDatabase>(file.DataStorage);
+            var wall = Assert.Single(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcWall).OfType<Ifc4.IfcWall>());
+            Assert.Equal(WallGuid, wall.GlobalId.IfcGuid);
+            Assert.Equal("Wall A", db.GetString(wall.Name.Value));
+            Assert.Equal("W-01", db.GetString(wall.Tag.Value));
+        }
+
+        [Theory]
+        [InlineData("wall-ifc2x3.ifc")]
+        [InlineData("wall-ifc4.ifc")]
+        [InlineData("wall-ifc4x3.ifc")]
+        public void GeometryViewReadsTheExtrudedAreaSolid(string name)
+        {
+            var file = Read(DataFile(name));
+            var view = file.DataStorage switch
+            {
+                Ifc2x3.IfcDatabase db => new Geometry.Database(db),
+                Ifc4.IfcDatabase db => new Geometry.Database(db),
+                Ifc4x3Add2.IfcDatabase db => new Geometry.Database(db),
+                _ => throw new InvalidOperationException(),
+            };
+            var solid = Assert.IsType<Geometry.ExtrudedAreaSolid>(view.GetObject(new IfcId(25)));
+            Assert.Equal(3000.0, solid.Depth);
+            Assert.Equal(new IfcId(24), solid.SweptArea);
+            Assert.Equal(new IfcId(10), solid.ExtrudedDirection);
+        }
+
+        [Fact]
+        public void MalformedLineIsReportedAndTheRestIsRead()
+        {
+            // #25 has a string where its depth should be.
+            var ok = IfcFileTools.ReadFile(DataFile("malformed-ifc4.ifc"), out var file, false, BucketVersion.FileRead);
+            Assert.False(ok);
+            var db = Assert.IsType<Ifc4.IfcDatabase>(file.DataStorage);
+            Assert.Single(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcWall));
+            Assert.Single(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcPropertySet));
+        }
+    }
+}
