@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(text, out ownerHistory_2))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				// On a parse failure the field becomes a null entry and parsing goes on, so every
 				// bad field is reported and the entity is still built.
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
@@ -83,49 +83,49 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(text, out name_3))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(text, out description_4))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(text, out objectType_5))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(text, out objectPlacement_6))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(text, out representation_7))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(text, out tag_8))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(text, out predefinedType_9))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCableSegmentTypeEnum> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCableSegmentTypeEnum> from " + text);
 				predefinedType_9 = new Entry<IfcCableSegmentTypeEnum>(DataEntry.Null, IfcCableSegmentTypeEnum.NULL);
 			}
 			// The entity is constructed and added to the database even when flag is false; callers
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4
 		{
 			// Select-typed attributes are written through the database because their text depends
 			// on the referenced entity.
-			return ToIfcString(this.IfcId) + "= IFCCABLESEGMENT(" + global::ImportIO.ToIfcString(GlobalId) + "," + ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ToIfcString(ObjectPlacement) + "," + ToIfcString(Representation) + "," + ImportIO.SelectToIfcString(Tag, Database) + "," + ToIfcString(PredefinedType) + ");";
+			return ImportIO.ToIfcString(this.IfcId) + "= IFCCABLESEGMENT(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.SelectToIfcString(Tag, Database) + "," + ImportIO.ToIfcString(PredefinedType) + ");";
 		}
 
 		/// <summary>
@@ -274,12 +274,12 @@ namespace NotIfc.Ifc4
 		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcCableSegmentTypeEnum> predefinedType_9)
 		{
 			var crc32 = new Crc32();
-			Add(crc32, name_3);
-			Add(crc32, description_4);
-			Add(crc32, objectType_5);
-			Add(crc32, objectPlacement_6);
-			Add(crc32, representation_7);
-			Add(crc32, tag_8);
+			crc32.Add(name_3);
+			crc32.Add(description_4);
+			crc32.Add(objectType_5);
+			crc32.Add(objectPlacement_6);
+			crc32.Add(representation_7);
+			crc32.Add(tag_8);
 			// The data flag is hashed before the value, so a null or unset PredefinedType hashes
 			// differently from a set value; the value is hashed only when it is present.
 			crc32.Add((byte)(predefinedType_9.Data));
