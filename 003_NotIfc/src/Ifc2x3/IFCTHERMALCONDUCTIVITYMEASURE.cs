@@ -63,7 +63,7 @@ namespace NotIfc.Ifc2x3 {
         public override IEnumerable<IfcId> ReferencedIfcIds() => Enumerable.Empty<IfcId>();
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            new IfcThermalConductivityMeasure(other, IfcIdCopy(IfcId, map), Value);
+            new IfcThermalConductivityMeasure(other, IfcId.IfcIdCopy(map), Value);
         }
         public override string ToString() => $"IFCTHERMALCONDUCTIVITYMEASURE({Value.ToIfcString()})";
         public override bool SameData(IIfcBase item) => SameContent(item);

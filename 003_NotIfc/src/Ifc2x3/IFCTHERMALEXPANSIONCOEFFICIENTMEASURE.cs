@@ -63,7 +63,7 @@ namespace NotIfc.Ifc2x3 {
         public override IEnumerable<IfcId> ReferencedIfcIds() => Enumerable.Empty<IfcId>();
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            new IfcThermalExpansionCoefficientMeasure(other, IfcIdCopy(IfcId, map), Value);
+            new IfcThermalExpansionCoefficientMeasure(other, IfcId.IfcIdCopy(map), Value);
         }
         public override string ToString() => $"IFCTHERMALEXPANSIONCOEFFICIENTMEASURE({Value.ToIfcString()})";
         public override bool SameData(IIfcBase item) => SameContent(item);

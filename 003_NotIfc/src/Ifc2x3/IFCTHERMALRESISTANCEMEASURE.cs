@@ -62,7 +62,7 @@ namespace NotIfc.Ifc2x3 {
         public override IEnumerable<IfcId> ReferencedIfcIds() => Enumerable.Empty<IfcId>();
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            new IfcThermalResistanceMeasure(other, IfcIdCopy(IfcId, map), Value);
+            new IfcThermalResistanceMeasure(other, IfcId.IfcIdCopy(map), Value);
         }
         public override string ToString() => $"IFCTHERMALRESISTANCEMEASURE({Value.ToIfcString()})";
         public override bool SameData(IIfcBase item) => SameContent(item);

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc2x3 {
         public override IEnumerable<IfcId> ReferencedIfcIds() => Enumerable.Empty<IfcId>();
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            new IfcThermodynamicTemperatureMeasure(other, IfcIdCopy(IfcId, map), Value);
+            new IfcThermodynamicTemperatureMeasure(other, IfcId.IfcIdCopy(map), Value);
         }
         public override string ToString() => $"IFCTHERMODYNAMICTEMPERATUREMEASURE({Value.ToIfcString()})";
         public override bool SameData(IIfcBase item) => SameContent(item);

@@ -59,7 +59,7 @@ namespace NotIfc.Ifc2x3 {
         public override IEnumerable<IfcId> ReferencedIfcIds() => Enumerable.Empty<IfcId>();
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            new IfcTimeMeasure(other, IfcIdCopy(IfcId, map), Value);
+            new IfcTimeMeasure(other, IfcId.IfcIdCopy(map), Value);
         }
         public override string ToString() => $"IFCTIMEMEASURE({Value.ToIfcString()})";
         public override bool SameData(IIfcBase item) => SameContent(item);

@@ -59,7 +59,7 @@ namespace NotIfc.Ifc2x3 {
         public override IEnumerable<IfcId> ReferencedIfcIds() => Enumerable.Empty<IfcId>();
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            new IfcTimeStamp(other, IfcIdCopy(IfcId, map), Value);
+            new IfcTimeStamp(other, IfcId.IfcIdCopy(map), Value);
         }
         public override string ToString() => $"IFCTIMESTAMP({Value.ToIfcString()})";
         public override bool SameData(IIfcBase item) => SameContent(item);

@@ -96,12 +96,12 @@ public class IfcBooleanResult : IfcGeometricRepresentationItem, IIfcBooleanOpera
   }
 
   public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other ) {
-    IfcId ifcId = IfcIdCopy(IfcId, map);
+    IfcId ifcId = IfcId.IfcIdCopy(map);
     Entry<Ifc2x3.IfcBooleanOperator> operator_1 = Operator;
     // Operand ids are remapped through the map so the copy points at the copies in the other
     // database; the operator is a plain value and is copied as is.
-    Entry<IfcId> firstOperand_2 = IfcIdCopy(FirstOperand, map);
-    Entry<IfcId> secondOperand_3 = IfcIdCopy(SecondOperand, map);
+    Entry<IfcId> firstOperand_2 = FirstOperand.IfcIdCopy(map);
+    Entry<IfcId> secondOperand_3 = SecondOperand.IfcIdCopy(map);
     new IfcBooleanResult(other, ifcId, operator_1, firstOperand_2, secondOperand_3);
   }
 
@@ -139,7 +139,7 @@ public class IfcBooleanResult : IfcGeometricRepresentationItem, IIfcBooleanOpera
     crc.AddDeepHash(Database, FirstOperand, addOns);
     crc.AddDeepHash(Database, SecondOperand, addOns);
     var addOn = addOns is not null && addOns.TryGetValue(IfcId, out var nrAddOn) ? nrAddOn : null;
-    crc.Add(DeepHashExpressSet(Database, addOn, addOns, true));
+    crc.Add(Database.DeepHashExpressSet(addOn, addOns, true));
     return crc.Inverse;
   }
   public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn ) {
@@ -157,7 +157,7 @@ public class IfcBooleanResult : IfcGeometricRepresentationItem, IIfcBooleanOpera
       return false;
     var thisAddOn = thisAddOns is not null && thisAddOns.TryGetValue(IfcId, out var thisNrAddOn) ? thisNrAddOn : null;
     var otherAddOn = itemAddOns is not null && itemAddOns.TryGetValue(other.IfcId, out var itemNrAddOn) ? itemNrAddOn : null;
-    return DeepEqualsExpressSet(Database, thisAddOn, thisAddOns, other.Database, otherAddOn, itemAddOns, true);
+    return Database.DeepEqualsExpressSet(thisAddOn, thisAddOns, other.Database, otherAddOn, itemAddOns, true);
   }
 }
 

@@ -147,10 +147,10 @@ public sealed class IfcBoundaryEdgeCondition : IfcBoundaryCondition {
   }
 
   public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other ) {
-    IfcId ifcId = IfcIdCopy(IfcId, map);
+    IfcId ifcId = IfcId.IfcIdCopy(map);
     // Only Name is remapped into the target database; the stiffness entries are value data and are
     // passed over unchanged.
-    Entry<IfcId> name_1 = IfcIdCopy(Name, map);
+    Entry<IfcId> name_1 = Name.IfcIdCopy(map);
     new IfcBoundaryEdgeCondition(other, ifcId, name_1, LinearStiffnessByLengthX, LinearStiffnessByLengthY, LinearStiffnessByLengthZ, RotationalStiffnessByLengthX, RotationalStiffnessByLengthY, RotationalStiffnessByLengthZ);
   }
 
@@ -201,7 +201,7 @@ public sealed class IfcBoundaryEdgeCondition : IfcBoundaryCondition {
     // Objects with no add-on list pass null here, and the set hash for that case is still mixed in
     // so the result layout does not vary.
     List<IfcId> addOn = addOns is not null && addOns.TryGetValue(IfcId, out List<IfcId> nrAddOn) ? nrAddOn : null;
-    crc.Add(DeepHashExpressSet(Database, addOn, addOns, true));
+    crc.Add(Database.DeepHashExpressSet(addOn, addOns, true));
     return crc.Inverse;
   }
   public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn ) {
@@ -229,7 +229,7 @@ public sealed class IfcBoundaryEdgeCondition : IfcBoundaryCondition {
     var otherAddOn = itemAddOns is not null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> itemNrAddOn) ? itemNrAddOn : null;
     // Two conditions are deep-equal only if their add-on sets also match; both lookups use each
     // object's own id in its own map.
-    return DeepEqualsExpressSet(Database, thisAddOn, thisAddOns, other.Database, otherAddOn, itemAddOns, true);
+    return Database.DeepEqualsExpressSet(thisAddOn, thisAddOns, other.Database, otherAddOn, itemAddOns, true);
   }
 }
 

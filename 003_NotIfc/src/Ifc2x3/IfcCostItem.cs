@@ -100,11 +100,11 @@ public sealed class IfcCostItem : IfcControl {
 	/// same GlobalId.
 	/// </summary>
 	public override void AddCopyTo(Dictionary<IfcId,IfcId> map, IfcDatabase other) {
-		var new_id = IfcIdCopy(IfcId, map);
-		var ownerHistory_2 = IfcIdCopy(OwnerHistory, map);
-		var name_3 = IfcIdCopy(Name, map);
-		var description_4 = IfcIdCopy(Description, map);
-		var objectType_5 = IfcIdCopy(ObjectType, map);
+		var new_id = IfcId.IfcIdCopy(map);
+		var ownerHistory_2 = OwnerHistory.IfcIdCopy(map);
+		var name_3 = Name.IfcIdCopy(map);
+		var description_4 = Description.IfcIdCopy(map);
+		var objectType_5 = ObjectType.IfcIdCopy(map);
 		new IfcCostItem(other, new_id, GlobalId, ownerHistory_2, name_3, description_4, objectType_5);
 	}
 

@@ -183,18 +183,18 @@ public sealed class IfcCostSchedule : IfcControl {
 	}
 
 	public override void AddCopyTo(Dictionary<IfcId,IfcId> map, IfcDatabase other) {
-		var new_id = IfcIdCopy(IfcId, map);
-		var ownerHistory_2 = IfcIdCopy(OwnerHistory, map);
-		var name_3 = IfcIdCopy(Name, map);
-		var description_4 = IfcIdCopy(Description, map);
-		var objectType_5 = IfcIdCopy(ObjectType, map);
-		var submittedBy_6 = IfcIdCopy(SubmittedBy, map);
-		var preparedBy_7 = IfcIdCopy(PreparedBy, map);
-		var submittedOn_8 = IfcIdCopy(SubmittedOn, map);
-		var status_9 = IfcIdCopy(Status, map);
-		var targetUsers_10 = IfcIdCopy(TargetUsers, map);
-		var updateDate_11 = IfcIdCopy(UpdateDate, map);
-		var iD_12 = IfcIdCopy(ID, map);
+		var new_id = IfcId.IfcIdCopy(map);
+		var ownerHistory_2 = OwnerHistory.IfcIdCopy(map);
+		var name_3 = Name.IfcIdCopy(map);
+		var description_4 = Description.IfcIdCopy(map);
+		var objectType_5 = ObjectType.IfcIdCopy(map);
+		var submittedBy_6 = SubmittedBy.IfcIdCopy(map);
+		var preparedBy_7 = PreparedBy.IfcIdCopy(map);
+		var submittedOn_8 = SubmittedOn.IfcIdCopy(map);
+		var status_9 = Status.IfcIdCopy(map);
+		var targetUsers_10 = TargetUsers.IfcIdCopy(map);
+		var updateDate_11 = UpdateDate.IfcIdCopy(map);
+		var iD_12 = ID.IfcIdCopy(map);
 		// PredefinedType is passed through unchanged because it holds no id that needs remapping.
 		// All reference attributes go through map.
 		new IfcCostSchedule(other, new_id, GlobalId, ownerHistory_2, name_3, description_4, objectType_5, submittedBy_6, preparedBy_7, submittedOn_8, status_9, targetUsers_10, updateDate_11, iD_12, PredefinedType);

@@ -114,7 +114,7 @@ namespace NotIfc.Ifc2x3
 		{
 			// Ids are remapped through the map so the copy points at the matching entities in the
 			// other database; GlobalId is kept unchanged.
-			var newIfcId = IfcIdCopy(IfcId, map);
+			var newIfcId = IfcId.IfcIdCopy(map);
 			var newOwnerHistory_2 = OwnerHistory.IfcIdCopy(map);
 			var newName_3 = Name.IfcIdCopy(map);
 			var newDescription_4 = Description.IfcIdCopy(map);
@@ -325,7 +325,7 @@ namespace NotIfc.Ifc2x3
 		{
 			// Every id field, including those inside lists, is remapped through the map; the
 			// result is registered by the public constructor and not used further.
-			var newIfcId = IfcIdCopy(IfcId, map);
+			var newIfcId = IfcId.IfcIdCopy(map);
 			var newId = Id.IfcIdCopy(map);
 			var newFamilyName_2 = FamilyName.IfcIdCopy(map);
 			var newGivenName_3 = GivenName.IfcIdCopy(map);

@@ -139,8 +139,8 @@ namespace NotIfc.Ifc2x3
 		/// </summary>
 		public override void AddCopyTo(Dictionary<IfcId,IfcId> map, IfcDatabase other)
 		{
-			IfcId newid=IfcIdCopy(IfcId,map);
-			Entry<IfcId> directrix_1=IfcIdCopy(Directrix,map);
+			IfcId newid=IfcId.IfcIdCopy(map);
+			Entry<IfcId> directrix_1=Directrix.IfcIdCopy(map);
 			new IfcSweptDiskSolid(other,newid, directrix_1,Radius,InnerRadius,StartParam,EndParam);
 			return;
 		}

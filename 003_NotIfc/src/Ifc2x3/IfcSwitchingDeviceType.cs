@@ -97,14 +97,14 @@ namespace NotIfc.Ifc2x3
 				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+e);
 				// A failed collection parse falls back to the shared empty collection with a null
 				// marker, never to a null reference.
-				hasPropertySets_6=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,EmptyIfcIdCollection);
+				hasPropertySets_6=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			e=(6<data.Count) ? data[6] : "$";
 			if (!TryFromIfcString(e,out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				flag=false;
 				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+e);
-				representationMaps_7=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,EmptyIfcIdCollection);
+				representationMaps_7=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			e=(7<data.Count) ? data[7] : "$";
 			if (!TryFromIfcString(e,out Entry<IfcId> tag_8))
@@ -165,15 +165,15 @@ namespace NotIfc.Ifc2x3
 		{
 			// The global id is kept as it stands, not remapped, so copying into a database that
 			// already holds it keeps the duplicate guid.
-			IfcId newid=IfcIdCopy(IfcId,map);
-			Entry<IfcId> ownerHistory_2=IfcIdCopy(OwnerHistory,map);
-			Entry<IfcId> name_3=IfcIdCopy(Name,map);
-			Entry<IfcId> description_4=IfcIdCopy(Description,map);
-			Entry<IfcId> applicableOccurrence_5=IfcIdCopy(ApplicableOccurrence,map);
-			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6=IfcIdCopy(HasPropertySets,map);
-			Entry<ReadOnlyCollection<IfcId>> representationMaps_7=IfcIdCopy(RepresentationMaps,map);
-			Entry<IfcId> tag_8=IfcIdCopy(Tag,map);
-			Entry<IfcId> elementType_9=IfcIdCopy(ElementType,map);
+			IfcId newid=IfcId.IfcIdCopy(map);
+			Entry<IfcId> ownerHistory_2=OwnerHistory.IfcIdCopy(map);
+			Entry<IfcId> name_3=Name.IfcIdCopy(map);
+			Entry<IfcId> description_4=Description.IfcIdCopy(map);
+			Entry<IfcId> applicableOccurrence_5=ApplicableOccurrence.IfcIdCopy(map);
+			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6=HasPropertySets.IfcIdCopy(map);
+			Entry<ReadOnlyCollection<IfcId>> representationMaps_7=RepresentationMaps.IfcIdCopy(map);
+			Entry<IfcId> tag_8=Tag.IfcIdCopy(map);
+			Entry<IfcId> elementType_9=ElementType.IfcIdCopy(map);
 			new IfcSwitchingDeviceType(other,newid, GlobalId, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9,PredefinedType);
 			return;
 		}

@@ -274,12 +274,12 @@ namespace NotIfc.Ifc4
 		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcCableSegmentTypeEnum> predefinedType_9)
 		{
 			var crc32 = new Crc32();
-			Add(crc32, name_3);
-			Add(crc32, description_4);
-			Add(crc32, objectType_5);
-			Add(crc32, objectPlacement_6);
-			Add(crc32, representation_7);
-			Add(crc32, tag_8);
+			crc32.Add(name_3);
+			crc32.Add(description_4);
+			crc32.Add(objectType_5);
+			crc32.Add(objectPlacement_6);
+			crc32.Add(representation_7);
+			crc32.Add(tag_8);
 			// The data flag is hashed before the value, so a null or unset PredefinedType hashes
 			// differently from a set value; the value is hashed only when it is present.
 			crc32.Add((byte)(predefinedType_9.Data));

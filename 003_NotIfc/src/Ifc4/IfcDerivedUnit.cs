@@ -264,7 +264,7 @@ namespace NotIfc.Ifc4
     {
       if (item is null) return false;
       if (!(item is IfcDerivedUnit castItem)) return false;
-      if (!DeepEqualsExpressSet(Database, Elements, thisAddOns, castItem.Database, castItem.Elements, itemAddOns)) return false;
+      if (!Database.DeepEqualsExpressSet(Elements, thisAddOns, castItem.Database, castItem.Elements, itemAddOns)) return false;
       if (!(UnitType == castItem.UnitType)) return false;
       if (!ImportDeepComparison.DeepEquals(Database, UserDefinedType, thisAddOns, castItem.Database, castItem.UserDefinedType, itemAddOns)) return false;
       

@@ -264,9 +264,9 @@ namespace NotIfc.Ifc4
         private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5)
         {
             Crc32 hasher = new Crc32();
-            Add(hasher, name_3);
-            Add(hasher, description_4);
-            Add(hasher, objectType_5);
+            hasher.Add(name_3);
+            hasher.Add(description_4);
+            hasher.Add(objectType_5);
             return hasher.Inverse;
         }
 

@@ -203,8 +203,8 @@ var new_AgreementFlag = AgreementFlag;
         private static uint ComputeContentHash(Entry<IfcId> baseSurface_1, Entry<bool> agreementFlag_2)
         {
             Crc32 hasher = new Crc32();
-            Add(hasher, baseSurface_1);
-            Add(hasher, agreementFlag_2);
+            hasher.Add(baseSurface_1);
+            hasher.Add(agreementFlag_2);
             return hasher.Inverse;
         }
 
@@ -217,7 +217,7 @@ var new_AgreementFlag = AgreementFlag;
         {
 	        Crc32 hasher = new Crc32();
 	        ImportDeepComparison.AddDeepHash(hasher, Database, BaseSurface, addOns);
-	        Add(hasher, AgreementFlag);
+	        hasher.Add(AgreementFlag);
 	        
 	        var _addOns = addOns != null && addOns.TryGetValue(IfcId, out var list) ? list : null;
 	        hasher.Add(SharedDeepComparison.DeepHashExpressSet(Database, _addOns, addOns, true));

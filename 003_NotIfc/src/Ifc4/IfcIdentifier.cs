@@ -34,7 +34,7 @@ return ifcIdentifier;}
 public override IEnumerable<IfcId> ReferencedIfcIds()=>new[]{Value};
 public override void AddCopyTo
 (Dictionary<IfcId,IfcId>map,IfcDatabase other)
-=>new IfcIdentifier(other,IfcIdCopy(IfcId,map),IfcIdCopy(Value,map));
+=>new IfcIdentifier(other,IfcId.IfcIdCopy(map),Value.IfcIdCopy(map));
 public override void SpawnDeepCopyTo(Dictionary<IfcId,IfcId>map,
 Dictionary<IfcId,List<IfcId>>thisAddOns,
 IfcDatabase target,Dictionary<IfcId,List<IfcId>>targetAddOns)

@@ -30,7 +30,7 @@ public override IEnumerable<IfcId> ReferencedIfcIds()
 =>Enumerable.Empty<IfcId>();
 public override void AddCopyTo
 (Dictionary<IfcId,IfcId>map,IfcDatabase other)
-=>new IfcIlluminanceMeasure(other,IfcIdCopy(IfcId,map),Value);
+=>new IfcIlluminanceMeasure(other,IfcId.IfcIdCopy(map),Value);
 public override void SpawnDeepCopyTo(Dictionary<IfcId,IfcId>map,
 Dictionary<IfcId,List<IfcId>>thisAddOns,
 IfcDatabase target,Dictionary<IfcId,List<IfcId>>targetAddOns)

@@ -382,7 +382,7 @@ using Ifc4;
 			if(!DeepEquals(this.Database, ObjectType, thisAddOns, i.Database, i.ObjectType, itemAddOns)) return false;
 			if(this.PredefinedType != i.PredefinedType) return false;
 			if(!DeepEquals(this.Database, Jurisdiction, thisAddOns, i.Database, i.Jurisdiction, itemAddOns)) return false;
-			if(!DeepEqualsExpressSet(this.Database, this.ResponsiblePersons, thisAddOns, i.Database, i.ResponsiblePersons, itemAddOns)) return false;
+			if(!this.Database.DeepEqualsExpressSet(this.ResponsiblePersons, thisAddOns, i.Database, i.ResponsiblePersons, itemAddOns)) return false;
 			if(!DeepEquals(this.Database, LastUpdateDate, thisAddOns, i.Database, i.LastUpdateDate, itemAddOns)) return false;
 			if(!DeepEquals(this.Database, CurrentValue, thisAddOns, i.Database, i.CurrentValue, itemAddOns)) return false;
 			if(!DeepEquals(this.Database, OriginalValue, thisAddOns, i.Database, i.OriginalValue, itemAddOns)) return false;

@@ -227,10 +227,10 @@ namespace NotIfc.Ifc4
             Entry<double> intensity)
         {
             var crc = new Crc32();
-            Add(crc, name);
-            Add(crc, lightColour);
-            Add(crc, ambientIntensity);
-            Add(crc, intensity);
+            crc.Add(name);
+            crc.Add(lightColour);
+            crc.Add(ambientIntensity);
+            crc.Add(intensity);
             return crc.Inverse;
         }
 
@@ -247,12 +247,12 @@ namespace NotIfc.Ifc4
         public override uint DeepHash(AddOns addOns, bool callAsAddOn)
         {
             var crc = new Crc32();
-            AddDeepHash(crc, Database, Name, addOns);
-            AddDeepHash(crc, Database, LightColour, addOns);
-            Add(crc, AmbientIntensity);
-            Add(crc, Intensity);
+            crc.AddDeepHash(Database, Name, addOns);
+            crc.AddDeepHash(Database, LightColour, addOns);
+            crc.Add(AmbientIntensity);
+            crc.Add(Intensity);
             var thisAddOns = addOns == null || !addOns.TryGetValue(IfcId, out List<IfcId> mAddOns) ? null : mAddOns;
-            crc.Add(DeepHashExpressSet(Database, thisAddOns, addOns, true));
+            crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
             return crc.Inverse;
         }
         
@@ -277,7 +277,7 @@ namespace NotIfc.Ifc4
                 return false;
             var thisAddOn = thisAddOns == null || !thisAddOns.TryGetValue(IfcId, out List<IfcId> thisAddOnItem) ? null : thisAddOnItem;
             var itemAddOn = itemAddOns == null || !itemAddOns.TryGetValue(x.IfcId, out List<IfcId> itemAddOnItem) ? null : itemAddOnItem;
-            if (!DeepEqualsExpressSet(Database, thisAddOn, thisAddOns, x.Database, itemAddOn, itemAddOns, true))
+            if (!Database.DeepEqualsExpressSet(thisAddOn, thisAddOns, x.Database, itemAddOn, itemAddOns, true))
                 return false;
             return true;
         }
@@ -460,11 +460,11 @@ namespace NotIfc.Ifc4
             Entry<IfcId> orientation)
         {
             var crc = new Crc32();
-            Add(crc, name);
-            Add(crc, lightColour);
-            Add(crc, ambientIntensity);
-            Add(crc, intensity);
-            Add(crc, orientation);
+            crc.Add(name);
+            crc.Add(lightColour);
+            crc.Add(ambientIntensity);
+            crc.Add(intensity);
+            crc.Add(orientation);
             return crc.Inverse;
         }
 
@@ -476,15 +476,15 @@ namespace NotIfc.Ifc4
         public override uint DeepHash(AddOns addOns, bool callAsAddOn)
         {
             var crc = new Crc32();
-            AddDeepHash(crc, Database, Name, addOns);
-            AddDeepHash(crc, Database, LightColour, addOns);
-            Add(crc, AmbientIntensity);
-            Add(crc, Intensity);
+            crc.AddDeepHash(Database, Name, addOns);
+            crc.AddDeepHash(Database, LightColour, addOns);
+            crc.Add(AmbientIntensity);
+            crc.Add(Intensity);
             // Orientation is hashed by its resolved content, in the same position it is compared
             // in DeepEquals.
-            AddDeepHash(crc, Database, Orientation, addOns);
+            crc.AddDeepHash(Database, Orientation, addOns);
             var thisAddOns = addOns == null || !addOns.TryGetValue(IfcId, out List<IfcId> mAddOns) ? null : mAddOns;
-            crc.Add(DeepHashExpressSet(Database, thisAddOns, addOns, true));
+            crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
             return crc.Inverse;
         }
         
@@ -506,7 +506,7 @@ namespace NotIfc.Ifc4
                 return false;
             var thisAddOn = thisAddOns == null || !thisAddOns.TryGetValue(IfcId, out List<IfcId> thisAddOnItem) ? null : thisAddOnItem;
             var itemAddOn = itemAddOns == null || !itemAddOns.TryGetValue(x.IfcId, out List<IfcId> itemAddOnItem) ? null : itemAddOnItem;
-            if (!DeepEqualsExpressSet(Database, thisAddOn, thisAddOns, x.Database, itemAddOn, itemAddOns, true))
+            if (!Database.DeepEqualsExpressSet(thisAddOn, thisAddOns, x.Database, itemAddOn, itemAddOns, true))
                 return false;
             return true;
         }

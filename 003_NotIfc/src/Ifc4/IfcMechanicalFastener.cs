@@ -404,7 +404,7 @@ namespace NotIfc.Ifc4
 			// If there are no add-ons, or none for this id, the list is null and is hashed as an
 			// empty set.
 			var list = addOns is not null && addOns.TryGetValue(IfcId, out List<IfcId> le) ? le : null;
-			hash.Add(DeepHashExpressSet(Database, list, addOns, true));
+			hash.Add(Database.DeepHashExpressSet(list, addOns, true));
 			return hash.Inverse;
 		}
 
@@ -440,7 +440,7 @@ namespace NotIfc.Ifc4
 			// the two objects can belong to different databases.
 			var list = thisAddOns is not null && thisAddOns.TryGetValue(IfcId, out List<IfcId> le) ? le : null;
 			var otherList = itemAddOns is not null && itemAddOns.TryGetValue(otherItem.IfcId, out List<IfcId> le2) ? le2 : null;
-			return DeepEqualsExpressSet(Database, list, thisAddOns, otherItem.Database, otherList, itemAddOns, true);
+			return Database.DeepEqualsExpressSet(list, thisAddOns, otherItem.Database, otherList, itemAddOns, true);
 		}
 	}
 }

@@ -287,7 +287,7 @@ namespace NotIfc.Ifc4
             if (!DeepEquals(Database, Name, thisAddOns, realItem.Database, realItem.Name, itemAddOns)) return false;
             if (!DeepEquals(Database, Description, thisAddOns, realItem.Database, realItem.Description, itemAddOns)) return false;
             if (!DeepEquals(Database, ApplicableOccurrence, thisAddOns, realItem.Database, realItem.ApplicableOccurrence, itemAddOns)) return false;
-            if (!DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, realItem.Database, realItem.HasPropertySets, itemAddOns)) return false;
+            if (!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, realItem.Database, realItem.HasPropertySets, itemAddOns)) return false;
             if (!DeepEquals(Database, RepresentationMaps, thisAddOns, realItem.Database, realItem.RepresentationMaps, itemAddOns)) return false;
             if (!DeepEquals(Database, Tag, thisAddOns, realItem.Database, realItem.Tag, itemAddOns)) return false;
             if (!DeepEquals(Database, ElementType, thisAddOns, realItem.Database, realItem.ElementType, itemAddOns)) return false;

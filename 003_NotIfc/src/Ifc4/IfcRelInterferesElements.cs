@@ -268,7 +268,7 @@ namespace NotIfc.Ifc4
 			r.AddDeepHash(Database, RelatedElement, addOns);
 			r.AddDeepHash(Database, InterferenceGeometry, addOns);
 			r.AddDeepHash(Database, InterferenceType, addOns);
-			Add(r, ImpliedOrder);
+			r.Add(ImpliedOrder);
 			var list = (addOns != null && addOns.TryGetValue(this.IfcId, out var addOns_val)) ? addOns_val : null;
 			// Add-ons of this record are hashed as a set, so their order does not change the
 			// result.
@@ -304,13 +304,13 @@ namespace NotIfc.Ifc4
 		private static uint ComputeContentHash(Entry<NotIfc.IfcId> name_3, Entry<NotIfc.IfcId> description_4, Entry<NotIfc.IfcId> relatingElement_5, Entry<NotIfc.IfcId> relatedElement_6, Entry<NotIfc.IfcId> interferenceGeometry_7, Entry<NotIfc.IfcId> interferenceType_8, Entry<LOGICAL> impliedOrder_9)
 		{
 			Crc32 r = new Crc32();
-			Add(r, name_3);
-			Add(r, description_4);
-			Add(r, relatingElement_5);
-			Add(r, relatedElement_6);
-			Add(r, interferenceGeometry_7);
-			Add(r, interferenceType_8);
-			Add(r, impliedOrder_9);
+			r.Add(name_3);
+			r.Add(description_4);
+			r.Add(relatingElement_5);
+			r.Add(relatedElement_6);
+			r.Add(interferenceGeometry_7);
+			r.Add(interferenceType_8);
+			r.Add(impliedOrder_9);
 			return r.Inverse;
 		}
 	}

@@ -177,9 +177,9 @@ namespace NotIfc.Ifc4
             {
                 // References are spawned first so the hash and lookup use target ids. Hashing with
                 // source ids would never match target entities.
-                var newSweptArea = IfcIdSpawn(SweptArea, Database,thisAddOns,target,targetAddOns, map);
-                var newPosId = IfcIdSpawn(Position, Database,thisAddOns,target,targetAddOns, map);
-                var newAxis = IfcIdSpawn(Axis, Database,thisAddOns,target,targetAddOns, map);
+                var newSweptArea = SweptArea.IfcIdSpawn(Database,thisAddOns,target,targetAddOns, map);
+                var newPosId = Position.IfcIdSpawn(Database,thisAddOns,target,targetAddOns, map);
+                var newAxis = Axis.IfcIdSpawn(Database,thisAddOns,target,targetAddOns, map);
                 var hash = ComputeContentHash(newSweptArea, newPosId, newAxis, Angle);
                 var matches = target.ExistingIfcId(new IfcRevolvedAreaSolid(null,IfcId.Null,
                     newSweptArea, newPosId, newAxis, Angle, hash));
@@ -256,10 +256,10 @@ namespace NotIfc.Ifc4
         private static uint ComputeContentHash(Entry<IfcId> sweptArea_1, Entry<IfcId> position_2, Entry<IfcId> axis_3, Entry<IfcReal> angle_4)
         {
             var hash = new Crc32();
-            Add(hash, sweptArea_1);
-            Add(hash, position_2);
-            Add(hash, axis_3);
-            Add(hash, angle_4);
+            hash.Add(sweptArea_1);
+            hash.Add(position_2);
+            hash.Add(axis_3);
+            hash.Add(angle_4);
             // The result depends on the order of the Add calls. Reordering them changes every
             // stored hash, and duplicate lookups will miss.
             return hash.Inverse;
@@ -274,14 +274,14 @@ namespace NotIfc.Ifc4
         public override uint DeepHash(Dictionary<IfcId,List<IfcId>> addOns, bool callAsAddOn)
         {
             var hash = new Crc32();
-            AddDeepHash(hash,Database,SweptArea,addOns);
-            AddDeepHash(hash,Database,Position,addOns);
-            AddDeepHash(hash,Database,Axis,addOns);
-            Add(hash, Angle);
+            hash.AddDeepHash(Database,SweptArea,addOns);
+            hash.AddDeepHash(Database,Position,addOns);
+            hash.AddDeepHash(Database,Axis,addOns);
+            hash.Add(Angle);
             var thisAddOns = addOns!=null && addOns.TryGetValue(IfcId, out var val) ? val : null;
             // Add-ons attached to this entity are part of the hash, so entities that differ only
             // in add-ons hash differently.
-            hash.Add(DeepHashExpressSet(Database, thisAddOns, addOns, true));
+            hash.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
             return hash.Inverse;
         }
 
@@ -302,7 +302,7 @@ namespace NotIfc.Ifc4
             var itsAddOns = itemAddOns!=null && itemAddOns.TryGetValue(m.IfcId, out var mval) ? mval : null;
             // The add-on sets are looked up under each side's own id in its own map. A missing map
             // or key gives null.
-            return DeepEqualsExpressSet(Database, theseAddOns, thisAddOns, m.Database, itsAddOns, itemAddOns, true);
+            return Database.DeepEqualsExpressSet(theseAddOns, thisAddOns, m.Database, itsAddOns, itemAddOns, true);
         }
 
         #endregion

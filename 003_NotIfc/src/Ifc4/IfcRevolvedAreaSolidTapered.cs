@@ -171,12 +171,12 @@ namespace NotIfc.Ifc4
             // once.
             if (!map.ContainsKey(IfcId))
             {
-                var newSweptArea = IfcIdSpawn(SweptArea, Database,thisAddOns,target,targetAddOns, map);
-                var newPosId = IfcIdSpawn(Position, Database,thisAddOns,target,targetAddOns, map);
-                var newAxis = IfcIdSpawn(Axis, Database,thisAddOns,target,targetAddOns, map);
+                var newSweptArea = SweptArea.IfcIdSpawn(Database,thisAddOns,target,targetAddOns, map);
+                var newPosId = Position.IfcIdSpawn(Database,thisAddOns,target,targetAddOns, map);
+                var newAxis = Axis.IfcIdSpawn(Database,thisAddOns,target,targetAddOns, map);
                 // All four references must be spawned into the target before hashing, so the hash
                 // matches target-side duplicates.
-                var newEndSweptArea = IfcIdSpawn(EndSweptArea, Database,thisAddOns,target,targetAddOns, map);
+                var newEndSweptArea = EndSweptArea.IfcIdSpawn(Database,thisAddOns,target,targetAddOns, map);
                 var hash = ComputeContentHash(newSweptArea, newPosId, newAxis, Angle, newEndSweptArea);
                 var matches = target.ExistingIfcId(new IfcRevolvedAreaSolidTapered(null,IfcId.Null,
                     newSweptArea, newPosId, newAxis, Angle, newEndSweptArea, hash));
@@ -251,11 +251,11 @@ namespace NotIfc.Ifc4
         private static uint ComputeContentHash(Entry<IfcId> sweptArea_1, Entry<IfcId> position_2, Entry<IfcId> axis_3, Entry<IfcReal> angle_4, Entry<IfcId> endSweptArea_5)
         {
             var hash = new Crc32();
-            Add(hash, sweptArea_1);
-            Add(hash, position_2);
-            Add(hash, axis_3);
-            Add(hash, angle_4);
-            Add(hash, endSweptArea_5);
+            hash.Add(sweptArea_1);
+            hash.Add(position_2);
+            hash.Add(axis_3);
+            hash.Add(angle_4);
+            hash.Add(endSweptArea_5);
             // Field order affects the hash, and EndSweptArea is added last.
             return hash.Inverse;
         }
@@ -269,15 +269,15 @@ namespace NotIfc.Ifc4
         public override uint DeepHash(Dictionary<IfcId,List<IfcId>> addOns, bool callAsAddOn)
         {
             var hash = new Crc32();
-            AddDeepHash(hash,Database,SweptArea,addOns);
-            AddDeepHash(hash,Database,Position,addOns);
-            AddDeepHash(hash,Database,Axis,addOns);
-            Add(hash, Angle);
+            hash.AddDeepHash(Database,SweptArea,addOns);
+            hash.AddDeepHash(Database,Position,addOns);
+            hash.AddDeepHash(Database,Axis,addOns);
+            hash.Add(Angle);
             // Angle is hashed directly as a value, and the reference fields are hashed deeply
             // through the entities they point to.
-            AddDeepHash(hash,Database,EndSweptArea,addOns);
+            hash.AddDeepHash(Database,EndSweptArea,addOns);
             var thisAddOns = addOns!=null && addOns.TryGetValue(IfcId, out var val) ? val : null;
-            hash.Add(DeepHashExpressSet(Database, thisAddOns, addOns, true));
+            hash.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
             return hash.Inverse;
         }
 
@@ -297,7 +297,7 @@ namespace NotIfc.Ifc4
             var theseAddOns = thisAddOns!=null && thisAddOns.TryGetValue(IfcId, out var val) ? val : null;
             var itsAddOns = itemAddOns!=null && itemAddOns.TryGetValue(m.IfcId, out var mval) ? mval : null;
             // The result also depends on each side's add-ons, looked up under its own id.
-            return DeepEqualsExpressSet(Database, theseAddOns, thisAddOns, m.Database, itsAddOns, itemAddOns, true);
+            return Database.DeepEqualsExpressSet(theseAddOns, thisAddOns, m.Database, itsAddOns, itemAddOns, true);
         }
 
         #endregion

@@ -186,12 +186,12 @@ public override bool SameContent(IIfcBase item) {
 
 private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> appliedLoad_8, Entry<IfcGlobalOrLocalEnum> globalOrLocal_9, Entry<IfcStructuralCurveActivityTypeEnum> predefinedType_10) {
 	var crc32 = new Crc32();
-	Add(crc32, name_3);
-	Add(crc32, description_4);
-	Add(crc32, objectType_5);
-	Add(crc32, objectPlacement_6);
-	Add(crc32, representation_7);
-	Add(crc32, appliedLoad_8);
+	crc32.Add(name_3);
+	crc32.Add(description_4);
+	crc32.Add(objectType_5);
+	crc32.Add(objectPlacement_6);
+	crc32.Add(representation_7);
+	crc32.Add(appliedLoad_8);
 	// The presence flag is hashed before the value, and the value only when present, so a null
 	// entry and a set one hash differently.
 	crc32.Add((byte)globalOrLocal_9.Data);

@@ -322,7 +322,7 @@ namespace NotIfc.Ifc4
 			crc.Add(DestabilizingLoad);
 			List<IfcId> used;
 			List<IfcId> addOnUsed = addOns != null && addOns.TryGetValue(IfcId, out used) ? used : null;
-			crc.Add(DeepHashExpressSet(Database, addOnUsed, addOns, true));
+			crc.Add(Database.DeepHashExpressSet(addOnUsed, addOns, true));
 			return crc.Inverse;
 		}
 
@@ -377,7 +377,7 @@ namespace NotIfc.Ifc4
 			List<IfcId> thisAddOnUsed = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out thisUsed) ? thisUsed : null;
 			List<IfcId> itemUsed;
 			List<IfcId> itemAddOnUsed = itemAddOns != null && itemAddOns.TryGetValue(ifcItem.IfcId, out itemUsed) ? itemUsed : null;
-			return DeepEqualsExpressSet(Database, thisAddOnUsed, thisAddOns, ifcItem.Database, itemAddOnUsed, itemAddOns, true);
+			return Database.DeepEqualsExpressSet(thisAddOnUsed, thisAddOns, ifcItem.Database, itemAddOnUsed, itemAddOns, true);
 		}
     }
 }

@@ -473,9 +473,9 @@ namespace NotIfc.Ifc4
             var hash = new Obtevia.Crc32();
             // Referenced entities are hashed by content rather than by id, so equal structures in
             // different databases give equal hashes.
-            AddDeepHash(hash, Database, Name, addOns);
-            AddDeepHash(hash, Database, Description, addOns);
-            AddDeepHash(hash, Database, ObjectType, addOns);
+            hash.AddDeepHash(Database, Name, addOns);
+            hash.AddDeepHash(Database, Description, addOns);
+            hash.AddDeepHash(Database, ObjectType, addOns);
             // The same state-then-value pattern as the content hash keeps both hashes consistent
             // for this field.
             hash.Add((byte)TheoryType.Data);
@@ -483,14 +483,14 @@ namespace NotIfc.Ifc4
             {
                 hash.Add((byte)TheoryType.Value);
             }
-            AddDeepHash(hash, Database, ResultForLoadGroup, addOns);
+            hash.AddDeepHash(Database, ResultForLoadGroup, addOns);
             hash.Add(IsLinear);
             // Add-ons hanging on this instance are hashed as a set, so their order in the list
             // does not change the result.
             List<IfcId> list = null;
             if (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> list2))
                 list = list2;
-            hash.Add(DeepHashExpressSet(Database, list, addOns, true));
+            hash.Add(Database.DeepHashExpressSet(list, addOns, true));
             return hash.Inverse;
         }
         
@@ -539,7 +539,7 @@ namespace NotIfc.Ifc4
             List<IfcId> list4 = null;
             if (itemAddOns!= null && itemAddOns.TryGetValue(item2.IfcId, out List<IfcId> list6))
                 list4 = list6;
-            if (!DeepEqualsExpressSet(Database, list, thisAddOns, item2.Database, list4, itemAddOns, true))
+            if (!Database.DeepEqualsExpressSet(list, thisAddOns, item2.Database, list4, itemAddOns, true))
                 return false;
             return true;
         }

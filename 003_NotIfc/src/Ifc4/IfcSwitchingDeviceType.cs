@@ -282,7 +282,7 @@ namespace NotIfc.Ifc4
             if(!ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, typed.Database, typed.Name, itemAddOns)) { return false; }
             if(!ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, typed.Database, typed.Description, itemAddOns)) { return false; }
             if(!ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, typed.Database, typed.ApplicableOccurrence, itemAddOns)) { return false; }
-            if(!DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, typed.Database, typed.HasPropertySets, itemAddOns)) { return false; }
+            if(!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, typed.Database, typed.HasPropertySets, itemAddOns)) { return false; }
             if(!ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, typed.Database, typed.RepresentationMaps, itemAddOns)) { return false; }
             if(!ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, typed.Database, typed.Tag, itemAddOns)) { return false; }
             if(!ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, typed.Database, typed.ElementType, itemAddOns)) { return false; }

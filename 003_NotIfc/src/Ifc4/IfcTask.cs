@@ -428,16 +428,16 @@ namespace NotIfc.Ifc4
 						)
 		{
 			var crc32 = new Crc32();
-			Add(crc32, name_3);
-			Add(crc32, description_4);
-			Add(crc32, objectType_5);
-			Add(crc32, identification_6);
-			Add(crc32, longDescription_7);
-			Add(crc32, status_8);
-			Add(crc32, workMethod_9);
-			Add(crc32, isMilestone_10);
-			Add(crc32, priority_11);
-			Add(crc32, taskTime_12);
+			crc32.Add(name_3);
+			crc32.Add(description_4);
+			crc32.Add(objectType_5);
+			crc32.Add(identification_6);
+			crc32.Add(longDescription_7);
+			crc32.Add(status_8);
+			crc32.Add(workMethod_9);
+			crc32.Add(isMilestone_10);
+			crc32.Add(priority_11);
+			crc32.Add(taskTime_12);
 			// The enum is hashed as its Data byte followed by its value byte only when a value is
 			// present, so Null and an explicit value never hash alike.
 			crc32.Add((byte)predefinedType_13.Data);
@@ -474,8 +474,8 @@ namespace NotIfc.Ifc4
 			crc32.AddDeepHash(Database, LongDescription, addOns);
 			crc32.AddDeepHash(Database, Status, addOns);
 			crc32.AddDeepHash(Database, WorkMethod, addOns);
-			Add(crc32, IsMilestone);
-			Add(crc32, Priority);
+			crc32.Add(IsMilestone);
+			crc32.Add(Priority);
 			crc32.AddDeepHash(Database, TaskTime, addOns);
 			crc32.Add((byte)PredefinedType.Data);
 			if (PredefinedType.Data == DataEntry.Value) { crc32.Add((byte)PredefinedType.Value); }

@@ -53,8 +53,8 @@ namespace NotIfc.Ifc4 {
             // Both this entity's id and its string's id are translated through the same map, so
             // the string must be mapped as well for the reference to stay consistent in the other
             // store.
-            new IfcURIReference(other, IfcIdCopy(this.IfcId, map),
-                IfcIdCopy(Value, map));
+            new IfcURIReference(other, this.IfcId.IfcIdCopy(map),
+                Value.IfcIdCopy(map));
         }
         public override void SpawnDeepCopyTo(Dictionary<IfcId, IfcId> map, Dictionary<IfcId, List<IfcId>> thisAddOns, IfcDatabase target, Dictionary<IfcId, List<IfcId>> targetAddOns) {
             if(!map.ContainsKey(this.IfcId)) {

@@ -225,12 +225,12 @@ namespace NotIfc.Ifc4
         static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcWallTypeEnum> predefinedType_9)
         {
             Crc32 hash = new Crc32();
-            Add(hash, name_3);
-            Add(hash, description_4);
-            Add(hash, objectType_5);
-            Add(hash, objectPlacement_6);
-            Add(hash, representation_7);
-            Add(hash, tag_8);
+            hash.Add(name_3);
+            hash.Add(description_4);
+            hash.Add(objectType_5);
+            hash.Add(objectPlacement_6);
+            hash.Add(representation_7);
+            hash.Add(tag_8);
             // The presence flag is hashed before the value, so a null predefined type and one set
             // to a value hash differently. The enum is truncated to one byte.
             hash.Add((byte)predefinedType_9.Data);
@@ -247,12 +247,12 @@ namespace NotIfc.Ifc4
         public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
         {
             Crc32 hash = new Crc32();
-            AddDeepHash(hash, Database, Name, addOns);
-            AddDeepHash(hash, Database, Description, addOns);
-            AddDeepHash(hash, Database, ObjectType, addOns);
-            AddDeepHash(hash, Database, ObjectPlacement, addOns);
-            AddDeepHash(hash, Database, Representation, addOns);
-            AddDeepHash(hash, Database, Tag, addOns);
+            hash.AddDeepHash(Database, Name, addOns);
+            hash.AddDeepHash(Database, Description, addOns);
+            hash.AddDeepHash(Database, ObjectType, addOns);
+            hash.AddDeepHash(Database, ObjectPlacement, addOns);
+            hash.AddDeepHash(Database, Representation, addOns);
+            hash.AddDeepHash(Database, Tag, addOns);
             hash.Add((byte)PredefinedType.Data);
             if (PredefinedType.Data == DataEntry.Value) { hash.Add((byte)(int)PredefinedType.Value); }
             // When there are no add-ons, or no entry for this wall, a null set is hashed, which is

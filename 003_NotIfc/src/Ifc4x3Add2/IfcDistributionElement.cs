@@ -172,12 +172,12 @@ namespace NotIfc.Ifc4x3Add2
 		public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
 		{
 			Crc32 hash = new Crc32();
-			AddDeepHash(hash, Database, Name, addOns);
-			AddDeepHash(hash, Database, Description, addOns);
-			AddDeepHash(hash, Database, ObjectType, addOns);
-			AddDeepHash(hash, Database, ObjectPlacement, addOns);
-			AddDeepHash(hash, Database, Representation, addOns);
-			AddDeepHash(hash, Database, Tag, addOns);
+			hash.AddDeepHash(Database, Name, addOns);
+			hash.AddDeepHash(Database, Description, addOns);
+			hash.AddDeepHash(Database, ObjectType, addOns);
+			hash.AddDeepHash(Database, ObjectPlacement, addOns);
+			hash.AddDeepHash(Database, Representation, addOns);
+			hash.AddDeepHash(Database, Tag, addOns);
 			IEnumerable<IfcId> ie = (addOns != null && addOns.TryGetValue(IfcId, out var l)) ? l : null;
 			hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, ie, addOns, true));
 			return hash.Inverse;

@@ -169,13 +169,13 @@ namespace NotIfc.Ifc4x3Add2
 		public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
 		{
 			Crc32 hash = new Crc32();
-			AddDeepHash(hash, Database, Name, addOns);
-			AddDeepHash(hash, Database, Description, addOns);
-			AddDeepHash(hash, Database, ApplicableOccurrence, addOns);
-			AddDeepHashExpressSet(hash, Database, HasPropertySets, addOns);
-			AddDeepHash(hash, Database, RepresentationMaps, addOns);
-			AddDeepHash(hash, Database, Tag, addOns);
-			AddDeepHash(hash, Database, ElementType, addOns);
+			hash.AddDeepHash(Database, Name, addOns);
+			hash.AddDeepHash(Database, Description, addOns);
+			hash.AddDeepHash(Database, ApplicableOccurrence, addOns);
+			hash.AddDeepHashExpressSet(Database, HasPropertySets, addOns);
+			hash.AddDeepHash(Database, RepresentationMaps, addOns);
+			hash.AddDeepHash(Database, Tag, addOns);
+			hash.AddDeepHash(Database, ElementType, addOns);
 			IEnumerable<IfcId> ie = (addOns != null && addOns.TryGetValue(IfcId, out var l)) ? l : null;
 			hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, ie, addOns, true));
 			return hash.Inverse;
@@ -193,7 +193,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, data.Database, data.Description, itemAddOns)) { return false; }
 			if (!ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, data.Database, data.ApplicableOccurrence, itemAddOns)) { return false; }
 			// Set comparison for HasPropertySets, in line with SameContent and DeepHash.
-			if (!DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, data.Database, data.HasPropertySets, itemAddOns)) { return false; }
+			if (!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, data.Database, data.HasPropertySets, itemAddOns)) { return false; }
 			if (!ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, data.Database, data.RepresentationMaps, itemAddOns)) { return false; }
 			if (!ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, data.Database, data.Tag, itemAddOns)) { return false; }
 			if (!ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, data.Database, data.ElementType, itemAddOns)) { return false; }

@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
-				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			
 			s = 6 < data.Count ? data[6] : "$";
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
-				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			
 			s = 7 < data.Count ? data[7] : "$";
@@ -427,7 +427,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, i.Database, i.Name, itemAddOns)) return false;
 			if (!ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, i.Database, i.Description, itemAddOns)) return false;
 			if (!ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, i.Database, i.ApplicableOccurrence, itemAddOns)) return false;
-			if (!DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, i.Database, i.HasPropertySets, itemAddOns)) return false;
+			if (!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, i.Database, i.HasPropertySets, itemAddOns)) return false;
 			if (!ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, i.Database, i.RepresentationMaps, itemAddOns)) return false;
 			if (!ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, i.Database, i.Tag, itemAddOns)) return false;
 			if (!ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, i.Database, i.ElementType, itemAddOns)) return false;
@@ -441,7 +441,7 @@ namespace NotIfc.Ifc4x3Add2
 			// may come from different databases with different numbering.
 			List<IfcId>? thisAddOn = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId>? value) ? value : null;
 			List<IfcId>? itemAddOn = itemAddOns != null && itemAddOns.TryGetValue(i.IfcId, out List<IfcId>? value1) ? value1 : null;
-			return DeepEqualsExpressSet(Database, thisAddOn, thisAddOns, i.Database, itemAddOn, itemAddOns, true);
+			return Database.DeepEqualsExpressSet(thisAddOn, thisAddOns, i.Database, itemAddOn, itemAddOns, true);
 		}
 	}
 }

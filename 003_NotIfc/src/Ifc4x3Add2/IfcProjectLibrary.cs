@@ -203,7 +203,7 @@ namespace NotIfc.Ifc4x3Add2
       // Add-ons registered against this entity are folded in as a set; a null or missing
       // dictionary entry counts as having none.
       List<IfcId> internalAddOns = addOns is not null && addOns.TryGetValue(IfcId, out List<IfcId> r) ? r : null;
-      crc.Add(DeepHashExpressSet(Database, internalAddOns, addOns, true));
+      crc.Add(Database.DeepHashExpressSet(internalAddOns, addOns, true));
       return crc.Inverse;
     }
     /// <summary>
@@ -235,7 +235,7 @@ namespace NotIfc.Ifc4x3Add2
       // databases.
       List<IfcId> thisInternalAddOns = thisAddOns is not null && thisAddOns.TryGetValue(IfcId, out List<IfcId> thisR) ? thisR : null;
       List<IfcId> itemInternalAddOns = itemAddOns is not null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> itemR) ? itemR : null;
-      return DeepEqualsExpressSet(Database, thisInternalAddOns, thisAddOns, other.Database, itemInternalAddOns, itemAddOns, true);
+      return Database.DeepEqualsExpressSet(thisInternalAddOns, thisAddOns, other.Database, itemInternalAddOns, itemAddOns, true);
     }
   }
 }

@@ -227,7 +227,7 @@ namespace NotIfc.Ifc4x3Add2
       crc.AddDeepHash(Database, LongDescription, addOns);
       // Add-ons are folded in as a set; a missing entry counts as none.
       List<IfcId> internalAddOns = addOns is not null && addOns.TryGetValue(IfcId, out List<IfcId> r) ? r : null;
-      crc.Add(DeepHashExpressSet(Database, internalAddOns, addOns, true));
+      crc.Add(Database.DeepHashExpressSet(internalAddOns, addOns, true));
       return crc.Inverse;
     }
     /// <summary>
@@ -259,7 +259,7 @@ namespace NotIfc.Ifc4x3Add2
       // databases.
       List<IfcId> thisInternalAddOns = thisAddOns is not null && thisAddOns.TryGetValue(IfcId, out List<IfcId> thisR) ? thisR : null;
       List<IfcId> itemInternalAddOns = itemAddOns is not null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> itemR) ? itemR : null;
-      return DeepEqualsExpressSet(Database, thisInternalAddOns, thisAddOns, other.Database, itemInternalAddOns, itemAddOns, true);
+      return Database.DeepEqualsExpressSet(thisInternalAddOns, thisAddOns, other.Database, itemInternalAddOns, itemAddOns, true);
     }
   }
 }

@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
 
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            var newIfcId = IfcIdCopy(IfcId, map);
+            var newIfcId = IfcId.IfcIdCopy(map);
             var newName_1 = Name.IfcIdCopy(map);
             var newDescription_2 = Description.IfcIdCopy(map);
             var newUnit_3 = Unit.IfcIdCopy(map);

@@ -140,16 +140,16 @@ namespace NotIfc.Ifc4x3Add2
       // SameData, so two bars that differ only in those two fields hash alike; any field added to
       // SameContent must be added here too, or equal-content items stop hashing alike.
       var hasher = new Crc32(); // pretty arbitrary set to make itemsModified() quicker
-      Add(hasher, name_3);
-      Add(hasher, description_4);
-      Add(hasher, objectType_5);
-      Add(hasher, objectPlacement_6);
-      Add(hasher, representation_7);
-      Add(hasher, tag_8);
-      Add(hasher, steelGrade_9);
-      Add(hasher, nominalDiameter_10);
-      Add(hasher, crossSectionArea_11);
-      Add(hasher, barLength_12);
+      hasher.Add(name_3);
+      hasher.Add(description_4);
+      hasher.Add(objectType_5);
+      hasher.Add(objectPlacement_6);
+      hasher.Add(representation_7);
+      hasher.Add(tag_8);
+      hasher.Add(steelGrade_9);
+      hasher.Add(nominalDiameter_10);
+      hasher.Add(crossSectionArea_11);
+      hasher.Add(barLength_12);
       // For each enum field the Data state byte goes in first and the value byte only when Data is
       // Value, so a null or unset field hashes differently from one holding a value. Example: a
       // Null field adds one byte, a field with a value adds two.
@@ -183,9 +183,9 @@ namespace NotIfc.Ifc4x3Add2
       ImportDeepComparison.AddDeepHash(hasher, Database, Representation, addOns);
       ImportDeepComparison.AddDeepHash(hasher, Database, Tag, addOns);
       ImportDeepComparison.AddDeepHash(hasher, Database, SteelGrade, addOns);
-      Add(hasher, NominalDiameter);
-      Add(hasher, CrossSectionArea);
-      Add(hasher, BarLength);
+      hasher.Add(NominalDiameter);
+      hasher.Add(CrossSectionArea);
+      hasher.Add(BarLength);
       // This enum hashing must match ComputeContentHash byte for byte, so the shallow and deep
       // hashes treat the same field state alike.
       hasher.Add((byte)PredefinedType.Data);

@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4x3Add2
 				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {a}");
 				// An unparseable list falls back to an empty collection rather than null, so later
 				// code reading Value finds a collection.
-				relatedElements_5 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+				relatedElements_5 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			a = 5 < data.Count ? data[5] : "$";
 			if (!TryFromIfcString(a, out Entry<IfcId> relatingStructure_6))
@@ -220,10 +220,10 @@ namespace NotIfc.Ifc4x3Add2
 		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedElements_5, Entry<IfcId> relatingStructure_6)
 		{
 			Crc32 crc = new Crc32();
-			Add(crc, name_3);
-			Add(crc, description_4);
+			crc.Add(name_3);
+			crc.Add(description_4);
 			crc.AddExpressSet(relatedElements_5);
-			Add(crc, relatingStructure_6);
+			crc.Add(relatingStructure_6);
 			return crc.Inverse;
 		}
 

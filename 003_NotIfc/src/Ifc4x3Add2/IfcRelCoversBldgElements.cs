@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4x3Add2
 				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {a}");
 				// Falls back to an empty collection so that Value is never null after a failed
 				// parse.
-				relatedCoverings_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+				relatedCoverings_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			return (isValid, new IfcRelCoversBldgElements(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingBuildingElement_5, relatedCoverings_6));
 		}
@@ -205,9 +205,9 @@ namespace NotIfc.Ifc4x3Add2
 		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> relatingBuildingElement_5, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedCoverings_6)
 		{
 			Crc32 crc = new Crc32();
-			Add(crc, name_3);
-			Add(crc, description_4);
-			Add(crc, relatingBuildingElement_5);
+			crc.Add(name_3);
+			crc.Add(description_4);
+			crc.Add(relatingBuildingElement_5);
 			crc.AddExpressSet(relatedCoverings_6);
 			return crc.Inverse;
 		}

@@ -107,7 +107,7 @@ public sealed class IfcRoof: IfcBuiltElement
 	/// </summary>
 	public override void AddCopyTo( Dictionary<IfcId, IfcId> map, IfcDatabase other )
 	{
-		IfcId newIfcId = IfcIdCopy(this.IfcId, map);
+		IfcId newIfcId = this.IfcId.IfcIdCopy(map);
 		Entry<IfcId> newOwnerHistory = OwnerHistory.IfcIdCopy(map);
 		Entry<IfcId> newName = Name.IfcIdCopy(map);
 		Entry<IfcId> newDescription = Description.IfcIdCopy(map);

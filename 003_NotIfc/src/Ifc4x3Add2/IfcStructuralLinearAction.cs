@@ -161,14 +161,14 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         public override void AddCopyTo( Dictionary<IfcId, IfcId> map, IfcDatabase other )
         {
-            IfcId idCopy = IfcIdCopy(IfcId, map);
-            Entry<IfcId> ownerHistoryCopy = IfcIdCopy(OwnerHistory, map);
-            Entry<IfcId> nameCopy = IfcIdCopy(Name, map);
-            Entry<IfcId> descriptionCopy = IfcIdCopy(Description, map);
-            Entry<IfcId> objectTypeCopy = IfcIdCopy(ObjectType, map);
-            Entry<IfcId> objectPlacementCopy = IfcIdCopy(ObjectPlacement, map);
-            Entry<IfcId> representationCopy = IfcIdCopy(Representation, map);
-            Entry<IfcId> appliedLoadCopy = IfcIdCopy(AppliedLoad, map);
+            IfcId idCopy = IfcId.IfcIdCopy(map);
+            Entry<IfcId> ownerHistoryCopy = OwnerHistory.IfcIdCopy(map);
+            Entry<IfcId> nameCopy = Name.IfcIdCopy(map);
+            Entry<IfcId> descriptionCopy = Description.IfcIdCopy(map);
+            Entry<IfcId> objectTypeCopy = ObjectType.IfcIdCopy(map);
+            Entry<IfcId> objectPlacementCopy = ObjectPlacement.IfcIdCopy(map);
+            Entry<IfcId> representationCopy = Representation.IfcIdCopy(map);
+            Entry<IfcId> appliedLoadCopy = AppliedLoad.IfcIdCopy(map);
             // The public constructor registers the copy in other, which is why the result is not
             // kept.
             new IfcStructuralLinearAction(other, idCopy, GlobalId, ownerHistoryCopy, nameCopy, descriptionCopy, objectTypeCopy, objectPlacementCopy, representationCopy, appliedLoadCopy, GlobalOrLocal, DestabilizingLoad, ProjectedOrTrue, PredefinedType);

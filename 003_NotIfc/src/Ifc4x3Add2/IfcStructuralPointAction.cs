@@ -177,18 +177,18 @@ namespace NotIfc.Ifc4x3Add2
 		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> appliedLoad_8, Entry<IfcGlobalOrLocalEnum> globalOrLocal_9, Entry<bool> destabilizingLoad_10)
 		{
 			var c = new Crc32();
-			Add(c, name_3);
-			Add(c, description_4);
-			Add(c, objectType_5);
-			Add(c, objectPlacement_6);
-			Add(c, representation_7);
-			Add(c, appliedLoad_8);
+			c.Add(name_3);
+			c.Add(description_4);
+			c.Add(objectType_5);
+			c.Add(objectPlacement_6);
+			c.Add(representation_7);
+			c.Add(appliedLoad_8);
 			// The presence flag is hashed before the value, and the value only when present, so an
 			// unset enum cannot collide with a set one whose value is zero.
 			c.Add((byte)globalOrLocal_9.Data);
 			if (globalOrLocal_9.Data == DataEntry.Value)
 				c.Add((byte)globalOrLocal_9.Value);
-			Add(c, destabilizingLoad_10);
+			c.Add(destabilizingLoad_10);
 
 			return c.Inverse;
 		}
@@ -214,7 +214,7 @@ namespace NotIfc.Ifc4x3Add2
          c.AddDeepHash(Database, AppliedLoad, addOns);
          c.Add((byte)GlobalOrLocal.Data);
          if (GlobalOrLocal.Data == DataEntry.Value) c.Add((byte)GlobalOrLocal.Value);
-         Add(c, DestabilizingLoad);
+         c.Add(DestabilizingLoad);
          // Entities attached as add-ons to this one take part in the hash as a set, so their order
          // does not change the result. When there is no map or no entry, null is passed on as the
          // empty case.

@@ -163,13 +163,13 @@ namespace NotIfc.Ifc4x3Add2
 		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> appliedCondition_8, Entry<IfcId> conditionCoordinateSystem_9)
 		{
 			var c = new Crc32();
-			Add(c, name_3);
-			Add(c, description_4);
-			Add(c, objectType_5);
-			Add(c, objectPlacement_6);
-			Add(c, representation_7);
-			Add(c, appliedCondition_8);
-			Add(c, conditionCoordinateSystem_9);
+			c.Add(name_3);
+			c.Add(description_4);
+			c.Add(objectType_5);
+			c.Add(objectPlacement_6);
+			c.Add(representation_7);
+			c.Add(appliedCondition_8);
+			c.Add(conditionCoordinateSystem_9);
 
 			return c.Inverse;
 		}

@@ -357,7 +357,7 @@ namespace NotIfc.Ifc4x3Add2
         {
             // Every id attribute goes through the map so that references point at records in the
             // target database; enum, flag and number attributes are passed over unchanged.
-            IfcId id = IfcIdCopy(IfcId, map);
+            IfcId id = IfcId.IfcIdCopy(map);
             Entry<IfcId> name_1 = ImportExtensions.IfcIdCopy(Name, map);
             Entry<IfcId> userDefinedDataOrigin_3 = ImportExtensions.IfcIdCopy(UserDefinedDataOrigin, map);
             Entry<IfcId> scheduleDuration_5 = ImportExtensions.IfcIdCopy(ScheduleDuration, map);
