@@ -8,7 +8,7 @@ namespace NotIfc.Ifc2x3
 		/// <summary>
 		/// Custom handling of IfcOpticalMaterialProperties
 		/// </summary>
-		private static void CustomConvertOpticalMaterialProperties(Ifc4.IfcDatabase db4, ClassData.IfcOpticalMaterialProperties entity2x3)
+		private static void CustomConvertOpticalMaterialProperties(Ifc4.IfcDatabase db4, IfcOpticalMaterialProperties entity2x3)
 		{
 			// Properties are converted only when Material is set and is a reference. Otherwise, or
 			// when none of the nine values is set, the warning at the end is issued and nothing is
@@ -24,39 +24,39 @@ namespace NotIfc.Ifc2x3
 				int nextAvailableId = System.Math.Max(db4.MaxIfcId(), entity2x3.Database.MaxIfcId()) + 1;
 				if (entity2x3.VisibleTransmittance.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "VisibleTransmittance", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.VisibleTransmittance.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "VisibleTransmittance", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.VisibleTransmittance.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.SolarTransmittance.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "SolarTransmittance", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.SolarTransmittance.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "SolarTransmittance", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.SolarTransmittance.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.ThermalIrTransmittance.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "ThermalIrTransmittance", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.ThermalIrTransmittance.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "ThermalIrTransmittance", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.ThermalIrTransmittance.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.ThermalIrEmissivityBack.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "ThermalIrEmissivityBack", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.ThermalIrEmissivityBack.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "ThermalIrEmissivityBack", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.ThermalIrEmissivityBack.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.ThermalIrEmissivityFront.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "ThermalIrEmissivityFront", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.ThermalIrEmissivityFront.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "ThermalIrEmissivityFront", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.ThermalIrEmissivityFront.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.VisibleReflectanceBack.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "VisibleReflectanceBack", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.VisibleReflectanceBack.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "VisibleReflectanceBack", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.VisibleReflectanceBack.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.VisibleReflectanceFront.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "VisibleReflectanceFront", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.VisibleReflectanceFront.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "VisibleReflectanceFront", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.VisibleReflectanceFront.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.SolarReflectanceFront.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "SolarReflectanceFront", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.SolarReflectanceFront.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "SolarReflectanceFront", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.SolarReflectanceFront.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.SolarReflectanceBack.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "SolarReflectanceBack", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.SolarReflectanceBack.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "SolarReflectanceBack", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.SolarReflectanceBack.Value).IfcId, nextAvailableId);
 				}
 				// The property set is created only if at least one value was present. The return
 				// skips the warning below.
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3
 		/// <summary>
 		/// Custom handling of IfcWaterProperties
 		/// </summary>
-		private static void CustomConvertWaterProperties(Ifc4.IfcDatabase db4, ClassData.IfcWaterProperties entity2x3)
+		private static void CustomConvertWaterProperties(Ifc4.IfcDatabase db4, IfcWaterProperties entity2x3)
 		{
 			// Same rules as the optical converter: a material reference and at least one of the
 			// seven values are required, or only a warning is issued.
@@ -85,31 +85,31 @@ namespace NotIfc.Ifc2x3
 				int nextAvailableId = System.Math.Max(db4.MaxIfcId(), entity2x3.Database.MaxIfcId()) + 1;
 				if (entity2x3.IsPotable.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "IsPotable", Ifc4.ClassData.IfcBoolean.Spawn(db4, entity2x3.IsPotable.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "IsPotable", Ifc4.IfcBoolean.Spawn(db4, entity2x3.IsPotable.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.Hardness.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "Hardness", Ifc4.ClassData.IfcIonConcentrationMeasure.Spawn(db4, entity2x3.Hardness.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "Hardness", Ifc4.IfcIonConcentrationMeasure.Spawn(db4, entity2x3.Hardness.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.AlkalinityConcentration.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "AlkalinityConcentration", Ifc4.ClassData.IfcIonConcentrationMeasure.Spawn(db4, entity2x3.AlkalinityConcentration.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "AlkalinityConcentration", Ifc4.IfcIonConcentrationMeasure.Spawn(db4, entity2x3.AlkalinityConcentration.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.AcidityConcentration.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "AcidityConcentration", Ifc4.ClassData.IfcIonConcentrationMeasure.Spawn(db4, entity2x3.AcidityConcentration.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "AcidityConcentration", Ifc4.IfcIonConcentrationMeasure.Spawn(db4, entity2x3.AcidityConcentration.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.ImpuritiesContent.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "ImpuritiesContent", Ifc4.ClassData.IfcNormalisedRatioMeasure.Spawn(db4, entity2x3.ImpuritiesContent.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "ImpuritiesContent", Ifc4.IfcNormalisedRatioMeasure.Spawn(db4, entity2x3.ImpuritiesContent.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.PHLevel.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "PHLevel", Ifc4.ClassData.IfcPHMeasure.Spawn(db4, entity2x3.PHLevel.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "PHLevel", Ifc4.IfcPHMeasure.Spawn(db4, entity2x3.PHLevel.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.DissolvedSolidsContent.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "DissolvedSolidsContent", Ifc4.ClassData.IfcNormalisedRatioMeasure.Spawn(db4, entity2x3.DissolvedSolidsContent.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "DissolvedSolidsContent", Ifc4.IfcNormalisedRatioMeasure.Spawn(db4, entity2x3.DissolvedSolidsContent.Value).IfcId, nextAvailableId);
 				}
 				if (propertyIfcIds.Count > 0)
 				{
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc2x3
 		/// <summary>
 		/// Custom handling of IfcFuelProperties
 		/// </summary>
-		private static void CustomConvertFuelProperties(Ifc4.IfcDatabase db4, ClassData.IfcFuelProperties entity2x3)
+		private static void CustomConvertFuelProperties(Ifc4.IfcDatabase db4, IfcFuelProperties entity2x3)
 		{
 			// Same rules as the optical converter, over four fuel values.
 			if ((entity2x3.Material.Data == DataEntry.Value) && (entity2x3.Material.Value.IsReference))
@@ -131,19 +131,19 @@ namespace NotIfc.Ifc2x3
 				int nextAvailableId = System.Math.Max(db4.MaxIfcId(), entity2x3.Database.MaxIfcId()) + 1;
 				if (entity2x3.CombustionTemperature.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "CombustionTemperature", Ifc4.ClassData.IfcThermodynamicTemperatureMeasure.Spawn(db4, entity2x3.CombustionTemperature.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "CombustionTemperature", Ifc4.IfcThermodynamicTemperatureMeasure.Spawn(db4, entity2x3.CombustionTemperature.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.CarbonContent.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "CarbonContent", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.CarbonContent.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "CarbonContent", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.CarbonContent.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.LowerHeatingValue.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "LowerHeatingValue", Ifc4.ClassData.IfcHeatingValueMeasure.Spawn(db4, entity2x3.LowerHeatingValue.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "LowerHeatingValue", Ifc4.IfcHeatingValueMeasure.Spawn(db4, entity2x3.LowerHeatingValue.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.HigherHeatingValue.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "HigherHeatingValue", Ifc4.ClassData.IfcHeatingValueMeasure.Spawn(db4, entity2x3.HigherHeatingValue.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "HigherHeatingValue", Ifc4.IfcHeatingValueMeasure.Spawn(db4, entity2x3.HigherHeatingValue.Value).IfcId, nextAvailableId);
 				}
 				if (propertyIfcIds.Count > 0)
 				{
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc2x3
 		/// <summary>
 		/// Custom handling of IfcProductsOfCombustionProperties
 		/// </summary>
-		private static void CustomConvertProductsOfCombustionProperties(Ifc4.IfcDatabase db4, ClassData.IfcProductsOfCombustionProperties entity2x3)
+		private static void CustomConvertProductsOfCombustionProperties(Ifc4.IfcDatabase db4, IfcProductsOfCombustionProperties entity2x3)
 		{
 			// Same rules as the optical converter, over four combustion product values.
 			if ((entity2x3.Material.Data == DataEntry.Value) && (entity2x3.Material.Value.IsReference))
@@ -165,22 +165,22 @@ namespace NotIfc.Ifc2x3
 				int nextAvailableId = System.Math.Max(db4.MaxIfcId(), entity2x3.Database.MaxIfcId()) + 1;
 				if (entity2x3.SpecificHeatCapacity.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "SpecificHeatCapacity", Ifc4.ClassData.IfcSpecificHeatCapacityMeasure.Spawn(db4, entity2x3.SpecificHeatCapacity.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "SpecificHeatCapacity", Ifc4.IfcSpecificHeatCapacityMeasure.Spawn(db4, entity2x3.SpecificHeatCapacity.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.N20Content.Data == DataEntry.Value)
 				{
 					// The property is written under the name "N2OContent" (letter O), which
 					// differs from the source member name N20Content. Changing the string changes
 					// the output property name.
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "N2OContent", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.N20Content.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "N2OContent", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.N20Content.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.COContent.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "COContent", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.COContent.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "COContent", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.COContent.Value).IfcId, nextAvailableId);
 				}
 				if (entity2x3.CO2Content.Data == DataEntry.Value)
 				{
-					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "CO2Content", Ifc4.ClassData.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.CO2Content.Value).IfcId, nextAvailableId);
+					nextAvailableId = Ifc4.Conversion.SpawnPropertySingleValue(db4, propertyIfcIds, "CO2Content", Ifc4.IfcPositiveRatioMeasure.Spawn(db4, entity2x3.CO2Content.Value).IfcId, nextAvailableId);
 				}
 				if (propertyIfcIds.Count > 0)
 				{
@@ -193,7 +193,7 @@ namespace NotIfc.Ifc2x3
 		/// <summary>
 		/// Custom handling of IfcExtendedMaterialProperties
 		/// </summary>
-		private static void CustomConvertExtendedMaterialProperties(Ifc4.IfcDatabase db4, ClassData.IfcExtendedMaterialProperties entity2x3)
+		private static void CustomConvertExtendedMaterialProperties(Ifc4.IfcDatabase db4, IfcExtendedMaterialProperties entity2x3)
 		{
 			// Conversion requires a material reference and a non-empty ExtendedProperties list. An
 			// empty list is treated like a missing one and only produces a warning.
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc2x3
 			{
 				// The Ifc4 material properties reuse the source id and take the existing property
 				// list as it stands, so no new property ids are spawned.
-				new Ifc4.ClassData.IfcMaterialProperties(db4, entity2x3.IfcId, entity2x3.Name, entity2x3.Description, entity2x3.ExtendedProperties, entity2x3.Material);
+				new Ifc4.IfcMaterialProperties(db4, entity2x3.IfcId, entity2x3.Name, entity2x3.Description, entity2x3.ExtendedProperties, entity2x3.Material);
 			}
 			else
 			{
@@ -211,7 +211,7 @@ namespace NotIfc.Ifc2x3
 		/// <summary>
 		/// Custom handling of IfcPresentationStyleAssignment
 		/// </summary>
-		private static void CustomConvertPresentationStyleAssignment(Ifc4.IfcDatabase db4, ClassData.IfcPresentationStyleAssignment entity2x3)
+		private static void CustomConvertPresentationStyleAssignment(Ifc4.IfcDatabase db4, IfcPresentationStyleAssignment entity2x3)
 		{
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> styles = entity2x3.Styles;
 			// When Styles holds no value, it is passed through unchanged.
@@ -242,12 +242,12 @@ namespace NotIfc.Ifc2x3
 					styles = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, new System.Collections.ObjectModel.ReadOnlyCollection<IfcId>(newStyles.ToArray()));
 				}
 			}
-			new Ifc4.ClassData.IfcPresentationStyleAssignment(db4, entity2x3.IfcId, styles);
+			new Ifc4.IfcPresentationStyleAssignment(db4, entity2x3.IfcId, styles);
 		}
 		/// <summary>
 		/// Custom handling of IfcPresentationLayerAssignment
 		/// </summary>
-		private static void CustomConvertPresentationLayerAssignment(Ifc4.IfcDatabase db4, ClassData.IfcPresentationLayerAssignment entity2x3)
+		private static void CustomConvertPresentationLayerAssignment(Ifc4.IfcDatabase db4, IfcPresentationLayerAssignment entity2x3)
 		{
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> assignedItems = entity2x3.AssignedItems;
 			// When AssignedItems holds no value, it is passed through unchanged.
@@ -278,12 +278,12 @@ namespace NotIfc.Ifc2x3
 					assignedItems = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Value, new System.Collections.ObjectModel.ReadOnlyCollection<IfcId>(newAssignedItems.ToArray()));
 				}
 			}
-			new Ifc4.ClassData.IfcPresentationLayerAssignment(db4, entity2x3.IfcId, entity2x3.Name, entity2x3.Description, assignedItems, entity2x3.Identifier);
+			new Ifc4.IfcPresentationLayerAssignment(db4, entity2x3.IfcId, entity2x3.Name, entity2x3.Description, assignedItems, entity2x3.Identifier);
 		}
 		/// <summary>
 		/// Custom handling of IfcPresentationLayerWithStyle
 		/// </summary>
-		private static void CustomConvertPresentationLayerWithStyle(Ifc4.IfcDatabase db4, ClassData.IfcPresentationLayerWithStyle entity2x3)
+		private static void CustomConvertPresentationLayerWithStyle(Ifc4.IfcDatabase db4, IfcPresentationLayerWithStyle entity2x3)
 		{
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> assignedItems = entity2x3.AssignedItems;
 			if (assignedItems.Data == DataEntry.Value)
@@ -340,12 +340,12 @@ namespace NotIfc.Ifc2x3
 				}
 			}
 			// The layer flags are copied unchanged. Only the two lists are filtered.
-			new Ifc4.ClassData.IfcPresentationLayerWithStyle(db4, entity2x3.IfcId, entity2x3.Name, entity2x3.Description, assignedItems, entity2x3.Identifier, entity2x3.LayerOn, entity2x3.LayerFrozen, entity2x3.LayerBlocked, layerStyles);
+			new Ifc4.IfcPresentationLayerWithStyle(db4, entity2x3.IfcId, entity2x3.Name, entity2x3.Description, assignedItems, entity2x3.Identifier, entity2x3.LayerOn, entity2x3.LayerFrozen, entity2x3.LayerBlocked, layerStyles);
 		}
 		/// <summary>
 		/// taskTime is null when the caller has no converted task time for this task.
 		/// </summary>
-		private static void CustomConvertTask(Ifc4.IfcDatabase db4, ClassData.IfcTask entity2x3, Entry<IfcId>? taskTime = null)
+		private static void CustomConvertTask(Ifc4.IfcDatabase db4, IfcTask entity2x3, Entry<IfcId>? taskTime = null)
 		{
 			// A call with a task time always writes the Ifc4 task. A call without one is skipped
 			// when db4 already holds an IfcTask at this id, so a task already written with its
@@ -354,13 +354,13 @@ namespace NotIfc.Ifc2x3
 			{
 				// The attribute after TaskId and the task type enum have no source value and are
 				// always written as Null.
-				new Ifc4.ClassData.IfcTask(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, entity2x3.ObjectType, entity2x3.TaskId, new Entry<IfcId>(DataEntry.Null, IfcId.Null), entity2x3.Status, entity2x3.WorkMethod, entity2x3.IsMilestone, entity2x3.Priority, taskTime.HasValue ? taskTime.Value : new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<Ifc4.DataType.IfcTaskTypeEnum>(DataEntry.Null, Ifc4.DataType.IfcTaskTypeEnum.NULL));
+				new Ifc4.IfcTask(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, entity2x3.ObjectType, entity2x3.TaskId, new Entry<IfcId>(DataEntry.Null, IfcId.Null), entity2x3.Status, entity2x3.WorkMethod, entity2x3.IsMilestone, entity2x3.Priority, taskTime.HasValue ? taskTime.Value : new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<Ifc4.IfcTaskTypeEnum>(DataEntry.Null, Ifc4.IfcTaskTypeEnum.NULL));
 			}
 		}
 		/// <summary>
 		/// Custom handling of IfcWorkPlan
 		/// </summary>
-		private static void CustomConvertWorkPlan(Ifc4.IfcDatabase db4, ClassData.IfcWorkPlan entity2x3)
+		private static void CustomConvertWorkPlan(Ifc4.IfcDatabase db4, IfcWorkPlan entity2x3)
 		{
 			// Source date selects become Ifc4 IfcDateTime entities and time measures become
 			// IfcDuration entities.
@@ -383,12 +383,12 @@ namespace NotIfc.Ifc2x3
 				objectType = new Entry<IfcId>(DataEntry.Value, db4.InsertString(objectTypeValue));
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "IfcWorkPlan " + entity2x3.IfcId.ToIfcString() + " : Placing UserDefinedControlType " + ImportIO.SelectToIfcString(entity2x3.UserDefinedControlType, entity2x3.Database) + " in ObjectType " + ImportIO.SelectToIfcString(objectType, db4));
 			}
-			new Ifc4.ClassData.IfcWorkPlan(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, objectType, entity2x3.Identifier, creationDate, entity2x3.Creators, entity2x3.Purpose, duration, totalFloat, startTime, finishTime, ConvertWorkPlanTypeEnum(entity2x3.WorkControlType));
+			new Ifc4.IfcWorkPlan(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, objectType, entity2x3.Identifier, creationDate, entity2x3.Creators, entity2x3.Purpose, duration, totalFloat, startTime, finishTime, ConvertWorkPlanTypeEnum(entity2x3.WorkControlType));
 		}
 		/// <summary>
 		/// Custom handling of IfcWorkSchedule
 		/// </summary>
-		private static void CustomConvertWorkSchedule(Ifc4.IfcDatabase db4, ClassData.IfcWorkSchedule entity2x3)
+		private static void CustomConvertWorkSchedule(Ifc4.IfcDatabase db4, IfcWorkSchedule entity2x3)
 		{
 			// Same conversion as IfcWorkPlan, including the ObjectType merge below.
 			Entry<IfcId> creationDate = ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.CreationDate, Ifc4.IfcClassId.IfcDateTime);
@@ -407,12 +407,12 @@ namespace NotIfc.Ifc2x3
 			}
 			// The control type enum goes through the schedule-specific mapping, not the work plan
 			// one.
-			new Ifc4.ClassData.IfcWorkSchedule(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, objectType, entity2x3.Identifier, creationDate, entity2x3.Creators, entity2x3.Purpose, duration, totalFloat, startTime, finishTime, ConvertWorkScheduleTypeEnum(entity2x3.WorkControlType));
+			new Ifc4.IfcWorkSchedule(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, objectType, entity2x3.Identifier, creationDate, entity2x3.Creators, entity2x3.Purpose, duration, totalFloat, startTime, finishTime, ConvertWorkScheduleTypeEnum(entity2x3.WorkControlType));
 		}
 		/// <summary>
 		/// Custom handling of IfcProcedure
 		/// </summary>
-		private static void CustomConvertProcedure(Ifc4.IfcDatabase db4, ClassData.IfcProcedure entity2x3)
+		private static void CustomConvertProcedure(Ifc4.IfcDatabase db4, IfcProcedure entity2x3)
 		{
 			Entry<IfcId> objectType = entity2x3.ObjectType;
 			if (entity2x3.UserDefinedProcedureType.Data == DataEntry.Value)
@@ -434,12 +434,12 @@ namespace NotIfc.Ifc2x3
 				}
 			}
 			// The attribute after ProcedureID has no source value and is always written as Null.
-			new Ifc4.ClassData.IfcProcedure(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, objectType, entity2x3.ProcedureID, new Entry<IfcId>(DataEntry.Null, IfcId.Null), ConvertProcedureTypeEnum(entity2x3.ProcedureType));
+			new Ifc4.IfcProcedure(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, objectType, entity2x3.ProcedureID, new Entry<IfcId>(DataEntry.Null, IfcId.Null), ConvertProcedureTypeEnum(entity2x3.ProcedureType));
 		}
 		/// <summary>
 		/// Custom handling of IfcScheduleTimeControl
 		/// </summary>
-		private static void CustomConvertScheduleTimeControl(Ifc4.IfcDatabase db4, ClassData.IfcScheduleTimeControl entity2x3)
+		private static void CustomConvertScheduleTimeControl(Ifc4.IfcDatabase db4, IfcScheduleTimeControl entity2x3)
 		{
 			// GlobalId is always dropped, so this warning is issued for every time control. The
 			// warnings below are issued only for attributes that hold a value.
@@ -467,7 +467,7 @@ namespace NotIfc.Ifc2x3
 			// The task time keeps the source id. Data origin, the reference after it, and the
 			// duration type are always Null. Time measures become IfcDuration and date selects
 			// become IfcDateTime.
-			new Ifc4.ClassData.IfcTaskTime(db4, entity2x3.IfcId, entity2x3.Name, new Entry<Ifc4.DataType.IfcDataOriginEnum>(DataEntry.Null, Ifc4.DataType.IfcDataOriginEnum.NULL), new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<Ifc4.DataType.IfcTaskDurationEnum>(DataEntry.Null, Ifc4.DataType.IfcTaskDurationEnum.NULL), ConvertTimeMeasure(db4, entity2x3.ScheduleDuration, Ifc4.IfcClassId.IfcDuration), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.ScheduleStart, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.ScheduleFinish, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.EarlyStart, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.EarlyFinish, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.LateStart, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.LateFinish, Ifc4.IfcClassId.IfcDateTime), ConvertTimeMeasure(db4, entity2x3.FreeFloat, Ifc4.IfcClassId.IfcDuration), ConvertTimeMeasure(db4, entity2x3.TotalFloat, Ifc4.IfcClassId.IfcDuration), entity2x3.IsCritical, ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.StatusTime, Ifc4.IfcClassId.IfcDateTime), ConvertTimeMeasure(db4, entity2x3.ActualDuration, Ifc4.IfcClassId.IfcDuration), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.ActualStart, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.ActualFinish, Ifc4.IfcClassId.IfcDateTime), ConvertTimeMeasure(db4, entity2x3.RemainingTime, Ifc4.IfcClassId.IfcDuration), entity2x3.Completion);
+			new Ifc4.IfcTaskTime(db4, entity2x3.IfcId, entity2x3.Name, new Entry<Ifc4.IfcDataOriginEnum>(DataEntry.Null, Ifc4.IfcDataOriginEnum.NULL), new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<Ifc4.IfcTaskDurationEnum>(DataEntry.Null, Ifc4.IfcTaskDurationEnum.NULL), ConvertTimeMeasure(db4, entity2x3.ScheduleDuration, Ifc4.IfcClassId.IfcDuration), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.ScheduleStart, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.ScheduleFinish, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.EarlyStart, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.EarlyFinish, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.LateStart, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.LateFinish, Ifc4.IfcClassId.IfcDateTime), ConvertTimeMeasure(db4, entity2x3.FreeFloat, Ifc4.IfcClassId.IfcDuration), ConvertTimeMeasure(db4, entity2x3.TotalFloat, Ifc4.IfcClassId.IfcDuration), entity2x3.IsCritical, ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.StatusTime, Ifc4.IfcClassId.IfcDateTime), ConvertTimeMeasure(db4, entity2x3.ActualDuration, Ifc4.IfcClassId.IfcDuration), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.ActualStart, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.ActualFinish, Ifc4.IfcClassId.IfcDateTime), ConvertTimeMeasure(db4, entity2x3.RemainingTime, Ifc4.IfcClassId.IfcDuration), entity2x3.Completion);
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace NotIfc.Ifc2x3
 {
 	using ValueTuple = System.ValueTuple;

@@ -1,3 +1,7 @@
+using IfcIdEntry = NotIfc.Entry<NotIfc.IfcId>;
+using IfcCoolingTowerTypeEnumEntry = NotIfc.Entry<NotIfc.Ifc4.IfcCoolingTowerTypeEnum>;
+using System.Collections.Generic;
+using System.Linq;
 namespace NotIfc.Ifc4 {
   public sealed class IfcCoolingTower: IfcEnergyConversionDevice {
     #nullable disable

@@ -214,15 +214,15 @@ namespace NotIfc.Ifc4
 		static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcFireSuppressionTerminalTypeEnum> predefinedType_10)
 		{
 			var crc = new Crc32();
-			NotIfc.Ifc4.ImportIO.Add(crc, name_3);
-			NotIfc.Ifc4.ImportIO.Add(crc, description_4);
-			NotIfc.Ifc4.ImportIO.Add(crc, applicableOccurrence_5);
+			ImportIO.Add(crc, name_3);
+			ImportIO.Add(crc, description_4);
+			ImportIO.Add(crc, applicableOccurrence_5);
 			// The set is hashed without regard to order to agree with the set comparison in
 			// SameContent; changing either alone would let equal objects hash differently.
 			ImportExtensions.AddExpressSet(crc, hasPropertySets_6);
 			ImportExtensions.Add(crc, representationMaps_7);
-			NotIfc.Ifc4.ImportIO.Add(crc, tag_8);
-			NotIfc.Ifc4.ImportIO.Add(crc, elementType_9);
+			ImportIO.Add(crc, tag_8);
+			ImportIO.Add(crc, elementType_9);
 			// The enum is hashed as its Null or Value marker and, only when set, its value as one
 			// byte. This assumes no enum member is above 255.
 			crc.Add((byte)predefinedType_10.Data);

@@ -104,13 +104,13 @@ public class IfcRelSpaceBoundary : IfcRelConnects {
 			connectionGeometry_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s0 = data.Count > 7 ? data[7] : "$";
-		if(!Ifc4.ImportIO.TryFromIfcString(s0, out Entry<IfcPhysicalOrVirtualEnum> physicalOrVirtualBoundary_8)) {
+		if(!ImportIO.TryFromIfcString(s0, out Entry<IfcPhysicalOrVirtualEnum> physicalOrVirtualBoundary_8)) {
 			ok = false;
 			Messages.Handle(Messages.Type.WARNING, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPhysicalOrVirtualEnum> from " + s0);
 			physicalOrVirtualBoundary_8 = new Entry<IfcPhysicalOrVirtualEnum> (DataEntry.Null, IfcPhysicalOrVirtualEnum.NULL);
 		}
 		s0 = data.Count > 8 ? data[8] : "$";
-		if(!Ifc4.ImportIO.TryFromIfcString(s0, out Entry<IfcInternalOrExternalEnum> internalOrExternalBoundary_9)) {
+		if(!ImportIO.TryFromIfcString(s0, out Entry<IfcInternalOrExternalEnum> internalOrExternalBoundary_9)) {
 			ok = false;
 			Messages.Handle(Messages.Type.WARNING, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcInternalOrExternalEnum> from " + s0);
 			internalOrExternalBoundary_9 = new Entry<IfcInternalOrExternalEnum> (DataEntry.Null, IfcInternalOrExternalEnum.NULL);

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using System;
 namespace NotIfc.Ifc4;
 using Obtevia;
 

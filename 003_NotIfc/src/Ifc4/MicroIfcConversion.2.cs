@@ -1,3 +1,4 @@
+using IfcIdEntry = NotIfc.Entry<NotIfc.IfcId>;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using IfcIdEntry = NotIfc.Entry<NotIfc.IfcId>;
 using Obtevia;
 using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Units;

@@ -70,14 +70,14 @@ namespace NotIfc.Ifc4
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
                     ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.StairFlight.Tag),
-                    new Entry<int>(Entries.Null, 0),
-                    new Entry<int>(Entries.Null, 0),
-                    new Entry<double>(Entries.Null, 0d),
-                    new Entry<double>(Entries.Null, 0d),
+                    new Entry<int>(DataEntry.Null, 0),
+                    new Entry<int>(DataEntry.Null, 0),
+                    new Entry<double>(DataEntry.Null, 0d),
+                    new Entry<double>(DataEntry.Null, 0d),
                     new Entry<IfcStairFlightTypeEnum>(
                             partitioningEnum == IfcStairFlightTypeEnum.NULL
-                                    ? Entries.Null
-                                    : Entries.Value, partitioningEnum));
+                                    ? DataEntry.Null
+                                    : DataEntry.Value, partitioningEnum));
         }
 
         #endregion // Ifc4_Add2_Tc1.IfcStairFlight.cs
@@ -176,15 +176,15 @@ namespace NotIfc.Ifc4
                     ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.TrackElement.Name),
                     ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.TrackElement.Description),
                     objectType != null
-                        ? new Entry<IfcId>(Entries.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId)
-                        : new Entry<IfcId>(Entries.Null, IfcId.Null),
+                        ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId)
+                        : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
                     ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.TrackElement.Tag),
                     new Entry<IfcBuildingElementProxyTypeEnum>(
                             predefinedType == IfcBuildingElementProxyTypeEnum.NULL
-                                    ? Entries.Null
-                                    : Entries.Value, predefinedType));
+                                    ? DataEntry.Null
+                                    : DataEntry.Value, predefinedType));
         }
 
         #endregion // Ifc4_Add2_Tc1.IfcTrackElement.cs
@@ -291,15 +291,15 @@ namespace NotIfc.Ifc4
                     ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Wall.Name),
                     ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.Wall.Description),
                     objectType != null 
-                        ? new Entry<IfcId>(Entries.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId) 
-                        : new Entry<IfcId>(Entries.Null, IfcId.Null),
+                        ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId) 
+                        : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
                     ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Wall.Tag),
                     new Entry<IfcWallTypeEnum>(
                             predefinedType == IfcWallTypeEnum.NULL
-                                    ? Entries.Null
-                                    : Entries.Value, predefinedType));
+                                    ? DataEntry.Null
+                                    : DataEntry.Value, predefinedType));
         }
 
         #endregion // Ifc4_Add2_Tc1.IfcWall.cs
@@ -424,12 +424,12 @@ namespace NotIfc.Ifc4
                     ctx.DoublePropertyToDefaultUnits(guid, FullPropertyPathIds.Window.OverallHeight),
                     new Entry<IfcWindowTypeEnum>(
                             predefinedType == IfcWindowTypeEnum.NULL
-                                    ? Entries.Null
-                                    : Entries.Value, predefinedType),
+                                    ? DataEntry.Null
+                                    : DataEntry.Value, predefinedType),
                     new Entry<IfcWindowTypePartitioningEnum>(
                             partitioningType == IfcWindowTypePartitioningEnum.NULL
-                                    ? Entries.Null
-                                    : Entries.Value, partitioningType),
+                                    ? DataEntry.Null
+                                    : DataEntry.Value, partitioningType),
                     ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.Window.UserDefinedPartitioningType));
         }
 
@@ -558,8 +558,8 @@ namespace NotIfc.Ifc4
                     ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Actuator.Tag),
                     new Entry<IfcActuatorTypeEnum>(
                             predefinedType == IfcActuatorTypeEnum.NULL
-                                    ? Entries.Null
-                                    : Entries.Value, predefinedType));
+                                    ? DataEntry.Null
+                                    : DataEntry.Value, predefinedType));
         }
 
         #endregion // Ifc4_Add2_Tc1.IfcActuator.cs
@@ -651,15 +651,15 @@ namespace NotIfc.Ifc4
                     ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Alarm.Name),
                     ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.Alarm.Description),
                     objectType != null
-                            ? new Entry<IfcId>(Entries.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId)
-                            : new Entry<IfcId>(Entries.Null, IfcId.Null),
+                            ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId)
+                            : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
                     ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Alarm.Tag),
                     new Entry<IfcAlarmTypeEnum>(
                             predefinedType == IfcAlarmTypeEnum.NULL
-                                    ? Entries.Null
-                                    : Entries.Value, predefinedType));
+                                    ? DataEntry.Null
+                                    : DataEntry.Value, predefinedType));
         }
 
         #endregion // Ifc4_Add2_Tc1.IfcAlarm.cs
@@ -725,8 +725,8 @@ namespace NotIfc.Ifc4
                     ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Controller.Tag),
                     new Entry<IfcControllerTypeEnum>(
                             predefinedType == IfcControllerTypeEnum.NULL
-                                    ? Entries.Null
-                                    : Entries.Value, predefinedType));
+                                    ? DataEntry.Null
+                                    : DataEntry.Value, predefinedType));
         }
 
         #endregion // Ifc4_Add2_Tc1.IfcController.cs
@@ -826,15 +826,15 @@ namespace NotIfc.Ifc4
                     ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.FlowInstrument.Name),
                     ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.FlowInstrument.Description),
                     objectType != null
-                            ? new Entry<IfcId>(Entries.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId)
-                            : new Entry<IfcId>(Entries.Null, IfcId.Null),
+                            ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId)
+                            : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
                     ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.FlowInstrument.Tag),
                     new Entry<IfcFlowInstrumentTypeEnum>(
                             predefinedType == IfcFlowInstrumentTypeEnum.NULL
-                                    ? Entries.Null
-                                    : Entries.Value, predefinedType));
+                                    ? DataEntry.Null
+                                    : DataEntry.Value, predefinedType));
         }
 
         #endregion // Ifc4_Add2_Tc1.IfcFlowInstrument.cs
@@ -903,8 +903,8 @@ namespace NotIfc.Ifc4
                             FullPropertyPathIds.ProtectiveDeviceTrippingUnit.Tag),
                     new Entry<IfcProtectiveDeviceTrippingUnitTypeEnum>(
                             predefinedType == IfcProtectiveDeviceTrippingUnitTypeEnum.NULL
-                                    ? Entries.Null
-                                    : Entries.Value, predefinedType));
+                                    ? DataEntry.Null
+                                    : DataEntry.Value, predefinedType));
         }
 
         #endregion // Ifc4_Add2_Tc1.IfcProtectiveDeviceTrippingUnit.cs

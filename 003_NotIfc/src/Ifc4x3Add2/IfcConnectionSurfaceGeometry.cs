@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4x3Add2
             crc.AddDeepHash(Database, SurfaceOnRelatingElement, addOns);
             crc.AddDeepHash(Database, SurfaceOnRelatedElement, addOns);
             var addThis = addOns != null && addOns.TryGetValue(IfcId, out var _addThis) ? _addThis : null;
-            crc.Add(Shared.SharedDeepComparison.DeepHashExpressSet(Database, addThis, addOns, true));
+            crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, addThis, addOns, true));
             return crc.Inverse;
         }
 
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4x3Add2
             }
             var thisAddThis = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var _thisAddThis) ? _thisAddThis : null;
             var itemAddThis = itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out var _itemAddThis) ? _itemAddThis : null;
-            return Shared.SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddThis, thisAddOns, other.Database, itemAddThis, itemAddOns, true);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddThis, thisAddOns, other.Database, itemAddThis, itemAddOns, true);
         }
     }
 }

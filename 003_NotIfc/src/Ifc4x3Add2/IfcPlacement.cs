@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace NotIfc.Ifc4x3Add2;
 public abstract class IfcPlacement : IfcGeometricRepresentationItem
 {

@@ -167,9 +167,9 @@ crc.AddDeepHash(Database, this.UnitsInContext, addOns);
 List<IfcId> addOnConnection;
 // Add-ons attached to this project are hashed as a set; with none, an empty set is still hashed.
 if (addOns != null && addOns.TryGetValue(this.IfcId, out addOnConnection))
-crc.Add(Shared.SharedDeepComparison.DeepHashExpressSet(Database, addOnConnection, addOns, true));
+crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, addOnConnection, addOns, true));
 else
-crc.Add(Shared.SharedDeepComparison.DeepHashExpressSet(Database, null, addOns, true));
+crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, null, addOns, true));
 return crc.Inverse;
 }
 public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn)
@@ -199,12 +199,12 @@ List<IfcId> itemConnection;
 if (thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out thisConnection))
 {
 if (itemAddOns != null && itemAddOns.TryGetValue(a_1.IfcId, out itemConnection))
-return Shared.SharedDeepComparison.DeepEqualsExpressSet(Database, thisConnection, thisAddOns, a_1.Database, itemConnection, itemAddOns, true);
-return Shared.SharedDeepComparison.DeepEqualsExpressSet(Database, thisConnection, thisAddOns, a_1.Database, null, itemAddOns, true);
+return SharedDeepComparison.DeepEqualsExpressSet(Database, thisConnection, thisAddOns, a_1.Database, itemConnection, itemAddOns, true);
+return SharedDeepComparison.DeepEqualsExpressSet(Database, thisConnection, thisAddOns, a_1.Database, null, itemAddOns, true);
 }
 if (itemAddOns != null && itemAddOns.TryGetValue(a_1.IfcId, out itemConnection))
-return Shared.SharedDeepComparison.DeepEqualsExpressSet(Database, null, thisAddOns, a_1.Database, itemConnection, itemAddOns, true);
-return Shared.SharedDeepComparison.DeepEqualsExpressSet(Database, null, thisAddOns, a_1.Database, null, itemAddOns, true);
+return SharedDeepComparison.DeepEqualsExpressSet(Database, null, thisAddOns, a_1.Database, itemConnection, itemAddOns, true);
+return SharedDeepComparison.DeepEqualsExpressSet(Database, null, thisAddOns, a_1.Database, null, itemAddOns, true);
 }
 return false;
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 namespace NotIfc.Ifc4x3Add2;
 
 ///<summary>

@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4x3Add2
         {
             string ifcDataStr;
             bool success = true;
-            ifcDataStr = 1 < data.Count ? data[1] : DataEntryString.NullString;                               // OwnerHistory
+            ifcDataStr = 1 < data.Count ? data[1] : "$";                               // OwnerHistory
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
-            ifcDataStr = 2 < data.Count ? data[2] : DataEntryString.NullString;                               // Name
+            ifcDataStr = 2 < data.Count ? data[2] : "$";                               // Name
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> name_3))
             {
                 success = false;
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
-            ifcDataStr = 3 < data.Count ? data[3] : DataEntryString.NullString;                               // Description
+            ifcDataStr = 3 < data.Count ? data[3] : "$";                               // Description
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> description_4))
             {
                 success = false;
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
-            ifcDataStr = 4 < data.Count ? data[4] : DataEntryString.NullString;                               // RelatingSpace
+            ifcDataStr = 4 < data.Count ? data[4] : "$";                               // RelatingSpace
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> relatingSpace_5))
             {
                 success = false;
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
                 relatingSpace_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
-            ifcDataStr = 5 < data.Count ? data[5] : DataEntryString.NullString;                               // RelatedCoverings
+            ifcDataStr = 5 < data.Count ? data[5] : "$";                               // RelatedCoverings
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<ReadOnlyCollection<IfcId>> relatedCoverings_6))
             {
                 success = false;

@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4x3Add2
         {
             string ifcDataStr;
             bool success = true;
-            ifcDataStr = 1 < data.Count ? data[1] : DataEntryString.NullString;                               // OwnerHistory
+            ifcDataStr = 1 < data.Count ? data[1] : "$";                               // OwnerHistory
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
-            ifcDataStr = 2 < data.Count ? data[2] : DataEntryString.NullString;                               // Name
+            ifcDataStr = 2 < data.Count ? data[2] : "$";                               // Name
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> name_3))
             {
                 success = false;
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
-            ifcDataStr = 3 < data.Count ? data[3] : DataEntryString.NullString;                               // Description
+            ifcDataStr = 3 < data.Count ? data[3] : "$";                               // Description
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> description_4))
             {
                 success = false;
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
-            ifcDataStr = 4 < data.Count ? data[4] : DataEntryString.NullString;                               // RelatingContext
+            ifcDataStr = 4 < data.Count ? data[4] : "$";                               // RelatingContext
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> relatingContext_5))
             {
                 success = false;
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
                 relatingContext_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
-            ifcDataStr = 5 < data.Count ? data[5] : DataEntryString.NullString;                               // RelatedDefinitions
+            ifcDataStr = 5 < data.Count ? data[5] : "$";                               // RelatedDefinitions
             // RelatedDefinitions is a select, so parsing needs the database to resolve the entry
             // types.
             if (!ImportIO.TrySelectFromIfcString(ifcDataStr, database, out Entry<ReadOnlyCollection<IfcId>> relatedDefinitions_6))

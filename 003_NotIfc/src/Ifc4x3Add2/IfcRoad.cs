@@ -180,8 +180,8 @@ namespace NotIfc.Ifc4x3Add2
 			// The presence flag is hashed before the value, and the value is hashed only when one
 			// is present. This keeps a null entry and a present entry with the same numeric value
 			// from hashing alike.
-			crc.Add((byte)compositionType_9.Data); if( compositionType_9.Data == Ifc4x3Add2.DataEntry.Value ) { crc.Add((byte)compositionType_9.Value); }
-			crc.Add((byte)predefinedType_10.Data); if( predefinedType_10.Data == Ifc4x3Add2.DataEntry.Value ) { crc.Add((byte)predefinedType_10.Value); }
+			crc.Add((byte)compositionType_9.Data); if( compositionType_9.Data == DataEntry.Value ) { crc.Add((byte)compositionType_9.Value); }
+			crc.Add((byte)predefinedType_10.Data); if( predefinedType_10.Data == DataEntry.Value ) { crc.Add((byte)predefinedType_10.Value); }
 		 	return crc.Inverse;
 		}
 		/// <summary>
@@ -202,8 +202,8 @@ namespace NotIfc.Ifc4x3Add2
 			ImportDeepComparison.AddDeepHash(crc, Database, ObjectPlacement, addOns);
 			ImportDeepComparison.AddDeepHash(crc, Database, Representation, addOns);
 			ImportDeepComparison.AddDeepHash(crc, Database, LongName, addOns);
-			crc.Add((byte)CompositionType.Data); if( CompositionType.Data == Ifc4x3Add2.DataEntry.Value ) { crc.Add((byte)CompositionType.Value); }
-			crc.Add((byte)PredefinedType.Data); if( PredefinedType.Data == Ifc4x3Add2.DataEntry.Value ) { crc.Add((byte)PredefinedType.Value); }
+			crc.Add((byte)CompositionType.Data); if( CompositionType.Data == DataEntry.Value ) { crc.Add((byte)CompositionType.Value); }
+			crc.Add((byte)PredefinedType.Data); if( PredefinedType.Data == DataEntry.Value ) { crc.Add((byte)PredefinedType.Value); }
 			// When there are no add-on entries for this id, or addOns is null, the add-on set is
 			// hashed as empty.
 			List<IfcId>? myAO = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> a1) ? a1 : null;

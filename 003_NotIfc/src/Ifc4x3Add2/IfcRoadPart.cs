@@ -174,11 +174,11 @@ namespace NotIfc.Ifc4x3Add2
 		 	ImportIO.Add(crc, objectPlacement_6);
 		 	ImportIO.Add(crc, representation_7);
 		 	ImportIO.Add(crc, longName_8);
-			crc.Add((byte)compositionType_9.Data); if( compositionType_9.Data == Ifc4x3Add2.DataEntry.Value ) { crc.Add((byte)compositionType_9.Value); }
+			crc.Add((byte)compositionType_9.Data); if( compositionType_9.Data == DataEntry.Value ) { crc.Add((byte)compositionType_9.Value); }
 			// The flag byte is always hashed and the value byte only when present. The value is
 			// truncated to a byte, so the hash relies on enum values below 256.
-			crc.Add((byte)usageType_10.Data); if( usageType_10.Data == Ifc4x3Add2.DataEntry.Value ) { crc.Add((byte)usageType_10.Value); }
-			crc.Add((byte)predefinedType_11.Data); if( predefinedType_11.Data == Ifc4x3Add2.DataEntry.Value ) { crc.Add((byte)predefinedType_11.Value); }
+			crc.Add((byte)usageType_10.Data); if( usageType_10.Data == DataEntry.Value ) { crc.Add((byte)usageType_10.Value); }
+			crc.Add((byte)predefinedType_11.Data); if( predefinedType_11.Data == DataEntry.Value ) { crc.Add((byte)predefinedType_11.Value); }
 		 	return crc.Inverse;
 		}
 		/// <summary>
@@ -198,9 +198,9 @@ namespace NotIfc.Ifc4x3Add2
 			ImportDeepComparison.AddDeepHash(crc, Database, ObjectPlacement, addOns);
 			ImportDeepComparison.AddDeepHash(crc, Database, Representation, addOns);
 			ImportDeepComparison.AddDeepHash(crc, Database, LongName, addOns);
-			crc.Add((byte)CompositionType.Data); if( CompositionType.Data == Ifc4x3Add2.DataEntry.Value ) { crc.Add((byte)CompositionType.Value); }
-			crc.Add((byte)UsageType.Data); if( UsageType.Data == Ifc4x3Add2.DataEntry.Value ) { crc.Add((byte)UsageType.Value); }
-			crc.Add((byte)PredefinedType.Data); if( PredefinedType.Data == Ifc4x3Add2.DataEntry.Value ) { crc.Add((byte)PredefinedType.Value); }
+			crc.Add((byte)CompositionType.Data); if( CompositionType.Data == DataEntry.Value ) { crc.Add((byte)CompositionType.Value); }
+			crc.Add((byte)UsageType.Data); if( UsageType.Data == DataEntry.Value ) { crc.Add((byte)UsageType.Value); }
+			crc.Add((byte)PredefinedType.Data); if( PredefinedType.Data == DataEntry.Value ) { crc.Add((byte)PredefinedType.Value); }
 			List<IfcId>? myAO = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> a1) ? a1 : null;
 			crc.Add( SharedDeepComparison.DeepHashExpressSet(Database, myAO, addOns, true) );
 		 	return crc.Inverse;
