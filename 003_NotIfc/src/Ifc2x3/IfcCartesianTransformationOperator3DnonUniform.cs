@@ -177,7 +177,7 @@ public sealed class IfcCartesianTransformationOperator3DnonUniform : IfcCartesia
 	/// <summary>
 	/// Retrieve a list of IfcIds to other objects reference
 	/// </summary>
-    [Attribute.CallGraphUsedImplicitly]
+    [CallGraphUsedImplicitly]
 	public override IEnumerable<IfcId> ReferencedIfcIds()
 	{
 		// This type adds only numeric attributes, so the references are exactly those of the base
@@ -238,7 +238,7 @@ public sealed class IfcCartesianTransformationOperator3DnonUniform : IfcCartesia
 		ImportIO.Add(crc, scale3_7);
 		return crc.Inverse;
 	}
-    [Attribute.CallGraphUsedImplicitly]
+    [CallGraphUsedImplicitly]
 	public override IEnumerable<IfcId> AddOnTo() => Enumerable.Empty<IfcId>();
 
     /// <summary>

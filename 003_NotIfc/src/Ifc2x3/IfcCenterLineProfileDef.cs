@@ -120,7 +120,7 @@ public sealed class IfcCenterLineProfileDef : IfcArbitraryOpenProfileDef
 	/// <summary>
 	/// Retrieve a list of IfcIds to other objects reference
 	/// </summary>
-    [Attribute.CallGraphUsedImplicitly]
+    [CallGraphUsedImplicitly]
 	public override IEnumerable<IfcId> ReferencedIfcIds()
 	{
 		// Thickness is a plain number, so the references are those of the base type.
@@ -171,7 +171,7 @@ public sealed class IfcCenterLineProfileDef : IfcArbitraryOpenProfileDef
 		ImportIO.Add(crc, thickness_4);
 		return crc.Inverse;
 	}
-    [Attribute.CallGraphUsedImplicitly]
+    [CallGraphUsedImplicitly]
 	public override IEnumerable<IfcId> AddOnTo() => Enumerable.Empty<IfcId>();
 
     /// <summary>

@@ -148,7 +148,7 @@ public sealed class IfcCostItem : IfcControl {
 		crc.AddDeepHash(Database, Description, addOns);
 		crc.AddDeepHash(Database, ObjectType, addOns);
 		var list = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> addOnList) ? addOnList : null;
-		crc.Add(list.DeepHashExpressSet(Database, addOns, true));
+		crc.Add(Database.DeepHashExpressSet(list, addOns, true));
 		return crc.Inverse;
 	}
 
@@ -164,7 +164,7 @@ public sealed class IfcCostItem : IfcControl {
 		if (!ImportDeepComparison.DeepEquals(Database, ObjectType, thisAddOns, other.Database, other.ObjectType, itemAddOns)) return false;
 		var list = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> thisAddOnList) ? thisAddOnList : null;
 		var otherList = itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> otherAddOnList) ? otherAddOnList : null;
-		return list.DeepEqualsExpressSet(Database, thisAddOns, other.Database, otherList, itemAddOns, true);
+		return Database.DeepEqualsExpressSet(list, thisAddOns, other.Database, otherList, itemAddOns, true);
 	}
 }
 }

@@ -267,7 +267,7 @@ public sealed class IfcCostSchedule : IfcControl {
 		crc.Add((byte) PredefinedType.Data);
 		if (PredefinedType.Data == DataEntry.Value) crc.Add((byte) PredefinedType.Value);
 		var list = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> addOnList) ? addOnList : null;
-		crc.Add(list.DeepHashExpressSet(Database, addOns, true));
+		crc.Add(Database.DeepHashExpressSet(list, addOns, true));
 		return crc.Inverse;
 	}
 
@@ -290,7 +290,7 @@ public sealed class IfcCostSchedule : IfcControl {
 		// side.
 		var list = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> thisAddOnList) ? thisAddOnList : null;
 		var otherList = itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> otherAddOnList) ? otherAddOnList : null;
-		return list.DeepEqualsExpressSet(Database, thisAddOns, other.Database, otherList, itemAddOns, true);
+		return Database.DeepEqualsExpressSet(list, thisAddOns, other.Database, otherList, itemAddOns, true);
 	}
 }
 }

@@ -77,7 +77,7 @@ namespace NotIfc.Ifc2x3
         {
             string result = ImportIO.ToIfcString(this.IfcId) + "= IFCDIAMETERDIMENSION(";
             // Writing a select likewise needs the database to emit each member in its typed form.
-            result += ImportIO.SelectToIfcString<IfcId>(Contents, Database) + ");";
+            result += ImportIO.SelectToIfcString(Contents, Database) + ");";
             return result;
         }
 

@@ -206,19 +206,19 @@ namespace NotIfc.Ifc2x3
         static uint ComputeContentHash(Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<IfcId> startTime_3, Entry<IfcId> endTime_4, Entry<IfcTimeSeriesDataTypeEnum> timeSeriesDataType_5, Entry<IfcDataOriginEnum> dataOrigin_6, Entry<IfcId> userDefinedDataOrigin_7, Entry<IfcId> unit_8, Entry<ReadOnlyCollection<IfcId>> values_9)
         {
             var result = new Crc32();
-            name_1.Add(result);
-            description_2.Add(result);
-            startTime_3.Add(result);
-            endTime_4.Add(result);
+            result.Add(name_1);
+            result.Add(description_2);
+            result.Add(startTime_3);
+            result.Add(endTime_4);
             // Each enum adds its presence state first and adds its value only when present, so a
             // null and a set value cannot produce the same hash bytes.
             result.Add((byte) timeSeriesDataType_5.Data);
             if (timeSeriesDataType_5.Data == DataEntry.Value) result.Add((byte) timeSeriesDataType_5.Value);
             result.Add((byte) dataOrigin_6.Data);
             if (dataOrigin_6.Data == DataEntry.Value) result.Add((byte) dataOrigin_6.Value);
-            userDefinedDataOrigin_7.Add(result);
-            unit_8.Add(result);
-            values_9.Add(result);
+            result.Add(userDefinedDataOrigin_7);
+            result.Add(unit_8);
+            result.Add(values_9);
             // The field order here must match DeepHash and the constructor arguments; changing it
             // changes every stored content hash.
             return result.Inverse;

@@ -117,8 +117,8 @@ namespace NotIfc.Ifc2x3
         static uint ComputeContentHash(Entry<IfcId> timeStamp_1, Entry<ReadOnlyCollection<IfcId>> listValues_2)
         {
             var result = new Crc32();
-            timeStamp_1.Add(result);
-            listValues_2.Add(result);
+            result.Add(timeStamp_1);
+            result.Add(listValues_2);
             // Time stamp and then the list are hashed in that order, matching DeepHash; reordering
             // changes stored content hashes.
             return result.Inverse;

@@ -120,7 +120,7 @@ namespace NotIfc.Ifc2x3
             var crcToHash = new Crc32();
             crcToHash.AddDeepHashExpressSet(Database, CfsFaces, addOns);
             var addOnsHere = addOns != null && addOns.TryGetValue(this.IfcId, out var addOnHere) ? addOnHere : null;
-            crcToHash.Add(addOnsHere.DeepHashExpressSet(Database, addOns, true));
+            crcToHash.Add(Database.DeepHashExpressSet(addOnsHere, addOns, true));
             return crcToHash.Inverse;
         }
 
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc2x3
                 return false;
             var thisAdds = thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out var tAdd) ? tAdd : null;
             var otherAdds = itemAddOns != null && itemAddOns.TryGetValue(x.IfcId, out var oAdd) ? oAdd : null;
-            return thisAdds.DeepEqualsExpressSet(Database, thisAddOns, x.Database, otherAdds, itemAddOns, true);
+            return Database.DeepEqualsExpressSet(thisAdds, thisAddOns, x.Database, otherAdds, itemAddOns, true);
         }
         #endregion
     }

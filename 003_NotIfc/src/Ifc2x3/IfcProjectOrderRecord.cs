@@ -160,10 +160,10 @@ namespace NotIfc.Ifc2x3 {
 		public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn) {
 			if (item is null) return false;
 			if (!(item is IfcProjectOrderRecord other)) return false;
-			if (!Name.DeepEquals(Database, thisAddOns, other.Database, other.Name, itemAddOns)) return false;
-			if (!Description.DeepEquals(Database, thisAddOns, other.Database, other.Description, itemAddOns)) return false;
-			if (!ObjectType.DeepEquals(Database, thisAddOns, other.Database, other.ObjectType, itemAddOns)) return false;
-			if (!Records.DeepEquals(Database, thisAddOns, other.Database, other.Records, itemAddOns)) return false;
+			if (!Database.DeepEquals(Name, thisAddOns, other.Database, other.Name, itemAddOns)) return false;
+			if (!Database.DeepEquals(Description, thisAddOns, other.Database, other.Description, itemAddOns)) return false;
+			if (!Database.DeepEquals(ObjectType, thisAddOns, other.Database, other.ObjectType, itemAddOns)) return false;
+			if (!Database.DeepEquals(Records, thisAddOns, other.Database, other.Records, itemAddOns)) return false;
 			// The enumeration is compared directly because it refers to no other entity and needs
 			// no deep comparison.
 			if (PredefinedType != other.PredefinedType) return false;

@@ -137,11 +137,11 @@ namespace NotIfc.Ifc2x3 {
 		public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn) {
 			if (item is null) return false;
 			if (!(item is IfcPropertyBoundedValue other)) return false;
-			if (!Name.DeepEquals(Database, thisAddOns, other.Database, other.Name, itemAddOns)) return false;
-			if (!Description.DeepEquals(Database, thisAddOns, other.Database, other.Description, itemAddOns)) return false;
-			if (!UpperBoundValue.DeepEquals(Database, thisAddOns, other.Database, other.UpperBoundValue, itemAddOns)) return false;
-			if (!LowerBoundValue.DeepEquals(Database, thisAddOns, other.Database, other.LowerBoundValue, itemAddOns)) return false;
-			if (!Unit.DeepEquals(Database, thisAddOns, other.Database, other.Unit, itemAddOns)) return false;
+			if (!Database.DeepEquals(Name, thisAddOns, other.Database, other.Name, itemAddOns)) return false;
+			if (!Database.DeepEquals(Description, thisAddOns, other.Database, other.Description, itemAddOns)) return false;
+			if (!Database.DeepEquals(UpperBoundValue, thisAddOns, other.Database, other.UpperBoundValue, itemAddOns)) return false;
+			if (!Database.DeepEquals(LowerBoundValue, thisAddOns, other.Database, other.LowerBoundValue, itemAddOns)) return false;
+			if (!Database.DeepEquals(Unit, thisAddOns, other.Database, other.Unit, itemAddOns)) return false;
 			List<IfcId> thisAddOns_5 = (thisAddOns is object && thisAddOns.TryGetValue(IfcId, out List<IfcId> a)) ? a : null;
 			List<IfcId> otherAddOns_5 = (itemAddOns is object && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> other_a)) ? other_a : null;
 			if (!Database.DeepEqualsExpressSet(thisAddOns_5, thisAddOns, other.Database, otherAddOns_5, itemAddOns, true)) return false;

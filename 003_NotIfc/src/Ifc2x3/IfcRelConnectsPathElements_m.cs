@@ -287,11 +287,11 @@ namespace NotIfc.Ifc2x3
         public override uint DeepHash(System.Collections.Generic.Dictionary<IfcId, System.Collections.Generic.List<IfcId>> addOns, bool callAsAddOn) // override required to respect the returned type
         {
             Obtevia.Crc32 crc32 = new Obtevia.Crc32();
-            Name.AddDeepHash(crc32, Database, addOns);
-            Description.AddDeepHash(crc32, Database, addOns);
-            ConnectionGeometry.AddDeepHash(crc32, Database, addOns);
-            RelatingElement.AddDeepHash(crc32, Database, addOns);
-            RelatedElement.AddDeepHash(crc32, Database, addOns);
+            crc32.AddDeepHash(Database, Name, addOns);
+            crc32.AddDeepHash(Database, Description, addOns);
+            crc32.AddDeepHash(Database, ConnectionGeometry, addOns);
+            crc32.AddDeepHash(Database, RelatingElement, addOns);
+            crc32.AddDeepHash(Database, RelatedElement, addOns);
             crc32.Add(RelatingPriorities);
             crc32.Add(RelatedPriorities);
             crc32.Add((byte)RelatedConnectionType.Data);
@@ -313,11 +313,11 @@ namespace NotIfc.Ifc2x3
         {
             if (item == null) return false;
             if (!(item is IfcRelConnectsPathElements typedItem)) return false;
-            if (!Name.DeepEquals(thisAddOns, typedItem.Database, typedItem.Name, itemAddOns)) return false;
-            if (!Description.DeepEquals(thisAddOns, typedItem.Database, typedItem.Description, itemAddOns)) return false;
-            if (!ConnectionGeometry.DeepEquals(thisAddOns, typedItem.Database, typedItem.ConnectionGeometry, itemAddOns)) return false;
-            if (!RelatingElement.DeepEquals(thisAddOns, typedItem.Database, typedItem.RelatingElement, itemAddOns)) return false;
-            if (!RelatedElement.DeepEquals(thisAddOns, typedItem.Database, typedItem.RelatedElement, itemAddOns)) return false;
+            if (!thisAddOns.DeepEquals(Name, typedItem.Database, typedItem.Name, itemAddOns)) return false;
+            if (!thisAddOns.DeepEquals(Description, typedItem.Database, typedItem.Description, itemAddOns)) return false;
+            if (!thisAddOns.DeepEquals(ConnectionGeometry, typedItem.Database, typedItem.ConnectionGeometry, itemAddOns)) return false;
+            if (!thisAddOns.DeepEquals(RelatingElement, typedItem.Database, typedItem.RelatingElement, itemAddOns)) return false;
+            if (!thisAddOns.DeepEquals(RelatedElement, typedItem.Database, typedItem.RelatedElement, itemAddOns)) return false;
             if (!RelatingPriorities.ContentEquals(typedItem.RelatingPriorities)) return false;
             if (!RelatedPriorities.ContentEquals(typedItem.RelatedPriorities)) return false;
             if (RelatedConnectionType != typedItem.RelatedConnectionType) return false;

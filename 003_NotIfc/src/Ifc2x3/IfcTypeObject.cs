@@ -210,10 +210,10 @@ namespace NotIfc.Ifc2x3
 		static private uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)
 		{
 			Crc32 digestStream = new Crc32();
-			name_3.Add(digestStream);
-			description_4.Add(digestStream);
-			applicableOccurrence_5.Add(digestStream);
-			hasPropertySets_6.AddExpressSet(digestStream);
+			digestStream.Add(name_3);
+			digestStream.Add(description_4);
+			digestStream.Add(applicableOccurrence_5);
+			digestStream.AddExpressSet(hasPropertySets_6);
 			return digestStream.Inverse;
 		}
 
@@ -251,13 +251,13 @@ namespace NotIfc.Ifc2x3
 			if(IfcClassId.IfcTypeObject != _item.ClassId())
 				return false;
 
-			if(!Name.DeepEquals(Database, thisAddOns, _item.Database, _item.Name, itemAddOns))
+			if(!Database.DeepEquals(Name, thisAddOns, _item.Database, _item.Name, itemAddOns))
 				return false;
-			if(!Description.DeepEquals(Database, thisAddOns, _item.Database, _item.Description, itemAddOns))
+			if(!Database.DeepEquals(Description, thisAddOns, _item.Database, _item.Description, itemAddOns))
 				return false;
-			if(!ApplicableOccurrence.DeepEquals(Database, thisAddOns, _item.Database, _item.ApplicableOccurrence, itemAddOns))
+			if(!Database.DeepEquals(ApplicableOccurrence, thisAddOns, _item.Database, _item.ApplicableOccurrence, itemAddOns))
 				return false;
-			if(!HasPropertySets.DeepEqualsExpressSet(Database, thisAddOns, _item.Database, _item.HasPropertySets, itemAddOns))
+			if(!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, _item.Database, _item.HasPropertySets, itemAddOns))
 				return false;
 			List<IfcId> thisAddOnsList = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> _thisAddOnsList)) ? _thisAddOnsList : null;
 			List<IfcId> itemAddOnsList = (itemAddOns != null && itemAddOns.TryGetValue(_item.IfcId, out List<IfcId> _itemAddOnsList)) ? _itemAddOnsList : null;

@@ -221,12 +221,12 @@ namespace NotIfc.Ifc2x3
 		static private uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8)
 		{
 			Crc32 digestStream = new Crc32();
-			name_3.Add(digestStream);
-			description_4.Add(digestStream);
-			applicableOccurrence_5.Add(digestStream);
-			hasPropertySets_6.AddExpressSet(digestStream);
-			representationMaps_7.Add(digestStream);
-			tag_8.Add(digestStream);
+			digestStream.Add(name_3);
+			digestStream.Add(description_4);
+			digestStream.Add(applicableOccurrence_5);
+			digestStream.AddExpressSet(hasPropertySets_6);
+			digestStream.Add(representationMaps_7);
+			digestStream.Add(tag_8);
 			return digestStream.Inverse;
 		}
 
@@ -261,17 +261,17 @@ namespace NotIfc.Ifc2x3
 			if(IfcClassId.IfcTypeProduct != _item.ClassId())
 				return false;
 
-			if(!Name.DeepEquals(Database, thisAddOns, _item.Database, _item.Name, itemAddOns))
+			if(!Database.DeepEquals(Name, thisAddOns, _item.Database, _item.Name, itemAddOns))
 				return false;
-			if(!Description.DeepEquals(Database, thisAddOns, _item.Database, _item.Description, itemAddOns))
+			if(!Database.DeepEquals(Description, thisAddOns, _item.Database, _item.Description, itemAddOns))
 				return false;
-			if(!ApplicableOccurrence.DeepEquals(Database, thisAddOns, _item.Database, _item.ApplicableOccurrence, itemAddOns))
+			if(!Database.DeepEquals(ApplicableOccurrence, thisAddOns, _item.Database, _item.ApplicableOccurrence, itemAddOns))
 				return false;
-			if(!HasPropertySets.DeepEqualsExpressSet(Database, thisAddOns, _item.Database, _item.HasPropertySets, itemAddOns))
+			if(!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, _item.Database, _item.HasPropertySets, itemAddOns))
 				return false;
-			if(!RepresentationMaps.DeepEquals(Database, thisAddOns, _item.Database, _item.RepresentationMaps, itemAddOns))
+			if(!Database.DeepEquals(RepresentationMaps, thisAddOns, _item.Database, _item.RepresentationMaps, itemAddOns))
 				return false;
-			if(!Tag.DeepEquals(Database, thisAddOns, _item.Database, _item.Tag, itemAddOns))
+			if(!Database.DeepEquals(Tag, thisAddOns, _item.Database, _item.Tag, itemAddOns))
 				return false;
 			// A missing add-on map, or no entry for the id, is treated as a null list on that
 			// side.

@@ -33,7 +33,7 @@ namespace NotIfc.Ifc4
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
 				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
-				new DataEntry.Entry<IfcShadingDeviceTypeEnum>(enumValue_IfcShadingDeviceType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcShadingDeviceType));
+				new Entry<IfcShadingDeviceTypeEnum>(enumValue_IfcShadingDeviceType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcShadingDeviceType));
 		}
 
 		/// <summary>
@@ -74,8 +74,8 @@ namespace NotIfc.Ifc4
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
 				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				userDefinedType_IfcSlabType != null ? new DataEntry.Entry<IfcId>(DataEntry.Value, Obtevia.ObteviaString.Spawn(ctx.Database, userDefinedType_IfcSlabType).IfcId) : new DataEntry.Entry<IfcId>(DataEntry.Null, IfcId.Null),
-				new DataEntry.Entry<IfcSlabTypeEnum>(enumValue_IfcSlabType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcSlabType));
+				userDefinedType_IfcSlabType != null ? new Entry<IfcId>(DataEntry.Value, Obtevia.ObteviaString.Spawn(ctx.Database, userDefinedType_IfcSlabType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
+				new Entry<IfcSlabTypeEnum>(enumValue_IfcSlabType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcSlabType));
 		}
 
 		/// <summary>
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
 				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
-				new DataEntry.Entry<IfcStairFlightTypeEnum>(enumValue_IfcStairFlightType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcStairFlightType));
+				new Entry<IfcStairFlightTypeEnum>(enumValue_IfcStairFlightType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcStairFlightType));
 		}
 
 		/// <summary>
@@ -146,8 +146,8 @@ namespace NotIfc.Ifc4
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
 				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				userDefinedType_IfcStairType != null ? new DataEntry.Entry<IfcId>(DataEntry.Value, Obtevia.ObteviaString.Spawn(ctx.Database, userDefinedType_IfcStairType).IfcId) : new DataEntry.Entry<IfcId>(DataEntry.Null, IfcId.Null),
-				new DataEntry.Entry<IfcStairTypeEnum>(enumValue_IfcStairType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcStairType));
+				userDefinedType_IfcStairType != null ? new Entry<IfcId>(DataEntry.Value, Obtevia.ObteviaString.Spawn(ctx.Database, userDefinedType_IfcStairType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
+				new Entry<IfcStairTypeEnum>(enumValue_IfcStairType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcStairType));
 		}
 
 		/// <summary>
@@ -188,8 +188,8 @@ namespace NotIfc.Ifc4
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
 				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				userDefinedType_IfcTrackElementType != null ? new DataEntry.Entry<IfcId>(DataEntry.Value, Obtevia.ObteviaString.Spawn(ctx.Database, userDefinedType_IfcTrackElementType).IfcId) : new DataEntry.Entry<IfcId>(DataEntry.Null, IfcId.Null),
-				new DataEntry.Entry<IfcBuildingElementProxyTypeEnum>(enumValue_IfcTrackElementType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcTrackElementType));
+				userDefinedType_IfcTrackElementType != null ? new Entry<IfcId>(DataEntry.Value, Obtevia.ObteviaString.Spawn(ctx.Database, userDefinedType_IfcTrackElementType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
+				new Entry<IfcBuildingElementProxyTypeEnum>(enumValue_IfcTrackElementType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcTrackElementType));
 		}
 
 		/// <summary>
@@ -230,8 +230,8 @@ namespace NotIfc.Ifc4
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
 				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				userDefinedType_IfcWallType != null ? new DataEntry.Entry<IfcId>(DataEntry.Value, Obtevia.ObteviaString.Spawn(ctx.Database, userDefinedType_IfcWallType).IfcId) : new DataEntry.Entry<IfcId>(DataEntry.Null, IfcId.Null),
-				new DataEntry.Entry<IfcWallTypeEnum>(enumValue_IfcWallType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcWallType));
+				userDefinedType_IfcWallType != null ? new Entry<IfcId>(DataEntry.Value, Obtevia.ObteviaString.Spawn(ctx.Database, userDefinedType_IfcWallType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
+				new Entry<IfcWallTypeEnum>(enumValue_IfcWallType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcWallType));
 		}
 
 		/// <summary>
@@ -280,8 +280,8 @@ namespace NotIfc.Ifc4
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
 				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
-				new DataEntry.Entry<IfcWindowTypeEnum>(enumValue_IfcWindowType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcWindowType),
-				new DataEntry.Entry<IfcWindowTypePartitioningEnum>(partitioningType_enum_IfcWindowType is 0 ? DataEntry.Null : DataEntry.Value, partitioningType_enum_IfcWindowType),
+				new Entry<IfcWindowTypeEnum>(enumValue_IfcWindowType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcWindowType),
+				new Entry<IfcWindowTypePartitioningEnum>(partitioningType_enum_IfcWindowType is 0 ? DataEntry.Null : DataEntry.Value, partitioningType_enum_IfcWindowType),
 				ctx.BooleanToValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityWindowTypeParameterTakesPrecedence)), // .EntityWindowTypeParameterTakesPrecedence.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityWindowTypePartitioningProperties)));
 		}
@@ -341,7 +341,7 @@ namespace NotIfc.Ifc4
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
 				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
-				new DataEntry.Entry<IfcActuatorTypeEnum>(enumValue_IfcActuatorType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcActuatorType));
+				new Entry<IfcActuatorTypeEnum>(enumValue_IfcActuatorType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcActuatorType));
 		}
 	}
 }

@@ -354,17 +354,17 @@ namespace NotIfc.Ifc4
 			var other = item as IfcElectricMotor;
 			if (other == null)
 				return false;
-			if (!Name.DeepEquals (Database, thisAddOns, other.Database, other.Name, itemAddOns))
+			if (!Database.DeepEquals(Name, thisAddOns, other.Database, other.Name, itemAddOns))
 				return false;
-			if (!Description.DeepEquals (Database, thisAddOns, other.Database, other.Description, itemAddOns))
+			if (!Database.DeepEquals(Description, thisAddOns, other.Database, other.Description, itemAddOns))
 				return false;
-			if (!ObjectType.DeepEquals (Database, thisAddOns, other.Database, other.ObjectType, itemAddOns))
+			if (!Database.DeepEquals(ObjectType, thisAddOns, other.Database, other.ObjectType, itemAddOns))
 				return false;
-			if (!ObjectPlacement.DeepEquals (Database, thisAddOns, other.Database, other.ObjectPlacement, itemAddOns))
+			if (!Database.DeepEquals(ObjectPlacement, thisAddOns, other.Database, other.ObjectPlacement, itemAddOns))
 				return false;
-			if (!Representation.DeepEquals (Database, thisAddOns, other.Database, other.Representation, itemAddOns))
+			if (!Database.DeepEquals(Representation, thisAddOns, other.Database, other.Representation, itemAddOns))
 				return false;
-			if (!Tag.DeepEquals (Database, thisAddOns, other.Database, other.Tag, itemAddOns))
+			if (!Database.DeepEquals(Tag, thisAddOns, other.Database, other.Tag, itemAddOns))
 				return false;
 			// The enum is compared by value; it refers to nothing, so there is nothing deeper to
 			// follow.

@@ -77,28 +77,28 @@ namespace NotIfc.Ifc4
             // A short record is treated as having unset trailing attributes rather than being
             // rejected.
             s = (1 < data.Count) ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString<Entry<IfcId>>(s, out var ownerHistory_2))
+            if (!ImportIO.TryFromIfcString(s, out var ownerHistory_2))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (2 < data.Count) ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString<Entry<IfcId>>(s, out var name_3))
+            if (!ImportIO.TryFromIfcString(s, out var name_3))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (3 < data.Count) ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString<Entry<IfcId>>(s, out var description_4))
+            if (!ImportIO.TryFromIfcString(s, out var description_4))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (4 < data.Count) ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString<Entry<IfcId>>(s, out var applicableOccurrence_5))
+            if (!ImportIO.TryFromIfcString(s, out var applicableOccurrence_5))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -121,21 +121,21 @@ namespace NotIfc.Ifc4
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = (7 < data.Count) ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString<Entry<IfcId>>(s, out var tag_8))
+            if (!ImportIO.TryFromIfcString(s, out var tag_8))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (8 < data.Count) ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString<Entry<IfcId>>(s, out var elementType_9))
+            if (!ImportIO.TryFromIfcString(s, out var elementType_9))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (9 < data.Count) ? data[9] : "$";
-            if (!ImportIO.TryFromIfcString<Entry<IfcElementAssemblyTypeEnum>>(s, out var predefinedType_10))
+            if (!ImportIO.TryFromIfcString(s, out var predefinedType_10))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElementAssemblyTypeEnum> from " + s);
@@ -305,13 +305,13 @@ namespace NotIfc.Ifc4
         public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
         {
             var crc = new Crc32();
-            Name.AddDeepHash(Database, crc, addOns);
-            Description.AddDeepHash(Database, crc, addOns);
-            ApplicableOccurrence.AddDeepHash(Database, crc, addOns);
-            HasPropertySets.AddDeepHashExpressSet(Database, crc, addOns);
-            RepresentationMaps.AddDeepHash(Database, crc, addOns);
-            Tag.AddDeepHash(Database, crc, addOns);
-            ElementType.AddDeepHash(Database, crc, addOns);
+            Database.AddDeepHash(crc, Name, addOns);
+            Database.AddDeepHash(crc, Description, addOns);
+            Database.AddDeepHash(crc, ApplicableOccurrence, addOns);
+            Database.AddDeepHashExpressSet(crc, HasPropertySets, addOns);
+            Database.AddDeepHash(RepresentationMaps, crc, addOns);
+            Database.AddDeepHash(crc, Tag, addOns);
+            Database.AddDeepHash(crc, ElementType, addOns);
             crc.Add((byte)PredefinedType.Data);
             if (PredefinedType.Data == DataEntry.Value)
                 crc.Add((byte)PredefinedType.Value);
@@ -332,19 +332,19 @@ namespace NotIfc.Ifc4
             IfcElementAssemblyType casted = item as IfcElementAssemblyType;
             if (casted == null)
                 return false;
-            if (!Name.DeepEquals(Database, thisAddOns, casted.Database, casted.Name, itemAddOns))
+            if (!Database.DeepEquals(Name, thisAddOns, casted.Database, casted.Name, itemAddOns))
                 return false;
-            if (!Description.DeepEquals(Database, thisAddOns, casted.Database, casted.Description, itemAddOns))
+            if (!Database.DeepEquals(Description, thisAddOns, casted.Database, casted.Description, itemAddOns))
                 return false;
-            if (!ApplicableOccurrence.DeepEquals(Database, thisAddOns, casted.Database, casted.ApplicableOccurrence, itemAddOns))
+            if (!Database.DeepEquals(ApplicableOccurrence, thisAddOns, casted.Database, casted.ApplicableOccurrence, itemAddOns))
                 return false;
-            if (!HasPropertySets.DeepEqualsExpressSet(Database, thisAddOns, casted.Database, casted.HasPropertySets, itemAddOns))
+            if (!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, casted.Database, casted.HasPropertySets, itemAddOns))
                 return false;
-            if (!RepresentationMaps.DeepEquals(Database, thisAddOns, casted.Database, casted.RepresentationMaps, itemAddOns))
+            if (!Database.DeepEquals(RepresentationMaps, thisAddOns, casted.Database, casted.RepresentationMaps, itemAddOns))
                 return false;
-            if (!Tag.DeepEquals(Database, thisAddOns, casted.Database, casted.Tag, itemAddOns))
+            if (!Database.DeepEquals(Tag, thisAddOns, casted.Database, casted.Tag, itemAddOns))
                 return false;
-            if (!ElementType.DeepEquals(Database, thisAddOns, casted.Database, casted.ElementType, itemAddOns))
+            if (!Database.DeepEquals(ElementType, thisAddOns, casted.Database, casted.ElementType, itemAddOns))
                 return false;
             if (PredefinedType != casted.PredefinedType)
                 return false;

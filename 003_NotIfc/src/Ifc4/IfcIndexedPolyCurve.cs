@@ -268,7 +268,7 @@ namespace NotIfc.Ifc4
 			var thisAddOns = addOns != null && addOns.TryGetValue(IfcId, out var ada) ? ada : null;
 			// Add-ons are hashed as a set, so their order does not change the hash; an absent
 			// entry is passed as null.
-			crc.Add(thisAddOns.DeepHashExpressSet(Database, addOns, true));
+			crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
 			return crc.Inverse;
 		}
 
@@ -305,7 +305,7 @@ namespace NotIfc.Ifc4
 			var itemAddOns_ = itemAddOns != null && itemAddOns.TryGetValue(x.IfcId, out var ita) ? ita : null;
 			// The add-on lists are compared as sets, and each side's list may be null when no
 			// add-ons are registered.
-			return thisAddOns_.DeepEqualsExpressSet(Database, thisAddOns, x.Database, itemAddOns_, itemAddOns, true);
+			return Database.DeepEqualsExpressSet(thisAddOns_, thisAddOns, x.Database, itemAddOns_, itemAddOns, true);
 		}
 	}
 }

@@ -188,7 +188,7 @@ namespace NotIfc.Ifc4
 			var thisAddOns = addOns != null && addOns.TryGetValue(IfcId, out var ada) ? ada : null;
 			// The add-on set is hashed in an order-independent way; a face with no registered
 			// add-ons contributes the hash of a null set.
-			crc.Add(thisAddOns.DeepHashExpressSet(Database, addOns, true));
+			crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
 			return crc.Inverse;
 		}
 
@@ -219,7 +219,7 @@ namespace NotIfc.Ifc4
 			var thisAddOns_ = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var tha) ? tha : null;
 			var itemAddOns_ = itemAddOns != null && itemAddOns.TryGetValue(x.IfcId, out var ita) ? ita : null;
 			// An absent add-on entry on either side is passed as null to the set comparison.
-			return thisAddOns_.DeepEqualsExpressSet(Database, thisAddOns, x.Database, itemAddOns_, itemAddOns, true);
+			return Database.DeepEqualsExpressSet(thisAddOns_, thisAddOns, x.Database, itemAddOns_, itemAddOns, true);
 		}
 
 		/// <summary>

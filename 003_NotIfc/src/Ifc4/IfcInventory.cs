@@ -366,7 +366,7 @@ using Ifc4;
 			var tmp0 = addOns != null && addOns.TryGetValue(this.IfcId, out var v0) ? v0 : null;
 			// tmp0 may be null when there is no add-on map or no entry for this id;
 			// DeepHashExpressSet is called on it as an extension and must accept null.
-			hash.Add(tmp0.DeepHashExpressSet(this.Database, addOns, true));
+			hash.Add(this.Database.DeepHashExpressSet(tmp0, addOns, true));
 			return hash.Inverse;
 		}
 		/// <summary>
@@ -391,7 +391,7 @@ using Ifc4;
 			var tmp1 = itemAddOns != null && itemAddOns.TryGetValue(i.IfcId, out var v1) ? v1 : null;
 			// Add-ons on both sides are compared as sets; either list may be null when no entry
 			// exists.
-			return tmp0.DeepEqualsExpressSet(this.Database, thisAddOns, i.Database, tmp1, itemAddOns, true);
+			return this.Database.DeepEqualsExpressSet(tmp0, thisAddOns, i.Database, tmp1, itemAddOns, true);
 		}
 	}
 }

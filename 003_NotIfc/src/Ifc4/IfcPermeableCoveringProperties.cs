@@ -281,8 +281,8 @@ namespace NotIfc.Ifc4 {
 			hc.Add((byte)PanelPosition.Data);
 			if (PanelPosition.Data == DataEntry.Value)
 				hc.Add((byte)PanelPosition.Value);
-			FrameDepth.Add(hc);
-			FrameThickness.Add(hc);
+			hc.Add(FrameDepth);
+			hc.Add(FrameThickness);
 			ImportDeepComparison.AddDeepHash(hc, Database, ShapeAspectStyle, addOns);
 			List<IfcId> myAddOn, otherAddOn;
 			// A null add-on table or no entry for this id is passed on as null, meaning no

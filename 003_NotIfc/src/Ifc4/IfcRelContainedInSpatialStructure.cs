@@ -315,7 +315,7 @@ namespace NotIfc.Ifc4
 			crc.AddDeepHash(Database, RelatingStructure, addOns);
 
             var thisAddOns = addOns != null && addOns.TryGetValue(IfcId, out var found) ? found : null;
-            crc.Add(thisAddOns.DeepHashExpressSet(Database, addOns, true));
+            crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
 
             return crc.Inverse;
         }
@@ -331,14 +331,14 @@ namespace NotIfc.Ifc4
         {
             if (!(item is IfcRelContainedInSpatialStructure other)) return false;
 
-            if (!Name.DeepEquals(Database, thisAddOns, other.Database, other.Name, itemAddOns)) return false;
-            if (!Description.DeepEquals(Database, thisAddOns, other.Database, other.Description, itemAddOns)) return false;
-            if (!RelatedElements.DeepEqualsExpressSet(Database, thisAddOns, other.Database, other.RelatedElements, itemAddOns)) return false;
-            if (!RelatingStructure.DeepEquals(Database, thisAddOns, other.Database, other.RelatingStructure, itemAddOns)) return false;
+            if (!Database.DeepEquals(Name, thisAddOns, other.Database, other.Name, itemAddOns)) return false;
+            if (!Database.DeepEquals(Description, thisAddOns, other.Database, other.Description, itemAddOns)) return false;
+            if (!Database.DeepEqualsExpressSet(RelatedElements, thisAddOns, other.Database, other.RelatedElements, itemAddOns)) return false;
+            if (!Database.DeepEquals(RelatingStructure, thisAddOns, other.Database, other.RelatingStructure, itemAddOns)) return false;
 
             var leftnodes = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var left) ? left : null;
 			var rightnodes = itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out var right) ? right : null;
-			return leftnodes.DeepEqualsExpressSet(Database, thisAddOns, other.Database, rightnodes, itemAddOns, true);
+			return Database.DeepEqualsExpressSet(leftnodes, thisAddOns, other.Database, rightnodes, itemAddOns, true);
         }
 
 

@@ -74,19 +74,19 @@ namespace NotIfc.Ifc4 {
                         shapeRepresentations_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
                   }
                   s_ = 1 < data.Count ? data[1] : "$";
-                  if (!ImportIO.TryFromIfcString<Entry<IfcId>>(s_, out var name_2)) {
+                  if (!ImportIO.TryFromIfcString(s_, out var name_2)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         name_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 2 < data.Count ? data[2] : "$";
-                  if (!ImportIO.TryFromIfcString<Entry<IfcId>>(s_, out var description_3)) {
+                  if (!ImportIO.TryFromIfcString(s_, out var description_3)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 3 < data.Count ? data[3] : "$";
-                  if (!ImportIO.TryFromIfcString<Entry<LOGICAL>>(s_, out var productDefinitional_4)) {
+                  if (!ImportIO.TryFromIfcString(s_, out var productDefinitional_4)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {s_}");
                         productDefinitional_4 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
@@ -321,19 +321,19 @@ namespace NotIfc.Ifc4 {
                   bool r_ = true;
                   string s_;
                   s_ = 0 < data.Count ? data[0] : "$";
-                  if (!ImportIO.TryFromIfcString<Entry<IfcId>>(s_, out var contextOfItems_1)) {
+                  if (!ImportIO.TryFromIfcString(s_, out var contextOfItems_1)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         contextOfItems_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 1 < data.Count ? data[1] : "$";
-                  if (!ImportIO.TryFromIfcString<Entry<IfcId>>(s_, out var representationIdentifier_2)) {
+                  if (!ImportIO.TryFromIfcString(s_, out var representationIdentifier_2)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         representationIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 2 < data.Count ? data[2] : "$";
-                  if (!ImportIO.TryFromIfcString<Entry<IfcId>>(s_, out var representationType_3)) {
+                  if (!ImportIO.TryFromIfcString(s_, out var representationType_3)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         representationType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

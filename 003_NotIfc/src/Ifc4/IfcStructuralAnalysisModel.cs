@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
       // A missing trailing attribute is read as "$", the unset marker, so short lines still parse.
       string str1 = 1 < data.Count ? data[1] : "$";
       Entry<IfcId> from1;
-      if (!ImportIO.TryFromIfcString<IfcId>(str1, out from1))
+      if (!ImportIO.TryFromIfcString(str1, out from1))
       {
         flag = false;
         Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str1);
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
       }
       string str2 = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> from2;
-      if (!ImportIO.TryFromIfcString<IfcId>(str2, out from2))
+      if (!ImportIO.TryFromIfcString(str2, out from2))
       {
         flag = false;
         Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str2);
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
       }
       string str3 = 3 < data.Count ? data[3] : "$";
       Entry<IfcId> from3;
-      if (!ImportIO.TryFromIfcString<IfcId>(str3, out from3))
+      if (!ImportIO.TryFromIfcString(str3, out from3))
       {
         flag = false;
         Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str3);
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
       }
       string str4 = 4 < data.Count ? data[4] : "$";
       Entry<IfcId> from4;
-      if (!ImportIO.TryFromIfcString<IfcId>(str4, out from4))
+      if (!ImportIO.TryFromIfcString(str4, out from4))
       {
         flag = false;
         Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str4);
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4
       }
       string str5 = 5 < data.Count ? data[5] : "$";
       Entry<IfcAnalysisModelTypeEnum> from5;
-      if (!ImportIO.TryFromIfcString<IfcAnalysisModelTypeEnum>(str5, out from5))
+      if (!ImportIO.TryFromIfcString(str5, out from5))
       {
         flag = false;
         Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcAnalysisModelTypeEnum> from " + str5);
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4
       }
       string str6 = 6 < data.Count ? data[6] : "$";
       Entry<IfcId> from6;
-      if (!ImportIO.TryFromIfcString<IfcId>(str6, out from6))
+      if (!ImportIO.TryFromIfcString(str6, out from6))
       {
         flag = false;
         Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str6);
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
       }
       string str7 = 7 < data.Count ? data[7] : "$";
       Entry<ReadOnlyCollection<IfcId>> from7;
-      if (!ImportIO.TryFromIfcString<ReadOnlyCollection<IfcId>>(str7, out from7))
+      if (!ImportIO.TryFromIfcString(str7, out from7))
       {
         flag = false;
         Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str7);
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4
       }
       string str8 = 8 < data.Count ? data[8] : "$";
       Entry<ReadOnlyCollection<IfcId>> from8;
-      if (!ImportIO.TryFromIfcString<ReadOnlyCollection<IfcId>>(str8, out from8))
+      if (!ImportIO.TryFromIfcString(str8, out from8))
       {
         flag = false;
         Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str8);
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4
       }
       string str9 = 9 < data.Count ? data[9] : "$";
       Entry<IfcId> from9;
-      if (!ImportIO.TryFromIfcString<IfcId>(str9, out from9))
+      if (!ImportIO.TryFromIfcString(str9, out from9))
       {
         flag = false;
         Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str9);

@@ -334,7 +334,7 @@ namespace NotIfc.Ifc4
             List<IfcId> iaddOns_this = (addOns != null && addOns.TryGetValue(this.IfcId, out var addOns_this)) ? addOns_this : null;
             // Add-ons are hashed as an unordered set, parent to child, so their order does not
             // change the hash.
-            crc32.Add(iaddOns_this.DeepHashExpressSet(Database, addOns, /*parentToChild*/true));
+            crc32.Add(Database.DeepHashExpressSet(iaddOns_this, addOns, /*parentToChild*/true));
             return crc32.Inverse;
         }
 
@@ -376,7 +376,7 @@ namespace NotIfc.Ifc4
             List<IfcId> iitemAddOns_sp = (itemAddOns != null && itemAddOns.TryGetValue(sp.IfcId, out var itemAddOns_sp)) ? itemAddOns_sp : null;
             // Add-on lists are compared as unordered sets; a missing entry on either side is
             // passed as null.
-            return ithisAddOns_this.DeepEqualsExpressSet(Database, thisAddOns, sp.Database, iitemAddOns_sp, itemAddOns, /*parentToChild*/true);
+            return Database.DeepEqualsExpressSet(ithisAddOns_this, thisAddOns, sp.Database, iitemAddOns_sp, itemAddOns, /*parentToChild*/true);
         }
         #endregion qlist and other support
 

@@ -48,7 +48,7 @@ namespace NotIfc.Ifc4
 				hasPropertySets: ctx.HasPropertySets(guid),
 				representationMaps: ctx.RepresentationMaps(guid),
 				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.Tag)),
-				elementType: elementType__2 != null ? new Entry<IfcId>(predicate: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(predicate: DataEntry.Null, value: IfcId.Null),
+				elementType: elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				predefinedType: new Entry<IfcColumnTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcColumnTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
 			);
 		}
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
 				hasPropertySets: ctx.HasPropertySets(guid),
 				representationMaps: ctx.RepresentationMaps(guid),
 				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.Tag)),
-				elementType: elementType__2 != null ? new Entry<IfcId>(predicate: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(predicate: DataEntry.Null, value: IfcId.Null),
+				elementType: elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcBuildingElementProxyTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
 			);
 		}
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc4
 				hasPropertySets: ctx.HasPropertySets(guid),
 				representationMaps: ctx.RepresentationMaps(guid),
 				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.Tag)),
-				elementType: elementType__2 != null ? new Entry<IfcId>(predicate: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(predicate: DataEntry.Null, value: IfcId.Null),
+				elementType: elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				predefinedType: new Entry<IfcCoveringTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcCoveringTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
 			);
 		}
@@ -202,8 +202,8 @@ namespace NotIfc.Ifc4
 				hasPropertySets: ctx.HasPropertySets(guid),
 				representationMaps: ctx.RepresentationMaps(guid),
 				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.Tag)),
-				elementType: elementType_1 != null ? new Entry<IfcId>(predicate: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType_1).IfcId) : new Entry<IfcId>(predicate: DataEntry.Null, value: IfcId.Null),
-				predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>(predicate: DataEntry.Value, value: IfcBuildingElementProxyTypeEnum.USERDEFINED)
+				elementType: elementType_1 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType_1).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
+				predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>(data: DataEntry.Value, value: IfcBuildingElementProxyTypeEnum.USERDEFINED)
 			);
 		}
 
@@ -239,7 +239,7 @@ namespace NotIfc.Ifc4
 				hasPropertySets: ctx.HasPropertySets(guid),
 				representationMaps: ctx.RepresentationMaps(guid),
 				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.Tag)),
-				elementType: elementType__2 != null ? new Entry<IfcId>(predicate: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(predicate: DataEntry.Null, value: IfcId.Null),
+				elementType: elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcBuildingElementProxyTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
 			);
 		}
@@ -341,7 +341,7 @@ namespace NotIfc.Ifc4
 				hasPropertySets: ctx.HasPropertySets(guid),
 				representationMaps: ctx.RepresentationMaps(guid),
 				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.Tag)),
-				elementType: elementType__2 != null ? new Entry<IfcId>(predicate: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(predicate: DataEntry.Null, value: IfcId.Null),
+				elementType: elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				predefinedType: new Entry<IfcDoorTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcDoorTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1),
 				operationType: new Entry<IfcDoorTypeOperationEnum>(predicate: operationTypeValue__3 == default(IfcDoorTypeOperationEnum) ? DataEntry.Null : DataEntry.Value, value: operationTypeValue__3),
 				parameterTakesPrecedence: ctx.BooleanToValue(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.ParameterTakesPrecedence)),
@@ -414,7 +414,7 @@ namespace NotIfc.Ifc4
 				hasPropertySets: ctx.HasPropertySets(guid),
 				representationMaps: ctx.RepresentationMaps(guid),
 				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.Tag)),
-				elementType: elementType__2 != null ? new Entry<IfcId>(predicate: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(predicate: DataEntry.Null, value: IfcId.Null),
+				elementType: elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcBuildingElementProxyTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
 			);
 		}

@@ -310,12 +310,12 @@ namespace NotIfc.Ifc4
     {
       var hash = new Crc32();
 
-      Database.AddDeepHash(  hash, Name, addOns );
-      Database.AddDeepHash(  hash, Description, addOns );
-      Database.AddDeepHash(  hash, ObjectType, addOns );
-      Database.AddDeepHash(  hash, ObjectPlacement, addOns );
-      Database.AddDeepHash(  hash, Representation, addOns );
-      Database.AddDeepHash(  hash, Tag, addOns );
+      hash.AddDeepHash(Database, Name, addOns);
+      hash.AddDeepHash(Database, Description, addOns);
+      hash.AddDeepHash(Database, ObjectType, addOns);
+      hash.AddDeepHash(Database, ObjectPlacement, addOns);
+      hash.AddDeepHash(Database, Representation, addOns);
+      hash.AddDeepHash(Database, Tag, addOns);
       hash.Add( (byte)PredefinedType.Data );
       if( PredefinedType.Data == DataEntry.Value ) hash.Add( (byte)PredefinedType.Value );
       // A null add-on map, or no entry for this id, is treated as an empty add-on set rather than

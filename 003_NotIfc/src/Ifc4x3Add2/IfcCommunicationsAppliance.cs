@@ -127,12 +127,12 @@ namespace NotIfc.Ifc4x3Add2 {
     /// </summary>
     private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_9) {
       var result = new Crc32();
-      name_3.Add(result);
-      description_4.Add(result);
-      objectType_5.Add(result);
-      objectPlacement_6.Add(result);
-      representation_7.Add(result);
-      tag_8.Add(result);
+      result.Add(name_3);
+      result.Add(description_4);
+      result.Add(objectType_5);
+      result.Add(objectPlacement_6);
+      result.Add(representation_7);
+      result.Add(tag_8);
       // The data marker byte is always hashed so a null and an unset type differ; the enum byte is
       // added only when a value is present.
       result.Add((byte)(predefinedType_9.Data)); if (predefinedType_9.Data == DataEntry.Value) result.Add((byte)predefinedType_9.Value);
@@ -152,12 +152,12 @@ namespace NotIfc.Ifc4x3Add2 {
     /// </summary>
     public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn) {
       var result = new Crc32();
-      Name.AddDeepHash(Database, result, addOns);
-      Description.AddDeepHash(Database, result, addOns);
-      ObjectType.AddDeepHash(Database, result, addOns);
-      ObjectPlacement.AddDeepHash(Database, result, addOns);
-      Representation.AddDeepHash(Database, result, addOns);
-      Tag.AddDeepHash(Database, result, addOns);
+      Database.AddDeepHash(result, Name, addOns);
+      Database.AddDeepHash(result, Description, addOns);
+      Database.AddDeepHash(result, ObjectType, addOns);
+      Database.AddDeepHash(result, ObjectPlacement, addOns);
+      Database.AddDeepHash(result, Representation, addOns);
+      Database.AddDeepHash(result, Tag, addOns);
       result.Add((byte)(PredefinedType.Data)); if (PredefinedType.Data == DataEntry.Value) result.Add((byte)PredefinedType.Value);
       // Any add-ons registered against this id are hashed as an unordered set, so their order does
       // not change the result.
@@ -172,17 +172,17 @@ namespace NotIfc.Ifc4x3Add2 {
     public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn) {
       if (item == null || !(item is IfcCommunicationsAppliance castedItem))
         return false;
-      if (!Name.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Name, itemAddOns))
+      if (!Database.DeepEquals(Name, thisAddOns, castedItem.Database, castedItem.Name, itemAddOns))
         return false;
-      if (!Description.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Description, itemAddOns))
+      if (!Database.DeepEquals(Description, thisAddOns, castedItem.Database, castedItem.Description, itemAddOns))
         return false;
-      if (!ObjectType.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.ObjectType, itemAddOns))
+      if (!Database.DeepEquals(ObjectType, thisAddOns, castedItem.Database, castedItem.ObjectType, itemAddOns))
         return false;
-      if (!ObjectPlacement.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.ObjectPlacement, itemAddOns))
+      if (!Database.DeepEquals(ObjectPlacement, thisAddOns, castedItem.Database, castedItem.ObjectPlacement, itemAddOns))
         return false;
-      if (!Representation.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Representation, itemAddOns))
+      if (!Database.DeepEquals(Representation, thisAddOns, castedItem.Database, castedItem.Representation, itemAddOns))
         return false;
-      if (!Tag.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Tag, itemAddOns))
+      if (!Database.DeepEquals(Tag, thisAddOns, castedItem.Database, castedItem.Tag, itemAddOns))
         return false;
       // The enum is compared directly since it holds no reference to follow.
       if (PredefinedType != castedItem.PredefinedType)

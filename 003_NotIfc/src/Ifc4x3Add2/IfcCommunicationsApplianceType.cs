@@ -120,13 +120,13 @@ namespace NotIfc.Ifc4x3Add2 {
     /// </summary>
     private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_10) {
       var result = new Crc32();
-      name_3.Add(result);
-      description_4.Add(result);
-      applicableOccurrence_5.Add(result);
-      hasPropertySets_6.AddExpressSet(result);
-      representationMaps_7.Add(result);
-      tag_8.Add(result);
-      elementType_9.Add(result);
+      result.Add(name_3);
+      result.Add(description_4);
+      result.Add(applicableOccurrence_5);
+      result.AddExpressSet(hasPropertySets_6);
+      result.Add(representationMaps_7);
+      result.Add(tag_8);
+      result.Add(elementType_9);
       // The data marker byte is always added; the enum byte only when a value is present.
       result.Add((byte)(predefinedType_10.Data)); if (predefinedType_10.Data == DataEntry.Value) result.Add((byte)predefinedType_10.Value);
       return result.Inverse;
@@ -145,13 +145,13 @@ namespace NotIfc.Ifc4x3Add2 {
     /// </summary>
     public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn) {
       var result = new Crc32();
-      Name.AddDeepHash(Database, result, addOns);
-      Description.AddDeepHash(Database, result, addOns);
-      ApplicableOccurrence.AddDeepHash(Database, result, addOns);
-      HasPropertySets.AddDeepHashExpressSet(Database, result, addOns);
-      RepresentationMaps.AddDeepHash(Database, result, addOns);
-      Tag.AddDeepHash(Database, result, addOns);
-      ElementType.AddDeepHash(Database, result, addOns);
+      Database.AddDeepHash(result, Name, addOns);
+      Database.AddDeepHash(result, Description, addOns);
+      Database.AddDeepHash(result, ApplicableOccurrence, addOns);
+      Database.AddDeepHashExpressSet(result, HasPropertySets, addOns);
+      Database.AddDeepHash(RepresentationMaps, result, addOns);
+      Database.AddDeepHash(result, Tag, addOns);
+      Database.AddDeepHash(result, ElementType, addOns);
       result.Add((byte)(PredefinedType.Data)); if (PredefinedType.Data == DataEntry.Value) result.Add((byte)PredefinedType.Value);
       // Add-ons registered under this id join the hash as an unordered set.
       List<IfcId> moreAddOns = (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> morePossAddOns)) ? morePossAddOns : null; result.Add(SharedDeepComparison.DeepHashExpressSet(Database, moreAddOns, addOns, true));
@@ -165,19 +165,19 @@ namespace NotIfc.Ifc4x3Add2 {
     public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn) {
       if (item == null || !(item is IfcCommunicationsApplianceType castedItem))
         return false;
-      if (!Name.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Name, itemAddOns))
+      if (!Database.DeepEquals(Name, thisAddOns, castedItem.Database, castedItem.Name, itemAddOns))
         return false;
-      if (!Description.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Description, itemAddOns))
+      if (!Database.DeepEquals(Description, thisAddOns, castedItem.Database, castedItem.Description, itemAddOns))
         return false;
-      if (!ApplicableOccurrence.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.ApplicableOccurrence, itemAddOns))
+      if (!Database.DeepEquals(ApplicableOccurrence, thisAddOns, castedItem.Database, castedItem.ApplicableOccurrence, itemAddOns))
         return false;
-      if (!HasPropertySets.DeepEqualsExpressSet(Database, thisAddOns, castedItem.Database, castedItem.HasPropertySets, itemAddOns))
+      if (!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, castedItem.Database, castedItem.HasPropertySets, itemAddOns))
         return false;
-      if (!RepresentationMaps.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.RepresentationMaps, itemAddOns))
+      if (!Database.DeepEquals(RepresentationMaps, thisAddOns, castedItem.Database, castedItem.RepresentationMaps, itemAddOns))
         return false;
-      if (!Tag.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Tag, itemAddOns))
+      if (!Database.DeepEquals(Tag, thisAddOns, castedItem.Database, castedItem.Tag, itemAddOns))
         return false;
-      if (!ElementType.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.ElementType, itemAddOns))
+      if (!Database.DeepEquals(ElementType, thisAddOns, castedItem.Database, castedItem.ElementType, itemAddOns))
         return false;
       // The enum holds no reference, so direct comparison suffices.
       if (PredefinedType != castedItem.PredefinedType)

@@ -173,12 +173,12 @@ namespace NotIfc.Ifc4x3Add2
         private static uint ComputeContentHash(Entry<IfcId> name, Entry<IfcId> description, Entry<IfcId> objectType, Entry<IfcId> objectPlacement, Entry<IfcId> representation, Entry<IfcId> tag, Entry<IfcDuctFittingTypeEnum> predefinedType)
         {
             var digest = new Crc32();
-            name.Add(digest);
-            description.Add(digest);
-            objectType.Add(digest);
-            objectPlacement.Add(digest);
-            representation.Add(digest);
-            tag.Add(digest);
+            digest.Add(name);
+            digest.Add(description);
+            digest.Add(objectType);
+            digest.Add(objectPlacement);
+            digest.Add(representation);
+            digest.Add(tag);
             // The presence flag is hashed before the value, so a null enum and a set enum never
             // feed the same bytes.
             digest.Add((byte)predefinedType.Data);

@@ -170,15 +170,15 @@ namespace NotIfc.Ifc4x3Add2
         private static uint ComputeContentHash(Entry<IfcId> name, Entry<IfcId> description, Entry<IfcId> applicableOccurrence, Entry<ReadOnlyCollection<IfcId>> hasPropertySets, Entry<ReadOnlyCollection<IfcId>> representationMaps, Entry<IfcId> tag, Entry<IfcId> elementType, Entry<IfcDuctFittingTypeEnum> predefinedType)
         {
             var digest = new Crc32();
-            name.Add(digest); //0
-            description.Add(digest); //1
-            applicableOccurrence.Add(digest); //2
+            digest.Add(name); //0
+            digest.Add(description); //1
+            digest.Add(applicableOccurrence); //2
             // Hashing property sets as a set gives the same hash for the same ids in any order,
             // which matches the set comparison in SameContent.
-            hasPropertySets.AddExpressSet(digest); //3
-            representationMaps.Add(digest); //4
-            tag.Add(digest); //5
-            elementType.Add(digest); //6
+            digest.AddExpressSet(hasPropertySets); //3
+            digest.Add(representationMaps); //4
+            digest.Add(tag); //5
+            digest.Add(elementType); //6
             // The flag is hashed before the value, so null and set enums never collide on the same
             // bytes.
             digest.Add((byte)predefinedType.Data); //7

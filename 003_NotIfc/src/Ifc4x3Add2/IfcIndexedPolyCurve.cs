@@ -198,7 +198,7 @@ namespace NotIfc.Ifc4x3Add2
 			var selfAddOn = (addOns != null && addOns.TryGetValue(IfcId, out var selfL)) ? selfL : null;
 			// selfAddOn may be null when there are no add-on entries, and it is passed through as
 			// null.
-			c.Add(selfAddOn.DeepHashExpressSet(Database, addOns, true));
+			c.Add(Database.DeepHashExpressSet(selfAddOn, addOns, true));
 
 			return c.Inverse;
 		}
@@ -212,7 +212,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (SelfIntersect != o.SelfIntersect) return false;
 			var selfAddOn = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var selfL)) ? selfL : null;
 			var otherItemAddOn = (itemAddOns != null && itemAddOns.TryGetValue(o.IfcId, out var otherItemL)) ? otherItemL : null;
-			return selfAddOn.DeepEqualsExpressSet(Database,thisAddOns,o.Database,otherItemAddOn,itemAddOns,true);
+			return Database.DeepEqualsExpressSet(selfAddOn, thisAddOns, o.Database, otherItemAddOn, itemAddOns, true);
 		}
     }
 }

@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4x3Add2
 			var c = new Crc32();
 			c.Add(CoordIndex);
 			var selfAddOn = (addOns != null && addOns.TryGetValue(IfcId, out var selfL)) ? selfL : null;
-			c.Add(selfAddOn.DeepHashExpressSet(Database, addOns, true));
+			c.Add(Database.DeepHashExpressSet(selfAddOn, addOns, true));
 
 			return c.Inverse;
 		}
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!CoordIndex.ContentEquals(o.CoordIndex)) return false;
 			var selfAddOn = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var selfL)) ? selfL : null;
 			var otherItemAddOn = (itemAddOns != null && itemAddOns.TryGetValue(o.IfcId, out var otherItemL)) ? otherItemL : null;
-			return selfAddOn.DeepEqualsExpressSet(Database,thisAddOns,o.Database,otherItemAddOn,itemAddOns,true);
+			return Database.DeepEqualsExpressSet(selfAddOn, thisAddOns, o.Database, otherItemAddOn, itemAddOns, true);
 		}
 		
 		

@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4x3Add2
 			// add-on set folded in afterwards.
 			c.Add(InnerCoordIndices);
 			var selfAddOn = (addOns != null && addOns.TryGetValue(IfcId, out var selfL)) ? selfL : null;
-			c.Add(selfAddOn.DeepHashExpressSet(Database, addOns, true));
+			c.Add(Database.DeepHashExpressSet(selfAddOn, addOns, true));
 
 			return c.Inverse;
 		}
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!InnerCoordIndices.ContentEquals(o.InnerCoordIndices)) return false;
 			var selfAddOn = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var selfL)) ? selfL : null;
 			var otherItemAddOn = (itemAddOns != null && itemAddOns.TryGetValue(o.IfcId, out var otherItemL)) ? otherItemL : null;
-			return selfAddOn.DeepEqualsExpressSet(Database,thisAddOns,o.Database,otherItemAddOn,itemAddOns,true);
+			return Database.DeepEqualsExpressSet(selfAddOn, thisAddOns, o.Database, otherItemAddOn, itemAddOns, true);
 		}
     }
 }

@@ -171,7 +171,7 @@ namespace NotIfc.Ifc4x3Add2 {
       // Add-ons attached to this object are folded into the hash as a set. A missing dictionary or
       // entry passes null.
       List<IfcId> ao = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> found) ? found : null;
-      r.Add(ao.DeepHashExpressSet(Database, addOns, true));
+      r.Add(Database.DeepHashExpressSet(ao, addOns, true));
       return r.Inverse;
     }
     // Deep equals to check that the referenced parts of two objects are equal rather than the references being equal
@@ -190,7 +190,7 @@ namespace NotIfc.Ifc4x3Add2 {
       List<IfcId> iao = itemAddOns != null && itemAddOns.TryGetValue(o.IfcId, out List<IfcId> itemFound) ? itemFound : null;
       // The add-on lists of both objects must match as sets. Either list may be null when no
       // add-ons are recorded.
-      return tao.DeepEqualsExpressSet(Database, thisAddOns, o.Database, iao, itemAddOns, true);
+      return Database.DeepEqualsExpressSet(tao, thisAddOns, o.Database, iao, itemAddOns, true);
     }
   }
 }

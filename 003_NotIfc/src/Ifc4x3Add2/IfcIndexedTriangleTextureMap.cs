@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4x3Add2 {
       // The integers are hashed directly, because there are no references to follow.
       r.Add(TexCoordIndex);
       List<IfcId> ao = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> found) ? found : null;
-      r.Add(ao.DeepHashExpressSet(Database, addOns, true));
+      r.Add(Database.DeepHashExpressSet(ao, addOns, true));
       return r.Inverse;
     }
     // Deep equals to check that the referenced parts of two objects are equal rather than the references being equal
@@ -169,7 +169,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!TexCoordIndex.ContentEquals(o.TexCoordIndex)) { return false; }
       List<IfcId> tao = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> thisFound) ? thisFound : null;
       List<IfcId> iao = itemAddOns != null && itemAddOns.TryGetValue(o.IfcId, out List<IfcId> itemFound) ? itemFound : null;
-      return tao.DeepEqualsExpressSet(Database, thisAddOns, o.Database, iao, itemAddOns, true);
+      return Database.DeepEqualsExpressSet(tao, thisAddOns, o.Database, iao, itemAddOns, true);
     }
   }
 }

@@ -84,11 +84,11 @@ namespace NotIfc.Ifc4x3Add2
 		public override IEnumerable<IfcId> ReferencedIfcIds()
 		{
 			// Priority is not listed because it holds a number, not a reference.
-			if (Name) if (!Name.Value.IsNull) yield return Name.Value;
-			if (Description) if (!Description.Value.IsNull) yield return Description.Value;
-			if (Material) if (!Material.Value.IsNull) yield return Material.Value;
-			if (Profile) if (!Profile.Value.IsNull) yield return Profile.Value;
-			if (Category) if (!Category.Value.IsNull) yield return Category.Value;
+			if (Name.HasValue) if (!Name.Value.IsNull) yield return Name.Value;
+			if (Description.HasValue) if (!Description.Value.IsNull) yield return Description.Value;
+			if (Material.HasValue) if (!Material.Value.IsNull) yield return Material.Value;
+			if (Profile.HasValue) if (!Profile.Value.IsNull) yield return Profile.Value;
+			if (Category.HasValue) if (!Category.Value.IsNull) yield return Category.Value;
 		}
 
 		/// <summary>Copies this object with its references to another database</summary>

@@ -69,12 +69,12 @@ namespace NotIfc.Ifc4x3Add2
 		/// <summary>Referenced IfcIds (used for data integrity checks)</summary>
 		public override IEnumerable<IfcId> ReferencedIfcIds()
 		{
-			if (Name) if (!Name.Value.IsNull) yield return Name.Value;
-			if (Description) if (!Description.Value.IsNull) yield return Description.Value;
+			if (Name.HasValue) if (!Name.Value.IsNull) yield return Name.Value;
+			if (Description.HasValue) if (!Description.Value.IsNull) yield return Description.Value;
 			// Null ids inside the profile list are skipped, so list entries with no value are not
 			// reported as references.
-			if (MaterialProfiles) if (null != MaterialProfiles.Value) foreach (var id in MaterialProfiles.Value.Where(id => !id.IsNull)) yield return id;
-			if (CompositeProfile) if (!CompositeProfile.Value.IsNull) yield return CompositeProfile.Value;
+			if (MaterialProfiles.HasValue) if (null != MaterialProfiles.Value) foreach (var id in MaterialProfiles.Value.Where(id => !id.IsNull)) yield return id;
+			if (CompositeProfile.HasValue) if (!CompositeProfile.Value.IsNull) yield return CompositeProfile.Value;
 		}
 
 		/// <summary>Copies this object with its references to another database</summary>

@@ -180,7 +180,7 @@ namespace NotIfc.Ifc4x3Add2
     {
       Crc32 crc = new Crc32();
       // The set is hashed order-independently, in line with the set comparison in SameContent.
-      crc.Add(name_3); description_4.Add(crc); objectType_5.Add(crc); longName_6.Add(crc); phase_7.Add(crc); representationContexts_8.AddExpressSet(crc); unitsInContext_9.Add(crc);
+      crc.Add(name_3); crc.Add(description_4); crc.Add(objectType_5); crc.Add(longName_6); crc.Add(phase_7); crc.AddExpressSet(representationContexts_8); crc.Add(unitsInContext_9);
       return crc.Inverse;
     }
 

@@ -195,12 +195,12 @@ namespace NotIfc.Ifc4x3Add2
     private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> identification_6, Entry<IfcProjectOrderTypeEnum> predefinedType_7, Entry<IfcId> status_8, Entry<IfcId> longDescription_9)
     {
       Crc32 crc = new Crc32();
-      crc.Add(name_3); description_4.Add(crc); objectType_5.Add(crc); identification_6.Add(crc);
+      crc.Add(name_3); crc.Add(description_4); crc.Add(objectType_5); crc.Add(identification_6);
       // The presence state is hashed first, so an unset entry and a value entry hash differently.
       crc.Add((byte)predefinedType_7.Data);
       if (predefinedType_7.Data == DataEntry.Value)
         crc.Add((byte)predefinedType_7.Value);
-      crc.Add(status_8); longDescription_9.Add(crc);
+      crc.Add(status_8); crc.Add(longDescription_9);
       return crc.Inverse;
     }
 

@@ -190,7 +190,7 @@ public sealed class IfcRoof: IfcBuiltElement
 		}
 		// A missing map or entry gives a null list, which is passed on to DeepHashExpressSet.
 		List<IfcId> list = (addOns != null && addOns.TryGetValue(this.IfcId, out List<IfcId> l)) ? l : null;
-		crc32.Add(list.DeepHashExpressSet( Database, addOns, true));
+		crc32.Add(Database.DeepHashExpressSet(list, addOns, true));
 		return crc32.Inverse;
 	}
 
@@ -202,16 +202,16 @@ public sealed class IfcRoof: IfcBuiltElement
 	{
 		if (item == null ) return false;
 		if ( item is not IfcRoof o ) return false;
-		if (!this.Name.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.Name, itemAddOns)) return false;
-		if (!this.Description.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.Description, itemAddOns)) return false;
-		if (!this.ObjectType.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.ObjectType, itemAddOns)) return false;
-		if (!this.ObjectPlacement.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.ObjectPlacement, itemAddOns)) return false;
-		if (!this.Representation.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.Representation, itemAddOns)) return false;
-		if (!this.Tag.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.Tag, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.Name, thisAddOns, (IfcDataStorage)o.Database, o.Name, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.Description, thisAddOns, (IfcDataStorage)o.Database, o.Description, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.ObjectType, thisAddOns, (IfcDataStorage)o.Database, o.ObjectType, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.ObjectPlacement, thisAddOns, (IfcDataStorage)o.Database, o.ObjectPlacement, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.Representation, thisAddOns, (IfcDataStorage)o.Database, o.Representation, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.Tag, thisAddOns, (IfcDataStorage)o.Database, o.Tag, itemAddOns)) return false;
 		if (this.PredefinedType != o.PredefinedType) return false;
 		List<IfcId> thisAddOnList = (thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out List<IfcId> l)) ? l : null;
 		List<IfcId> itemAddOnList = (itemAddOns != null && itemAddOns.TryGetValue(o.IfcId, out List<IfcId> m)) ? m : null;
-		return thisAddOnList.DeepEqualsExpressSet( Database, thisAddOns, o.Database, itemAddOnList, itemAddOns, true);
+		return Database.DeepEqualsExpressSet(thisAddOnList, thisAddOns, o.Database, itemAddOnList, itemAddOns, true);
 	}
 
 }

@@ -184,7 +184,7 @@ public sealed class IfcRoofType: IfcBuiltElementType
 		}
 		// A missing add-on entry gives a null list for DeepHashExpressSet.
 		List<IfcId> list = (addOns != null && addOns.TryGetValue(this.IfcId, out List<IfcId> l)) ? l : null;
-		crc32.Add(list.DeepHashExpressSet( Database, addOns, true));
+		crc32.Add(Database.DeepHashExpressSet(list, addOns, true));
 		return crc32.Inverse;
 	}
 
@@ -196,17 +196,17 @@ public sealed class IfcRoofType: IfcBuiltElementType
 	{
 		if (item == null ) return false;
 		if ( item is not IfcRoofType o ) return false;
-		if (!this.Name.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.Name, itemAddOns)) return false;
-		if (!this.Description.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.Description, itemAddOns)) return false;
-		if (!this.ApplicableOccurrence.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.ApplicableOccurrence, itemAddOns)) return false;
-		if (!this.HasPropertySets.DeepEqualsExpressSet( Database, thisAddOns, o.Database, o.HasPropertySets, itemAddOns)) return false;
-		if (!this.RepresentationMaps.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.RepresentationMaps, itemAddOns)) return false;
-		if (!this.Tag.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.Tag, itemAddOns)) return false;
-		if (!this.ElementType.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.ElementType, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.Name, thisAddOns, (IfcDataStorage)o.Database, o.Name, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.Description, thisAddOns, (IfcDataStorage)o.Database, o.Description, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.ApplicableOccurrence, thisAddOns, (IfcDataStorage)o.Database, o.ApplicableOccurrence, itemAddOns)) return false;
+		if (!Database.DeepEqualsExpressSet(this.HasPropertySets, thisAddOns, o.Database, o.HasPropertySets, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.RepresentationMaps, thisAddOns, (IfcDataStorage)o.Database, o.RepresentationMaps, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.Tag, thisAddOns, (IfcDataStorage)o.Database, o.Tag, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.ElementType, thisAddOns, (IfcDataStorage)o.Database, o.ElementType, itemAddOns)) return false;
 		if (this.PredefinedType != o.PredefinedType) return false;
 		List<IfcId> thisAddOnList = (thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out List<IfcId> l)) ? l : null;
 		List<IfcId> itemAddOnList = (itemAddOns != null && itemAddOns.TryGetValue(o.IfcId, out List<IfcId> m)) ? m : null;
-		return thisAddOnList.DeepEqualsExpressSet( Database, thisAddOns, o.Database, itemAddOnList, itemAddOns, true);
+		return Database.DeepEqualsExpressSet(thisAddOnList, thisAddOns, o.Database, itemAddOnList, itemAddOns, true);
 	}
 
 }

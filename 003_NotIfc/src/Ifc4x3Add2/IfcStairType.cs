@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4x3Add2
 			string ifcString;
 			ifcString = 1 < data.Count ? data[1] : "$";
 			Entry<IfcId> ownerHistory_2;
-			if (!ImportIO.TryFromIfcString<IfcId>(ifcString, out ownerHistory_2))
+			if (!ImportIO.TryFromIfcString(ifcString, out ownerHistory_2))
 			{
 				success = false;
 				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			ifcString = 2 < data.Count ? data[2] : "$";
 			Entry<IfcId> name_3;
-			if (!ImportIO.TryFromIfcString<IfcId>(ifcString, out name_3))
+			if (!ImportIO.TryFromIfcString(ifcString, out name_3))
 			{
 				success = false;
 				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			ifcString = 3 < data.Count ? data[3] : "$";
 			Entry<IfcId> description_4;
-			if (!ImportIO.TryFromIfcString<IfcId>(ifcString, out description_4))
+			if (!ImportIO.TryFromIfcString(ifcString, out description_4))
 			{
 				success = false;
 				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			ifcString = 4 < data.Count ? data[4] : "$";
 			Entry<IfcId> applicableOccurrence_5;
-			if (!ImportIO.TryFromIfcString<IfcId>(ifcString, out applicableOccurrence_5))
+			if (!ImportIO.TryFromIfcString(ifcString, out applicableOccurrence_5))
 			{
 				success = false;
 				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			ifcString = 5 < data.Count ? data[5] : "$";
 			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
-			if (!ImportIO.TryFromIfcString<ReadOnlyCollection<IfcId>>(ifcString, out hasPropertySets_6))
+			if (!ImportIO.TryFromIfcString(ifcString, out hasPropertySets_6))
 			{
 				success = false;
 				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			ifcString = 6 < data.Count ? data[6] : "$";
 			Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
-			if (!ImportIO.TryFromIfcString<ReadOnlyCollection<IfcId>>(ifcString, out representationMaps_7))
+			if (!ImportIO.TryFromIfcString(ifcString, out representationMaps_7))
 			{
 				success = false;
 				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			ifcString = 7 < data.Count ? data[7] : "$";
 			Entry<IfcId> tag_8;
-			if (!ImportIO.TryFromIfcString<IfcId>(ifcString, out tag_8))
+			if (!ImportIO.TryFromIfcString(ifcString, out tag_8))
 			{
 				success = false;
 				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			ifcString = 8 < data.Count ? data[8] : "$";
 			Entry<IfcId> elementType_9;
-			if (!ImportIO.TryFromIfcString<IfcId>(ifcString, out elementType_9))
+			if (!ImportIO.TryFromIfcString(ifcString, out elementType_9))
 			{
 				success = false;
 				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4x3Add2
 			}
 			ifcString = 9 < data.Count ? data[9] : "$";
 			Entry<IfcStairTypeEnum> predefinedType_10;
-			if (!ImportIO.TryFromIfcString<IfcStairTypeEnum>(ifcString, out predefinedType_10))
+			if (!ImportIO.TryFromIfcString(ifcString, out predefinedType_10))
 			{
 				success = false;
 				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStairTypeEnum> from " + ifcString);

@@ -167,7 +167,7 @@ namespace NotIfc.Ifc4x3Add2 {
 		/// one; swapping them would break agreement with SameContent. The enumeration value byte is
 		/// only added when Data is Value.
 		/// </summary>
-		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcTrackElementTypeEnum> predefinedType_10) { Crc32 ch = new Crc32(); ImportIO.Add(ch, name_3); ImportIO.Add(ch, description_4); ImportIO.Add(ch, applicableOccurrence_5); hasPropertySets_6.AddExpressSet(ch); representationMaps_7.Add(ch); ImportIO.Add(ch, tag_8); ImportIO.Add(ch, elementType_9); ch.Add((byte)predefinedType_10.Data); if (predefinedType_10.Data == DataEntry.Value) ch.Add((byte)predefinedType_10.Value); return ch.Inverse; }
+		private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcTrackElementTypeEnum> predefinedType_10) { Crc32 ch = new Crc32(); ImportIO.Add(ch, name_3); ImportIO.Add(ch, description_4); ImportIO.Add(ch, applicableOccurrence_5); ch.AddExpressSet(hasPropertySets_6); ch.Add(representationMaps_7); ImportIO.Add(ch, tag_8); ImportIO.Add(ch, elementType_9); ch.Add((byte)predefinedType_10.Data); if (predefinedType_10.Data == DataEntry.Value) ch.Add((byte)predefinedType_10.Value); return ch.Inverse; }
 		/// <summary>
 		/// Returns nothing, so this type is never treated as an add-on of another entity.
 		/// </summary>

@@ -234,12 +234,12 @@ namespace NotIfc.Ifc4x3Add2
     public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
     {
       Crc32 hashBuilder = new Crc32();
-      Name.AddDeepHash(hashBuilder, Database, addOns);
-      Description.AddDeepHash(hashBuilder, Database, addOns);
-      ObjectType.AddDeepHash(hashBuilder, Database, addOns);
-      ObjectPlacement.AddDeepHash(hashBuilder, Database, addOns);
-      Representation.AddDeepHash(hashBuilder, Database, addOns);
-      Tag.AddDeepHash(hashBuilder, Database, addOns);
+      hashBuilder.AddDeepHash(Database, Name, addOns);
+      hashBuilder.AddDeepHash(Database, Description, addOns);
+      hashBuilder.AddDeepHash(Database, ObjectType, addOns);
+      hashBuilder.AddDeepHash(Database, ObjectPlacement, addOns);
+      hashBuilder.AddDeepHash(Database, Representation, addOns);
+      hashBuilder.AddDeepHash(Database, Tag, addOns);
       hashBuilder.Add((byte)PredefinedType.Data);
       if (PredefinedType.Data == DataEntry.Value)
         hashBuilder.Add((byte)PredefinedType.Value);
@@ -261,12 +261,12 @@ namespace NotIfc.Ifc4x3Add2
       if (item == null) return false;
       IfcTransportElement typedItem = item as IfcTransportElement;
       if (typedItem == null) return false;
-      if (!Name.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.Name, itemAddOns)) return false;
-      if (!Description.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.Description, itemAddOns)) return false;
-      if (!ObjectType.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.ObjectType, itemAddOns)) return false;
-      if (!ObjectPlacement.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.ObjectPlacement, itemAddOns)) return false;
-      if (!Representation.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.Representation, itemAddOns)) return false;
-      if (!Tag.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.Tag, itemAddOns)) return false;
+      if (!Database.DeepEquals(Name, thisAddOns, typedItem.Database, typedItem.Name, itemAddOns)) return false;
+      if (!Database.DeepEquals(Description, thisAddOns, typedItem.Database, typedItem.Description, itemAddOns)) return false;
+      if (!Database.DeepEquals(ObjectType, thisAddOns, typedItem.Database, typedItem.ObjectType, itemAddOns)) return false;
+      if (!Database.DeepEquals(ObjectPlacement, thisAddOns, typedItem.Database, typedItem.ObjectPlacement, itemAddOns)) return false;
+      if (!Database.DeepEquals(Representation, thisAddOns, typedItem.Database, typedItem.Representation, itemAddOns)) return false;
+      if (!Database.DeepEquals(Tag, thisAddOns, typedItem.Database, typedItem.Tag, itemAddOns)) return false;
       if (PredefinedType != typedItem.PredefinedType) return false;
       List<IfcId> propertySetsForDeepHash;
       propertySetsForDeepHash = thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out var propertySets) ? propertySets : null;

@@ -243,15 +243,15 @@ namespace NotIfc.Ifc4x3Add2
     public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
     {
       Crc32 hashBuilder = new Crc32();
-      Name.AddDeepHash(hashBuilder, Database, addOns);
-      Description.AddDeepHash(hashBuilder, Database, addOns);
-      ApplicableOccurrence.AddDeepHash(hashBuilder, Database, addOns);
+      hashBuilder.AddDeepHash(Database, Name, addOns);
+      hashBuilder.AddDeepHash(Database, Description, addOns);
+      hashBuilder.AddDeepHash(Database, ApplicableOccurrence, addOns);
       // Property sets are hashed as an unordered set, so their listed order does not change the
       // hash.
-      HasPropertySets.AddDeepHashExpressSet(hashBuilder, Database, addOns);
-      RepresentationMaps.AddDeepHash(hashBuilder, Database, addOns);
-      Tag.AddDeepHash(hashBuilder, Database, addOns);
-      ElementType.AddDeepHash(hashBuilder, Database, addOns);
+      hashBuilder.AddDeepHashExpressSet(Database, HasPropertySets, addOns);
+      hashBuilder.AddDeepHash(RepresentationMaps, Database, addOns);
+      hashBuilder.AddDeepHash(Database, Tag, addOns);
+      hashBuilder.AddDeepHash(Database, ElementType, addOns);
       hashBuilder.Add((byte)PredefinedType.Data);
       if (PredefinedType.Data == DataEntry.Value)
         hashBuilder.Add((byte)PredefinedType.Value);
@@ -270,14 +270,14 @@ namespace NotIfc.Ifc4x3Add2
       if (item == null) return false;
       IfcTransportElementType typedItem = item as IfcTransportElementType;
       if (typedItem == null) return false;
-      if (!Name.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.Name, itemAddOns)) return false;
-      if (!Description.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.Description, itemAddOns)) return false;
-      if (!ApplicableOccurrence.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.ApplicableOccurrence, itemAddOns)) return false;
+      if (!Database.DeepEquals(Name, thisAddOns, typedItem.Database, typedItem.Name, itemAddOns)) return false;
+      if (!Database.DeepEquals(Description, thisAddOns, typedItem.Database, typedItem.Description, itemAddOns)) return false;
+      if (!Database.DeepEquals(ApplicableOccurrence, thisAddOns, typedItem.Database, typedItem.ApplicableOccurrence, itemAddOns)) return false;
       // HasPropertySets is compared as a set on both sides, matching how DeepHash treats it.
-      if (!HasPropertySets.DeepEqualsExpressSet(Database, thisAddOns, typedItem.Database, typedItem.HasPropertySets, itemAddOns)) return false;
-      if (!RepresentationMaps.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.RepresentationMaps, itemAddOns)) return false;
-      if (!Tag.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.Tag, itemAddOns)) return false;
-      if (!ElementType.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.ElementType, itemAddOns)) return false;
+      if (!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, typedItem.Database, typedItem.HasPropertySets, itemAddOns)) return false;
+      if (!Database.DeepEquals(RepresentationMaps, thisAddOns, typedItem.Database, typedItem.RepresentationMaps, itemAddOns)) return false;
+      if (!Database.DeepEquals(Tag, thisAddOns, typedItem.Database, typedItem.Tag, itemAddOns)) return false;
+      if (!Database.DeepEquals(ElementType, thisAddOns, typedItem.Database, typedItem.ElementType, itemAddOns)) return false;
       if (PredefinedType != typedItem.PredefinedType) return false;
       List<IfcId> propertySetsForDeepHash;
       propertySetsForDeepHash = thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out var propertySets) ? propertySets : null;
