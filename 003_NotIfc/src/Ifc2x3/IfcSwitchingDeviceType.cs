@@ -97,14 +97,14 @@ namespace NotIfc.Ifc2x3
 				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+e);
 				// A failed collection parse falls back to the shared empty collection with a null
 				// marker, never to a null reference.
-				hasPropertySets_6=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,EmptyIfcIdCollection);
+				hasPropertySets_6=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			e=(6<data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				flag=false;
 				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+e);
-				representationMaps_7=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,EmptyIfcIdCollection);
+				representationMaps_7=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			e=(7<data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> tag_8))

@@ -252,7 +252,7 @@ namespace NotIfc.Ifc4
             crc.Add(AmbientIntensity);
             crc.Add(Intensity);
             var thisAddOns = addOns == null || !addOns.TryGetValue(IfcId, out List<IfcId> mAddOns) ? null : mAddOns;
-            crc.Add(DeepHashExpressSet(Database, thisAddOns, addOns, true));
+            crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
             return crc.Inverse;
         }
         
@@ -277,7 +277,7 @@ namespace NotIfc.Ifc4
                 return false;
             var thisAddOn = thisAddOns == null || !thisAddOns.TryGetValue(IfcId, out List<IfcId> thisAddOnItem) ? null : thisAddOnItem;
             var itemAddOn = itemAddOns == null || !itemAddOns.TryGetValue(x.IfcId, out List<IfcId> itemAddOnItem) ? null : itemAddOnItem;
-            if (!DeepEqualsExpressSet(Database, thisAddOn, thisAddOns, x.Database, itemAddOn, itemAddOns, true))
+            if (!Database.DeepEqualsExpressSet(thisAddOn, thisAddOns, x.Database, itemAddOn, itemAddOns, true))
                 return false;
             return true;
         }
@@ -484,7 +484,7 @@ namespace NotIfc.Ifc4
             // in DeepEquals.
             crc.AddDeepHash(Database, Orientation, addOns);
             var thisAddOns = addOns == null || !addOns.TryGetValue(IfcId, out List<IfcId> mAddOns) ? null : mAddOns;
-            crc.Add(DeepHashExpressSet(Database, thisAddOns, addOns, true));
+            crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
             return crc.Inverse;
         }
         
@@ -506,7 +506,7 @@ namespace NotIfc.Ifc4
                 return false;
             var thisAddOn = thisAddOns == null || !thisAddOns.TryGetValue(IfcId, out List<IfcId> thisAddOnItem) ? null : thisAddOnItem;
             var itemAddOn = itemAddOns == null || !itemAddOns.TryGetValue(x.IfcId, out List<IfcId> itemAddOnItem) ? null : itemAddOnItem;
-            if (!DeepEqualsExpressSet(Database, thisAddOn, thisAddOns, x.Database, itemAddOn, itemAddOns, true))
+            if (!Database.DeepEqualsExpressSet(thisAddOn, thisAddOns, x.Database, itemAddOn, itemAddOns, true))
                 return false;
             return true;
         }

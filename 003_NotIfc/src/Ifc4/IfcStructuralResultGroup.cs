@@ -490,7 +490,7 @@ namespace NotIfc.Ifc4
             List<IfcId> list = null;
             if (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> list2))
                 list = list2;
-            hash.Add(DeepHashExpressSet(Database, list, addOns, true));
+            hash.Add(Database.DeepHashExpressSet(list, addOns, true));
             return hash.Inverse;
         }
         
@@ -539,7 +539,7 @@ namespace NotIfc.Ifc4
             List<IfcId> list4 = null;
             if (itemAddOns!= null && itemAddOns.TryGetValue(item2.IfcId, out List<IfcId> list6))
                 list4 = list6;
-            if (!DeepEqualsExpressSet(Database, list, thisAddOns, item2.Database, list4, itemAddOns, true))
+            if (!Database.DeepEqualsExpressSet(list, thisAddOns, item2.Database, list4, itemAddOns, true))
                 return false;
             return true;
         }

@@ -180,7 +180,7 @@ namespace NotIfc.Ifc4x3Add2
     {
       Crc32 crc = new Crc32();
       // The set is hashed order-independently, in line with the set comparison in SameContent.
-      crc.Add(name_3); description_4.Add(crc); objectType_5.Add(crc); longName_6.Add(crc); phase_7.Add(crc); representationContexts_8.AddExpressSet(crc); unitsInContext_9.Add(crc);
+      crc.Add(name_3); crc.Add(description_4); crc.Add(objectType_5); crc.Add(longName_6); crc.Add(phase_7); crc.AddExpressSet(representationContexts_8); crc.Add(unitsInContext_9);
       return crc.Inverse;
     }
 
@@ -203,7 +203,7 @@ namespace NotIfc.Ifc4x3Add2
       // Add-ons registered against this entity are folded in as a set; a null or missing
       // dictionary entry counts as having none.
       List<IfcId> internalAddOns = addOns is not null && addOns.TryGetValue(IfcId, out List<IfcId> r) ? r : null;
-      crc.Add(DeepHashExpressSet(Database, internalAddOns, addOns, true));
+      crc.Add(Database.DeepHashExpressSet(internalAddOns, addOns, true));
       return crc.Inverse;
     }
     /// <summary>
@@ -235,7 +235,7 @@ namespace NotIfc.Ifc4x3Add2
       // databases.
       List<IfcId> thisInternalAddOns = thisAddOns is not null && thisAddOns.TryGetValue(IfcId, out List<IfcId> thisR) ? thisR : null;
       List<IfcId> itemInternalAddOns = itemAddOns is not null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> itemR) ? itemR : null;
-      return DeepEqualsExpressSet(Database, thisInternalAddOns, thisAddOns, other.Database, itemInternalAddOns, itemAddOns, true);
+      return Database.DeepEqualsExpressSet(thisInternalAddOns, thisAddOns, other.Database, itemInternalAddOns, itemAddOns, true);
     }
   }
 }

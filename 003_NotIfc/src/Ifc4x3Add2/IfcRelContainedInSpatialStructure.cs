@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4x3Add2
 				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {a}");
 				// An unparseable list falls back to an empty collection rather than null, so later
 				// code reading Value finds a collection.
-				relatedElements_5 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+				relatedElements_5 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			a = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> relatingStructure_6))
