@@ -16,7 +16,7 @@ public sealed class IfcCooledBeam : IfcEnergyConversionDevice
 {
    public readonly Entry<IfcCooledBeamTypeEnum> PredefinedType;
 
-   public override IfcClassId ClassId() { return NotIfc.IfcClassId.IfcCooledBeam; }
+   public override IfcClassId ClassId() { return NotIfc.Ifc4.IfcClassId.IfcCooledBeam; }
 
    /// <summary>
    /// The public constructor computes the content hash from the attributes and registers the object
@@ -140,7 +140,7 @@ public sealed class IfcCooledBeam : IfcEnergyConversionDevice
    public override string ToString()
    {
        return ImportIO.ToIfcString(IfcId) + "= IFCCOOLEDBEAM(" +
-           ImportIO.ToIfcString(GlobalId) + "," +
+           global::ImportIO.ToIfcString(GlobalId) + "," +
            ImportIO.ToIfcString(OwnerHistory) + "," +
            ImportIO.SelectToIfcString(Name, Database) + "," +
            ImportIO.SelectToIfcString(Description, Database) + "," +
