@@ -35,7 +35,7 @@ namespace Obtevia.Quantities
                 var (area, error) = await GetArea(model, scopeFilter, product, isCanceledWithYield);
                 // Non-fatal errors still record a per-element quantity, possibly zero. Only Fatal
                 // errors leave the product out of elementQuantities.
-                if (error == null || error.Value.Severity < CalculationErrorSeverity.Fatal)
+                if (error == null || error.Value.Severity < QLogLevel.NoOutput)
                 {
                     totArea += area;
                     elementQuantities[product] = new Quantity(GetMeasureType(), (QuantityValue)area);
@@ -71,7 +71,7 @@ namespace Obtevia.Quantities
                 if (await isCanceledWithYield())
                     return new QuantityVisualization(brepsPerElement, new Quantity(GetMeasureType(), (QuantityValue)totArea));
 
-                if (optContribution == null || (error != null && error.Value.Severity >= CalculationErrorSeverity.Fatal))
+                if (optContribution == null || (error != null && error.Value.Severity >= QLogLevel.NoOutput))
                 {
                     errors.AddError(QuantityCalculationUtilities.AddDefaultUserMessageIfNone(error.Value, Localization.OpeningAreaCalculationFailed));
                 }
@@ -96,12 +96,12 @@ namespace Obtevia.Quantities
         {
             // The calculator has no settings, so only its type tag is written. Create and
             // CreateBinary read nothing and rebuild a plain instance.
-            result.Add("CalculatorType", (int)QuantityCalculationType.OpeningArea);
+            result.Add("CalculatorType", (int)CalculatorType.OpeningArea);
         }
 
         public override void SerializeBinary(BinaryWriter writer)
         {
-            writer.Write((int)QuantityCalculationType.OpeningArea);
+            writer.Write((int)CalculatorType.OpeningArea);
         }
 
         public override bool Equals(object? obj)
@@ -113,7 +113,7 @@ namespace Obtevia.Quantities
 
         public override int GetHashCode()
         {
-            return (int)QuantityCalculationType.OpeningArea;
+            return (int)CalculatorType.OpeningArea;
         }
 
         public override string ToString()
