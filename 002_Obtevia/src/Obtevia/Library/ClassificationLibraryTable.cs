@@ -1,3 +1,4 @@
+using Obtevia.Quantities;
 using Obtevia.Utils;
 using System;
 using System.Collections.Generic;

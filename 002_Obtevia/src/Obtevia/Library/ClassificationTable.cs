@@ -1,3 +1,4 @@
+using Obtevia.Quantities;
 using System;
 using System.Collections.Generic;
 using System.IO;
