@@ -265,11 +265,11 @@ namespace Obtevia
                 // A modification-only version has no model of its own; it is rebuilt from the last
                 // full version plus the chain of modifications.
                 var (fullVersion, mods) = GetVersionHistory().GetLastFullVersionAndModificationsTo(version);
-                return await ModelSerialization.LoadWithModifications(_dataProvider, _dataProvider, fullVersion.Id, mods, conflictIfMissingDerivedData: true);
+                return await ModelSerialization.LoadWithModifications(_dataProvider, _dataProvider, fullVersion.Id, mods, highEffort: true);
             }
             else
             {
-                return await ModelSerialization.Load(_dataProvider, version.Id, conflictIfMissingDerivedData: false);
+                return await ModelSerialization.Load(_dataProvider, version.Id, highEffort: false);
             }
         }
 
@@ -278,11 +278,11 @@ namespace Obtevia
             if (version.State == VersionState.OnlyModifications)
             {
                 var (fullVersion, mods) = GetVersionHistory().GetLastFullVersionAndModificationsTo(version);
-                return (await ModelSerialization.LoadWithModifications(_dataProvider, _dataProvider, fullVersion.Id, mods, conflictIfMissingDerivedData: true), fullVersion);
+                return (await ModelSerialization.LoadWithModifications(_dataProvider, _dataProvider, fullVersion.Id, mods, highEffort: true), fullVersion);
             }
             else
             {
-                return (await ModelSerialization.Load(_dataProvider, version.Id, conflictIfMissingDerivedData: false), version);
+                return (await ModelSerialization.Load(_dataProvider, version.Id, highEffort: false), version);
             }
         }
 

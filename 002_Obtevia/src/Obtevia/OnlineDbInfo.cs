@@ -39,7 +39,7 @@ namespace Obtevia {
             // Only personal, modifications-only versions may be saved; any other state or
             // visibility throws before reaching the service.
             if (modVersion.Info.State != VersionState.OnlyModifications) throw new ArgumentException($"{modVersion.Info} is not a Modfications Version.");
-            if (modVersion.Info.Visibility != VersionVisibility.Personal) throw new ArgumentException($"{modVersion.Info} is not a Personal Version.");
+            if (modVersion.Info.Visibility != VersionVisibility.ePersonal) throw new ArgumentException($"{modVersion.Info} is not a Personal Version.");
             var newVersion = await ApiClient.Save(this, modVersion.Info, modVersion.Modifications);
             // Null when the service returns no version.
             return newVersion?.ToVersionHistorySnapshot();

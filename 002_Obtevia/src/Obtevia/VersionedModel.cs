@@ -42,7 +42,7 @@ namespace Obtevia {
                 using (QLog.TelemetryScope(QLogArea.Model, "Model.Load", new Dictionary<string, object> {{"ModelUri", uri.ToString()}})) {
                     // Checked before any storage access, so a no-access URI never contacts the
                     // data provider.
-                    if (uri.Access == ModelAccess.None) {
+                    if (uri.Access == ModelAccess.NoAccess) {
                         throw new Exception("You have no access to this model.");
                     }
 
@@ -252,7 +252,7 @@ namespace Obtevia {
         /// </summary>
         public async Task Download()
         {
-            if (DbInfo.Type != DbInfoType.Online)
+            if (DbInfo.Type != DbType.Online)
                 throw new AccessViolationException("Only online models can be downloaded.");
 
             var dbInfo = await (DbInfo as OnlineDbInfo).CreateOfflineVersion(Name,BaseUri);

@@ -22,6 +22,11 @@ namespace Obtevia.Log
         public static Context Current() => _current.Value ?? _default;
 
         /// <summary>
+        /// The process-wide context, current wherever no other was set.
+        /// </summary>
+        public static Context Instance => _default;
+
+        /// <summary>
         /// Makes context the current one of this asynchronous flow; null goes back to the default.
         /// </summary>
         public static void SetCurrent(Context context) => _current.Value = context;
