@@ -20,20 +20,20 @@ namespace Obtevia
         private static async Task SearchInPropertyNames(string search, HashSet<FilterInfo> results, Model model, ScopeFilter scopeFilter,
             PropertyTableState propTable, SearchPropData searchPropData)
         {
-            await AddProps(search, model, searchPropData.StringPropertiesGroupedByPath, scopeFilter, results, BucketEnum.PROPSTRING);
-            await AddProps(search, model, searchPropData.CompactStringPropertiesGroupedByPath, scopeFilter, results, BucketEnum.PROPCOMPACTSTRING);
-            await AddProps(search, model, searchPropData.BoolPropertiesGroupedByPath, scopeFilter, results, BucketEnum.PROPBOOL);
-            await AddProps(search, model, searchPropData.LogicalPropertiesGroupedByPath, scopeFilter, results, BucketEnum.PROPLOGICAL);
-            await AddProps(search, model, searchPropData.ComplexNumberPropertiesGroupedByPath, scopeFilter, results, BucketEnum.PROPCOMPLEXI);
-            await AddProps(search, model, searchPropData.IntPropertiesGroupedByPath, scopeFilter, results, BucketEnum.PROPINT);
-            await AddProps(search, model, searchPropData.DoublePropertiesGroupedByPath, scopeFilter, results, BucketEnum.PROPDOUBLE);
-            await AddProps(search, model, searchPropData.SelectPropertiesGroupedByPath, scopeFilter, results, BucketEnum.PROPSELECT);
-            await AddProps(search, model, searchPropData.CompoundPlaneAnglePropertiesGroupedByPath, scopeFilter, results, BucketEnum.PROPCOMPOUNDPLANEANGLE);
-            await AddProps(search, model, searchPropData.BoolListPropertiesGroupedByPath, scopeFilter, results, BucketEnum.LISTPROPBOOL);
-            await AddProps(search, model, searchPropData.DoubleListPropertiesGroupedByPath, scopeFilter, results, BucketEnum.LISTPROPDOUBLE);
-            await AddProps(search, model, searchPropData.IntListPropertiesGroupedByPath, scopeFilter, results, BucketEnum.LISTPROPINT);
-            await AddProps(search, model, searchPropData.SelectListPropertiesGroupedByPath, scopeFilter, results, BucketEnum.LISTPROPSELECT);
-            await AddProps(search, model, searchPropData.StringListPropertiesGroupedByPath, scopeFilter, results, BucketEnum.LISTPROPSTRING);
+            await AddProps(search, model, searchPropData.StringPropertiesGroupedByPath, scopeFilter, results, BucketEnum.String);
+            await AddProps(search, model, searchPropData.CompactStringPropertiesGroupedByPath, scopeFilter, results, BucketEnum.CompactString);
+            await AddProps(search, model, searchPropData.BoolPropertiesGroupedByPath, scopeFilter, results, BucketEnum.Boolean);
+            await AddProps(search, model, searchPropData.LogicalPropertiesGroupedByPath, scopeFilter, results, BucketEnum.Logical);
+            await AddProps(search, model, searchPropData.ComplexNumberPropertiesGroupedByPath, scopeFilter, results, BucketEnum.ComplexNumber);
+            await AddProps(search, model, searchPropData.IntPropertiesGroupedByPath, scopeFilter, results, BucketEnum.Integer);
+            await AddProps(search, model, searchPropData.DoublePropertiesGroupedByPath, scopeFilter, results, BucketEnum.Double);
+            await AddProps(search, model, searchPropData.SelectPropertiesGroupedByPath, scopeFilter, results, BucketEnum.Select);
+            await AddProps(search, model, searchPropData.CompoundPlaneAnglePropertiesGroupedByPath, scopeFilter, results, BucketEnum.CompoundPlaneAngle);
+            await AddProps(search, model, searchPropData.BoolListPropertiesGroupedByPath, scopeFilter, results, BucketEnum.ListBoolean);
+            await AddProps(search, model, searchPropData.DoubleListPropertiesGroupedByPath, scopeFilter, results, BucketEnum.ListDouble);
+            await AddProps(search, model, searchPropData.IntListPropertiesGroupedByPath, scopeFilter, results, BucketEnum.ListInteger);
+            await AddProps(search, model, searchPropData.SelectListPropertiesGroupedByPath, scopeFilter, results, BucketEnum.ListSelect);
+            await AddProps(search, model, searchPropData.StringListPropertiesGroupedByPath, scopeFilter, results, BucketEnum.ListString);
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Obtevia
         private static async Task SearchInPropertyValues(string search, HashSet<FilterInfo> results, Model model, ScopeFilter scopeFilter,
             PropertyTableState propTable, SearchPropData searchPropData)
         {
-            await AddProps(search, model, searchPropData.StringPropertiesGroupedByValue, scopeFilter, results, BucketEnum.PROPSTRING);
+            await AddProps(search, model, searchPropData.StringPropertiesGroupedByValue, scopeFilter, results, BucketEnum.String);
             await SearchInCompactStrings(search, results, model, scopeFilter, searchPropData);
             // Boolean and logical values are searched only when the text is empty or equals
             // "true", "false" or "unknown", ignoring case. Any other text skips both buckets, so
@@ -54,29 +54,29 @@ namespace Obtevia
                 // bucket only.
                 if (!search.Equals("unknown", StringComparison.OrdinalIgnoreCase))
                 {
-                    await AddProps(search, model, searchPropData.BoolPropertiesGroupedByValue, scopeFilter, results, BucketEnum.PROPBOOL);
+                    await AddProps(search, model, searchPropData.BoolPropertiesGroupedByValue, scopeFilter, results, BucketEnum.Boolean);
                 }
-                await AddProps(search, model, searchPropData.LogicalPropertiesGroupedByValue, scopeFilter, results, BucketEnum.PROPLOGICAL);
+                await AddProps(search, model, searchPropData.LogicalPropertiesGroupedByValue, scopeFilter, results, BucketEnum.Logical);
             }
             // Numeric buckets are searched only when every character is a digit or '.', so "-3" or
             // "1e5" never reaches them. An empty string passes both this test and the All check.
             if (search == string.Empty || search.All(c => Char.IsDigit(c) || c == '.'))
             {
-                await AddProps(search, model, searchPropData.ComplexNumberPropertiesGroupedByValue, scopeFilter, results, BucketEnum.PROPCOMPLEXI);
-                await AddProps(search, model, searchPropData.IntPropertiesGroupedByValue, scopeFilter, results, BucketEnum.PROPINT);
-                await AddProps(search, model, searchPropData.DoublePropertiesGroupedByValue, scopeFilter, results, BucketEnum.PROPDOUBLE);
+                await AddProps(search, model, searchPropData.ComplexNumberPropertiesGroupedByValue, scopeFilter, results, BucketEnum.ComplexNumber);
+                await AddProps(search, model, searchPropData.IntPropertiesGroupedByValue, scopeFilter, results, BucketEnum.Integer);
+                await AddProps(search, model, searchPropData.DoublePropertiesGroupedByValue, scopeFilter, results, BucketEnum.Double);
             }
             // Unlike AddProps, this filter has no empty-string shortcut. An empty search still
             // matches every entry here, because Contains is true for an empty needle.
             var selectGroupedByValue = searchPropData.SelectPropertiesGroupedByValue.Where(item => item.Item1.ToString().Contains(search, StringComparison.OrdinalIgnoreCase)).ToList();
-            await AddProperties(results, model, selectGroupedByValue, scopeFilter, BucketEnum.PROPSELECT);
+            await AddProperties(results, model, selectGroupedByValue, scopeFilter, BucketEnum.Select);
             var planeAngleGroupedByValue = searchPropData.CompoundPlaneAnglePropertiesGroupedByValue.Where(item => item.Item1.ToString().Contains(search, StringComparison.OrdinalIgnoreCase)).ToList();
-            await AddProperties(results, model, planeAngleGroupedByValue, scopeFilter, BucketEnum.PROPCOMPOUNDPLANEANGLE);
-            await AddProps(search, model, searchPropData.BoolListPropertiesGroupedByValue, scopeFilter, results, BucketEnum.LISTPROPBOOL);
-            await AddProps(search, model, searchPropData.DoubleListPropertiesGroupedByValue, scopeFilter, results, BucketEnum.LISTPROPDOUBLE);
-            await AddProps(search, model, searchPropData.IntListPropertiesGroupedByValue, scopeFilter, results, BucketEnum.LISTPROPINT);
-            await AddProps(search, model, searchPropData.SelectListPropertiesGroupedByValue, scopeFilter, results, BucketEnum.LISTPROPSELECT);
-            await AddProps(search, model, searchPropData.StringListPropertiesGroupedByValue, scopeFilter, results, BucketEnum.LISTPROPSTRING);
+            await AddProperties(results, model, planeAngleGroupedByValue, scopeFilter, BucketEnum.CompoundPlaneAngle);
+            await AddProps(search, model, searchPropData.BoolListPropertiesGroupedByValue, scopeFilter, results, BucketEnum.ListBoolean);
+            await AddProps(search, model, searchPropData.DoubleListPropertiesGroupedByValue, scopeFilter, results, BucketEnum.ListDouble);
+            await AddProps(search, model, searchPropData.IntListPropertiesGroupedByValue, scopeFilter, results, BucketEnum.ListInteger);
+            await AddProps(search, model, searchPropData.SelectListPropertiesGroupedByValue, scopeFilter, results, BucketEnum.ListSelect);
+            await AddProps(search, model, searchPropData.StringListPropertiesGroupedByValue, scopeFilter, results, BucketEnum.ListString);
         }
 
         private static async Task SearchInCompactStrings(string search, HashSet<FilterInfo> results, Model model, ScopeFilter scopeFilter, SearchPropData searchPropData)

@@ -15,14 +15,14 @@ namespace Obtevia.CalculationBasis
 
         public readonly List<QGuid> LinkedProducts; // associated products
 
-        public CalculationError(QLogLevel severity, string technicalMessage, string? optUserMessage, QGuid relatedGuid)
+        public CalculationError(QLogLevel severity, string technicalMessage, string? optUserMessage = null, QGuid productGuid = default)
         {
             Severity = severity;
             TechnicalMessage = technicalMessage;
             OptUserMessage = optUserMessage;
             // The single-guid constructor stores the guid even when it is invalid; RelatedTo still
             // never matches it.
-            LinkedProducts = [relatedGuid];
+            LinkedProducts = [productGuid];
         }
 
         public CalculationError(QLogLevel severity, string technicalMessage, string? optUserMessage, IEnumerable<QGuid> relatedGuids)
@@ -31,6 +31,10 @@ namespace Obtevia.CalculationBasis
             TechnicalMessage = technicalMessage;
             OptUserMessage = optUserMessage;
             LinkedProducts = relatedGuids.ToList();
+        }
+
+        public CalculationError(QLogLevel severity, string technicalMessage) : this(severity, technicalMessage, null)
+        {
         }
 
         public CalculationError(QLogLevel severity, string technicalMessage, string? optUserMessage)

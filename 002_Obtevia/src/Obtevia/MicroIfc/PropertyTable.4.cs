@@ -198,7 +198,7 @@ namespace Obtevia.MicroIfc
             {
                 // Null, Error and NoBusket are rejected, so a valid Entry never holds them; this
                 // also applies to entries read back by Deserialize.
-                if (modification == ModificationEnum.Null || modification == ModificationEnum.Error || bucket == BucketEnum.NoBusket)
+                if (modification == ModificationEnum.Null || modification == ModificationEnum.Error || bucket == BucketEnum.Null)
                     throw new ArgumentNullException();
 
                 this.Modification = modification;

@@ -194,11 +194,11 @@ namespace Obtevia.MicroIfc
         _selects = new DiffBucket< SelectProperty, SelectReference> (BucketEnum.Select, _deduplication);
         _strings = new DiffBucket< StringProperty, StringReference> (BucketEnum.String, _deduplication);
 
-        _booleanLists = new DiffBucket<PropertyList<BooleanProperty>, ReferenceList<BooleanProperty, Wrap<BooleanProperty>>>(BucketEnum.BooleanList, _deduplication);
-        _doubleLists = new DiffBucket<PropertyList<DoubleProperty>, ReferenceList<DoubleProperty, DoubleReference>>(BucketEnum.DoubleList, _deduplication);
-        _integerLists = new DiffBucket<PropertyList<IntegerProperty>, ReferenceList<IntegerProperty, IntegerReference>>(BucketEnum.IntegerList, _deduplication);
-        _selectLists = new DiffBucket<PropertyList<SelectProperty>, ReferenceList<SelectProperty, SelectReference>>(BucketEnum.SelectList, _deduplication);
-        _stringLists = new DiffBucket<PropertyList<StringProperty>, ReferenceList<StringProperty, StringReference>>(BucketEnum.StringList, _deduplication);
+        _booleanLists = new DiffBucket<PropertyList<BooleanProperty>, ReferenceList<BooleanProperty, Wrap<BooleanProperty>>>(BucketEnum.ListBoolean, _deduplication);
+        _doubleLists = new DiffBucket<PropertyList<DoubleProperty>, ReferenceList<DoubleProperty, DoubleReference>>(BucketEnum.ListDouble, _deduplication);
+        _integerLists = new DiffBucket<PropertyList<IntegerProperty>, ReferenceList<IntegerProperty, IntegerReference>>(BucketEnum.ListInteger, _deduplication);
+        _selectLists = new DiffBucket<PropertyList<SelectProperty>, ReferenceList<SelectProperty, SelectReference>>(BucketEnum.ListSelect, _deduplication);
+        _stringLists = new DiffBucket<PropertyList<StringProperty>, ReferenceList<StringProperty, StringReference>>(BucketEnum.ListString, _deduplication);
       }
 
 

@@ -304,7 +304,7 @@ namespace Obtevia.Procedures
           // ConnectLayersProcedureRayCaster may perform raycast against wrong brep as it does not consider openings, embeds or nested attached geometry. 
           IwVector3d? vector = await rayCaster.GetProductPosFromRayCast(product, dir, true, scopeFilter);
           if (vector == null)
-            return new CalculationError(QLogLevel.Error, "Can't get product max value", product: product);
+            return new CalculationError(QLogLevel.Error, "Can't get product max value", productGuid: product);
 
           // Example: hit (2,5,0) with dir (0,1,0) gives 5.
           double maxValue = vector.Value.Dot(dir);

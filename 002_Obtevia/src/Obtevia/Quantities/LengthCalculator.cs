@@ -195,7 +195,7 @@ namespace Obtevia.Quantities
                     dStart.MakeUnitOrthoVectors(IwVector3d.UnitZ, out var _, out var yDir, out var _);
                     var result = Curve3DSweeping.SweepAlong3DCurve(circleProfile, ca, yDir, false, contribution.BrepTolerance);
                     if (result == null)
-                        CalculationError.Merge(error, new CalculationError(QLogLevel.Error, "Could not sweep tube from axis", product: product));
+                        CalculationError.Merge(error, new CalculationError(QLogLevel.Error, "Could not sweep tube from axis", productGuid: product));
                     else
                         axisTubes.Add(result);
 
@@ -254,7 +254,7 @@ namespace Obtevia.Quantities
 
             var curve = AxesInfoUtilities.CalcCommonAxis(axesInfos, labeledBreps);
             if (curve == null)
-                return (null, new CalculationError(QLogLevel.Error, "Could not calculate common axis.", product: product));
+                return (null, new CalculationError(QLogLevel.Error, "Could not calculate common axis.", productGuid: product));
 
             // The cached axes tolerance, not the brep tolerance, is used when measuring this
             // curve.
@@ -266,7 +266,7 @@ namespace Obtevia.Quantities
             // The approximation works only on a single brep. An element made of several breps is
             // rejected as an error.
             if (labeledBreps.Count != 1)
-                return (null, new CalculationError(QLogLevel.Error, "Aggregate entities are not supported", product: guid));
+                return (null, new CalculationError(QLogLevel.Error, "Aggregate entities are not supported", productGuid: guid));
 
             var brep = labeledBreps[0].Brep;
             var curve = AxisDetection.GetApproximateAxis(brep, cutAxis);
@@ -274,7 +274,7 @@ namespace Obtevia.Quantities
             // space before measuring.
             curve = labeledBreps[0].Transformation.GetTransformedCurve(curve);
             if (curve == null)
-                return (null, new CalculationError(QLogLevel.Error, "Could not calulate approximate axis", product: guid));
+                return (null, new CalculationError(QLogLevel.Error, "Could not calulate approximate axis", productGuid: guid));
 
             return (new LengthContribution(brep.GetTolerance(), curve, scale), null);
         }

@@ -79,7 +79,7 @@ namespace Obtevia.Quantities
                     // left out of the visualization map and reported as an error.
                     if (geom == null)
                     {
-                        errors.AddError(new CalculationError(QLogLevel.Error, Localization.NoGeometryFound, Localization.NoGeometryFound, product: product));
+                        errors.AddError(new CalculationError(QLogLevel.Error, Localization.NoGeometryFound, Localization.NoGeometryFound, productGuid: product));
                         continue;
                     }
 
