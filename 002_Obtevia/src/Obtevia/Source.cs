@@ -13,8 +13,11 @@ namespace Obtevia
 
         IfcExpressMerged = 0x40,
         IfcPsetMerged = 0x41,
+        Post4X = 0x42,
         Import           = 0x80,
         ObteviaDatabase = 0x81,
         ObteviaLibrary  = 0x82,
+        ObteviaSql = 0x83,
+        ObteviaSavedType = 0x84,
     }
 }

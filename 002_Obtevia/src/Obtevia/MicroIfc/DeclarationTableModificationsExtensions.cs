@@ -21,7 +21,7 @@ namespace Obtevia.MicroIfc
                         value = ObjectId.Null;
                         return false;
                     case ModificationEnum.Addition:
-                    case ModificationEnum.Update:
+                    case ModificationEnum.Change:
                         // added/updated
                         value = patchedValue;
                         return true;

@@ -15,8 +15,8 @@ namespace Obtevia.MicroIfc
         private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _g1 = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(
             new DeclarationTable.PropertyGroup[]{new DeclarationTable.PropertyGroup(new ReadOnlyCollection<FullPropertyPathId>(
                 new FullPropertyPathId[]{
-                    new FullPropertyPathId(ObteviaPropertyPathEnum.Reference)}),
-                    _inverse: default)
+                    new FullPropertyPathId(ObteviaPropertyPathEnum.Name)}),
+                    default)
                 });
 
         /// <summary>
@@ -26,9 +26,9 @@ namespace Obtevia.MicroIfc
         private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _g2 = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(
             new DeclarationTable.PropertyGroup[]{new DeclarationTable.PropertyGroup(new ReadOnlyCollection<FullPropertyPathId>(
                 new FullPropertyPathId[]{
-                    new FullPropertyPathId(ObteviaPropertyPathEnum.Reference),
+                    new FullPropertyPathId(ObteviaPropertyPathEnum.Name),
                     new FullPropertyPathId(ObteviaPropertyPathEnum.QueryString)}),
-                    _inverse: default)
+                    default)
                 });
 
         /// <summary>
@@ -37,15 +37,15 @@ namespace Obtevia.MicroIfc
         /// </summary>
         private static readonly DeclarationTable.ObjectDefInfo[] _lut = new[] {
             default(DeclarationTable.ObjectDefInfo),
-            new DeclarationTable.ObjectDefInfo(_set: new HashSet<ObjectId>(){
-                new ObjectId(ObteviaObjectDefinitionEnum.ProxyIfcCovering)
-            }, _ifcSupport: default, _obteviaSupport: default, _properties: _g1),
-            new DeclarationTable.ObjectDefInfo(_set: new HashSet<ObjectId>(){
-                new ObjectId(ObteviaObjectDefinitionEnum.ProxyIfcDoor)
-            }, _ifcSupport: default, _obteviaSupport: default, _properties: _g1),
-            new DeclarationTable.ObjectDefInfo(_set: new HashSet<ObjectId>(){
-                new ObjectId(ObteviaObjectDefinitionEnum.ProxyIfcWall)
-            }, _ifcSupport: default, _obteviaSupport: default, _properties: _g2)
+            new DeclarationTable.ObjectDefInfo(new HashSet<ObjectId>(){
+                new ObjectId(ObteviaObjectDefinitionEnum.ObteviaSavedScope)
+            }, default, default, _g1),
+            new DeclarationTable.ObjectDefInfo(new HashSet<ObjectId>(){
+                new ObjectId(ObteviaObjectDefinitionEnum.ObteviaSavedSelection)
+            }, default, default, _g1),
+            new DeclarationTable.ObjectDefInfo(new HashSet<ObjectId>(){
+                new ObjectId(ObteviaObjectDefinitionEnum.ObteviaSavedQuery)
+            }, default, default, _g2)
         };
 
         public static DeclarationTable.ObjectDefInfo Info(ObteviaObjectDefinitionEnum value)

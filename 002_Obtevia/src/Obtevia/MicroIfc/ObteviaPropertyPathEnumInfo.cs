@@ -12,21 +12,21 @@ namespace Obtevia.MicroIfc
         private static readonly PropertyTable.PropertyInfo[] _lut = new[] {
             default(PropertyTable.PropertyInfo),
             PropertyTable.PropertyInfo.CreateRegular(
-                names: new ReadOnlyCollection<string>(new string[]{"Name"}),
-                type: PropertyTable.PropertyType.Attribute,
-                ifcVersion: default,
-                definedType: DefinedTypeEnum.IfcLabel,
-                atomicType: PropertyTable.AtomicType.String,
-                ifcSupport: PropertyTable.SupportEnum.Supported,
-                asPset: FullPropertyPathId.Null),
+                new ReadOnlyCollection<string>(new string[]{"Name"}),
+                PropertyTable.PropertyType.Single,
+                default,
+                DefinedTypeEnum.IfcLabel,
+                PropertyTable.AtomicType.String,
+                PropertyTable.SupportEnum.Supported,
+                FullPropertyPathId.Null),
             PropertyTable.PropertyInfo.CreateRegular(
-                names: new ReadOnlyCollection<string>(new string[]{"QueryString"}),
-                type: PropertyTable.PropertyType.Attribute,
-                ifcVersion: default,
-                definedType: DefinedTypeEnum.IfcLabel,
-                atomicType: PropertyTable.AtomicType.String,
-                ifcSupport: PropertyTable.SupportEnum.Supported,
-                asPset: FullPropertyPathId.Null)
+                new ReadOnlyCollection<string>(new string[]{"QueryString"}),
+                PropertyTable.PropertyType.Single,
+                default,
+                DefinedTypeEnum.IfcLabel,
+                PropertyTable.AtomicType.String,
+                PropertyTable.SupportEnum.Supported,
+                FullPropertyPathId.Null)
         };
 
         public static PropertyTable.PropertyInfo Info(ObteviaPropertyPathEnum value)

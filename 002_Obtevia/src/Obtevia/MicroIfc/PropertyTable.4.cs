@@ -453,7 +453,7 @@ namespace Obtevia.MicroIfc
             }
 
             public int Count => _regular.Count;
-            public IEnumerable<(PropertyKey, Tvalue)> GetEnumerator()
+            public IEnumerable<(PropertyKey key, Tvalue pair)> GetEnumerator()
             {
                 return _regular.Select(kvp => (kvp.Key, kvp.Value));
             }

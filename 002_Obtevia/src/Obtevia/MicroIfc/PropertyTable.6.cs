@@ -139,12 +139,12 @@ namespace Obtevia.MicroIfc
 		public readonly struct BooleanProperty : ISelectProperty, IEquatable<BooleanProperty>, IFixedSerializable<BooleanProperty>
 		{
 			/// <summary>
-			/// NoValue is the default struct, and HasValue is false only for Unknown, so True and
+			/// NoValue is the default struct, and HasValue is false only for its Null value, so True and
 			/// False always count as values.
 			/// </summary>
 			public readonly BooleanEnum Value;
 			public static readonly BooleanProperty NoValue;
-			public bool HasValue => Value != BooleanEnum.Unknown;
+			public bool HasValue => Value != BooleanEnum.Null;
 			public const DefinedTypeEnum DefinedType = DefinedTypeEnum.IfcBoolean;
 
 			public BooleanProperty(bool value) { this.Value = value ? BooleanEnum.True : BooleanEnum.False; }

@@ -121,6 +121,16 @@ namespace Obtevia.MicroIfc
         }
 
         /// <summary>
+        /// The unit of a property value: that of double and integer values, no unit for others.
+        /// </summary>
+        private static Unit Unit<T>(T value) => value switch
+        {
+            PropertyTable.DoubleProperty doubleProperty => doubleProperty.Unit,
+            PropertyTable.IntegerProperty integerProperty => integerProperty.Unit,
+            _ => Obtevia.Units.Unit.Null,
+        };
+
+        /// <summary>
         /// Gets the property value overview for the given combination of distinct property name + distinct property value
         /// combination and the list of element guids that match that combination.
         /// </summary>
