@@ -58,25 +58,25 @@ public class IfcBooleanResult : IfcGeometricRepresentationItem, IIfcBooleanOpera
     bool isSuccess = true;
     // Operator : IfcBooleanOperator
     string ifcString = data.Count > 0 ? data[0] : "$";
-    if (!TryFromIfcString(ifcString, out Entry<IfcBooleanOperator> operator_1)) {
+    if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcBooleanOperator> operator_1)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.Error, "IfcBooleanResult " + ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcBooleanOperator> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcBooleanOperator> from " + ifcString);
       // On a parse failure the field falls back to a null entry and parsing continues, so one bad
       // field still yields an object, with the failure reported through the returned flag.
       operator_1 = new Entry<IfcBooleanOperator>(DataEntry.Null, IfcBooleanOperator.NULL);
     }
     // FirstOperand : IfcBooleanOperand
     ifcString = data.Count > 1 ? data[1] : "$";
-    if (!TrySelectFromIfcString(ifcString, database, out Entry<IfcId> firstOperand_2)) {
+    if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> firstOperand_2)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.Error, "IfcBooleanResult " + ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString);
       firstOperand_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     // SecondOperand : IfcBooleanOperand
     ifcString = data.Count > 2 ? data[2] : "$";
-    if (!TrySelectFromIfcString(ifcString, database, out Entry<IfcId> secondOperand_3)) {
+    if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> secondOperand_3)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.Error, "IfcBooleanResult " + ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString);
       secondOperand_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     // The object is registered under the id from the record even when isSuccess is false.
@@ -84,8 +84,8 @@ public class IfcBooleanResult : IfcGeometricRepresentationItem, IIfcBooleanOpera
   }
 
   public override string ToString() { 
-    return ToIfcString(IfcId) + "= IFCBOOLEANRESULT("
-+ ToIfcString(Operator) + "," + SelectToIfcString(FirstOperand, Database) + "," + SelectToIfcString(SecondOperand, Database)
+    return ImportIO.ToIfcString(IfcId) + "= IFCBOOLEANRESULT("
++ ImportIO.ToIfcString(Operator) + "," + ImportIO.SelectToIfcString(FirstOperand, Database) + "," + ImportIO.SelectToIfcString(SecondOperand, Database)
 + ");";
   }
 
@@ -96,12 +96,12 @@ public class IfcBooleanResult : IfcGeometricRepresentationItem, IIfcBooleanOpera
   }
 
   public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other ) {
-    IfcId ifcId = IfcIdCopy(IfcId, map);
+    IfcId ifcId = IfcId.IfcIdCopy(map);
     Entry<Ifc2x3.IfcBooleanOperator> operator_1 = Operator;
     // Operand ids are remapped through the map so the copy points at the copies in the other
     // database; the operator is a plain value and is copied as is.
-    Entry<IfcId> firstOperand_2 = IfcIdCopy(FirstOperand, map);
-    Entry<IfcId> secondOperand_3 = IfcIdCopy(SecondOperand, map);
+    Entry<IfcId> firstOperand_2 = FirstOperand.IfcIdCopy(map);
+    Entry<IfcId> secondOperand_3 = SecondOperand.IfcIdCopy(map);
     new IfcBooleanResult(other, ifcId, operator_1, firstOperand_2, secondOperand_3);
   }
 
@@ -139,7 +139,7 @@ public class IfcBooleanResult : IfcGeometricRepresentationItem, IIfcBooleanOpera
     crc.AddDeepHash(Database, FirstOperand, addOns);
     crc.AddDeepHash(Database, SecondOperand, addOns);
     var addOn = addOns is not null && addOns.TryGetValue(IfcId, out var nrAddOn) ? nrAddOn : null;
-    crc.Add(DeepHashExpressSet(Database, addOn, addOns, true));
+    crc.Add(Database.DeepHashExpressSet(addOn, addOns, true));
     return crc.Inverse;
   }
   public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn ) {
@@ -157,7 +157,7 @@ public class IfcBooleanResult : IfcGeometricRepresentationItem, IIfcBooleanOpera
       return false;
     var thisAddOn = thisAddOns is not null && thisAddOns.TryGetValue(IfcId, out var thisNrAddOn) ? thisNrAddOn : null;
     var otherAddOn = itemAddOns is not null && itemAddOns.TryGetValue(other.IfcId, out var itemNrAddOn) ? itemNrAddOn : null;
-    return DeepEqualsExpressSet(Database, thisAddOn, thisAddOns, other.Database, otherAddOn, itemAddOns, true);
+    return Database.DeepEqualsExpressSet(thisAddOn, thisAddOns, other.Database, otherAddOn, itemAddOns, true);
   }
 }
 

@@ -100,11 +100,11 @@ public sealed class IfcCostItem : IfcControl {
 	/// same GlobalId.
 	/// </summary>
 	public override void AddCopyTo(Dictionary<IfcId,IfcId> map, IfcDatabase other) {
-		var new_id = IfcIdCopy(IfcId, map);
-		var ownerHistory_2 = IfcIdCopy(OwnerHistory, map);
-		var name_3 = IfcIdCopy(Name, map);
-		var description_4 = IfcIdCopy(Description, map);
-		var objectType_5 = IfcIdCopy(ObjectType, map);
+		var new_id = IfcId.IfcIdCopy(map);
+		var ownerHistory_2 = OwnerHistory.IfcIdCopy(map);
+		var name_3 = Name.IfcIdCopy(map);
+		var description_4 = Description.IfcIdCopy(map);
+		var objectType_5 = ObjectType.IfcIdCopy(map);
 		new IfcCostItem(other, new_id, GlobalId, ownerHistory_2, name_3, description_4, objectType_5);
 	}
 
@@ -148,7 +148,7 @@ public sealed class IfcCostItem : IfcControl {
 		crc.AddDeepHash(Database, Description, addOns);
 		crc.AddDeepHash(Database, ObjectType, addOns);
 		var list = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> addOnList) ? addOnList : null;
-		crc.Add(list.DeepHashExpressSet(Database, addOns, true));
+		crc.Add(Database.DeepHashExpressSet(list, addOns, true));
 		return crc.Inverse;
 	}
 
@@ -164,7 +164,7 @@ public sealed class IfcCostItem : IfcControl {
 		if (!ImportDeepComparison.DeepEquals(Database, ObjectType, thisAddOns, other.Database, other.ObjectType, itemAddOns)) return false;
 		var list = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> thisAddOnList) ? thisAddOnList : null;
 		var otherList = itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> otherAddOnList) ? otherAddOnList : null;
-		return list.DeepEqualsExpressSet(Database, thisAddOns, other.Database, otherList, itemAddOns, true);
+		return Database.DeepEqualsExpressSet(list, thisAddOns, other.Database, otherList, itemAddOns, true);
 	}
 }
 }

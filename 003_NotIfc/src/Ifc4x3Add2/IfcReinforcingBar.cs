@@ -55,22 +55,22 @@ namespace NotIfc.Ifc4x3Add2
     public static (bool,IfcBase) TryReinforcingBarFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
     {
       bool ok = true; string s;
-      s = 1 < data.Count ? data[1] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = 2 < data.Count ? data[2] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = 3 < data.Count ? data[3] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = 4 < data.Count ? data[4] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> objectType_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = 5 < data.Count ? data[5] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = 6 < data.Count ? data[6] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> representation_7)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = 7 < data.Count ? data[7] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> tag_8)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = 8 < data.Count ? data[8] : "$"; if (!TryFromIfcString(s, out Entry<IfcId> steelGrade_9)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); steelGrade_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = 1 < data.Count ? data[1] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = 2 < data.Count ? data[2] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = 3 < data.Count ? data[3] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = 4 < data.Count ? data[4] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = 5 < data.Count ? data[5] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = 6 < data.Count ? data[6] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = 7 < data.Count ? data[7] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = 8 < data.Count ? data[8] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> steelGrade_9)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); steelGrade_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       // Numeric fields fall back to a Null entry with value 0, so code reading the value must
       // check Data first.
-      s = 9 < data.Count ? data[9] : "$"; if (!TryFromIfcString(s, out Entry<double> nominalDiameter_10)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<double> from " + s); nominalDiameter_10 = new Entry<double>(DataEntry.Null, 0); }
-      s = 10 < data.Count ? data[10] : "$"; if (!TryFromIfcString(s, out Entry<double> crossSectionArea_11)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<double> from " + s); crossSectionArea_11 = new Entry<double>(DataEntry.Null, 0); }
-      s = 11 < data.Count ? data[11] : "$"; if (!TryFromIfcString(s, out Entry<double> barLength_12)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<double> from " + s); barLength_12 = new Entry<double>(DataEntry.Null, 0); }
+      s = 9 < data.Count ? data[9] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<double> nominalDiameter_10)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); nominalDiameter_10 = new Entry<double>(DataEntry.Null, 0); }
+      s = 10 < data.Count ? data[10] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<double> crossSectionArea_11)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); crossSectionArea_11 = new Entry<double>(DataEntry.Null, 0); }
+      s = 11 < data.Count ? data[11] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<double> barLength_12)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); barLength_12 = new Entry<double>(DataEntry.Null, 0); }
       // Enum fields fall back to a Null entry holding the enum's NULL member.
-      s = 12 < data.Count ? data[12] : "$"; if (!TryFromIfcString(s, out Entry<IfcReinforcingBarTypeEnum> predefinedType_13)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingBarTypeEnum> from " + s); predefinedType_13 = new Entry<IfcReinforcingBarTypeEnum>(DataEntry.Null, IfcReinforcingBarTypeEnum.NULL); }
-      s = 13 < data.Count ? data[13] : "$"; if (!TryFromIfcString(s, out Entry<IfcReinforcingBarSurfaceEnum> barSurface_14)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingBarSurfaceEnum> from " + s); barSurface_14 = new Entry<IfcReinforcingBarSurfaceEnum>(DataEntry.Null, IfcReinforcingBarSurfaceEnum.NULL); }
+      s = 12 < data.Count ? data[12] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcReinforcingBarTypeEnum> predefinedType_13)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingBarTypeEnum> from " + s); predefinedType_13 = new Entry<IfcReinforcingBarTypeEnum>(DataEntry.Null, IfcReinforcingBarTypeEnum.NULL); }
+      s = 13 < data.Count ? data[13] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcReinforcingBarSurfaceEnum> barSurface_14)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcReinforcingBar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingBarSurfaceEnum> from " + s); barSurface_14 = new Entry<IfcReinforcingBarSurfaceEnum>(DataEntry.Null, IfcReinforcingBarSurfaceEnum.NULL); }
       return (ok, new IfcReinforcingBar(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, steelGrade_9, nominalDiameter_10, crossSectionArea_11, barLength_12, predefinedType_13, barSurface_14));
     }
 
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4x3Add2
 	{
       // Fields are written in the same positional order the parser reads them, GlobalId first;
       // changing one order without the other shifts every later field.
-      return ToIfcString(IfcId) + "= IFCREINFORCINGBAR(" + ToIfcString(GlobalId) + "," + ToIfcString(OwnerHistory) + "," + SelectToIfcString(Name, Database) + "," + SelectToIfcString(Description, Database) + "," + SelectToIfcString(ObjectType, Database) + "," + ToIfcString(ObjectPlacement) + "," + ToIfcString(Representation) + "," + SelectToIfcString(Tag, Database) + "," + SelectToIfcString(SteelGrade, Database) + "," + ToIfcString(NominalDiameter) + "," + ToIfcString(CrossSectionArea) + "," + ToIfcString(BarLength) + "," + ToIfcString(PredefinedType) + "," + ToIfcString(BarSurface) + ");";
+      return ImportIO.ToIfcString(IfcId) + "= IFCREINFORCINGBAR(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.SelectToIfcString(Tag, Database) + "," + ImportIO.SelectToIfcString(SteelGrade, Database) + "," + ImportIO.ToIfcString(NominalDiameter) + "," + ImportIO.ToIfcString(CrossSectionArea) + "," + ImportIO.ToIfcString(BarLength) + "," + ImportIO.ToIfcString(PredefinedType) + "," + ImportIO.ToIfcString(BarSurface) + ");";
     }
     /// <summary>
     /// This bar adds no references beyond those of its base class; its own fields are numbers and
@@ -140,16 +140,16 @@ namespace NotIfc.Ifc4x3Add2
       // SameData, so two bars that differ only in those two fields hash alike; any field added to
       // SameContent must be added here too, or equal-content items stop hashing alike.
       var hasher = new Crc32(); // pretty arbitrary set to make itemsModified() quicker
-      Add(hasher, name_3);
-      Add(hasher, description_4);
-      Add(hasher, objectType_5);
-      Add(hasher, objectPlacement_6);
-      Add(hasher, representation_7);
-      Add(hasher, tag_8);
-      Add(hasher, steelGrade_9);
-      Add(hasher, nominalDiameter_10);
-      Add(hasher, crossSectionArea_11);
-      Add(hasher, barLength_12);
+      hasher.Add(name_3);
+      hasher.Add(description_4);
+      hasher.Add(objectType_5);
+      hasher.Add(objectPlacement_6);
+      hasher.Add(representation_7);
+      hasher.Add(tag_8);
+      hasher.Add(steelGrade_9);
+      hasher.Add(nominalDiameter_10);
+      hasher.Add(crossSectionArea_11);
+      hasher.Add(barLength_12);
       // For each enum field the Data state byte goes in first and the value byte only when Data is
       // Value, so a null or unset field hashes differently from one holding a value. Example: a
       // Null field adds one byte, a field with a value adds two.
@@ -183,9 +183,9 @@ namespace NotIfc.Ifc4x3Add2
       ImportDeepComparison.AddDeepHash(hasher, Database, Representation, addOns);
       ImportDeepComparison.AddDeepHash(hasher, Database, Tag, addOns);
       ImportDeepComparison.AddDeepHash(hasher, Database, SteelGrade, addOns);
-      Add(hasher, NominalDiameter);
-      Add(hasher, CrossSectionArea);
-      Add(hasher, BarLength);
+      hasher.Add(NominalDiameter);
+      hasher.Add(CrossSectionArea);
+      hasher.Add(BarLength);
       // This enum hashing must match ComputeContentHash byte for byte, so the shallow and deep
       // hashes treat the same field state alike.
       hasher.Add((byte)PredefinedType.Data);
