@@ -128,7 +128,7 @@ namespace OblaVio.Booleans
             if (surface is IwPlane plane)
                 return brep.Get<IwPolyBrep>().SliceByPlane(plane.Position.Origin, plane.Position.ZAxis, default).Select(p => (new Brep(p.brep), p.side)).ToList();
 
-            return brep.TranslateToBrep().SliceBySurface(surface, default).Select(p => (new Brep(p.brep), p.side)).ToList();
+            return brep.GetRegularBrep().SliceBySurface(surface, default).Select(p => (new Brep(p.brep), p.side)).ToList();
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace OblaVio.Booleans
             if (surfaces.All(s=> s is IwPlane)) 
                 return brep.Get<IwPolyBrep>().SliceByPlanes(surfaces.Select(s=> (IwPlane)s).ToList(), tol).Select(p => new Brep(p)).ToList();
 
-            return brep.TranslateToBrep().SliceBySurfaces(surfaces, tol).Select(p => new Brep(p)).ToList();
+            return brep.GetRegularBrep().SliceBySurfaces(surfaces, tol).Select(p => new Brep(p)).ToList();
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace OblaVio.Booleans
         /// <param name="planeNormal">The plane normal.</param>
         /// <param name="tol">The tolerance.</param>
         /// <returns>The cut parts and the different side or empty list if cut failed. The case that brep is completely inside the solid, the input brep will be returned in the negative normal side.</returns>
-        public static List<(IwPolyBrep parts, SurfaceSide side)> SliceByPlane(this IwPolyBrep polyBrep, IwVector3d pointOnPlane, IwVector3d planeNormal, double? tol = default)
+        public static List<(IwPolyBrep brep, SurfaceSide side)> SliceByPlane(this IwPolyBrep polyBrep, IwVector3d pointOnPlane, IwVector3d planeNormal, double? tol = default)
         {
             var breps = new List<(IwPolyBrep brep, SurfaceSide side)>();
 
@@ -428,7 +428,7 @@ namespace OblaVio.Booleans
             if (intersect.IsEmpty()) return null;
 
             // Brep has to be remade from face, since it is impossible to remove a polyface from the polybrep
-            var faces = intersect.GetPolyFaces().Where(f => f.HasAttributes<Attribute.SDKAttributes.IgIntersectionAttribute>());
+            var faces = intersect.GetPolyFaces().Where(f => IsPolyFaceOnPlane(f, pointOnPlane, planeNormal, tol ?? polyBrep.Tolerance));
 
             // The rebuilt polybrep takes its tolerance from the input.
             var outputBrep = new IwPolyBrep(polyBrep.Tolerance);
@@ -645,7 +645,7 @@ namespace OblaVio.Booleans
             {
                 // The edge midpoint catches parts whose vertices all lie on the cut surface.
                 var t = edge.Interval.Evaluate(0.5);
-                edge.Curve.EvaluatePoint(t, out var result);
+                edge.Curve.EvaluatePoint(t, out IwVector3d result);
                 var cutPartSide = surface.GetSurfaceSideOfPoint(result, tolerance);
                 if (cutPartSide == SurfaceSide.Unknown) continue;
                 return cutPartSide;
@@ -836,7 +836,7 @@ namespace OblaVio.Booleans
                 surfaceFrames.AddRange(surfaceList.Select(s => new List<IwSurface> { s }));
                 var tools = new List<IwBrep>() { };
                 tools.AddRange(seamFaces);
-                tools.AddRange(creator.CreateFrames(surfaceFrames, tolVal, angleTol));
+                tools.AddRange(creator.CreateFrames(surfaceFrames, tolVal, angleTol, false));
 
                 var toolFrame = creator.MergeFrames(tools, tolVal);
                 // When no tool frame can be built, the input brep itself is returned as the only

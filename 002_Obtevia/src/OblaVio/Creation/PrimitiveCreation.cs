@@ -107,7 +107,7 @@ namespace OblaVio.Creation
         /// edge is walked in opposite directions by its two faces, which keeps the shell closed and
         /// consistently oriented.
         /// </summary>
-        private static IwPolyBrep CreatePolyBox(in IwVector3d[,,] vertices, double? tol = null)
+        internal static IwPolyBrep CreatePolyBox(in IwVector3d[,,] vertices, double? tol = null)
         {
             IwVector3d p0 = vertices[0, 0, 0];
             IwVector3d p1 = vertices[0, 0, 1];
@@ -119,12 +119,12 @@ namespace OblaVio.Creation
             IwVector3d p7 = vertices[1, 1, 1];
 
             List<PolyFaceInfo> polyfaces = new();
-            polyfaces.Add(new PolyFaceInfo(new(new IwVector3d[] { p0, p2, p6, p4 }), null));
-            polyfaces.Add(new PolyFaceInfo(new(new IwVector3d[] { p2, p3, p7, p6 }), null));
-            polyfaces.Add(new PolyFaceInfo(new(new IwVector3d[] { p6, p7, p5, p4 }), null));
-            polyfaces.Add(new PolyFaceInfo(new(new IwVector3d[] { p4, p5, p1, p0 }), null));
-            polyfaces.Add(new PolyFaceInfo(new(new IwVector3d[] { p0, p1, p3, p2 }), null));
-            polyfaces.Add(new PolyFaceInfo(new(new IwVector3d[] { p1, p5, p7, p3 }), null));
+            polyfaces.Add(new PolyFaceInfo(new List<IwVector3d>(new IwVector3d[] { p0, p2, p6, p4 }), null));
+            polyfaces.Add(new PolyFaceInfo(new List<IwVector3d>(new IwVector3d[] { p2, p3, p7, p6 }), null));
+            polyfaces.Add(new PolyFaceInfo(new List<IwVector3d>(new IwVector3d[] { p6, p7, p5, p4 }), null));
+            polyfaces.Add(new PolyFaceInfo(new List<IwVector3d>(new IwVector3d[] { p4, p5, p1, p0 }), null));
+            polyfaces.Add(new PolyFaceInfo(new List<IwVector3d>(new IwVector3d[] { p0, p1, p3, p2 }), null));
+            polyfaces.Add(new PolyFaceInfo(new List<IwVector3d>(new IwVector3d[] { p1, p5, p7, p3 }), null));
 
             List<List<PolyFaceInfo>> shells = new()
             {
@@ -554,7 +554,7 @@ namespace OblaVio.Creation
             {
                 // The order v, apex, prev walks each side edge the opposite way from the base and
                 // from the neighbouring side faces, so the side normals point outward.
-                polyfaces.Add(new PolyFaceInfo(new()
+                polyfaces.Add(new PolyFaceInfo(new List<IwVector3d>()
                 {
                     v, topPoint, prev
                 }, null));

@@ -8,7 +8,7 @@ namespace OblaVio.MathUtilities
     /// This allows for easier comparison of double values, since the program cannot distinguish between
     /// 1.0000000000 and 1.0000000001 anyway.
     /// </summary>
-    public static class DoubleCompare
+    public static partial class DoubleCompare
     {
         /// <summary>
         /// Returns 0 within tol, otherwise -1 or 1 as with CompareTo.

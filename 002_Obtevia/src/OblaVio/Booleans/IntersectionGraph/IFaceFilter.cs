@@ -1,4 +1,4 @@
-using OblaVio.BrepVariants;
+using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 
 namespace OblaVio.Booleans.IntersectionGraph
@@ -18,6 +18,6 @@ namespace OblaVio.Booleans.IntersectionGraph
         /// Of two coincident faces with the given relative orientation, the face that is kept; the
         /// other one is merged into it. By default the first face is kept.
         /// </summary>
-        Face? SelectCoincidentFaceToMerge(Face face, Face otherFace, IwOrientationType orientation) => face;
+        IwFace? SelectCoincidentFaceToMerge(IwFace face, IwFace otherFace, IwOrientationType orientation) => face;
     }
 }

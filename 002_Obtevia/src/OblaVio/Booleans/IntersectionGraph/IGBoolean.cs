@@ -750,9 +750,9 @@ namespace OblaVio.Booleans.IntersectionGraph
                 return brep;
 
             var opts = new Simplificator.SimplificationOptions(
-                removeTangency: true , isConstruct: false , isPropagateFirstFace: false ,
-                doMergeFaces: true , isOffFaceSplitReplacedWithRunningLoops: true ,
-                isSplitMergedFace: true , isAddEmptyLoop: false);
+                surfaceToCanonicalForm: false , curvesToAnalytics: false , surfacesToAnalytics: false ,
+                topologicalEdgesAndVertices: true , mergeOnlySameCurveTypes: false ,
+                shrinkGeometry: false , updateTolerances: false);
 
             Simplificator.Simplify(brep , faces , opts);
 

@@ -176,12 +176,13 @@ namespace OblaVio.Booleans.IntersectionGraph
         {
             // Faces are merged and curves dropped, but vertices and embedding faces are kept.
             var opts = new Simplificator.SimplificationOptions(
-                removeVertices: false,
-                removeEmbeddedVertices: false,
-                removeEmbeddingFaces: false,
-                mergeFaces: true,
-                removeCurves3D: true,
-                removePCurves: true);
+                surfaceToCanonicalForm: false,
+                curvesToAnalytics: false,
+                surfacesToAnalytics: false,
+                topologicalEdgesAndVertices: true,
+                mergeOnlySameCurveTypes: true,
+                shrinkGeometry: false,
+                updateTolerances: false);
             Simplificator.Simplify(body, opts: opts);
             return body;
         }

@@ -303,10 +303,10 @@ namespace OblaVio.Booleans.IntersectionGraph
 
                 // Every input is turned into the regular form the solver works on; normals are not
                 // needed for the boolean.
-                var convertedBlank = blank.GetRegularBrep(computeNormals: false);
+                var convertedBlank = blank.GetRegularBrep(false);
                 var convertedTools = tools
                     .Where(t => !t.IsEmpty())
-                    .Select(t => t.GetRegularBrep(computeNormals: false))
+                    .Select(t => t.GetRegularBrep(false))
                     .ToList();
 
                 // A failed conversion of any part yields empty rather than a partial result.
@@ -364,7 +364,7 @@ namespace OblaVio.Booleans.IntersectionGraph
                 }
                 else
                 {
-                    return blank.IsNull() ? null : blank.ConvertToBrep();
+                    return blank.IsNull() ? null : (Brep?)blank.ConvertToBrep();
                 }
             }
 
@@ -390,10 +390,10 @@ namespace OblaVio.Booleans.IntersectionGraph
             }
 
             // Faces become breps first so that the brep solver can be reused.
-            var convertedBlank = blank.ConvertToBrep().GetRegularBrep(computeNormals: false);
+            var convertedBlank = blank.ConvertToBrep().GetRegularBrep(false);
             var convertedTools = tools
                 .Where(t => !t.IsNull())
-                .Select(t => t.ConvertToBrep().GetRegularBrep(computeNormals: false))
+                .Select(t => t.ConvertToBrep().GetRegularBrep(false))
                 .ToList();
 
             if (convertedBlank is null || convertedTools.Contains(null!))

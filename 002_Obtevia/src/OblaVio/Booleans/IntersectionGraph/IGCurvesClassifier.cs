@@ -124,7 +124,7 @@ public class IGCurvesClassifier : IIntersectionCurvesAnalyzer
 
   public class PreviewLoop
   {
-    public List<(IwEdge edge, IwOrientationType orientation)> Edgeuses;
+    public List<(IwEdge Edge, IwOrientationType Orientation)> Edgeuses;
     public IList<IwVector2d> Polygon;
     public IwLoopuse OriginalLoop;
 

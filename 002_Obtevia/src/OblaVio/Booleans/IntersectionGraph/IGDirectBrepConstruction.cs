@@ -230,7 +230,7 @@ namespace OblaVio.Booleans.IntersectionGraph
                 var vertex = GetVertexOnLoop();
 
                 var tol = Math.Max(tol3d, vertex.Tolerance);
-                if (IGTopologyAnalysis.IsPointOnFace(vertex.Point, surface, otherLoop, tol, isFromShell: false))
+                if (IGTopologyAnalysis.IsPointOnFace(vertex.Point, surface, otherLoop, tol, false))
                     return PointPolygonRelation.Inside;
 
                 return PointPolygonRelation.Outside;
@@ -253,7 +253,7 @@ namespace OblaVio.Booleans.IntersectionGraph
                 var tol = Math.Max(tol3d, vertex.Tolerance);
                 var insideOfOther = IGTopologyAnalysis.IsPointOnFace(
                     vertex.Point, surface, otherLoop, tol,
-                    isFromShell: false);
+                    false);
                 // A loop that is not counter-clockwise bounds the outside, so the point test
                 // result is inverted.
                 if (other.Type != EType.CounterClockwise)
@@ -736,7 +736,7 @@ namespace OblaVio.Booleans.IntersectionGraph
                 if (DomainOfIwFace(f) is not { } d0)
                     continue;
 
-                foreach (var n in f.EnumerateAdjacentFaces(promote: false))
+                foreach (var n in f.EnumerateAdjacentFaces(false))
                 {
                     if (marker.IsMarked(n))
                         continue;
@@ -998,7 +998,7 @@ namespace OblaVio.Booleans.IntersectionGraph
                         ? null
                         : eu.UVTrimCurve?.Copy();
                     if (pCurve == null)
-                        eu.CreateUVTrimCurve(out _, out pCurve, surface);
+                        eu.CreateUVTrimCurve(out var _, out pCurve, surface);
                     var newEu = pLoop.CreateEdgeuse(edge, vertex2, pCurve, oDir);
                     pLoop.Edgeuses.Add(newEu);
                 }
@@ -1082,7 +1082,7 @@ namespace OblaVio.Booleans.IntersectionGraph
             // The end point is clamped into the natural domain so that small overshoots of the uv
             // curve still compare equal to the starting points of the candidates.
             lastUV = (IwVector3d)nld.ClampPoint2d(newLastUv);
-            var isSingularity = surface.IsSingularity(new IwVector2d(lastUV), distTol, out _);
+            var isSingularity = surface.IsSingularity(new IwVector2d(lastUV), distTol, out var _);
             var sUvTol = GetToleranceOfSurfaceParameters(surface, new IwVector2d(lastUV), distTol, isSingularity);
             var uvTol = new IwVector2d(sUvTol.Item1, sUvTol.Item2);
             var remainedPossibles = pseudoLoop.VertexToUses[vertex];

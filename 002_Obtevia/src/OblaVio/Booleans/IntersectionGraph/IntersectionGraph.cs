@@ -130,7 +130,7 @@ public partial class IntersectionGraph
             if (_surfaceToEdges.TryGetValue(surface, out var edges))
             {
                 // Get loops of surface (performance purpose)
-                Face? ownFace = surface.OwningFace != null ? new Face(surface.OwningFace) : null; 
+                Face? ownFace = surface.OwningFace != null ? (Face?)new Face(surface.OwningFace) : null; 
                 // Loops are computed once per surface and reused for every edge test below.
                 var surfaceLoops = surface.OwningFace != null ? IGTopologyAnalysis.GetLoops(ownFace!.Value) : IGTopologyAnalysis.GetLoops(surface);
                 
@@ -149,7 +149,7 @@ public partial class IntersectionGraph
                                 : edge.Tolerance;
 
                             // Is interior point
-                            if (IGTopologyAnalysis.IsPointOnFace(edge.MidPoint, surface, surfaceLoops, distanceTolerance, parametric: true))
+                            if (IGTopologyAnalysis.IsPointOnFace(edge.MidPoint, surface, surfaceLoops, distanceTolerance, true))
                             {
                                 // Add the edge to both mappings. Note that in edge to surface it will not necessarily result in a surface attribute.
                                 edges.Add(edge);
