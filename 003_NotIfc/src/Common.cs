@@ -247,7 +247,10 @@ namespace NotIfc
   public interface IMaterialSelect { }
   public interface IMaterialDefinition { }
   public interface IClassificationSelect { }
-  public interface IUnit { }
+  public interface IUnit
+  {
+    IfcId GetIfcId();
+  }
 
   public interface IRelAssociates : IIfcBase, IEquatable<IIfcBase>
   {

@@ -59,15 +59,15 @@ namespace NotIfc.Geometry
                 }
             }
 
-            var defaultAngle = unitTable.DefaultUnit(MeasureType.AngleUnit);
+            var defaultAngle = unitTable.DefaultUnit(MeasureType.Angle);
             AngleToRadiansConversionFactor = defaultAngle.Conversion;
             // A factor within 1e-9 of pi/180 is snapped to the exact constant, so degree models
             // all share one factor.
-            if (MathUtilities.DoubleCompare.Equal(AngleToRadiansConversionFactor, 0.017453292519943295, 0.000000001))
+            if (OblaVio.MathUtilities.DoubleCompare.Equal(AngleToRadiansConversionFactor, 0.017453292519943295, 0.000000001))
                 AngleToRadiansConversionFactor = 0.017453292519943295;
 
             // This check runs only when the angle unit has not been overridden.
-            if (!unitTable.HasOverride(MeasureType.AngleUnit))
+            if (!unitTable.HasOverride(MeasureType.Angle))
             {
                 // Check for trimmed circle arc for angle conversion; if we find any, assume they are in degrees.
                 // Does this work or not for all models? It doesn't work if there is only an arc with an angle greater 2pi
@@ -82,10 +82,10 @@ namespace NotIfc.Geometry
 
             // This is one metre in model length units. For example, a millimetre model gives 1000
             // and a metre model gives 1.
-            OneMeter = 1d.ConvertFromSI(unitTable.DefaultUnit(MeasureType.LengthUnit));
+            OneMeter = 1d.ConvertFromSI(unitTable.DefaultUnit(MeasureType.Length));
             OneMillimeter = OneMeter / 1000;
-            Unit millimeter = new Unit(UnitName.MILLI | UnitName.METRE);
-            Unit foot = new Unit(UnitName.INTERNATIONAL_INCH | UnitName.FOOT);
+            Unit millimeter = new Unit(UnitName.Millimeter);
+            Unit foot = new Unit(UnitName.Foot);
             OneMeter.TryConvert(millimeter, foot, out OneFoot);
 
             // This is five millimetres in model units, for example 0.005 in a metre model or 5 in

@@ -48,7 +48,7 @@ namespace Shared.MicroIfcConversion
                 NotIfc.IConversionBasedUnit u => u.BaseUnit?.MeasureType(),
                 NotIfc.IContextDependentUnit u => u.Type.ToMeasureType(),
                 NotIfc.IDerivedUnit  u => u.DerivedUnitType.ToMeasureType(),
-                NotIfc.IMonetaryUnit => Obtevia.Units.MeasureType.MonetaryUnit,
+                NotIfc.IMonetaryUnit => Obtevia.Units.MeasureType.Currency,
                 _                    => null
             };  
 
@@ -118,7 +118,7 @@ namespace Shared.MicroIfcConversion
             string name,
             string symbol)
         {
-            var defaultUnit = ctx.UnitTable.DefaultUnit(Obtevia.Units.MeasureType.MonetaryUnit);
+            var defaultUnit = ctx.UnitTable.DefaultUnit(Obtevia.Units.MeasureType.Currency);
 
             // This is an exact, case-sensitive comparison against the currency code.
             if (defaultUnit.Name.Equals(name))
@@ -238,7 +238,7 @@ namespace Shared.MicroIfcConversion
         {
             // A missing named unit becomes Unit.Null, so that the whole derived unit is rejected
             // below.
-            var unitElements = derivedUnit.UnitElements.Select(e => (e.NamedUnit?.ToUnit(ctx) ?? Obtevia.Units.Unit.Null, e.exponent)).ToArray();
+            var unitElements = derivedUnit.UnitElements.Select(e => (e.Item1?.ToUnit(ctx) ?? Obtevia.Units.Unit.Null, e.Item2)).ToArray();
             if (unitElements.Any(x => x.Item1.IsNull))
             {
                 // If any element is unresolved, the whole derived unit becomes UnknownUnit rather
@@ -263,7 +263,7 @@ namespace Shared.MicroIfcConversion
             }
 
             // An unprefixed SI unit is the table unit itself and is not registered again.
-            if (siUnit.SIPrefix == Obtevia.Units.IfcSIPrefix.NONE)
+            if (siUnit.SIPrefix == Obtevia.Units.IfcSIPrefix.NULL)
             {
                 return defaultUnit;
             }  
@@ -351,13 +351,13 @@ namespace Shared.MicroIfcConversion
                 Obtevia.Units.IfcSIPrefix.PICO  => 1E-12,
                 Obtevia.Units.IfcSIPrefix.FEMTO => 1E-15,
                 Obtevia.Units.IfcSIPrefix.ATTO  => 1E-18,
-                Obtevia.Units.IfcSIPrefix.NONE  => 1,
+                Obtevia.Units.IfcSIPrefix.NULL  => 1,
                 _                             => throw new ArgumentOutOfRangeException(nameof(prefix), prefix, null)
             };
 
         private static string Name(this Obtevia.Units.IfcSIPrefix prefix)
         {
-            if (prefix == Obtevia.Units.IfcSIPrefix.NONE)
+            if (prefix == Obtevia.Units.IfcSIPrefix.NULL)
                 return "";
             
             // Built from the enum name: KILO gives "Kilo", and DECA gives "Deca".
@@ -386,7 +386,7 @@ namespace Shared.MicroIfcConversion
                 Obtevia.Units.IfcSIPrefix.PICO  => "p",
                 Obtevia.Units.IfcSIPrefix.FEMTO => "f",
                 Obtevia.Units.IfcSIPrefix.ATTO  => "a",
-                Obtevia.Units.IfcSIPrefix.NONE  => "",
+                Obtevia.Units.IfcSIPrefix.NULL  => "",
                 _                             => throw new ArgumentOutOfRangeException(nameof(prefix), prefix, null)
             };
     }
