@@ -20,19 +20,19 @@ namespace NotIfc
 				PsetPropertyPathEnum loadBearingConstraintPath;
 				switch (psetName)
 				{
-					case "Pset_BeamCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PBeam_LoadBearing; break;
-					case "Pset_BuildingElementProxyCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PBuildingElementProxy_LoadBearing; break;
-					case "Pset_ChimneyCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PChimney_LoadBearing; break;
-					case "Pset_ColumnCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PColumn_LoadBearing; break;
-					case "Pset_FootingCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PFooting_LoadBearing; break;
-					case "Pset_MemberCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PMember_LoadBearing; break;
-					case "Pset_PileCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PPile_LoadBearing; break;
-					case "Pset_PlateCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PPlate_LoadBearing; break;
-					case "Pset_RampCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PRamp_LoadBearing; break;
-					case "Pset_RoofCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PRoof_LoadBearing; break;
-					case "Pset_SlabCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PSlab_LoadBearing; break;
-					case "Pset_StairCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PStair_LoadBearing; break;
-					case "Pset_WallCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Constraint_PWall_LoadBearing; break;
+					case "Pset_BeamCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_BeamCommon_LoadBearing; break;
+					case "Pset_BuildingElementProxyCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_BuildingElementProxyCommon_LoadBearing; break;
+					case "Pset_ChimneyCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_ChimneyCommon_LoadBearing; break;
+					case "Pset_ColumnCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_ColumnCommon_LoadBearing; break;
+					case "Pset_FootingCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_FootingCommon_LoadBearing; break;
+					case "Pset_MemberCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_MemberCommon_LoadBearing; break;
+					case "Pset_PileCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_PileCommon_LoadBearing; break;
+					case "Pset_PlateCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_PlateCommon_LoadBearing; break;
+					case "Pset_RampCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_RampCommon_LoadBearing; break;
+					case "Pset_RoofCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_RoofCommon_LoadBearing; break;
+					case "Pset_SlabCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_SlabCommon_LoadBearing; break;
+					case "Pset_StairCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_StairCommon_LoadBearing; break;
+					case "Pset_WallCommon": loadBearingConstraintPath = PsetPropertyPathEnum.Pset_WallCommon_LoadBearing; break;
 					default:
 						return null;
 				}
@@ -56,28 +56,28 @@ namespace NotIfc
 				PsetPropertyPathEnum isExternalConstraintPath;
 				switch (psetName)
 				{
-					case "Pset_BeamCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PBeam_IsExternal; break;
-					case "Pset_BuildingElementProxyCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PBuildingElementProxy_IsExternal; break;
-					case "Pset_ChimneyCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PChimney_IsExternal; break;
-					case "Pset_ColumnCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PColumn_IsExternal; break;
-					case "Pset_CoveringCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PCovering_IsExternal; break;
-					case "Pset_CurtainWallCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PCurtainWall_IsExternal; break;
-					case "Pset_DoorCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PDoor_IsExternal; break;
-					case "Pset_JunctionBoxTypeCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PJunctionBox_IsExternal; break;
-					case "Pset_MemberCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PMember_IsExternal; break;
-					case "Pset_PlateCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PPlate_IsExternal; break;
-					case "Pset_RailingCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PRailing_IsExternal; break;
-					case "Pset_RampCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PRamp_IsExternal; break;
-					case "Pset_RoofCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PRoof_IsExternal; break;
-					case "Pset_ShadingDeviceCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PShadingDevice_IsExternal; break;
-					case "Pset_SignCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PSign_IsExternal; break;
-					case "Pset_SlabCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PSlab_IsExternal; break;
-					case "Pset_SpaceCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PSpace_IsExternal; break;
-					case "Pset_SpatialZoneCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PSpatialZone_IsExternal; break;
-					case "Pset_StairCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PStair_IsExternal; break;
-					case "Pset_WallCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PWall_IsExternal; break;
-					case "Pset_WindowCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PWindow_IsExternal; break;
-					case "Pset_ZoneCommon": isExternalConstraintPath = PsetPropertyPathEnum.Constraint_PZone_IsExternal; break;
+					case "Pset_BeamCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_BeamCommon_IsExternal; break;
+					case "Pset_BuildingElementProxyCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_BuildingElementProxyCommon_IsExternal; break;
+					case "Pset_ChimneyCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_ChimneyCommon_IsExternal; break;
+					case "Pset_ColumnCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_ColumnCommon_IsExternal; break;
+					case "Pset_CoveringCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_CoveringCommon_IsExternal; break;
+					case "Pset_CurtainWallCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_CurtainWallCommon_IsExternal; break;
+					case "Pset_DoorCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_DoorCommon_IsExternal; break;
+					case "Pset_JunctionBoxTypeCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_JunctionBoxCommon_IsExternal; break;
+					case "Pset_MemberCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_MemberCommon_IsExternal; break;
+					case "Pset_PlateCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_PlateCommon_IsExternal; break;
+					case "Pset_RailingCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_RailingCommon_IsExternal; break;
+					case "Pset_RampCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_RampCommon_IsExternal; break;
+					case "Pset_RoofCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_RoofCommon_IsExternal; break;
+					case "Pset_ShadingDeviceCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_ShadingDeviceCommon_IsExternal; break;
+					case "Pset_SignCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_SignCommon_IsExternal; break;
+					case "Pset_SlabCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_SlabCommon_IsExternal; break;
+					case "Pset_SpaceCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_SpaceCommon_IsExternal; break;
+					case "Pset_SpatialZoneCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_SpatialZoneCommon_IsExternal; break;
+					case "Pset_StairCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_StairCommon_IsExternal; break;
+					case "Pset_WallCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_WallCommon_IsExternal; break;
+					case "Pset_WindowCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_WindowCommon_IsExternal; break;
+					case "Pset_ZoneCommon": isExternalConstraintPath = PsetPropertyPathEnum.Pset_ZoneCommon_IsExternal; break;
 					default: return null;
 				}
 				var str = iString.GetData;
@@ -113,7 +113,7 @@ namespace NotIfc
 						&& int.TryParse(istr.GetData, out int i))
 					{
 						var dPath = PsetPropertyPathEnumInfo.Info(path);
-						if (dPath is null || dPath.PropertyType != PropertyType.Simple)
+						if (dPath is null || dPath.PropertyType != PropertyType.Single)
 						{
 							return null;
 						}

@@ -18,7 +18,7 @@ namespace NotIfc
 		private static void ImportIValue(PropertyTableModifications diff, IList<QGuid> guids, FullPropertyPathId fppId, IValue value, UnitTable unitTable, Unit? unitId)
 		{
 			PropertyInfo info = fppId.Info;
-			if (info.PropertyType != PropertyType.Simple)
+			if (info.PropertyType != PropertyType.Single)
 			{
 				throw new NotImplementedException("ImportIValue : " + info.PropertyType.ToString());
 			}
@@ -104,19 +104,19 @@ namespace NotIfc
 			}
 			switch (info.Bucket())
 			{
-				case BucketEnum.BooleanList:
+				case BucketEnum.ListBoolean:
 					diff.BooleanListDiffs.Import(guids, fppId, GetBooleanList(values));
 					break;
-				case BucketEnum.DoubleList:
+				case BucketEnum.ListDouble:
 					diff.DoubleListDiffs.Import(guids, fppId, GetDoubleList(values, unitTable, unitId));
 					break;
-				case BucketEnum.IntegerList:
+				case BucketEnum.ListInteger:
 					diff.IntegerListDiffs.Import(guids, fppId, GetIntegerList(values, unitTable, unitId));
 					break;
-				case BucketEnum.SelectList:
+				case BucketEnum.ListSelect:
 					diff.SelectListDiffs.Import(guids, fppId, GetSelectList(values, unitTable, unitId));
 					break;
-				case BucketEnum.StringList:
+				case BucketEnum.ListString:
 					diff.StringListDiffs.Import(guids, fppId, GetStringList(values));
 					break;
 				default:

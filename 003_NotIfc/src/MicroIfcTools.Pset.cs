@@ -24,7 +24,7 @@ namespace NotIfc
 			if (property is IPropertySingleValue singleValue)
 			{
 				definedType = singleValue.GetData?.DefinedType ?? DefinedTypeEnum.Null;
-				type = PropertyType.Simple;
+				type = PropertyType.Single;
 				if (ifcProps != null)
 				{
 					var fppId = GetIfcPropertyDefinition(ifcProps, type, definedType, psetName, propName);
@@ -65,7 +65,7 @@ namespace NotIfc
 			else if (property is IPropertyEnumeratedValue)
 			{
 				definedType = DefinedTypeEnum.Null;
-				type = PropertyType.Constraint;
+				type = PropertyType.Enum;
 				if (ifcProps != null)
 				{
 					var fppId = GetIfcPropertyDefinition(ifcProps, type, definedType, psetName, propName);
@@ -94,7 +94,7 @@ namespace NotIfc
 		/// </summary>
 		private static FullPropertyPathId? GetCustomPropertyDefinition(PropertyType propType, DefinedTypeEnum definedType, string psetName, string propName)
 		{
-			if (propType != PropertyType.Simple && propType != PropertyType.Table && propType != PropertyType.List)
+			if (propType != PropertyType.Single && propType != PropertyType.Table && propType != PropertyType.List)
 			{
 				return null;
 			}
@@ -102,7 +102,7 @@ namespace NotIfc
 			// An unknown type becomes Select, so a custom property can hold any value type.
 			if (definedType == DefinedTypeEnum.Null) definedType = DefinedTypeEnum.Select;
 			var pathInfo = PropertyInfo.CreateRegular(path, propType, default, definedType, definedType.GetAtomicType(), SupportEnum.Supported, FullPropertyPathId.Null);
-			var customPath = FullPropertyPathId.OnImport(Source.Client, pathInfo);
+			var customPath = FullPropertyPathId.OnImport(Source.Import, pathInfo);
 			return customPath;
 		}
 
@@ -114,13 +114,13 @@ namespace NotIfc
 		public static FullPropertyPathId? GetIfcPropertyDefinition(ReadOnlyCollection<FullPropertyPathId> ifcProps, PropertyType propType, DefinedTypeEnum definedType, string psetName, string propName)
 		{
 			if (ifcProps == null) return null;
-			if (propType == PropertyType.Unknown) return null;
+			if (propType == PropertyType.Null) return null;
 			FullPropertyPathId? targetPath = null;
 			var atomicType = definedType.GetAtomicType();
 			foreach (var path in ifcProps)
 			{
 				var pathInfo = path.Info;
-				if (pathInfo.Support != SupportEnum.Supported && pathInfo.Support != SupportEnum.Redirected) continue;
+				if (pathInfo.Support != SupportEnum.Supported && pathInfo.Support != SupportEnum.Redirect) continue;
 				if (pathInfo.PropertyType == propType
 					&& pathInfo.Path[1] == propName)
 				{
@@ -142,7 +142,7 @@ namespace NotIfc
 				{
 					return targetPath;
 				}
-				if (targetPath.Value.Info.Support == SupportEnum.Redirected)
+				if (targetPath.Value.Info.Support == SupportEnum.Redirect)
 				{
 					var to = targetPath.Value.Info.Redirect;
 					var toInfo = to.Info;
@@ -153,7 +153,7 @@ namespace NotIfc
 						throw new Exception("Redirects should point to supported property...");
 					}
 					if (toInfo.PropertyType == propType                    //Property is compatible and...
-						&& (toInfo.DataType.AtomicType == atomicType    || //... Value type is what we expect...
+						&& (toInfo.DataType.Item2 == atomicType    || //... Value type is what we expect...
 							definedType == DefinedTypeEnum.Null))          //...or we don't check.
 					{
 						return to;

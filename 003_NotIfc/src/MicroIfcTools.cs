@@ -31,7 +31,7 @@ namespace NotIfc
 			}
 			if (psetName == "Pset_StairCommon" && propName == "NumberOfTreads")
 			{
-				return Patching.TryPatchInteger(PsetPropertyPathEnum.Common_PStair_NumberOfTreads, propName, value, ref property);
+				return Patching.TryPatchInteger(PsetPropertyPathEnum.Pset_StairCommon_NumberOfTreads, propName, value, ref property);
 			}
 			// Colour channels accept only integers or a missing value; any other type yields null
 			// so the caller falls back to a custom property.
@@ -39,9 +39,9 @@ namespace NotIfc
 			{
 				return propName switch
 				{
-					"Blue" => (value != null && !(value is IInteger)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Constraint_Pset_Draughting_Blue), 
-					"Green" => (value != null && !(value is IInteger)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Constraint_Pset_Draughting_Green), 
-					"Red" => (value != null && !(value is IInteger)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Constraint_Pset_Draughting_Red), 
+					"Blue" => (value != null && !(value is IInteger)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Pset_Draughting_Blue), 
+					"Green" => (value != null && !(value is IInteger)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Pset_Draughting_Green), 
+					"Red" => (value != null && !(value is IInteger)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Pset_Draughting_Red), 
 					_ => null, 
 				};
 			}
@@ -49,12 +49,12 @@ namespace NotIfc
 			{
 				return propName switch
 				{
-					"AccessoryDescription" => (value != null && !(value is IString)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Simple_Pset_ConcreteElementQuantityGeneral_AccessoryDescription), 
-					"AccessoryGroupCode" => (value != null && !(value is IString)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Simple_Pset_ConcreteElementQuantityGeneral_AccessoryGroupCode), 
-					"AccessoryMaterial" => (value != null && !(value is IString)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Simple_Pset_ConcreteElementQuantityGeneral_AccessoryMaterial), 
-					"AccessorySize" => (value != null && !(value is IString)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Simple_Pset_ConcreteElementQuantityGeneral_AccessorySize), 
-					"AccessoryType" => (value != null && !(value is IString)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Simple_Pset_ConcreteElementQuantityGeneral_AccessoryType), 
-					"RebarSteelGrade" => (value != null && !(value is IString)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Simple_Pset_ConcreteElementQuantityGeneral_RebarSteelGrade), 
+					"AccessoryDescription" => (value != null && !(value is IString)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Pset_ConcreteElementQuantityGeneral_AccessoryDescription), 
+					"AccessoryGroupCode" => (value != null && !(value is IString)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Pset_ConcreteElementQuantityGeneral_AccessoryGroupCode), 
+					"AccessoryMaterial" => (value != null && !(value is IString)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Pset_ConcreteElementQuantityGeneral_AccessoryMaterial), 
+					"AccessorySize" => (value != null && !(value is IString)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Pset_ConcreteElementQuantityGeneral_AccessorySize), 
+					"AccessoryType" => (value != null && !(value is IString)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Pset_ConcreteElementQuantityGeneral_AccessoryType), 
+					"RebarSteelGrade" => (value != null && !(value is IString)) ? null : new FullPropertyPathId(PsetPropertyPathEnum.Pset_ConcreteElementQuantityGeneral_RebarSteelGrade), 
 					_ => null, 
 				};
 			}
@@ -62,7 +62,7 @@ namespace NotIfc
 			// remaining checks and ends at the final null.
 			if (psetName == "Pset_ProvisionForVoid" && propName == "Shape" && (value == null || value is IString))
 			{
-				return new FullPropertyPathId(PsetPropertyPathEnum.Simple_PProvisionForVoid_Shape);
+				return new FullPropertyPathId(PsetPropertyPathEnum.Pset_ProvisionForVoid_Shape);
 			}
 			// These properties are declared as bounded or list values, but files often carry a
 			// single value; the patches repack it into the declared shape.
@@ -70,12 +70,12 @@ namespace NotIfc
 			{
 				return propName switch
 				{
-					"PressureRange" => Patching.TryPatchSingleToBounded(PsetPropertyPathEnum.Simple_Pset_PipeFittingTypeCommon_PressureRange, propName, value, ref property), 
-					"TemperatureRange" => Patching.TryPatchSingleToBounded(PsetPropertyPathEnum.Simple_Pset_PipeFittingTypeCommon_TemperatureRange, propName, value, ref property), 
-					"NominalDiameter" => Patching.TryPatchSingleToList(PsetPropertyPathEnum.Simple_Pset_PipeFittingTypeCommon_NominalDiameter, propName, value, ref property), 
-					"InnerDiameter" => Patching.TryPatchSingleToList(PsetPropertyPathEnum.Simple_Pset_PipeFittingTypeCommon_InnerDiameter, propName, value, ref property), 
-					"OuterDiameter" => Patching.TryPatchSingleToList(PsetPropertyPathEnum.Simple_Pset_PipeFittingTypeCommon_OuterDiameter, propName, value, ref property), 
-					"EndStyleTreatment" => Patching.TryPatchSingleToList(PsetPropertyPathEnum.Simple_Pset_PipeFittingTypeCommon_EndStyleTreatment, propName, value, ref property), 
+					"PressureRange" => Patching.TryPatchSingleToBounded(PsetPropertyPathEnum.Pset_PipeFittingTypeCommon_PressureRange, propName, value, ref property), 
+					"TemperatureRange" => Patching.TryPatchSingleToBounded(PsetPropertyPathEnum.Pset_PipeFittingTypeCommon_TemperatureRange, propName, value, ref property), 
+					"NominalDiameter" => Patching.TryPatchSingleToList(PsetPropertyPathEnum.Pset_PipeFittingTypeCommon_NominalDiameter, propName, value, ref property), 
+					"InnerDiameter" => Patching.TryPatchSingleToList(PsetPropertyPathEnum.Pset_PipeFittingTypeCommon_InnerDiameter, propName, value, ref property), 
+					"OuterDiameter" => Patching.TryPatchSingleToList(PsetPropertyPathEnum.Pset_PipeFittingTypeCommon_OuterDiameter, propName, value, ref property), 
+					"EndStyleTreatment" => Patching.TryPatchSingleToList(PsetPropertyPathEnum.Pset_PipeFittingTypeCommon_EndStyleTreatment, propName, value, ref property), 
 					_ => null, 
 				};
 			}
@@ -117,14 +117,14 @@ namespace NotIfc
 				{
 					if (objectId.AsIfcObjectDefinitionEnum == IfcObjectDefinitionEnum.IfcVoidingFeature)
 					{
-						int num = FindFriends(guid, GuidRelationEnum.VoidedBy, relations, out var friend);
+						int num = FindFriends(guid, GuidRelationEnum.VoidsSubtractionToElement, relations, out var friend);
 						if (num > 1)
 						{
 							Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} voids {num} elements.");
 						}
 						if (num >= 1)
 						{
-							return (GuidRelationEnum.VoidedBy, friend);
+							return (GuidRelationEnum.VoidsSubtractionToElement, friend);
 						}
 						return null;
 					}
@@ -134,76 +134,76 @@ namespace NotIfc
 				}
 				// A filler takes the opening it fills as its parent, ahead of its spatial
 				// container.
-				int num2 = FindFriends(guid, GuidRelationEnum.FillerOf, relations, out var friend2);
+				int num2 = FindFriends(guid, GuidRelationEnum.FillsElementToOpening, relations, out var friend2);
 				if (num2 > 1)
 				{
 					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} fills {num2} openings.");
 				}
 				if (num2 >= 1)
 				{
-					return (GuidRelationEnum.FillerOf, friend2);
+					return (GuidRelationEnum.FillsElementToOpening, friend2);
 				}
-				num2 = FindFriends(guid, GuidRelationEnum.ContainedByOrProject, relations, out var friend3);
+				num2 = FindFriends(guid, GuidRelationEnum.ProductToSpatialStructure, relations, out var friend3);
 				if (num2 > 1)
 				{
 					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is contained in {num2} spatial structures.");
 				}
 				if (num2 >= 1)
 				{
-					return (GuidRelationEnum.ContainedByOrProject, friend3);
+					return (GuidRelationEnum.ProductToSpatialStructure, friend3);
 				}
-				num2 = FindFriends(guid, GuidRelationEnum.AggregatedIn, relations, out var friend4);
+				num2 = FindFriends(guid, GuidRelationEnum.AggregatesPartToWhole, relations, out var friend4);
 				if (num2 > 1)
 				{
 					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is aggregated in {num2} parents.");
 				}
 				if (num2 >= 1)
 				{
-					return (GuidRelationEnum.AggregatedIn, friend4);
+					return (GuidRelationEnum.AggregatesPartToWhole, friend4);
 				}
-				num2 = FindFriends(guid, GuidRelationEnum.NestedIn, relations, out var friend5);
+				num2 = FindFriends(guid, GuidRelationEnum.NestsPartToWhole, relations, out var friend5);
 				if (num2 > 1)
 				{
 					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is nested in {num2} parents.");
 				}
 				if (num2 >= 1)
 				{
-					return (GuidRelationEnum.NestedIn, friend5);
+					return (GuidRelationEnum.NestsPartToWhole, friend5);
 				}
 				return null;
 			}
 			if (objectId.IsOfType(IfcObjectDefinitionEnum.IfcGroup))
 			{
-				int num3 = FindFriends(guid, GuidRelationEnum.IsGroupedBy, relations, out var friend6);
+				int num3 = FindFriends(guid, GuidRelationEnum.GroupToObjectDef, relations, out var friend6);
 				if (num3 > 1)
 				{
 					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is connected to {num3} elements.");
 				}
 				if (num3 >= 1)
 				{
-					return (GuidRelationEnum.IsGroupedBy, friend6);
+					return (GuidRelationEnum.GroupToObjectDef, friend6);
 				}
-				num3 = FindFriends(guid, GuidRelationEnum.NestedIn, relations, out var friend7);
+				num3 = FindFriends(guid, GuidRelationEnum.NestsPartToWhole, relations, out var friend7);
 				if (num3 > 1)
 				{
 					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is nested in {num3} elements.");
 				}
 				if (num3 >= 1)
 				{
-					return (GuidRelationEnum.NestedIn, friend7);
+					return (GuidRelationEnum.NestsPartToWhole, friend7);
 				}
 				return null;
 			}
 			if (objectId.IsOfType(IfcObjectDefinitionEnum.IfcSpatialElement))
 			{
-				int num4 = FindFriends(guid, GuidRelationEnum.AggregatedIn, relations, out var friend8);
+				int num4 = FindFriends(guid, GuidRelationEnum.AggregatesPartToWhole, relations, out var friend8);
 				if (num4 > 1)
 				{
 					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is aggregated in {num4} parents.");
 				}
 				if (num4 >= 1)
 				{
-					return (GuidRelationEnum.AggregatedIn, friend8);
+					return (GuidRelationEnum.AggregatesPartToWhole, friend8);
 				}
 				return null;
 			}
@@ -232,7 +232,7 @@ namespace NotIfc
 			ObjectId objectId2 = default(ObjectId);
 			// Every object definition gets exactly one entry. When no usable parent is found, the
 			// entry is a Root link to the project, so no object is left out of the map.
-			foreach (QGuid item2 in declarations.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcObjectDefinition))
+			foreach (QGuid item2 in declarations.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcObjectDefinition, null))
 			{
 				// The return value of TryGet is not checked. When the lookup fails, objectId keeps
 				// whatever value the previous iteration left in it.
@@ -246,7 +246,7 @@ namespace NotIfc
 					if (objectId2 != new ObjectId(IfcObjectDefinitionEnum.IfcProject) && !objectId2.IsOfType(IfcObjectDefinitionEnum.IfcObjectDefinition))
 					{
 						Messages.Handle(Messages.Type.Error, $"Parent {objectId2.AsIfcObjectDefinitionEnum} {tuple.Value.Item2.IfcGuid} of {objectId.AsIfcObjectDefinitionEnum} {item2.IfcGuid} is not an IfcProject of IfcProduct : placing it directly under IfcProject {item}.");
-						dictionary.Add(item2, (GuidRelationEnum.Root, item));
+						dictionary.Add(item2, (GuidRelationEnum.Null, item));
 					}
 					else
 					{
@@ -256,7 +256,7 @@ namespace NotIfc
 				else
 				{
 					Messages.Handle(Messages.Type.Error, $"Could not find parent for {objectId.AsIfcObjectDefinitionEnum} {item2} : placing it directly under IfcProject {item}.");
-					dictionary.Add(item2, (GuidRelationEnum.Root, item));
+					dictionary.Add(item2, (GuidRelationEnum.Null, item));
 				}
 				// The counter is incremented once per entry; the tree build later compares it with
 				// the node count.
@@ -287,7 +287,7 @@ namespace NotIfc
 																		  select (kvp.Key, kvp.Value.parent, kvp.Value.relation) into tuple
 																		  group tuple by tuple.parent).ToDictionary((IGrouping<QGuid, (QGuid, QGuid, GuidRelationEnum)> grp) => grp.Key, delegate (IGrouping<QGuid, (QGuid, QGuid, GuidRelationEnum)> grp)
 																		  {
-																			  return grp.Select(((QGuid child, QGuid parent, GuidRelationEnum relation) tuple) => (tuple.child, (tuple.relation == GuidRelationEnum.Root) ? GuidRelationEnum.Root : tuple.relation.GetMatching())).ToArray();
+																			  return grp.Select(((QGuid child, QGuid parent, GuidRelationEnum relation) tuple) => (tuple.child, (tuple.relation == GuidRelationEnum.Null) ? GuidRelationEnum.Null : tuple.relation.GetMatching())).ToArray();
 																		  });
 			List<QGuid> list = new List<QGuid>(dictionary.Count + 1) { spatialStructureNode.Guid };
 			// The list grows while it is being walked, so this loop is the breadth-first queue;
