@@ -24,21 +24,20 @@ public class RelationTableImporter
     { }
     
     /// <summary>
-    /// Pairwise and one-to-many relations are always recorded. For other relations, only the first
-    /// key per relation and side is kept. The second element is the side for back relations, and
-    /// the first element otherwise.
+    /// Unconstrained relations are always recorded. For the others, only the first key per relation
+    /// and side is kept: the second element is the side where the first is unique for the second,
+    /// and the first element otherwise.
     /// </summary>
     public void Import(RelationKey key)
     {
-        var uniqueness = Uniqueness(key.Relation);
+        var uniqueness = key.Relation.Uniqueness();
         switch (uniqueness)
         {
-            case RelationUniqueness.Pairwise:
-            case RelationUniqueness.OneToMany:
+            case RelationUniqueness.Unconstrained:
                 Diff.SetAddition(key);
                 break;
             default:
-                var dedupKey = uniqueness == RelationUniqueness.BackRelation
+                var dedupKey = uniqueness == RelationUniqueness.UniqueFirstForSecond
                     ? key.Second
                     : key.First;
                 if (_importDeduplication.TryGetValue(key.Relation, out var previouslyImported))
