@@ -22,7 +22,7 @@ namespace NotIfc
 			/// <summary>
 			/// When no unit type value is set, this returns 0 instead of throwing.
 			/// </summary>
-			public Obtevia.Units.IfcUnitEnum Type { get { return UnitType.Data != DataEntry.Value ? 0 : UnitType.Value; } }
+			public Obtevia.Units.IfcUnitEnum Type { get { return UnitType.Data != DataEntry.Value ? 0 : (Obtevia.Units.IfcUnitEnum)UnitType.Value; } }
 			protected IfcNamedUnit(IfcDatabase database, IfcId id, Entry<IfcId> dimensions_1, Entry<IfcUnitEnum> unitType_2, uint contentHash) : base(database,id,contentHash)
 			{
 				Dimensions = dimensions_1;

@@ -146,7 +146,7 @@ namespace NotIfc
 				}
 				// Only values of the same atomic type as the declared range are wrapped; others
 				// are not patched.
-				if (value.DefinedType.GetAtomicType() == dPath.DataType.AtomicType)
+				if (value.DefinedType.GetAtomicType() == dPath.DataType.Item2)
 				{
 					var values = new IValue[3] { null, null, value };
 					property = new BoundedValue(propName, values, ((IPropertySingleValue)property).UnitIfcId);
@@ -171,7 +171,7 @@ namespace NotIfc
 					property = new ListValue(propName, null, ((IPropertySingleValue)property).UnitIfcId);
 					return new FullPropertyPathId(path);
 				}
-				if (value.DefinedType.GetAtomicType() == dPath.DataType.AtomicType)
+				if (value.DefinedType.GetAtomicType() == dPath.DataType.Item2)
 				{
 					var values = new IValue[1] {value };
 					property = new ListValue(propName, values, ((IPropertySingleValue)property).UnitIfcId);
