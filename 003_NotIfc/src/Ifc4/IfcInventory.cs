@@ -366,7 +366,7 @@ using Ifc4;
 			var tmp0 = addOns != null && addOns.TryGetValue(this.IfcId, out var v0) ? v0 : null;
 			// tmp0 may be null when there is no add-on map or no entry for this id;
 			// DeepHashExpressSet is called on it as an extension and must accept null.
-			hash.Add(tmp0.DeepHashExpressSet(this.Database, addOns, true));
+			hash.Add(this.Database.DeepHashExpressSet(tmp0, addOns, true));
 			return hash.Inverse;
 		}
 		/// <summary>
@@ -382,7 +382,7 @@ using Ifc4;
 			if(!DeepEquals(this.Database, ObjectType, thisAddOns, i.Database, i.ObjectType, itemAddOns)) return false;
 			if(this.PredefinedType != i.PredefinedType) return false;
 			if(!DeepEquals(this.Database, Jurisdiction, thisAddOns, i.Database, i.Jurisdiction, itemAddOns)) return false;
-			if(!DeepEqualsExpressSet(this.Database, this.ResponsiblePersons, thisAddOns, i.Database, i.ResponsiblePersons, itemAddOns)) return false;
+			if(!this.Database.DeepEqualsExpressSet(this.ResponsiblePersons, thisAddOns, i.Database, i.ResponsiblePersons, itemAddOns)) return false;
 			if(!DeepEquals(this.Database, LastUpdateDate, thisAddOns, i.Database, i.LastUpdateDate, itemAddOns)) return false;
 			if(!DeepEquals(this.Database, CurrentValue, thisAddOns, i.Database, i.CurrentValue, itemAddOns)) return false;
 			if(!DeepEquals(this.Database, OriginalValue, thisAddOns, i.Database, i.OriginalValue, itemAddOns)) return false;
@@ -391,7 +391,7 @@ using Ifc4;
 			var tmp1 = itemAddOns != null && itemAddOns.TryGetValue(i.IfcId, out var v1) ? v1 : null;
 			// Add-ons on both sides are compared as sets; either list may be null when no entry
 			// exists.
-			return tmp0.DeepEqualsExpressSet(this.Database, thisAddOns, i.Database, tmp1, itemAddOns, true);
+			return this.Database.DeepEqualsExpressSet(tmp0, thisAddOns, i.Database, tmp1, itemAddOns, true);
 		}
 	}
 }

@@ -193,7 +193,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, data.Database, data.Description, itemAddOns)) { return false; }
 			if (!ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, data.Database, data.ApplicableOccurrence, itemAddOns)) { return false; }
 			// Set comparison for HasPropertySets, in line with SameContent and DeepHash.
-			if (!DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, data.Database, data.HasPropertySets, itemAddOns)) { return false; }
+			if (!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, data.Database, data.HasPropertySets, itemAddOns)) { return false; }
 			if (!ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, data.Database, data.RepresentationMaps, itemAddOns)) { return false; }
 			if (!ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, data.Database, data.Tag, itemAddOns)) { return false; }
 			if (!ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, data.Database, data.ElementType, itemAddOns)) { return false; }

@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4x3Add2
 				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {a}");
 				// Falls back to an empty collection so that Value is never null after a failed
 				// parse.
-				relatedCoverings_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+				relatedCoverings_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			return (isValid, new IfcRelCoversBldgElements(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingBuildingElement_5, relatedCoverings_6));
 		}
