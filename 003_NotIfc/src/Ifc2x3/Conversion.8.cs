@@ -154,17 +154,17 @@ namespace NotIfc.Ifc2x3
                 // attribute. Only the class and the predefined type differ from the electric
                 // appliance it replaces.
                 new NotIfc.Ifc4.IfcAudioVisualApplianceType(db4,
-                    id: entity2x3.IfcId,
-                    globalId: entity2x3.GlobalId,
-                    ownerHistory: entity2x3.OwnerHistory,
-                    name: entity2x3.Name,
-                    description: entity2x3.Description,
-                    applicableOccurrence: entity2x3.ApplicableOccurrence,
-                    hasPropertySets: entity2x3.HasPropertySets,
-                    representationMaps: entity2x3.RepresentationMaps,
-                    tag: entity2x3.Tag,
-                    elementType: entity2x3.ElementType,
-                    predefinedType: audioType);
+                    entity2x3.IfcId,
+                    entity2x3.GlobalId,
+                    entity2x3.OwnerHistory,
+                    entity2x3.Name,
+                    entity2x3.Description,
+                    entity2x3.ApplicableOccurrence,
+                    entity2x3.HasPropertySets,
+                    entity2x3.RepresentationMaps,
+                    entity2x3.Tag,
+                    entity2x3.ElementType,
+                    audioType);
                 // Each branch returns right after building its entity, so each input yields
                 // exactly one Ifc4 entity.
                 return;
@@ -173,51 +173,51 @@ namespace NotIfc.Ifc2x3
             {
                 Messages.Handle(Messages.Type.Warning, $"Converting Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(entity2x3.IfcId)} to Ifc4.IfcCommunicationsApplianceType.");
                 new NotIfc.Ifc4.IfcCommunicationsApplianceType(db4,
-                    id: entity2x3.IfcId,
-                    globalId: entity2x3.GlobalId,
-                    ownerHistory: entity2x3.OwnerHistory,
-                    name: entity2x3.Name,
-                    description: entity2x3.Description,
-                    applicableOccurrence: entity2x3.ApplicableOccurrence,
-                    hasPropertySets: entity2x3.HasPropertySets,
-                    representationMaps: entity2x3.RepresentationMaps,
-                    tag: entity2x3.Tag,
-                    elementType: entity2x3.ElementType,
-                    predefinedType: commType);
+                    entity2x3.IfcId,
+                    entity2x3.GlobalId,
+                    entity2x3.OwnerHistory,
+                    entity2x3.Name,
+                    entity2x3.Description,
+                    entity2x3.ApplicableOccurrence,
+                    entity2x3.HasPropertySets,
+                    entity2x3.RepresentationMaps,
+                    entity2x3.Tag,
+                    entity2x3.ElementType,
+                    commType);
                 return;
             }
             if (heaterType.Data == DataEntry.Value)
             {
                 Messages.Handle(Messages.Type.Warning, $"Converting Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(entity2x3.IfcId)} to Ifc4.IfcSpaceHeaterType.");
                 new NotIfc.Ifc4.IfcSpaceHeaterType(db4,
-                    id: entity2x3.IfcId,
-                    globalId: entity2x3.GlobalId,
-                    ownerHistory: entity2x3.OwnerHistory,
-                    name: entity2x3.Name,
-                    description: entity2x3.Description,
-                    applicableOccurrence: entity2x3.ApplicableOccurrence,
-                    hasPropertySets: entity2x3.HasPropertySets,
-                    representationMaps: entity2x3.RepresentationMaps,
-                    tag: entity2x3.Tag,
-                    elementType: entity2x3.ElementType,
-                    predefinedType: heaterType);
+                    entity2x3.IfcId,
+                    entity2x3.GlobalId,
+                    entity2x3.OwnerHistory,
+                    entity2x3.Name,
+                    entity2x3.Description,
+                    entity2x3.ApplicableOccurrence,
+                    entity2x3.HasPropertySets,
+                    entity2x3.RepresentationMaps,
+                    entity2x3.Tag,
+                    entity2x3.ElementType,
+                    heaterType);
                 return;
             }
             // This is reached when the electric slot is set, and also when the source had no value
             // (see the enum conversion). elecType then carries the original data state, not
             // DataEntry.Value.
             new NotIfc.Ifc4.IfcElectricApplianceType(db4,
-                id: entity2x3.IfcId,
-                globalId: entity2x3.GlobalId,
-                ownerHistory: entity2x3.OwnerHistory,
-                name: entity2x3.Name,
-                description: entity2x3.Description,
-                applicableOccurrence: entity2x3.ApplicableOccurrence,
-                hasPropertySets: entity2x3.HasPropertySets,
-                representationMaps: entity2x3.RepresentationMaps,
-                tag: entity2x3.Tag,
-                elementType: entity2x3.ElementType,
-                predefinedType: elecType);
+                entity2x3.IfcId,
+                entity2x3.GlobalId,
+                entity2x3.OwnerHistory,
+                entity2x3.Name,
+                entity2x3.Description,
+                entity2x3.ApplicableOccurrence,
+                entity2x3.HasPropertySets,
+                entity2x3.RepresentationMaps,
+                entity2x3.Tag,
+                entity2x3.ElementType,
+                elecType);
         }
         #endregion
         #region Ifc2x3.IfcControllerTypeEnum => Ifc4.IfcControllerTypeEnum

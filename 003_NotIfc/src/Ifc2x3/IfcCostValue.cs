@@ -188,7 +188,7 @@ namespace NotIfc.Ifc2x3
 			crc.AddDeepHash(Database, CostType, addOns);
 			crc.AddDeepHash(Database, Condition, addOns);
 			var thisAddOns = addOns != null && addOns.TryGetValue(IfcId, out var v1) ? v1 : null;
-			crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, useAddOns: true));
+			crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
 			return crc.Inverse;
 		}
 
@@ -221,7 +221,7 @@ namespace NotIfc.Ifc2x3
 				return false;
 			var thisAddOns1 = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var v2) ? v2 : null;
 			var itemAddOns1 = itemAddOns != null && itemAddOns.TryGetValue(comp.IfcId, out var v3) ? v3 : null;
-			return Database.DeepEqualsExpressSet(thisAddOns1, thisAddOns, comp.Database, itemAddOns1, itemAddOns, useAddOns: true);
+			return Database.DeepEqualsExpressSet(thisAddOns1, thisAddOns, comp.Database, itemAddOns1, itemAddOns, true);
 		}
 	}
 }

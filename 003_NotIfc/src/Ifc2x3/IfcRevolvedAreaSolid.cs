@@ -137,7 +137,7 @@ namespace NotIfc.Ifc2x3
             List<IfcId>? addOnToList = null;
             if( null != addOns && addOns.TryGetValue( IfcId, out List<IfcId> valAddOn ) )
                 addOnToList = valAddOn;
-            hash.Add( SharedDeepComparison.DeepHashExpressSet( Database, addOnToList, addOns, listIsAddOn: true ) );
+            hash.Add( SharedDeepComparison.DeepHashExpressSet( Database, addOnToList, addOns, true ) );
             return hash.Inverse;
         }
 
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc2x3
             List<IfcId>? listInst = null;
             if( null != itemAddOns && itemAddOns.TryGetValue( inst.IfcId, out List<IfcId> addOnInst ) )
                 listInst = addOnInst;
-            return SharedDeepComparison.DeepEqualsExpressSet( Database, listThis, thisAddOns, inst.Database, listInst, itemAddOns, listIsAddOn: true );
+            return SharedDeepComparison.DeepEqualsExpressSet( Database, listThis, thisAddOns, inst.Database, listInst, itemAddOns, true );
         }
 
     }

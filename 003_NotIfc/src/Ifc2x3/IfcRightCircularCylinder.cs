@@ -179,7 +179,7 @@ namespace NotIfc.Ifc2x3
             IfcId idNew = IfcId.IfcIdCopy(map);
             // Only Position is an entity reference and needs translation through the map; Height
             // and Radius are plain values and are passed through unchanged.
-            Entry<IfcId> position_1 = global::ImportExtensions.IfcIdCopy(Position, map);
+            Entry<IfcId> position_1 = NotIfc.ImportExtensions.IfcIdCopy(Position, map);
             // The result is not stored because the public constructor registers the copy in the
             // other database as a side effect.
             new IfcRightCircularCylinder(other, idNew, position_1, Height, Radius);

@@ -214,13 +214,13 @@ namespace NotIfc.Ifc2x3
             // The map must already hold this roof's id; all seven reference attributes are
             // translated through the same map, so their targets must already have been copied too.
             IfcId idNew = IfcId.IfcIdCopy(map);
-            Entry<IfcId> ownerHistory_2 = global::ImportExtensions.IfcIdCopy(OwnerHistory, map);
-            Entry<IfcId> name_3 = global::ImportExtensions.IfcIdCopy(Name, map);
-            Entry<IfcId> description_4 = global::ImportExtensions.IfcIdCopy(Description, map);
-            Entry<IfcId> objectType_5 = global::ImportExtensions.IfcIdCopy(ObjectType, map);
-            Entry<IfcId> objectPlacement_6 = global::ImportExtensions.IfcIdCopy(ObjectPlacement, map);
-            Entry<IfcId> representation_7 = global::ImportExtensions.IfcIdCopy(Representation, map);
-            Entry<IfcId> tag_8 = global::ImportExtensions.IfcIdCopy(Tag, map);
+            Entry<IfcId> ownerHistory_2 = NotIfc.ImportExtensions.IfcIdCopy(OwnerHistory, map);
+            Entry<IfcId> name_3 = NotIfc.ImportExtensions.IfcIdCopy(Name, map);
+            Entry<IfcId> description_4 = NotIfc.ImportExtensions.IfcIdCopy(Description, map);
+            Entry<IfcId> objectType_5 = NotIfc.ImportExtensions.IfcIdCopy(ObjectType, map);
+            Entry<IfcId> objectPlacement_6 = NotIfc.ImportExtensions.IfcIdCopy(ObjectPlacement, map);
+            Entry<IfcId> representation_7 = NotIfc.ImportExtensions.IfcIdCopy(Representation, map);
+            Entry<IfcId> tag_8 = NotIfc.ImportExtensions.IfcIdCopy(Tag, map);
             // GlobalId and ShapeType are copied unchanged, so the copy keeps the source guid in
             // the target model.
             new IfcRoof(other, idNew, GlobalId, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, ShapeType);

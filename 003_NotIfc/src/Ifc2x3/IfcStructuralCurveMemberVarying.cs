@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
 
             return new IfcStructuralCurveMemberVarying(
                 db,
-                id: new IfcId(value: db.MaxIfcId() + 1),
+                id: new IfcId(db.MaxIfcId() + 1),
                 globalId_1: globalId_1,
                 ownerHistory_2: ownerHistory_2,
                 name_3: name_3,
@@ -243,7 +243,7 @@ namespace NotIfc.Ifc2x3
                 sum.Add((byte)(PredefinedType.Value));
             }
             List<IfcId> itemAddOns = (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> addOnsFound)) ? addOnsFound : null;
-            sum.Add(SharedDeepComparison.DeepHashExpressSet(db: Database, itemAddOns: itemAddOns, itemAddOnsCompare: addOns, callAsAddOn: true));
+            sum.Add(SharedDeepComparison.DeepHashExpressSet(Database, itemAddOns, addOns, true));
             return sum.Inverse;
         }
 

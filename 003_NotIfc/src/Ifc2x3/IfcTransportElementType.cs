@@ -443,7 +443,7 @@ namespace NotIfc.Ifc2x3
             // Add-ons attached to this id are hashed as a sorted set, so their order in the map
             // does not affect the result. When there is no map or no entry, a null list is passed
             // in.
-            c.Add( Database.DeepHashExpressSet( addOnIds, addOns, sort: true ) );
+            c.Add( Database.DeepHashExpressSet( addOnIds, addOns, true ) );
 
             return c.Inverse;
         }
@@ -505,7 +505,7 @@ namespace NotIfc.Ifc2x3
             var thisAndItemIdsOfId = itemAddOns != null && itemAddOns.TryGetValue( typedItem.IfcId, out List<IfcId> itemAddOnIdsOfId ) ? itemAddOnIdsOfId : null;
             // The add-on sets of both sides are compared after sorting. A missing entry on either
             // side is passed as null.
-            if( false == Database.DeepEqualsExpressSet( thisAddOnIds, thisAddOns, typedItem.Database, thisAndItemIdsOfId, itemAddOns, sort: true ) )
+            if( false == Database.DeepEqualsExpressSet( thisAddOnIds, thisAddOns, typedItem.Database, thisAndItemIdsOfId, itemAddOns, true ) )
             {
                 return false;
             }

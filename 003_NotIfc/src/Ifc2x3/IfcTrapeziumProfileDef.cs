@@ -362,7 +362,7 @@ namespace NotIfc.Ifc2x3
             var addOnIds = addOns != null && addOns.TryGetValue( IfcId, out List<IfcId> addOnIdsOfId ) ? addOnIdsOfId : null;
             // Nothing is attached to a profile by AddOnTo, but add-ons held for this id in the map
             // are still hashed, so the result matches DeepEquals.
-            c.Add( Database.DeepHashExpressSet( addOnIds, addOns, sort: true ) );
+            c.Add( Database.DeepHashExpressSet( addOnIds, addOns, true ) );
             return c.Inverse;
         }
 
@@ -418,7 +418,7 @@ namespace NotIfc.Ifc2x3
             var itemIdsOfAddOnId = itemAddOns != null && itemAddOns.TryGetValue( typedItem.IfcId, out List<IfcId> itemAddOnIdsOfId ) ? itemAddOnIdsOfId : null;
             // The add-on sets of both sides are compared after sorting, mirroring DeepHash. A
             // missing map entry is passed as null.
-            if( false == Database.DeepEqualsExpressSet( thisAddOnIds, thisAddOns, typedItem.Database, itemIdsOfAddOnId, itemAddOns, sort: true ) )
+            if( false == Database.DeepEqualsExpressSet( thisAddOnIds, thisAddOns, typedItem.Database, itemIdsOfAddOnId, itemAddOns, true ) )
             {
                 return false;
             }

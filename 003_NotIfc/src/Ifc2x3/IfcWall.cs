@@ -191,7 +191,7 @@ namespace NotIfc.Ifc2x3
       computedValue.AddDeepHash(Database, Representation, addOns);
       computedValue.AddDeepHash(Database, Tag, addOns);
       var selfAddOns = (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> tmp0)) ? tmp0 : null;
-      computedValue.Add(Database.DeepHashExpressSet(selfAddOns, addOns, isIfcAddOnList: true));
+      computedValue.Add(Database.DeepHashExpressSet(selfAddOns, addOns, true));
       return computedValue.Inverse;
     }
 
@@ -221,7 +221,7 @@ namespace NotIfc.Ifc2x3
       var selfAddOns = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> tmp0)) ? tmp0 : null;
       var other = (itemAddOns != null && itemAddOns.TryGetValue(typedItem.IfcId, out List<IfcId> tmp1)) ? tmp1 : null;
       return Database.DeepEqualsExpressSet(selfAddOns, thisAddOns,
-        typedItem.Database, other, itemAddOns, isIfcAddOnList: true);
+        typedItem.Database, other, itemAddOns, true);
     }
   }
   

@@ -55,20 +55,20 @@ namespace NotIfc.Ifc4
                 typeString = "Ifc4x3.IfcMemberType." + predefinedType;
             }
             return new IfcMemberType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -101,20 +101,20 @@ namespace NotIfc.Ifc4
                 typeString = "Ifc4x3.IfcMooringDeviceType." + predefinedType;
             }
             return new IfcBuildingElementProxyType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -140,20 +140,20 @@ namespace NotIfc.Ifc4
                 typeString = "Ifc4x3.IfcNavigationElementType." + predefinedType;
             }
             return new IfcBuildingElementProxyType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -179,20 +179,20 @@ namespace NotIfc.Ifc4
                 typeString = "Ifc4x3.IfcPavementType." + predefinedType;
             }
             return new IfcBuildingElementProxyType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -226,20 +226,20 @@ namespace NotIfc.Ifc4
                 typeString = "Ifc4x3.IfcPlateType." + predefinedType;
             }
             return new IfcPlateType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -267,20 +267,20 @@ namespace NotIfc.Ifc4
                 typeString = "Ifc4x3.IfcRailingType." + predefinedType;
             }
             return new IfcRailingType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -310,20 +310,20 @@ namespace NotIfc.Ifc4
                 typeString = "Ifc4x3.IfcRailType." + predefinedType;
             }
             return new IfcBuildingElementProxyType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -343,18 +343,18 @@ namespace NotIfc.Ifc4
                 _ => IfcRampFlightTypeEnum.NOTDEFINED,
             };
             return new IfcRampFlightType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType)),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType)),
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -378,18 +378,18 @@ namespace NotIfc.Ifc4
                 _ => IfcRampTypeEnum.NOTDEFINED,
             };
             return new IfcRampType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType)),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType)),
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -420,18 +420,18 @@ namespace NotIfc.Ifc4
                 _ => IfcRoofTypeEnum.NOTDEFINED,
             };
             return new IfcRoofType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType)),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType)),
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
     }
 }

@@ -325,7 +325,7 @@ namespace NotIfc.Ifc4
                 hash.Add((byte) PredefinedType.Value);
             }
             List<IfcId> thisHasAddOns = addOns != null && addOns.TryGetValue(IfcId, out var thisAddOns) ? thisAddOns : null;
-            hash.Add(Database.DeepHashExpressSet(thisHasAddOns, addOns, forwards: true));
+            hash.Add(Database.DeepHashExpressSet(thisHasAddOns, addOns, true));
             return hash.Inverse;
         }
 
@@ -375,7 +375,7 @@ namespace NotIfc.Ifc4
             // passed on as null.
             List<IfcId> thisHasAddOns = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var thisHasAddOns_) ? thisHasAddOns_ : null;
             List<IfcId> xHasAddOns = itemAddOns != null && itemAddOns.TryGetValue(x.IfcId, out var xHasAddOns_) ? xHasAddOns_ : null;
-            return Database.DeepEqualsExpressSet(thisHasAddOns, x.Database, xHasAddOns, itemAddOns, forwards: true);
+            return Database.DeepEqualsExpressSet(thisHasAddOns, x.Database, xHasAddOns, itemAddOns, true);
         }
     }
 }

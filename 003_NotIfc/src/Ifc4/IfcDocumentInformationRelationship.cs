@@ -254,7 +254,7 @@ namespace NotIfc.Ifc4
             ImportDeepComparison.AddDeepHash(hash, Database, RelationshipType, addOns);
 
             List<IfcId> addOnHooks = (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> xlist)) ? xlist : null;
-            hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, addOnHooks, addOns, ignoreDuplicates: true));
+            hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, addOnHooks, addOns, true));
             return hash.Inverse;
         }
 
@@ -278,7 +278,7 @@ namespace NotIfc.Ifc4
 
             List<IfcId> thisAddOnHooks = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> xlist)) ? xlist : null;
             List<IfcId> otherAddOnHooks = (itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> otherlist)) ? otherlist : null;
-            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddOnHooks, thisAddOns, other.Database, otherAddOnHooks, itemAddOns, ignoreDuplicates: true);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddOnHooks, thisAddOns, other.Database, otherAddOnHooks, itemAddOns, true);
         }
     }
 }

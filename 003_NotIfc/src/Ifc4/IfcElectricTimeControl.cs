@@ -194,13 +194,13 @@ namespace NotIfc.Ifc4
             // AddCopyTo keeps the guid and the enum as they are, and only remaps ids through the
             // map. It performs no duplicate or guid check in the target.
             IfcId copy = SharedExtensions.IfcIdCopy(IfcId, map);
-            Entry<IfcId> OwnerHistory_c = global::ImportExtensions.IfcIdCopy(OwnerHistory, map);
-            Entry<IfcId> Name_c = global::ImportExtensions.IfcIdCopy(Name, map);
-            Entry<IfcId> Description_c = global::ImportExtensions.IfcIdCopy(Description, map);
-            Entry<IfcId> ObjectType_c = global::ImportExtensions.IfcIdCopy(ObjectType, map);
-            Entry<IfcId> ObjectPlacement_c = global::ImportExtensions.IfcIdCopy(ObjectPlacement, map);
-            Entry<IfcId> Representation_c = global::ImportExtensions.IfcIdCopy(Representation, map);
-            Entry<IfcId> Tag_c = global::ImportExtensions.IfcIdCopy(Tag, map);
+            Entry<IfcId> OwnerHistory_c = NotIfc.ImportExtensions.IfcIdCopy(OwnerHistory, map);
+            Entry<IfcId> Name_c = NotIfc.ImportExtensions.IfcIdCopy(Name, map);
+            Entry<IfcId> Description_c = NotIfc.ImportExtensions.IfcIdCopy(Description, map);
+            Entry<IfcId> ObjectType_c = NotIfc.ImportExtensions.IfcIdCopy(ObjectType, map);
+            Entry<IfcId> ObjectPlacement_c = NotIfc.ImportExtensions.IfcIdCopy(ObjectPlacement, map);
+            Entry<IfcId> Representation_c = NotIfc.ImportExtensions.IfcIdCopy(Representation, map);
+            Entry<IfcId> Tag_c = NotIfc.ImportExtensions.IfcIdCopy(Tag, map);
 
             new IfcElectricTimeControl(other, copy,
             GlobalId,
@@ -222,13 +222,13 @@ namespace NotIfc.Ifc4
             if (map.ContainsKey(IfcId)) return;
             // Referenced objects are spawned into the target first, so the copy's own references
             // and its content hash use target ids rather than source ids.
-            Entry<IfcId> OwnerHistory_c = global::ImportExtensions.IfcIdSpawn(OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
-            Entry<IfcId> Name_c = global::ImportExtensions.IfcIdSpawn(Name, Database, thisAddOns, target, targetAddOns, map);
-            Entry<IfcId> Description_c = global::ImportExtensions.IfcIdSpawn(Description, Database, thisAddOns, target, targetAddOns, map);
-            Entry<IfcId> ObjectType_c = global::ImportExtensions.IfcIdSpawn(ObjectType, Database, thisAddOns, target, targetAddOns, map);
-            Entry<IfcId> ObjectPlacement_c = global::ImportExtensions.IfcIdSpawn(ObjectPlacement, Database, thisAddOns, target, targetAddOns, map);
-            Entry<IfcId> Representation_c = global::ImportExtensions.IfcIdSpawn(Representation, Database, thisAddOns, target, targetAddOns, map);
-            Entry<IfcId> Tag_c = global::ImportExtensions.IfcIdSpawn(Tag, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> OwnerHistory_c = NotIfc.ImportExtensions.IfcIdSpawn(OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> Name_c = NotIfc.ImportExtensions.IfcIdSpawn(Name, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> Description_c = NotIfc.ImportExtensions.IfcIdSpawn(Description, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> ObjectType_c = NotIfc.ImportExtensions.IfcIdSpawn(ObjectType, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> ObjectPlacement_c = NotIfc.ImportExtensions.IfcIdSpawn(ObjectPlacement, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> Representation_c = NotIfc.ImportExtensions.IfcIdSpawn(Representation, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> Tag_c = NotIfc.ImportExtensions.IfcIdSpawn(Tag, Database, thisAddOns, target, targetAddOns, map);
             // A guid that already exists in the target gets a fresh one, because the target must
             // keep guids unique; otherwise the original guid is kept.
             QGuid globalId_c = target.GetIfcIdForGuid(GlobalId).HasValue ? target.SpawnGuid() : GlobalId;
@@ -378,7 +378,7 @@ namespace NotIfc.Ifc4
             // equal attributes but different add-ons hash differently. A missing map or entry
             // counts as no add-ons.
             List<IfcId> elementOf = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> l1) ? l1 : null;
-            crc.Add(Database.DeepHashExpressSet(elementOf, addOns, includeOtherSideAttributes: true));
+            crc.Add(Database.DeepHashExpressSet(elementOf, addOns, true));
             return crc.Inverse;
         }
 
@@ -400,7 +400,7 @@ namespace NotIfc.Ifc4
             if (PredefinedType != itemx.PredefinedType) return false;
             List<IfcId> l1 = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> thisAddOnList) ? thisAddOnList : null;
             List<IfcId> l2 = itemAddOns != null && itemAddOns.TryGetValue(itemx.IfcId, out List<IfcId> itemAddOnList) ? itemAddOnList : null;
-            return Database.DeepEqualsExpressSet(l1, thisAddOns, itemx.Database, l2, itemAddOns, includeOtherSideAttributes: true);
+            return Database.DeepEqualsExpressSet(l1, thisAddOns, itemx.Database, l2, itemAddOns, true);
         }
     }
 }

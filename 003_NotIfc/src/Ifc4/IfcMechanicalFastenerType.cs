@@ -223,7 +223,7 @@ namespace NotIfc.Ifc4
 			// When the map is null or has no entry for this id, the add-on set is treated as null;
 			// only explicit add-ons are hashed.
 			var allAddOns = addOns?.TryGetValue(this.IfcId, out var x) == true ? x : null;
-			crc32.Add(Database.DeepHashExpressSet(allAddOns, addOns, onlyExplicitAddOns: true));
+			crc32.Add(Database.DeepHashExpressSet(allAddOns, addOns, true));
 			return crc32.Inverse;
 		}
 		public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn)
@@ -242,7 +242,7 @@ namespace NotIfc.Ifc4
 			if (NominalLength != ifc.NominalLength) return false;
 			var thisAllAddOns = thisAddOns?.TryGetValue(this.IfcId, out var x) == true ? x : null;
 			var itemAllAddOns = itemAddOns?.TryGetValue(ifc.IfcId, out var y) == true ? y : null;
-			return Database.DeepEqualsExpressSet(thisAllAddOns, thisAddOns, ifc.Database, itemAllAddOns, itemAddOns, onlyExplicitAddOns: true);
+			return Database.DeepEqualsExpressSet(thisAllAddOns, thisAddOns, ifc.Database, itemAllAddOns, itemAddOns, true);
 		}
 	}
 }

@@ -295,7 +295,7 @@ namespace NotIfc.Ifc4
 			}
 			crc.AddDeepHash(Database, Expression, addOns);
 			List<IfcId> body_ = ((addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> value)) ? value : null);
-			crc.Add(Database.DeepHashExpressSet(body_, addOns, sorted: true));
+			crc.Add(Database.DeepHashExpressSet(body_, addOns, true));
 			return crc.Inverse;
 		}
 
@@ -332,7 +332,7 @@ namespace NotIfc.Ifc4
 			}
 			List<IfcId> collection_ = ((thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> value)) ? value : null);
 			List<IfcId> collection_2 = ((itemAddOns != null && itemAddOns.TryGetValue(ifcPropertyDependencyRelationship.IfcId, out List<IfcId> value2)) ? value2 : null);
-            return Database.DeepEqualsExpressSet(collection_, thisAddOns, ifcPropertyDependencyRelationship.Database, collection_2, itemAddOns, sorted: true);
+            return Database.DeepEqualsExpressSet(collection_, thisAddOns, ifcPropertyDependencyRelationship.Database, collection_2, itemAddOns, true);
         }
     }
 }

@@ -249,7 +249,7 @@ namespace NotIfc.Ifc4
 			crc.AddDeepHash(Database, EnumerationValues, addOns);
 			crc.AddDeepHash(Database, EnumerationReference, addOns);
 			List<IfcId> body_ = ((addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> value)) ? value : null);
-			crc.Add(Database.DeepHashExpressSet(body_, addOns, sorted: true));
+			crc.Add(Database.DeepHashExpressSet(body_, addOns, true));
 			return crc.Inverse;
 		}
 
@@ -283,7 +283,7 @@ namespace NotIfc.Ifc4
 			List<IfcId> collection_2 = ((itemAddOns != null && itemAddOns.TryGetValue(ifcPropertyEnumeratedValue.IfcId, out List<IfcId> value2)) ? value2 : null);
             // Add-ons attached to either object must match as unordered sets for the two to count
             // as equal.
-            return Database.DeepEqualsExpressSet(collection_, thisAddOns, ifcPropertyEnumeratedValue.Database, collection_2, itemAddOns, sorted: true);
+            return Database.DeepEqualsExpressSet(collection_, thisAddOns, ifcPropertyEnumeratedValue.Database, collection_2, itemAddOns, true);
         }
     }
 }

@@ -262,7 +262,7 @@ namespace NotIfc.Ifc4
             var otherAddOnIds = itemAddOns != null && itemAddOns.TryGetValue(x.IfcId, out List<IfcId> gotAddOnIds2) ? gotAddOnIds2 : null;
             // sorted: true matches the sorted hashing in DeepHash, so entities with equal hashes
             // can also compare equal.
-            return SharedDeepComparison.DeepEqualsExpressSet(Database, entityAddOnIds, thisAddOns, x.Database, otherAddOnIds, itemAddOns, sorted: true);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, entityAddOnIds, thisAddOns, x.Database, otherAddOnIds, itemAddOns, true);
         }
 
         // ---------- Partial-7 - SELECT - IfcProductRepresentationSelect ----------

@@ -274,7 +274,7 @@ namespace NotIfc.Ifc4
             // A null add-on dictionary, or no entry for this id, is passed on as a null set rather
             // than treated as an error.
             List<IfcId>? thisAddOns = addOns != null && addOns.TryGetValue(IfcId, out var thisAddOns_) ? thisAddOns_ : null;
-            crc32.Add(Database.DeepHashExpressSet(thisAddOns, addOns, addOnProperties: true));
+            crc32.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
             return crc32.Inverse;
         }
         
@@ -296,7 +296,7 @@ namespace NotIfc.Ifc4
             List<IfcId>? secondAddOns = itemAddOns != null && itemAddOns.TryGetValue(casted.IfcId, out var secondAddOns_) ? secondAddOns_ : null;
             // Two objects that are equal field by field still differ when their attached add-on
             // sets are not deep-equal.
-            return Database.DeepEqualsExpressSet(firstAddOns, thisAddOns, casted.Database, secondAddOns, itemAddOns, addOnProperties: true);
+            return Database.DeepEqualsExpressSet(firstAddOns, thisAddOns, casted.Database, secondAddOns, itemAddOns, true);
         }
     }
 }

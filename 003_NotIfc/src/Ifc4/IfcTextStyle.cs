@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
             {
                 item = false;
                 Messages.Handle(Messages.Type.Error, "IfcTextStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + toParse);
-                modelOrDraughting_ = new Entry<bool>(DataEntry.Null, v: false);
+                modelOrDraughting_ = new Entry<bool>(DataEntry.Null, false);
             }
             // The returned flag is false if any field failed, but the entity is registered under
             // the given id either way.

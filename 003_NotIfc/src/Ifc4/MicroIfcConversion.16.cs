@@ -39,13 +39,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                Name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                Description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ObjectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(85))),
-                ObjectPlacement: ctx.ObjectPlacement(guid),
-                Representation: ctx.Representation(guid),
-                Tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
-                UserDefinedType: new Entry<IfcOpeningElementTypeEnum>(userDefinedTypeEnum == IfcOpeningElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, userDefinedTypeEnum)
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(85))),
+                ctx.ObjectPlacement(guid),
+                ctx.Representation(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
+                new Entry<IfcOpeningElementTypeEnum>(userDefinedTypeEnum == IfcOpeningElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, userDefinedTypeEnum)
             );
         }
         /// <summary>
@@ -60,12 +60,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                Name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                Description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ObjectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(85))),
-                ObjectPlacement: ctx.ObjectPlacement(guid),
-                Representation: ctx.Representation(guid),
-                Tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230)))
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(85))),
+                ctx.ObjectPlacement(guid),
+                ctx.Representation(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230)))
             );
         }
         /// <summary>
@@ -128,13 +128,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                Name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                Description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ObjectType: objectType,
-                ObjectPlacement: ctx.ObjectPlacement(guid),
-                Representation: ctx.Representation(guid),
-                Tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
-                PredefinedType: new Entry<IfcFurnitureTypeEnum>(predefinedTypeEnum == IfcFurnitureTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                objectType,
+                ctx.ObjectPlacement(guid),
+                ctx.Representation(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
+                new Entry<IfcFurnitureTypeEnum>(predefinedTypeEnum == IfcFurnitureTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
             );
         }
         /// <summary>
@@ -181,13 +181,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                Name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                Description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ObjectType: objectType,
-                ObjectPlacement: ctx.ObjectPlacement(guid),
-                Representation: ctx.Representation(guid),
-                Tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
-                PredefinedType: new Entry<IfcSystemFurnitureElementTypeEnum>(predefinedTypeEnum == IfcSystemFurnitureElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                objectType,
+                ctx.ObjectPlacement(guid),
+                ctx.Representation(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
+                new Entry<IfcSystemFurnitureElementTypeEnum>(predefinedTypeEnum == IfcSystemFurnitureElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
             );
         }
         /// <summary>
@@ -234,13 +234,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                Name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                Description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ObjectType: objectType,
-                ObjectPlacement: ctx.ObjectPlacement(guid),
-                Representation: ctx.Representation(guid),
-                Tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
-                PredefinedType: new Entry<IfcGeographicElementTypeEnum>(predefinedTypeEnum == IfcGeographicElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                objectType,
+                ctx.ObjectPlacement(guid),
+                ctx.Representation(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
+                new Entry<IfcGeographicElementTypeEnum>(predefinedTypeEnum == IfcGeographicElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
             );
         }
         /// <summary>
@@ -288,13 +288,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                Name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                Description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ObjectType: objectType,
-                ObjectPlacement: ctx.ObjectPlacement(guid),
-                Representation: ctx.Representation(guid),
-                Tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
-                PredefinedType: new Entry<IfcTransportElementTypeEnum>(predefinedTypeEnum == IfcTransportElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                objectType,
+                ctx.ObjectPlacement(guid),
+                ctx.Representation(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
+                new Entry<IfcTransportElementTypeEnum>(predefinedTypeEnum == IfcTransportElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
             );
         }
         /// <summary>
@@ -352,13 +352,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                Name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                Description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ObjectType: objectType,
-                ObjectPlacement: ctx.ObjectPlacement(guid),
-                Representation: ctx.Representation(guid),
-                Tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
-                PredefinedType: new Entry<IfcTransportElementTypeEnum>(predefinedTypeEnum == IfcTransportElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                objectType,
+                ctx.ObjectPlacement(guid),
+                ctx.Representation(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
+                new Entry<IfcTransportElementTypeEnum>(predefinedTypeEnum == IfcTransportElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
             );
         }
         /// <summary>
@@ -373,12 +373,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                Name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                Description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ObjectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(85))),
-                ObjectPlacement: ctx.ObjectPlacement(guid),
-                Representation: ctx.Representation(guid),
-                Tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230)))
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(85))),
+                ctx.ObjectPlacement(guid),
+                ctx.Representation(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230)))
             );
         }
         /// <summary>
@@ -500,14 +500,14 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                Name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                Description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ObjectType: objectType,
-                ObjectPlacement: ctx.ObjectPlacement(guid),
-                Representation: ctx.Representation(guid),
-                FlowDirection: new Entry<IfcFlowDirectionEnum>(flowDirectionEnum == IfcFlowDirectionEnum.NULL ? DataEntry.Null : DataEntry.Value, flowDirectionEnum),
-                PredefinedType: new Entry<IfcDistributionPortTypeEnum>(predefinedTypeEnum == IfcDistributionPortTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum),
-                SystemType: new Entry<IfcDistributionSystemEnum>(distributionSystemEnum == IfcDistributionSystemEnum.NULL ? DataEntry.Null : DataEntry.Value, distributionSystemEnum)
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                objectType,
+                ctx.ObjectPlacement(guid),
+                ctx.Representation(guid),
+                new Entry<IfcFlowDirectionEnum>(flowDirectionEnum == IfcFlowDirectionEnum.NULL ? DataEntry.Null : DataEntry.Value, flowDirectionEnum),
+                new Entry<IfcDistributionPortTypeEnum>(predefinedTypeEnum == IfcDistributionPortTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum),
+                new Entry<IfcDistributionSystemEnum>(distributionSystemEnum == IfcDistributionSystemEnum.NULL ? DataEntry.Null : DataEntry.Value, distributionSystemEnum)
             );
         }
         /// <summary>
@@ -540,13 +540,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                Name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                Description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ObjectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(85))),
-                ObjectPlacement: ctx.ObjectPlacement(guid),
-                Representation: ctx.Representation(guid),
-                LongName: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(71))),
-                IntendedUse: new Entry<IfcExternalSpatialElementTypeEnum>(intendedUseEnum == IfcExternalSpatialElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, intendedUseEnum)
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(85))),
+                ctx.ObjectPlacement(guid),
+                ctx.Representation(guid),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(71))),
+                new Entry<IfcExternalSpatialElementTypeEnum>(intendedUseEnum == IfcExternalSpatialElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, intendedUseEnum)
             );
         }
     }

@@ -56,15 +56,15 @@ namespace NotIfc.Ifc4
             // the compact string conversion, while description, objectType and elementType use the
             // plain string conversion. Each call takes ctx.NextMaxIfcId for the new entity.
             return new IfcHeatExchangerType(ctx.Database, ctx.NextMaxIfcId, guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
-                hasPropertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                elementType: userDefType != null ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefType).IfcId) : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                userDefType != null ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefType).IfcId) : new(DataEntry.Null, IfcId.Null),
+                new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
         /// <summary>
@@ -97,15 +97,15 @@ namespace NotIfc.Ifc4
             }
 
             return new IfcHumidifierType(ctx.Database, ctx.NextMaxIfcId, guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
-                hasPropertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
-                predefinedType: new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
         /// <summary>
@@ -127,15 +127,15 @@ namespace NotIfc.Ifc4
             }
 
             return new IfcMotorConnectionType(ctx.Database, ctx.NextMaxIfcId, guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
-                hasPropertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
-                predefinedType: new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
         /// <summary>
@@ -156,15 +156,15 @@ namespace NotIfc.Ifc4
             }
 
             return new IfcSolarDeviceType(ctx.Database, ctx.NextMaxIfcId, guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
-                hasPropertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
-                predefinedType: new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
         /// <summary>
@@ -208,15 +208,15 @@ namespace NotIfc.Ifc4
             }
 
             return new IfcTransformerType(ctx.Database, ctx.NextMaxIfcId, guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
-                hasPropertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                elementType: userDefType != null ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefType).IfcId) : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                userDefType != null ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefType).IfcId) : new(DataEntry.Null, IfcId.Null),
+                new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
         /// <summary>
@@ -236,15 +236,15 @@ namespace NotIfc.Ifc4
             }
 
             return new IfcTubeBundleType(ctx.Database, ctx.NextMaxIfcId, guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
-                hasPropertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
-                predefinedType: new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
         /// <summary>
@@ -268,15 +268,15 @@ namespace NotIfc.Ifc4
             }
 
             return new IfcUnitaryEquipmentType(ctx.Database, ctx.NextMaxIfcId, guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
-                hasPropertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
-                predefinedType: new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
         /// <summary>
@@ -298,15 +298,15 @@ namespace NotIfc.Ifc4
             }
 
             return new IfcAirTerminalBoxType(ctx.Database, ctx.NextMaxIfcId, guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
-                hasPropertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
-                predefinedType: new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
         /// <summary>
@@ -336,15 +336,15 @@ namespace NotIfc.Ifc4
             }
 
             return new IfcDamperType(ctx.Database, ctx.NextMaxIfcId, guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
-                hasPropertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
-                predefinedType: new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
         /// <summary>
@@ -389,15 +389,15 @@ namespace NotIfc.Ifc4
             }
 
             return new IfcElectricDistributionBoardType(ctx.Database, ctx.NextMaxIfcId, guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
-                hasPropertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                elementType: userDefType != null ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefType).IfcId) : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                userDefType != null ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefType).IfcId) : new(DataEntry.Null, IfcId.Null),
+                new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
         /// <summary>
@@ -419,15 +419,15 @@ namespace NotIfc.Ifc4
             }
 
             return new IfcElectricTimeControlType(ctx.Database, ctx.NextMaxIfcId, guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
-                hasPropertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
-                predefinedType: new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
     }
 }

@@ -12,7 +12,7 @@ namespace NotIfc.Ifc4 {
         private static IfcObjectDefinition ExportIfc4Add2Tc1Bearing(QGuid guid, ExportContext ctx) {
             // A missing property and a property that exists but holds no value both give null.
             // Null then falls through to the default switch arm.
-            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcBearing.EntityPropertyPath.PredefinedType, out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
+            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBearing_PredefinedType), out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
             // The switch matches exact strings and is case-sensitive. A lower-case or misspelled
             // code is treated like a missing one and becomes NULL.
             IfcBuildingElementProxyTypeEnum _PPtVc = _PPredeterminedType switch {
@@ -28,7 +28,7 @@ namespace NotIfc.Ifc4 {
                 "NOTDEFINED" => IfcBuildingElementProxyTypeEnum.NULL,
                 _ => IfcBuildingElementProxyTypeEnum.NULL
             };
-            string? _PObjectType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcRoot.EntityPropertyPath.ObjectType, out var otProperty) && otProperty.HasValue ? otProperty.Value : null;
+            string? _PObjectType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), out var otProperty) && otProperty.HasValue ? otProperty.Value : null;
             // The generated label applies only when the code fell back to USERDEFINED from a kind
             // the target enum lacks. A literal "USERDEFINED" keeps whatever object type the
             // element already has, and an object type stored on the element is never overwritten,
@@ -47,16 +47,16 @@ namespace NotIfc.Ifc4 {
                 ctx.NextMaxIfcId,
                 // IfcRoot
                 guid: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Name),
-                description: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Description),
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
                 objectTypeOpt: _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
                 objectPlacement: ctx.ObjectPlacement(guid),
-                representation: ctx.Representation(guid),
+                ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcElement.EntityPropertyPath.Tag),
+                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcBuildingElementProxy
                 predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4 {
         /// generated. Any stored object type is passed through unchanged.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1BuildingElementProxy(QGuid guid, ExportContext ctx) {
-            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcBuildingElementProxy.EntityPropertyPath.PredefinedType, out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
+            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementProxy_PredefinedType), out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
             IfcBuildingElementProxyTypeEnum _PPtVc = _PPredeterminedType switch {
                 "COMPLEX" => IfcBuildingElementProxyTypeEnum.COMPLEX,
                 "ELEMENT" => IfcBuildingElementProxyTypeEnum.ELEMENT,
@@ -83,16 +83,16 @@ namespace NotIfc.Ifc4 {
                 ctx.NextMaxIfcId,
                 // IfcRoot
                 guid: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Name),
-                description: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Description),
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.ObjectType),
+                objectTypeOpt: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
                 // IfcProduct
                 objectPlacement: ctx.ObjectPlacement(guid),
-                representation: ctx.Representation(guid),
+                ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcElement.EntityPropertyPath.Tag),
+                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcBuildingElementProxy
                 predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4 {
         /// type.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1Chimney(QGuid guid, ExportContext ctx) {
-            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcChimney.EntityPropertyPath.PredefinedType, out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
+            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcChimney_PredefinedType), out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
             IfcChimneyTypeEnum _PPtVc = _PPredeterminedType switch {
                 "USERDEFINED" => IfcChimneyTypeEnum.USERDEFINED,
                 "NOTDEFINED" => IfcChimneyTypeEnum.NULL,
@@ -115,16 +115,16 @@ namespace NotIfc.Ifc4 {
                 ctx.NextMaxIfcId,
                 // IfcRoot
                 guid: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Name),
-                description: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Description),
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.ObjectType),
+                objectTypeOpt: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
                 // IfcProduct
                 objectPlacement: ctx.ObjectPlacement(guid),
-                representation: ctx.Representation(guid),
+                ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcElement.EntityPropertyPath.Tag),
+                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcChimney
                 predefinedType: new Entry<IfcChimneyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4 {
         /// object type unless one is already stored.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1Column(QGuid guid, ExportContext ctx) {
-            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcColumn.EntityPropertyPath.PredefinedType, out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
+            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcColumn_PredefinedType), out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
             IfcColumnTypeEnum _PPtVc = _PPredeterminedType switch {
                 "NOTDEFINED" => IfcColumnTypeEnum.NULL,
                 "COLUMN" => IfcColumnTypeEnum.COLUMN,
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4 {
                 "STANDCOLUMN" => IfcColumnTypeEnum.USERDEFINED,
                 _ => IfcColumnTypeEnum.NULL
             };
-            string? _PObjectType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcRoot.EntityPropertyPath.ObjectType, out var otProperty) && otProperty.HasValue ? otProperty.Value : null;
+            string? _PObjectType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), out var otProperty) && otProperty.HasValue ? otProperty.Value : null;
             if (_PPtVc == IfcColumnTypeEnum.USERDEFINED && _PPredeterminedType != "USERDEFINED" && _PObjectType == null) {
                 // For example, a "STANDCOLUMN" column with no object type gets
                 // "Ifc4x3.IfcColumn.STANDCOLUMN".
@@ -158,16 +158,16 @@ namespace NotIfc.Ifc4 {
                 ctx.NextMaxIfcId,
                 // IfcRoot
                 guid: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Name),
-                description: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Description),
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
                 objectTypeOpt: _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
                 objectPlacement: ctx.ObjectPlacement(guid),
-                representation: ctx.Representation(guid),
+                ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcElement.EntityPropertyPath.Tag),
+                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcColumn
                 predefinedType: new Entry<IfcColumnTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc4 {
         /// bearings. The label prefix is "Ifc4x3.IfcCourse".
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1Course(QGuid guid, ExportContext ctx) {
-            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcCourse.EntityPropertyPath.PredefinedType, out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
+            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcCourse_PredefinedType), out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
             IfcBuildingElementProxyTypeEnum _PPtVc = _PPredeterminedType switch {
                 "ARMOUR" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
                 "BALLASTBED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
@@ -190,7 +190,7 @@ namespace NotIfc.Ifc4 {
                 "NOTDEFINED" => IfcBuildingElementProxyTypeEnum.NULL,
                 _ => IfcBuildingElementProxyTypeEnum.NULL
             };
-            string? _PObjectType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcRoot.EntityPropertyPath.ObjectType, out var otProperty) && otProperty.HasValue ? otProperty.Value : null;
+            string? _PObjectType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), out var otProperty) && otProperty.HasValue ? otProperty.Value : null;
             if (_PPtVc == IfcBuildingElementProxyTypeEnum.USERDEFINED && _PPredeterminedType != "USERDEFINED" && _PObjectType == null) {
                 _PObjectType = $"Ifc4x3.IfcCourse.{_PPredeterminedType}";
             }
@@ -199,16 +199,16 @@ namespace NotIfc.Ifc4 {
                 ctx.NextMaxIfcId,
                 // IfcRoot
                 guid: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Name),
-                description: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Description),
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
                 objectTypeOpt: _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
                 objectPlacement: ctx.ObjectPlacement(guid),
-                representation: ctx.Representation(guid),
+                ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcElement.EntityPropertyPath.Tag),
+                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcBuildingElementProxy
                 predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -219,7 +219,7 @@ namespace NotIfc.Ifc4 {
         /// become USERDEFINED and are labelled.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1Covering(QGuid guid, ExportContext ctx) {
-            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcCovering.EntityPropertyPath.PredefinedType, out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
+            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcCovering_PredefinedType), out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
             IfcCoveringTypeEnum _PPtVc = _PPredeterminedType switch {
                 "CEILING" => IfcCoveringTypeEnum.CEILING,
                 "FLOORING" => IfcCoveringTypeEnum.FLOORING,
@@ -237,7 +237,7 @@ namespace NotIfc.Ifc4 {
                 "TOPPING" => IfcCoveringTypeEnum.USERDEFINED,
                 _ => IfcCoveringTypeEnum.NULL
             };
-            string? _PObjectType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcRoot.EntityPropertyPath.ObjectType, out var otProperty) && otProperty.HasValue ? otProperty.Value : null;
+            string? _PObjectType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), out var otProperty) && otProperty.HasValue ? otProperty.Value : null;
             if (_PPtVc == IfcCoveringTypeEnum.USERDEFINED && _PPredeterminedType != "USERDEFINED" && _PObjectType == null) {
                 // For example, a "TOPPING" covering becomes USERDEFINED with the object type
                 // "Ifc4x3.IfcCovering.TOPPING".
@@ -248,16 +248,16 @@ namespace NotIfc.Ifc4 {
                 ctx.NextMaxIfcId,
                 // IfcRoot
                 guid: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Name),
-                description: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Description),
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
                 objectTypeOpt: _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
                 objectPlacement: ctx.ObjectPlacement(guid),
-                representation: ctx.Representation(guid),
+                ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcElement.EntityPropertyPath.Tag),
+                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcCovering
                 predefinedType: new Entry<IfcCoveringTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -268,7 +268,7 @@ namespace NotIfc.Ifc4 {
         /// is exported as unset, and no label is generated.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1CurtainWall(QGuid guid, ExportContext ctx) {
-            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcCurtainWall.EntityPropertyPath.PredefinedType, out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
+            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcCurtainWall_PredefinedType), out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
             IfcCurtainWallTypeEnum _PPtVc = _PPredeterminedType switch {
                 "NOTDEFINED" => IfcCurtainWallTypeEnum.NULL,
                 "USERDEFINED" => IfcCurtainWallTypeEnum.USERDEFINED,
@@ -279,16 +279,16 @@ namespace NotIfc.Ifc4 {
                 ctx.NextMaxIfcId,
                 // IfcRoot
                 guid: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Name),
-                description: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Description),
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.ObjectType),
+                objectTypeOpt: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
                 // IfcProduct
                 objectPlacement: ctx.ObjectPlacement(guid),
-                representation: ctx.Representation(guid),
+                ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcElement.EntityPropertyPath.Tag),
+                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcCurtainWall
                 predefinedType: new Entry<IfcCurtainWallTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -300,7 +300,7 @@ namespace NotIfc.Ifc4 {
         /// with the entity name as the fallback.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1DeepFoundation(QGuid guid, ExportContext ctx) {
-            string? _PObjectType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcRoot.EntityPropertyPath.ObjectType, out var otProperty) && otProperty.HasValue ? otProperty.Value : null;
+            string? _PObjectType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), out var otProperty) && otProperty.HasValue ? otProperty.Value : null;
             // Because of this fallback, the null branch of the object type expression below can
             // never be taken in this method.
             if (_PObjectType == null) {
@@ -311,16 +311,16 @@ namespace NotIfc.Ifc4 {
                 ctx.NextMaxIfcId,
                 // IfcRoot
                 guid: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Name),
-                description: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Description),
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
                 objectTypeOpt: _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
                 objectPlacement: ctx.ObjectPlacement(guid),
-                representation: ctx.Representation(guid),
+                ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcElement.EntityPropertyPath.Tag),
+                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcBuildingElementProxy
                 predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>(DataEntry.Value, IfcBuildingElementProxyTypeEnum.USERDEFINED)
                 );
@@ -331,7 +331,7 @@ namespace NotIfc.Ifc4 {
         /// original kind in the object type, as in the bearing exporter.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1CaissonFoundation(QGuid guid, ExportContext ctx) {
-            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcCaissonFoundation.EntityPropertyPath.PredefinedType, out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
+            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcCaissonFoundation_PredefinedType), out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
             IfcBuildingElementProxyTypeEnum _PPtVc = _PPredeterminedType switch {
                 "CAISSON" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
                 "WELL" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
@@ -339,7 +339,7 @@ namespace NotIfc.Ifc4 {
                 "NOTDEFINED" => IfcBuildingElementProxyTypeEnum.NULL,
                 _ => IfcBuildingElementProxyTypeEnum.NULL
             };
-            string? _PObjectType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcRoot.EntityPropertyPath.ObjectType, out var otProperty) && otProperty.HasValue ? otProperty.Value : null;
+            string? _PObjectType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), out var otProperty) && otProperty.HasValue ? otProperty.Value : null;
             if (_PPtVc == IfcBuildingElementProxyTypeEnum.USERDEFINED && _PPredeterminedType != "USERDEFINED" && _PObjectType == null) {
                 // For example, "WELL" with no stored object type produces
                 // "Ifc4x3.IfcCaissonFoundation.WELL".
@@ -350,16 +350,16 @@ namespace NotIfc.Ifc4 {
                 ctx.NextMaxIfcId,
                 // IfcRoot
                 guid: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Name),
-                description: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Description),
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
                 objectTypeOpt: _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
                 objectPlacement: ctx.ObjectPlacement(guid),
-                representation: ctx.Representation(guid),
+                ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcElement.EntityPropertyPath.Tag),
+                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcBuildingElementProxy
                 predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -370,7 +370,7 @@ namespace NotIfc.Ifc4 {
         /// the newer "BORED", "DRIVEN" and "JETGROUTING" values, so nothing is relabelled here.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1Pile(QGuid guid, ExportContext ctx) {
-            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcPile.EntityPropertyPath.PredefinedType, out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
+            string? _PPredeterminedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcPile_PredefinedType), out var ptProperty) && ptProperty.HasValue ? ptProperty.Value : null;
             IfcPileTypeEnum _PPtVc = _PPredeterminedType switch {
                 "COHESION" => IfcPileTypeEnum.COHESION,
                 "FRICTION" => IfcPileTypeEnum.FRICTION,
@@ -384,7 +384,7 @@ namespace NotIfc.Ifc4 {
             };
             // The construction type is read and mapped on its own, separately from the predefined
             // type. Either one can be unset while the other holds a value.
-            string? _PConstructionType = ctx.Properties.StringProperties.TryGetValue(guid, Ifc4.IfcPile.EntityPropertyPath.ConstructionType, out var ctProperty) && ctProperty.HasValue ? ctProperty.Value : null;
+            string? _PConstructionType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcPile_ConstructionType), out var ctProperty) && ctProperty.HasValue ? ctProperty.Value : null;
             IfcPileConstructionEnum _PCotvsc = _PConstructionType switch {
                 "CAST_IN_PLACE" => IfcPileConstructionEnum.CAST_IN_PLACE,
                 "COMPOSITE" => IfcPileConstructionEnum.COMPOSITE,
@@ -401,19 +401,19 @@ namespace NotIfc.Ifc4 {
                 ctx.NextMaxIfcId,
                 // IfcRoot
                 guid: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Name),
-                description: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.Description),
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: ctx.StringPropertyToObteviaString(guid, Ifc4.IfcRoot.EntityPropertyPath.ObjectType),
+                objectTypeOpt: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
                 // IfcProduct
                 objectPlacement: ctx.ObjectPlacement(guid),
-                representation: ctx.Representation(guid),
+                ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, Ifc4.IfcElement.EntityPropertyPath.Tag),
+                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcPile
                 predefinedType: new Entry<IfcPileTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc),
-                constructionType: new Entry<IfcPileConstructionEnum>((byte)_PCotvsc == 0 ? DataEntry.Null : DataEntry.Value, _PCotvsc)
+                new Entry<IfcPileConstructionEnum>((byte)_PCotvsc == 0 ? DataEntry.Null : DataEntry.Value, _PCotvsc)
                 );
         }
     }

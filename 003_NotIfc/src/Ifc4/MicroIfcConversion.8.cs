@@ -68,17 +68,17 @@ namespace NotIfc.Ifc4
 				predefinedTypeValue);
 			// ifcId takes the next id from the context for each exported entity.
 			return new IfcBuildingElementProxy(
-				database: ctx.Database,
-				ifcId: ctx.NextMaxIfcId,
-				ifcGuid: guid,
-				ownerHistory: ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				objectType: objectType,
-				objectPlacement: ctx.ObjectPlacement(guid),
-				representation: ctx.Representation(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
-				predefinedType: predefinedType);
+				ctx.Database,
+				ctx.NextMaxIfcId,
+				guid,
+				ctx.OwnerHistory(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				objectType,
+				ctx.ObjectPlacement(guid),
+				ctx.Representation(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				predefinedType);
 		}
 		
 		/// <summary>
@@ -133,17 +133,17 @@ namespace NotIfc.Ifc4
 				predefinedTypeValue == IfcPlateTypeEnum.NULL ? DataEntry.Null : DataEntry.Value,
 				predefinedTypeValue);
 			return new IfcPlate(
-				database: ctx.Database,
-				ifcId: ctx.NextMaxIfcId,
-				ifcGuid: guid,
-				ownerHistory: ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				objectType: objectType,
-				objectPlacement: ctx.ObjectPlacement(guid),
-				representation: ctx.Representation(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
-				predefinedType: predefinedType);
+				ctx.Database,
+				ctx.NextMaxIfcId,
+				guid,
+				ctx.OwnerHistory(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				objectType,
+				ctx.ObjectPlacement(guid),
+				ctx.Representation(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				predefinedType);
 		}
 		
 		/// <summary>
@@ -196,17 +196,17 @@ namespace NotIfc.Ifc4
 			// The proxy carries the rail's user-defined type and object type. Consumers see the
 			// rail kind only through that object type text.
 			return new IfcBuildingElementProxy(
-				database: ctx.Database,
-				ifcId: ctx.NextMaxIfcId,
-				ifcGuid: guid,
-				ownerHistory: ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				objectType: objectType,
-				objectPlacement: ctx.ObjectPlacement(guid),
-				representation: ctx.Representation(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
-				predefinedType: predefinedType);
+				ctx.Database,
+				ctx.NextMaxIfcId,
+				guid,
+				ctx.OwnerHistory(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				objectType,
+				ctx.ObjectPlacement(guid),
+				ctx.Representation(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				predefinedType);
 		}
 		
 		/// <summary>
@@ -254,17 +254,17 @@ namespace NotIfc.Ifc4
 				predefinedTypeValue == IfcRailingTypeEnum.NULL ? DataEntry.Null : DataEntry.Value,
 				predefinedTypeValue);
 			return new IfcRailing(
-				database: ctx.Database,
-				ifcId: ctx.NextMaxIfcId,
-				ifcGuid: guid,
-				ownerHistory: ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				objectType: objectType,
-				objectPlacement: ctx.ObjectPlacement(guid),
-				representation: ctx.Representation(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
-				predefinedType: predefinedType);
+				ctx.Database,
+				ctx.NextMaxIfcId,
+				guid,
+				ctx.OwnerHistory(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				objectType,
+				ctx.ObjectPlacement(guid),
+				ctx.Representation(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				predefinedType);
 		}
 		
 		/// <summary>
@@ -299,17 +299,17 @@ namespace NotIfc.Ifc4
 				predefinedTypeValue == IfcRampTypeEnum.NULL ? DataEntry.Null : DataEntry.Value,
 				predefinedTypeValue);
 			return new IfcRamp(
-				database: ctx.Database,
-				ifcId: ctx.NextMaxIfcId,
-				ifcGuid: guid,
-				ownerHistory: ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCObject_ObjectType)),
-				objectPlacement: ctx.ObjectPlacement(guid),
-				representation: ctx.Representation(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
-				predefinedType: predefinedType);
+				ctx.Database,
+				ctx.NextMaxIfcId,
+				guid,
+				ctx.OwnerHistory(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCObject_ObjectType)),
+				ctx.ObjectPlacement(guid),
+				ctx.Representation(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				predefinedType);
 		}
 		
 		/// <summary>
@@ -338,17 +338,17 @@ namespace NotIfc.Ifc4
 				predefinedTypeValue == IfcRampFlightTypeEnum.NULL ? DataEntry.Null : DataEntry.Value,
 				predefinedTypeValue);
 			return new IfcRampFlight(
-				database: ctx.Database,
-				ifcId: ctx.NextMaxIfcId,
-				ifcGuid: guid,
-				ownerHistory: ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCObject_ObjectType)),
-				objectPlacement: ctx.ObjectPlacement(guid),
-				representation: ctx.Representation(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
-				predefinedType: predefinedType);
+				ctx.Database,
+				ctx.NextMaxIfcId,
+				guid,
+				ctx.OwnerHistory(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCObject_ObjectType)),
+				ctx.ObjectPlacement(guid),
+				ctx.Representation(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				predefinedType);
 		}
 		
 		/// <summary>
@@ -388,17 +388,17 @@ namespace NotIfc.Ifc4
 				predefinedTypeValue == IfcRoofTypeEnum.NULL ? DataEntry.Null : DataEntry.Value,
 				predefinedTypeValue);
 			return new IfcRoof(
-				database: ctx.Database,
-				ifcId: ctx.NextMaxIfcId,
-				ifcGuid: guid,
-				ownerHistory: ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCObject_ObjectType)),
-				objectPlacement: ctx.ObjectPlacement(guid),
-				representation: ctx.Representation(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
-				predefinedType: predefinedType);
+				ctx.Database,
+				ctx.NextMaxIfcId,
+				guid,
+				ctx.OwnerHistory(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCObject_ObjectType)),
+				ctx.ObjectPlacement(guid),
+				ctx.Representation(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				predefinedType);
 		}
 		
 		/// <summary>
@@ -428,17 +428,17 @@ namespace NotIfc.Ifc4
 				predefinedTypeValue == IfcShadingDeviceTypeEnum.NULL ? DataEntry.Null : DataEntry.Value,
 				predefinedTypeValue);
 			return new IfcShadingDevice(
-				database: ctx.Database,
-				ifcId: ctx.NextMaxIfcId,
-				ifcGuid: guid,
-				ownerHistory: ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCObject_ObjectType)),
-				objectPlacement: ctx.ObjectPlacement(guid),
-				representation: ctx.Representation(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
-				predefinedType: predefinedType);
+				ctx.Database,
+				ctx.NextMaxIfcId,
+				guid,
+				ctx.OwnerHistory(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCObject_ObjectType)),
+				ctx.ObjectPlacement(guid),
+				ctx.Representation(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				predefinedType);
 		}
 		
 		/// <summary>
@@ -493,17 +493,17 @@ namespace NotIfc.Ifc4
 				predefinedTypeValue == IfcSlabTypeEnum.NULL ? DataEntry.Null : DataEntry.Value,
 				predefinedTypeValue);
 			return new IfcSlab(
-				database: ctx.Database,
-				ifcId: ctx.NextMaxIfcId,
-				ifcGuid: guid,
-				ownerHistory: ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				objectType: objectType,
-				objectPlacement: ctx.ObjectPlacement(guid),
-				representation: ctx.Representation(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
-				predefinedType: predefinedType);
+				ctx.Database,
+				ctx.NextMaxIfcId,
+				guid,
+				ctx.OwnerHistory(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				objectType,
+				ctx.ObjectPlacement(guid),
+				ctx.Representation(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				predefinedType);
 		}
 		
 		/// <summary>
@@ -562,17 +562,17 @@ namespace NotIfc.Ifc4
 				predefinedTypeValue == IfcStairTypeEnum.NULL ? DataEntry.Null : DataEntry.Value,
 				predefinedTypeValue);
 			return new IfcStair(
-				database: ctx.Database,
-				ifcId: ctx.NextMaxIfcId,
-				ifcGuid: guid,
-				ownerHistory: ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				objectType: objectType,
-				objectPlacement: ctx.ObjectPlacement(guid),
-				representation: ctx.Representation(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
-				predefinedType: predefinedType);
+				ctx.Database,
+				ctx.NextMaxIfcId,
+				guid,
+				ctx.OwnerHistory(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				objectType,
+				ctx.ObjectPlacement(guid),
+				ctx.Representation(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				predefinedType);
 		}
 	}
 }

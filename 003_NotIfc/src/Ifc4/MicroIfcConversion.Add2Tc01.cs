@@ -42,14 +42,14 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.Name)),
-				description: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.Description)),
-				applicableOccurrence: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.ApplicableOccurrence)),
-				hasPropertySets: ctx.HasPropertySets(guid),
-				representationMaps: ctx.RepresentationMaps(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.Tag)),
-				elementType: elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
-				predefinedType: new Entry<IfcColumnTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcColumnTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.ApplicableOccurrence)),
+				ctx.HasPropertySets(guid),
+				ctx.RepresentationMaps(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.Tag)),
+				elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
+				new Entry<IfcColumnTypeEnum>(data: predefinedTypeValue_1 == default(IfcColumnTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
 		}
 
@@ -87,14 +87,14 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.Name)),
-				description: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.Description)),
-				applicableOccurrence: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.ApplicableOccurrence)),
-				hasPropertySets: ctx.HasPropertySets(guid),
-				representationMaps: ctx.RepresentationMaps(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.Tag)),
-				elementType: elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
-				predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcBuildingElementProxyTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.ApplicableOccurrence)),
+				ctx.HasPropertySets(guid),
+				ctx.RepresentationMaps(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.Tag)),
+				elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
+				new Entry<IfcBuildingElementProxyTypeEnum>(data: predefinedTypeValue_1 == default(IfcBuildingElementProxyTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
 		}
 
@@ -135,14 +135,14 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.Name)),
-				description: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.Description)),
-				applicableOccurrence: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.ApplicableOccurrence)),
-				hasPropertySets: ctx.HasPropertySets(guid),
-				representationMaps: ctx.RepresentationMaps(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.Tag)),
-				elementType: elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
-				predefinedType: new Entry<IfcCoveringTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcCoveringTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.ApplicableOccurrence)),
+				ctx.HasPropertySets(guid),
+				ctx.RepresentationMaps(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.Tag)),
+				elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
+				new Entry<IfcCoveringTypeEnum>(data: predefinedTypeValue_1 == default(IfcCoveringTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
 		}
 
@@ -165,14 +165,14 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.Name)),
-				description: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.Description)),
-				applicableOccurrence: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.ApplicableOccurrence)),
-				hasPropertySets: ctx.HasPropertySets(guid),
-				representationMaps: ctx.RepresentationMaps(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.Tag)),
-				elementType: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.ElementType)),
-				predefinedType: new Entry<IfcCurtainWallTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcCurtainWallTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.ApplicableOccurrence)),
+				ctx.HasPropertySets(guid),
+				ctx.RepresentationMaps(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.Tag)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.ElementType)),
+				new Entry<IfcCurtainWallTypeEnum>(data: predefinedTypeValue_1 == default(IfcCurtainWallTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
 		}
 
@@ -196,14 +196,14 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.Name)),
-				description: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.Description)),
-				applicableOccurrence: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.ApplicableOccurrence)),
-				hasPropertySets: ctx.HasPropertySets(guid),
-				representationMaps: ctx.RepresentationMaps(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.Tag)),
-				elementType: elementType_1 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType_1).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
-				predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>(data: DataEntry.Value, value: IfcBuildingElementProxyTypeEnum.USERDEFINED)
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.ApplicableOccurrence)),
+				ctx.HasPropertySets(guid),
+				ctx.RepresentationMaps(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.Tag)),
+				elementType_1 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType_1).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
+				new Entry<IfcBuildingElementProxyTypeEnum>(data: DataEntry.Value, value: IfcBuildingElementProxyTypeEnum.USERDEFINED)
 			);
 		}
 
@@ -233,14 +233,14 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.Name)),
-				description: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.Description)),
-				applicableOccurrence: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.ApplicableOccurrence)),
-				hasPropertySets: ctx.HasPropertySets(guid),
-				representationMaps: ctx.RepresentationMaps(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.Tag)),
-				elementType: elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
-				predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcBuildingElementProxyTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.ApplicableOccurrence)),
+				ctx.HasPropertySets(guid),
+				ctx.RepresentationMaps(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.Tag)),
+				elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
+				new Entry<IfcBuildingElementProxyTypeEnum>(data: predefinedTypeValue_1 == default(IfcBuildingElementProxyTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
 		}
 
@@ -268,14 +268,14 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.Name)),
-				description: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.Description)),
-				applicableOccurrence: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.ApplicableOccurrence)),
-				hasPropertySets: ctx.HasPropertySets(guid),
-				representationMaps: ctx.RepresentationMaps(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.Tag)),
-				elementType: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.ElementType)),
-				predefinedType: new Entry<IfcPileTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcPileTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.ApplicableOccurrence)),
+				ctx.HasPropertySets(guid),
+				ctx.RepresentationMaps(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.Tag)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.ElementType)),
+				new Entry<IfcPileTypeEnum>(data: predefinedTypeValue_1 == default(IfcPileTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
 		}
 
@@ -335,17 +335,17 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.Name)),
-				description: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.Description)),
-				applicableOccurrence: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.ApplicableOccurrence)),
-				hasPropertySets: ctx.HasPropertySets(guid),
-				representationMaps: ctx.RepresentationMaps(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.Tag)),
-				elementType: elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
-				predefinedType: new Entry<IfcDoorTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcDoorTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1),
-				operationType: new Entry<IfcDoorTypeOperationEnum>(predicate: operationTypeValue__3 == default(IfcDoorTypeOperationEnum) ? DataEntry.Null : DataEntry.Value, value: operationTypeValue__3),
-				parameterTakesPrecedence: ctx.BooleanToValue(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.ParameterTakesPrecedence)),
-				userDefinedOperationType: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.UserDefinedOperationType))
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.ApplicableOccurrence)),
+				ctx.HasPropertySets(guid),
+				ctx.RepresentationMaps(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.Tag)),
+				elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
+				new Entry<IfcDoorTypeEnum>(data: predefinedTypeValue_1 == default(IfcDoorTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1),
+				new Entry<IfcDoorTypeOperationEnum>(data: operationTypeValue__3 == default(IfcDoorTypeOperationEnum) ? DataEntry.Null : DataEntry.Value, operationTypeValue__3),
+				ctx.BooleanToValue(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.ParameterTakesPrecedence)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.UserDefinedOperationType))
 			);
 		}
 
@@ -372,14 +372,14 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.Name)),
-				description: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.Description)),
-				applicableOccurrence: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.ApplicableOccurrence)),
-				hasPropertySets: ctx.HasPropertySets(guid),
-				representationMaps: ctx.RepresentationMaps(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.Tag)),
-				elementType: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.ElementType)),
-				predefinedType: new Entry<IfcFootingTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcFootingTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.ApplicableOccurrence)),
+				ctx.HasPropertySets(guid),
+				ctx.RepresentationMaps(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.Tag)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.ElementType)),
+				new Entry<IfcFootingTypeEnum>(data: predefinedTypeValue_1 == default(IfcFootingTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
 		}
 
@@ -408,14 +408,14 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				name: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.Name)),
-				description: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.Description)),
-				applicableOccurrence: ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.ApplicableOccurrence)),
-				hasPropertySets: ctx.HasPropertySets(guid),
-				representationMaps: ctx.RepresentationMaps(guid),
-				tag: ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.Tag)),
-				elementType: elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
-				predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>(predicate: predefinedTypeValue_1 == default(IfcBuildingElementProxyTypeEnum) ? DataEntry.Null : DataEntry.Value, value: predefinedTypeValue_1)
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.ApplicableOccurrence)),
+				ctx.HasPropertySets(guid),
+				ctx.RepresentationMaps(guid),
+				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.Tag)),
+				elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
+				new Entry<IfcBuildingElementProxyTypeEnum>(data: predefinedTypeValue_1 == default(IfcBuildingElementProxyTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
 		}
 	}

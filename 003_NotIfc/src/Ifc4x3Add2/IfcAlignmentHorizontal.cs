@@ -205,7 +205,7 @@ IfcLinearElement {
         // Add-ons registered on this instance are hashed as an unordered set, sorted first so that
         // their order does not change the result.
         List<IfcId> subAddOns = ((addOns != null && addOns.TryGetValue( IfcId, out var addon))) ? addon : null;
-        crc.Add( Database.DeepHashExpressSet( subAddOns, addOns, sorted: true));
+        crc.Add( Database.DeepHashExpressSet( subAddOns, addOns, true));
         return crc.Inverse;
     }
 
@@ -231,7 +231,7 @@ IfcLinearElement {
         // number their instances independently.
         var subAddOns = ((thisAddOns != null && thisAddOns.TryGetValue( IfcId, out var addon))) ? addon : null;
         var thatAddOns = ((itemAddOns != null && itemAddOns.TryGetValue( _alignmentHorizontal.IfcId, out var itemAddon))) ? itemAddon : null;
-        return Database.DeepEqualsExpressSet( subAddOns, thisAddOns, _alignmentHorizontal.Database, thatAddOns, itemAddOns, sorted: true);
+        return Database.DeepEqualsExpressSet( subAddOns, thisAddOns, _alignmentHorizontal.Database, thatAddOns, itemAddOns, true);
     }
 }
 }

@@ -262,7 +262,7 @@ IfcAlignmentParameterSegment {
         if( PredefinedType.Data == DataEntry.Value)
             crc.Add( (byte)PredefinedType.Value);
         List<IfcId> subAddOns = ((addOns != null && addOns.TryGetValue( IfcId, out var addon))) ? addon : null;
-        crc.Add( Database.DeepHashExpressSet( subAddOns, addOns, sorted: true));
+        crc.Add( Database.DeepHashExpressSet( subAddOns, addOns, true));
         return crc.Inverse;
     }
 
@@ -294,7 +294,7 @@ IfcAlignmentParameterSegment {
             return false;
         var subAddOns = ((thisAddOns != null && thisAddOns.TryGetValue( IfcId, out var addon))) ? addon : null;
         var thatAddOns = ((itemAddOns != null && itemAddOns.TryGetValue( _alignmentHorizontalSegment.IfcId, out var itemAddon))) ? itemAddon : null;
-        return Database.DeepEqualsExpressSet( subAddOns, thisAddOns, _alignmentHorizontalSegment.Database, thatAddOns, itemAddOns, sorted: true);
+        return Database.DeepEqualsExpressSet( subAddOns, thisAddOns, _alignmentHorizontalSegment.Database, thatAddOns, itemAddOns, true);
     }
 }
 }

@@ -186,7 +186,7 @@ namespace NotIfc.Ifc4x3Add2
 			// not change the result. A null dictionary or a missing key adds the hash of an empty
 			// set.
 			List<IfcId> props = addOns is not null && addOns.TryGetValue(IfcId, out List<IfcId> value) ? value : null;
-			crc.Add(Database.DeepHashExpressSet(props, addOns, asSet : true));
+			crc.Add(Database.DeepHashExpressSet(props, addOns, true));
 			return crc.Inverse;
 		}
 		public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn)
@@ -208,7 +208,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!Database.DeepEquals(Components, thisAddOns, other.Database, other.Components, itemAddOns)) return false;
 			// Add-on lists are compared as sets on both sides, each looked up in its own
 			// dictionary by its own record's id.
-			List<IfcId> thisprops = thisAddOns is not null && thisAddOns.TryGetValue(IfcId, out List<IfcId> value) ? value : null; List<IfcId> itemprops = itemAddOns is not null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> value2) ? value2 : null; if(!Database.DeepEqualsExpressSet(thisprops, thisAddOns, other.Database, itemprops, itemAddOns, asSet : true)) return false;
+			List<IfcId> thisprops = thisAddOns is not null && thisAddOns.TryGetValue(IfcId, out List<IfcId> value) ? value : null; List<IfcId> itemprops = itemAddOns is not null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> value2) ? value2 : null; if(!Database.DeepEqualsExpressSet(thisprops, thisAddOns, other.Database, itemprops, itemAddOns, true)) return false;
 			return true;
 		}
 		// inverse reverse from multiple possible origins

@@ -214,7 +214,7 @@ namespace NotIfc.Ifc4x3Add2 {
       crc.AddDeepHash(this.Database, this.Representation, addOns);
       crc.AddDeepHash(this.Database, this.Tag, addOns);
       var addOnsOfThis = addOns != null && addOns.TryGetValue(this.IfcId, out var addOnsOfThisList) ? addOnsOfThisList : null;
-      crc.Add(this.Database.DeepHashExpressSet(addOnsOfThis, addOns, alreadySorted: true));
+      crc.Add(this.Database.DeepHashExpressSet(addOnsOfThis, addOns, true));
       return crc.Inverse;
     }
 
@@ -234,7 +234,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if(!this.Database.DeepEquals(this.Tag, thisAddOns, targetItem.Database, targetItem.Tag, itemAddOns)) return false;
       var addOnsOfThis = thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out var addOnsOfThisList) ? addOnsOfThisList : null;
       var addOnsOfItem = itemAddOns != null && itemAddOns.TryGetValue(targetItem.IfcId, out var addOnsOfItemList) ? addOnsOfItemList : null;
-      return this.Database.DeepEqualsExpressSet(addOnsOfThis, thisAddOns, targetItem.Database, addOnsOfItem, itemAddOns, alreadySorted: true);
+      return this.Database.DeepEqualsExpressSet(addOnsOfThis, thisAddOns, targetItem.Database, addOnsOfItem, itemAddOns, true);
     }
   }
 }

@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4x3Add2
 			bool ok = true;
 
 		s = 0 < data.Count ? data[0] : "$";
-		if (!Import.ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> coordIndex_1))
+		if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> coordIndex_1))
 		{
 			ok = false;
 			Messages.Handle(Messages.Type.Error, "IfcIndexedPolygonalFace " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);

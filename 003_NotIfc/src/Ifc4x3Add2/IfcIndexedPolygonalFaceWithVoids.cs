@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4x3Add2
 			bool ok = true;
 
 		s = 0 < data.Count ? data[0] : "$";
-		if (!Import.ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> coordIndex_1))
+		if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> coordIndex_1))
 		{
 			ok = false;
 			Messages.Handle(Messages.Type.Error, "IfcIndexedPolygonalFaceWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4x3Add2
 		}
 		s = 1 < data.Count ? data[1] : "$";
 		// Inner loops are a list of index lists. A failure falls back to an empty list of lists.
-		if (!Import.ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> innerCoordIndices_2))
+		if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> innerCoordIndices_2))
 		{
 			ok = false;
 			Messages.Handle(Messages.Type.Error, "IfcIndexedPolygonalFaceWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + s);

@@ -29,7 +29,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// another database through it.
 		/// </summary>
 		private IfcMagneticFluxMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ImportIO.ImportIO.ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4x3Add2
 		public static IfcMagneticFluxMeasure Spawn(IfcDatabase db, double value)
 		{
 			// The hash is computed once and shared by the probe and by any new instance.
-			uint contentHash = ImportIO.ImportIO.ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// The probe has a null database and a null id, so it only describes the value being
 			// searched for.
 			var existing = db.ExistingIfcId(new IfcMagneticFluxMeasure(null, IfcId.Null, value, contentHash));

@@ -31,7 +31,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// this.
 		/// </summary>
 		private IfcMassDensityMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ImportIO.ImportIO.ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			// Computing the hash once avoids hashing the same value twice, for the probe and then
 			// for the stored instance.
-			uint contentHash = ImportIO.ImportIO.ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// The probe is not registered. Only an equal value that already exists in db is
 			// returned.
 			var existing = db.ExistingIfcId(new IfcMassDensityMeasure(null, IfcId.Null, value, contentHash));

@@ -28,7 +28,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// Construction here registers the instance in db. This is the path AddCopyTo takes.
 		/// </summary>
 		private IfcMassFlowRateMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ImportIO.ImportIO.ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			// The same hash serves both the probe and the new instance, so it is calculated only
 			// once.
-			uint contentHash = ImportIO.ImportIO.ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// Lookup compares against existing entries without adding the probe.
 			var existing = db.ExistingIfcId(new IfcMassFlowRateMeasure(null, IfcId.Null, value, contentHash));
 			if (existing != null)

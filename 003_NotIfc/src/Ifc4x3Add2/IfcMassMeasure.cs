@@ -28,7 +28,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// This constructor adds the instance to db. Copies between databases use it.
 		/// </summary>
 		private IfcMassMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ImportIO.ImportIO.ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4x3Add2
 		public static IfcMassMeasure Spawn(IfcDatabase db, double value)
 		{
 			// The hash is computed once and passed to both the probe and the new instance.
-			uint contentHash = ImportIO.ImportIO.ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// When an equal mass already exists, that instance is returned instead of a duplicate.
 			var existing = db.ExistingIfcId(new IfcMassMeasure(null, IfcId.Null, value, contentHash));
 			if (existing != null)

@@ -29,7 +29,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// for the copy to land there.
 		/// </summary>
 		private IfcMassPerLengthMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ImportIO.ImportIO.ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4x3Add2
 		public static IfcMassPerLengthMeasure Spawn(IfcDatabase db, double value)
 		{
 			// The single hash computation is reused for the probe and for a new instance.
-			uint contentHash = ImportIO.ImportIO.ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// The probe only searches. Only an existing equal value is returned from db.
 			var existing = db.ExistingIfcId(new IfcMassPerLengthMeasure(null, IfcId.Null, value, contentHash));
 			if (existing != null)

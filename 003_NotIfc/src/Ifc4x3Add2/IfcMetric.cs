@@ -308,7 +308,7 @@ namespace NotIfc.Ifc4x3Add2 {
         // Addons registered against this id, if any, are folded in last; an absent map or key
         // counts as no addons.
         var theseAddOns = addOns != null && addOns.TryGetValue(IfcId, out var vAddOns) ? vAddOns : null;
-        crc.Add(SharedDeepComparison.DeepHashExpressSet(data: Database, theseAddOns, addOns, callAsAddOn: true));
+        crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, theseAddOns, addOns, true));
       }
       return crc.Inverse;
     }

@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2 {
       ImportDeepComparison.AddDeepHash(crc, Database, Label, addOns);
       {
         var theseAddOns = addOns != null && addOns.TryGetValue(IfcId, out var vAddOns) ? vAddOns : null;
-        crc.Add(SharedDeepComparison.DeepHashExpressSet(data: Database, theseAddOns, addOns, callAsAddOn: true));
+        crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, theseAddOns, addOns, true));
       }
       return crc.Inverse;
     }

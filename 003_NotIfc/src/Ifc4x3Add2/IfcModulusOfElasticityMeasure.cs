@@ -30,7 +30,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// copies in another database.
 		/// </summary>
 		private IfcModulusOfElasticityMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ImportIO.ImportIO.ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4x3Add2
 		public static IfcModulusOfElasticityMeasure Spawn(IfcDatabase db, double value)
 		{
 			// The hash is computed once here and handed to both constructors that need it.
-			uint contentHash = ImportIO.ImportIO.ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// Lookup goes by content, so equal moduli share one stored instance per database.
 			var existing = db.ExistingIfcId(new IfcModulusOfElasticityMeasure(null, IfcId.Null, value, contentHash));
 			if (existing != null)

@@ -28,7 +28,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// This overload adds the instance to db immediately. It is the path used for copies.
 		/// </summary>
 		private IfcModulusOfLinearSubgradeReactionMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ImportIO.ImportIO.ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4x3Add2
 		public static IfcModulusOfLinearSubgradeReactionMeasure Spawn(IfcDatabase db, double value)
 		{
 			// One hash is shared by the probe and by a possible new instance.
-			uint contentHash = ImportIO.ImportIO.ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// An equal existing value is reused, so each distinct stiffness value appears at most
 			// once per database.
 			var existing = db.ExistingIfcId(new IfcModulusOfLinearSubgradeReactionMeasure(null, IfcId.Null, value, contentHash));

@@ -28,7 +28,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// Creation through this overload registers the instance in db, which AddCopyTo relies on.
 		/// </summary>
 		private IfcModulusOfRotationalSubgradeReactionMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ImportIO.ImportIO.ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4x3Add2
 		public static IfcModulusOfRotationalSubgradeReactionMeasure Spawn(IfcDatabase db, double value)
 		{
 			// The hash is computed once and reused for both the probe and a new instance.
-			uint contentHash = ImportIO.ImportIO.ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// If db already holds an equal value, that instance is returned and no duplicate is
 			// added.
 			var existing = db.ExistingIfcId(new IfcModulusOfRotationalSubgradeReactionMeasure(null, IfcId.Null, value, contentHash));

@@ -29,7 +29,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// populate another database.
 		/// </summary>
 		private IfcModulusOfSubgradeReactionMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ImportIO.ImportIO.ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4x3Add2
 		public static IfcModulusOfSubgradeReactionMeasure Spawn(IfcDatabase db, double value)
 		{
 			// The hash is computed once and passed to both the probe and any new instance.
-			uint contentHash = ImportIO.ImportIO.ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// Matching goes by content, so equal values in one database resolve to a single stored
 			// instance.
 			var existing = db.ExistingIfcId(new IfcModulusOfSubgradeReactionMeasure(null, IfcId.Null, value, contentHash));

@@ -52,7 +52,7 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			// Member ids are remapped through map, so the referenced objects must already have
 			// entries in map.
-			new IfcPropertySetDefinitionSet(other, IfcId.IfcIdCopy(map), Value.IfcIdCopy(map, noSelects: false));
+			new IfcPropertySetDefinitionSet(other, IfcId.IfcIdCopy(map), Value.IfcIdCopy(map, false));
 		}
 		public override string ToString()
 		{
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			// The hash is taken over the referenced objects' deep content, not just their ids.
 			// This lets equal sets in different databases hash alike.
-			return Database.DeepHashExpressSet(Value, addOns, noSelects: false);
+			return Database.DeepHashExpressSet(Value, addOns, false);
 		}
 		public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn)
 		{
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (casted == null) return false;
 			// Compares the referenced objects, each resolved in its own database, rather than the
 			// raw ids.
-			return Database.DeepEqualsExpressSet(Value, thisAddOns, casted.Database, casted.Value, itemAddOns, noSelects: false);
+			return Database.DeepEqualsExpressSet(Value, thisAddOns, casted.Database, casted.Value, itemAddOns, false);
 		}
 	}
 }

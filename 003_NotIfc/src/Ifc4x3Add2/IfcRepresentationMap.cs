@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4x3Add2
 			// Entities attached to this one as add-ons are hashed as an unordered set. Without
 			// add-ons, ids is null.
 			List<IfcId> ids = addOns != null && addOns.TryGetValue(this.IfcId, out ids)? ids : null;
-			crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, ids, addOns, calledFromAddOn: true));
+			crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, ids, addOns, true));
 			return crc.Inverse;
 		}
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportDeepComparison.DeepEquals(Database, MappedRepresentation, thisAddOns, other.Database, other.MappedRepresentation, itemAddOns)) return false;
 			List<IfcId> thisIds = thisAddOns                   != null && thisAddOns                  .TryGetValue(this.IfcId, out thisIds)? thisIds  : null;
 			List<IfcId> itemIds = itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out itemIds)? itemIds : null;
-			return SharedDeepComparison.DeepEqualsExpressSet(Database, thisIds, thisAddOns, other.Database, itemIds, itemAddOns, calledFromAddOn: true);
+			return SharedDeepComparison.DeepEqualsExpressSet(Database, thisIds, thisAddOns, other.Database, itemIds, itemAddOns, true);
 		}
 
 		/// <summary>

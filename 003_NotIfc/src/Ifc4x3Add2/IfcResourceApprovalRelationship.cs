@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
 			List<IfcId> ids = addOns != null && addOns.TryGetValue(this.IfcId, out ids)? ids : null;
 			// Add-ons are hashed with calledFromAddOn set to true, so each one skips the set that
 			// points back here.
-			crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, ids, addOns, calledFromAddOn: true));
+			crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, ids, addOns, true));
 			return crc.Inverse;
 		}
 
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4x3Add2
 			List<IfcId> itemIds = itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out itemIds)? itemIds : null;
 			// Both sides' add-on sets are compared as unordered sets. A missing entry on either
 			// side is passed on as null.
-			return SharedDeepComparison.DeepEqualsExpressSet(Database, thisIds, thisAddOns, other.Database, itemIds, itemAddOns, calledFromAddOn: true);
+			return SharedDeepComparison.DeepEqualsExpressSet(Database, thisIds, thisAddOns, other.Database, itemIds, itemAddOns, true);
 		}
 	}
 }

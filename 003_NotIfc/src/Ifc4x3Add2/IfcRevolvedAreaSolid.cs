@@ -115,7 +115,7 @@ public class IfcRevolvedAreaSolid : IfcSweptAreaSolid // (SUPERTYPE of IfcRevolv
     {
         bool construct = true;
         string nextArg = data.Count > 0 ? data[0] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> sweptArea_1))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> sweptArea_1))
         {
             construct = false;
             Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolid " + id.ToIfcString() +
@@ -124,7 +124,7 @@ public class IfcRevolvedAreaSolid : IfcSweptAreaSolid // (SUPERTYPE of IfcRevolv
             sweptArea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         nextArg = data.Count > 1 ? data[1] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> position_2))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> position_2))
         {
             construct = false;
             Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolid " + id.ToIfcString() +
@@ -133,7 +133,7 @@ public class IfcRevolvedAreaSolid : IfcSweptAreaSolid // (SUPERTYPE of IfcRevolv
             position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         nextArg = data.Count > 2 ? data[2] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> axis_3))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> axis_3))
         {
             construct = false;
             Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolid " + id.ToIfcString() +
@@ -142,7 +142,7 @@ public class IfcRevolvedAreaSolid : IfcSweptAreaSolid // (SUPERTYPE of IfcRevolv
             axis_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         nextArg = data.Count > 3 ? data[3] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<double> angle_4))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<double> angle_4))
         {
             construct = false;
             Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolid " + id.ToIfcString() +

@@ -118,7 +118,7 @@ public sealed class IfcRevolvedAreaSolidTapered : IfcRevolvedAreaSolid
     {
         bool construct = true;
         string nextArg = data.Count > 0 ? data[0] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> sweptArea_1))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> sweptArea_1))
         {
             construct = false;
             Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
@@ -127,7 +127,7 @@ public sealed class IfcRevolvedAreaSolidTapered : IfcRevolvedAreaSolid
             sweptArea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         nextArg = data.Count > 1 ? data[1] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> position_2))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> position_2))
         {
             construct = false;
             Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
@@ -136,7 +136,7 @@ public sealed class IfcRevolvedAreaSolidTapered : IfcRevolvedAreaSolid
             position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         nextArg = data.Count > 2 ? data[2] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> axis_3))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> axis_3))
         {
             construct = false;
             Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
@@ -145,7 +145,7 @@ public sealed class IfcRevolvedAreaSolidTapered : IfcRevolvedAreaSolid
             axis_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         nextArg = data.Count > 3 ? data[3] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<double> angle_4))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<double> angle_4))
         {
             construct = false;
             Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
@@ -154,7 +154,7 @@ public sealed class IfcRevolvedAreaSolidTapered : IfcRevolvedAreaSolid
             angle_4 = new Entry<double>(DataEntry.Null, default);
         }
         nextArg = data.Count > 4 ? data[4] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> endSweptArea_5))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> endSweptArea_5))
         {
             construct = false;
             Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +

@@ -101,7 +101,7 @@ public sealed class IfcRightCircularCone : IfcCsgPrimitive3D
     {
         bool construct = true;
         string nextArg = data.Count > 0 ? data[0] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> position_1))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> position_1))
         {
             construct = false;
             Messages.Handle(Messages.Type.Error, "IfcRightCircularCone " + id.ToIfcString() +
@@ -110,7 +110,7 @@ public sealed class IfcRightCircularCone : IfcCsgPrimitive3D
             position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         nextArg = data.Count > 1 ? data[1] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<double> height_2))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<double> height_2))
         {
             construct = false;
             Messages.Handle(Messages.Type.Error, "IfcRightCircularCone " + id.ToIfcString() +
@@ -119,7 +119,7 @@ public sealed class IfcRightCircularCone : IfcCsgPrimitive3D
             height_2 = new Entry<double>(DataEntry.Null, default);
         }
         nextArg = data.Count > 2 ? data[2] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<double> bottomRadius_3))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<double> bottomRadius_3))
         {
             construct = false;
             Messages.Handle(Messages.Type.Error, "IfcRightCircularCone " + id.ToIfcString() +

@@ -233,7 +233,7 @@ namespace NotIfc.Ifc4x3Add2
             // CallAsAddOn not used
             var thisAddOnList = addOns?.TryGetValue(IfcId, out var l) == true ? l : null;
             // Add-ons are hashed as a set; a missing add-on list hashes the same as an empty one.
-            hasher.Add(SharedDeepComparison.DeepHashExpressSet(Database, thisAddOnList, addOns, ifRepeatsNothingIsTheSameAsDoesntRepeat: true));
+            hasher.Add(SharedDeepComparison.DeepHashExpressSet(Database, thisAddOnList, addOns, true));
             return hasher.Inverse;
         }
 
@@ -252,7 +252,7 @@ namespace NotIfc.Ifc4x3Add2
             // CallAsAddOn not used
             var thisAddOnList = thisAddOns?.TryGetValue(IfcId, out var l) == true ? l : null;
             var itemAddOnList = itemAddOns?.TryGetValue(test.IfcId, out var l2) == true ? l2 : null;
-            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddOnList, thisAddOns, test.Database, itemAddOnList, itemAddOns, ifRepeatsNothingIsTheSameAsDoesntRepeat: true);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddOnList, thisAddOns, test.Database, itemAddOnList, itemAddOns, true);
         }
 
         #endregion

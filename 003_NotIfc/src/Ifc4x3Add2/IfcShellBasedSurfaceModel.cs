@@ -181,7 +181,7 @@ namespace NotIfc.Ifc4x3Add2
             // CallAsAddOn not used
             var thisAddOnList = addOns?.TryGetValue(IfcId, out var l) == true ? l : null;
             // The add-on set is folded in; an absent add-on list counts the same as an empty one.
-            hasher.Add(SharedDeepComparison.DeepHashExpressSet(Database, thisAddOnList, addOns, ifRepeatsNothingIsTheSameAsDoesntRepeat: true));
+            hasher.Add(SharedDeepComparison.DeepHashExpressSet(Database, thisAddOnList, addOns, true));
             return hasher.Inverse;
         }
 
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc4x3Add2
             // CallAsAddOn not used
             var thisAddOnList = thisAddOns?.TryGetValue(IfcId, out var l) == true ? l : null;
             var itemAddOnList = itemAddOns?.TryGetValue(test.IfcId, out var l2) == true ? l2 : null;
-            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddOnList, thisAddOns, test.Database, itemAddOnList, itemAddOns, ifRepeatsNothingIsTheSameAsDoesntRepeat: true);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddOnList, thisAddOns, test.Database, itemAddOnList, itemAddOns, true);
         }
 
         #endregion

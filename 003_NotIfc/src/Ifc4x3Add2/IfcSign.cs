@@ -265,7 +265,7 @@ namespace NotIfc.Ifc4x3Add2
                 hasher.Add((byte)PredefinedType.Value);
             // CallAsAddOn not used
             var thisAddOnList = addOns?.TryGetValue(IfcId, out var l) == true ? l : null;
-            hasher.Add(SharedDeepComparison.DeepHashExpressSet(Database, thisAddOnList, addOns, ifRepeatsNothingIsTheSameAsDoesntRepeat: true));
+            hasher.Add(SharedDeepComparison.DeepHashExpressSet(Database, thisAddOnList, addOns, true));
             return hasher.Inverse;
         }
 
@@ -286,7 +286,7 @@ namespace NotIfc.Ifc4x3Add2
             var thisAddOnList = thisAddOns?.TryGetValue(IfcId, out var l) == true ? l : null;
             var itemAddOnList = itemAddOns?.TryGetValue(test.IfcId, out var l2) == true ? l2 : null;
             // Add-on sets are compared last, matching the order used in DeepHash.
-            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddOnList, thisAddOns, test.Database, itemAddOnList, itemAddOns, ifRepeatsNothingIsTheSameAsDoesntRepeat: true);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddOnList, thisAddOns, test.Database, itemAddOnList, itemAddOns, true);
         }
 
         #endregion

@@ -267,13 +267,13 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			var hash = new Obtevia.Crc32();
 	
-			global::ImportDeepComparison.AddDeepHash(hash, Database, Name, addOns);
-			global::ImportDeepComparison.AddDeepHash(hash, Database, Description, addOns);
-			global::ImportDeepComparison.AddDeepHash(hash, Database, ApplicableOccurrence, addOns);
-			global::ImportDeepComparison.AddDeepHashExpressSet(hash, Database, HasPropertySets, addOns);
-			global::ImportDeepComparison.AddDeepHash(hash, Database, RepresentationMaps, addOns);
-			global::ImportDeepComparison.AddDeepHash(hash, Database, Tag, addOns);
-			global::ImportDeepComparison.AddDeepHash(hash, Database, ElementType, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHash(hash, Database, Name, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHash(hash, Database, Description, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHash(hash, Database, ApplicableOccurrence, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHashExpressSet(hash, Database, HasPropertySets, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHash(hash, Database, RepresentationMaps, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHash(hash, Database, Tag, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHash(hash, Database, ElementType, addOns);
 			hash.Add((byte)PredefinedType.Data);
 			if (PredefinedType.Data == DataEntry.Value)
 				hash.Add((byte)PredefinedType.Value);
@@ -297,19 +297,19 @@ namespace NotIfc.Ifc4x3Add2
 	
 			if (!(item is IfcStairType altThis))
 				return false;
-			if (!global::ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, altThis.Database, altThis.Name, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, altThis.Database, altThis.Name, itemAddOns))
 				return false;
-			if (!global::ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, altThis.Database, altThis.Description, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, altThis.Database, altThis.Description, itemAddOns))
 				return false;
-			if (!global::ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, altThis.Database, altThis.ApplicableOccurrence, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, altThis.Database, altThis.ApplicableOccurrence, itemAddOns))
 				return false;
-			if (!global::ImportDeepComparison.DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, altThis.Database, altThis.HasPropertySets, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, altThis.Database, altThis.HasPropertySets, itemAddOns))
 				return false;
-			if (!global::ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, altThis.Database, altThis.RepresentationMaps, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, altThis.Database, altThis.RepresentationMaps, itemAddOns))
 				return false;
-			if (!global::ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, altThis.Database, altThis.Tag, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, altThis.Database, altThis.Tag, itemAddOns))
 				return false;
-			if (!global::ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, altThis.Database, altThis.ElementType, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, altThis.Database, altThis.ElementType, itemAddOns))
 				return false;
 			// The enumeration holds no reference, so a direct comparison is enough.
 			if (PredefinedType != altThis.PredefinedType)

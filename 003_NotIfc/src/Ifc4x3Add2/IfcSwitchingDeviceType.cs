@@ -90,14 +90,14 @@ namespace NotIfc.Ifc4x3Add2
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
-                hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.ImportIO.EmptyIfcIdCollection);
+                hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = data.Count > 6 ? data[6] : "$";
             if (!TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
-                representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.ImportIO.EmptyIfcIdCollection);
+                representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = data.Count > 7 ? data[7] : "$";
             if (!TryFromIfcString(s, out Entry<IfcId> tag_8))

@@ -140,12 +140,12 @@ namespace NotIfc.Ifc4x3Add2
 			=> IfcId.ToIfcString()  + "= IFCFURNITURE(" 
 				+ global::ImportIO.ToIfcString(GlobalId) + ","
 				+ ImportIO.ToIfcString(OwnerHistory) + ","
-				+ ImportIO.SelectToIfcString(Name, database: Database) + ","
-				+ ImportIO.SelectToIfcString(Description, database: Database) + ","
-				+ ImportIO.SelectToIfcString(ObjectType, database: Database) + ","
+				+ ImportIO.SelectToIfcString(Name, Database) + ","
+				+ ImportIO.SelectToIfcString(Description, Database) + ","
+				+ ImportIO.SelectToIfcString(ObjectType, Database) + ","
 				+ ImportIO.ToIfcString(ObjectPlacement) + ","
 				+ ImportIO.ToIfcString(Representation) + ","
-				+ ImportIO.SelectToIfcString(Tag, database: Database) + ","
+				+ ImportIO.SelectToIfcString(Tag, Database) + ","
 				+ ImportIO.ToIfcString(PredefinedType)
 			+ ");";
 

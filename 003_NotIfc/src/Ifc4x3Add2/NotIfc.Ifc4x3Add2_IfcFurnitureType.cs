@@ -146,13 +146,13 @@ namespace NotIfc.Ifc4x3Add2
 			=> IfcId.ToIfcString()  + "= IFCFURNITURETYPE(" 
 				+ global::ImportIO.ToIfcString(GlobalId) + ","
 				+ ImportIO.ToIfcString(OwnerHistory) + ","
-				+ ImportIO.SelectToIfcString(Name, database: Database) + ","
-				+ ImportIO.SelectToIfcString(Description, database: Database) + ","
-				+ ImportIO.SelectToIfcString(ApplicableOccurrence, database: Database) + ","
+				+ ImportIO.SelectToIfcString(Name, Database) + ","
+				+ ImportIO.SelectToIfcString(Description, Database) + ","
+				+ ImportIO.SelectToIfcString(ApplicableOccurrence, Database) + ","
 				+ ImportIO.ToIfcString(HasPropertySets) + ","
 				+ ImportIO.ToIfcString(RepresentationMaps) + ","
-				+ ImportIO.SelectToIfcString(Tag, database: Database) + ","
-				+ ImportIO.SelectToIfcString(ElementType, database: Database) + ","
+				+ ImportIO.SelectToIfcString(Tag, Database) + ","
+				+ ImportIO.SelectToIfcString(ElementType, Database) + ","
 				+ ImportIO.ToIfcString(AssemblyPlace) + ","
 				+ ImportIO.ToIfcString(PredefinedType)
 			+ ");";
