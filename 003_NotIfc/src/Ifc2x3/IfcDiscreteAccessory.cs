@@ -54,7 +54,7 @@ namespace NotIfc.Ifc2x3
 			// A missing trailing field is read as "$", so a short argument list gives unset values
 			// instead of an index error.
 			string text = ((1 < data.Count) ? data[1] : "$");
-			if (!ImportIO.TryFromIfcString(text, out var value))
+			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value))
 			{
 				result = false;
 				// A bad field is logged and replaced by a null entry; parsing goes on so every
@@ -63,42 +63,42 @@ namespace NotIfc.Ifc2x3
 				value = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((2 < data.Count) ? data[2] : "$");
-			if (!ImportIO.TryFromIfcString(text, out var value2))
+			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value2))
 			{
 				result = false;
 				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((3 < data.Count) ? data[3] : "$");
-			if (!ImportIO.TryFromIfcString(text, out var value3))
+			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value3))
 			{
 				result = false;
 				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((4 < data.Count) ? data[4] : "$");
-			if (!ImportIO.TryFromIfcString(text, out var value4))
+			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value4))
 			{
 				result = false;
 				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((5 < data.Count) ? data[5] : "$");
-			if (!ImportIO.TryFromIfcString(text, out var value5))
+			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value5))
 			{
 				result = false;
 				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((6 < data.Count) ? data[6] : "$");
-			if (!ImportIO.TryFromIfcString(text, out var value6))
+			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value6))
 			{
 				result = false;
 				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((7 < data.Count) ? data[7] : "$");
-			if (!ImportIO.TryFromIfcString(text, out var value7))
+			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value7))
 			{
 				result = false;
 				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);

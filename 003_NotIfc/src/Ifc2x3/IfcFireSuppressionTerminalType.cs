@@ -1,12 +1,11 @@
 using System.Linq;
 using System.Collections.Generic;
+using System;
+using Obtevia;
 
 namespace NotIfc.Ifc2x3
 {
-	using ValueTuple = System.ValueTuple;
-	using IfcValues = System.Collections.Generic.IEnumerable<IfcValue>;
 	using IfcIds = System.Collections.Generic.IEnumerable<IfcId>;
-	using ExpressSet = System.Collections.Generic.IEnumerable<IfcObjectReference>;
 	
 	/// <summary>
 	/// IfcFireSuppressionTerminalType

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using ValueTuple = System.ValueTuple;
 using Guid = Obtevia.QGuid;
 using Obtevia;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Linq;
-using ValueTuple = System.ValueTuple;
 using Guid = Obtevia.QGuid;
 using Obtevia;
 

@@ -77,28 +77,28 @@ namespace NotIfc.Ifc4
             // A short record is treated as having unset trailing attributes rather than being
             // rejected.
             s = (1 < data.Count) ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var ownerHistory_2))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (2 < data.Count) ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var name_3))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (3 < data.Count) ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var description_4))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (4 < data.Count) ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var applicableOccurrence_5))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
@@ -121,21 +121,21 @@ namespace NotIfc.Ifc4
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = (7 < data.Count) ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var tag_8))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (8 < data.Count) ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var elementType_9))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (9 < data.Count) ? data[9] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var predefinedType_10))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcElementAssemblyTypeEnum> predefinedType_10))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElementAssemblyTypeEnum> from " + s);

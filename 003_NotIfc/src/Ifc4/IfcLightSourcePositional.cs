@@ -5,8 +5,6 @@ using Obtevia;
 
 
 using IfcLightFluxMeasure = System.Double;
-using IfcReal = System.Double;
-using IfcLengthMeasure = System.Double;
 
 namespace NotIfc.Ifc4
 {
@@ -14,10 +12,10 @@ namespace NotIfc.Ifc4
     {
         
         public readonly Entry<IfcId> Position;
-        public readonly Entry<IfcLengthMeasure> Radius;
-        public readonly Entry<IfcReal> ConstantAttenuation;
-        public readonly Entry<IfcReal> DistanceAttenuation;
-        public readonly Entry<IfcReal> QuadricAttenuation;
+        public readonly Entry<double> Radius;
+        public readonly Entry<double> ConstantAttenuation;
+        public readonly Entry<double> DistanceAttenuation;
+        public readonly Entry<double> QuadricAttenuation;
         
 
         public override IfcClassId ClassId()
@@ -31,10 +29,10 @@ namespace NotIfc.Ifc4
                 Entry<IfcLightFluxMeasure> ambientIntensity_3,
                 Entry<IfcLightFluxMeasure> intensity_4,
                 Entry<IfcId> position_5,
-                Entry<IfcLengthMeasure> radius_6,
-                Entry<IfcReal> constantAttenuation_7,
-                Entry<IfcReal> distanceAttenuation_8,
-                Entry<IfcReal> quadricAttenuation_9) : 
+                Entry<double> radius_6,
+                Entry<double> constantAttenuation_7,
+                Entry<double> distanceAttenuation_8,
+                Entry<double> quadricAttenuation_9) : 
                 this(
                     database, id,
                     name_1,
@@ -75,10 +73,10 @@ namespace NotIfc.Ifc4
                 Entry<IfcLightFluxMeasure> ambientIntensity_3,
                 Entry<IfcLightFluxMeasure> intensity_4,
                 Entry<IfcId> position_5,
-                Entry<IfcLengthMeasure> radius_6,
-                Entry<IfcReal> constantAttenuation_7,
-                Entry<IfcReal> distanceAttenuation_8,
-                Entry<IfcReal> quadricAttenuation_9,
+                Entry<double> radius_6,
+                Entry<double> constantAttenuation_7,
+                Entry<double> distanceAttenuation_8,
+                Entry<double> quadricAttenuation_9,
                 uint contentHash)
             : base(database, id, name_1, lightColour_2, ambientIntensity_3, intensity_4, contentHash)
         {
@@ -96,10 +94,10 @@ namespace NotIfc.Ifc4
                     Entry<IfcLightFluxMeasure> ambientIntensity_3,
                     Entry<IfcLightFluxMeasure> intensity_4,
                     Entry<IfcId> position_5,
-                    Entry<IfcLengthMeasure> radius_6,
-                    Entry<IfcReal> constantAttenuation_7,
-                    Entry<IfcReal> distanceAttenuation_8,
-                    Entry<IfcReal> quadricAttenuation_9
+                    Entry<double> radius_6,
+                    Entry<double> constantAttenuation_7,
+                    Entry<double> distanceAttenuation_8,
+                    Entry<double> quadricAttenuation_9
         )
         {
             // The hash is computed once and passed to both the probe and the new object, so both
@@ -207,36 +205,36 @@ namespace NotIfc.Ifc4
                 position_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string s6 = (5 < data.Count ? data[5] : "$");
-            Entry<IfcLengthMeasure> radius_6;
+            Entry<double> radius_6;
             if (! ImportIO.TryFromIfcString(s6, out radius_6))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s6);
-                radius_6 = new Entry<IfcLengthMeasure>(DataEntry.Null, 0);
+                radius_6 = new Entry<double>(DataEntry.Null, 0);
             }
             string s7 = (6 < data.Count ? data[6] : "$");
-            Entry<IfcReal> constantAttenuation_7;
+            Entry<double> constantAttenuation_7;
             if (! ImportIO.TryFromIfcString(s7, out constantAttenuation_7))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s7);
-                constantAttenuation_7 = new Entry<IfcReal>(DataEntry.Null, 0);
+                constantAttenuation_7 = new Entry<double>(DataEntry.Null, 0);
             }
             string s8 = (7 < data.Count ? data[7] : "$");
-            Entry<IfcReal> distanceAttenuation_8;
+            Entry<double> distanceAttenuation_8;
             if (! ImportIO.TryFromIfcString(s8, out distanceAttenuation_8))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s8);
-                distanceAttenuation_8 = new Entry<IfcReal>(DataEntry.Null, 0);
+                distanceAttenuation_8 = new Entry<double>(DataEntry.Null, 0);
             }
             string s9 = (8 < data.Count ? data[8] : "$");
-            Entry<IfcReal> quadricAttenuation_9;
+            Entry<double> quadricAttenuation_9;
             if (! ImportIO.TryFromIfcString(s9, out quadricAttenuation_9))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s9);
-                quadricAttenuation_9 = new Entry<IfcReal>(DataEntry.Null, 0);
+                quadricAttenuation_9 = new Entry<double>(DataEntry.Null, 0);
             }
             // The public constructor adds the object to the database under the given id, even when
             // parsing failed.
@@ -445,10 +443,10 @@ namespace NotIfc.Ifc4
             Entry<IfcLightFluxMeasure> ambientIntensity_3,
             Entry<IfcLightFluxMeasure> intensity_4,
             Entry<IfcId> position_5,
-            Entry<IfcLengthMeasure> radius_6,
-            Entry<IfcReal> constantAttenuation_7,
-            Entry<IfcReal> distanceAttenuation_8,
-            Entry<IfcReal> quadricAttenuation_9
+            Entry<double> radius_6,
+            Entry<double> constantAttenuation_7,
+            Entry<double> distanceAttenuation_8,
+            Entry<double> quadricAttenuation_9
             )
         {
             var res = new Crc32();

@@ -51,56 +51,56 @@ namespace NotIfc.Ifc4
 			bool success = true;
 			// Index 0 holds the global id, which the caller has already parsed.
 			arg = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(arg, out var ownerHistory_2))
+			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(arg, out var name_3))
+			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> name_3))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(arg, out var description_4))
+			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> description_4))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(arg, out var objectType_5))
+			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> objectType_5))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(arg, out var objectPlacement_6))
+			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> objectPlacement_6))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 6 < data.Count ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(arg, out var representation_7))
+			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> representation_7))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(arg, out var tag_8))
+			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> tag_8))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 8 < data.Count ? data[8] : "$";
-			if (!ImportIO.TryFromIfcString(arg, out var predefinedType_9))
+			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcRampFlightTypeEnum> predefinedType_9))
 			{
 				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcRampFlightTypeEnum> from " + arg);

@@ -74,19 +74,19 @@ namespace NotIfc.Ifc4 {
                         shapeRepresentations_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
                   }
                   s_ = 1 < data.Count ? data[1] : "$";
-                  if (!ImportIO.TryFromIfcString(s_, out var name_2)) {
+                  if (!ImportIO.TryFromIfcString(s_, out Entry<IfcId> name_2)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         name_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 2 < data.Count ? data[2] : "$";
-                  if (!ImportIO.TryFromIfcString(s_, out var description_3)) {
+                  if (!ImportIO.TryFromIfcString(s_, out Entry<IfcId> description_3)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 3 < data.Count ? data[3] : "$";
-                  if (!ImportIO.TryFromIfcString(s_, out var productDefinitional_4)) {
+                  if (!ImportIO.TryFromIfcString(s_, out Entry<LOGICAL> productDefinitional_4)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {s_}");
                         productDefinitional_4 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4 {
                   s_ = 4 < data.Count ? data[4] : "$";
                   // The owner attribute is parsed as a select, which needs the database to resolve
                   // it, unlike the plain id fields above.
-                  if (!ImportIO.TrySelectFromIfcString(s_, database, out var partOfProductDefinitidorviRia_5)) {
+                  if (!ImportIO.TrySelectFromIfcString(s_, database, out Entry<IfcId> partOfProductDefinitidorviRia_5)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s_}");
                         partOfProductDefinitidorviRia_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -321,19 +321,19 @@ namespace NotIfc.Ifc4 {
                   bool r_ = true;
                   string s_;
                   s_ = 0 < data.Count ? data[0] : "$";
-                  if (!ImportIO.TryFromIfcString(s_, out var contextOfItems_1)) {
+                  if (!ImportIO.TryFromIfcString(s_, out Entry<IfcId> contextOfItems_1)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         contextOfItems_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 1 < data.Count ? data[1] : "$";
-                  if (!ImportIO.TryFromIfcString(s_, out var representationIdentifier_2)) {
+                  if (!ImportIO.TryFromIfcString(s_, out Entry<IfcId> representationIdentifier_2)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         representationIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 2 < data.Count ? data[2] : "$";
-                  if (!ImportIO.TryFromIfcString(s_, out var representationType_3)) {
+                  if (!ImportIO.TryFromIfcString(s_, out Entry<IfcId> representationType_3)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         representationType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obtevia;
-using ValueTuple = System.ValueTuple;
 
 // ReSharper disable once CheckNamespace
 namespace NotIfc.Ifc4

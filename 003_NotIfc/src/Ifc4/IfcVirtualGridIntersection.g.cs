@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Obtevia;
-using ValueTuple = System.ValueTuple;
 
 // ReSharper disable once CheckNamespace
 namespace NotIfc.Ifc4
