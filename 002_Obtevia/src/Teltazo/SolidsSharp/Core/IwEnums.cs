@@ -462,7 +462,8 @@ namespace Teltazo.SolidsSharp.Core
     {
         Unbounded,
         Point,
-        CircularArc
+        CircularArc,
+        Angular
     }
 
     public enum IwNodeGeometryType
@@ -625,7 +626,12 @@ namespace Teltazo.SolidsSharp.Core
 
     public enum IwSrfContinuityType
     {
-        C0
+        Discontinuous,
+        C0,
+        C1,
+        C2,
+        C3,
+        CInfinity
     }
 
     public enum IwGeomContinuityType
