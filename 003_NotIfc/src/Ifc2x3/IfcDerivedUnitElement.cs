@@ -78,7 +78,7 @@ namespace NotIfc.Ifc2x3
             {
                 hasErrors = true;
                 Messages.Handle(Messages.Type.Error, "IfcDerivedUnitElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
-                unit_1 = new Entry<IfcId>(Obtevia.DataEntry.Null, IfcId.Null);
+                unit_1 = new Entry<IfcId>(NotIfc.DataEntry.Null, IfcId.Null);
             }
             token = (1 < data.Count) ? data[1] : "$";
             Entry<int> exponent_2;
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc2x3
             {
                 hasErrors = true;
                 Messages.Handle(Messages.Type.Error, "IfcDerivedUnitElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
-                exponent_2 = new Entry<int>(Obtevia.DataEntry.Null, 0);
+                exponent_2 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
 
             IfcBase result = new IfcDerivedUnitElement(database, id, unit_1, exponent_2);
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc2x3
         {
             // Only a set entry with a non-null id counts as a reference; unset or null units yield
             // nothing.
-            if (Unit.Data == Obtevia.DataEntry.Value)
+            if (Unit.Data == NotIfc.DataEntry.Value)
             {
                 var id = Unit.Value;
                 if (!id.IsNull) yield return Unit.Value;

@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
             {
                 hasErrors = true;
                 Messages.Handle(Messages.Type.Error, "IfcDiameterDimension " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + token);
-                contents_1 = new Entry<ReadOnlyCollection<IfcId>>(Obtevia.DataEntry.Null, ImportIO.EmptyIfcIdCollection);
+                contents_1 = new Entry<ReadOnlyCollection<IfcId>>(NotIfc.DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
             IfcBase result = new IfcDiameterDimension(database, id, contents_1);

@@ -87,7 +87,7 @@ namespace NotIfc.Ifc2x3
                 Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
                 // The 0 placed here sits under a null marker, so it is kept apart from a real
                 // exponent of 0 only while the null flag is compared.
-                lengthExponent_1 = new Entry<int>(Obtevia.DataEntry.Null, 0);
+                lengthExponent_1 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
             token = (1 < data.Count) ? data[1] : "$";
             Entry<int> massExponent_2;
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
             {
                 hasErrors = true;
                 Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
-                massExponent_2 = new Entry<int>(Obtevia.DataEntry.Null, 0);
+                massExponent_2 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
             token = (2 < data.Count) ? data[2] : "$";
             Entry<int> timeExponent_3;
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
             {
                 hasErrors = true;
                 Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
-                timeExponent_3 = new Entry<int>(Obtevia.DataEntry.Null, 0);
+                timeExponent_3 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
             token = (3 < data.Count) ? data[3] : "$";
             Entry<int> electricCurrentExponent_4;
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
             {
                 hasErrors = true;
                 Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
-                electricCurrentExponent_4 = new Entry<int>(Obtevia.DataEntry.Null, 0);
+                electricCurrentExponent_4 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
             token = (4 < data.Count) ? data[4] : "$";
             Entry<int> thermodynamicTemperatureExponent_5;
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc2x3
             {
                 hasErrors = true;
                 Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
-                thermodynamicTemperatureExponent_5 = new Entry<int>(Obtevia.DataEntry.Null, 0);
+                thermodynamicTemperatureExponent_5 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
             token = (5 < data.Count) ? data[5] : "$";
             Entry<int> amountOfSubstanceExponent_6;
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc2x3
             {
                 hasErrors = true;
                 Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
-                amountOfSubstanceExponent_6 = new Entry<int>(Obtevia.DataEntry.Null, 0);
+                amountOfSubstanceExponent_6 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
             token = (6 < data.Count) ? data[6] : "$";
             Entry<int> luminousIntensityExponent_7;
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc2x3
             {
                 hasErrors = true;
                 Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
-                luminousIntensityExponent_7 = new Entry<int>(Obtevia.DataEntry.Null, 0);
+                luminousIntensityExponent_7 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
 
             IfcBase result = new IfcDimensionalExponents(database, id, lengthExponent_1, massExponent_2, timeExponent_3, electricCurrentExponent_4, thermodynamicTemperatureExponent_5, amountOfSubstanceExponent_6, luminousIntensityExponent_7);

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 namespace NotIfc.Ifc2x3 {
-	using ImportIO = global::ImportIO;
 
 	/// <summary>
 	/// Rounded edge feature entity. Radius is stored beside the inherited feature attributes and is

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 namespace NotIfc.Ifc2x3 {
-	using ImportIO = global::ImportIO;
 
 	/// <summary>
 	/// Rounded rectangle profile. The profile has no GlobalId, so duplicates are found purely by

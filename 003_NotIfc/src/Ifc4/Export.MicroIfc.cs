@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
 				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				userDefinedType_IfcSlabType != null ? new Entry<IfcId>(DataEntry.Value, Obtevia.ObteviaString.Spawn(ctx.Database, userDefinedType_IfcSlabType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
+				userDefinedType_IfcSlabType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType_IfcSlabType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
 				new Entry<IfcSlabTypeEnum>(enumValue_IfcSlabType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcSlabType));
 		}
 
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
 				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				userDefinedType_IfcStairType != null ? new Entry<IfcId>(DataEntry.Value, Obtevia.ObteviaString.Spawn(ctx.Database, userDefinedType_IfcStairType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
+				userDefinedType_IfcStairType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType_IfcStairType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
 				new Entry<IfcStairTypeEnum>(enumValue_IfcStairType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcStairType));
 		}
 
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc4
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
 				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				userDefinedType_IfcTrackElementType != null ? new Entry<IfcId>(DataEntry.Value, Obtevia.ObteviaString.Spawn(ctx.Database, userDefinedType_IfcTrackElementType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
+				userDefinedType_IfcTrackElementType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType_IfcTrackElementType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
 				new Entry<IfcBuildingElementProxyTypeEnum>(enumValue_IfcTrackElementType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcTrackElementType));
 		}
 
@@ -230,7 +230,7 @@ namespace NotIfc.Ifc4
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
 				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
 				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				userDefinedType_IfcWallType != null ? new Entry<IfcId>(DataEntry.Value, Obtevia.ObteviaString.Spawn(ctx.Database, userDefinedType_IfcWallType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
+				userDefinedType_IfcWallType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType_IfcWallType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
 				new Entry<IfcWallTypeEnum>(enumValue_IfcWallType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcWallType));
 		}
 

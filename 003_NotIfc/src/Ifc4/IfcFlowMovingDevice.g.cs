@@ -77,45 +77,45 @@ namespace NotIfc.Ifc4
 			bool ok = true;
 			string str;
 			str = data.Count > 1 ? data[1] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) {
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
-				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + global::ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = data.Count > 2 ? data[2] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) {
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) {
 				ok = false;
-				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + global::ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = data.Count > 3 ? data[3] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) {
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) {
 				ok = false;
-				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + global::ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = data.Count > 4 ? data[4] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) {
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) {
 				ok = false;
-				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + global::ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = data.Count > 5 ? data[5] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) {
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) {
 				ok = false;
-				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + global::ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = data.Count > 6 ? data[6] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) {
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) {
 				ok = false;
-				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + global::ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = data.Count > 7 ? data[7] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) {
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) {
 				ok = false;
-				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + global::ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			return (ok, new IfcFlowMovingDevice(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));
@@ -124,15 +124,15 @@ namespace NotIfc.Ifc4
 		public override string ToString()
 		{
 			return
-				global::ImportIO.ToIfcString(IfcId) + "= IFCFLOWMOVINGDEVICE(" +
+				ImportIO.ToIfcString(IfcId) + "= IFCFLOWMOVINGDEVICE(" +
 				global::ImportIO.ToIfcString(GlobalId) + "," +
-				global::ImportIO.ToIfcString(OwnerHistory) + "," +
-				global::ImportIO.SelectToIfcString(Name, Database) + "," +
-				global::ImportIO.SelectToIfcString(Description, Database) + "," +
-				global::ImportIO.SelectToIfcString(ObjectType, Database) + "," +
-				global::ImportIO.ToIfcString(ObjectPlacement) + "," +
-				global::ImportIO.ToIfcString(Representation) + "," +
-				global::ImportIO.SelectToIfcString(Tag, Database) +
+				ImportIO.ToIfcString(OwnerHistory) + "," +
+				ImportIO.SelectToIfcString(Name, Database) + "," +
+				ImportIO.SelectToIfcString(Description, Database) + "," +
+				ImportIO.SelectToIfcString(ObjectType, Database) + "," +
+				ImportIO.ToIfcString(ObjectPlacement) + "," +
+				ImportIO.ToIfcString(Representation) + "," +
+				ImportIO.SelectToIfcString(Tag, Database) +
 				");";
 		}
 

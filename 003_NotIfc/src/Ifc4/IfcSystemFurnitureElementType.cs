@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using ImportIO = global::ImportIO;
 namespace NotIfc.Ifc4
 {
 	public sealed class IfcSystemFurnitureElementType : IfcFurnishingElementType
@@ -48,23 +47,23 @@ namespace NotIfc.Ifc4
 			// An index beyond the list counts as "$", the unset marker, so short records parse as
 			// trailing unset attributes.
 			string str = (1 < data.Count) ? data[1] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {str}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {str}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = (2 < data.Count) ? data[2] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {str}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {str}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = (3 < data.Count) ? data[3] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {str}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {str}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = (4 < data.Count) ? data[4] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {str}"); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {str}"); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = (5 < data.Count) ? data[5] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}"); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}"); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			str = (6 < data.Count) ? data[6] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}"); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}"); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			str = (7 < data.Count) ? data[7] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {str}"); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {str}"); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = (8 < data.Count) ? data[8] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {str}"); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {str}"); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = (9 < data.Count) ? data[9] : "$";
-			if (!global::ImportIO.TryFromIfcString(str, out Entry<IfcSystemFurnitureElementTypeEnum> predefinedType_10)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<Ifc4.IfcSystemFurnitureElementTypeEnum> from {str}"); predefinedType_10 = new Entry<IfcSystemFurnitureElementTypeEnum>(DataEntry.Null, IfcSystemFurnitureElementTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcSystemFurnitureElementTypeEnum> predefinedType_10)) { parsed = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcSystemFurnitureElementType {(global::ImportIO.ToIfcString(id))} : Cannot parse Entry<Ifc4.IfcSystemFurnitureElementTypeEnum> from {str}"); predefinedType_10 = new Entry<IfcSystemFurnitureElementTypeEnum>(DataEntry.Null, IfcSystemFurnitureElementTypeEnum.NULL); }
 			return (parsed, new IfcSystemFurnitureElementType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
 		}
 		

@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
-				ownerHistory_2 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				ownerHistory_2 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> name_3;
 			var s_3 = 2 < data.Count ? data[2] : "$";
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_3);
-				name_3 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				name_3 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> description_4;
 			var s_4 = 3 < data.Count ? data[3] : "$";
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_4);
-				description_4 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				description_4 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> objectType_5;
 			var s_5 = 4 < data.Count ? data[4] : "$";
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_5);
-				objectType_5 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				objectType_5 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> objectPlacement_6;
 			var s_6 = 5 < data.Count ? data[5] : "$";
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_6);
-				objectPlacement_6 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				objectPlacement_6 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> representation_7;
 			var s_7 = 6 < data.Count ? data[6] : "$";
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_7);
-				representation_7 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				representation_7 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> tag_8;
 			var s_8 = 7 < data.Count ? data[7] : "$";
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_8);
-				tag_8 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				tag_8 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.Ifc4x3Add2.IfcBeamTypeEnum> predefinedType_9;
 			var s_9 = 8 < data.Count ? data[8] : "$";
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcBeamTypeEnum> from " + s_9);
-				predefinedType_9 = new Entry<NotIfc.Ifc4x3Add2.IfcBeamTypeEnum>(Obtevia.DataEntry.Null, NotIfc.Ifc4x3Add2.IfcBeamTypeEnum.NULL);
+				predefinedType_9 = new Entry<NotIfc.Ifc4x3Add2.IfcBeamTypeEnum>(NotIfc.DataEntry.Null, NotIfc.Ifc4x3Add2.IfcBeamTypeEnum.NULL);
 			}
 			// This is the public constructor, so even a partly failed record ends up in the
 			// database.
@@ -217,7 +217,7 @@ namespace NotIfc.Ifc4x3Add2
 			crc.Add(tag_8); 
 			// The enum value is hashed only when the entry holds a value. Every Null entry hashes
 			// the same, whatever placeholder value it carries.
-			crc.Add((byte)predefinedType_9.Data); if(predefinedType_9.Data == Obtevia.DataEntry.Value) crc.Add((byte)predefinedType_9.Value); 
+			crc.Add((byte)predefinedType_9.Data); if(predefinedType_9.Data == NotIfc.DataEntry.Value) crc.Add((byte)predefinedType_9.Value); 
 			// The returned value is the Inverse of the CRC accumulator. DeepHash returns the same
 			// kind of value.
 			return crc.Inverse;
@@ -243,7 +243,7 @@ namespace NotIfc.Ifc4x3Add2
 			crc.AddDeepHash(Database, ObjectPlacement, addOns); 
 			crc.AddDeepHash(Database, Representation, addOns); 
 			crc.AddDeepHash(Database, Tag, addOns); 
-			crc.Add((byte)PredefinedType.Data); if(PredefinedType.Data == Obtevia.DataEntry.Value) crc.Add((byte)PredefinedType.Value); 
+			crc.Add((byte)PredefinedType.Data); if(PredefinedType.Data == NotIfc.DataEntry.Value) crc.Add((byte)PredefinedType.Value); 
 			// A missing addOns dictionary, or no entry for this id, gives a null list, which is
 			// hashed as no add-ons.
 			var thisAddOns = (addOns != null && addOns.TryGetValue(this.IfcId, out var AO1)) ? AO1 : null;

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
-				ownerHistory_2 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				ownerHistory_2 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> name_3;
 			var s_3 = 2 < data.Count ? data[2] : "$";
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_3);
-				name_3 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				name_3 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> description_4;
 			var s_4 = 3 < data.Count ? data[3] : "$";
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_4);
-				description_4 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				description_4 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> applicableOccurrence_5;
 			var s_5 = 4 < data.Count ? data[4] : "$";
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_5);
-				applicableOccurrence_5 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				applicableOccurrence_5 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6;
 			var s_6 = 5 < data.Count ? data[5] : "$";
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_6);
 				// A Null collection entry still carries an empty collection, so later code can
 				// enumerate it without a null check.
-				hasPropertySets_6 = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(Obtevia.DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
+				hasPropertySets_6 = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
 			}
 			Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7;
 			var s_7 = 6 < data.Count ? data[6] : "$";
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_7);
-				representationMaps_7 = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(Obtevia.DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
+				representationMaps_7 = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
 			}
 			Entry<NotIfc.IfcId> tag_8;
 			var s_8 = 7 < data.Count ? data[7] : "$";
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_8);
-				tag_8 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				tag_8 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> elementType_9;
 			var s_9 = 8 < data.Count ? data[8] : "$";
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_9);
-				elementType_9 = new Entry<NotIfc.IfcId>(Obtevia.DataEntry.Null, NotIfc.IfcId.Null);
+				elementType_9 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.Ifc4x3Add2.IfcBeamTypeEnum> predefinedType_10;
 			var s_10 = 9 < data.Count ? data[9] : "$";
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4x3Add2
 			{
 				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcBeamTypeEnum> from " + s_10);
-				predefinedType_10 = new Entry<NotIfc.Ifc4x3Add2.IfcBeamTypeEnum>(Obtevia.DataEntry.Null, NotIfc.Ifc4x3Add2.IfcBeamTypeEnum.NULL);
+				predefinedType_10 = new Entry<NotIfc.Ifc4x3Add2.IfcBeamTypeEnum>(NotIfc.DataEntry.Null, NotIfc.Ifc4x3Add2.IfcBeamTypeEnum.NULL);
 			}
 			return (success, new IfcBeamType(database, id, globalId_1, ownerHistory_2, 
 				name_3, description_4, applicableOccurrence_5, hasPropertySets_6, 
@@ -218,7 +218,7 @@ namespace NotIfc.Ifc4x3Add2
 			crc.Add(elementType_9); 
 			// The enum byte is included only for a Value entry, so all Null entries hash
 			// identically.
-			crc.Add((byte)predefinedType_10.Data); if(predefinedType_10.Data == Obtevia.DataEntry.Value) crc.Add((byte)predefinedType_10.Value); 
+			crc.Add((byte)predefinedType_10.Data); if(predefinedType_10.Data == NotIfc.DataEntry.Value) crc.Add((byte)predefinedType_10.Value); 
 			return crc.Inverse;
 		}
 		/// <summary>
@@ -243,7 +243,7 @@ namespace NotIfc.Ifc4x3Add2
 			crc.AddDeepHash(Database, RepresentationMaps, addOns); 
 			crc.AddDeepHash(Database, Tag, addOns); 
 			crc.AddDeepHash(Database, ElementType, addOns); 
-			crc.Add((byte)PredefinedType.Data); if(PredefinedType.Data == Obtevia.DataEntry.Value) crc.Add((byte)PredefinedType.Value); 
+			crc.Add((byte)PredefinedType.Data); if(PredefinedType.Data == NotIfc.DataEntry.Value) crc.Add((byte)PredefinedType.Value); 
 			var thisAddOns = (addOns != null && addOns.TryGetValue(this.IfcId, out var AO1)) ? AO1 : null;
 			crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
 			return crc.Inverse;

@@ -10,9 +10,9 @@ namespace NotIfc.Ifc4x3Add2
         /// Parameterized profiles may have a local placement in the x-y plane. If omitted the local placement is the same
         /// as the position coordinate system defined for the swept area solid.
         /// </summary>
-        public readonly global::Obtevia.Entry<global::NotIfc.IfcId> Position;
+        public readonly global::NotIfc.Entry<global::NotIfc.IfcId> Position;
 
-        protected IfcParameterizedProfileDef(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcProfileTypeEnum> profileType_1, global::Obtevia.Entry<global::NotIfc.IfcId> profileName_2, global::Obtevia.Entry<global::NotIfc.IfcId> position_3, uint contentHash)
+        protected IfcParameterizedProfileDef(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::NotIfc.Entry<global::NotIfc.Ifc4x3Add2.IfcProfileTypeEnum> profileType_1, global::NotIfc.Entry<global::NotIfc.IfcId> profileName_2, global::NotIfc.Entry<global::NotIfc.IfcId> position_3, uint contentHash)
         : base(database, id, profileType_1, profileName_2, contentHash)
         {
             Position = position_3;
@@ -26,7 +26,7 @@ namespace NotIfc.Ifc4x3Add2
         {
             foreach (var item in base.ReferencedIfcIds())
                 yield return item;
-            if (Position.Data == global::Obtevia.DataEntry.Value)
+            if (Position.Data == global::NotIfc.DataEntry.Value)
             {
                 var tmp = Position.Value;
                 if (!tmp.IsNull)

@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <summary>
         /// A list of references to IfcOrientedEdge objects.
         /// </summary>
-        public readonly global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> EdgeList;
+        public readonly global::NotIfc.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> EdgeList;
 
         /// <summary>
         /// Get the class id of this instance.
@@ -32,7 +32,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <param name="database">The instance database.</param>
         /// <param name="id">The IfcId of the instance. The value NotIfc.IfcId.Null can be given as IfcId which will generate a unique identifier for the instance.</param>
         /// <param name="edgeList_1">A list of references to IfcOrientedEdge objects.</param>
-        public IfcPath(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1):
+        public IfcPath(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::NotIfc.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1):
             this(database, id, edgeList_1, ComputeContentHash(edgeList_1))
         {
             // Only the public constructor registers the instance; the private one leaves it out of
@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4x3Add2
         /// Builds an instance without registering it. Spawn calls it with a null database to get a
         /// throwaway instance for lookup.
         /// </summary>
-        private IfcPath(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1, uint contentHash)
+        private IfcPath(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::NotIfc.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1, uint contentHash)
         : base(database, id, contentHash)
         {
             EdgeList = edgeList_1;
@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <param name="db">The instance database.</param>
         /// <param name="edgeList_1">A list of references to IfcOrientedEdge objects.</param>
         /// <returns>An instance (of IfcPath) with given content.</returns>
-        public static global::NotIfc.Ifc4x3Add2.IfcPath Spawn(global::NotIfc.Ifc4x3Add2.IfcDatabase db, global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1)
+        public static global::NotIfc.Ifc4x3Add2.IfcPath Spawn(global::NotIfc.Ifc4x3Add2.IfcDatabase db, global::NotIfc.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1)
         {
             // The hash is computed once and shared by the probe and the new instance, so both
             // carry the same value.
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
             // A missing field is read as "$", the exchange-file token for an unset value, so short
             // data lists parse instead of failing.
             s = 0 < data.Count ? data[0] : "$";
-            global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1;
+            global::NotIfc.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1;
             if (!ImportIO.TryFromIfcString(s, out edgeList_1))
             {
                 success = false;
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
                 // On a parse error the edge list becomes a null entry holding an empty collection,
                 // so later code never meets a null collection. The error is reported, and success
                 // becomes false.
-                edgeList_1 = new global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>>(global::Obtevia.DataEntry.Null, ImportIO.EmptyIfcIdCollection); // null it
+                edgeList_1 = new global::NotIfc.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>>(global::NotIfc.DataEntry.Null, ImportIO.EmptyIfcIdCollection); // null it
             }
 
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         public override global::System.Collections.Generic.IEnumerable<global::NotIfc.IfcId> ReferencedIfcIds()
         {
-            if (EdgeList.Data == global::Obtevia.DataEntry.Value)
+            if (EdgeList.Data == global::NotIfc.DataEntry.Value)
             {
                 // The collection is checked for null as well as the entry flag, because a
                 // value-flagged entry can still hold a null collection.
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4x3Add2
             // Both the instance id and every edge id are mapped through the map, so the copy
             // refers to instances in the other database.
             NotIfc.IfcId copyId = IfcId.IfcIdCopy(map);
-            Obtevia.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> copyEdgeList = EdgeList.IfcIdCopy(map);
+            NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> copyEdgeList = EdgeList.IfcIdCopy(map);
             new IfcPath(other, copyId, copyEdgeList);
         }
 
@@ -174,7 +174,7 @@ namespace NotIfc.Ifc4x3Add2
         /// Only the edge list goes into the hash, and it must use the same fields that SameContent
         /// compares, or equal instances would hash differently.
         /// </summary>
-        private static uint ComputeContentHash(global::Obtevia.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1)
+        private static uint ComputeContentHash(global::NotIfc.Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> edgeList_1)
         {
             var hash = new global::Obtevia.Crc32();
             hash.Add(edgeList_1);

@@ -14,7 +14,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <summary>
         /// Identification of the predefined types of a pavement element from which the required type is to be selected.
         /// </summary>
-        public readonly global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> PredefinedType;
+        public readonly global::NotIfc.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> PredefinedType;
 
         /// <summary>
         /// Get the class id of this instance.
@@ -39,7 +39,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <param name="representation_7">Optional shape representation of the element (including, for example, 'Axis', 'FootPrint' or 'Body' representation).</param>
         /// <param name="tag_8">Optional identifying tag of the element.</param>
         /// <param name="predefinedType_9">Identification of the predefined types of a pavement element from which the required type is to be selected.</param>
-        public IfcPavement(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.QGuid globalId_1, global::Obtevia.Entry<global::NotIfc.IfcId> ownerHistory_2, global::Obtevia.Entry<global::NotIfc.IfcId> name_3, global::Obtevia.Entry<global::NotIfc.IfcId> description_4, global::Obtevia.Entry<global::NotIfc.IfcId> objectType_5, global::Obtevia.Entry<global::NotIfc.IfcId> objectPlacement_6, global::Obtevia.Entry<global::NotIfc.IfcId> representation_7, global::Obtevia.Entry<global::NotIfc.IfcId> tag_8, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9):
+        public IfcPavement(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.QGuid globalId_1, global::NotIfc.Entry<global::NotIfc.IfcId> ownerHistory_2, global::NotIfc.Entry<global::NotIfc.IfcId> name_3, global::NotIfc.Entry<global::NotIfc.IfcId> description_4, global::NotIfc.Entry<global::NotIfc.IfcId> objectType_5, global::NotIfc.Entry<global::NotIfc.IfcId> objectPlacement_6, global::NotIfc.Entry<global::NotIfc.IfcId> representation_7, global::NotIfc.Entry<global::NotIfc.IfcId> tag_8, global::NotIfc.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9):
             this(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9, ComputeContentHash(name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9))
         {
             // Only the public constructor registers the instance; the private one only assigns
@@ -47,7 +47,7 @@ namespace NotIfc.Ifc4x3Add2
             AddToDatabase();
         }
 
-        private IfcPavement(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.QGuid globalId_1, global::Obtevia.Entry<global::NotIfc.IfcId> ownerHistory_2, global::Obtevia.Entry<global::NotIfc.IfcId> name_3, global::Obtevia.Entry<global::NotIfc.IfcId> description_4, global::Obtevia.Entry<global::NotIfc.IfcId> objectType_5, global::Obtevia.Entry<global::NotIfc.IfcId> objectPlacement_6, global::Obtevia.Entry<global::NotIfc.IfcId> representation_7, global::Obtevia.Entry<global::NotIfc.IfcId> tag_8, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9, uint contentHash)
+        private IfcPavement(global::NotIfc.Ifc4x3Add2.IfcDatabase database, global::NotIfc.IfcId id, global::Obtevia.QGuid globalId_1, global::NotIfc.Entry<global::NotIfc.IfcId> ownerHistory_2, global::NotIfc.Entry<global::NotIfc.IfcId> name_3, global::NotIfc.Entry<global::NotIfc.IfcId> description_4, global::NotIfc.Entry<global::NotIfc.IfcId> objectType_5, global::NotIfc.Entry<global::NotIfc.IfcId> objectPlacement_6, global::NotIfc.Entry<global::NotIfc.IfcId> representation_7, global::NotIfc.Entry<global::NotIfc.IfcId> tag_8, global::NotIfc.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9, uint contentHash)
         : base(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, contentHash)
         {
             PredefinedType = predefinedType_9;
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <param name="tag_8">Optional identifying tag of the element.</param>
         /// <param name="predefinedType_9">Identification of the predefined types of a pavement element from which the required type is to be selected.</param>
         /// <returns>An instance (of IfcPavement) with given content.</returns>
-        public static global::NotIfc.Ifc4x3Add2.IfcPavement Spawn(global::NotIfc.Ifc4x3Add2.IfcDatabase db, global::Obtevia.QGuid globalId_1, global::Obtevia.Entry<global::NotIfc.IfcId> ownerHistory_2, global::Obtevia.Entry<global::NotIfc.IfcId> name_3, global::Obtevia.Entry<global::NotIfc.IfcId> description_4, global::Obtevia.Entry<global::NotIfc.IfcId> objectType_5, global::Obtevia.Entry<global::NotIfc.IfcId> objectPlacement_6, global::Obtevia.Entry<global::NotIfc.IfcId> representation_7, global::Obtevia.Entry<global::NotIfc.IfcId> tag_8, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9)
+        public static global::NotIfc.Ifc4x3Add2.IfcPavement Spawn(global::NotIfc.Ifc4x3Add2.IfcDatabase db, global::Obtevia.QGuid globalId_1, global::NotIfc.Entry<global::NotIfc.IfcId> ownerHistory_2, global::NotIfc.Entry<global::NotIfc.IfcId> name_3, global::NotIfc.Entry<global::NotIfc.IfcId> description_4, global::NotIfc.Entry<global::NotIfc.IfcId> objectType_5, global::NotIfc.Entry<global::NotIfc.IfcId> objectPlacement_6, global::NotIfc.Entry<global::NotIfc.IfcId> representation_7, global::NotIfc.Entry<global::NotIfc.IfcId> tag_8, global::NotIfc.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9)
         {
             // Pavements are identified by guid, not content, so a guid that already exists is an
             // error rather than a match.
@@ -99,78 +99,78 @@ namespace NotIfc.Ifc4x3Add2
             // Parsing starts at index 1 because field 0 is the global id, which the caller has
             // already parsed and passes in as globalId_1.
             s = 1 < data.Count ? data[1] : "$";
-            global::Obtevia.Entry<global::NotIfc.IfcId> ownerHistory_2;
+            global::NotIfc.Entry<global::NotIfc.IfcId> ownerHistory_2;
             if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
             {
                 success = false;
                 global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 // On a parse error the field becomes a null entry, the error is reported and
                 // success becomes false, but parsing goes on so every bad field is reported.
-                ownerHistory_2 = new global::Obtevia.Entry<global::NotIfc.IfcId>(global::Obtevia.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
+                ownerHistory_2 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
             s = 2 < data.Count ? data[2] : "$";
-            global::Obtevia.Entry<global::NotIfc.IfcId> name_3;
+            global::NotIfc.Entry<global::NotIfc.IfcId> name_3;
             if (!ImportIO.TryFromIfcString(s, out name_3))
             {
                 success = false;
                 global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
-                name_3 = new global::Obtevia.Entry<global::NotIfc.IfcId>(global::Obtevia.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
+                name_3 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
             s = 3 < data.Count ? data[3] : "$";
-            global::Obtevia.Entry<global::NotIfc.IfcId> description_4;
+            global::NotIfc.Entry<global::NotIfc.IfcId> description_4;
             if (!ImportIO.TryFromIfcString(s, out description_4))
             {
                 success = false;
                 global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
-                description_4 = new global::Obtevia.Entry<global::NotIfc.IfcId>(global::Obtevia.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
+                description_4 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
             s = 4 < data.Count ? data[4] : "$";
-            global::Obtevia.Entry<global::NotIfc.IfcId> objectType_5;
+            global::NotIfc.Entry<global::NotIfc.IfcId> objectType_5;
             if (!ImportIO.TryFromIfcString(s, out objectType_5))
             {
                 success = false;
                 global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
-                objectType_5 = new global::Obtevia.Entry<global::NotIfc.IfcId>(global::Obtevia.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
+                objectType_5 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
             s = 5 < data.Count ? data[5] : "$";
-            global::Obtevia.Entry<global::NotIfc.IfcId> objectPlacement_6;
+            global::NotIfc.Entry<global::NotIfc.IfcId> objectPlacement_6;
             if (!ImportIO.TryFromIfcString(s, out objectPlacement_6))
             {
                 success = false;
                 global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
-                objectPlacement_6 = new global::Obtevia.Entry<global::NotIfc.IfcId>(global::Obtevia.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
+                objectPlacement_6 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
             s = 6 < data.Count ? data[6] : "$";
-            global::Obtevia.Entry<global::NotIfc.IfcId> representation_7;
+            global::NotIfc.Entry<global::NotIfc.IfcId> representation_7;
             if (!ImportIO.TryFromIfcString(s, out representation_7))
             {
                 success = false;
                 global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
-                representation_7 = new global::Obtevia.Entry<global::NotIfc.IfcId>(global::Obtevia.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
+                representation_7 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
             s = 7 < data.Count ? data[7] : "$";
-            global::Obtevia.Entry<global::NotIfc.IfcId> tag_8;
+            global::NotIfc.Entry<global::NotIfc.IfcId> tag_8;
             if (!ImportIO.TryFromIfcString(s, out tag_8))
             {
                 success = false;
                 global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
-                tag_8 = new global::Obtevia.Entry<global::NotIfc.IfcId>(global::Obtevia.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
+                tag_8 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
             s = 8 < data.Count ? data[8] : "$";
-            global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9;
+            global::NotIfc.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9;
             if (!ImportIO.TryFromIfcString(s, out predefinedType_9))
             {
                 success = false;
                 global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPavementTypeEnum> from " + s);
                 // An enum that fails to parse becomes a null entry holding the enum's NULL member.
-                predefinedType_9 = new global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum>(global::Obtevia.DataEntry.Null, global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum.NULL); // null it
+                predefinedType_9 = new global::NotIfc.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum>(global::NotIfc.DataEntry.Null, global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum.NULL); // null it
             }
 
 
@@ -213,13 +213,13 @@ namespace NotIfc.Ifc4x3Add2
             // Every id-valued field is mapped into the target database. GlobalId and
             // PredefinedType hold no instance ids and are copied as they are.
             NotIfc.IfcId copyId = IfcId.IfcIdCopy(map);
-            Obtevia.Entry<NotIfc.IfcId> copyOwnerHistory = OwnerHistory.IfcIdCopy(map);
-            Obtevia.Entry<NotIfc.IfcId> copyName = Name.IfcIdCopy(map);
-            Obtevia.Entry<NotIfc.IfcId> copyDescription = Description.IfcIdCopy(map);
-            Obtevia.Entry<NotIfc.IfcId> copyObjectType = ObjectType.IfcIdCopy(map);
-            Obtevia.Entry<NotIfc.IfcId> copyObjectPlacement = ObjectPlacement.IfcIdCopy(map);
-            Obtevia.Entry<NotIfc.IfcId> copyRepresentation = Representation.IfcIdCopy(map);
-            Obtevia.Entry<NotIfc.IfcId> copyTag = Tag.IfcIdCopy(map);
+            NotIfc.Entry<NotIfc.IfcId> copyOwnerHistory = OwnerHistory.IfcIdCopy(map);
+            NotIfc.Entry<NotIfc.IfcId> copyName = Name.IfcIdCopy(map);
+            NotIfc.Entry<NotIfc.IfcId> copyDescription = Description.IfcIdCopy(map);
+            NotIfc.Entry<NotIfc.IfcId> copyObjectType = ObjectType.IfcIdCopy(map);
+            NotIfc.Entry<NotIfc.IfcId> copyObjectPlacement = ObjectPlacement.IfcIdCopy(map);
+            NotIfc.Entry<NotIfc.IfcId> copyRepresentation = Representation.IfcIdCopy(map);
+            NotIfc.Entry<NotIfc.IfcId> copyTag = Tag.IfcIdCopy(map);
             new IfcPavement(other, copyId, GlobalId, copyOwnerHistory, copyName, copyDescription, copyObjectType, copyObjectPlacement, copyRepresentation, copyTag, PredefinedType);
         }
 
@@ -279,7 +279,7 @@ namespace NotIfc.Ifc4x3Add2
 
         }
 
-        private static uint ComputeContentHash(global::Obtevia.Entry<global::NotIfc.IfcId> name_3, global::Obtevia.Entry<global::NotIfc.IfcId> description_4, global::Obtevia.Entry<global::NotIfc.IfcId> objectType_5, global::Obtevia.Entry<global::NotIfc.IfcId> objectPlacement_6, global::Obtevia.Entry<global::NotIfc.IfcId> representation_7, global::Obtevia.Entry<global::NotIfc.IfcId> tag_8, global::Obtevia.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9)
+        private static uint ComputeContentHash(global::NotIfc.Entry<global::NotIfc.IfcId> name_3, global::NotIfc.Entry<global::NotIfc.IfcId> description_4, global::NotIfc.Entry<global::NotIfc.IfcId> objectType_5, global::NotIfc.Entry<global::NotIfc.IfcId> objectPlacement_6, global::NotIfc.Entry<global::NotIfc.IfcId> representation_7, global::NotIfc.Entry<global::NotIfc.IfcId> tag_8, global::NotIfc.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum> predefinedType_9)
         {
             var hash = new global::Obtevia.Crc32();
             hash.Add(name_3);
