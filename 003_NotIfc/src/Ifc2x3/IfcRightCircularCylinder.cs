@@ -161,7 +161,7 @@ namespace NotIfc.Ifc2x3
         /// <summary>
         /// The IfcClassName of the instance (i.e. IfcRightCircularCylinder)
         /// </summary>
-        public override string ToString() { return $"{IfcId.ToIfcString()}= IFCRIGHTCIRCULARCYLINDER({(global::ImportIO.ToIfcString(Position))},{(global::ImportIO.ToIfcString(Height))},{(global::ImportIO.ToIfcString(Radius))});"; }
+        public override string ToString() { return $"{IfcId.ToIfcString()}= IFCRIGHTCIRCULARCYLINDER({(ImportIO.ToIfcString(Position))},{(global::ImportIO.ToIfcString(Height))},{(global::ImportIO.ToIfcString(Radius))});"; }
 
         /// <summary>
         /// Return all IfcIds that are referenced by this IfcDataStorage
@@ -179,7 +179,7 @@ namespace NotIfc.Ifc2x3
             IfcId idNew = IfcId.IfcIdCopy(map);
             // Only Position is an entity reference and needs translation through the map; Height
             // and Radius are plain values and are passed through unchanged.
-            Entry<IfcId> position_1 = global::ImportExtensions.IfcIdCopy(Position, map);
+            Entry<IfcId> position_1 = NotIfc.ImportExtensions.IfcIdCopy(Position, map);
             // The result is not stored because the public constructor registers the copy in the
             // other database as a side effect.
             new IfcRightCircularCylinder(other, idNew, position_1, Height, Radius);
