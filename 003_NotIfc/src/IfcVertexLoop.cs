@@ -108,7 +108,7 @@ namespace NotIfc
 
 			public override void AddCopyTo( Dictionary<IfcId, IfcId> map, IfcDatabase other )
 			{
-				var newIfcId = IfcIdCopy( IfcId, map );
+				var newIfcId = SharedExtensions.IfcIdCopy( IfcId, map );
 				// Remaps the referenced vertex through the id map so the copy points at the copied
 				// vertex in the other database.
 				var newLoopVertex = LoopVertex.IfcIdCopy( map );

@@ -37,13 +37,13 @@ namespace NotIfc.Geometry
         /// This always throws because the entity is abstract in all three schemas. An unknown
         /// version throws NotImplementedException instead of Exception.
         /// </summary>
-        public static LightSource Spawn(NotIfc.Database db, string name, IfcId lightColour, double? ambientIntensity, double? intensity)
+        public static LightSource Spawn(Database db, string name, IfcId lightColour, double? ambientIntensity, double? intensity)
         {
             switch (db.Version)
             {
-                case Obtevia.MicroIfc.IfcVersion.Ifc2x3:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     throw new Exception("Ifc2x3Tc1.IfcLightSource is abstract.");
-                case Obtevia.MicroIfc.IfcVersion.Ifc4:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new Exception("Ifc4Add2Tc1.IfcLightSource is abstract.");
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     throw new Exception("Ifc4x3Add2.IfcLightSource is abstract.");

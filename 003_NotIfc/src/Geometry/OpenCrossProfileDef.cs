@@ -23,6 +23,7 @@ namespace NotIfc.Geometry
 
         public override ProfileDefId ProfileDefId => ProfileDefId.OpenCrossProfileDef;
 
+        public OpenCrossProfileDef(Ifc4x3Add2.IfcOpenCrossProfileDef item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.ProfileType.Convert(), item.ProfileName.HasValue ? item.Database.GetString(item.ProfileName.Value) : null, item.HorizontalWidths.HasValue ? item.HorizontalWidths.Value : null, item.Widths.HasValue ? item.Widths.Value : null, item.Slopes.HasValue ? item.Slopes.Value : null, item.Tags.HasValue ? new ReadOnlyCollection<string>(item.Tags.Value.Select(x => x.IsNull ? null : item.Database.GetString(x)).ToArray()) : null, item.OffsetPoint.HasValue ? item.OffsetPoint.Value : IfcId.Null) { }
         private OpenCrossProfileDef(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcCommon.IfcProfileTypeEnum profileType, string? profileName, bool? horizontalWidths, ReadOnlyCollection<double> widths, ReadOnlyCollection<double> slopes, ReadOnlyCollection<string> tags, IfcId offsetPoint)
         : base(version, ifcId, profileType, profileName)
         {
@@ -41,13 +42,13 @@ namespace NotIfc.Geometry
         {
             switch (db.Version)
             {
-                case Ifc.IfcVersion.Ifc2x3Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1:
                     // These schemas lack the type. Both throw a plain Exception rather than
                     // NotImplementedException.
                     throw new Exception("Ifc2x3Tc1.IfcOpenCrossProfileDef does not exist.");
-                case Ifc.IfcVersion.Ifc4Add2Tc1:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     throw new Exception("Ifc4Add2Tc1.IfcOpenCrossProfileDef does not exist.");
-                case Ifc.IfcVersion.Ifc4x3Add2:
+                case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     {
                         var db4x3add2 = db.Database4x3Add2;
                         // Each non-null tag is spawned as its own string entity, in list order. A
@@ -65,7 +66,7 @@ namespace NotIfc.Geometry
                         );
                         // Keeps the same collection objects the caller passed. Tags therefore
                         // holds the original strings, not the string entity ids written above.
-                        return new OpenCrossProfileDef(Ifc.IfcVersion.Ifc4x3Add2, item.IfcId, profileType, profileName, horizontalWidths, widths, slopes, tags, offsetPoint);
+                        return new OpenCrossProfileDef(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, profileType, profileName, horizontalWidths, widths, slopes, tags, offsetPoint);
                     }
                 default:
                     throw new NotImplementedException(db.Version.ToString());

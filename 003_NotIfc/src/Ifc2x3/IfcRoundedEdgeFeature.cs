@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 namespace NotIfc.Ifc2x3 {
-	using ImportIO = global::ImportIO;
 
 	/// <summary>
 	/// Rounded edge feature entity. Radius is stored beside the inherited feature attributes and is
@@ -124,7 +123,7 @@ namespace NotIfc.Ifc2x3 {
 		/// </summary>
 		public override string ToString() {
 			string str = this.IfcId.ToIfcString() + "= IFCROUNDEDEDGEFEATURE(";
-			str += ImportIO.ToIfcString(GlobalId) + ",";
+			str += global::ImportIO.ToIfcString(GlobalId) + ",";
 			str += ImportIO.ToIfcString(OwnerHistory) + ",";
 			str += ImportIO.SelectToIfcString(Name,Database) + ",";
 			str += ImportIO.SelectToIfcString(Description,Database) + ",";

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// IfcElectricCapacitanceMeasure &lt;= IfcDerivedMeasureValue
     /// </summary>
-	public sealed class IfcElectricCapacitanceMeasure : IfcBase, IIfcDerivedMeasureValue, IValue, IReal
+	public sealed class IfcElectricCapacitanceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IValue, IReal
     {
 		/// <summary>
 		/// The only content field; equality, the content hash and the text form all derive from it.
@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
 		public readonly double Value;
 
 		public override IfcClassId ClassId() => IfcClassId.IfcElectricCapacitanceMeasure;
-		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCELECTRICCAPACITANCEMEASURE;
+		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcElectricCapacitanceMeasure;
 
 		public double GetData => Value;
 

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// IfcElectricChargeMeasure &lt;= IfcDerivedMeasureValue
     /// </summary>
-	public sealed class IfcElectricChargeMeasure : IfcBase, IIfcDerivedMeasureValue, IValue, IReal
+	public sealed class IfcElectricChargeMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IValue, IReal
     {
 		/// <summary>
 		/// The only content field; equality, the content hash and the text form all derive from it.
@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
 		public readonly double Value;
 
 		public override IfcClassId ClassId() => IfcClassId.IfcElectricChargeMeasure;
-		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCELECTRICCHARGEMEASURE;
+		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcElectricChargeMeasure;
 
 		public double GetData => Value;
 

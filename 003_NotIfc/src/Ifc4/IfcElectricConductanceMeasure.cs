@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// IfcElectricConductanceMeasure &lt;= IfcDerivedMeasureValue
     /// </summary>
-	public sealed class IfcElectricConductanceMeasure : IfcBase, IIfcDerivedMeasureValue, IValue, IReal
+	public sealed class IfcElectricConductanceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IValue, IReal
     {
 		/// <summary>
 		/// The only content field; equality, the content hash and the text form all derive from it.
@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
 		public readonly double Value;
 
 		public override IfcClassId ClassId() => IfcClassId.IfcElectricConductanceMeasure;
-		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCELECTRICCONDUCTANCEMEASURE;
+		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcElectricConductanceMeasure;
 
 		public double GetData => Value;
 

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// IfcElectricCurrentMeasure &lt;= IfcMeasureValue
     /// </summary>
-	public sealed class IfcElectricCurrentMeasure : IfcBase, IIfcMeasureValue, IValue, IReal
+	public sealed class IfcElectricCurrentMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IValue, IReal
     {
 		/// <summary>
 		/// The only content field; equality, the content hash and the text form all derive from it.
@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
 		public readonly double Value;
 
 		public override IfcClassId ClassId() => IfcClassId.IfcElectricCurrentMeasure;
-		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCELECTRICCURRENTMEASURE;
+		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcElectricCurrentMeasure;
 
 		public double GetData => Value;
 

@@ -64,19 +64,19 @@ AgreementFlag = agreementFlag_2;
 
       s = 0 < data.Count ? data[0] : "$";
       Entry<IfcId> baseSurface_1;
-      if (!TryFromIfcString(s, out baseSurface_1))
+      if (!ImportIO.TryFromIfcString(s, out baseSurface_1))
       {
 	      result = false;
-	      Messages.Handle(Messages.Type.ValidationError, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+	      Messages.Handle(Messages.Type.Error, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
 	      baseSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       s = 1 < data.Count ? data[1] : "$";
       Entry<bool> agreementFlag_2;
-      if (!TryFromIfcString(s, out agreementFlag_2))
+      if (!ImportIO.TryFromIfcString(s, out agreementFlag_2))
       {
 	      result = false;
-	      Messages.Handle(Messages.Type.ValidationError, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from "+s);
+	      Messages.Handle(Messages.Type.Error, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from "+s);
 	      // A null flag defaults to false, with its Data marked Null.
 	      agreementFlag_2 = new Entry<bool>(DataEntry.Null, false);
       }
@@ -203,8 +203,8 @@ var new_AgreementFlag = AgreementFlag;
         private static uint ComputeContentHash(Entry<IfcId> baseSurface_1, Entry<bool> agreementFlag_2)
         {
             Crc32 hasher = new Crc32();
-            Add(hasher, baseSurface_1);
-            Add(hasher, agreementFlag_2);
+            hasher.Add(baseSurface_1);
+            hasher.Add(agreementFlag_2);
             return hasher.Inverse;
         }
 
@@ -217,7 +217,7 @@ var new_AgreementFlag = AgreementFlag;
         {
 	        Crc32 hasher = new Crc32();
 	        ImportDeepComparison.AddDeepHash(hasher, Database, BaseSurface, addOns);
-	        Add(hasher, AgreementFlag);
+	        hasher.Add(AgreementFlag);
 	        
 	        var _addOns = addOns != null && addOns.TryGetValue(IfcId, out var list) ? list : null;
 	        hasher.Add(SharedDeepComparison.DeepHashExpressSet(Database, _addOns, addOns, true));

@@ -43,7 +43,7 @@ namespace NotIfc.Ifc4
 
     public sealed class IfcLightSourceAmbient : IfcLightSource
     {
-        public override IfcClassId ClassId() => NotIfc.IfcClassId.IfcLightSourceAmbient;
+        public override IfcClassId ClassId() => NotIfc.Ifc4.IfcClassId.IfcLightSourceAmbient;
 
         #region Constructors
 
@@ -93,31 +93,31 @@ namespace NotIfc.Ifc4
             string unparsedString;
             bool ret = true;
             unparsedString = data.Count > 0 ? data[0] : "$";
-            if (!TryFromIfcString(unparsedString, out name))
+            if (!ImportIO.TryFromIfcString(unparsedString, out name))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             unparsedString = data.Count > 1 ? data[1] : "$";
-            if (!TryFromIfcString(unparsedString, out lightColour))
+            if (!ImportIO.TryFromIfcString(unparsedString, out lightColour))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 lightColour = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             unparsedString = data.Count > 2 ? data[2] : "$";
-            if (!TryFromIfcString(unparsedString, out ambientIntensity))
+            if (!ImportIO.TryFromIfcString(unparsedString, out ambientIntensity))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
                 ambientIntensity = new Entry<double>(DataEntry.Null, default(double));
             }
             unparsedString = data.Count > 3 ? data[3] : "$";
-            if (!TryFromIfcString(unparsedString, out intensity))
+            if (!ImportIO.TryFromIfcString(unparsedString, out intensity))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
                 intensity = new Entry<double>(DataEntry.Null, default(double));
             }
             return (ret, new IfcLightSourceAmbient(database, id, name, lightColour, ambientIntensity, intensity));
@@ -128,11 +128,11 @@ namespace NotIfc.Ifc4
         /// Name is written through SelectToIfcString together with the store, while the other
         /// fields use plain ToIfcString.
         /// </summary>
-        public override string ToString() => $"{ToIfcString(IfcId)}= IFCLIGHTSOURCEAMBIENT" +
-                                   $"({SelectToIfcString(Name, Database)}," +
-                                   $"{ToIfcString(LightColour)}," +
-                                   $"{ToIfcString(AmbientIntensity)}," +
-                                   $"{ToIfcString(Intensity)});";
+        public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCLIGHTSOURCEAMBIENT" +
+                                   $"({ImportIO.SelectToIfcString(Name, Database)}," +
+                                   $"{ImportIO.ToIfcString(LightColour)}," +
+                                   $"{ImportIO.ToIfcString(AmbientIntensity)}," +
+                                   $"{ImportIO.ToIfcString(Intensity)});";
         public override IEnumerable<IfcId> ReferencedIfcIds()
         {
             return base.ReferencedIfcIds();
@@ -227,10 +227,10 @@ namespace NotIfc.Ifc4
             Entry<double> intensity)
         {
             var crc = new Crc32();
-            Add(crc, name);
-            Add(crc, lightColour);
-            Add(crc, ambientIntensity);
-            Add(crc, intensity);
+            crc.Add(name);
+            crc.Add(lightColour);
+            crc.Add(ambientIntensity);
+            crc.Add(intensity);
             return crc.Inverse;
         }
 
@@ -247,12 +247,12 @@ namespace NotIfc.Ifc4
         public override uint DeepHash(AddOns addOns, bool callAsAddOn)
         {
             var crc = new Crc32();
-            AddDeepHash(crc, Database, Name, addOns);
-            AddDeepHash(crc, Database, LightColour, addOns);
-            Add(crc, AmbientIntensity);
-            Add(crc, Intensity);
+            crc.AddDeepHash(Database, Name, addOns);
+            crc.AddDeepHash(Database, LightColour, addOns);
+            crc.Add(AmbientIntensity);
+            crc.Add(Intensity);
             var thisAddOns = addOns == null || !addOns.TryGetValue(IfcId, out List<IfcId> mAddOns) ? null : mAddOns;
-            crc.Add(DeepHashExpressSet(Database, thisAddOns, addOns, true));
+            crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
             return crc.Inverse;
         }
         
@@ -277,7 +277,7 @@ namespace NotIfc.Ifc4
                 return false;
             var thisAddOn = thisAddOns == null || !thisAddOns.TryGetValue(IfcId, out List<IfcId> thisAddOnItem) ? null : thisAddOnItem;
             var itemAddOn = itemAddOns == null || !itemAddOns.TryGetValue(x.IfcId, out List<IfcId> itemAddOnItem) ? null : itemAddOnItem;
-            if (!DeepEqualsExpressSet(Database, thisAddOn, thisAddOns, x.Database, itemAddOn, itemAddOns, true))
+            if (!Database.DeepEqualsExpressSet(thisAddOn, thisAddOns, x.Database, itemAddOn, itemAddOns, true))
                 return false;
             return true;
         }
@@ -287,7 +287,7 @@ namespace NotIfc.Ifc4
     {
         public readonly Entry<IfcId> Orientation;
 
-        public override IfcClassId ClassId() => NotIfc.IfcClassId.IfcLightSourceDirectional;
+        public override IfcClassId ClassId() => NotIfc.Ifc4.IfcClassId.IfcLightSourceDirectional;
 
         #region Constructors
 
@@ -329,50 +329,50 @@ namespace NotIfc.Ifc4
             string unparsedString;
             bool ret = true;
             unparsedString = data.Count > 0 ? data[0] : "$";
-            if (!TryFromIfcString(unparsedString, out name))
+            if (!ImportIO.TryFromIfcString(unparsedString, out name))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             unparsedString = data.Count > 1 ? data[1] : "$";
-            if (!TryFromIfcString(unparsedString, out lightColour))
+            if (!ImportIO.TryFromIfcString(unparsedString, out lightColour))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 lightColour = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             unparsedString = data.Count > 2 ? data[2] : "$";
-            if (!TryFromIfcString(unparsedString, out ambientIntensity))
+            if (!ImportIO.TryFromIfcString(unparsedString, out ambientIntensity))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
                 ambientIntensity = new Entry<double>(DataEntry.Null, default(double));
             }
             unparsedString = data.Count > 3 ? data[3] : "$";
-            if (!TryFromIfcString(unparsedString, out intensity))
+            if (!ImportIO.TryFromIfcString(unparsedString, out intensity))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
                 intensity = new Entry<double>(DataEntry.Null, default(double));
             }
             unparsedString = data.Count > 4 ? data[4] : "$";
-            if (!TryFromIfcString(unparsedString, out orientation))
+            if (!ImportIO.TryFromIfcString(unparsedString, out orientation))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 orientation = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (ret, new IfcLightSourceDirectional(database, id, name, lightColour, ambientIntensity, intensity, orientation));
         }
 
         #endregion
-        public override string ToString() => $"{ToIfcString(IfcId)}= IFCLIGHTSOURCEDIRECTIONAL" +
-                                   $"({SelectToIfcString(Name, Database)}," +
-                                   $"{ToIfcString(LightColour)}," +
-                                   $"{ToIfcString(AmbientIntensity)}," +
-                                   $"{ToIfcString(Intensity)}," +
-                                   $"{ToIfcString(Orientation)});";
+        public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCLIGHTSOURCEDIRECTIONAL" +
+                                   $"({ImportIO.SelectToIfcString(Name, Database)}," +
+                                   $"{ImportIO.ToIfcString(LightColour)}," +
+                                   $"{ImportIO.ToIfcString(AmbientIntensity)}," +
+                                   $"{ImportIO.ToIfcString(Intensity)}," +
+                                   $"{ImportIO.ToIfcString(Orientation)});";
         public override IEnumerable<IfcId> ReferencedIfcIds()
         {
             // Inherited references come first, followed by Orientation under the same
@@ -460,11 +460,11 @@ namespace NotIfc.Ifc4
             Entry<IfcId> orientation)
         {
             var crc = new Crc32();
-            Add(crc, name);
-            Add(crc, lightColour);
-            Add(crc, ambientIntensity);
-            Add(crc, intensity);
-            Add(crc, orientation);
+            crc.Add(name);
+            crc.Add(lightColour);
+            crc.Add(ambientIntensity);
+            crc.Add(intensity);
+            crc.Add(orientation);
             return crc.Inverse;
         }
 
@@ -476,15 +476,15 @@ namespace NotIfc.Ifc4
         public override uint DeepHash(AddOns addOns, bool callAsAddOn)
         {
             var crc = new Crc32();
-            AddDeepHash(crc, Database, Name, addOns);
-            AddDeepHash(crc, Database, LightColour, addOns);
-            Add(crc, AmbientIntensity);
-            Add(crc, Intensity);
+            crc.AddDeepHash(Database, Name, addOns);
+            crc.AddDeepHash(Database, LightColour, addOns);
+            crc.Add(AmbientIntensity);
+            crc.Add(Intensity);
             // Orientation is hashed by its resolved content, in the same position it is compared
             // in DeepEquals.
-            AddDeepHash(crc, Database, Orientation, addOns);
+            crc.AddDeepHash(Database, Orientation, addOns);
             var thisAddOns = addOns == null || !addOns.TryGetValue(IfcId, out List<IfcId> mAddOns) ? null : mAddOns;
-            crc.Add(DeepHashExpressSet(Database, thisAddOns, addOns, true));
+            crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
             return crc.Inverse;
         }
         
@@ -506,7 +506,7 @@ namespace NotIfc.Ifc4
                 return false;
             var thisAddOn = thisAddOns == null || !thisAddOns.TryGetValue(IfcId, out List<IfcId> thisAddOnItem) ? null : thisAddOnItem;
             var itemAddOn = itemAddOns == null || !itemAddOns.TryGetValue(x.IfcId, out List<IfcId> itemAddOnItem) ? null : itemAddOnItem;
-            if (!DeepEqualsExpressSet(Database, thisAddOn, thisAddOns, x.Database, itemAddOn, itemAddOns, true))
+            if (!Database.DeepEqualsExpressSet(thisAddOn, thisAddOns, x.Database, itemAddOn, itemAddOns, true))
                 return false;
             return true;
         }

@@ -104,13 +104,13 @@ public class IfcRelSpaceBoundary : IfcRelConnects {
 			connectionGeometry_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s0 = data.Count > 7 ? data[7] : "$";
-		if(!Ifc4.ImportIO.TryFromIfcString(s0, out Entry<IfcPhysicalOrVirtualEnum> physicalOrVirtualBoundary_8)) {
+		if(!ImportIO.TryFromIfcString(s0, out Entry<IfcPhysicalOrVirtualEnum> physicalOrVirtualBoundary_8)) {
 			ok = false;
 			Messages.Handle(Messages.Type.WARNING, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPhysicalOrVirtualEnum> from " + s0);
 			physicalOrVirtualBoundary_8 = new Entry<IfcPhysicalOrVirtualEnum> (DataEntry.Null, IfcPhysicalOrVirtualEnum.NULL);
 		}
 		s0 = data.Count > 8 ? data[8] : "$";
-		if(!Ifc4.ImportIO.TryFromIfcString(s0, out Entry<IfcInternalOrExternalEnum> internalOrExternalBoundary_9)) {
+		if(!ImportIO.TryFromIfcString(s0, out Entry<IfcInternalOrExternalEnum> internalOrExternalBoundary_9)) {
 			ok = false;
 			Messages.Handle(Messages.Type.WARNING, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcInternalOrExternalEnum> from " + s0);
 			internalOrExternalBoundary_9 = new Entry<IfcInternalOrExternalEnum> (DataEntry.Null, IfcInternalOrExternalEnum.NULL);
@@ -168,24 +168,24 @@ public class IfcRelSpaceBoundary : IfcRelConnects {
 	/// </summary>
 	public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other) {
 		var newId = SharedExtensions.IfcIdCopy(IfcId, map);
-		var ownerHistory_2 = Ifc4.ImportExtensions.IfcIdCopy(OwnerHistory, map);
-		var name_3 = Ifc4.ImportExtensions.IfcIdCopy(Name, map);
-		var description_4 = Ifc4.ImportExtensions.IfcIdCopy(Description, map);
-		var relatingSpace_5 = Ifc4.ImportExtensions.IfcIdCopy(RelatingSpace, map);
-		var relatedBuildingElement_6 = Ifc4.ImportExtensions.IfcIdCopy(RelatedBuildingElement, map);
-		var connectionGeometry_7 = Ifc4.ImportExtensions.IfcIdCopy(ConnectionGeometry, map);
+		var ownerHistory_2 = ImportExtensions.IfcIdCopy(OwnerHistory, map);
+		var name_3 = ImportExtensions.IfcIdCopy(Name, map);
+		var description_4 = ImportExtensions.IfcIdCopy(Description, map);
+		var relatingSpace_5 = ImportExtensions.IfcIdCopy(RelatingSpace, map);
+		var relatedBuildingElement_6 = ImportExtensions.IfcIdCopy(RelatedBuildingElement, map);
+		var connectionGeometry_7 = ImportExtensions.IfcIdCopy(ConnectionGeometry, map);
 		new IfcRelSpaceBoundary(other, newId, GlobalId, ownerHistory_2, name_3, description_4, relatingSpace_5, relatedBuildingElement_6, connectionGeometry_7, PhysicalOrVirtualBoundary, InternalOrExternalBoundary);
 	}
 
 	public override void SpawnDeepCopyTo (Dictionary<IfcId, IfcId> map, Dictionary<IfcId, List<IfcId>> thisAddOns, IfcDatabase target, Dictionary<IfcId, List<IfcId>> targetAddOns) {
 		// Objects already in the map were copied earlier, so repeated or cyclic visits do nothing.
 		if(!map.ContainsKey(IfcId)) {
-			var ownerHistory_2 = Ifc4.ImportExtensions.IfcIdSpawn(OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
-			var name_3 = Ifc4.ImportExtensions.IfcIdSpawn(Name, Database, thisAddOns, target, targetAddOns, map);
-			var description_4 = Ifc4.ImportExtensions.IfcIdSpawn(Description, Database, thisAddOns, target, targetAddOns, map);
-			var relatingSpace_5 = Ifc4.ImportExtensions.IfcIdSpawn(RelatingSpace, Database, thisAddOns, target, targetAddOns, map);
-			var relatedBuildingElement_6 = Ifc4.ImportExtensions.IfcIdSpawn(RelatedBuildingElement, Database, thisAddOns, target, targetAddOns, map);
-			var connectionGeometry_7 = Ifc4.ImportExtensions.IfcIdSpawn(ConnectionGeometry, Database, thisAddOns, target, targetAddOns, map);
+			var ownerHistory_2 = ImportExtensions.IfcIdSpawn(OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
+			var name_3 = ImportExtensions.IfcIdSpawn(Name, Database, thisAddOns, target, targetAddOns, map);
+			var description_4 = ImportExtensions.IfcIdSpawn(Description, Database, thisAddOns, target, targetAddOns, map);
+			var relatingSpace_5 = ImportExtensions.IfcIdSpawn(RelatingSpace, Database, thisAddOns, target, targetAddOns, map);
+			var relatedBuildingElement_6 = ImportExtensions.IfcIdSpawn(RelatedBuildingElement, Database, thisAddOns, target, targetAddOns, map);
+			var connectionGeometry_7 = ImportExtensions.IfcIdSpawn(ConnectionGeometry, Database, thisAddOns, target, targetAddOns, map);
 			// Keeps the source guid unless the target already holds it, in which case a new guid
 			// is spawned so guids stay unique in the target.
 			var globalId_1 = target.GetIfcIdForGuid(GlobalId).HasValue ? target.SpawnGuid() : GlobalId;

@@ -7,13 +7,13 @@ namespace NotIfc.Ifc4
     /// Immutable single-number measure; equal values are shared within one database through Spawn
     /// rather than duplicated.
     /// </summary>
-    public sealed class IfcSoundPressureLevelMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+    public sealed class IfcSoundPressureLevelMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
 
         public override IfcClassId ClassId() => IfcClassId.IfcSoundPressureLevelMeasure;
 
-        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCSOUNDPRESSURELEVELMEASURE;
+        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcSoundPressureLevelMeasure;
         public double GetData => Value;
 
         public static bool ValidData(IfcDatabase database, double value) => true;

@@ -6,13 +6,13 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// Immutable sound pressure value; equal values are reused within a database via Spawn.
     /// </summary>
-    public sealed class IfcSoundPressureMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+    public sealed class IfcSoundPressureMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
 
         public override IfcClassId ClassId() => IfcClassId.IfcSoundPressureMeasure;
 
-        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCSOUNDPRESSUREMEASURE;
+        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcSoundPressureMeasure;
         public double GetData => Value;
 
         public static bool ValidData(IfcDatabase database, double value) => true;

@@ -6,13 +6,13 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// Immutable specific heat capacity value, shared by content within a database.
     /// </summary>
-    public sealed class IfcSpecificHeatCapacityMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+    public sealed class IfcSpecificHeatCapacityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
 
         public override IfcClassId ClassId() => IfcClassId.IfcSpecificHeatCapacityMeasure;
 
-        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCSPECIFICHEATCAPACITYMEASURE;
+        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcSpecificHeatCapacityMeasure;
         public double GetData => Value;
 
         public static bool ValidData(IfcDatabase database, double value) => true;

@@ -6,13 +6,13 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// Immutable temperature gradient value, deduplicated by content within a database.
     /// </summary>
-    public sealed class IfcTemperatureGradientMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+    public sealed class IfcTemperatureGradientMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
 
         public override IfcClassId ClassId() => IfcClassId.IfcTemperatureGradientMeasure;
 
-        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCTEMPERATUREGRADIENTMEASURE;
+        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcTemperatureGradientMeasure;
         public double GetData => Value;
 
         public static bool ValidData(IfcDatabase database, double value) => true;

@@ -6,13 +6,13 @@ namespace NotIfc.Ifc4
     /// <summary>
     /// Immutable temperature rate of change value, shared per value within a database.
     /// </summary>
-    public sealed class IfcTemperatureRateOfChangeMeasure : IfcBase, IIfcDerivedMeasureValue, IReal
+    public sealed class IfcTemperatureRateOfChangeMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
 
         public override IfcClassId ClassId() => IfcClassId.IfcTemperatureRateOfChangeMeasure;
 
-        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IFCTEMPERATURERATEOFCHANGEMEASURE;
+        public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcTemperatureRateOfChangeMeasure;
         public double GetData => Value;
 
         public static bool ValidData(IfcDatabase database, double value) => true;

@@ -47,23 +47,23 @@ namespace NotIfc.Ifc4x3Add2 {
       var result = true;
       
       var value2 = (1 < data.Count) ? data[1] : "$";
-      if (!ImportIO.TryFromIfcString(value2, out Entry<IfcId> ownerHistory_2)) { result = false; Messages.Handle(Messages.Type.Critical, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value2); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value2, out Entry<IfcId> ownerHistory_2)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value2); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value3 = (2 < data.Count) ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(value3, out Entry<IfcId> name_3)) { result = false; Messages.Handle(Messages.Type.Critical, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value3); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value3, out Entry<IfcId> name_3)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value3); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value4 = (3 < data.Count) ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(value4, out Entry<IfcId> description_4)) { result = false; Messages.Handle(Messages.Type.Critical, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value4); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value4, out Entry<IfcId> description_4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value4); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value5 = (4 < data.Count) ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(value5, out Entry<IfcId> applicableOccurrence_5)) { result = false; Messages.Handle(Messages.Type.Critical, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value5); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value5, out Entry<IfcId> applicableOccurrence_5)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value5); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value6 = (5 < data.Count) ? data[5] : "$";
-      if (!ImportIO.TryFromIfcString(value6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { result = false; Messages.Handle(Messages.Type.Critical, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value6); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(value6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value6); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       var value7 = (6 < data.Count) ? data[6] : "$";
-      if (!ImportIO.TryFromIfcString(value7, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { result = false; Messages.Handle(Messages.Type.Critical, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value7); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(value7, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value7); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       var value8 = (7 < data.Count) ? data[7] : "$";
-      if (!ImportIO.TryFromIfcString(value8, out Entry<IfcId> tag_8)) { result = false; Messages.Handle(Messages.Type.Critical, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value8); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value8, out Entry<IfcId> tag_8)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value8); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value9 = (8 < data.Count) ? data[8] : "$";
-      if (!ImportIO.TryFromIfcString(value9, out Entry<IfcId> elementType_9)) { result = false; Messages.Handle(Messages.Type.Critical, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value9); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value9, out Entry<IfcId> elementType_9)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value9); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value10 = (9 < data.Count) ? data[9] : "$";
-      if (!ImportIO.TryFromIfcString(value10, out Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_10)) { result = false; Messages.Handle(Messages.Type.Critical, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCommunicationsApplianceTypeEnum> from " + value10); predefinedType_10 = new Entry<IfcCommunicationsApplianceTypeEnum>(DataEntry.Null, IfcCommunicationsApplianceTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(value10, out Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_10)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCommunicationsApplianceTypeEnum> from " + value10); predefinedType_10 = new Entry<IfcCommunicationsApplianceTypeEnum>(DataEntry.Null, IfcCommunicationsApplianceTypeEnum.NULL); }
       return (result, new IfcCommunicationsApplianceType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10)); 
     }
 
@@ -120,13 +120,13 @@ namespace NotIfc.Ifc4x3Add2 {
     /// </summary>
     private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_10) {
       var result = new Crc32();
-      name_3.Add(result);
-      description_4.Add(result);
-      applicableOccurrence_5.Add(result);
-      hasPropertySets_6.AddExpressSet(result);
-      representationMaps_7.Add(result);
-      tag_8.Add(result);
-      elementType_9.Add(result);
+      result.Add(name_3);
+      result.Add(description_4);
+      result.Add(applicableOccurrence_5);
+      result.AddExpressSet(hasPropertySets_6);
+      result.Add(representationMaps_7);
+      result.Add(tag_8);
+      result.Add(elementType_9);
       // The data marker byte is always added; the enum byte only when a value is present.
       result.Add((byte)(predefinedType_10.Data)); if (predefinedType_10.Data == DataEntry.Value) result.Add((byte)predefinedType_10.Value);
       return result.Inverse;
@@ -145,13 +145,13 @@ namespace NotIfc.Ifc4x3Add2 {
     /// </summary>
     public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn) {
       var result = new Crc32();
-      Name.AddDeepHash(Database, result, addOns);
-      Description.AddDeepHash(Database, result, addOns);
-      ApplicableOccurrence.AddDeepHash(Database, result, addOns);
-      HasPropertySets.AddDeepHashExpressSet(Database, result, addOns);
-      RepresentationMaps.AddDeepHash(Database, result, addOns);
-      Tag.AddDeepHash(Database, result, addOns);
-      ElementType.AddDeepHash(Database, result, addOns);
+      Database.AddDeepHash(result, Name, addOns);
+      Database.AddDeepHash(result, Description, addOns);
+      Database.AddDeepHash(result, ApplicableOccurrence, addOns);
+      Database.AddDeepHashExpressSet(result, HasPropertySets, addOns);
+      Database.AddDeepHash(RepresentationMaps, result, addOns);
+      Database.AddDeepHash(result, Tag, addOns);
+      Database.AddDeepHash(result, ElementType, addOns);
       result.Add((byte)(PredefinedType.Data)); if (PredefinedType.Data == DataEntry.Value) result.Add((byte)PredefinedType.Value);
       // Add-ons registered under this id join the hash as an unordered set.
       List<IfcId> moreAddOns = (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> morePossAddOns)) ? morePossAddOns : null; result.Add(SharedDeepComparison.DeepHashExpressSet(Database, moreAddOns, addOns, true));
@@ -165,19 +165,19 @@ namespace NotIfc.Ifc4x3Add2 {
     public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn) {
       if (item == null || !(item is IfcCommunicationsApplianceType castedItem))
         return false;
-      if (!Name.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Name, itemAddOns))
+      if (!Database.DeepEquals(Name, thisAddOns, castedItem.Database, castedItem.Name, itemAddOns))
         return false;
-      if (!Description.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Description, itemAddOns))
+      if (!Database.DeepEquals(Description, thisAddOns, castedItem.Database, castedItem.Description, itemAddOns))
         return false;
-      if (!ApplicableOccurrence.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.ApplicableOccurrence, itemAddOns))
+      if (!Database.DeepEquals(ApplicableOccurrence, thisAddOns, castedItem.Database, castedItem.ApplicableOccurrence, itemAddOns))
         return false;
-      if (!HasPropertySets.DeepEqualsExpressSet(Database, thisAddOns, castedItem.Database, castedItem.HasPropertySets, itemAddOns))
+      if (!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, castedItem.Database, castedItem.HasPropertySets, itemAddOns))
         return false;
-      if (!RepresentationMaps.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.RepresentationMaps, itemAddOns))
+      if (!Database.DeepEquals(RepresentationMaps, thisAddOns, castedItem.Database, castedItem.RepresentationMaps, itemAddOns))
         return false;
-      if (!Tag.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Tag, itemAddOns))
+      if (!Database.DeepEquals(Tag, thisAddOns, castedItem.Database, castedItem.Tag, itemAddOns))
         return false;
-      if (!ElementType.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.ElementType, itemAddOns))
+      if (!Database.DeepEquals(ElementType, thisAddOns, castedItem.Database, castedItem.ElementType, itemAddOns))
         return false;
       // The enum holds no reference, so direct comparison suffices.
       if (PredefinedType != castedItem.PredefinedType)

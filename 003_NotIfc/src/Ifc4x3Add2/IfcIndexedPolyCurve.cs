@@ -78,21 +78,21 @@ namespace NotIfc.Ifc4x3Add2
 			bool ok = true;
 
 		s = 0 < data.Count ? data[0] : "$";
-		if (!Import.ImportIO.TryFromIfcString(s, out Entry<IfcId> points_1))
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> points_1))
 		{
 			ok = false;
 			Messages.Handle(Messages.Type.Error, "IfcIndexedPolyCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 			points_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 1 < data.Count ? data[1] : "$";
-		if (!Import.ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> segments_2))
+		if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> segments_2))
 		{
 			ok = false;
 			Messages.Handle(Messages.Type.Error, "IfcIndexedPolyCurve " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 			segments_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 		}
 		s = 2 < data.Count ? data[2] : "$";
-		if (!Import.ImportIO.TryFromIfcString(s, out Entry<bool> selfIntersect_3))
+		if (!ImportIO.TryFromIfcString(s, out Entry<bool> selfIntersect_3))
 		{
 			ok = false;
 			Messages.Handle(Messages.Type.Error, "IfcIndexedPolyCurve " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + s);
@@ -198,7 +198,7 @@ namespace NotIfc.Ifc4x3Add2
 			var selfAddOn = (addOns != null && addOns.TryGetValue(IfcId, out var selfL)) ? selfL : null;
 			// selfAddOn may be null when there are no add-on entries, and it is passed through as
 			// null.
-			c.Add(selfAddOn.DeepHashExpressSet(Database, addOns, true));
+			c.Add(Database.DeepHashExpressSet(selfAddOn, addOns, true));
 
 			return c.Inverse;
 		}
@@ -212,7 +212,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (SelfIntersect != o.SelfIntersect) return false;
 			var selfAddOn = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var selfL)) ? selfL : null;
 			var otherItemAddOn = (itemAddOns != null && itemAddOns.TryGetValue(o.IfcId, out var otherItemL)) ? otherItemL : null;
-			return selfAddOn.DeepEqualsExpressSet(Database,thisAddOns,o.Database,otherItemAddOn,itemAddOns,true);
+			return Database.DeepEqualsExpressSet(selfAddOn, thisAddOns, o.Database, otherItemAddOn, itemAddOns, true);
 		}
     }
 }

@@ -10,7 +10,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="homogeneity">For a homogenous solid, the ratio of the total mass to the total volume. For a non-homogenous solid, the limit of the ratio of mass to volume for volume tending to zero around a point.</para>
 	/// <para _locid="notes"><i>IFC Specification: </i>Values are in kg per cubic metre.</para>
 	/// </summary>
-	public sealed class IfcMassDensityMeasure : IfcBase, IIfcDerivedMeasureValue
+	public sealed class IfcMassDensityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcMassDensityMeasure; }
@@ -31,7 +31,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// this.
 		/// </summary>
 		private IfcMassDensityMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			// Computing the hash once avoids hashing the same value twice, for the probe and then
 			// for the stored instance.
-			uint contentHash = ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// The probe is not registered. Only an equal value that already exists in db is
 			// returned.
 			var existing = db.ExistingIfcId(new IfcMassDensityMeasure(null, IfcId.Null, value, contentHash));
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMASSDENSITYMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMASSDENSITYMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="IfcMassFlowRateMeasure0">A measure of mass per time interval. The number of units of mass that pass a given point per unit of time.</para>
 	/// <para _locid="notes"><i>IFC Specification: </i>Values are in kg per sec.</para>
 	/// </summary>
-	public sealed class IfcMassFlowRateMeasure : IfcBase, IIfcDerivedMeasureValue
+	public sealed class IfcMassFlowRateMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcMassFlowRateMeasure; }
@@ -28,7 +28,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// Construction here registers the instance in db. This is the path AddCopyTo takes.
 		/// </summary>
 		private IfcMassFlowRateMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			// The same hash serves both the probe and the new instance, so it is calculated only
 			// once.
-			uint contentHash = ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// Lookup compares against existing entries without adding the probe.
 			var existing = db.ExistingIfcId(new IfcMassFlowRateMeasure(null, IfcId.Null, value, contentHash));
 			if (existing != null)
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMASSFLOWRATEMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMASSFLOWRATEMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="IfcMassPerLengthMeasure0">A measure of the mass (weight) per unit length (tex), useful for expressing textile weight as grams per kilometre.</para>
 	/// <para _locid="notes"><i>IFC Specification: </i>Values are in kg per m.</para>
 	/// </summary>
-	public sealed class IfcMassPerLengthMeasure : IfcBase, IIfcDerivedMeasureValue
+	public sealed class IfcMassPerLengthMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcMassPerLengthMeasure; }
@@ -29,7 +29,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// for the copy to land there.
 		/// </summary>
 		private IfcMassPerLengthMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4x3Add2
 		public static IfcMassPerLengthMeasure Spawn(IfcDatabase db, double value)
 		{
 			// The single hash computation is reused for the probe and for a new instance.
-			uint contentHash = ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// The probe only searches. Only an existing equal value is returned from db.
 			var existing = db.ExistingIfcId(new IfcMassPerLengthMeasure(null, IfcId.Null, value, contentHash));
 			if (existing != null)
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMASSPERLENGTHMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMASSPERLENGTHMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

@@ -10,7 +10,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="modulusofelasticity">In terms of axial stress and linear strain, it is expressed as the ratio of the unit stress Sigma to the unit longitudinal strain epsilon1.</para>
 	/// <para _locid="notes"><i>IFC Specification: </i>Values are in Pascals (Newtons per square metre).</para>
 	/// </summary>
-	public sealed class IfcModulusOfElasticityMeasure : IfcBase, IIfcDerivedMeasureValue
+	public sealed class IfcModulusOfElasticityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcModulusOfElasticityMeasure; }
@@ -30,7 +30,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// copies in another database.
 		/// </summary>
 		private IfcModulusOfElasticityMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4x3Add2
 		public static IfcModulusOfElasticityMeasure Spawn(IfcDatabase db, double value)
 		{
 			// The hash is computed once here and handed to both constructors that need it.
-			uint contentHash = ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// Lookup goes by content, so equal moduli share one stored instance per database.
 			var existing = db.ExistingIfcId(new IfcModulusOfElasticityMeasure(null, IfcId.Null, value, contentHash));
 			if (existing != null)
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMODULUSOFELASTICITYMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMODULUSOFELASTICITYMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

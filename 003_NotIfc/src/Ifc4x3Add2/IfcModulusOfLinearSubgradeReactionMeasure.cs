@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="IfcModulusOfLinearSubgradeReactionMeasure0">A measure of the translational stiffness of a spring used to simulate soil.</para>
 	/// <para _locid="definition">It expresses the ratio between pressure exerted at a point on a surface and the settlement (i.e., the depth of penetration into the surface) at that point.</para>
 	/// </summary>
-	public sealed class IfcModulusOfLinearSubgradeReactionMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcModulusOfTranslationalSubgradeReactionSelect
+	public sealed class IfcModulusOfLinearSubgradeReactionMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcModulusOfTranslationalSubgradeReactionSelect
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcModulusOfLinearSubgradeReactionMeasure; }
@@ -28,7 +28,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// This overload adds the instance to db immediately. It is the path used for copies.
 		/// </summary>
 		private IfcModulusOfLinearSubgradeReactionMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4x3Add2
 		public static IfcModulusOfLinearSubgradeReactionMeasure Spawn(IfcDatabase db, double value)
 		{
 			// One hash is shared by the probe and by a possible new instance.
-			uint contentHash = ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// An equal existing value is reused, so each distinct stiffness value appears at most
 			// once per database.
 			var existing = db.ExistingIfcId(new IfcModulusOfLinearSubgradeReactionMeasure(null, IfcId.Null, value, contentHash));
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMODULUSOFLINEARSUBGRADEREACTIONMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMODULUSOFLINEARSUBGRADEREACTIONMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="IfcModulusOfSubgradeReactionMeasure0">A measure of the lineal or rotational stiffness of a spring to simulate soil.</para>
 	/// <para _locid="definition">It expresses the ratio between pressure exerted at a point on a surface and the settlement (i.e., the depth of penetration into the surface) at that point.</para>
 	/// </summary>
-	public sealed class IfcModulusOfSubgradeReactionMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcModulusOfSubgradeReactionSelect
+	public sealed class IfcModulusOfSubgradeReactionMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcModulusOfSubgradeReactionSelect
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcModulusOfSubgradeReactionMeasure; }
@@ -29,7 +29,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// populate another database.
 		/// </summary>
 		private IfcModulusOfSubgradeReactionMeasure(IfcDatabase db, IfcId ifcId, double value) 
-			: this(db, ifcId, value, ContentHash(value))
+			: this(db, ifcId, value, ImportIO.ContentHash(value))
 		{
 			AddToDatabase();
 		}
@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4x3Add2
 		public static IfcModulusOfSubgradeReactionMeasure Spawn(IfcDatabase db, double value)
 		{
 			// The hash is computed once and passed to both the probe and any new instance.
-			uint contentHash = ContentHash(value);
+			uint contentHash = ImportIO.ContentHash(value);
 			// Matching goes by content, so equal values in one database resolve to a single stored
 			// instance.
 			var existing = db.ExistingIfcId(new IfcModulusOfSubgradeReactionMeasure(null, IfcId.Null, value, contentHash));
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
 
 		public override string ToString()
 		{
-			return "IFCMODULUSOFSUBGRADEREACTIONMEASURE(" + ToIfcString(Value) + ")";
+			return "IFCMODULUSOFSUBGRADEREACTIONMEASURE(" + ImportIO.ToIfcString(Value) + ")";
 		}
 
 		public override bool SameData(IIfcBase item)

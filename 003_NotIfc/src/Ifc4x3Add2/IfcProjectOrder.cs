@@ -195,12 +195,12 @@ namespace NotIfc.Ifc4x3Add2
     private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> identification_6, Entry<IfcProjectOrderTypeEnum> predefinedType_7, Entry<IfcId> status_8, Entry<IfcId> longDescription_9)
     {
       Crc32 crc = new Crc32();
-      name_3.Add(crc); description_4.Add(crc); objectType_5.Add(crc); identification_6.Add(crc);
+      crc.Add(name_3); crc.Add(description_4); crc.Add(objectType_5); crc.Add(identification_6);
       // The presence state is hashed first, so an unset entry and a value entry hash differently.
       crc.Add((byte)predefinedType_7.Data);
       if (predefinedType_7.Data == DataEntry.Value)
         crc.Add((byte)predefinedType_7.Value);
-      status_8.Add(crc); longDescription_9.Add(crc);
+      crc.Add(status_8); crc.Add(longDescription_9);
       return crc.Inverse;
     }
 
@@ -227,7 +227,7 @@ namespace NotIfc.Ifc4x3Add2
       crc.AddDeepHash(Database, LongDescription, addOns);
       // Add-ons are folded in as a set; a missing entry counts as none.
       List<IfcId> internalAddOns = addOns is not null && addOns.TryGetValue(IfcId, out List<IfcId> r) ? r : null;
-      crc.Add(DeepHashExpressSet(Database, internalAddOns, addOns, true));
+      crc.Add(Database.DeepHashExpressSet(internalAddOns, addOns, true));
       return crc.Inverse;
     }
     /// <summary>
@@ -259,7 +259,7 @@ namespace NotIfc.Ifc4x3Add2
       // databases.
       List<IfcId> thisInternalAddOns = thisAddOns is not null && thisAddOns.TryGetValue(IfcId, out List<IfcId> thisR) ? thisR : null;
       List<IfcId> itemInternalAddOns = itemAddOns is not null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> itemR) ? itemR : null;
-      return DeepEqualsExpressSet(Database, thisInternalAddOns, thisAddOns, other.Database, itemInternalAddOns, itemAddOns, true);
+      return Database.DeepEqualsExpressSet(thisInternalAddOns, thisAddOns, other.Database, itemInternalAddOns, itemAddOns, true);
     }
   }
 }

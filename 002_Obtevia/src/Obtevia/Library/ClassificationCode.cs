@@ -1,8 +1,8 @@
+using Obtevia.Quantities;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ObteviaUtils;
 
 namespace Obtevia.Library
 {

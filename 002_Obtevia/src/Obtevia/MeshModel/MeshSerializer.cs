@@ -1,10 +1,8 @@
+using static Obtevia.Library.MaterialTable;
 using System;
 using System.IO;
 using System.Text;
 using System.Threading.Tasks;
-using Material = OblaVio.Rendering.Material;
-using MeshValue = OblaVio.Rendering.MeshValue;
-using MaterialMeshValue = OblaVio.Rendering.MaterialMeshValue;
 
 namespace Obtevia.MeshModel
 {

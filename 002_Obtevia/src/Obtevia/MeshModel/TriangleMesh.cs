@@ -1,3 +1,4 @@
+using static Obtevia.Library.MaterialTable;
 using Newtonsoft.Json.Serialization;
 using Obtevia.SystemNumericsExtensions;
 using System;
@@ -6,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Numerics;
 using System.Threading.Tasks;
-using static Obtevia.MeshModel.Material;
 
 namespace Obtevia.MeshModel
 {

@@ -1,5 +1,4 @@
 using System;
-using Obtevia.Translation.Dto;
 
 namespace Obtevia.MicroIfc
 {
@@ -22,7 +21,7 @@ namespace Obtevia.MicroIfc
                         value = ObjectId.Null;
                         return false;
                     case ModificationEnum.Addition:
-                    case ModificationEnum.Update:
+                    case ModificationEnum.Change:
                         // added/updated
                         value = patchedValue;
                         return true;
