@@ -41,7 +41,12 @@ namespace Teltazo.SolidsSharp.Curve
         /// <summary>
         /// Query natural domain interval
         /// </summary>
-        public override IwExtent1d NaturalInterval
+        public override IwExtent1d NaturalInterval => m_paramMap.Interval(CanonicalInterval);
+
+        /// <summary>
+        /// The interval of the canonical parameter (the parameter of the rational forms).
+        /// </summary>
+        private IwExtent1d CanonicalInterval
         {
             get
             {
@@ -74,10 +79,10 @@ namespace Teltazo.SolidsSharp.Curve
         /// <summary>
         /// Evaluate
         /// </summary>
-        public override void Evaluate(double dParameter, int lNumDerivatives, bool bFromLeft, Span<IwVector3d> aPointAndDerivatives)
+        private void EvaluateCanonical(double dParameter, int lNumDerivatives, Span<IwVector3d> aPointAndDerivatives)
         {
             // Evaluate the position
-            EvaluatePoint(dParameter, out aPointAndDerivatives[0]);
+            EvaluateCanonicalPoint(dParameter, out aPointAndDerivatives[0]);
 
 
             double dXSquared = dParameter * dParameter;
@@ -314,7 +319,7 @@ namespace Teltazo.SolidsSharp.Curve
                     else
                     if (m_eConicType == IwConicType.Hyperbola)
                     {
-                        IwExtent1d vInterval = NaturalInterval;
+                        IwExtent1d vInterval = CanonicalInterval;
                         // Roots within 1e-5 of +/-1 are pulled into the open natural interval so
                         // they are not rejected by the containment test that follows.
                         if (Math.Abs(adRootSolution[lDSLp]) < 1.00001)
@@ -329,7 +334,7 @@ namespace Teltazo.SolidsSharp.Curve
                     }
                     else
                     {
-                        if (NaturalInterval.ContainsValue(adRootSolution[lDSLp], dZero)) { rIntersectionResults.Add(adRootSolution[lDSLp]); }
+                        if (CanonicalInterval.ContainsValue(adRootSolution[lDSLp], dZero)) { rIntersectionResults.Add(adRootSolution[lDSLp]); }
                     }
                 }
             }
@@ -462,7 +467,11 @@ namespace Teltazo.SolidsSharp.Curve
 
             for (int iIndex = 0; iIndex < vParameters.Count; iIndex++)
             {
-                double dParameter = vParameters[iIndex];
+                // The roots are canonical parameters: they are mapped to this conic's parameter
+                // and kept when inside the asked interval.
+                double dParameter = m_paramMap.FromSource(vParameters[iIndex]);
+                if (!crInterval.ContainsValue(dParameter, 1e-10) || !NaturalInterval.ContainsValue(dParameter, 1e-10))
+                    continue;
                 IwSolution vSolution = default;
                 // Index 0 holds the parameter on this conic and index 1 the parameter on the other
                 // conic.
@@ -471,7 +480,7 @@ namespace Teltazo.SolidsSharp.Curve
                 // Find the matching parameter on the other conic
                 EvaluatePoint(dParameter, out IwVector3d vPoint);
                 crOtherConic.InvertPointOnConic(vPoint, out bool bFound, out double dOtherParameter);
-                if (bFound)
+                if (bFound && crOtherInterval.ContainsValue(dOtherParameter, 1e-10))
                 {
                     crOtherConic.EvaluatePoint(dOtherParameter, out IwVector3d vOtherPoint);
                     double dDistance = vOtherPoint.DistanceBetween(vPoint);

@@ -29,19 +29,21 @@ namespace Teltazo.SolidsSharp.Curve
         public override void EvaluatePoint(double dParameter, out IwVector3d rPoint)
         {
 
-            m_crCurve.EvaluatePoint(dParameter, out rPoint);
+            m_crCurve.EvaluatePoint(SourceParameter(dParameter), out rPoint);
             // Each evaluation also updates the deformer's recorded maximum displacement.
-            rPoint = m_pSD.DeformPointAndSetMaxDeform(rPoint);
+            rPoint = FinishPoint(m_pSD.DeformPointAndSetMaxDeform(rPoint));
         }
 
         public override void GetKnots(List<double> rKnots)
         {
             m_crCurve.GetKnots(rKnots);
+            MapSourceKnots(rKnots, null);
         }
 
         public override void GetKnots(List<double> rKnots, List<int> pKnotMultiplicities)
         {
             m_crCurve.GetKnots(rKnots, pKnotMultiplicities);
+            MapSourceKnots(rKnots, pKnotMultiplicities);
         }
 
         /// <summary>

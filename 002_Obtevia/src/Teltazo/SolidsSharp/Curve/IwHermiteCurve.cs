@@ -180,9 +180,9 @@ namespace Teltazo.SolidsSharp.Curve
         {
             get
             {
-                // Evaluation and Bezier conversion assume parameters in [0,1]. Callers that map
-                // another interval onto this curve must rescale to it.
-                return new IwExtent1d(0.0, 1.0);
+                // [0,1] until the curve is trimmed or reparameterized; the data are always
+                // evaluated over [0,1] (see ToDataParameter).
+                return m_vInterval;
             }
         }
 
@@ -196,7 +196,7 @@ namespace Teltazo.SolidsSharp.Curve
         public override void EvaluatePoint(double dParameter,
                          out IwVector3d rPoint)
         {
-            m_data.EvaluatePoint(dParameter, out rPoint);
+            m_data.EvaluatePoint(ToDataParameter(dParameter), out rPoint);
         }
         /// <summary>
         /// Draws the curve polygon.

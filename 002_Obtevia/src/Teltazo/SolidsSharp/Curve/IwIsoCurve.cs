@@ -10,14 +10,14 @@ namespace Teltazo.SolidsSharp.Curve
     /// Curve along one surface parameter line, with the other surface parameter held fixed at the
     /// stored iso value.
     /// </summary>
-    public class IwIsoCurve : IwCurve
+    public partial class IwIsoCurve : IwCurve
     {
         IwSurface m_crSurface;
         IwSrfParamType m_eSurfParam;
         double m_dIsoParameter;
         bool m_bFromLeft;
 
-        public IwIsoCurve(IwSurface crSurface, IwSrfParamType eSurfParam, double dIsoParameter, bool bFromLeft) : base((byte)3)
+        public IwIsoCurve(IwSurface crSurface, IwSrfParamType eSurfParam, double dIsoParameter, bool bFromLeft = false) : base((byte)3)
         {
             m_crSurface = crSurface;
             m_eSurfParam = eSurfParam;
@@ -47,7 +47,13 @@ namespace Teltazo.SolidsSharp.Curve
         /// The curve runs along the direction not held fixed. A U iso curve therefore spans the V
         /// range of the surface, and a V iso curve spans the U range.
         /// </summary>
-        public override IwExtent1d NaturalInterval
+        public override IwExtent1d NaturalInterval => m_paramMap.Interval(SurfaceInterval);
+
+        /// <summary>
+        /// The surface parameter range along the curve (the curve's interval until it is trimmed,
+        /// reparameterized or reversed).
+        /// </summary>
+        private IwExtent1d SurfaceInterval
         {
             get
             {
@@ -65,6 +71,14 @@ namespace Teltazo.SolidsSharp.Curve
         /// in order.
         /// </summary>
         public override void Evaluate(double dParameter, int lNumDerivatives, bool bFromLeft, Span<IwVector3d> aPointAndDerivatives)
+        {
+            // The curve parameter goes to the surface parameter through the parameter map; the
+            // derivatives come back scaled by it.
+            EvaluateSurfaceParameter(m_paramMap.ToSource(dParameter), lNumDerivatives, m_paramMap.SourceFromLeft(bFromLeft), aPointAndDerivatives);
+            m_paramMap.ScaleDerivatives(lNumDerivatives, aPointAndDerivatives);
+        }
+
+        private void EvaluateSurfaceParameter(double dParameter, int lNumDerivatives, bool bFromLeft, Span<IwVector3d> aPointAndDerivatives)
         {
             int nbSurfaceDers = (1 + lNumDerivatives);
             // A square grid of (n+1)×(n+1) mixed partials is allocated, although only one row or
@@ -103,6 +117,9 @@ namespace Teltazo.SolidsSharp.Curve
             out IwVector3d rFirstDerivaitve)
         {
             IwVector3d p2;
+            double dScale = m_paramMap.Scale;
+            bFromLeft = m_paramMap.SourceFromLeft(bFromLeft);
+            dParameter = m_paramMap.ToSource(dParameter);
 
             if (m_eSurfParam == IwSrfParamType.UDirection)
             {
@@ -117,10 +134,12 @@ namespace Teltazo.SolidsSharp.Curve
                 IwVector2d surfaceParameter = new IwVector2d(dParameter, m_dIsoParameter);
                 m_crSurface.EvaluateApprox1stDerivatives(surfaceParameter, bFromLeft, m_bFromLeft, out rPoint, out rFirstDerivaitve, out p2);
             }
+            rFirstDerivaitve = rFirstDerivaitve * dScale;
         }
 
         public override void EvaluatePoint(double dParameter, out IwVector3d rPoint)
         {
+            dParameter = m_paramMap.ToSource(dParameter);
             rPoint = new IwVector3d();
             if (m_eSurfParam == IwSrfParamType.UDirection)
             {
@@ -146,6 +165,7 @@ namespace Teltazo.SolidsSharp.Curve
                 eParamType = IwSrfParamType.VDirection;
 
             m_crSurface.GetKnots(eParamType, rKnots, pKnotMultiplicities);
+            m_paramMap.MapKnots(SurfaceInterval, rKnots, pKnotMultiplicities);
         }
 
         /// <summary>
@@ -163,6 +183,7 @@ namespace Teltazo.SolidsSharp.Curve
             {
                 copyCheckout.Get<IwIsoCurve>().PooledInit(m_crSurface, m_eSurfParam, m_dIsoParameter, m_bFromLeft);
             }
+            copyCheckout.Get<IwIsoCurve>().m_paramMap = m_paramMap;
             copy = copyCheckout.Get<IwCurve>();
             return copyCheckout;
         }
@@ -191,6 +212,7 @@ namespace Teltazo.SolidsSharp.Curve
             m_eSurfParam = eSurfParam;
             m_dIsoParameter = dIsoParameter;
             m_bFromLeft = bFromLeft;
+            m_paramMap = default;
             base.PooledInit((byte)3);
         }
     }

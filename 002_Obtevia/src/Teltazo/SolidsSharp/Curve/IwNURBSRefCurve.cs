@@ -10,7 +10,7 @@ namespace Teltazo.SolidsSharp.Curve
 	/// A reference to a subregion of an IwNurbsCurve.
 	/// THE CURVE IS NOT A REFERENCE TO A CURVE.....
 	/// </summary>
-	public class IwNURBSRefCurve : IwCurve
+	public partial class IwNURBSRefCurve : IwCurve
 	{
 		/// <summary>
 		/// The NURB reference

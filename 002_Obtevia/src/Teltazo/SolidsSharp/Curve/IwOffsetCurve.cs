@@ -8,7 +8,7 @@ namespace Teltazo.SolidsSharp.Curve
 	/// Defines a curve that is an offset of another curve
 	/// along a specified plane normal.
 	/// </summary>
-	public class IwOffsetCurve : IwCurve
+	public partial class IwOffsetCurve : IwCurve
 	{
 		/// <summary>
 		/// The the curve to offset.
@@ -55,7 +55,7 @@ namespace Teltazo.SolidsSharp.Curve
 		/// <summary>
 		/// The natural interval of this curve.
 		/// </summary>
-		public override IwExtent1d NaturalInterval => m_vCurveInterval;
+		public override IwExtent1d NaturalInterval => m_paramMap.Interval(m_vCurveInterval);
 
 		/// <summary>
 		/// Returns the knots of this curve.
@@ -68,6 +68,7 @@ namespace Teltazo.SolidsSharp.Curve
 			// Knots come straight from the curve being offset, so this curve's breaks match the
 			// base curve's. The interval kept here does not filter them.
 			m_crCurve.GetKnots(rKnots, pKnotMultiplicities);
+			m_paramMap.MapKnots(m_vCurveInterval, rKnots, pKnotMultiplicities);
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace Teltazo.SolidsSharp.Curve
 	/// <summary>
 	/// Base class for guided offset curves
 	/// </summary>
-	public class IwOffsetCurveWithGuide : IwCurve
+	public partial class IwOffsetCurveWithGuide : IwCurve
 	{
 		/// <summary>
 		/// The the curve to offset
@@ -61,7 +61,7 @@ namespace Teltazo.SolidsSharp.Curve
 		/// <value>
 		/// The natural interval.
 		/// </value>
-		public override IwExtent1d NaturalInterval => m_vCurveInterval;
+		public override IwExtent1d NaturalInterval => m_paramMap.Interval(m_vCurveInterval);
 
 		/// <summary>
 		/// IwOffsetCurveWithGuide evaluatePoint
@@ -85,6 +85,7 @@ namespace Teltazo.SolidsSharp.Curve
 		{
 			// Knots follow the base curve only; breaks in the guide curve are not reported.
 			m_crCurve.GetKnots(rKnots, pKnotMultiplicities);
+			m_paramMap.MapKnots(m_vCurveInterval, rKnots, pKnotMultiplicities);
 		}
 	}
 }

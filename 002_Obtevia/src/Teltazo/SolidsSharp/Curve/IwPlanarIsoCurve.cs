@@ -171,7 +171,7 @@ namespace Teltazo.SolidsSharp.Curve
             // Results replace any earlier content of the caller's list, so an empty list means no
             // intersection was found.
             rSolutions.Clear();
-            using var intersectionsScope = ObjectPool.CheckoutList<IwSolution>(poolSize: 4, out List<IwSolution> intersections);
+            using var intersectionsScope = ObjectPool.CheckoutList<IwSolution>(capacity: 4, out List<IwSolution> intersections);
 
             var normal = m_plane.Position.ZAxis;
             var origin = m_plane.Position.Origin;
@@ -198,7 +198,7 @@ namespace Teltazo.SolidsSharp.Curve
                     if (domain.ContainsPoint2d(t2Guess, 1e-10))
                     {
                         IwVector3d nullVector = new IwVector3d();
-                        using var solutionsScope = ObjectPool.CheckoutList<IwSolution>(poolSize: 4, out List<IwSolution> localSolutions);
+                        using var solutionsScope = ObjectPool.CheckoutList<IwSolution>(capacity: 4, out List<IwSolution> localSolutions);
                         // Finds every closest point on the iso curve to the plane hit, so one hit
                         // can give several solutions.
                         m_isoCurve.GlobalPointSolve(crInterval, IwSolverOperationType.Minimize, projectedPoint, dDistanceTolerance,
@@ -236,7 +236,7 @@ namespace Teltazo.SolidsSharp.Curve
                 {
                     // A range hit means the curves may overlap; the coincidence check's solutions
                     // are added as they come, without the distance filter applied to single hits.
-                    using var coIncidences = ObjectPool.CheckoutList<IwSolution>(poolSize: 4, out List<IwSolution> localSolutions);
+                    using var coIncidences = ObjectPool.CheckoutList<IwSolution>(capacity: 4, out List<IwSolution> localSolutions);
 
                     m_isoCurve.GlobalCoincidenceChecker(crInterval, crOtherCurve, crOtherInterval, dDistanceTolerance, out _, localSolutions);
 
@@ -318,6 +318,50 @@ namespace Teltazo.SolidsSharp.Curve
         {
             using var scoper = new IwAObject.EditScoper(this, false);
             m_isoCurve.Trim(ref crTrimInterval);
+        }
+
+        /// <summary>
+        /// The mirror image of the wrapped iso curve (the result is a plain curve: the mirrored
+        /// curve no longer lies in this plane's parameter space).
+        /// </summary>
+        public override IwCurve CreateMirrorCurve(in IwAxis2Placement mirrorPlane)
+        {
+            return m_isoCurve.CreateMirrorCurve(mirrorPlane);
+        }
+
+        /// <summary>
+        /// The spline form of the wrapped iso curve.
+        /// </summary>
+        public override IwBSplineCurve GetNURBS(bool bAnalytic)
+        {
+            return m_isoCurve.GetNURBS(bAnalytic);
+        }
+
+        /// <summary>
+        /// The pooled spline form of the wrapped iso curve.
+        /// </summary>
+        public override ManagedObjectPool.Checkout PooledGetNURBS(bool bAnalytic, out IwBSplineCurve spline)
+        {
+            return m_isoCurve.PooledGetNURBS(bAnalytic, out spline);
+        }
+
+        /// <summary>
+        /// Edits an end point of the wrapped iso curve.
+        /// </summary>
+        public override bool EditEndPoint(IwVector3d newEndPoint, bool editStartPoint, double? optWeight, double tol = 1e-10)
+        {
+            using var scoper = new IwAObject.EditScoper(this, false);
+            return m_isoCurve.EditEndPoint(newEndPoint, editStartPoint, optWeight, tol);
+        }
+
+        /// <summary>
+        /// The projection of the wrapped iso curve onto a plane.
+        /// </summary>
+        public override void CreatePlaneProjection(IwProjectionType eProjectionType, IwVector3d rProjectionPlanePoint,
+            IwVector3d rProjectionPlaneNormal, IwVector3d rProjDirOrCenterOfProj, out IwCurve rpProjectedCurve)
+        {
+            m_isoCurve.CreatePlaneProjection(eProjectionType, rProjectionPlanePoint, rProjectionPlaneNormal,
+                rProjDirOrCenterOfProj, out rpProjectedCurve);
         }
         #endregion
     }

@@ -8,7 +8,7 @@ namespace Teltazo.SolidsSharp.Curve
     /// Curve whose points are the base curve's points projected onto a view plane; it must be set
     /// with SetCanonical before any evaluation.
     /// </summary>
-    public class IwProjectedCurve : IwCurve
+    public partial class IwProjectedCurve : IwCurve
     {
         IwCurve m_cpCurve;
         IwVector3d m_vViewPlanePoint;
@@ -45,7 +45,7 @@ namespace Teltazo.SolidsSharp.Curve
         {
             // The parameter range is the base curve's, since projection keeps the
             // parameterization.
-            get { return m_cpCurve.NaturalInterval; }
+            get { return m_paramMap.Interval(m_cpCurve.NaturalInterval); }
         }
 
         /// <summary>
@@ -57,21 +57,22 @@ namespace Teltazo.SolidsSharp.Curve
         /// <param name="aPointAndDerivatives"></param>
         public override void Evaluate(double dParameter, int lNumDerivatives, bool bFromLeft, Span<IwVector3d> aPointAndDerivatives)
         {
-            m_cpCurve.Evaluate(dParameter, lNumDerivatives, bFromLeft, aPointAndDerivatives);
-            // Each slot from the point through the last derivative is projected as a point onto
-            // the plane, so the base curve must have filled lNumDerivatives + 1 entries.
-            for (int i = 0; i <= lNumDerivatives; i++)
+            m_cpCurve.Evaluate(m_paramMap.ToSource(dParameter), lNumDerivatives, m_paramMap.SourceFromLeft(bFromLeft), aPointAndDerivatives);
+            // The point is projected onto the plane and the derivatives, being vectors, onto its
+            // direction plane (the projection is linear). The normal-or-eye vector is always used
+            // as the plane normal here, whatever the projection type.
+            aPointAndDerivatives[0] = aPointAndDerivatives[0].ProjectPointToPlane(m_vViewPlanePoint, m_vViewPlaneNormalOrEye);
+            for (int i = 1; i <= lNumDerivatives; i++)
             {
-                // The normal-or-eye vector is always passed as a plane normal here, whatever the
-                // projection type.
-                aPointAndDerivatives[i] = aPointAndDerivatives[i].ProjectPointToPlane(m_vViewPlanePoint, m_vViewPlaneNormalOrEye);
+                aPointAndDerivatives[i] = aPointAndDerivatives[i].ProjectToPlane(m_vViewPlaneNormalOrEye);
             }
+            m_paramMap.ScaleDerivatives(lNumDerivatives, aPointAndDerivatives);
         }
 
         public override void EvaluatePoint(double dParameter, out IwVector3d rPoint)
         {
             IwVector3d point = new IwVector3d();
-            m_cpCurve.EvaluatePoint(dParameter, out point);
+            m_cpCurve.EvaluatePoint(m_paramMap.ToSource(dParameter), out point);
             rPoint = point.ProjectPointToPlane(m_vViewPlanePoint, m_vViewPlaneNormalOrEye);
         }
     }

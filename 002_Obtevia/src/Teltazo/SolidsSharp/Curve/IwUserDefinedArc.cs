@@ -36,29 +36,27 @@ namespace Teltazo.SolidsSharp.Curve
 
         /// <summary>
         /// This method is not certified for use by customer applications.
+        /// The k-th derivative of (r cos a, r sin a) with respect to the angle is
+        /// r (cos(a + k pi/2), sin(a + k pi/2)); with respect to the curve parameter it is scaled by
+        /// (da/dt)^k, where da/dt is the angle interval's length times the parameter map's scale.
+        /// The derivatives are mapped as vectors, so the placement's origin is not added.
         /// </summary>
-        /// <param name="dParameter"></param>
-        /// <param name="lNumDerivatives"></param>
-        /// <param name="aPointAndDerivatives"></param>
-        public override void Evaluate(double dParameter, int lNumDerivatives, Span<IwVector3d> aPointAndDerivatives)
+        public override void Evaluate(double dParameter, int lNumDerivatives, bool bFromLeft, Span<IwVector3d> aPointAndDerivatives)
         {
             EvaluatePoint(dParameter, out aPointAndDerivatives[0]);
+            if (lNumDerivatives <= 0)
+                return;
 
-            // Only the first derivative is filled, so slots past index 1 are left unchanged.
-            if (lNumDerivatives > 0)
+            double angle = m_vIntervalInRadians.Evaluate(SourceParameter(dParameter));
+            double speed = m_vIntervalInRadians.Length * SourceScale;
+            double factor = 1.0;
+            for (int k = 1; k <= lNumDerivatives; k++)
             {
-                double angle = m_vIntervalInRadians.Evaluate(dParameter);
-                // Chain rule for the unit parameter: d(angle)/dt equals the interval length, so
-                // the tangent is scaled by it; a half circle of radius 2 gives a tangent length of
-                // 2π.
-                double length = m_vIntervalInRadians.Length;
-                IwVector3d firstDer = new IwVector3d();
-                firstDer.x = -m_dRadius * Math.Sin(angle) * length;
-                firstDer.y = m_dRadius * Math.Cos(angle) * length;
-                firstDer.z = 0.0;
-
-                // The tangent is mapped as a vector, so the placement's origin is not added.
-                m_vPlacement.TransformVector(firstDer, out aPointAndDerivatives[1]);
+                factor *= speed;
+                double phase = angle + k * 0.5 * Math.PI;
+                IwVector3d local = new IwVector3d(m_dRadius * Math.Cos(phase) * factor, m_dRadius * Math.Sin(phase) * factor, 0.0);
+                m_vPlacement.TransformVector(local, out IwVector3d derivative);
+                aPointAndDerivatives[k] = FinishVector(derivative);
             }
         }
 
@@ -69,14 +67,15 @@ namespace Teltazo.SolidsSharp.Curve
         /// <param name="rPoint"></param>
         public override void EvaluatePoint(double dParameter, out IwVector3d rPoint)
         {
-            double angle = m_vIntervalInRadians.Evaluate(dParameter);
+            double angle = m_vIntervalInRadians.Evaluate(SourceParameter(dParameter));
 
             IwVector3d pointAtCircle = new IwVector3d(
                   (double)(m_dRadius * Math.Cos(angle)),
                    (double)(m_dRadius * Math.Sin(angle)),
                    0.0);
 
-            m_vPlacement.TransformPoint(pointAtCircle, out rPoint);
+            m_vPlacement.TransformPoint(pointAtCircle, out IwVector3d placed);
+            rPoint = FinishPoint(placed);
         }
     }
 }

@@ -6,7 +6,7 @@ namespace Teltazo.SolidsSharp.Curve
     /// <summary>
     /// This class is not certified for production or customer use.
     /// </summary>
-    public abstract class IwUserDefinedCurve : IwCurve
+    public abstract partial class IwUserDefinedCurve : IwCurve
     {
         IwExtent1d m_vCurveInterval;
         double m_dInitialStepSize;
@@ -35,7 +35,7 @@ namespace Teltazo.SolidsSharp.Curve
         /// <returns></returns>
         public override IwExtent1d NaturalInterval
         {
-            get { return m_vCurveInterval; }
+            get { return m_paramMap.Interval(m_vCurveInterval); }
         }
 
         /// <summary>
@@ -46,8 +46,8 @@ namespace Teltazo.SolidsSharp.Curve
         {
             // Reports only the interval ends as knots, clearing the caller's list first.
             rKnots.Clear();
-            rKnots.Add(m_vCurveInterval.Min);
-            rKnots.Add(m_vCurveInterval.Max);
+            rKnots.Add(NaturalInterval.Min);
+            rKnots.Add(NaturalInterval.Max);
         }
 
         /// <summary>
@@ -59,8 +59,8 @@ namespace Teltazo.SolidsSharp.Curve
         {
             rKnots.Clear();
             pKnotMultiplicities.Clear();
-            rKnots.Add(m_vCurveInterval.Min);
-            rKnots.Add(m_vCurveInterval.Max);
+            rKnots.Add(NaturalInterval.Min);
+            rKnots.Add(NaturalInterval.Max);
             // Both ends get multiplicity 2, matching the two knots added above.
             pKnotMultiplicities.Add(2);
             pKnotMultiplicities.Add(2);
