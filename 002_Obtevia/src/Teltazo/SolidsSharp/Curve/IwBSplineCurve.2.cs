@@ -681,7 +681,7 @@ namespace Teltazo.SolidsSharp.Curve
             Span<double> dControlPoint = stackalloc double[4] { 0.0, 0.0, 0.0, 1.0 };
             // A stride of 0 is safe here because only one control point is read.
             GetControlPointsExpert(eCtrlPointForm, lIndex, lIndex, 0, dControlPoint);
-            rControlPoint.Set(in dControlPoint[0], in dControlPoint[1], in dControlPoint[2]);
+            rControlPoint.Set(dControlPoint[0], dControlPoint[1], dControlPoint[2]);
             rdWeight = dControlPoint[3];
         }
         public void GetControlPointsExpert(IwControlPointFormType eCtrlPointForm,

@@ -190,14 +190,11 @@ namespace Teltazo.SolidsSharp.Curve
 
             IwExtent1d naturalInterval = NaturalInterval;
 
-            Span<double> ends;
-
             // On a closed curve the fraction 1.0 would give the same point as 0.0. The five
             // fractions therefore stop at 0.8 so that all five points are distinct.
-            if (IsClosed(NaturalInterval, tol))
-                ends = stackalloc double[5] { 0.0, 0.2, 0.4, 0.6, 0.8 };  // 1.0 == 0.0 in this case
-            else
-                ends = stackalloc double[5] { 0.0, 0.25, 0.5, 0.75, 1.0 };
+            Span<double> ends = IsClosed(NaturalInterval, tol)
+                ? stackalloc double[5] { 0.0, 0.2, 0.4, 0.6, 0.8 }  // 1.0 == 0.0 in this case
+                : stackalloc double[5] { 0.0, 0.25, 0.5, 0.75, 1.0 };
 
             // Make an ellipse out of five points on the curve
             using var sampleCheckout = Obtevia.ObjectPool.CheckoutList<IwVector3d>(5, out List<IwVector3d> samples);
@@ -588,7 +585,7 @@ namespace Teltazo.SolidsSharp.Curve
         /// <param name="cpOptTrimInterval"></param>
         public void SetCanonical(byte lDimension, int lDegree, List<IwVector3d> crControlPointsList, 
             IwBSplineCurveForm eBSplineCurveForm, List<int> crKnotMultiplicities, List<double> crKnots, 
-            IwKnotType eKnotType, List<double> cpOptWeights, IwExtent1d? cpOptTrimInterval)
+            IwKnotType eKnotType, List<double> cpOptWeights, IwExtent1d? cpOptTrimInterval = null)
         {
             m_eKnotType = IwKnotType.UnspecifiedKnots;
             CreateCanonical(lDimension, lDegree, crControlPointsList, eBSplineCurveForm, crKnotMultiplicities, crKnots,
@@ -628,7 +625,7 @@ namespace Teltazo.SolidsSharp.Curve
         /// <param name="lIndex"></param>
         /// <param name="crControlPoint"></param>
         /// <param name="dWeight"></param>
-        public void SetControlPoint(IwControlPointFormType eCtrlPointForm, int lIndex, IwVector3d crControlPoint, double dWeight)
+        public void SetControlPoint(IwControlPointFormType eCtrlPointForm, int lIndex, IwVector3d crControlPoint, double dWeight = 1.0)
         {
             using (IwAObject.EditScoper edit = new IwAObject.EditScoper(this))
             {

@@ -767,11 +767,11 @@ namespace Teltazo.SolidsSharp.Curve
 		}
 		public override void Trim(ref IwExtent1d crTrimInterval)
 		{
-			base.TrimImpl(ref crTrimInterval, true);
+			TrimImpl(ref crTrimInterval, true);
 		}
 		public void TrimWithoutSnappingToKnots(ref IwExtent1d crTrimInterval)
 		{
-			base.TrimImpl(ref crTrimInterval, false);
+			TrimImpl(ref crTrimInterval, false);
 		}
 	}
 }

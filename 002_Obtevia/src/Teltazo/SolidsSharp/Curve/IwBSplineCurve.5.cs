@@ -356,7 +356,7 @@ namespace Teltazo.SolidsSharp.Curve
                 return IwStatus.Success;
 
             IwNurbsCurve _localNurb = null;
-            IwNurbsCurve.InterpolateHermiteCurve(degree, startPntWDerivs, endPntWDerivs, out _localNurb);
+            IwNurbsCurve.InterpolateHermiteCurve(degree, startPntWDerivs.ToArray(), endPntWDerivs.ToArray(), out _localNurb);
             if (_localNurb == null)
                 return IwStatus.Error;
 

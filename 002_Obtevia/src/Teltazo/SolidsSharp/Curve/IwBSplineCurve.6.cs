@@ -351,7 +351,7 @@ namespace Teltazo.SolidsSharp.Curve
 			{
 				naturalInterval = new IwExtent1d(start, end, false);
 
-				if (NurbsCurve.Trim(naturalInterval) != IwSolidsSharpError.IwSolidsSharpOK)
+				if (NurbsCurve.Trim(naturalInterval) != IwStatus.Success)
 					throw new Exception("Failed to trim NurbsCurve");
 			}
 

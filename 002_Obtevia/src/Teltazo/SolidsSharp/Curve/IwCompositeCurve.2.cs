@@ -413,7 +413,7 @@ namespace Teltazo.SolidsSharp.Curve
                     crCurves[i].ReverseParameterization();
                 };
 
-                m_paSegments[i] = new IwCompositeCurveSegment(crCurves[i]);
+                m_paSegments[i] = new IwCompositeCurveSegment(crCurves[i], 0.0, 0.0);
             };
 
             if (cpGaps != null)
@@ -568,12 +568,12 @@ namespace Teltazo.SolidsSharp.Curve
         /// <returns>void</returns>
         public void MakeCompositeNurb(out IwBSplineCurve rpCompositeNurb)
         {
-            using var _sp = ObjectPool.CheckoutList(m_lNumSegments, out var pNurbsCurveArray);
-            using var _sp2 = ObjectPool.CheckoutList(m_lNumSegments, out var paOrientationArray);
+            using var _sp = ObjectPool.CheckoutList<IwBSplineCurve>(m_lNumSegments, out var pNurbsCurveArray);
+            using var _sp2 = ObjectPool.CheckoutList<bool>(m_lNumSegments, out var paOrientationArray);
 
             for (int i = 0; i < m_lNumSegments; ++i)
             {
-                var pNurbsCurve = m_paSegments[i].m_pParentCurve.GetNURBS(); // Get the NURBS representation for the ith segment of the composite curve.
+                var pNurbsCurve = m_paSegments[i].m_pParentCurve.GetNURBS(true); // Get the NURBS representation for the ith segment of the composite curve.
 
                 pNurbsCurveArray.Add(pNurbsCurve); // Build an array of curves to give to CreateByJoining.
                 // Segments were already reversed at construction where needed, so every
@@ -743,7 +743,7 @@ namespace Teltazo.SolidsSharp.Curve
             // after the shift.
             double runningIntervalStart = _compositeIntervalOffset;
 
-            using var _sp = ObjectPool.CheckoutList(10, out var otherKnots);
+            using var _sp = ObjectPool.CheckoutList<double>(10, out var otherKnots);
 
             knots.Add(_compositeIntervalOffset);
             for (int i = 0; i < m_lNumSegments; ++i)
@@ -772,7 +772,7 @@ namespace Teltazo.SolidsSharp.Curve
         {
             parameters.Clear();
             points.Clear();
-            using var _sp = ObjectPool.CheckoutList(minimumNumberOfSegments, out var otherParams);
+            using var _sp = ObjectPool.CheckoutList<double>(minimumNumberOfSegments, out var otherParams);
             using var _sp2 = ObjectPool.CheckoutList(minimumNumberOfSegments, out List<IwVector3d> otherPoints);
 
             var active = ActiveSegments(interval);
@@ -842,10 +842,10 @@ namespace Teltazo.SolidsSharp.Curve
             optMaxTurningAngles?.Clear();
             optMaxChordHeights?.Clear();
             optMaxLengths?.Clear();
-            using var _sp = ObjectPool.CheckoutList(minimumNumberOfSegments, out var otherSplits);
-            using var _sp2 = ObjectPool.CheckoutList(minimumNumberOfSegments, out var otherTurningAngles);
-            using var _sp3 = ObjectPool.CheckoutList(minimumNumberOfSegments, out var otherChordHeights);
-            using var _sp4 = ObjectPool.CheckoutList(minimumNumberOfSegments, out var otherLengths);
+            using var _sp = ObjectPool.CheckoutList<IwExtent1d>(minimumNumberOfSegments, out var otherSplits);
+            using var _sp2 = ObjectPool.CheckoutList<double>(minimumNumberOfSegments, out var otherTurningAngles);
+            using var _sp3 = ObjectPool.CheckoutList<double>(minimumNumberOfSegments, out var otherChordHeights);
+            using var _sp4 = ObjectPool.CheckoutList<double>(minimumNumberOfSegments, out var otherLengths);
 
             var active = ActiveSegments(interval);
 
@@ -948,7 +948,7 @@ namespace Teltazo.SolidsSharp.Curve
             List<IwBSplineCurve> paCurves = new List<IwBSplineCurve>();
             List<double> dpParams = new List<double>();
 
-            using var _sp = ObjectPool.CheckoutList(4, out var paSolutionsArray);
+            using var _sp = ObjectPool.CheckoutList<IwSolution>(4, out var paSolutionsArray);
 
             for (int j = 0; j < crOffsets.Count; j++)
             {
@@ -1106,13 +1106,13 @@ namespace Teltazo.SolidsSharp.Curve
 
             // The exact start and end are resolved directly, so rounding in the running sum below
             // cannot push them into the wrong segment or past the last one.
-            if (DoubleCompare.Equal(a: param, b: _compositeIntervalOffset))
+            if (DoubleCompare.Equal(param, _compositeIntervalOffset))
             {
                 IwExtent1d curveParamInterval = m_paSegments[0].m_pParentCurve.NaturalInterval;
                 return (m_paSegments[0].m_pParentCurve, curveParamInterval.Min, 0);
             }
 
-            if (DoubleCompare.Equal(a: param, b: NaturalInterval.Max))
+            if (DoubleCompare.Equal(param, NaturalInterval.Max))
             {
                 IwCompositeCurveSegment[] segments = m_paSegments;
                 IwExtent1d curveParamInterval = segments[segments.Length - 1].m_pParentCurve.NaturalInterval;
@@ -1300,7 +1300,7 @@ namespace Teltazo.SolidsSharp.Curve
         public override ManagedObjectPool.Checkout PooledGetNURBS(bool bAnalytic, out IwBSplineCurve spline)
         {
             using var spline1 = ObjectPool.CheckoutList(m_lNumSegments, out List<bool> paOrientationArray);
-            using var splines = ObjectPool.CheckoutList(m_lNumSegments, out var pNurbsCurveArray);
+            using var splines = ObjectPool.CheckoutList<IwBSplineCurve>(m_lNumSegments, out var pNurbsCurveArray);
 
             using var _sp2 = ObjectPool.CheckoutList(m_lNumSegments, out List<ManagedObjectPool.Checkout> children);
 

@@ -225,14 +225,17 @@ public abstract partial class IwCurve
     /// <summary>
     /// The largest distance between this curve over the interval and the other curve between
     /// otherStart and otherEnd, at numSamples points of this curve, each dropped locally onto
-    /// the other near the proportional parameter.
+    /// the other near the proportional parameter. numSamples 0 (or less) asks for the default,
+    /// thorough sampling (50 points); the tolerance (1e-6 when null) sets the accuracy of the
+    /// point drops.
     /// </summary>
     public void CurveMaxDistanceBetween(IwExtent1d crInterval, IwCurve crOtherCurve, double otherStart, double otherEnd,
-        int numSamples, double dTolerance, out double rdMaxDistance)
+        int numSamples, double? dOptTolerance, out double rdMaxDistance)
     {
         rdMaxDistance = 0.0;
+        double dTolerance = dOptTolerance ?? 1e-6;
         var otherInterval = new IwExtent1d(Math.Min(otherStart, otherEnd), Math.Max(otherStart, otherEnd));
-        int n = Math.Max(numSamples, 2);
+        int n = numSamples > 0 ? Math.Max(numSamples, 2) : 50;
         IwSolution solution = default;
         for (int i = 0; i <= n; i++)
         {

@@ -326,7 +326,7 @@ namespace Teltazo.SolidsSharp.Curve
 
             // The pooled list goes back to the pool when the using block ends. This works only
             // because the constructor copies its contents.
-            using (ObjectPool.CheckoutList(crControlPointsList.Count, out var homPoints))
+            using (ObjectPool.CheckoutList<Core.IwVector4d>(crControlPointsList.Count, out var homPoints))
             {
                 Core.ArrayListUtils.SetSize(homPoints, crControlPointsList.Count);
 
