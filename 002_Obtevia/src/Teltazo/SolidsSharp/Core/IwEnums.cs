@@ -689,12 +689,16 @@ namespace Teltazo.SolidsSharp.Core
         _3d = 3
     }
 
+    /// <summary>
+    /// The conditions a curve constraint of a variational surface imposes; they combine as flags.
+    /// </summary>
+    [System.Flags]
     public enum IwCurveConstraintType
     {
-        CurvePosition,
-        SurfaceNormal,
-        SurfaceTangencyField,
-        SurfaceTangencyAndCurvatureField
+        CurvePosition = 1,
+        SurfaceNormal = 2,
+        SurfaceTangencyField = 4,
+        SurfaceTangencyAndCurvatureField = 8
     }
 
     public enum IwPointConstraintType

@@ -171,7 +171,7 @@ namespace Teltazo.SolidsSharp.Core
         /// <param name="crPoint">Point to add to the tree.</param>
         /// <param name="dPointSize">Size of the box built around the point.</param>
         /// <param name="pObj">Object associated with the point. Can be any type, including null.</param>
-        public IwTree(IwVector3d crPoint, double dPointSize, TYPE pObj)
+        public IwTree(IwVector3d crPoint, double dPointSize, TYPE pObj = default)
         {
             IwTreeNode<TYPE> pNode = new IwTreeNode<TYPE>()
             {

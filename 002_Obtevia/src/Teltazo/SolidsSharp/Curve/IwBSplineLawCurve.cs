@@ -202,5 +202,31 @@ namespace Teltazo.SolidsSharp.Curve
         {
             return CurveAnalysis.IsLine(m_pLawCurve);
         }
+
+        /// <summary>
+        /// The law's value is the x coordinate of the law curve. The parameter is normalized over
+        /// the edge's curve interval (flipped when reversed), mapped into the edge map and then
+        /// onto the law curve's interval; the slope and second derivative follow by the chain
+        /// rule (ds/dt = law interval length * edge map length / curve interval length, negated
+        /// when reversed).
+        /// </summary>
+        public override void Evaluate(double dParameter, IwExtent1d crCurveInterval, bool bReverseOrientation, Span<double> dValues)
+        {
+            double alpha = (dParameter - crCurveInterval.Min) / (crCurveInterval.Max - crCurveInterval.Min);
+            if (bReverseOrientation)
+                alpha = 1.0 - alpha;
+            double blended = m_vEdgeMap.Min + alpha * (m_vEdgeMap.Max - m_vEdgeMap.Min);
+            IwExtent1d lawInterval = m_pLawCurve.NaturalInterval;
+            double s = lawInterval.ClampValue(lawInterval.Evaluate(blended));
+
+            Span<IwVector3d> derivatives = stackalloc IwVector3d[3];
+            m_pLawCurve.Evaluate(s, 2, true, derivatives);
+            double dsdt = lawInterval.Length * (m_vEdgeMap.Max - m_vEdgeMap.Min) / (crCurveInterval.Max - crCurveInterval.Min);
+            if (bReverseOrientation)
+                dsdt = -dsdt;
+            dValues[0] = derivatives[0].x;
+            dValues[1] = derivatives[1].x * dsdt;
+            dValues[2] = derivatives[2].x * dsdt * dsdt;
+        }
     }
 }

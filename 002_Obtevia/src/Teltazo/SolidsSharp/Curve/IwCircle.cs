@@ -136,8 +136,8 @@ namespace Teltazo.SolidsSharp.Curve
                 return crvDegenerate;
             }
 
-            IwBSplineCurve crvNextArc = IwBSplineCurve.CreateCircleSegment(dimension: Dimension, position: Position, radius: Radius, startAngle: StartAngleInDegrees,
-                endAngle: EndAngleInDegrees, CircParam: IwNurbCircleParam.Quadric);
+            IwBSplineCurve crvNextArc = IwBSplineCurve.CreateCircleSegment(Dimension, Position, Radius, StartAngleInDegrees,
+                EndAngleInDegrees, IwNurbCircleParam.Quadric);
             // The spline is reparameterized to the circle's own interval, so parameters map
             // one-to-one between the two forms.
             crvNextArc.EditParameterization(NaturalInterval);
@@ -501,8 +501,8 @@ namespace Teltazo.SolidsSharp.Curve
                 return IwBSplineCurve.PooledCreateDegenerateCurve(this.Dimension, this.StartPoint, out spline);
             }
 
-            var pooledItem = IwBSplineCurve.PooledCreateCircleSegment(dimension: Dimension, position: Position, radius: Radius, startAngle: StartAngleInDegrees,
-                endAngle: EndAngleInDegrees, CircParam: IwNurbCircleParam.Quadric, out spline);
+            var pooledItem = IwBSplineCurve.PooledCreateCircleSegment(Dimension, Position, Radius, StartAngleInDegrees,
+                EndAngleInDegrees, IwNurbCircleParam.Quadric, out spline);
             // Same as GetNURBS: the pooled spline takes the circle's own parameter interval.
             spline.EditParameterization(NaturalInterval);
             return pooledItem;
