@@ -11,7 +11,7 @@ namespace Teltazo.SolidsSharp.Core
 	/// Base for geometric objects that carry attributes; the attribute list stays null until the
 	/// first attribute is added, so every reader of it must handle null.
 	/// </summary>
-	public abstract class IwAObject : IwObject
+	public abstract partial class IwAObject : IwObject
 	{
 		List<IwAttribute> _attributes;
 

@@ -616,7 +616,7 @@ namespace Teltazo.SolidsSharp.Surface
             // Tabulate all internal knots
             // We could also call MergeKnotsEqual, but we know what
             // the new knot vector should look like
-            RemoveAllKnots();
+            RemoveAllKnots(1.0e-10);
         }
 
         /// <summary>

@@ -35,7 +35,18 @@ namespace Teltazo.SolidsSharp.Surface
                 GlobalLineIntersect(crUVDomain, points[0], points[1], crInterval, false, dDistanceTolerance, rSolutions);
                 return;
             }
+            GlobalCurveIntersectGeneral(crUVDomain, crCurve, crInterval, dDistanceTolerance, rSolutions, justDetectCoincidence);
+        }
 
+        /// <summary>
+        /// The curve-surface intersection through the coincidence check and the global solver on
+        /// the curve and surface caches, for any curve (lines included; GlobalCurveIntersect sends
+        /// lines to GlobalLineIntersect, whose generic form comes back here).
+        /// </summary>
+        protected void GlobalCurveIntersectGeneral(IwExtent2d crUVDomain, IwCurve crCurve, IwExtent1d crInterval, double dDistanceTolerance,
+            List<IwSolution> rSolutions, bool justDetectCoincidence)
+        {
+            rSolutions.Clear();
             IwSolution intersectSolution = new IwSolution();
             bool pbUVRestricted = false;
             //! Try for a trivial solution. This will be in the form of a range of values. The simplest of these entails finding the

@@ -448,7 +448,7 @@ public class IwSurfaceIsoBoundary
             if (m_bMinParam)
             {
                 IwVector2d iwVector2d2 = naturalUVDomain.Evaluate(0.0, dNormalizedParameter);
-                m_surface.Evaluate1stDerivatives(iwVector2d2, bEvalPosition: true, bEvalDerivatives: true, out rPointOnBoundary, out derivativeInsideSurface, out derivativeAlongBoundary);
+                m_surface.Evaluate1stDerivatives(iwVector2d2, true, true, out rPointOnBoundary, out derivativeInsideSurface, out derivativeAlongBoundary);
                 if (m_orientation == IwOrientationType.OppositeOrientation)
                 {
                     derivativeAlongBoundary = -derivativeAlongBoundary;
@@ -458,7 +458,7 @@ public class IwSurfaceIsoBoundary
             }
 
             IwVector2d iwVector2d3 = naturalUVDomain.Evaluate(1.0, dNormalizedParameter);
-            m_surface.Evaluate1stDerivatives(iwVector2d3, bEvalPosition: true, bEvalDerivatives: true, out rPointOnBoundary, out derivativeInsideSurface, out derivativeAlongBoundary);
+            m_surface.Evaluate1stDerivatives(iwVector2d3, true, true, out rPointOnBoundary, out derivativeInsideSurface, out derivativeAlongBoundary);
             if (m_orientation == IwOrientationType.OppositeOrientation)
             {
                 derivativeAlongBoundary = -derivativeAlongBoundary;
@@ -469,7 +469,7 @@ public class IwSurfaceIsoBoundary
         else if (m_bMinParam)
         {
             IwVector2d iwVector2d4 = naturalUVDomain.Evaluate(dNormalizedParameter, 0.0);
-            m_surface.Evaluate1stDerivatives(iwVector2d4, bEvalPosition: true, bEvalDerivatives: true, out rPointOnBoundary, out derivativeAlongBoundary, out derivativeInsideSurface);
+            m_surface.Evaluate1stDerivatives(iwVector2d4, true, true, out rPointOnBoundary, out derivativeAlongBoundary, out derivativeInsideSurface);
             if (m_orientation == IwOrientationType.OppositeOrientation)
             {
                 derivativeAlongBoundary = -derivativeAlongBoundary;
@@ -478,7 +478,7 @@ public class IwSurfaceIsoBoundary
         else
         {
             IwVector2d iwVector2d5 = naturalUVDomain.Evaluate(dNormalizedParameter, 1.0);
-            m_surface.Evaluate1stDerivatives(iwVector2d5, bEvalPosition: true, bEvalDerivatives: true, out rPointOnBoundary, out derivativeAlongBoundary, out derivativeInsideSurface);
+            m_surface.Evaluate1stDerivatives(iwVector2d5, true, true, out rPointOnBoundary, out derivativeAlongBoundary, out derivativeInsideSurface);
             if (m_orientation == IwOrientationType.OppositeOrientation)
             {
                 derivativeAlongBoundary = -derivativeAlongBoundary;
@@ -501,26 +501,26 @@ public class IwSurfaceIsoBoundary
             if (m_bMinParam)
             {
                 IwVector2d iwVector2d2 = m_surface.NaturalUVDomain.Evaluate(0.0, dNormalizedParameter);
-                m_surface.Evaluate1stDerivatives(iwVector2d2, bEvalPosition: true, bEvalDerivatives: true, out rPointOnBoundary, out rInteriorBinormalDerivative, out rDerivVector2);
+                m_surface.Evaluate1stDerivatives(iwVector2d2, true, true, out rPointOnBoundary, out rInteriorBinormalDerivative, out rDerivVector2);
                 rUVPointOnBoundary = iwVector2d2;
                 return;
             }
 
             IwVector2d iwVector2d3 = m_surface.NaturalUVDomain.Evaluate(1.0, dNormalizedParameter);
-            m_surface.Evaluate1stDerivatives(iwVector2d3, bEvalPosition: true, bEvalDerivatives: true, out rPointOnBoundary, out rInteriorBinormalDerivative, out rDerivVector2);
+            m_surface.Evaluate1stDerivatives(iwVector2d3, true, true, out rPointOnBoundary, out rInteriorBinormalDerivative, out rDerivVector2);
             rInteriorBinormalDerivative = -rInteriorBinormalDerivative;
             rUVPointOnBoundary = iwVector2d3;
         }
         else if (m_bMinParam)
         {
             IwVector2d iwVector2d4 = m_surface.NaturalUVDomain.Evaluate(dNormalizedParameter, 0.0);
-            m_surface.Evaluate1stDerivatives(iwVector2d4, bEvalPosition: true, bEvalDerivatives: true, out rPointOnBoundary, out rDerivVector, out rInteriorBinormalDerivative);
+            m_surface.Evaluate1stDerivatives(iwVector2d4, true, true, out rPointOnBoundary, out rDerivVector, out rInteriorBinormalDerivative);
             rUVPointOnBoundary = iwVector2d4;
         }
         else
         {
             IwVector2d iwVector2d5 = m_surface.NaturalUVDomain.Evaluate(dNormalizedParameter, 1.0);
-            m_surface.Evaluate1stDerivatives(iwVector2d5, bEvalPosition: true, bEvalDerivatives: true, out rPointOnBoundary, out rDerivVector2, out rInteriorBinormalDerivative);
+            m_surface.Evaluate1stDerivatives(iwVector2d5, true, true, out rPointOnBoundary, out rDerivVector2, out rInteriorBinormalDerivative);
             rInteriorBinormalDerivative = -rInteriorBinormalDerivative;
             rUVPointOnBoundary = iwVector2d5;
         }
