@@ -9,7 +9,7 @@ namespace OblaVio.BrepCompare
     /// <summary>
     /// Extension helpers that compare one-dimensional parameter ranges.
     /// </summary>
-    public static class CurveCompareUtils
+    public static partial class CurveCompareUtils
     {
         /// <summary>
         /// Compares two periodic extents.

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace OblaVio.Creation;
 
-public static class SurfaceCreation
+public static partial class SurfaceCreation
 {
     public static IwSurface CreateTorusWithSTEPDomain(in IwAxis2Placement proposedPlacement, double majorRadius, double minorRadius, IwExtent2d STEPdomain, double UVInflateFactor, double tol)
     {

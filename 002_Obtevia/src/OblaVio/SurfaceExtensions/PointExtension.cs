@@ -85,7 +85,7 @@ namespace OblaVio.SurfaceExtensions
             {
                 // Parallelism is tested against this extension's own vectors only, so two parallel
                 // vectors that both come from other are both added.
-                if (!_constituentVectors.Any(v => v.IsParallelTo(otherVec, tol: 1e-2)))
+                if (!_constituentVectors.Any(v => v.IsParallelTo(otherVec, 1e-2)))
                 {
                     vectors.Add(otherVec);   
                 }

@@ -4,6 +4,7 @@ using Teltazo.SolidsSharp.Surface;
 using OblaVio.BrepAnalysis;
 using OblaVio.Creation;
 using OblaVio.MathUtilities;
+using OblaVio.SurfaceAnalysis;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,12 +63,12 @@ namespace OblaVio.SurfaceExtensions
                     surface.CreateOffsetSurface(offsetDist, tol, surfs);
 
                     // flip is determined by sign of rotation from parent surface normal to offset surface normal
-                    surface.EvaluateNormal(surface.NaturalUVDomain.Mid, inMapped: true, evaluateMapped: true, out IwVector3d surfNorm);
+                    surface.EvaluateNormal(surface.NaturalUVDomain.Mid, true, true, out IwVector3d surfNorm);
                     // Each offset is compared at its own domain midpoint against the parent normal
                     // at the parent's midpoint.
                     return surfs.Select(offsetSurface =>
                     {
-                        offsetSurface.EvaluateNormal(offsetSurface.NaturalUVDomain.Mid, inMapped: true, evaluateMapped: true, out IwVector3d offsetSurfNorm);
+                        offsetSurface.EvaluateNormal(offsetSurface.NaturalUVDomain.Mid, true, true, out IwVector3d offsetSurfNorm);
                         // Counts as flipped only when the dot product is negative beyond 1e-10.
                         // Perpendicular normals are treated as not flipped.
                         return new SurfaceOffsetInfo(offsetSurface, DoubleCompare.Negative(offsetSurfNorm.Dot(surfNorm), 1e-10));
@@ -100,7 +101,7 @@ namespace OblaVio.SurfaceExtensions
                 ((IwOffsetSurface)s.OffsetSurface).CreateExplicitOffset(tol, out IwBSplineSurface? offsetBSpline);
                 // Knot removal is skipped when no explicit B-spline was produced, and the
                 // unextended offset is then returned.
-                offsetBSpline?.RemoveKnots(tol, removeUParam: true, removeVParam: true);
+                offsetBSpline?.RemoveKnots(tol, true, true);
                 if (offsetBSpline is null)
                 {
                     return s;
@@ -128,7 +129,7 @@ namespace OblaVio.SurfaceExtensions
             }
             // Boundaries and edge directions are kept, so the existing edges must still lie on the
             // new surface.
-            face.Brep.ReplaceSurface(face, newSurface, cleanupResult: false, outer: null, updateBoundaries: false, uvMapEdges: false, keepEdgeDirection: true);
+            face.Brep.ReplaceSurface(face, newSurface, false, null, false, false, true);
         }
 
         /// <summary>
@@ -213,7 +214,7 @@ namespace OblaVio.SurfaceExtensions
             }
 
             IwAxis2Placement placement = sphere.Position;
-            var offsetSurface = new IwSphere(placement.Origin, placement.XAxis, placement.YAxis, sphere.PeriodicUVDomain, newRadius, swapUVFlag: sphere.SwapUVFlag, insideOutFlag: sphere.InsideOutFlag);
+            var offsetSurface = new IwSphere(placement.Origin, placement.XAxis, placement.YAxis, sphere.PeriodicUVDomain, newRadius, sphere.SwapUVFlag, sphere.InsideOutFlag);
             // The radius changes along the existing normal, so the normal is never reported as
             // flipped.
             return new List<SurfaceOffsetInfo>() { new SurfaceOffsetInfo(offsetSurface, false) };
@@ -249,7 +250,7 @@ namespace OblaVio.SurfaceExtensions
             
 
             IwAxis2Placement placement = torus.Position;
-            var offsetSurface = new IwTorus(placement.Origin, placement.XAxis, placement.YAxis, torus.PeriodicUVDomain, torus.MajorRadius, newMinorRadius, swapUVFlag: torus.SwapUVFlag, insideOutFlag: torus.InsideOutFlag);
+            var offsetSurface = new IwTorus(placement.Origin, placement.XAxis, placement.YAxis, torus.PeriodicUVDomain, torus.MajorRadius, newMinorRadius, torus.SwapUVFlag, torus.InsideOutFlag);
             return new List<SurfaceOffsetInfo>() { new SurfaceOffsetInfo(offsetSurface, false) };
         }
 
