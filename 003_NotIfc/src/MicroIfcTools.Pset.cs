@@ -83,7 +83,7 @@ namespace NotIfc
 			// meaning the name or type did not match any standard property.
 			if (customPath.HasValue && ifcProps != null)
 			{
-				Messages.Handle(Messages.Type.Error, $"Creating custom property for {psetName} : {property.ToIfcString()}");
+				Messages.Handle(Messages.Type.ERROR, $"Creating custom property for {psetName} : {property.ToIfcString()}");
 			}
 			return customPath;
 		}
@@ -184,7 +184,7 @@ namespace NotIfc
 			var fppId = FindPath(psetName.StartsWith("Pset_") ? PsetInfo.GetPsetInfo(psetName).Item1 : null, psetName, propName, ref property);
 			if (!fppId.HasValue)
 			{
-				Messages.Handle(Messages.Type.Error, $"Import not supported : {psetName} : {property.ToIfcString()}");
+				Messages.Handle(Messages.Type.ERROR, $"Import not supported : {psetName} : {property.ToIfcString()}");
 				return;
 			}
 			if (property is IPropertySingleValue singleValue)
@@ -214,7 +214,7 @@ namespace NotIfc
 				{
 					if (!(enumeratedValue.GetData[0] is IString data))
 					{
-						Messages.Handle(Messages.Type.Warning, "First value of " + property.ToIfcString() + " is " + enumeratedValue.GetData[0].ToIfcString());
+						Messages.Handle(Messages.Type.WARNING, "First value of " + property.ToIfcString() + " is " + enumeratedValue.GetData[0].ToIfcString());
 						value = StringProperty.NoValue;
 					}
 					else
@@ -229,7 +229,7 @@ namespace NotIfc
 				diff.StringDiffs.Import(guids, fppId.Value, value);
 				if (enumeratedValue.GetData != null && enumeratedValue.GetData.Length > 1)
 				{
-					Messages.Handle(Messages.Type.Warning, "Only the first option of " + enumeratedValue.ToIfcString() + " is handled.");
+					Messages.Handle(Messages.Type.WARNING, "Only the first option of " + enumeratedValue.ToIfcString() + " is handled.");
 				}
 				return;
 			}
