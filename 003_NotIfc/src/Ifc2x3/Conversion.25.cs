@@ -901,23 +901,20 @@ namespace NotIfc.Ifc2x3
         };
 
         /// <summary>
-        /// Kinds dropped during layered conversion. Membership is independent of the tables above,
-        /// because several of these kinds still have a routine in _entityConversions. Examples are
-        /// IfcRelAssignsToActor, IfcRelAssignsToGroup, IfcRelOccupiesSpaces,
-        /// IfcRelSchedulesCostItems, IfcFlowTerminal, IfcMechanicalFastener, IfcControllerType and
-        /// IfcLightFixtureType. Adding or removing a kind here does not change whether it has a
-        /// converter, and the reverse holds too.
+        /// Kinds dropped from presentation layers during conversion: the IFC2x3 annotation,
+        /// dimensioning and symbol items that IFC4 no longer has (none of them has a routine in
+        /// _entityConversions, so a layer keeping them would point at nothing).
         /// </summary>
         private static readonly HashSet<IfcClassId> _ditchedLayeredItems = new HashSet<IfcClassId>
         {
-            /* 507 */ IfcClassId.IfcFlowInstrument, /* 508 */ IfcClassId.IfcFlowMeter,
-            /* 567 */ IfcClassId.IfcRelAssignsToActor, /* 506 */ IfcClassId.IfcDuctFitting,
-            /* 573 */ IfcClassId.IfcRelAssignsToGroup, /* 505 */ IfcClassId.IfcDistributionFitting,
-            /* 509 */ IfcClassId.IfcFlowMovingDevice, /* 568 */ IfcClassId.IfcRelOccupiesSpaces,
-            /* 510 */ IfcClassId.IfcFlowStorageDevice, /* 511 */ IfcClassId.IfcFlowTerminal,
-            /* 572 */ IfcClassId.IfcRelSchedulesCostItems, /* 472 */ IfcClassId.IfcControllerType,
-            /* 503 */ IfcClassId.IfcMechanicalFastener, /* 515 */ IfcClassId.IfcDistributionSegment,
-            /* 527 */ IfcClassId.IfcLightFixture, /* 528 */ IfcClassId.IfcLightFixtureType,
+            /* 507 */ IfcClassId.IfcAngularDimension, /* 508 */ IfcClassId.IfcDiameterDimension,
+            /* 567 */ IfcClassId.IfcDimensionCurve, /* 506 */ IfcClassId.IfcDimensionCurveDirectedCallout,
+            /* 573 */ IfcClassId.IfcDimensionCurveTerminator, /* 505 */ IfcClassId.IfcDraughtingCallout,
+            /* 509 */ IfcClassId.IfcLinearDimension, /* 568 */ IfcClassId.IfcProjectionCurve,
+            /* 510 */ IfcClassId.IfcRadiusDimension, /* 511 */ IfcClassId.IfcStructuredDimensionCallout,
+            /* 572 */ IfcClassId.IfcTerminatorSymbol, /* 472 */ IfcClassId.IfcAnnotationSurface,
+            /* 503 */ IfcClassId.IfcDefinedSymbol, /* 515 */ IfcClassId.IfcFillAreaStyleTileSymbolWithStyle,
+            /* 527 */ IfcClassId.IfcOneDirectionRepeatFactor, /* 528 */ IfcClassId.IfcTwoDirectionRepeatFactor,
         };
     }
 }

@@ -16,9 +16,9 @@ public sealed class IfcLogical : IfcBase, IIfcInline, IIfcSimpleValue {
 	public LOGICAL GetData => this.Value;
 
 	/// <summary>
-	/// UNSET is the only rejected value; TRUE, FALSE and UNKNOWN are all accepted.
+	/// NULL is the only rejected value; TRUE, FALSE and UNKNOWN are all accepted.
 	/// </summary>
-	public static bool ValidData(IfcDatabase database, LOGICAL value) => value != LOGICAL.UNSET;
+	public static bool ValidData(IfcDatabase database, LOGICAL value) => value != LOGICAL.NULL;
 
 	#region IfcDatabaseAccess
 

@@ -12,9 +12,9 @@ namespace NotIfc.Ifc2x3
         public readonly Entry<IfcUnitEnum> UnitType;
 
         /// <summary>
-        /// An unset or null unit type is reported as NOTDEFINED instead of failing.
+        /// An unset or null unit type is reported as NULL instead of failing.
         /// </summary>
-        public Obtevia.Units.IfcUnitEnum Type => UnitType.Data == DataEntry.Value ? (Obtevia.Units.IfcUnitEnum)UnitType.Value : Obtevia.Units.IfcUnitEnum.NOTDEFINED;
+        public Obtevia.Units.IfcUnitEnum Type => UnitType.Data == DataEntry.Value ? (Obtevia.Units.IfcUnitEnum)UnitType.Value : Obtevia.Units.IfcUnitEnum.NULL;
         protected IfcNamedUnit(IfcDatabase database, IfcId id, Entry<IfcId> dimensions_1, Entry<IfcUnitEnum> unitType_2, uint contentHash): base(database, id, contentHash)
         {
             Dimensions = dimensions_1;

@@ -49,36 +49,40 @@ namespace NotIfc.Ifc2x3
         public static (bool, IfcBase) TryRelAssignsToResourceFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
         {
             var parsedOk = true;
+            Entry<IfcId> ownerHistory_2;
             {
                 var strg = 1 < data.Count ? data[1] : "$";
-                if (!strg.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
+                if (!strg.TryFromIfcString(out ownerHistory_2))
                 {
                     parsedOk = false;
                     Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
                     ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
+            Entry<IfcId> name_3;
             {
                 var strg = 2 < data.Count ? data[2] : "$";
-                if (!strg.TryFromIfcString(out Entry<IfcId> name_3))
+                if (!strg.TryFromIfcString(out name_3))
                 {
                     parsedOk = false;
                     Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
                     name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
+            Entry<IfcId> description_4;
             {
                 var strg = 3 < data.Count ? data[3] : "$";
-                if (!strg.TryFromIfcString(out Entry<IfcId> description_4))
+                if (!strg.TryFromIfcString(out description_4))
                 {
                     parsedOk = false;
                     Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
                     description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
+            Entry<ReadOnlyCollection<IfcId>> relatedObjects_5;
             {
                 var strg = 4 < data.Count ? data[4] : "$";
-                if (!strg.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
+                if (!strg.TryFromIfcString(out relatedObjects_5))
                 {
                     parsedOk = false;
                     Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strg);
@@ -87,18 +91,20 @@ namespace NotIfc.Ifc2x3
                     relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
                 }
             }
+            Entry<IfcObjectTypeEnum> relatedObjectsType_6;
             {
                 var strg = 5 < data.Count ? data[5] : "$";
-                if (!strg.TryFromIfcString(out Entry<IfcObjectTypeEnum> relatedObjectsType_6))
+                if (!strg.TryFromIfcString(out relatedObjectsType_6))
                 {
                     parsedOk = false;
                     Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + strg);
                     relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
                 }
             }
+            Entry<IfcId> relatingResource_7;
             {
                 var strg = 6 < data.Count ? data[6] : "$";
-                if (!strg.TryFromIfcString(out Entry<IfcId> relatingResource_7))
+                if (!strg.TryFromIfcString(out relatingResource_7))
                 {
                     parsedOk = false;
                     Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);

@@ -49,36 +49,40 @@ namespace NotIfc.Ifc2x3
         public static (bool, IfcBase) TryRelAssociatesFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
         {
             var parsedOk = true;
+            Entry<IfcId> ownerHistory_2;
             {
                 var strg = 1 < data.Count ? data[1] : "$";
-                if (!strg.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
+                if (!strg.TryFromIfcString(out ownerHistory_2))
                 {
                     parsedOk = false;
                     Messages.Handle(Messages.Type.Error, "IfcRelAssociates " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
                     ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
+            Entry<IfcId> name_3;
             {
                 var strg = 2 < data.Count ? data[2] : "$";
-                if (!strg.TryFromIfcString(out Entry<IfcId> name_3))
+                if (!strg.TryFromIfcString(out name_3))
                 {
                     parsedOk = false;
                     Messages.Handle(Messages.Type.Error, "IfcRelAssociates " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
                     name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
+            Entry<IfcId> description_4;
             {
                 var strg = 3 < data.Count ? data[3] : "$";
-                if (!strg.TryFromIfcString(out Entry<IfcId> description_4))
+                if (!strg.TryFromIfcString(out description_4))
                 {
                     parsedOk = false;
                     Messages.Handle(Messages.Type.Error, "IfcRelAssociates " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
                     description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
+            Entry<ReadOnlyCollection<IfcId>> relatedObjects_5;
             {
                 var strg = 4 < data.Count ? data[4] : "$";
-                if (!strg.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
+                if (!strg.TryFromIfcString(out relatedObjects_5))
                 {
                     parsedOk = false;
                     Messages.Handle(Messages.Type.Error, "IfcRelAssociates " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strg);

@@ -222,7 +222,7 @@ namespace NotIfc.Ifc2x3
 			// builds and returns false in release.
 			if (item is not IfcSweptDiskSolid other)
 			{
-				Debug.Assert(false,$"Cannot compare IfcSweptDiskSolid to {item.ClassId()}.");
+				Debug.Assert(false,$"Cannot compare IfcSweptDiskSolid to {(IfcClassId)item.GetClassNr()}.");
 				return false;
 			}
 			if (!ImportDeepComparison.DeepEquals(Database,Directrix,thisAddOns,other.Database,other.Directrix,itemAddOns))

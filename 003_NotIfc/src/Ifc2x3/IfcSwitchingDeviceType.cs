@@ -282,7 +282,7 @@ namespace NotIfc.Ifc2x3
 			// builds and returns false in release.
 			if (item is not IfcSwitchingDeviceType other)
 			{
-				Debug.Assert(false,$"Cannot compare IfcSwitchingDeviceType to {item.ClassId()}.");
+				Debug.Assert(false,$"Cannot compare IfcSwitchingDeviceType to {(IfcClassId)item.GetClassNr()}.");
 				return false;
 			}
 			if (!ImportDeepComparison.DeepEquals(Database,Name,thisAddOns,other.Database,other.Name,itemAddOns))

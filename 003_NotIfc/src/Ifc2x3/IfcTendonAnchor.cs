@@ -167,7 +167,7 @@ namespace NotIfc.Ifc2x3
 			// Identity also needs an equal GlobalId and OwnerHistory. SameContent deliberately
 			// leaves both out.
 			if (item is IfcTendonAnchor entity)
-				if (((IIfcBase)this).GlobalId == entity.GlobalId)
+				if (GlobalId == entity.GlobalId)
 					if (OwnerHistory == entity.OwnerHistory)
 						return this.SameContent(entity);
 			return false;

@@ -10,53 +10,52 @@ namespace NotIfc.Ifc4
     public static class AddOnInfo
     {
         /// <summary>
-        /// Membership is by exact class id only, so subtypes are not covered by listing a supertype
-        /// and each must be listed. The set is public and mutable, and HashSet is not safe for
-        /// concurrent writes.
+        /// The classes whose entities hang onto others (AddOnTo is not empty): relationships,
+        /// layer assignments, styled items, material and profile properties, texture maps. The same
+        /// set as Ifc4x3Add2's, less the classes IFC4 does not have. Membership is by exact class
+        /// id only, so subtypes are not covered by listing a supertype and each must be listed.
+        /// The set is public and mutable, and HashSet is not safe for concurrent writes.
         /// </summary>
         public static readonly HashSet<IfcClassId> IsAddOn = new HashSet<IfcClassId>()
         {
-            //IfcTask
-            IfcClassId.IfcTask,
-            IfcClassId.IfcTaskTimeRecurring,
-            IfcClassId.IfcTaskType,
-            //IfcProcess
-            IfcClassId.IfcProcess,
-            IfcClassId.IfcProject,
-            IfcClassId.IfcProjectLibrary,
-            IfcClassId.IfcEvent,
-            IfcClassId.IfcProcedure,
-            IfcClassId.IfcEventType,
-            IfcClassId.IfcTypeObject,
-            IfcClassId.IfcTypeProduct,
-            IfcClassId.IfcControl,
-            IfcClassId.IfcObjectDefinition,
-            IfcClassId.IfcProcedureType,
-            IfcClassId.IfcTypeProcess,
-            IfcClassId.IfcProjectOrderRecord,
-
-            IfcClassId.IfcRelAdheresToElement,
+            IfcClassId.IfcApprovalRelationship,
+            IfcClassId.IfcDocumentInformationRelationship,
+            IfcClassId.IfcExternalReferenceRelationship,
+            IfcClassId.IfcIndexedColourMap,
+            IfcClassId.IfcIndexedTextureMap,
+            IfcClassId.IfcIndexedTriangleTextureMap,
+            IfcClassId.IfcMaterialClassificationRelationship,
+            IfcClassId.IfcMaterialDefinitionRepresentation,
+            IfcClassId.IfcMaterialProperties,
+            IfcClassId.IfcMaterialRelationship,
+            IfcClassId.IfcOrganizationRelationship,
+            IfcClassId.IfcPresentationLayerAssignment,
+            IfcClassId.IfcPresentationLayerWithStyle,
+            IfcClassId.IfcProfileProperties,
+            IfcClassId.IfcPropertyDependencyRelationship,
             IfcClassId.IfcRelAggregates,
-            IfcClassId.IfcRelAssignsToActor,
-            IfcClassId.IfcRelAssignsToControl,
             IfcClassId.IfcRelAssignsToGroup,
             IfcClassId.IfcRelAssignsToGroupByFactor,
             IfcClassId.IfcRelAssociates,
-            IfcClassId.IfcRelAssociatesAppliedValue,
             IfcClassId.IfcRelAssociatesApproval,
-            IfcClassId.IfcRelAssociatesProfileProperties,
-            IfcClassId.IfcRelOverridesProperties,
-            IfcClassId.IfcRelOverridesTypeProperties,
-            IfcClassId.IfcRelServicesBuildings,
-            IfcClassId.IfcRelSpaceBoundary1stLevel,
-            IfcClassId.IfcRelSpaceBoundary2ndLevel,
-            IfcClassId.IfcDateAndTime,
-            IfcClassId.IfcBuildingElementComponent,
-            IfcClassId.IfcObject,
-            IfcClassId.IfcGroup,
-            IfcClassId.IfcProjectOrder,
-            IfcClassId.IfcBuildingSystem,
-            IfcClassId.IfcBuildingElementPart,
+            IfcClassId.IfcRelAssociatesClassification,
+            IfcClassId.IfcRelAssociatesConstraint,
+            IfcClassId.IfcRelAssociatesDocument,
+            IfcClassId.IfcRelAssociatesLibrary,
+            IfcClassId.IfcRelAssociatesMaterial,
+            IfcClassId.IfcRelDeclares,
+            IfcClassId.IfcRelDefinesByObject,
+            IfcClassId.IfcRelDefinesByProperties,
+            IfcClassId.IfcRelDefinesByTemplate,
+            IfcClassId.IfcRelDefinesByType,
+            IfcClassId.IfcRelNests,
+            IfcClassId.IfcRelProjectsElement,
+            IfcClassId.IfcRelVoidsElement,
+            IfcClassId.IfcResourceApprovalRelationship,
+            IfcClassId.IfcResourceConstraintRelationship,
+            IfcClassId.IfcShapeAspect,
+            IfcClassId.IfcStyledItem,
+            IfcClassId.IfcTextureMap,
         };
     }
 }

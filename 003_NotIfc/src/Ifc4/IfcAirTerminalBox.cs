@@ -2,7 +2,6 @@ using Obtevia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using kv = System.Collections.Generic.KeyValuePair<OBJECT_DIFF.Path, OBJECT_DIFF.Difference>;
 using System.Diagnostics.CodeAnalysis;
 using NotIfc;
 

@@ -205,7 +205,7 @@ namespace NotIfc.Ifc4
 				if (thisAddOns.TryGetValue(this.IfcId, out List <IfcId> addOns) && addOns != null)
 				{
 					foreach (var addOn in addOns.Select(id => Database.GetObject(id)).Where(x => x != null))
-						(addOn as IIfcBase).SpawnAddOnTo(map, thisAddOns, target, targetAddOns, this_copy.IfcId);
+						addOn.SpawnAddOnTo(map, thisAddOns, target, targetAddOns, this_copy.IfcId);
 				}
 			}
 		}

@@ -20,7 +20,7 @@ namespace NotIfc.Ifc4 {
     /// Registers itself on construction. AddCopyTo relies on this to place the copy in the target
     /// database.
     /// </summary>
-    private IfcAreaMeasure(IfcDatabase db, IfcId ifcId, double value) : this(db, ifcId, value, ImportIO.ContentHash(value)) { AddToDatabase(); }
+    internal IfcAreaMeasure(IfcDatabase db, IfcId ifcId, double value) : this(db, ifcId, value, ImportIO.ContentHash(value)) { AddToDatabase(); }
 
     private IfcAreaMeasure(IfcDatabase db, IfcId ifcId, double value, uint contentHash) : base(db, ifcId, contentHash) { Value = value; }
     public static IfcAreaMeasure Spawn(IfcDatabase db, double value) {

@@ -20,7 +20,7 @@ namespace NotIfc.Ifc4 {
     /// <summary>
     /// This overload registers at once and is used when copying into another database.
     /// </summary>
-    private IfcBoolean(IfcDatabase db, IfcId ifcId, bool value) : this(db, ifcId, value, ImportIO.ContentHash(value)) { AddToDatabase(); }
+    internal IfcBoolean(IfcDatabase db, IfcId ifcId, bool value) : this(db, ifcId, value, ImportIO.ContentHash(value)) { AddToDatabase(); }
 
     private IfcBoolean(IfcDatabase db, IfcId ifcId, bool value, uint contentHash) : base(db, ifcId, contentHash) { Value = value; }
     public static IfcBoolean Spawn(IfcDatabase db, bool value) {

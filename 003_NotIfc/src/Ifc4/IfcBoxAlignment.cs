@@ -31,7 +31,7 @@ namespace NotIfc.Ifc4 {
       return (IfcLabel.ValidData(database, value) && Options.Contains(database.GetString(value)));
     }
 
-    private IfcBoxAlignment(IfcDatabase db, IfcId ifcId, IfcId value) : this(db, ifcId, value, ImportIO.ContentHash(value)) { AddToDatabase(); }
+    internal IfcBoxAlignment(IfcDatabase db, IfcId ifcId, IfcId value) : this(db, ifcId, value, ImportIO.ContentHash(value)) { AddToDatabase(); }
 
     private IfcBoxAlignment(IfcDatabase db, IfcId ifcId, IfcId value, uint contentHash) : base(db, ifcId, contentHash) { Value = value; }
     public static IfcBoxAlignment Spawn(IfcDatabase db, IfcId value) {

@@ -223,7 +223,7 @@ namespace NotIfc.Ifc4 {
       // Add-on lists are looked up by each element's own id in its own map; a null map or missing
       // entry counts as no add-ons.
       var hasThisOtherAddOns = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var ids1) ? ids1 : null;
-      var hasItemOtherAddOns = itemAddOns != null && itemAddOns.TryGetValue(item.IfcId, out var ids2) ? ids2 : null;
+      var hasItemOtherAddOns = itemAddOns != null && itemAddOns.TryGetValue(item.GetIfcId(), out var ids2) ? ids2 : null;
       return SharedDeepComparison.DeepEqualsExpressSet(Database, hasThisOtherAddOns, thisAddOns, other.Database, hasItemOtherAddOns, itemAddOns, true);
     }
   }

@@ -30,8 +30,8 @@ namespace NotIfc.Ifc4
     /// Elements that are not unit elements are dropped. A missing unit gives null, and a missing
     /// exponent gives 0. Example: m·s⁻² yields (m, 1), (s, -2).
     /// </summary>
-    public IEnumerable<(INamedUnit unit, int exponent)> UnitElements => Elements.Data != DataEntry.Value 
-      ? Array.Empty<(INamedUnit unit, int exponent)>() 
+    public IEnumerable<(INamedUnit, int)> UnitElements => Elements.Data != DataEntry.Value 
+      ? Array.Empty<(INamedUnit, int)>() 
       : Elements.Value.Select(Database.GetObject).OfType<IfcDerivedUnitElement>()
         .Select(e => ( 
           e.Unit.Data == DataEntry.Value ? Database.GetObject(e.Unit.Value) as INamedUnit : null, 

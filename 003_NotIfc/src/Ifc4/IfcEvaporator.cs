@@ -176,7 +176,7 @@ namespace NotIfc.Ifc4
             // Name, Description, ObjectType and Tag are select values and may be written inline,
             // so they need the database to be written out; the other references are plain ids.
             return
-                ((IIfcBase)this).IfcId.ToIfcString() + "= IFCEVAPORATOR(" +
+                IfcId.ToIfcString() + "= IFCEVAPORATOR(" +
                 GlobalId.ToIfcString() + "," +
                 OwnerHistory.ToIfcString() + "," +
                 Name.SelectToIfcString(Database) + "," +
@@ -196,7 +196,7 @@ namespace NotIfc.Ifc4
         public override IfcProduct UpdateWithGeometry(IfcId representationId, IfcId objectPlacementId)
         {
             return new IfcEvaporator(Database,
-                ((IIfcBase)this).IfcId, GlobalId,
+                IfcId, GlobalId,
                 OwnerHistory, Name, Description, ObjectType,
                 new Entry<IfcId>(
                     objectPlacementId.IsNull ? DataEntry.Null : DataEntry.Value,
@@ -221,7 +221,7 @@ namespace NotIfc.Ifc4
         {
             // Every id is translated through the map, so each referenced entity must already have
             // an entry there before this is called.
-            IfcId id = ((IIfcBase)this).IfcId.IfcIdCopy(map);
+            IfcId id = IfcId.IfcIdCopy(map);
             Entry<IfcId> ownerHistory = OwnerHistory.IfcIdCopy(map);
             Entry<IfcId> name = Name.IfcIdCopy(map);
             Entry<IfcId> description = Description.IfcIdCopy(map);
@@ -253,7 +253,7 @@ namespace NotIfc.Ifc4
         {
             // An entity already in the map has been copied or matched earlier; returning here
             // keeps shared references to a single copy and stops cycles.
-            if (map.ContainsKey(((IIfcBase)this).IfcId))
+            if (map.ContainsKey(IfcId))
             {
                 return;
             }
@@ -296,7 +296,7 @@ namespace NotIfc.Ifc4
                     // deep comparison, including add-ons, before it is reused.
                     if (DeepEquals(thisAddOns, c, targetAddOns, false))
                     {
-                        map.Add(((IIfcBase)this).IfcId, cid);
+                        map.Add(IfcId, cid);
                         return;
                     }
                 }
@@ -311,8 +311,8 @@ namespace NotIfc.Ifc4
 
             // The map entry is added before add-ons are spawned, so add-ons that refer back to
             // this entity resolve to the new copy instead of recursing.
-            map.Add(((IIfcBase)this).IfcId, other.IfcId);
-            if (thisAddOns.TryGetValue(((IIfcBase)this).IfcId, out var addOns))
+            map.Add(IfcId, other.IfcId);
+            if (thisAddOns.TryGetValue(IfcId, out var addOns))
             {
                 if (addOns != null)
                 {
@@ -435,7 +435,7 @@ namespace NotIfc.Ifc4
             List<IfcId> refs;
             // With no add-on table, or no entry for this id, a null list is hashed as the add-on
             // set.
-            List<IfcId> addOnRefs = addOns != null && addOns.TryGetValue(((IIfcBase)this).IfcId, out refs) ? refs : null;
+            List<IfcId> addOnRefs = addOns != null && addOns.TryGetValue(IfcId, out refs) ? refs : null;
             crc.Add(
                 Database.DeepHashExpressSet(addOnRefs, addOns, true) );
 
@@ -472,7 +472,7 @@ namespace NotIfc.Ifc4
 
             // refAddOns
             List<IfcId> refs;
-            List<IfcId> addOnRefs = thisAddOns != null && thisAddOns.TryGetValue(((IIfcBase)this).IfcId, out refs) ? refs : null;
+            List<IfcId> addOnRefs = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out refs) ? refs : null;
 
             List<IfcId> otherRefs;
             List<IfcId> otherAddOnRefs = itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out otherRefs) ? otherRefs : null;

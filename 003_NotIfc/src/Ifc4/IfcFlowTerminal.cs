@@ -467,7 +467,7 @@ if (!SharedDeepComparison.DeepEqualsExpressSet(this.Database, addOnHashs, thisAd
         Entry<IfcId> name_3,
         Entry<IfcId> description_4,
         Entry<IfcId> applicableOccurrence_5,
-        IfcPropertySetDefinitionSet hasPropertySets_6,
+        Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6,
         IfcRepresentationMapSet representationMaps_7,
         Entry<IfcId> tag_8,
         Entry<IfcId> elementType_9, uint contentHash) : base(database, id, globalId_1, 

@@ -193,7 +193,7 @@ namespace NotIfc.Ifc4
 				// The mapping is recorded before the add-ons are copied, so add-ons that point
 				// back at this entity resolve to the new id instead of spawning it again.
 				map.Add(this.IfcId, next.IfcId);
-				IEnumerable<IIfcBase> addOnRefs;
+				IEnumerable<IfcBase> addOnRefs;
 					// A missing add-on entry or a null list is treated as no add-ons; ids that no
 					// longer resolve to an object are skipped.
 					if (thisAddOns.TryGetValue(this.IfcId, out var nextAddOnsIds) && nextAddOnsIds != null)
@@ -202,7 +202,7 @@ namespace NotIfc.Ifc4
 						}
 						else
 							{
-					addOnRefs = Array.Empty<IIfcBase>();
+					addOnRefs = Array.Empty<IfcBase>();
 						}
 					foreach (var addOn in addOnRefs)
 						addOn.SpawnAddOnTo(map, thisAddOns, target, targetAddOns, next.IfcId);

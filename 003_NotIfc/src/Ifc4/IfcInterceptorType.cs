@@ -208,7 +208,7 @@ namespace NotIfc.Ifc4
         // Add-ons are objects attached to this one; a missing or null list means there are none,
         // and ids that resolve to no object are skipped.
         if (thisAddOns.TryGetValue(IfcId, out List<IfcId> addOns) && addOns != null)
-          foreach (IIfcBase addOn in addOns.Select(id => Database.GetObject(id)).Where(x => x != null))
+          foreach (IfcBase addOn in addOns.Select(id => Database.GetObject(id)).Where(x => x != null))
             addOn.SpawnAddOnTo(map, thisAddOns, target, targetAddOns, newObject.IfcId);
       }
     }

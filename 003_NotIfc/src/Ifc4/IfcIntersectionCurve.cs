@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
         newObject.AddToDatabase();
         map.Add(IfcId, newObject.IfcId);
         if (thisAddOns.TryGetValue(IfcId, out List<IfcId> addOns) && addOns != null)
-          foreach (IIfcBase addOn in addOns.Select(id => Database.GetObject(id)).Where(x => x != null))
+          foreach (IfcBase addOn in addOns.Select(id => Database.GetObject(id)).Where(x => x != null))
             addOn.SpawnAddOnTo(map, thisAddOns, target, targetAddOns, newObject.IfcId);
       }
     }

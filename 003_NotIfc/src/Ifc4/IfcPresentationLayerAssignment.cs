@@ -205,7 +205,7 @@ namespace NotIfc.Ifc4
         { 
             return item != null 
                 && (item is IfcPresentationLayerAssignment 
-                    && IfcClassId.IfcPresentationLayerAssignment == item.ClassId() && this.Name == ((IfcPresentationLayerAssignment)item).Name && this.Description == ((IfcPresentationLayerAssignment)item).Description && this.AssignedItems.ContentEqualsExpressSet(((IfcPresentationLayerAssignment)item).AssignedItems) && this.Identifier == ((IfcPresentationLayerAssignment)item).Identifier);
+                    && IfcClassId.IfcPresentationLayerAssignment == (IfcClassId)item.GetClassNr() && this.Name == ((IfcPresentationLayerAssignment)item).Name && this.Description == ((IfcPresentationLayerAssignment)item).Description && this.AssignedItems.ContentEqualsExpressSet(((IfcPresentationLayerAssignment)item).AssignedItems) && this.Identifier == ((IfcPresentationLayerAssignment)item).Identifier);
         }        
         /// <summary>
         /// The assigned items are hashed as an unordered set, matching ContentEqualsExpressSet in

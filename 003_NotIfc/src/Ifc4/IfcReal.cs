@@ -313,9 +313,9 @@ namespace NotIfc.Ifc4
 
 		public static bool ValidData(IfcDatabase database, LOGICAL value)
 		{
-			// UNSET is the only LOGICAL value rejected; TRUE, FALSE and UNKNOWN all pass, so the
+			// NULL is the only LOGICAL value rejected; TRUE, FALSE and UNKNOWN all pass, so the
 			// logical keeps three states.
-			return value != LOGICAL.UNSET;
+			return value != LOGICAL.NULL;
 		}
 
 

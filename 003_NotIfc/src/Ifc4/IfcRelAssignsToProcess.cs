@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Obtevia;
+using Value = NotIfc.Entry<NotIfc.IfcId>;
 namespace NotIfc.Ifc4
 {
     public sealed class IfcRelAssignsToProcess : IfcRelAssigns

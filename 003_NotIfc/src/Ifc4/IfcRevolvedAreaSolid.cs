@@ -10,7 +10,6 @@ using static NotIfc.SharedExtensions;
 using IfcLabel = System.String;
 using IfcText = System.String;
 using IfcInteger = System.Int32;
-using IfcReal = System.Double;
 using IfcBoolean = System.Boolean;
 using IfcLogical = System.Nullable<System.Boolean>;
 using IfcIdentifier = System.String;
@@ -27,7 +26,7 @@ namespace NotIfc.Ifc4
         
         public readonly Entry<IfcId> Axis;
         
-        public readonly Entry<IfcReal> Angle;
+        public readonly Entry<double> Angle;
         
         public override IfcClassId ClassId() => IfcClassId.IfcRevolvedAreaSolid;
         
@@ -35,7 +34,7 @@ namespace NotIfc.Ifc4
         /// Public constructor: computes the content hash from the four attributes and registers the
         /// entity in the database at once, so the id must not already be taken.
         /// </summary>
-        public IfcRevolvedAreaSolid(IfcDatabase database, IfcId id, Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<IfcReal>  angle_4) :
+        public IfcRevolvedAreaSolid(IfcDatabase database, IfcId id, Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<double>  angle_4) :
             this(database, id, sweptArea_1, position_2, axis_3, angle_4, ComputeContentHash(sweptArea_1, position_2, axis_3, angle_4))
         {
             AddToDatabase();
@@ -46,7 +45,7 @@ namespace NotIfc.Ifc4
         /// a lookup probe (null database, null id) and lets Spawn and subclasses decide when
         /// AddToDatabase runs.
         /// </summary>
-        protected IfcRevolvedAreaSolid(IfcDatabase database, IfcId id, Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<IfcReal>  angle_4, uint contentHash) :
+        protected IfcRevolvedAreaSolid(IfcDatabase database, IfcId id, Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<double>  angle_4, uint contentHash) :
             base(database, id, sweptArea_1, position_2, contentHash)
         {
             Axis = axis_3;
@@ -61,7 +60,7 @@ namespace NotIfc.Ifc4
         /// <param name="position_2">Provide the constructor value for attribute Position.</param>
         /// <param name="axis_3">Provide the constructor value for attribute Axis.</param>
         /// <param name="angle_4">Provide the constructor value for attribute Angle.</param>
-        public static IfcRevolvedAreaSolid Spawn(IfcDatabase db,Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<IfcReal>  angle_4)
+        public static IfcRevolvedAreaSolid Spawn(IfcDatabase db,Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<double>  angle_4)
         {
             // The hash covers only the four attribute entries, not the id, so the same attributes
             // give the same hash in any database.
@@ -123,13 +122,13 @@ namespace NotIfc.Ifc4
             }
             
             d = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(d, out Entry<IfcReal>  angle_4))
+            if (!ImportIO.TryFromIfcString(d, out Entry<double>  angle_4))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
                 // A failed Angle is stored as a null entry holding 0.0. Comparisons look at the
                 // whole entry, not just the number.
-                angle_4 = new Entry<IfcReal>(DataEntry.Null,default(IfcReal));
+                angle_4 = new Entry<double>(DataEntry.Null,default(double));
             }
             
             return (success, new IfcRevolvedAreaSolid(database,id,sweptArea_1,position_2,axis_3,angle_4));
@@ -253,7 +252,7 @@ namespace NotIfc.Ifc4
             );
         }
 
-        private static uint ComputeContentHash(Entry<IfcId> sweptArea_1, Entry<IfcId> position_2, Entry<IfcId> axis_3, Entry<IfcReal> angle_4)
+        private static uint ComputeContentHash(Entry<IfcId> sweptArea_1, Entry<IfcId> position_2, Entry<IfcId> axis_3, Entry<double> angle_4)
         {
             var hash = new Crc32();
             hash.Add(sweptArea_1);

@@ -10,7 +10,6 @@ using static NotIfc.SharedExtensions;
 using IfcLabel = System.String;
 using IfcText = System.String;
 using IfcInteger = System.Int32;
-using IfcReal = System.Double;
 using IfcBoolean = System.Boolean;
 using IfcLogical = System.Nullable<System.Boolean>;
 using IfcIdentifier = System.String;
@@ -32,7 +31,7 @@ namespace NotIfc.Ifc4
         /// <summary>
         /// Hashes all five attributes, including EndSweptArea, and registers the entity at once.
         /// </summary>
-        public IfcRevolvedAreaSolidTapered(IfcDatabase database, IfcId id, Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<IfcReal>  angle_4, Entry<IfcId>  endSweptArea_5) :
+        public IfcRevolvedAreaSolidTapered(IfcDatabase database, IfcId id, Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<double>  angle_4, Entry<IfcId>  endSweptArea_5) :
             this(database, id, sweptArea_1, position_2, axis_3, angle_4, endSweptArea_5, ComputeContentHash(sweptArea_1, position_2, axis_3, angle_4, endSweptArea_5))
         {
             AddToDatabase();
@@ -42,7 +41,7 @@ namespace NotIfc.Ifc4
         /// Private constructor: it passes its own hash to the base, so the base hash over four
         /// attributes is never computed for this class.
         /// </summary>
-        private IfcRevolvedAreaSolidTapered(IfcDatabase database, IfcId id, Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<IfcReal>  angle_4, Entry<IfcId>  endSweptArea_5, uint contentHash) :
+        private IfcRevolvedAreaSolidTapered(IfcDatabase database, IfcId id, Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<double>  angle_4, Entry<IfcId>  endSweptArea_5, uint contentHash) :
             base(database, id, sweptArea_1, position_2, axis_3, angle_4, contentHash)
         {
             EndSweptArea = endSweptArea_5;
@@ -57,7 +56,7 @@ namespace NotIfc.Ifc4
         /// <param name="axis_3">Provide the constructor value for attribute Axis.</param>
         /// <param name="angle_4">Provide the constructor value for attribute Angle.</param>
         /// <param name="endSweptArea_5">Provide the constructor value for attribute EndSweptArea.</param>
-        public static IfcRevolvedAreaSolidTapered Spawn(IfcDatabase db,Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<IfcReal>  angle_4, Entry<IfcId>  endSweptArea_5)
+        public static IfcRevolvedAreaSolidTapered Spawn(IfcDatabase db,Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<double>  angle_4, Entry<IfcId>  endSweptArea_5)
         {
             // The hash includes EndSweptArea, so tapered solids that differ only in end profile do
             // not collide in lookups.
@@ -111,11 +110,11 @@ namespace NotIfc.Ifc4
             }
             
             d = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(d, out Entry<IfcReal>  angle_4))
+            if (!ImportIO.TryFromIfcString(d, out Entry<double>  angle_4))
             {
                 success = false;
                 Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
-                angle_4 = new Entry<IfcReal>(DataEntry.Null,default(IfcReal));
+                angle_4 = new Entry<double>(DataEntry.Null,default(double));
             }
             
             // A list with only four fields still parses, leaving EndSweptArea unset.
@@ -248,7 +247,7 @@ namespace NotIfc.Ifc4
             );
         }
 
-        private static uint ComputeContentHash(Entry<IfcId> sweptArea_1, Entry<IfcId> position_2, Entry<IfcId> axis_3, Entry<IfcReal> angle_4, Entry<IfcId> endSweptArea_5)
+        private static uint ComputeContentHash(Entry<IfcId> sweptArea_1, Entry<IfcId> position_2, Entry<IfcId> axis_3, Entry<double> angle_4, Entry<IfcId> endSweptArea_5)
         {
             var hash = new Crc32();
             hash.Add(sweptArea_1);

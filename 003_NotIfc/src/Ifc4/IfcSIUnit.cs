@@ -274,7 +274,7 @@ namespace NotIfc.Ifc4
         /// Compares across databases: Dimensions by referenced content, enums directly, then the
         /// attached add-on sets; a missing add-on list is passed as null.
         /// </summary>
-        public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, Ifc4.IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn)
+        public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn)
         {
             if (item == null)
                 return false;

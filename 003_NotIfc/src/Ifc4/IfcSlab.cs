@@ -317,7 +317,7 @@ namespace NotIfc.Ifc4
         /// Same field set as DeepHash; if the two ever differ, deep-equal objects could hash
         /// differently and be missed as duplicates.
         /// </summary>
-        public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, Ifc4.IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn)
+        public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn)
         {
             if (item == null)
                 return false;

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using ValueTupleBoolAndIfcBase = System.ValueTuple<bool, NotIfc.IfcBase>;
+using ValueTupleBoolAndIfcBase = System.ValueTuple<bool, NotIfc.Ifc4.IfcBase>;
 
 namespace NotIfc.Ifc4
 {

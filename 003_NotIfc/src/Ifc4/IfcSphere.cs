@@ -2,7 +2,7 @@ using Obtevia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ValueTupleBoolAndIfcBase = System.ValueTuple<bool, NotIfc.IfcBase>;
+using ValueTupleBoolAndIfcBase = System.ValueTuple<bool, NotIfc.Ifc4.IfcBase>;
 
 namespace NotIfc.Ifc4
 {

@@ -218,14 +218,14 @@ namespace NotIfc.Ifc4
     public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
     {
       IfcId id = this.IfcId.IfcIdCopy(map);
-      Entry<IfcId> ownerHistory_2 = this.OwnerHistory.IfcIdCopy<IfcId>(map);
-      Entry<IfcId> name_3 = this.Name.IfcIdCopy<IfcId>(map);
-      Entry<IfcId> description_4 = this.Description.IfcIdCopy<IfcId>(map);
-      Entry<IfcId> objectType_5 = this.ObjectType.IfcIdCopy<IfcId>(map);
-      Entry<IfcId> orientationOf2DPlane_7 = this.OrientationOf2DPlane.IfcIdCopy<IfcId>(map);
-      Entry<ReadOnlyCollection<IfcId>> loadedBy_8 = this.LoadedBy.IfcIdCopy<ReadOnlyCollection<IfcId>>(map);
-      Entry<ReadOnlyCollection<IfcId>> hasResults_9 = this.HasResults.IfcIdCopy<ReadOnlyCollection<IfcId>>(map);
-      Entry<IfcId> sharedPlacement_10 = this.SharedPlacement.IfcIdCopy<IfcId>(map);
+      Entry<IfcId> ownerHistory_2 = this.OwnerHistory.IfcIdCopy(map);
+      Entry<IfcId> name_3 = this.Name.IfcIdCopy(map);
+      Entry<IfcId> description_4 = this.Description.IfcIdCopy(map);
+      Entry<IfcId> objectType_5 = this.ObjectType.IfcIdCopy(map);
+      Entry<IfcId> orientationOf2DPlane_7 = this.OrientationOf2DPlane.IfcIdCopy(map);
+      Entry<ReadOnlyCollection<IfcId>> loadedBy_8 = this.LoadedBy.IfcIdCopy(map);
+      Entry<ReadOnlyCollection<IfcId>> hasResults_9 = this.HasResults.IfcIdCopy(map);
+      Entry<IfcId> sharedPlacement_10 = this.SharedPlacement.IfcIdCopy(map);
       // The public constructor computes the hash and adds the entity to the other database.
       new IfcStructuralAnalysisModel(other, id, this.GlobalId, ownerHistory_2, name_3, description_4, objectType_5, this.PredefinedType, orientationOf2DPlane_7, loadedBy_8, hasResults_9, sharedPlacement_10);
     }
@@ -240,14 +240,14 @@ namespace NotIfc.Ifc4
       // references do not copy it twice.
       if (map.ContainsKey(this.IfcId))
         return;
-      Entry<IfcId> ownerHistory_2 = this.OwnerHistory.IfcIdSpawn<IfcId>(this.Database, thisAddOns, target, targetAddOns, map);
-      Entry<IfcId> name_3 = this.Name.IfcIdSpawn<IfcId>(this.Database, thisAddOns, target, targetAddOns, map);
-      Entry<IfcId> description_4 = this.Description.IfcIdSpawn<IfcId>(this.Database, thisAddOns, target, targetAddOns, map);
-      Entry<IfcId> objectType_5 = this.ObjectType.IfcIdSpawn<IfcId>(this.Database, thisAddOns, target, targetAddOns, map);
-      Entry<IfcId> orientationOf2DPlane_7 = this.OrientationOf2DPlane.IfcIdSpawn<IfcId>(this.Database, thisAddOns, target, targetAddOns, map);
-      Entry<ReadOnlyCollection<IfcId>> loadedBy_8 = this.LoadedBy.IfcIdSpawn<ReadOnlyCollection<IfcId>>(this.Database, thisAddOns, target, targetAddOns, map);
-      Entry<ReadOnlyCollection<IfcId>> hasResults_9 = this.HasResults.IfcIdSpawn<ReadOnlyCollection<IfcId>>(this.Database, thisAddOns, target, targetAddOns, map);
-      Entry<IfcId> sharedPlacement_10 = this.SharedPlacement.IfcIdSpawn<IfcId>(this.Database, thisAddOns, target, targetAddOns, map);
+      Entry<IfcId> ownerHistory_2 = this.OwnerHistory.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
+      Entry<IfcId> name_3 = this.Name.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
+      Entry<IfcId> description_4 = this.Description.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
+      Entry<IfcId> objectType_5 = this.ObjectType.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
+      Entry<IfcId> orientationOf2DPlane_7 = this.OrientationOf2DPlane.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
+      Entry<ReadOnlyCollection<IfcId>> loadedBy_8 = this.LoadedBy.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
+      Entry<ReadOnlyCollection<IfcId>> hasResults_9 = this.HasResults.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
+      Entry<IfcId> sharedPlacement_10 = this.SharedPlacement.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
       // A GUID already taken in the target is replaced with a fresh one, which keeps GUIDs unique
       // in the target.
       QGuid ifcGuid = target.GetIfcIdForGuid(this.GlobalId).HasValue ? target.SpawnGuid() : this.GlobalId;
@@ -316,7 +316,7 @@ namespace NotIfc.Ifc4
     {
       // LoadedBy and HasResults are compared as sets, so order is ignored, in line with how they
       // are hashed.
-      if (item == null || !(item is IfcStructuralAnalysisModel structuralAnalysisModel) || !(this.Name == structuralAnalysisModel.Name) || !(this.Description == structuralAnalysisModel.Description) || !(this.ObjectType == structuralAnalysisModel.ObjectType) || !(this.PredefinedType == structuralAnalysisModel.PredefinedType) || !(this.OrientationOf2DPlane == structuralAnalysisModel.OrientationOf2DPlane) || !this.LoadedBy.ContentEqualsExpressSet<ReadOnlyCollection<IfcId>, IfcId>(structuralAnalysisModel.LoadedBy) || !this.HasResults.ContentEqualsExpressSet<ReadOnlyCollection<IfcId>, IfcId>(structuralAnalysisModel.HasResults))
+      if (item == null || !(item is IfcStructuralAnalysisModel structuralAnalysisModel) || !(this.Name == structuralAnalysisModel.Name) || !(this.Description == structuralAnalysisModel.Description) || !(this.ObjectType == structuralAnalysisModel.ObjectType) || !(this.PredefinedType == structuralAnalysisModel.PredefinedType) || !(this.OrientationOf2DPlane == structuralAnalysisModel.OrientationOf2DPlane) || !this.LoadedBy.ContentEqualsExpressSet(structuralAnalysisModel.LoadedBy) || !this.HasResults.ContentEqualsExpressSet(structuralAnalysisModel.HasResults))
         return false;
       return this.SharedPlacement == structuralAnalysisModel.SharedPlacement;
     }
@@ -342,8 +342,8 @@ namespace NotIfc.Ifc4
         crc32.Add((byte) predefinedType_6.Value);
       crc32.Add(orientationOf2DPlane_7);
       // Set hashing has to ignore order to stay consistent with the set comparison in SameContent.
-      crc32.AddExpressSet<ReadOnlyCollection<IfcId>, IfcId>(loadedBy_8);
-      crc32.AddExpressSet<ReadOnlyCollection<IfcId>, IfcId>(hasResults_9);
+      crc32.AddExpressSet(loadedBy_8);
+      crc32.AddExpressSet(hasResults_9);
       crc32.Add(sharedPlacement_10);
       return crc32.Inverse;
     }
@@ -385,7 +385,7 @@ namespace NotIfc.Ifc4
       IfcStructuralAnalysisModel structuralAnalysisModel = item as IfcStructuralAnalysisModel;
       // PredefinedType is an enum value, not a reference, so plain inequality is enough; the other
       // fields are compared through the entities they reference.
-      if (structuralAnalysisModel == null || !this.Database.DeepEquals<IfcId>(this.Name, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.Name, itemAddOns) || !this.Database.DeepEquals<IfcId>(this.Description, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.Description, itemAddOns) || !this.Database.DeepEquals<IfcId>(this.ObjectType, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.ObjectType, itemAddOns) || this.PredefinedType != structuralAnalysisModel.PredefinedType || !this.Database.DeepEquals<IfcId>(this.OrientationOf2DPlane, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.OrientationOf2DPlane, itemAddOns) || !this.Database.DeepEqualsExpressSet<ReadOnlyCollection<IfcId>, IfcId>(this.LoadedBy, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.LoadedBy, itemAddOns) || !this.Database.DeepEqualsExpressSet<ReadOnlyCollection<IfcId>, IfcId>(this.HasResults, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.HasResults, itemAddOns) || !this.Database.DeepEquals<IfcId>(this.SharedPlacement, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.SharedPlacement, itemAddOns))
+      if (structuralAnalysisModel == null || !this.Database.DeepEquals(this.Name, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.Name, itemAddOns) || !this.Database.DeepEquals(this.Description, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.Description, itemAddOns) || !this.Database.DeepEquals(this.ObjectType, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.ObjectType, itemAddOns) || this.PredefinedType != structuralAnalysisModel.PredefinedType || !this.Database.DeepEquals(this.OrientationOf2DPlane, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.OrientationOf2DPlane, itemAddOns) || !this.Database.DeepEqualsExpressSet(this.LoadedBy, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.LoadedBy, itemAddOns) || !this.Database.DeepEqualsExpressSet(this.HasResults, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.HasResults, itemAddOns) || !this.Database.DeepEquals(this.SharedPlacement, thisAddOns, structuralAnalysisModel.Database, structuralAnalysisModel.SharedPlacement, itemAddOns))
         return false;
       List<IfcId> found1;
       List<IfcId> nullable1 = thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out found1) ? found1 : null;

@@ -321,7 +321,7 @@ namespace NotIfc.Ifc4
             // A missing add-on entry is treated as an empty set on either side.
             var thisAddOn = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var l)) ? l : null;
             var otherAddOn = (itemAddOns != null && itemAddOns.TryGetValue(x.IfcId, out var k)) ? k : null;
-            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddOn, thisAddOns, item.Database, otherAddOn, itemAddOns, true);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddOn, thisAddOns, x.Database, otherAddOn, itemAddOns, true);
         }
 	}
 }

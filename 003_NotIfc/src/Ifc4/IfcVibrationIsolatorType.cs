@@ -89,11 +89,12 @@ namespace NotIfc.Ifc4 {
 		public static (bool, IfcBase) TryVibrationIsolatorTypeFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
 		{
 			var result = true;
+			Entry<IfcId> ownerHistory_2;
 			{
 				// A record with too few fields reads the missing trailing ones as "$", so short
 				// input still produces an object.
 				var str = 1 < data.Count ? data[1] : "$";
-				if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) {
+				if (!ImportIO.TryFromIfcString(str, out ownerHistory_2)) {
 					result = false;
 					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
 					// On a parse failure the attribute falls back to a Null entry and parsing
@@ -102,33 +103,37 @@ namespace NotIfc.Ifc4 {
 					ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
+			Entry<IfcId> name_3;
 			{
 				var str = 2 < data.Count ? data[2] : "$";
-				if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) {
+				if (!ImportIO.TryFromIfcString(str, out name_3)) {
 					result = false;
 					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
 					name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
+			Entry<IfcId> description_4;
 			{
 				var str = 3 < data.Count ? data[3] : "$";
-				if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) {
+				if (!ImportIO.TryFromIfcString(str, out description_4)) {
 					result = false;
 					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
 					description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
+			Entry<IfcId> applicableOccurrence_5;
 			{
 				var str = 4 < data.Count ? data[4] : "$";
-				if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5)) {
+				if (!ImportIO.TryFromIfcString(str, out applicableOccurrence_5)) {
 					result = false;
 					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
 					applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
+			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
 			{
 				var str = 5 < data.Count ? data[5] : "$";
-				if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
+				if (!ImportIO.TryFromIfcString(str, out hasPropertySets_6)) {
 					result = false;
 					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + str);
 					// Collections fall back to a Null entry with an empty collection rather than a
@@ -136,33 +141,37 @@ namespace NotIfc.Ifc4 {
 					hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 				}
 			}
+			Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
 			{
 				var str = 6 < data.Count ? data[6] : "$";
-				if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
+				if (!ImportIO.TryFromIfcString(str, out representationMaps_7)) {
 					result = false;
 					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + str);
 					representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 				}
 			}
+			Entry<IfcId> tag_8;
 			{
 				var str = 7 < data.Count ? data[7] : "$";
-				if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) {
+				if (!ImportIO.TryFromIfcString(str, out tag_8)) {
 					result = false;
 					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
 					tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
+			Entry<IfcId> elementType_9;
 			{
 				var str = 8 < data.Count ? data[8] : "$";
-				if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9)) {
+				if (!ImportIO.TryFromIfcString(str, out elementType_9)) {
 					result = false;
 					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
 					elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
+			Entry<IfcVibrationIsolatorTypeEnum> predefinedType_10;
 			{
 				var str = 9 < data.Count ? data[9] : "$";
-				if (!ImportIO.TryFromIfcString(str, out Entry<IfcVibrationIsolatorTypeEnum> predefinedType_10)) {
+				if (!ImportIO.TryFromIfcString(str, out predefinedType_10)) {
 					result = false;
 					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<Ifc4.IfcVibrationIsolatorTypeEnum>" + " from " + str);
 					predefinedType_10 = new Entry<IfcVibrationIsolatorTypeEnum>(DataEntry.Null, IfcVibrationIsolatorTypeEnum.NULL);

@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4
 #if DEBUG
               Handle(
                 Type.Error,
-                "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.AsString() + " in target " + target.Id + " already exists as " + obj.IfcId.AsString());
+                "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.ToIfcString() + " already exists in target as " + obj.IfcId.ToIfcString());
 #endif
               return;
             }
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc4
 #if DEBUG
         Handle(
           Type.Error,
-          "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.AsString() + " = " + sink.IfcId.AsString() );
+          "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.ToIfcString() + " = " + sink.IfcId.ToIfcString() );
 #endif
         if (thisAddOns.TryGetValue(IfcId, out List<IfcId> addOnIds))
         {
@@ -169,7 +169,7 @@ namespace NotIfc.Ifc4
 #if DEBUG
             Handle(
               Type.Error,
-              $"NotIfc.Ifc4.IfcSurfaceStyleShading {this.IfcId.AsString()} : {addOns.Length} add-ons");
+              $"NotIfc.Ifc4.IfcSurfaceStyleShading {this.IfcId.ToIfcString()} : {addOns.Length} add-ons");
 #endif
             foreach (IfcBase addOn in addOns)
               addOn.SpawnAddOnTo(map,thisAddOns,target,targetAddOns,sink.IfcId);
@@ -184,7 +184,7 @@ namespace NotIfc.Ifc4
       #if DEBUG
       Handle(
         Type.Error,
-        "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.AsString() + " : SpawnAddOnTo not supported");
+        "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.ToIfcString() + " : SpawnAddOnTo not supported");
         #endif
     }
 

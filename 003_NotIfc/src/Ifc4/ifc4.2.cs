@@ -7,7 +7,6 @@ using System.Linq;
 
 namespace NotIfc.Ifc4
 {
-    using IfcLogical = System.Boolean;
 
 
 
@@ -63,7 +62,7 @@ namespace NotIfc.Ifc4
     /// Missing trailing fields read as "$". A field that fails to parse is logged, set to a null
     /// entry and clears the success flag, but the object is still built and registered.
     /// </summary>
-    public static (IfcLogical success, IfcBase result) TryRelConnectsPortToElementFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, List<string> data)
+    public static (bool success, IfcBase result) TryRelConnectsPortToElementFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, List<string> data)
     {
       string s;
       var ok = true;
@@ -342,7 +341,7 @@ namespace NotIfc.Ifc4
       return new IfcRelConnectsStructuralActivity(db, new IfcId(db.MaxIfcId() + 1), globalId_1, ownerHistory_2, name_3, description_4, relatingElement_5, relatedStructuralActivity_6);
     }
 
-    public static (IfcLogical success, IfcBase result) TryRelConnectsStructuralActivityFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, List<string> data)
+    public static (bool success, IfcBase result) TryRelConnectsStructuralActivityFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, List<string> data)
     {
       string s;
       var ok = true;

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4x3Add2
   /// A unit record with dimensions, unit type and a name reference; it has no GUID, so identical
   /// records are merged by content rather than kept apart by identity.
   /// </summary>
-  public sealed class IfcContextDependentUnit : IfcNamedUnit, NotIfc.Ifc4x3Add2.IIfcResourceObjectSelect, NotIfc.Ifc4x3Add2.IContextDependentUnit
+  public sealed class IfcContextDependentUnit : IfcNamedUnit, NotIfc.Ifc4x3Add2.IIfcResourceObjectSelect, NotIfc.IContextDependentUnit
   {
     /// <summary>
     /// The public constructor registers the object in the database; the private one below does not,

@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2
             {
                 // Value types are skipped here; they are not removed for lack of references in
                 // this step.
-                if (ImportIO.IsAKindOf(classId, IfcClassId.IfcValue))
+                if ((ushort)classId >= ClassIdBounds.ValueTypesStart && (ushort)classId < ClassIdBounds.ValueTypesEnd)
                     continue;
                 if (ImportIO.IsAKindOf(classId, IfcClassId.IfcRelationship))
                 {

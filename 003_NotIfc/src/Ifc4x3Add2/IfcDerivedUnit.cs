@@ -20,7 +20,7 @@ namespace NotIfc.Ifc4x3Add2
         /// yields a null unit, and an unset Exponent yields 0. When Elements is not set at all the
         /// result is empty.
         /// </summary>
-        public IEnumerable<(INamedUnit unit, int exp)> UnitElements => Elements.Data == DataEntry.Value ? Elements.Value.Select(_ => Database.GetObject(_)).OfType<IfcDerivedUnitElement>().Select(e => (e.Unit.Data == DataEntry.Value ? Database.GetObject(e.Unit.Value) as INamedUnit : null, e.Exponent.Data == DataEntry.Value ? e.Exponent.Value : 0)) : Array.Empty< (INamedUnit unit, int exp)>();
+        public IEnumerable<(INamedUnit, int)> UnitElements => Elements.Data == DataEntry.Value ? Elements.Value.Select(_ => Database.GetObject(_)).OfType<IfcDerivedUnitElement>().Select(e => (e.Unit.Data == DataEntry.Value ? Database.GetObject(e.Unit.Value) as INamedUnit : null, e.Exponent.Data == DataEntry.Value ? e.Exponent.Value : 0)) : Array.Empty< (INamedUnit, int)>();
 
         public readonly Entry<IfcDerivedUnitEnum> UnitType;
         /// <summary>

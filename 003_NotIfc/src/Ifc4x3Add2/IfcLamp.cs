@@ -13,16 +13,6 @@ using AddOns = System.Collections.Generic.Dictionary<NotIfc.IfcId, System.Collec
 namespace NotIfc.Ifc4x3Add2
 {
 	/// <summary>
-	/// Enumeration values used as the PredefinedType of both IfcLamp and IfcLampType; the content
-	/// hash and deep hash write each value as a single byte, so the member count must stay below
-	/// 256.
-	/// </summary>
-	public enum IfcLampTypeEnum // ENUMERATION ////////////////////////////////
-	{
-		NULL, USERDEFINED, OUTLET, SWITCHCONTROLLER
-	}
-
-	/// <summary>
 	/// Lamp element entity: one record in an IfcDatabase, built from its attributes, with a content
 	/// hash fixed at construction.
 	/// </summary>

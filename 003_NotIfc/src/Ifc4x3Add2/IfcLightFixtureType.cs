@@ -36,7 +36,7 @@ namespace NotIfc.Ifc4x3Add2
 		public static IfcLightFixtureType Spawn(IfcDatabase db, Obtevia.QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcLightFixtureTypeEnum> predefinedType_10)
 		{
 			// Check if guid already exist
-			IfcId guidExist = db.GetIfcIdForGuid(globalId_1);
+			IfcId? guidExist = db.GetIfcIdForGuid(globalId_1);
 					// A GUID may appear only once per database, so a duplicate throws instead of
 					// creating a second type.
 					if (guidExist.HasValue)

@@ -16,9 +16,9 @@ public sealed class IfcLogical : IfcBase, IIfcInline, IEquatable<IIfcBase>, IIfc
    public LOGICAL GetData => Value;
 
    /// <summary>
-   /// Only the na state is rejected; the other states are valid.
+   /// Only the NULL state is rejected; the other states are valid.
    /// </summary>
-   public static bool ValidData(IfcDatabase database, LOGICAL value) => (value != LOGICAL.na);
+   public static bool ValidData(IfcDatabase database, LOGICAL value) => (value != LOGICAL.NULL);
 
    /// <summary>
    /// Hashes the logical value and registers the new object in the database.

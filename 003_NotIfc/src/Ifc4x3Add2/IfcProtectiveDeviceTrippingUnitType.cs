@@ -7,7 +7,6 @@ using System.Linq;
 #pragma warning disable CS0108 // Member hides inherited member; missing new keyword
 namespace NotIfc.Ifc4x3Add2
 {
-	public enum IfcProtectiveDeviceTrippingUnitTypeEnum { OVERCURRENTTRIPPINGUNIT, INSTANTANEOUSTRIPPINGUNIT, INSTANTANEOUSTIMEDELAYEDTRIPPINGUNIT, INSTANTANEOUSTIMEINVERSEDELAYEDTRIPPINGUNIT, INSTANTANEOUSTIMEINVERSEDELAYEDTRIPPINGUNITWITHFIXEDTIMEDELAY, USERDEFINED, NOTDEFINED, NULL }
 public sealed  class IfcProtectiveDeviceTrippingUnitType : Ifc4x3Add2.IfcDistributionControlElementType{
 		new public readonly Entry<NotIfc.Ifc4x3Add2.IfcProtectiveDeviceTrippingUnitTypeEnum> PredefinedType;
 		public  override IfcClassId ClassId() { return IfcClassId.IfcProtectiveDeviceTrippingUnitType; }

@@ -200,9 +200,6 @@ namespace NotIfc.Ifc4x3Add2
         public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn)
         {
             if ( item == null ) return false;
-            // The UnknownIfc test is followed by a stricter type test, so only another
-            // IfcProtectiveDeviceType can get past the next line.
-            if ( !( item is IfcProtectiveDeviceType || item is UnknownIfc ) ) return false;
             if ( !( item is IfcProtectiveDeviceType x )) return false;
             
             if ( ! Database.DeepEquals( Name, thisAddOns, x.Database, x.Name, itemAddOns) ) return false;

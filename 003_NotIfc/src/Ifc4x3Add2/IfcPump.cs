@@ -173,9 +173,6 @@ namespace NotIfc.Ifc4x3Add2
         public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn)
         {
             if ( item == null ) return false;
-            // This test admits UnknownIfc, but the next line requires IfcPump, so only pumps are
-            // compared further.
-            if ( !( item is IfcPump || item is UnknownIfc ) ) return false;
             if ( !( item is IfcPump x )) return false;
             
             if ( ! Database.DeepEquals( Name, thisAddOns, x.Database, x.Name, itemAddOns) ) return false;

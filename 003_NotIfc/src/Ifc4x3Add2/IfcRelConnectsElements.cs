@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System;
 namespace NotIfc.Ifc4x3Add2;
 
 ///<summary>
@@ -225,7 +226,7 @@ public class IfcRelConnectsElements : IfcRelConnects
         Database.RemoveObject(IfcId);
         return new IfcRelConnectsElements(Database, new IfcId(Database.MaxIfcId() + 1), GlobalId, OwnerHistory, Name, Description, connectionGeometry_5, RelatingElement, RelatedElement).IfcId;
     }
-    public override bool SameData(ImportIfcInterfaces.IIfcBase item)
+    public override bool SameData(IIfcBase item)
     {
         if (item is IfcRelConnectsElements other)
         {
@@ -238,7 +239,7 @@ public class IfcRelConnectsElements : IfcRelConnects
         }
         return false;
     }
-    public override bool SameContent(ImportIfcInterfaces.IIfcBase item)
+    public override bool SameContent(IIfcBase item)
     {
         if (item is IfcRelConnectsElements other)
         {
@@ -300,7 +301,7 @@ public class IfcRelConnectsElements : IfcRelConnects
         return hash.Inverse;
     }
 
-    public override bool DeepEquals(Dictionary<IfcId, List<IfcId>>? thisAddOns, ImportIfcInterfaces.IIfcBase? item, Dictionary<IfcId, List<IfcId>>? itemAddOns, bool callAsAddOn)
+    public override bool DeepEquals(Dictionary<IfcId, List<IfcId>>? thisAddOns, IIfcBase? item, Dictionary<IfcId, List<IfcId>>? itemAddOns, bool callAsAddOn)
     {
         if (item == null)
         {

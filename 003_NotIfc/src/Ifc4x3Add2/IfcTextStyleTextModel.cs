@@ -10,7 +10,7 @@ namespace NotIfc.Ifc4x3Add2
     {
 
         /// <summary>
-        /// Each field is an Entry whose Data tells Value, Null or Unset apart; only a Value entry
+        /// Each field is an Entry whose Data tells Value, Null or Inheritance apart; only a Value entry
         /// with a non-null IfcId counts as a reference.
         /// </summary>
         public readonly Entry<IfcId> TextIndent;
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4x3Add2
               ImportIO.SelectToIfcString(LineHeight, Database) + ");";
         }
         /// <summary>
-        /// Yields only entries holding a Value with a non-null id; Null and Unset entries
+        /// Yields only entries holding a Value with a non-null id; Null and Inheritance entries
         /// contribute nothing, so the result may be empty.
         /// </summary>
         public override IEnumerable<IfcId> ReferencedIfcIds()
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4x3Add2
                 {
                     break;
                 }
-                case DataEntry.Unset:
+                case DataEntry.Inheritance:
                 {
                     break;
                 }
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4x3Add2
                 {
                     break;
                 }
-                case DataEntry.Unset:
+                case DataEntry.Inheritance:
                 {
                     break;
                 }
@@ -190,7 +190,7 @@ namespace NotIfc.Ifc4x3Add2
                 {
                     break;
                 }
-                case DataEntry.Unset:
+                case DataEntry.Inheritance:
                 {
                     break;
                 }
@@ -210,7 +210,7 @@ namespace NotIfc.Ifc4x3Add2
                 {
                     break;
                 }
-                case DataEntry.Unset:
+                case DataEntry.Inheritance:
                 {
                     break;
                 }
@@ -230,7 +230,7 @@ namespace NotIfc.Ifc4x3Add2
                 {
                     break;
                 }
-                case DataEntry.Unset:
+                case DataEntry.Inheritance:
                 {
                     break;
                 }
@@ -250,7 +250,7 @@ namespace NotIfc.Ifc4x3Add2
                 {
                     break;
                 }
-                case DataEntry.Unset:
+                case DataEntry.Inheritance:
                 {
                     break;
                 }
@@ -270,7 +270,7 @@ namespace NotIfc.Ifc4x3Add2
                 {
                     break;
                 }
-                case DataEntry.Unset:
+                case DataEntry.Inheritance:
                 {
                     break;
                 }

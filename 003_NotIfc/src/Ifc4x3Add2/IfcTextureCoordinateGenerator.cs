@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4x3Add2
                 {
                     break;
                 }
-                case DataEntry.Unset:
+                case DataEntry.Inheritance:
                 {
                     break;
                 }
