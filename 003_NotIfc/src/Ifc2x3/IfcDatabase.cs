@@ -192,7 +192,7 @@ namespace NotIfc.Ifc2x3
                 removed = CleanUpCycle(toEvaluate, cache, cycles == 0);
                 removedTotal += removed;
                 cycles++;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.Info,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO,
                                       $"----------------- End of clean-up cycle {cycles}; removed: {removed} ------------------");
                 Console.WriteLine($"----------------- End of clean-up cycle {cycles}; removed: {removed} ------------------");
             } 
@@ -398,7 +398,7 @@ namespace NotIfc.Ifc2x3
                 }
                 else if (db2x3.GetSingleBucket(classId).Count() != 0)
                 {
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Info,
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO,
                                           $"Ifc2x3.{classId.ToString()} are not explicitly converted.");
                 }
             }
@@ -423,7 +423,7 @@ namespace NotIfc.Ifc2x3
                     {
                         // A class with entities but no conversion is reported, and its entities do
                         // not appear in the result.
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Info,
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO,
                                               $"Ifc2x3.{classId.ToString()} are not explicitly converted.");
                     }
 

@@ -85,10 +85,10 @@ namespace NotIfc.Ifc4
     {
       var s = string.Empty;
       var good = true;
-      s = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfileSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfileSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      s = data.Count > 2 ? data[2] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> materialProfiles_3)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfileSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); materialProfiles_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection); }
-      s = data.Count > 3 ? data[3] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> compositeProfile_4)) { good = false; Message.Handle(Message.Type.Error, "IfcMaterialProfileSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); compositeProfile_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { good = false; Message.Handle(Message.Type.ERROR, "IfcMaterialProfileSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { good = false; Message.Handle(Message.Type.ERROR, "IfcMaterialProfileSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = data.Count > 2 ? data[2] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> materialProfiles_3)) { good = false; Message.Handle(Message.Type.ERROR, "IfcMaterialProfileSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); materialProfiles_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection); }
+      s = data.Count > 3 ? data[3] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> compositeProfile_4)) { good = false; Message.Handle(Message.Type.ERROR, "IfcMaterialProfileSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); compositeProfile_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var ret = new IfcMaterialProfileSet(database, id, name_1, description_2, materialProfiles_3, compositeProfile_4);
       return (good, ret);
     }

@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4
                 // than writing the unconverted number under the wrong unit.
                 if (!data.Value.TryConvert(data.Unit, unit, out value))
                 {
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, string.Format("Cannot convert {0} to {1}.", data.Unit, unit));
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, string.Format("Cannot convert {0} to {1}.", data.Unit, unit));
                     return IfcId.Null;
                 }
             }
@@ -463,7 +463,7 @@ namespace NotIfc.Ifc4
                 double _value;
                 if (!((double)data.Value).TryConvert(data.Unit, unit, out _value))
                 {
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, string.Format("Cannot convert {0} to {1}.", data.Unit, unit));
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, string.Format("Cannot convert {0} to {1}.", data.Unit, unit));
                     return IfcId.Null;
                 }
                 // Math.Round uses banker's rounding, so 2.5 becomes 2 and 3.5 becomes 4. A
@@ -474,7 +474,7 @@ namespace NotIfc.Ifc4
                 // 305.
                 if (value != _value)
                 {
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, string.Format("Converting {0} {1} to {2} {3}, which is rounded to {4} {5}.", data.Value, data.Unit, _value, unit, value, unit));
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, string.Format("Converting {0} {1} to {2} {3}, which is rounded to {4} {5}.", data.Value, data.Unit, _value, unit, value, unit));
                 }
             }
             else
