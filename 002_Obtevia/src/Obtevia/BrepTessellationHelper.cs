@@ -1,4 +1,3 @@
-using static Obtevia.Library.MaterialTable;
 using Obtevia.MeshModel;
 using Obtevia.SystemNumericsExtensions;
 using OblaVio.BrepVariants;
@@ -68,10 +67,10 @@ namespace Obtevia
                 {
                     // Empty breps are filtered out beforehand, and any tessellation without vertex
                     // indices is dropped after this call.
-                    return new Tessellator(brep: b, chordHeightTol: chordHeightTol, maxMeshSize: 30).TrianglesPerMaterial();
+                    return new Tessellator(brepVar: b, chordHeightTol: chordHeightTol, maximum3DDistanceBetweenPoints: 30).TrianglesPerMaterial();
                 })
-                .Where(x => x.mesh.VertexIndices != null)
-                .Select(elt => (elt.mesh, elt.color))
+                .Where(x => x.meshOut.VertexIndices != null)
+                .Select(elt => (elt.meshOut, elt.materialIndex))
                 .ToList();
 
             // Edge refinement runs only if at least one input is an IwPolyBrep; otherwise the
@@ -93,10 +92,10 @@ namespace Obtevia
                 {
                     // Passing a face tessellates only that face of the brep; a null face takes the
                     // brep as the tessellator handles it.
-                    return new Tessellator(brep: f.brep, chordHeightTol: chordHeightTol, maxMeshSize: 30, face: f.face).TrianglesPerMaterial();
+                    return new Tessellator(brepVar: f.brep, chordHeightTol: chordHeightTol, maximum3DDistanceBetweenPoints: 30, faceVar: f.face).TrianglesPerMaterial();
                 })
-                  .Where(x => x.mesh.VertexIndices != null)
-                .Select(elt => (elt.mesh, elt.color))
+                  .Where(x => x.meshOut.VertexIndices != null)
+                .Select(elt => (elt.meshOut, elt.materialIndex))
                 .ToList();
 
             // Same rule as for plain breps: refinement needs at least one IwPolyBrep among the
@@ -174,7 +173,7 @@ namespace Obtevia
                         Vector3 v0 = mesh.Points[mesh.VertexIndices[j]].ToNumericsVector3();
                         Vector3 v1 = mesh.Points[mesh.VertexIndices[j + 1]].ToNumericsVector3();
                         Vector3 v2 = mesh.Points[mesh.VertexIndices[j + 2]].ToNumericsVector3();
-                        var localVertexBounds = new[] { v0, v1, v2 }.Bounds();
+                        var localVertexBounds = Vector3Bounds.For(v0, v1, v2);
                         bounds = Vector3Bounds.Union(bounds, localVertexBounds);
 
                         var l = list;

@@ -8,6 +8,7 @@ using Obtevia.SystemNumericsExtensions;
 using Obtevia.MeshModel;
 using Obtevia.Utils;
 using OblaVio.BrepVariants;
+using Teltazo.SolidsSharp.Core;
 
 namespace Obtevia;
 
@@ -57,6 +58,14 @@ public class GeometryMeshTable : DerivedDataSegment
         (_bounds, _meshes, _indexedMaterialMeshValues) = (bounds, meshes, indexedMaterialMeshValues);
 
     public static GeometryMeshTable Create(Model model) => new((ModelMaster)model);
+
+    /// <summary>
+    /// From the geometry table's model frame to global meters: the table maps global meters to
+    /// its frame by scaling with oneMeter and then moving by minus the global translation, so the
+    /// way back adds the translation and divides by oneMeter.
+    /// </summary>
+    private static Transformation CalculateToMeterGlobal(IwVector3d globalTranslation, double oneMeter) =>
+        new(Rotation.Identity, new Vector3Double(globalTranslation.x / oneMeter, globalTranslation.y / oneMeter, globalTranslation.z / oneMeter), 1.0 / oneMeter);
 
     public override async Task Update(Model model, BidirectionalModification bidirectionalModification)
     {
@@ -290,7 +299,7 @@ public class GeometryMeshTable : DerivedDataSegment
 
             // A part without a mesh gets zero-size bounds at the origin, and that result is cached
             // like any other.
-            _bounds[geometryCollectionGuid] = mesh?.GetBounds() ?? new Vector3Bounds(Vector3Double.Zero, 0);
+            _bounds[geometryCollectionGuid] = mesh?.Bounds ?? new Vector3Bounds(Vector3Double.Zero, Vector3Double.Zero);
         }
 
         return _bounds[geometryCollectionGuid];

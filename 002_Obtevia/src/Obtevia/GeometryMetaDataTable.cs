@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Obtevia.Library;
@@ -416,6 +417,15 @@ namespace Obtevia
                 ReadWriteUtils.WriteBinary(curveObjects, writer);
             }
 
+            /// <summary>
+            /// JSON form: the stored hash and the curves in their binary encoding, as base64.
+            /// </summary>
+            protected override void SerializeImpl(JObject result)
+            {
+                result["Hash"] = _hash;
+                result["Curves"] = Convert.ToBase64String(GetSerializedCurves());
+            }
+
             public override bool Equals(object obj)
             {
                 if (obj is AxisMetaData other)
@@ -600,6 +610,19 @@ namespace Obtevia
                     writer.Write(TotalThickness.Value);
                 }
                 writer.Write(ForceFlip);
+            }
+
+            /// <summary>
+            /// JSON form: unset values are written as null, the normal as [x, y, z].
+            /// </summary>
+            protected override void SerializeImpl(JObject result)
+            {
+                result["OffsetFromAxis"] = OffsetFromAxis.HasValue ? new JValue(OffsetFromAxis.Value) : JValue.CreateNull();
+                result["RefNormalDirection"] = RefNormalDirection.HasValue
+                    ? new JArray(RefNormalDirection.Value.x, RefNormalDirection.Value.y, RefNormalDirection.Value.z)
+                    : JValue.CreateNull();
+                result["TotalThickness"] = TotalThickness.HasValue ? new JValue(TotalThickness.Value) : JValue.CreateNull();
+                result["ForceFlip"] = ForceFlip;
             }
 
             /// <summary>

@@ -1801,7 +1801,7 @@ namespace Obtevia
 		}
 		#endregion Brep_Geometry
 		#region Composite_Geometry
-		public class CompositeGeometry : Geometry
+		public partial class CompositeGeometry : Geometry
 		{
 			public readonly IList<uint> CompositionIds;
 			/// <summary>
@@ -1940,7 +1940,7 @@ namespace Obtevia
 		}
 		#endregion Composite_Geometry
 		#region Transformed_Geometry
-		public class TransformedGeometry : Geometry
+		public partial class TransformedGeometry : Geometry
 		{
 			/// <summary>
 			/// Resolved by id on each access, and null if the child is missing.

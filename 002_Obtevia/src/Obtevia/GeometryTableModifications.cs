@@ -8,6 +8,7 @@ using OblaVio;
 using OblaVio.Attributes;
 using OblaVio.BrepVariants;
 using OblaVio.Transformations;
+using Obtevia.Utils;
 
 namespace Obtevia
 {

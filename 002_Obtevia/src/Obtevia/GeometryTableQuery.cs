@@ -72,7 +72,7 @@ namespace Obtevia {
             PathByRayCast(this GeometryTable geomTable, IwVector3d rayStart, IwVector3d rayDir, double rayRadius, HashSet<QGuid> skipProducts) {
             var closestHit = double.MaxValue;
             HitWithPath? closestHitPt = null;
-            foreach (var reference in geomTable.References) {
+            foreach (var reference in geomTable.GetExternalReferenceGuids()) {
                 if (skipProducts != null && skipProducts.Contains(reference)) {
                     continue; //skip these products in this search
                 }
@@ -124,7 +124,7 @@ namespace Obtevia {
                 // is brought into leaf space before the normal is evaluated.
                 var point = invTransformation.TransformPoint(HitPoint);
 
-                var res = TopologyAnalysis.GetFaceNormalInPoint(face, point);
+                var res = TopologyAnalysis.GetFaceNormalInPoint(face, point, face.GetTolerance());
 
                 if (!res.HasValue) {
                     return null;
@@ -136,23 +136,31 @@ namespace Obtevia {
             }
 
             /// <summary>
+            /// A hit on the most specific subentity of the point hit (see SubentPathOf), with the
+            /// point brought to world coordinates.
+            /// </summary>
+            public static HitWithPath FromPointHit(GeometryTable.InstancePath path, PointHit pointHit) {
+                // The point hit is in leaf coordinates, and the stored HitPoint is always in world
+                // coordinates.
+                return new HitWithPath(path.LeafToWorld().TransformPoint(pointHit.HitPoint), SubentPathOf(path, pointHit));
+            }
+
+            /// <summary>
             /// Chooses the most specific subentity hit, in the order vertex, edge, face. With none
             /// of these, the path refers to the whole instance.
             /// </summary>
-            public static HitWithPath FromPointHit(GeometryTable.InstancePath path, PointHit pointHit) {
-                GeometryTable.FullSubentPath subentPath;
-                if(!pointHit.HitVertex.IsNull()) {
-                        subentPath = GeometryTable.FullSubentPath.Create(path, pointHit.HitVertex);
-                } else if (!pointHit.HitEdge.IsNull()) {
-                        subentPath = GeometryTable.FullSubentPath.Create(path, pointHit.HitEdge);
-                } else if (!pointHit.HitFace.IsNull()) {
-                        subentPath = GeometryTable.FullSubentPath.Create(path, pointHit.HitFace);
-                } else {
-                        subentPath = GeometryTable.FullSubentPath.Create(path);
-                }
-                // The point hit is in leaf coordinates, and the stored HitPoint is always in world
-                // coordinates.
-                return new HitWithPath(path.LeafToWorld().TransformPoint(pointHit.HitPoint), subentPath);
+            private static GeometryTable.FullSubentPath SubentPathOf(GeometryTable.InstancePath path, PointHit pointHit) {
+                if (pointHit.HitVertex is { } hitVertex && !hitVertex.IsNull())
+                    return GeometryTable.FullSubentPath.Create(path, hitVertex);
+                if (pointHit.HitEdge is { } hitEdge && !hitEdge.IsNull())
+                    return GeometryTable.FullSubentPath.Create(path, hitEdge);
+                if (pointHit.HitFace is { } hitFace && !hitFace.IsNull())
+                    return GeometryTable.FullSubentPath.Create(path, hitFace);
+                return GeometryTable.FullSubentPath.Create(path);
+            }
+
+            internal static HitWithPath FromPointHit(GeometryTable.InstancePath path, PointHit pointHit, IwVector3d hitPoint) {
+                return new HitWithPath(hitPoint, SubentPathOf(path, pointHit));
             }
             }
 
@@ -181,12 +189,7 @@ namespace Obtevia {
                 // Vertex takes precedence over edge, and edge over face. If neither a vertex nor
                 // an edge was hit, the face entry is used as given.
                 return isHitByRay.HasValue ? 
-                    new HitWithPath(isHitByRay.Value.HitPoint,
-                        !isHitByRay.Value.HitVertex.IsNull() ? 
-                            GeometryTable.FullSubentPath.Create(ray.Path, isHitByRay.Value.HitVertex)
-                            : (!isHitByRay.Value.HitEdge.IsNull() ? 
-                                GeometryTable.FullSubentPath.Create(ray.Path, isHitByRay.Value.HitEdge)
-                                : GeometryTable.FullSubentPath.Create(ray.Path, isHitByRay.Value.HitFace))) 
+                    HitWithPath.FromPointHit(ray.Path, isHitByRay.Value, isHitByRay.Value.HitPoint) 
                     : null;
             }
 
@@ -261,12 +264,7 @@ namespace Obtevia {
                 var brep = await g.GetBrep();
                 var closestBoundaryPoint = brep.GetClosestPointOnBoundary(refPointPath.Point);
                 return closestBoundaryPoint.HasValue ? 
-                    new HitWithPath(closestBoundaryPoint.Value.HitPoint,
-                        !closestBoundaryPoint.Value.HitVertex.IsNull() ? 
-                            GeometryTable.FullSubentPath.Create(refPointPath.Path, closestBoundaryPoint.Value.HitVertex)
-                            : (!closestBoundaryPoint.Value.HitEdge.IsNull() ? 
-                                GeometryTable.FullSubentPath.Create(refPointPath.Path, closestBoundaryPoint.Value.HitEdge)
-                                : GeometryTable.FullSubentPath.Create(refPointPath.Path, closestBoundaryPoint.Value.HitFace))) 
+                    HitWithPath.FromPointHit(refPointPath.Path, closestBoundaryPoint.Value, closestBoundaryPoint.Value.HitPoint) 
                     : null;
             }
 

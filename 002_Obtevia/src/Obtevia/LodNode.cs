@@ -254,6 +254,24 @@ namespace Obtevia
             return false;
         }
 
+        /// <summary>
+        /// Splits the nodes in two along the longest side of their joint bounds, at the median of
+        /// the nodes' bound centres. Two or more nodes always give two non-empty halves; fewer
+        /// nodes come back as one part.
+        /// </summary>
+        public static List<List<LodNode>> BitreePartitioning(this List<LodNode> nodes)
+        {
+            if (nodes.Count < 2) return new List<List<LodNode>> { new List<LodNode>(nodes) };
+
+            var size = nodes.Bounds().Size;
+            Func<Vector3Double, double> axis = size.X >= size.Y && size.X >= size.Z ? c => c.X
+                : size.Y >= size.Z ? c => c.Y
+                : c => c.Z;
+            var sorted = nodes.OrderBy(n => n.MeshData.Bounds.IsEmpty ? 0 : axis(n.MeshData.Bounds.Mid)).ToList();
+            var half = sorted.Count / 2;
+            return new List<List<LodNode>> { sorted.GetRange(0, half), sorted.GetRange(half, sorted.Count - half) };
+        }
+
         public static Vector3Bounds Bounds(this IEnumerable<LodNode> nodes)
         {
             Vector3Bounds result = Vector3Bounds.Empty;
@@ -625,7 +643,7 @@ namespace Obtevia
             NodeType nodeType = (NodeType)reader.ReadUInt16();
             if (nodeType == NodeType.ModelGeometryReferenceLodNode)
             {
-                var bounds = BinaryReaderExtension.ReadVector3Bounds(reader);
+                var bounds = SystemNumericsExtensions.BinaryReaderExtension.ReadVector3Bounds(reader);
                 return ModelGeometryReferenceLodNode.Create(new Part(model, reader.ReadQGuid()), in bounds, in accuracy, in complexity);
             }
             if (nodeType == NodeType.ModelGeometryReferenceThumbnailLodNode)

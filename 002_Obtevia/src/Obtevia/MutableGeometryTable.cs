@@ -9,7 +9,7 @@ namespace Obtevia
     /// Geometry table that can be edited after construction: translation, external references and
     /// imports from other tables.
     /// </summary>
-    public class MutableGeometryTable: GeometryTable
+    public partial class MutableGeometryTable: GeometryTable
     {
         public MutableGeometryTable(IwVector3d globalTranslation, double oneMeter) : base(globalTranslation, oneMeter)
         {

@@ -19,5 +19,7 @@ namespace Obtevia
         ObteviaLibrary  = 0x82,
         ObteviaSql = 0x83,
         ObteviaSavedType = 0x84,
+        /// <summary>Data the user created in the application (e.g. a material read from a file).</summary>
+        User = 0x85,
     }
 }

@@ -13,6 +13,7 @@ namespace Obtevia
                 case Source.Import:
                 case Source.ObteviaDatabase:
                 case Source.ObteviaLibrary:
+                case Source.User:
                     return true;
                 default:
                     return false;

@@ -25,6 +25,20 @@ namespace Obtevia.Library
             _table = libraryTable;
         }
 
+        /// <summary>
+        /// An item without an external id, under the table's next id.
+        /// </summary>
+        protected LibraryItem(ILibraryBase libraryTable) : this(libraryTable, (Guid?)null)
+        {
+        }
+
+        /// <summary>
+        /// An item without an external id, under the given id (when reading).
+        /// </summary>
+        protected LibraryItem(ILibraryBase libraryTable, int id) : this(libraryTable, id, null)
+        {
+        }
+
         protected LibraryItem(ILibraryBase libraryTable, int id, Guid? externalId)
         {
             Id = id;

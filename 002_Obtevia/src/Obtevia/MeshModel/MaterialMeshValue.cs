@@ -1,4 +1,3 @@
-using static Obtevia.Library.MaterialTable;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +8,7 @@ using Obtevia.SystemNumericsExtensions;
 
 namespace Obtevia.MeshModel;
 
-public class MaterialMeshValue : MaterialMesh
+public partial class MaterialMeshValue : MaterialMesh
 {
     /// <summary>
     /// Recomputed on every call by scanning all positions, so cache the result where it is read

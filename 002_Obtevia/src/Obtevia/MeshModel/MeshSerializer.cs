@@ -1,4 +1,3 @@
-using static Obtevia.Library.MaterialTable;
 using System;
 using System.IO;
 using System.Text;

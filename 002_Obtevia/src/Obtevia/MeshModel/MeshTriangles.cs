@@ -153,7 +153,7 @@ namespace Obtevia.MeshModel
         public override int GetHashCode() => HashCode.Combine(I1, I2);
     }
 
-    internal partial struct TrianglePositions
+    public partial struct TrianglePositions
     {
         public bool Equals(TrianglePositions other) => this == other;
         public override bool Equals(object obj) => obj is TrianglePositions other && this == other;

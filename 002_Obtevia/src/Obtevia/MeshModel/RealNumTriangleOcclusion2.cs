@@ -1,4 +1,3 @@
-using static Obtevia.Library.MaterialTable;
 using Obtevia.SystemNumericsExtensions;
 using System;
 using System.Buffers;
@@ -9,7 +8,7 @@ using System.Numerics;
 
 namespace Obtevia.MeshModel
 {
-	public static class RealNumTriangleOcclusion2
+	public static partial class RealNumTriangleOcclusion2
 	{
 		public const float DotProductCutoff = 0.999f;
 
@@ -72,7 +71,7 @@ namespace Obtevia.MeshModel
 			}
 		}
 		
-		readonly struct DiscreteTriangle
+		readonly partial struct DiscreteTriangle
 		{
 			public readonly TriangleClipping.Triangle2D Triangle2D;
 			public readonly float MinHeight;

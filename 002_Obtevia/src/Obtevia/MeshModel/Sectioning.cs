@@ -1,4 +1,3 @@
-using static Obtevia.Library.MaterialTable;
 using Obtevia.SystemNumericsExtensions;
 using System;
 using System.Collections.Generic;
@@ -45,7 +44,9 @@ namespace Obtevia.MeshModel
             /// </summary>
             eKeep,    // is inside on n-side of plane
             eCut,     // intersects plane
-            eDiscard  // is inside on p-side of plane
+            eDiscard,  // is inside on p-side of plane
+            /// <summary>The box is entirely kept, so the mesh can be used as it is.</summary>
+            eCopy = eKeep
         }
 
         public enum Result : byte

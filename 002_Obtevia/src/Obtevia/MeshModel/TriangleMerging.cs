@@ -394,6 +394,89 @@ namespace Obtevia.MeshModel
                     TriangleIndices = new HashSet<int> { triangleIndex };
                     Bounds = new ExactArithmetic2D.FlatBox(p1, p2, p3);
                 }
+
+                /// <summary>
+                /// Joins the other contour into this one across a side they share (running in
+                /// opposite directions), when the result stays a simple polygon: the contours must
+                /// not overlap otherwise, and the joined outline must not pass a point twice. With
+                /// maintainInternalEdges, a shared side flagged as an edge is kept and not joined
+                /// across. Returns whether the contours were joined.
+                /// </summary>
+                public bool Merge(in Contour other, in bool maintainInternalEdges)
+                {
+                    if (!Bounds.OverlapsWith(in other.Bounds)) return false;
+
+                    var n = Points.Count;
+                    var m = other.Points.Count;
+                    for (var i = 0; i < n; i++)
+                    {
+                        var a = Points[i];
+                        var b = Points[(i + 1) % n];
+                        for (var j = 0; j < m; j++)
+                        {
+                            if (!other.Points[j].Equals(b) || !other.Points[(j + 1) % m].Equals(a)) continue;
+                            if (maintainInternalEdges && (Edges[i] || other.Edges[j])) continue;
+                            if (ExactArithmetic2D.UndesiredOverlap(in Bounds, in Points, in other.Bounds, in other.Points)) return false;
+
+                            // From b around this contour to a, then around the other from the
+                            // point after a back to the point before b.
+                            var points = new List<Vector2<uint>>(n + m - 2);
+                            var edges = new List<bool>(n + m - 2);
+                            for (var k = 1; k <= n; k++)
+                            {
+                                points.Add(Points[(i + k) % n]);
+                                edges.Add(k < n ? Edges[(i + k) % n] : other.Edges[(j + 1) % m]);
+                            }
+                            for (var k = 2; k < m; k++)
+                            {
+                                points.Add(other.Points[(j + k) % m]);
+                                edges.Add(other.Edges[(j + k) % m]);
+                            }
+
+                            RemoveSpikes(points, edges);
+                            if (points.Count < 3 || points.Distinct().Count() != points.Count) return false;
+
+                            Points = points;
+                            Edges = edges;
+                            TriangleIndices.UnionWith(other.TriangleIndices);
+                            Bounds = new ExactArithmetic2D.FlatBox(in Bounds, in other.Bounds);
+                            return true;
+                        }
+                    }
+
+                    return false;
+                }
+
+                /// <summary>
+                /// Where the contours shared more than one side in a row, the joined outline runs
+                /// out and back along them; such back-and-forth points (p, q, p) are removed.
+                /// </summary>
+                private static void RemoveSpikes(List<Vector2<uint>> points, List<bool> edges)
+                {
+                    var removed = true;
+                    while (removed && points.Count >= 3)
+                    {
+                        removed = false;
+                        for (var k = 0; k < points.Count; k++)
+                        {
+                            var prev = (k + points.Count - 1) % points.Count;
+                            var next = (k + 1) % points.Count;
+                            if (!points[prev].Equals(points[next])) continue;
+
+                            // Drop q and the repeated p after it; the edge leaving the first p
+                            // becomes the one that left the second.
+                            var keepEdge = edges[next];
+                            var high = Math.Max(k, next);
+                            var low = Math.Min(k, next);
+                            var prevAfter = prev - (prev > high ? 2 : prev > low ? 1 : 0);
+                            points.RemoveAt(high); edges.RemoveAt(high);
+                            points.RemoveAt(low); edges.RemoveAt(low);
+                            if (points.Count > 0) edges[prevAfter] = keepEdge;
+                            removed = true;
+                            break;
+                        }
+                    }
+                }
             }
         }
 
@@ -590,6 +673,23 @@ namespace Obtevia.MeshModel
                 /// flag; otherwise the boundary between flagged and unflagged edges would be lost.
                 /// </summary>
                 public bool LinearlyErasable => NormalSign == 0 && EdgeWithPrev == EdgeWithNext;
+
+                /// <summary>
+                /// A convex corner whose triangle (Prev, this, Next) holds no other vertex of the
+                /// contour, neither inside nor on a side; vertices at the corners' positions do not
+                /// count.
+                /// </summary>
+                public bool IsEar()
+                {
+                    if (!Convex) return false;
+                    for (var other = Next.Next; other != Prev; other = other.Next)
+                    {
+                        var q = other.Point;
+                        if (q.Equals(Prev.Point) || q.Equals(Point) || q.Equals(Next.Point)) continue;
+                        if (IntegerGeometry.InsideOrOnEdgeButNotOnVertex(in Prev.Point, in Point, in Next.Point, in q)) return false;
+                    }
+                    return true;
+                }
             }
 
             public static List<MergeTriangle> Run(List<MergeTriangle> origTriangles, in ExactArithmetic3D.Projector projector, ContourTools.Contour contour, bool occluded, bool multiple)

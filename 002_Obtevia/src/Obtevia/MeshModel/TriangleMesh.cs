@@ -1,4 +1,3 @@
-using static Obtevia.Library.MaterialTable;
 using Newtonsoft.Json.Serialization;
 using Obtevia.SystemNumericsExtensions;
 using System;

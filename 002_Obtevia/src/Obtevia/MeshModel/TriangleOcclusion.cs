@@ -1,4 +1,3 @@
-using static Obtevia.Library.MaterialTable;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,7 @@ namespace Obtevia.MeshModel
     /// <summary>
     /// Three points for valid triangle 
     /// </summary>
-    internal partial struct TrianglePositions : IEquatable<TrianglePositions>
+    public partial struct TrianglePositions : IEquatable<TrianglePositions>
     {
         /// <summary>
         /// First point of the triangle

@@ -42,6 +42,17 @@ namespace Obtevia.MicroIfc
                 Presence = presence;
                 IsAbstract = isAbstract;
             }
+
+            /// <summary>
+            /// An entry without property groups (abstract entities and those with no exported
+            /// attributes): PropertyGroups is empty.
+            /// </summary>
+            public ObjectDefInfo(HashSet<ObjectId>? descendants, IfcVersionTag presence, IfcVersionTag isAbstract)
+                : this(descendants, presence, isAbstract, NoGroups)
+            {
+            }
+
+            private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> NoGroups = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(Array.Empty<DeclarationTable.PropertyGroup>());
         }
 
         /// <summary>
@@ -639,6 +650,16 @@ namespace Obtevia.MicroIfc
                 Properties = properties;
                 Conditions = conditions;
             }
+
+            /// <summary>
+            /// A group that applies without conditions (the entity's own attribute paths).
+            /// </summary>
+            public PropertyGroup(ReadOnlyCollection<FullPropertyPathId> properties)
+                : this(properties, NoConditions)
+            {
+            }
+
+            private static readonly ReadOnlyCollection<(string operation, IfcVersionTag version)> NoConditions = new ReadOnlyCollection<(string operation, IfcVersionTag version)>(Array.Empty<(string operation, IfcVersionTag version)>());
         }
     }
 }

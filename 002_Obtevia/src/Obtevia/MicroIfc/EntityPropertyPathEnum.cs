@@ -1025,5 +1025,15 @@ namespace Obtevia.MicroIfc
         Xc30f36e1f742b70a = 562,
         _Id = 563,
         entity_predefined_type_userdefined = 564,
+        DefinesOccurrence = 565,
+        // Relation paths of the generated tables (P1: the object's own, P2: through its type).
+        P1_IsDefinedBy = IsDefinedBy,
+        P1_DefinesOccurrence = DefinesOccurrence,
+        P1_HasPropertySets = HasPropertySets,
+        P2_IfcPropertySetDefinition_HasProperties = HasProperties,
+        P2_IfcElectricGeneratorType_HasPropertySets = HasPropertySetsShared,
+        P2_IfcElectricMotorType_HasPropertySets = HasPropertySetsShared,
+        P2_IfcEngineType_HasPropertySets = HasPropertySetsShared,
+        P2_IfcEvaporativeCoolerType_HasPropertySets = HasPropertySetsShared,
     }
 }

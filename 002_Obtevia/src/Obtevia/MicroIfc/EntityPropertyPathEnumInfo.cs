@@ -589,6 +589,7 @@ namespace Obtevia.MicroIfc
             PropertyTable.PropertyInfo.CreateRegular(new ReadOnlyCollection<string>(new[] { "Xc30f36e1f742b70a" }), PropertyTable.PropertyType.Single, new IfcVersionTag(IfcVersion.IFC2X3, IfcVersion.IFC4, IfcVersion.IFC4X3), DefinedTypeEnum.IfcLabel, PropertyTable.AtomicType.String, PropertyTable.SupportEnum.Null, FullPropertyPathId.Null),
             PropertyTable.PropertyInfo.CreateRegular(new ReadOnlyCollection<string>(new[] { "_Id" }), PropertyTable.PropertyType.Single, new IfcVersionTag(IfcVersion.IFC2X3, IfcVersion.IFC4, IfcVersion.IFC4X3), DefinedTypeEnum.IfcLabel, PropertyTable.AtomicType.String, PropertyTable.SupportEnum.Null, FullPropertyPathId.Null),
             PropertyTable.PropertyInfo.CreateRegular(new ReadOnlyCollection<string>(new[] { "entity_predefined_type_userdefined" }), PropertyTable.PropertyType.Single, new IfcVersionTag(IfcVersion.IFC2X3, IfcVersion.IFC4, IfcVersion.IFC4X3), DefinedTypeEnum.IfcLabel, PropertyTable.AtomicType.String, PropertyTable.SupportEnum.Null, FullPropertyPathId.Null)
+            PropertyTable.PropertyInfo.CreateRegular(new ReadOnlyCollection<string>(new[] { "DefinesOccurrence" }), PropertyTable.PropertyType.Single, new IfcVersionTag(IfcVersion.IFC2X3, IfcVersion.IFC4, IfcVersion.IFC4X3), DefinedTypeEnum.IfcLabel, PropertyTable.AtomicType.String, PropertyTable.SupportEnum.Null, FullPropertyPathId.Null)
         };
     }
 }

@@ -81,7 +81,7 @@ namespace Obtevia.MicroIfc
 			/// The set has a single member, so this table covers IfcPump alone and no subtypes.
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new() {
-				new((ushort)IfcObjectDefinitionEnum.IfcPump),
+				new(IfcObjectDefinitionEnum.IfcPump),
 			};
 
 			/// <summary>
@@ -162,12 +162,12 @@ namespace Obtevia.MicroIfc
 			/// tables.
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new() {
-				new((ushort)IfcObjectDefinitionEnum.IfcFlowSegment),
-				new((ushort)IfcObjectDefinitionEnum.IfcCableCarrierSegment),
-				new((ushort)IfcObjectDefinitionEnum.IfcCableSegment),
-				new((ushort)IfcObjectDefinitionEnum.IfcConveyorSegment),
-				new((ushort)IfcObjectDefinitionEnum.IfcDuctSegment),
-				new((ushort)IfcObjectDefinitionEnum.IfcPipeSegment),
+				new(IfcObjectDefinitionEnum.IfcFlowSegment),
+				new(IfcObjectDefinitionEnum.IfcCableCarrierSegment),
+				new(IfcObjectDefinitionEnum.IfcCableSegment),
+				new(IfcObjectDefinitionEnum.IfcConveyorSegment),
+				new(IfcObjectDefinitionEnum.IfcDuctSegment),
+				new(IfcObjectDefinitionEnum.IfcPipeSegment),
 			};
 
 			/// <summary>
@@ -254,7 +254,7 @@ namespace Obtevia.MicroIfc
 			/// that IfcFlowSegmentInfo also lists.
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new() {
-				new((ushort)IfcObjectDefinitionEnum.IfcCableCarrierSegment),
+				new(IfcObjectDefinitionEnum.IfcCableCarrierSegment),
 			};
 
 			/// <summary>

@@ -85,8 +85,8 @@ public static partial class ObjectInfo
 		/// </summary>
 		public static readonly DeclarationTable.ObjectDefInfo Info = new(
 			descendants: _descendants,
-			sizeConstraints: new IfcVersionTag(IfcVersion.Ifc2x3, IfcVersion.Ifc4, IfcVersion.Ifc4x3),
-			additionalSizeFlags: default,
+			presence: new IfcVersionTag(IfcVersion.Ifc2x3, IfcVersion.Ifc4, IfcVersion.Ifc4x3),
+			isAbstract: default,
 			propertyGroups: _groups);
 	}
 
@@ -156,8 +156,8 @@ public static partial class ObjectInfo
 
 		public static readonly DeclarationTable.ObjectDefInfo Info = new(
 			descendants: _descendants,
-			sizeConstraints: new IfcVersionTag(IfcVersion.Ifc2x3, IfcVersion.Ifc4, IfcVersion.Ifc4x3),
-			additionalSizeFlags: default,
+			presence: new IfcVersionTag(IfcVersion.Ifc2x3, IfcVersion.Ifc4, IfcVersion.Ifc4x3),
+			isAbstract: default,
 			propertyGroups: _groups);
 	}
 
@@ -236,8 +236,8 @@ public static partial class ObjectInfo
 		/// </summary>
 		public static readonly DeclarationTable.ObjectDefInfo Info = new(
 			descendants: _descendants,
-			sizeConstraints: new IfcVersionTag(IfcVersion.Ifc4x3),
-			additionalSizeFlags: default,
+			presence: new IfcVersionTag(IfcVersion.Ifc4x3),
+			isAbstract: default,
 			propertyGroups: _groups);
 	}
 
@@ -306,8 +306,8 @@ public static partial class ObjectInfo
 		/// </summary>
 		public static readonly DeclarationTable.ObjectDefInfo Info = new(
 			descendants: _descendants,
-			sizeConstraints: new IfcVersionTag(IfcVersion.Ifc4x3),
-			additionalSizeFlags: default,
+			presence: new IfcVersionTag(IfcVersion.Ifc4x3),
+			isAbstract: default,
 			propertyGroups: _groups);
 	}
 
@@ -389,8 +389,8 @@ public static partial class ObjectInfo
 		/// </summary>
 		public static readonly DeclarationTable.ObjectDefInfo Info = new(
 			descendants: _descendants,
-			sizeConstraints: new IfcVersionTag(IfcVersion.Ifc2x3, IfcVersion.Ifc4, IfcVersion.Ifc4x3),
-			additionalSizeFlags: default,
+			presence: new IfcVersionTag(IfcVersion.Ifc2x3, IfcVersion.Ifc4, IfcVersion.Ifc4x3),
+			isAbstract: default,
 			propertyGroups: _groups);
 	}
 

@@ -38,6 +38,8 @@ namespace Obtevia.MicroIfc
             KeepNone,
             KeepLeft,
             KeepRight,
+            /// <summary>Keeps neither side: a conflict is an error.</summary>
+            ForbidConflict = KeepNone,
         }
 
         /// <summary>

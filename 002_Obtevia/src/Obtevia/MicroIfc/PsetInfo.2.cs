@@ -280,6 +280,7 @@ namespace Obtevia.MicroIfc
         public static readonly ReadOnlyCollection<FullPropertyPathId> PathsDoorWindowShadingType = Paths("Pset_DoorWindowShadingType");
         public static readonly ReadOnlyCollection<FullPropertyPathId> PathsDrainageCatchment = Paths("Pset_DrainageCatchment");
         public static readonly ReadOnlyCollection<FullPropertyPathId> PathsDrainageCulvert = Paths("Pset_DrainageCulvert");
+        public static readonly ReadOnlyCollection<FullPropertyPathId> PathsDrainageOutfall = Paths("Pset_DrainageOutfall");
         public static readonly ReadOnlyCollection<FullPropertyPathId> PathsDrainageReserve = Paths("Pset_DrainageReserve");
         public static readonly ReadOnlyCollection<FullPropertyPathId> PathsDraughting = Paths("Pset_Draughting");
         public static readonly ReadOnlyCollection<FullPropertyPathId> PathsDuctConnection = Paths("Pset_DuctConnection");

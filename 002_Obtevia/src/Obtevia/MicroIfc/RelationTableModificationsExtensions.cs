@@ -19,7 +19,7 @@ namespace Obtevia.MicroIfc
         /// Lists each partner of one guid with the relation as seen from that guid, after applying
         /// the pending diff.
         /// </summary>
-        public static IEnumerable<(QGuid, RelationTable.GuidRelationEnum)> GetEnumeratorAsUpdated(this RelationTable.RelationTableState table, RelationTable.RelationTableModifications diff, QGuid guid)
+        public static IEnumerable<(QGuid Second, RelationTable.GuidRelationEnum Relation)> GetEnumeratorAsUpdated(this RelationTable.RelationTableState table, RelationTable.RelationTableModifications diff, QGuid guid)
         {
             if (diff == null) return table.GetEnumerator(guid);
 

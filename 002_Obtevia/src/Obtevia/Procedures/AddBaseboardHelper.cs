@@ -154,7 +154,7 @@ namespace Obtevia.Procedures {
 
         /// <nullable>If != null, the base board creation failed</nullable>
         public async Task<CalculationError?> CreateBaseboard(IBaseboardInformation information, int variantIndex,
-            Material material) {
+            Library.MaterialTable.Material material) {
             if (information is not BaseboardInformation info) {
                 return new CalculationError(QLogLevel.Error, "Invalid base board information");
             }
@@ -439,7 +439,7 @@ namespace Obtevia.Procedures {
         /// <summary>
         /// Creates the baseboard breps as new entity.
         /// </summary>
-        private async Task SaveToModel(QGuid floor, List<Brep> breps, Material material) {
+        private async Task SaveToModel(QGuid floor, List<Brep> breps, Library.MaterialTable.Material material) {
             // The declaration table is loaded before the diff is started.
             await _model.GetDeclarationTable();
             var geometryTable = await _model.GetGeometry();
@@ -460,7 +460,7 @@ namespace Obtevia.Procedures {
                 // Colour is baked into the brep only when the material defines one; a null
                 // material skips it.
                 if (material?.Color != null) {
-                    brep.AddColor(material.Color.Value.AsInt);
+                    brep.AddColor(material.Color.AsInt);
                 }
                 var baseboardGeometry = modelDiff.GeometryTableModifications.CreateGeometry(brep);
                 await modelDiff.GeometryTableModifications.AssignGeometry(baseboardGeometry, baseboardProductGuid, geometryTable);

@@ -26,15 +26,19 @@ namespace Obtevia.Procedures
 			double minDist = 9999999.9;
 			foreach (QGuid leafGuid in leafGuids)
 			{
-				GeometryTableQuery.HitWithPath? hit = await geomTable.FindClosestPointOnBoundary(leafGuid, in worldMeterPoint);
+				// The table is queried in its own frame; the hit comes back in world meters.
+				var toModel = geomTable.GetGlobalToModelTransform();
+				GeometryTableQuery.HitWithPath? hit = await geomTable.PathByClosestPoint(leafGuid, toModel.TransformPoint(worldMeterPoint));
 				if (hit.HasValue)
 				{
+					var worldHit = new GeometryTableQuery.HitWithPath(geomTable.GetModelToGlobalTransform().TransformPoint(hit.Value.HitPoint), hit.Value.Path);
+					double measure = worldMeterPoint.DistanceBetween(worldHit.HitPoint);
 					// Strict less-than keeps the first leaf on a tie, so with equal distances the
 					// order of leafGuids decides the result.
-					if (hit.Value.HitData.Measure < minDist)
+					if (measure < minDist)
 					{
-						minDist = hit.Value.HitData.Measure;
-						closestPointOnBoundary = hit;
+						minDist = measure;
+						closestPointOnBoundary = worldHit;
 					}
 				}
 			}
@@ -51,15 +55,18 @@ namespace Obtevia.Procedures
 			double minDist = 9999999.9;
 			foreach (var leafGuid in leafGuids)
 			{
-				GeometryTableQuery.HitWithPath? current = await geomTable.FindRayCast(leafGuid, in rayStartWorldMeter, in rayDirWorldMeter);
+				var toModel = geomTable.GetGlobalToModelTransform();
+				GeometryTableQuery.HitWithPath? current = await geomTable.PathByRayCast(leafGuid, toModel.TransformPoint(rayStartWorldMeter), toModel.TransformVector(rayDirWorldMeter), 0.0);
 				if (current.HasValue)
 				{
+					var worldHit = new GeometryTableQuery.HitWithPath(geomTable.GetModelToGlobalTransform().TransformPoint(current.Value.HitPoint), current.Value.Path);
+					double measure = rayStartWorldMeter.DistanceBetween(worldHit.HitPoint);
 					// Ties go to the earliest leaf in enumeration order; leafGuids is enumerated
 					// once, so an empty sequence gives null.
-					if (current.Value.HitData.Measure < minDist)
+					if (measure < minDist)
 					{
-						minDist = current.Value.HitData.Measure;
-						bestHit = current.Value;
+						minDist = measure;
+						bestHit = worldHit;
 					}
 				}
 			}

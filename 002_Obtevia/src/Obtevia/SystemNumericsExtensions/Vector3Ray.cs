@@ -1,5 +1,5 @@
 using System;
-using static Obtevia.Library.MaterialTable;
+using Obtevia.MeshModel;
 
 namespace Obtevia.SystemNumericsExtensions
 {
@@ -31,7 +31,7 @@ namespace Obtevia.SystemNumericsExtensions
             public readonly bool IsBackFace;
             public readonly Material Material;
 
-            public static readonly TriangleHit None = new TriangleHit(Vector3Double.Zero, double.MaxValue, false, null);
+            public static readonly TriangleHit None = new TriangleHit(Vector3Double.Zero, double.MaxValue, false, default);
 
             public TriangleHit(in Vector3Double notNormalizedNormal, double distance, bool isBackFace, Material material)
             {

@@ -11,12 +11,21 @@ namespace Obtevia.Utils
     {
         public static IEnumerable<T> Enumerate<T>(params T[] items) => items;
 
-        public static IEnumerable<T> ToEnumerable<T>(T item)
+        public static IEnumerable<T> ToEnumerable<T>(this T item)
         {
             yield return item;
         }
 
         public static List<T> ToList<T>(params T[] items) => new List<T>(items);
+
+        /// <summary>
+        /// Runs the action on each item, in order.
+        /// </summary>
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (var item in items)
+                action(item);
+        }
 
         public static void Swap<T>(ref T a, ref T b)
         {
