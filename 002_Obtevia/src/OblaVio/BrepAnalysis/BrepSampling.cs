@@ -41,7 +41,7 @@ namespace OblaVio.BrepAnalysis {
             var curve = edgeUse.Edge.Curve;
             return SampleEdgeUseParams(edgeUse, includeStart, includeEnd, numberCurvedEdgeSamples)
                 .Select(p => {
-                    curve.EvaluatePoint(p, out var point);
+                    curve.EvaluatePoint(p, out IwVector3d point);
                     return point;
                 });
         }

@@ -23,7 +23,7 @@ public static class PointClassification
                 face.Surface.EvaluatePoint(pointClassification.SurfUVParameter, out var pPointFace);
                 return pPointFace;
             case IwEdge edge:
-                edge.Curve.EvaluatePoint(pointClassification.CrvParameter, out var pPointEdge);
+                edge.Curve.EvaluatePoint(pointClassification.CrvParameter, out IwVector3d pPointEdge);
                 return pPointEdge;
             case IwVertex vertex:
                 return vertex.Point;
@@ -47,7 +47,7 @@ public static class PointClassification
                 face.Surface.EvaluatePoint(pointClassification.SurfUVParameter, out var pPointFace);
                 return new IwPointHit(pPointFace, face);
             case IwEdge edge:
-                edge.Curve.EvaluatePoint(pointClassification.CrvParameter, out var pPointEdge);
+                edge.Curve.EvaluatePoint(pointClassification.CrvParameter, out IwVector3d pPointEdge);
                 return new IwPointHit(pPointEdge, edge);
             case IwVertex vertex:
                 return new IwPointHit(vertex.Point, vertex);

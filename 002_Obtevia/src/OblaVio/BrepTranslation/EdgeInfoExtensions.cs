@@ -70,7 +70,7 @@ namespace OblaVio.BrepTranslation {
             
             // Parameter 0.5 of the interval is the parametric middle, which is not always the
             // middle by arc length on curves with uneven parameterization.
-            edge.Curve.EvaluatePoint(interval.Value.Evaluate(0.5), out var center);
+            edge.Curve.EvaluatePoint(interval.Value.Evaluate(0.5), out IwVector3d center);
             return center;
         }
 
@@ -89,7 +89,7 @@ namespace OblaVio.BrepTranslation {
             
             if (!interval.HasValue) return null;
             
-            edge.Curve.EvaluatePoint(interval.Value.Evaluate(edgeParam), out var point);
+            edge.Curve.EvaluatePoint(interval.Value.Evaluate(edgeParam), out IwVector3d point);
             return point;
         }
         

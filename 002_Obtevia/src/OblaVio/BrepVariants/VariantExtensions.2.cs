@@ -116,5 +116,21 @@ namespace OblaVio.BrepVariants
                 }
             }
         }
+
+        /// <summary>
+        /// The edges the two faces share (each once, in the order the first face lists them).
+        /// </summary>
+        public static List<Edge> GetCommonEdges(this Face face, Face otherFace)
+        {
+            var otherEdges = new HashSet<Edge>(otherFace.EnumerateEdges());
+            var common = new List<Edge>();
+            var seen = new HashSet<Edge>();
+            foreach (var edge in face.EnumerateEdges())
+            {
+                if (otherEdges.Contains(edge) && seen.Add(edge))
+                    common.Add(edge);
+            }
+            return common;
+        }
     }
 }

@@ -847,7 +847,7 @@ namespace OblaVio.BrepVariants
                             ? curve.NaturalInterval.Min + step * i
                             : curve.NaturalInterval.Max - step * i;
 
-                        curve.EvaluatePoint(param, out var p);
+                        curve.EvaluatePoint(param, out IwVector3d p);
                         // Consecutive points that coincide within tolerance, such as shared
                         // endpoints of adjacent coedges, are stored once.
                         if(loopSampling.IsNullOrEmpty() || !VectorCompare.Equal(loopSampling.Last(), p, tol))
@@ -1093,7 +1093,7 @@ namespace OblaVio.BrepVariants
                 {
                     var param = coEdge.Orientation == IwOrientationType.SameOrientation ? startEdgeParam + deltaSAllEdge * i : startEdgeParam - deltaSAllEdge * i;
 
-                    edgeCurve.EvaluatePoint(param, out var p);
+                    edgeCurve.EvaluatePoint(param, out IwVector3d p);
 
                     // The stored direction is the face normal at the edge point. Points where no
                     // normal is found are skipped and are also not recorded in addedPoints.

@@ -148,7 +148,7 @@ namespace OblaVio.CurveAnalysis
                 return new Tolerance(tol, tol);
             }
 
-            _planarCurve.EvaluatePoint(u, out var uv);
+            _planarCurve.EvaluatePoint(u, out IwVector2d uv);
 
             // Null here means the surface gave no UV tolerance at this point, and the caller gets
             // null.

@@ -14,7 +14,7 @@ namespace OblaVio.DebugUtilities
 	using static IwFace;
 	using static IwVertex;
 
-	public static class DebugExtensions
+	public static partial class DebugExtensions
 	{
 		#region DebugActions
 
@@ -140,7 +140,7 @@ namespace OblaVio.DebugUtilities
 		private static void DrawWithNumber(this Edge edge, int number, double scale)
 		{
 			var normal = IwVector3d.UnitZ;
-			edge.GetEdgeCurve().EvaluatePoint(edge.Interval.Mid, out var point);
+			edge.GetEdgeCurve().EvaluatePoint(edge.Interval.Mid, out IwVector3d point);
 			var frame = GetFaceTextFrame(point, normal);
 			DrawText(frame, scale, number.ToString());
 		}
@@ -211,7 +211,7 @@ namespace OblaVio.DebugUtilities
 			// The previous text placement is restored so later drawing keeps its frame.
 			var oldt = Gfx.TextPlacement();
 			Gfx.SetTextPlacement(textFrame);
-			Gfx.DrawString(text, IwVector3d.Zero, scale);
+			Gfx.DrawString(text, textFrame, scale);
 			Gfx.SetTextPlacement(oldt);
 		}
 

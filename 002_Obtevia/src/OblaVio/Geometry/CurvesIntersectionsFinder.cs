@@ -184,7 +184,7 @@ namespace OblaVio.Geometry
             // A set is used so that a half connection shared by both intersections is kept only
             // once. The merged point is the first intersection's point.
             var halfConnections = new HashSet<HalfConnection>();
-            foreach (CurvesIntersection item in new[] {intersection, otherIntersection}.Enumerate())
+            foreach (CurvesIntersection item in new[] {intersection, otherIntersection})
             foreach (HalfConnection halfConnection in item.Edges)
                 halfConnections.Add(halfConnection);
 
@@ -283,7 +283,7 @@ namespace OblaVio.Geometry
 
             public bool AllowedConnection(CurvesIntersection intersection)
             {
-                foreach (List<CurvesIntersection> intersections in new[] {Internal, Left, Right}.Enumerate())
+                foreach (List<CurvesIntersection> intersections in new[] {Internal, Left, Right})
                 {
                     foreach (CurvesIntersection intImterface in intersections)
                     {
@@ -566,7 +566,7 @@ namespace OblaVio.Geometry
             var vertsInside   = new HashSet<IwVertex>();
             foreach (IwEdge edge in outerLoop)
             {
-                foreach (IwVertex vert in new[] {edge.StartVertex, edge.EndVertex}.Enumerate())
+                foreach (IwVertex vert in new[] {edge.StartVertex, edge.EndVertex})
                 {
                     vertsInside.Add(vert);
                     foreach (IwEdge iwEdge in vert.EnumerateEdges())

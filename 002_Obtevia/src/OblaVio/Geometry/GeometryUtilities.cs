@@ -441,7 +441,7 @@ namespace OblaVio.Geometry
                         if (solution.m_eSolutionType == IwSolutionType.SingleValue)
                         {
                             var otherParam = solution.m_vStart[1];
-                            extendedCurve.EvaluatePoint(otherParam, out var otherPoint);
+                            extendedCurve.EvaluatePoint(otherParam, out IwVector3d otherPoint);
                             var toEval = start ? curve.StartPoint : curve.EndPoint;
                             // Squared distance is enough because it is only compared. The solution
                             // closest to the end being moved wins, so with two crossings the end

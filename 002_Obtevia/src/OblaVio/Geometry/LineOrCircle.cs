@@ -7,7 +7,7 @@ namespace OblaVio.Geometry
     /// A line is stored as a placement whose origin is the line point and whose Z axis is the
     /// direction; a negative radius marks it as a line, so circles need a non-negative radius.
     /// </summary>
-    public readonly struct LineOrCircle
+    public readonly partial struct LineOrCircle
     {
         public readonly IwAxis2Placement Position;
         public readonly double Radius;

@@ -281,11 +281,12 @@ namespace OblaVio.Geometry
                     IwSolution solution = new IwSolution()
                     {
                         m_eSolutionType = IwSolutionType.SingleValue,
-                        m_apObjects = { [0] = curve, [1] = otherCurve },
                         m_lNumObjects = 2,
                         m_lNumVariables = 2,
                         m_vStart = { [0] = firstParam, [1] = secondParam },
                     };
+                    solution.m_apObjects[0] = curve;
+                    solution.m_apObjects[1] = otherCurve;
 
                     solution.m_vStart.m_dSolutionValue =
                         otherCurve.EvaluatePoint(secondParam).DistanceBetween(curve.EvaluatePoint(firstParam));

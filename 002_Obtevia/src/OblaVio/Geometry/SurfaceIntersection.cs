@@ -37,7 +37,7 @@ namespace OblaVio.Geometry
 
             generator.AdjustSTEPInterval(domain.GetYInterval());
 
-            return generator.ApproximateLength();
+            return generator.ApproximateLength(32);
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace OblaVio.Graph
                 }
 
                 // For each face, we compute the adjacency info here...
-                foreach (var faceJ in faceI.EnumerateAdjacentFaces())
+                foreach (var faceJ in faceI.EnumerateAdjacentFaces(false))
                 {
                     // In restricted mode, neighbours outside the input are skipped, so the graph
                     // holds only the given faces.

@@ -253,7 +253,7 @@ namespace OblaVio.LocalOperations
         
         public static void AddMaterialId(this IwRegion region, int causingId, DiffType type)
         {
-            region.AddMaterialIds(new[] { causingId }.Enumerate(), type);
+            region.AddMaterialIds(new[] { causingId }, type);
         }
 
         public static IEnumerable<int> LocalOpIdsFromAttribute(this IwFace face)

@@ -31,7 +31,7 @@ namespace OblaVio.PointHits
         {
             // The pooled list is returned to the pool when the method exits, so the solutions must
             // not be kept after return.
-            using var solutionsPool = ObjectPool.CheckoutList<IwSolution>(maxItems: 5, out var solutions);
+            using var solutionsPool = ObjectPool.CheckoutList<IwSolution>(5, out var solutions);
             // A single minimising solution is requested with an effectively unlimited search
             // distance.
             IwTopologySolver.BrepPointSolve(brep, refPoint, IwSolverOperationType.Minimize, IwSolutionRequestedType.Single, brep.Tolerance, 1.7976931348623158e+307, null, solutions);
@@ -46,7 +46,7 @@ namespace OblaVio.PointHits
             // turned into a point and hit.
             refPointClass.LoadFromIntersection(closestPointSolution.m_apObjects[0], closestPointSolution.m_vStart, 0);
 
-            var result = PointClassification.GetPointAndHit(refPointClass);
+            var result = refPointClass.GetPointAndHit();
 
             return result;
         }
@@ -54,7 +54,7 @@ namespace OblaVio.PointHits
         public static IwPolyPointHit? GetClosestPointOnBoundary(this IwPolyBrep polyBrep, IwVector3d refPoint)
         {
             // Same pooling rule as the exact solid overload.
-            using var solutionsPool = ObjectPool.CheckoutList<IwSolution>(maxItems: 4, out var solutions);
+            using var solutionsPool = ObjectPool.CheckoutList<IwSolution>(4, out var solutions);
             IwPolySolver.PolyBrepPointSolve(polyBrep, refPoint, IwSolverOperationType.Minimize, IwSolutionRequestedType.Single, polyBrep.Tolerance, 1.7976931348623158e+307, null, true, true, true, solutions);
 
             if (solutions.Count == 0) return null;

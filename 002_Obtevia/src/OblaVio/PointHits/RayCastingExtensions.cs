@@ -65,7 +65,7 @@ namespace OblaVio.PointHits
                 IwPointClass refPointClass = new IwPointClass();
                 // The ray hits are recorded in the point class; the region output is discarded.
                 brep.RayFire(rayStart, rayDir, rayRadius, out IwRegion _, ref refPointClass);
-                IwPointHit? result = PointClassification.GetPointAndHit(refPointClass);
+                IwPointHit? result = refPointClass.GetPointAndHit();
 
                 if (result == null)
                 {

@@ -56,7 +56,7 @@ namespace OblaVio.Profiles
             // Each curve is sampled without its end point, because the next curve starts there; at
             // least three samples per curve give the plane fit enough points.
             List<IwVector3d> sampledPoints = profile.OuterLoop
-                .SelectMany(c => c.SampleCurve(c.NaturalInterval, includeStart: true, includeEnd: false, includeCurvatureSamples: false, minSamples: 3))
+                .SelectMany(c => c.SampleCurve(c.NaturalInterval, includeStart: true, includeEnd: false, reverse: false, numberCurvedEdgeSamples: 3))
                 .ToList();
 
             // Throws when the outer loop yields no samples, so the profile must have at least one
@@ -64,13 +64,12 @@ namespace OblaVio.Profiles
             var refPoint = sampledPoints[0];
             var refNormal = profile.Normal;
 
-            // The plane keeps the profile normal and is fitted through the samples with a maximum
-            // deviation of 0.1.
+            // The plane keeps the profile normal, passes through the first sample and its domain
+            // takes in all samples.
             var plane = SurfaceCreation.CreatePlaneWithSamples(
-               origin: refPoint,
-               normal: refNormal,
-               samples: sampledPoints,
-               maxDeviation: 0.1);
+               pointOnPlane: refPoint,
+               planeNormal: refNormal,
+               samples: sampledPoints);
 
             return plane;
         }

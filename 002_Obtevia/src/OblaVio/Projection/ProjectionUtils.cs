@@ -102,9 +102,9 @@ namespace OblaVio.Projection
 
             try
             {
-                // The fallback accumulates into the first brep, so that brep is changed in place.
+                // The fallback unites the breps one after the other, starting from the first.
                 foreach (var brep in breps.Skip(1))
-                    resultBrep.DoNativeBoolean(brep, IwBooleanOperationType.Union, tol);
+                    resultBrep = BooleanOperations.DoNativeBoolean(resultBrep, brep, IwBooleanOperationType.Union, tol);
             }
             catch
             {
@@ -218,7 +218,7 @@ namespace OblaVio.Projection
                     return null;
             }
             
-            Graph<Face, List<Edge>> facesGraph = GraphUtilities.CreateFromFaces(facesToGo);
+            Graph<Face, List<Edge>> facesGraph = GraphUtilities.CreateFromFaces(facesToGo, true, true);
             var breps = new List<Brep>();
             foreach (var x in facesGraph.GetConnectivityComponentsVertices())
             {
@@ -546,7 +546,7 @@ namespace OblaVio.Projection
                 return null;
             return info.Faces.Select(faceInfo =>
                 new PolyFaceInfo(GetLoopStartPoints(faceInfo.OuterLoop),
-                    faceInfo.InnerLoops.Select(loop => GetLoopStartPoints(loop)).ToList())).ToList();
+                    faceInfo.InnerLoops.Select(loop => GetLoopStartPoints(loop)).ToList(), null)).ToList();
         }
 
         private static LoopInfo DropLoop(IEnumerable<IwCurve> loopCurves, IwSurface surface, double tol)
@@ -598,7 +598,7 @@ namespace OblaVio.Projection
                     innerLoops.Add(LiftUVPolyLoop(loop, plane));
             }
 
-            return new PolyFaceInfo(outer, innerLoops);
+            return new PolyFaceInfo(outer, innerLoops, null);
         }
         
         private static List<IwVector3d> LiftUVPolyLoop(IwPolyLoop polyLoop, IwPlane plane)

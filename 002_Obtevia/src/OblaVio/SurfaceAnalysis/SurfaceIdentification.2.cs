@@ -282,7 +282,7 @@ public static partial class SurfaceIdentification
         return false;
     }
 
-    private static bool IsNurbSurfaceSurfOfExtrusion(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol)
+    internal static bool IsNurbSurfaceSurfOfExtrusion(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol = 1.0)
     {
         newSurface = null;
         if (!IsCandidateForSurfOfExtrusion(splineSurface))

@@ -32,7 +32,7 @@ namespace OblaVio.Sweeping
             var vParams = profileCurve.SampleCurveParams(profileCurve.NaturalInterval, true, false, false, 5);
             var samples = vParams.Select(p =>
             {
-                profileCurve.EvaluatePoint(p, out var res);
+                profileCurve.EvaluatePoint(p, out IwVector3d res);
                 return res;
             }).ToArray();
             var uvDomain = loftedSurface.NaturalUVDomain;

@@ -113,7 +113,7 @@ namespace OblaVio.Tessellation
 					{
 						// Edge ids and the draw flag are only written when a draw attribute name
 						// is given; with an empty name the returned map stays empty.
-						foreach (var (polyEdge, triangleLocalIndex) in new[] { (pe2, i0), (pe0, i1), (pe1, i2) }.Enumerate())
+						foreach (var (polyEdge, triangleLocalIndex) in new[] { (pe2, i0), (pe0, i1), (pe1, i2) })
 						{
 							// The id is the map's current count, so ids run 0, 1, 2 across all
 							// meshes, and the first triangle of the second mesh continues after

@@ -826,7 +826,7 @@ public class IntersectionGraphCreator
                     // coincidence check and global intersection are skipped. A null override or a
                     // false result falls through to them.
                     if (SurfaceIntersectionOverride?.DoIntersection(surf, otherSurf, tol, angleTolRadians,
-                            intersectionCurves) != true)
+                            intersectionCurves, null, null) != true)
                     {
                         // The coincidence check always runs, even when intersection is allowed,
                         // because it fills CoincidentGroups and CoincidentOrientations for the
