@@ -63,3 +63,20 @@ public static partial class TopologyAnalysis
         return tangent.Normalize();
     }
 }
+
+public static partial class EdgeFaceExtensions
+{
+    /// <summary>
+    /// The face on the other side of the edge from the given face (the first other face of a
+    /// non-manifold edge); null for an edge used by that face alone.
+    /// </summary>
+    public static IwFace GetOtherFace(this IwEdge edge, IwFace face)
+    {
+        foreach (var other in edge.EnumerateFaces())
+        {
+            if (!ReferenceEquals(other, face))
+                return other;
+        }
+        return null;
+    }
+}

@@ -10,7 +10,7 @@ namespace OblaVio.LocalOperations
     /// <summary>
     /// Tracks one face during a local operation, with its mergeable point extensions.
     /// </summary>
-    public class DiffPartInfo
+    public partial class DiffPartInfo
     {
         private LocalOpFaceInfo _faceInfo;
         private readonly List<PointExtension> _extensions;

@@ -22,7 +22,7 @@ using Obtevia.Utils;
 
 namespace OblaVio.LocalOperations
 {
-    public static class DiffPartInfoConstruction
+    public static partial class DiffPartInfoConstruction
     {
         private struct AllDiffInfo
         {

@@ -39,7 +39,7 @@ namespace OblaVio.LocalOperations
 
 			// The pooled dictionary is only used inside this block; the result list below is built
 			// before the block exits so nothing refers to pooled storage afterwards.
-			using (ObjectPool.CheckoutDictionary<IwFace, (SurfaceSide, List<IwEdge>)>(out var foundSides))
+			using (ObjectPool.CheckoutDictionary<IwFace, (SurfaceSide, List<IwEdge>)>(0, out var foundSides))
 			{
 				foreach (var edgeUse in face.UpwardFaceuse.EnumerateEdgeuses())
 					foreach (var adjFace in edgeUse.Edge.EnumerateFaces())

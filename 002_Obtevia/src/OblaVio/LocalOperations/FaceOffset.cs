@@ -199,7 +199,7 @@ namespace OblaVio.LocalOperations
             // original rather than to the translated brep.
             var keepPolybrep = originalBrep.Is<IwPolyBrep>();
             var faceInfoUpdater = new EqualOffsetFaceInfoUpdater(dist, faceIndices, diffType);
-            var diff = parts.GetDiff(facesToOffset, surfaceRelations, diffType, keepPolybrep, faceInfoUpdater);
+            var diff = LocalOperationsBasis.GetDiff(parts, facesToOffset, surfaceRelations, diffType, keepPolybrep, faceInfoUpdater);
 
             if (diff == null || diff.Value.IsEmpty())
             {
@@ -365,7 +365,7 @@ namespace OblaVio.LocalOperations
 
             // If setting the surfaces fails and returns null, a clone of the input is returned.
             // isBrepCorrect then reports the outcome.
-            var result = brep.SetSurfaces(faceOffsets, out isBrepCorrect) ?? brep.Clone();
+            var result = DirectLocalOperations.SetSurfaces(brep, faceOffsets, out isBrepCorrect) ?? brep.Clone();
             replay?.SetResult(result);
             return result;
         }
@@ -861,7 +861,7 @@ namespace OblaVio.LocalOperations
 
             private IwCurve FindClosestCurveByUV(IwEdge edge, IwEdge adjacentEdge, IwVertex vertex)
             {
-                using var resC = ObjectPool.CheckoutList(4, out var solutions);
+                using var resC = ObjectPool.CheckoutList<IwSolution>(4, out var solutions);
                 var curve = _edgeDiff[edge];
                 List<(IwCurve curve, IwVector3d point, double distance)> foundCurves = new();
                 // Only the first face of the edge is used for the UV comparison. That face must
@@ -949,7 +949,7 @@ namespace OblaVio.LocalOperations
 
             private bool CheckAbsenceOfSelfIntersections()
             {
-                using var res = ObjectPool.CheckoutList(6, out var solutions);
+                using var res = ObjectPool.CheckoutList<IwSolution>(6, out var solutions);
                 using (var intersectedFaces = IwTopology.GetMarker())
                 {
                     foreach (var edge in _changedEdges)
@@ -1273,7 +1273,7 @@ namespace OblaVio.LocalOperations
                 });
             }
 
-            public (FaceType type, MoveType moveType) GetFaceTypeInfo(Face face)
+            public (FaceType Type, MoveType MoveType) GetFaceTypeInfo(Face face)
             {
                 // A face listed with a zero offset is downgraded to Extended, just like a face
                 // that is not listed.

@@ -354,7 +354,7 @@ namespace OblaVio.LocalOperations
                 visitedFaces.Add(start);
                 while (stack.TryPop(out var face))
                 {
-                    foreach (var adjacentFace in face.EnumerateAdjacentFaces())
+                    foreach (var adjacentFace in face.EnumerateAdjacentFaces(false))
                     {
                         if (visitedFaces.Add(adjacentFace))
                             stack.Push(adjacentFace);
@@ -422,7 +422,7 @@ namespace OblaVio.LocalOperations
 
             private static void MarkIntersectedFaces(Face face, HashSet<Face> intersectedFaces)
             {
-                foreach (var adjacentFace in face.EnumerateAdjacentFaces())
+                foreach (var adjacentFace in face.EnumerateAdjacentFaces(false))
                     intersectedFaces.Add(adjacentFace);
             }
 

@@ -193,7 +193,7 @@ namespace OblaVio.LocalOperations
                 }
 
                 if (type == DiffType.Add)
-                    updatedBrep = new Brep(diff.Value);
+                    updatedBrep = diff.Value.Clone();
             }
 
             return updatedBrep;
@@ -421,12 +421,12 @@ namespace OblaVio.LocalOperations
 
             private bool IsOnOriginalSurface(IwVertex vertex)
             {
-                return _intersectionGraph.SurfacesOfVertex(vertex).Any(s => s.GetSurfaceIdAndIsOriginalFace().isOriginalFace);
+                return _intersectionGraph.SurfacesOfVertex(vertex).Any(s => s.GetSurfaceIdAndIsOriginalFace().isOriginal);
             }
 
             private bool IsOnOriginalSurface(IwEdge edge)
             {
-                return _intersectionGraph.SurfacesOfEdge(edge).Any(s => s.GetSurfaceIdAndIsOriginalFace().isOriginalFace);
+                return _intersectionGraph.SurfacesOfEdge(edge).Any(s => s.GetSurfaceIdAndIsOriginalFace().isOriginal);
             }
 
             public IwFace SelectCoincidentFaceToMerge(IwFace face1, IwFace face2, IwOrientationType orientation)

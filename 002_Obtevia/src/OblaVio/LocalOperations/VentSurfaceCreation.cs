@@ -8,7 +8,7 @@ using OblaVio.BrepAnalysis;
 
 namespace OblaVio.LocalOperations
 {
-    public static class VentSurfaceCreation
+    public static partial class VentSurfaceCreation
     {
         /// <summary>
         /// This sample count is used both for general vent rails and for the arc test tolerance
@@ -90,7 +90,7 @@ namespace OblaVio.LocalOperations
                                                     numberOfSamplesForGeneralVent).ToList();
             var rails = points.Select(x =>
                                       {
-                                          var fNew = face.UGeomTolerance;
+                                          var fNew = face.Tolerance;
                                           var p2 = face.Surface.ClosestPoint(x, out var uv, ref fNew);
                                           var d = edge.GetOtherFace(face).Surface
                                                       .ClosestPoint(x, out var uv2, ref fNew);
