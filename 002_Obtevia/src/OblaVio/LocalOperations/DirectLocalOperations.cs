@@ -57,7 +57,7 @@ public static partial class DirectLocalOperations
             
             var intersectionGraph = creator.CreateIntersectionGraph(mergedFrame);
             var cleanup = new FaceCleanup();
-            handledBrep = IGDirectBrepConstruction.CreateBrep(intersectionGraph, cleanup: cleanup).Brep;
+            handledBrep = IGDirectBrepConstruction.CreateBrep(intersectionGraph, faceCleanup: cleanup).Brep;
         }
 
         // Converts back to the input's representation: a plain brep stays a brep, a poly brep is
@@ -73,7 +73,7 @@ public static partial class DirectLocalOperations
     private static bool ConstructBrep(IntersectionGraph ig, out IGDBCResult result)
     {
         var cleanup = new FaceCleanup();
-        result = IGDirectBrepConstruction.CreateBrep(ig, cleanup: cleanup);
+        result = IGDirectBrepConstruction.CreateBrep(ig, faceCleanup: cleanup);
 
         if (result.Brep == null)
         {
@@ -82,7 +82,7 @@ public static partial class DirectLocalOperations
 
         // Material regions are restored and geometry shrunk before validation, so the checks see
         // the final shape.
-        result.Brep.RestoreMaterialRegions();
+        BrepRepairer.RestoreMaterialRegions(result.Brep);
         result.Brep.ShrinkGeometry();
 
         var opts = new ValidatorOptions();
