@@ -24,7 +24,7 @@ namespace OblaVio.BrepAnalysis
                 face.Point3DClassify(point, tol, false, ref pointClassification);
                 // With boundary allowed, any classification other than None counts, including edge
                 // and vertex hits.
-                return pointClassification.PointClass != IwPointClassType.None;
+                return pointClassification.PointClass != IwPointClassType.Unknown;
             }
             else
             {
@@ -58,7 +58,7 @@ namespace OblaVio.BrepAnalysis
                 // The same rules apply as in the 3D overload, but the point is given directly in
                 // UV.
                 face.PointClassify(uv, false, true, ref pointClassification);
-                return pointClassification.PointClass != IwPointClassType.None;
+                return pointClassification.PointClass != IwPointClassType.Unknown;
             }
             else
             {
@@ -99,7 +99,7 @@ namespace OblaVio.BrepAnalysis
             foreach (var edgeUse in face.UpwardFaceuse.EnumerateEdgeuses()) {
                 IwVector3d point = default;
                 IwVector3d derivative = default;
-                if (edgeUse.NormalizedEvaluate(0.5, true, ref point, ref derivative) == IwStatus.IW_SUCCESS){
+                if (edgeUse.NormalizedEvaluate(0.5, true, ref point, ref derivative) == IwStatus.Success){
                     // Construct a line in the UV domain of the surface inside the edge use and classify it.
                     var start = new IwVector2d(point);
                     // Rotating the UV tangent by +Z gives a direction perpendicular to the edge

@@ -85,10 +85,10 @@ public static partial class PolyTopologyAnalysis
         IwVector3d normal = seedFace.GetNormal();
 
         var countRayPenetrations = faces.Where(f => f != seedFace).CountRayPenetrations(
-            point: point.Value,
-            direction: normal,
-            distance: 0,
-            tolerance: shell.PolyBrep.Tolerance);
+            rayStart: point.Value,
+            rayDir: normal,
+            rayRadius: 0,
+            tol: shell.PolyBrep.Tolerance);
 
         // For example, 1 or 3 crossings give true and 0 or 2 give false.
         return countRayPenetrations % 2 != 0;

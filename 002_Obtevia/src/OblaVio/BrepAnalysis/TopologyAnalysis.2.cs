@@ -80,3 +80,30 @@ public static partial class EdgeFaceExtensions
         return null;
     }
 }
+
+public static partial class TopologyAnalysis
+{
+    /// <summary>
+    /// Whether the point lies inside the closed poly brep: on its boundary (within the point
+    /// radius of its nearest boundary point, which is then given as topo) it counts as inside
+    /// only when <paramref name="allowBoundary"/>; otherwise a ray from the point crosses the
+    /// boundary an odd number of times.
+    /// </summary>
+    public static bool IsPointInsideBrep(this IwPolyBrep polyBrep, in IwVector3d point, double pointRadius, bool allowBoundary, out IwTopology? topo)
+    {
+        topo = null;
+        double tol = Math.Max(pointRadius, polyBrep.Tolerance);
+        var closest = OblaVio.PointHits.ClosestPointExtensions.GetClosestPointOnBoundary(polyBrep, point);
+        if (closest.HasValue && closest.Value.HitPoint.DistanceBetween(point) <= tol)
+        {
+            var hit = closest.Value;
+            topo = (IwTopology?)hit.HitVertex ?? (IwTopology?)hit.HitEdge ?? hit.HitFace;
+            return allowBoundary;
+        }
+        // A direction unlikely to run along faces or through edges of modelled shapes.
+        var direction = new IwVector3d(0.5773502691896258, 0.5773502691896258, 0.5773502691896257) + new IwVector3d(0.0123, -0.0071, 0.0037);
+        direction.Unitize();
+        int crossings = OblaVio.PointHits.RayCastingExtensions.CountRayPenetrations(polyBrep.EnumerateFaces(), point, direction, pointRadius, polyBrep.Tolerance);
+        return crossings % 2 == 1;
+    }
+}

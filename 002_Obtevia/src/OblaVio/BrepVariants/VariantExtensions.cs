@@ -891,7 +891,7 @@ namespace OblaVio.BrepVariants
             }
 
             var uvTol = surface.GetUVToleranceAtPoint(surface.NaturalUVDomain.Mid, tol) ?? 1e-10;
-            var polyFaceInfo = new PolyFaceInfo(firstLoopSampling, loopsSampling);
+            var polyFaceInfo = new PolyFaceInfo(firstLoopSampling, loopsSampling, null);
             var polygonFace = new List<PolyFaceInfo>() { polyFaceInfo }.TranslateGivenTolNoCleanup(uvTol);
 
             // Returns null unless the translation produced exactly one face.

@@ -112,7 +112,7 @@ namespace OblaVio.Sweeping
                 if (curves == null)
                     return null;
 
-                if (IwBSplineSurface.CreateRailsSweeperSurface([], curves, out bSplineSurface, null) != IwStatus.IW_SUCCESS)
+                if (IwBSplineSurface.CreateRailsSweeperSurface([], curves, out bSplineSurface, null) != IwStatus.Success)
                     return null;
 
                 if (!bSplineSurface.PassesValidityCheck(IwValidityCheckType.CheckAll, algorithm.GetTol(), out _))
