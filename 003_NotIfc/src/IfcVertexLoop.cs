@@ -1,5 +1,4 @@
 using System;
-using static NotIfc.SharedExtensions;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -73,7 +72,7 @@ namespace NotIfc
 				if ( !ImportIO.TryFromIfcString( sLoopVertex, out Entry<IfcId> loopVertex ) )
 				{
 					ok = false;
-					Messages.Handle( Messages.Type.Error, $"IfcVertexLoop {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sLoopVertex );
+					Messages.Handle( Messages.Type.ERROR, $"IfcVertexLoop {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sLoopVertex );
 					// On a parse failure the loop is still created with a null entry and the
 					// failure is reported through ok = false.
 					loopVertex = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
@@ -109,7 +108,7 @@ namespace NotIfc
 
 			public override void AddCopyTo( Dictionary<IfcId, IfcId> map, IfcDatabase other )
 			{
-				var newIfcId = IfcIdCopy( IfcId, map );
+				var newIfcId = SharedExtensions.IfcIdCopy( IfcId, map );
 				// Remaps the referenced vertex through the id map so the copy points at the copied
 				// vertex in the other database.
 				var newLoopVertex = LoopVertex.IfcIdCopy( map );

@@ -1,5 +1,4 @@
 using System;
-using static NotIfc.SharedExtensions;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -72,7 +71,7 @@ namespace NotIfc
 				if ( !ImportIO.TryFromIfcString( sVertexGeometry, out Entry<IfcId> vertexGeometry ) )
 				{
 					ok = false;
-					Messages.Handle( Messages.Type.Error, $"IfcVertexPoint {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sVertexGeometry );
+					Messages.Handle( Messages.Type.ERROR, $"IfcVertexPoint {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sVertexGeometry );
 					// Parse failure keeps a point with a null geometry entry; the caller sees ok =
 					// false.
 					vertexGeometry = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
@@ -107,7 +106,7 @@ namespace NotIfc
 
 			public override void AddCopyTo( Dictionary<IfcId, IfcId> map, IfcDatabase other )
 			{
-				var newIfcId = IfcIdCopy( IfcId, map );
+				var newIfcId = SharedExtensions.IfcIdCopy( IfcId, map );
 				// Geometry reference is translated through the map so the copy refers into the
 				// other database.
 				var newVertexGeometry = VertexGeometry.IfcIdCopy( map );

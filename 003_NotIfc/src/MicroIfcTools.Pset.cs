@@ -24,7 +24,7 @@ namespace NotIfc
 			if (property is IPropertySingleValue singleValue)
 			{
 				definedType = singleValue.GetData?.DefinedType ?? DefinedTypeEnum.Null;
-				type = PropertyType.Simple;
+				type = PropertyType.Single;
 				if (ifcProps != null)
 				{
 					var fppId = GetIfcPropertyDefinition(ifcProps, type, definedType, psetName, propName);
@@ -65,7 +65,7 @@ namespace NotIfc
 			else if (property is IPropertyEnumeratedValue)
 			{
 				definedType = DefinedTypeEnum.Null;
-				type = PropertyType.Constraint;
+				type = PropertyType.Enum;
 				if (ifcProps != null)
 				{
 					var fppId = GetIfcPropertyDefinition(ifcProps, type, definedType, psetName, propName);
@@ -83,7 +83,7 @@ namespace NotIfc
 			// meaning the name or type did not match any standard property.
 			if (customPath.HasValue && ifcProps != null)
 			{
-				Messages.Handle(Messages.Type.Error, $"Creating custom property for {psetName} : {property.ToIfcString()}");
+				Messages.Handle(Messages.Type.ERROR, $"Creating custom property for {psetName} : {property.ToIfcString()}");
 			}
 			return customPath;
 		}
@@ -94,7 +94,7 @@ namespace NotIfc
 		/// </summary>
 		private static FullPropertyPathId? GetCustomPropertyDefinition(PropertyType propType, DefinedTypeEnum definedType, string psetName, string propName)
 		{
-			if (propType != PropertyType.Simple && propType != PropertyType.Table && propType != PropertyType.List)
+			if (propType != PropertyType.Single && propType != PropertyType.Table && propType != PropertyType.List)
 			{
 				return null;
 			}
@@ -102,7 +102,7 @@ namespace NotIfc
 			// An unknown type becomes Select, so a custom property can hold any value type.
 			if (definedType == DefinedTypeEnum.Null) definedType = DefinedTypeEnum.Select;
 			var pathInfo = PropertyInfo.CreateRegular(path, propType, default, definedType, definedType.GetAtomicType(), SupportEnum.Supported, FullPropertyPathId.Null);
-			var customPath = FullPropertyPathId.OnImport(Source.Client, pathInfo);
+			var customPath = FullPropertyPathId.OnImport(Source.Import, pathInfo);
 			return customPath;
 		}
 
@@ -114,13 +114,13 @@ namespace NotIfc
 		public static FullPropertyPathId? GetIfcPropertyDefinition(ReadOnlyCollection<FullPropertyPathId> ifcProps, PropertyType propType, DefinedTypeEnum definedType, string psetName, string propName)
 		{
 			if (ifcProps == null) return null;
-			if (propType == PropertyType.Unknown) return null;
+			if (propType == PropertyType.Null) return null;
 			FullPropertyPathId? targetPath = null;
 			var atomicType = definedType.GetAtomicType();
 			foreach (var path in ifcProps)
 			{
 				var pathInfo = path.Info;
-				if (pathInfo.Support != SupportEnum.Supported && pathInfo.Support != SupportEnum.Redirected) continue;
+				if (pathInfo.Support != SupportEnum.Supported && pathInfo.Support != SupportEnum.Redirect) continue;
 				if (pathInfo.PropertyType == propType
 					&& pathInfo.Path[1] == propName)
 				{
@@ -142,7 +142,7 @@ namespace NotIfc
 				{
 					return targetPath;
 				}
-				if (targetPath.Value.Info.Support == SupportEnum.Redirected)
+				if (targetPath.Value.Info.Support == SupportEnum.Redirect)
 				{
 					var to = targetPath.Value.Info.Redirect;
 					var toInfo = to.Info;
@@ -153,7 +153,7 @@ namespace NotIfc
 						throw new Exception("Redirects should point to supported property...");
 					}
 					if (toInfo.PropertyType == propType                    //Property is compatible and...
-						&& (toInfo.DataType.AtomicType == atomicType    || //... Value type is what we expect...
+						&& (toInfo.DataType.Item2 == atomicType    || //... Value type is what we expect...
 							definedType == DefinedTypeEnum.Null))          //...or we don't check.
 					{
 						return to;
@@ -184,7 +184,7 @@ namespace NotIfc
 			var fppId = FindPath(psetName.StartsWith("Pset_") ? PsetInfo.GetPsetInfo(psetName).Item1 : null, psetName, propName, ref property);
 			if (!fppId.HasValue)
 			{
-				Messages.Handle(Messages.Type.Error, $"Import not supported : {psetName} : {property.ToIfcString()}");
+				Messages.Handle(Messages.Type.ERROR, $"Import not supported : {psetName} : {property.ToIfcString()}");
 				return;
 			}
 			if (property is IPropertySingleValue singleValue)
@@ -214,12 +214,12 @@ namespace NotIfc
 				{
 					if (!(enumeratedValue.GetData[0] is IString data))
 					{
-						Messages.Handle(Messages.Type.Warning, "First value of " + property.ToIfcString() + " is " + enumeratedValue.GetData[0].ToIfcString());
+						Messages.Handle(Messages.Type.WARNING, "First value of " + property.ToIfcString() + " is " + enumeratedValue.GetData[0].ToIfcString());
 						value = StringProperty.NoValue;
 					}
 					else
 					{
-						value = StringProperty.Create(DefinedTypeEnum.Label, data.GetData);
+						value = StringProperty.Create(DefinedTypeEnum.IfcLabel, data.GetData);
 					}
 				}
 				else
@@ -229,7 +229,7 @@ namespace NotIfc
 				diff.StringDiffs.Import(guids, fppId.Value, value);
 				if (enumeratedValue.GetData != null && enumeratedValue.GetData.Length > 1)
 				{
-					Messages.Handle(Messages.Type.Warning, "Only the first option of " + enumeratedValue.ToIfcString() + " is handled.");
+					Messages.Handle(Messages.Type.WARNING, "Only the first option of " + enumeratedValue.ToIfcString() + " is handled.");
 				}
 				return;
 			}

@@ -36,6 +36,7 @@ namespace NotIfc.Geometry
         {
         }
 
+        public SurfaceCurveSweptAreaSolid(Ifc4x3Add2.IfcSurfaceCurveSweptAreaSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Directrix.HasValue ? item.Directrix.Value : IfcId.Null, CurveMeasureSelect.From(item.Database, item.StartParam), CurveMeasureSelect.From(item.Database, item.EndParam), item.ReferenceSurface.HasValue ? item.ReferenceSurface.Value : IfcId.Null) { }
         /// <summary>
         /// Stores the values exactly as given. The ifcId must be the id of the record these values
         /// describe.

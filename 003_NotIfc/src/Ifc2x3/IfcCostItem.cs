@@ -51,28 +51,28 @@ public sealed class IfcCostItem : IfcControl {
 			// On a parse failure the error is logged and the attribute falls back to a null entry.
 			// The item is still built and registered; only the returned flag reports the bad data.
 			goodData = false;
-			Messages.Handle(Messages.Type.Error, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.ERROR, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 2 ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcId> name_3)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.Error, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.ERROR, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 3 ? data[3] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcId> description_4)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.Error, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.ERROR, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 4 ? data[4] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcId> objectType_5)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.Error, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.ERROR, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -100,11 +100,11 @@ public sealed class IfcCostItem : IfcControl {
 	/// same GlobalId.
 	/// </summary>
 	public override void AddCopyTo(Dictionary<IfcId,IfcId> map, IfcDatabase other) {
-		var new_id = IfcIdCopy(IfcId, map);
-		var ownerHistory_2 = IfcIdCopy(OwnerHistory, map);
-		var name_3 = IfcIdCopy(Name, map);
-		var description_4 = IfcIdCopy(Description, map);
-		var objectType_5 = IfcIdCopy(ObjectType, map);
+		var new_id = IfcId.IfcIdCopy(map);
+		var ownerHistory_2 = OwnerHistory.IfcIdCopy(map);
+		var name_3 = Name.IfcIdCopy(map);
+		var description_4 = Description.IfcIdCopy(map);
+		var objectType_5 = ObjectType.IfcIdCopy(map);
 		new IfcCostItem(other, new_id, GlobalId, ownerHistory_2, name_3, description_4, objectType_5);
 	}
 
@@ -148,7 +148,7 @@ public sealed class IfcCostItem : IfcControl {
 		crc.AddDeepHash(Database, Description, addOns);
 		crc.AddDeepHash(Database, ObjectType, addOns);
 		var list = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> addOnList) ? addOnList : null;
-		crc.Add(list.DeepHashExpressSet(Database, addOns, true));
+		crc.Add(Database.DeepHashExpressSet(list, addOns, true));
 		return crc.Inverse;
 	}
 
@@ -164,7 +164,7 @@ public sealed class IfcCostItem : IfcControl {
 		if (!ImportDeepComparison.DeepEquals(Database, ObjectType, thisAddOns, other.Database, other.ObjectType, itemAddOns)) return false;
 		var list = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> thisAddOnList) ? thisAddOnList : null;
 		var otherList = itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> otherAddOnList) ? otherAddOnList : null;
-		return list.DeepEqualsExpressSet(Database, thisAddOns, other.Database, otherList, itemAddOns, true);
+		return Database.DeepEqualsExpressSet(list, thisAddOns, other.Database, otherList, itemAddOns, true);
 	}
 }
 }

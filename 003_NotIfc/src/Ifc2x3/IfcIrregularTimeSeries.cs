@@ -67,7 +67,7 @@ namespace NotIfc.Ifc2x3
                 // replaced with a null entry, so the object is still built and the remaining
                 // fields are still checked and reported.
                 accept = false;
-                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_2))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> startTime_3))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 startTime_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> endTime_4))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 endTime_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcTimeSeriesDataTypeEnum> timeSeriesDataType_5))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcTimeSeriesDataTypeEnum> from {str}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcTimeSeriesDataTypeEnum> from {str}");
                 timeSeriesDataType_5 = new Entry<IfcTimeSeriesDataTypeEnum>(DataEntry.Null, IfcTimeSeriesDataTypeEnum.NULL);
             }
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcDataOriginEnum> dataOrigin_6))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcDataOriginEnum> from {str}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcDataOriginEnum> from {str}");
                 dataOrigin_6 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
             }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> userDefinedDataOrigin_7))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 userDefinedDataOrigin_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> unit_8))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 unit_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> values_9))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
                 // A failed Values list becomes a null entry holding the shared empty collection
                 // instead of null, so later readers can enumerate it without a null check.
                 values_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -206,19 +206,19 @@ namespace NotIfc.Ifc2x3
         static uint ComputeContentHash(Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<IfcId> startTime_3, Entry<IfcId> endTime_4, Entry<IfcTimeSeriesDataTypeEnum> timeSeriesDataType_5, Entry<IfcDataOriginEnum> dataOrigin_6, Entry<IfcId> userDefinedDataOrigin_7, Entry<IfcId> unit_8, Entry<ReadOnlyCollection<IfcId>> values_9)
         {
             var result = new Crc32();
-            name_1.Add(result);
-            description_2.Add(result);
-            startTime_3.Add(result);
-            endTime_4.Add(result);
+            result.Add(name_1);
+            result.Add(description_2);
+            result.Add(startTime_3);
+            result.Add(endTime_4);
             // Each enum adds its presence state first and adds its value only when present, so a
             // null and a set value cannot produce the same hash bytes.
             result.Add((byte) timeSeriesDataType_5.Data);
             if (timeSeriesDataType_5.Data == DataEntry.Value) result.Add((byte) timeSeriesDataType_5.Value);
             result.Add((byte) dataOrigin_6.Data);
             if (dataOrigin_6.Data == DataEntry.Value) result.Add((byte) dataOrigin_6.Value);
-            userDefinedDataOrigin_7.Add(result);
-            unit_8.Add(result);
-            values_9.Add(result);
+            result.Add(userDefinedDataOrigin_7);
+            result.Add(unit_8);
+            result.Add(values_9);
             // The field order here must match DeepHash and the constructor arguments; changing it
             // changes every stored content hash.
             return result.Inverse;

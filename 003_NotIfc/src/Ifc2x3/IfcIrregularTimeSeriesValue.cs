@@ -58,7 +58,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> timeStamp_1))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeriesValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeriesValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 timeStamp_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<ReadOnlyCollection<IfcId>> listValues_2))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeriesValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeriesValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 // A failed list becomes a null entry holding the shared empty collection, so it is
                 // never a null reference.
                 listValues_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -117,8 +117,8 @@ namespace NotIfc.Ifc2x3
         static uint ComputeContentHash(Entry<IfcId> timeStamp_1, Entry<ReadOnlyCollection<IfcId>> listValues_2)
         {
             var result = new Crc32();
-            timeStamp_1.Add(result);
-            listValues_2.Add(result);
+            result.Add(timeStamp_1);
+            result.Add(listValues_2);
             // Time stamp and then the list are hashed in that order, matching DeepHash; reordering
             // changes stored content hashes.
             return result.Inverse;

@@ -51,25 +51,25 @@ namespace NotIfc.Ifc2x3
                 // On failure the error is reported and the attribute becomes unset, but parsing
                 // continues so every bad attribute is reported and an entity is still created.
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
                 sweptArea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = (1 < data.Count) ? (data[1]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> position_2))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
                 position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = (2 < data.Count) ? (data[2]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> axis_3))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
                 axis_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = (3 < data.Count) ? (data[3]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<double> angle_4))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 angle_4 = new Entry<double>(DataEntry.Null, default);
             }
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc2x3
             List<IfcId>? addOnToList = null;
             if( null != addOns && addOns.TryGetValue( IfcId, out List<IfcId> valAddOn ) )
                 addOnToList = valAddOn;
-            hash.Add( SharedDeepComparison.DeepHashExpressSet( Database, addOnToList, addOns, listIsAddOn: true ) );
+            hash.Add( SharedDeepComparison.DeepHashExpressSet( Database, addOnToList, addOns, true ) );
             return hash.Inverse;
         }
 
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc2x3
             List<IfcId>? listInst = null;
             if( null != itemAddOns && itemAddOns.TryGetValue( inst.IfcId, out List<IfcId> addOnInst ) )
                 listInst = addOnInst;
-            return SharedDeepComparison.DeepEqualsExpressSet( Database, listThis, thisAddOns, inst.Database, listInst, itemAddOns, listIsAddOn: true );
+            return SharedDeepComparison.DeepEqualsExpressSet( Database, listThis, thisAddOns, inst.Database, listInst, itemAddOns, true );
         }
 
     }

@@ -50,19 +50,19 @@ namespace NotIfc.Ifc2x3
                 // Errors are logged and the attribute made unset; parsing goes on so the cone is
                 // still created with whatever parsed.
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRightCircularCone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRightCircularCone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
                 position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = (1 < data.Count) ? (data[1]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<double> height_2))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRightCircularCone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRightCircularCone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 height_2 = new Entry<double>(DataEntry.Null, default);
             }
             item = (2 < data.Count) ? (data[2]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<double> bottomRadius_3))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRightCircularCone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRightCircularCone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 bottomRadius_3 = new Entry<double>(DataEntry.Null, default);
             }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc2x3
             List<IfcId>? addOnToList = null;
             if( null != addOns && addOns.TryGetValue( IfcId, out List<IfcId> valAddOn ) )
                 addOnToList = valAddOn;
-            hash.Add( SharedDeepComparison.DeepHashExpressSet( Database, addOnToList, addOns, listIsAddOn: true ) );
+            hash.Add( SharedDeepComparison.DeepHashExpressSet( Database, addOnToList, addOns, true ) );
             return hash.Inverse;
         }
 
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc2x3
             List<IfcId>? listInst = null;
             if( null != itemAddOns && itemAddOns.TryGetValue( inst.IfcId, out List<IfcId> addOnInst ) )
                 listInst = addOnInst;
-            return SharedDeepComparison.DeepEqualsExpressSet( Database, listThis, thisAddOns, inst.Database, listInst, itemAddOns, listIsAddOn: true );
+            return SharedDeepComparison.DeepEqualsExpressSet( Database, listThis, thisAddOns, inst.Database, listInst, itemAddOns, true );
         }
 
     }

@@ -136,21 +136,21 @@ namespace NotIfc.Ifc2x3
                 // call reports every bad field and still returns an entity, with Success set to
                 // false.
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcRightCircularCylinder {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcRightCircularCylinder {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 1 ? data[1] : "$";
             if (!dataStr.TryFromIfcString(out Entry<double> height_2 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcRightCircularCylinder {id.ToIfcString()} : Cannot parse Entry<double> from {dataStr}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcRightCircularCylinder {id.ToIfcString()} : Cannot parse Entry<double> from {dataStr}");
                 height_2 = new Entry<double>(DataEntry.Null, default);
             }
             dataStr = data.Count > 2 ? data[2] : "$";
             if (!dataStr.TryFromIfcString(out Entry<double> radius_3 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcRightCircularCylinder {id.ToIfcString()} : Cannot parse Entry<double> from {dataStr}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcRightCircularCylinder {id.ToIfcString()} : Cannot parse Entry<double> from {dataStr}");
                 radius_3 = new Entry<double>(DataEntry.Null, default);
             }
             // The public constructor adds the entity to the database even when Success is false,
@@ -161,7 +161,7 @@ namespace NotIfc.Ifc2x3
         /// <summary>
         /// The IfcClassName of the instance (i.e. IfcRightCircularCylinder)
         /// </summary>
-        public override string ToString() { return $"{IfcId.ToIfcString()}= IFCRIGHTCIRCULARCYLINDER({(global::ImportIO.ToIfcString(Position))},{(global::ImportIO.ToIfcString(Height))},{(global::ImportIO.ToIfcString(Radius))});"; }
+        public override string ToString() { return $"{IfcId.ToIfcString()}= IFCRIGHTCIRCULARCYLINDER({(ImportIO.ToIfcString(Position))},{(global::ImportIO.ToIfcString(Height))},{(global::ImportIO.ToIfcString(Radius))});"; }
 
         /// <summary>
         /// Return all IfcIds that are referenced by this IfcDataStorage
@@ -179,7 +179,7 @@ namespace NotIfc.Ifc2x3
             IfcId idNew = IfcId.IfcIdCopy(map);
             // Only Position is an entity reference and needs translation through the map; Height
             // and Radius are plain values and are passed through unchanged.
-            Entry<IfcId> position_1 = global::ImportExtensions.IfcIdCopy(Position, map);
+            Entry<IfcId> position_1 = NotIfc.ImportExtensions.IfcIdCopy(Position, map);
             // The result is not stored because the public constructor registers the copy in the
             // other database as a side effect.
             new IfcRightCircularCylinder(other, idNew, position_1, Height, Radius);

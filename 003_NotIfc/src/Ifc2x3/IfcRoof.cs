@@ -135,7 +135,7 @@ namespace NotIfc.Ifc2x3
             if (!dataStr.TryFromIfcString(out Entry<IfcId> ownerHistory_2 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 // Every failed field is logged and replaced by a null entry, and parsing
                 // continues, so one call reports all bad fields and the roof is still built and
                 // registered with Success set to false.
@@ -145,49 +145,49 @@ namespace NotIfc.Ifc2x3
             if (!dataStr.TryFromIfcString(out Entry<IfcId> name_3 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 3 ? data[3] : "$";
             if (!dataStr.TryFromIfcString(out Entry<IfcId> description_4 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 4 ? data[4] : "$";
             if (!dataStr.TryFromIfcString(out Entry<IfcId> objectType_5 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 5 ? data[5] : "$";
             if (!dataStr.TryFromIfcString(out Entry<IfcId> objectPlacement_6 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 6 ? data[6] : "$";
             if (!dataStr.TryFromIfcString(out Entry<IfcId> representation_7 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 7 ? data[7] : "$";
             if (!dataStr.TryFromIfcString(out Entry<IfcId> tag_8 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 8 ? data[8] : "$";
             if (!dataStr.TryFromIfcString(out Entry<IfcRoofTypeEnum> shapeType_9 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcRoofTypeEnum> from {dataStr}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcRoofTypeEnum> from {dataStr}");
                 // A failed shape type falls back to IfcRoofTypeEnum.NULL inside a null entry, so
                 // the fallback can still be written back out as unset.
                 shapeType_9 = new Entry<IfcRoofTypeEnum>(DataEntry.Null, IfcRoofTypeEnum.NULL);
@@ -198,7 +198,7 @@ namespace NotIfc.Ifc2x3
         /// <summary>
         /// The IfcClassName of the instance (i.e. IfcRoof)
         /// </summary>
-        public override string ToString() { return $"{IfcId.ToIfcString()}= IFCROOF({(global::ImportIO.ToIfcString(GlobalId))},{(global::ImportIO.ToIfcString(OwnerHistory))},{(global::ImportIO.SelectToIfcString(Name, Database))},{(global::ImportIO.SelectToIfcString(Description, Database))},{(global::ImportIO.SelectToIfcString(ObjectType, Database))},{(global::ImportIO.ToIfcString(ObjectPlacement))},{(global::ImportIO.ToIfcString(Representation))},{(global::ImportIO.SelectToIfcString(Tag, Database))},{(global::ImportIO.ToIfcString(ShapeType))});"; }
+        public override string ToString() { return $"{IfcId.ToIfcString()}= IFCROOF({(global::ImportIO.ToIfcString(GlobalId))},{(ImportIO.ToIfcString(OwnerHistory))},{(ImportIO.SelectToIfcString(Name, Database))},{(ImportIO.SelectToIfcString(Description, Database))},{(ImportIO.SelectToIfcString(ObjectType, Database))},{(global::ImportIO.ToIfcString(ObjectPlacement))},{(global::ImportIO.ToIfcString(Representation))},{(ImportIO.SelectToIfcString(Tag, Database))},{(global::ImportIO.ToIfcString(ShapeType))});"; }
 
         /// <summary>
         /// Return all IfcIds that are referenced by this IfcDataStorage
@@ -214,13 +214,13 @@ namespace NotIfc.Ifc2x3
             // The map must already hold this roof's id; all seven reference attributes are
             // translated through the same map, so their targets must already have been copied too.
             IfcId idNew = IfcId.IfcIdCopy(map);
-            Entry<IfcId> ownerHistory_2 = global::ImportExtensions.IfcIdCopy(OwnerHistory, map);
-            Entry<IfcId> name_3 = global::ImportExtensions.IfcIdCopy(Name, map);
-            Entry<IfcId> description_4 = global::ImportExtensions.IfcIdCopy(Description, map);
-            Entry<IfcId> objectType_5 = global::ImportExtensions.IfcIdCopy(ObjectType, map);
-            Entry<IfcId> objectPlacement_6 = global::ImportExtensions.IfcIdCopy(ObjectPlacement, map);
-            Entry<IfcId> representation_7 = global::ImportExtensions.IfcIdCopy(Representation, map);
-            Entry<IfcId> tag_8 = global::ImportExtensions.IfcIdCopy(Tag, map);
+            Entry<IfcId> ownerHistory_2 = NotIfc.ImportExtensions.IfcIdCopy(OwnerHistory, map);
+            Entry<IfcId> name_3 = NotIfc.ImportExtensions.IfcIdCopy(Name, map);
+            Entry<IfcId> description_4 = NotIfc.ImportExtensions.IfcIdCopy(Description, map);
+            Entry<IfcId> objectType_5 = NotIfc.ImportExtensions.IfcIdCopy(ObjectType, map);
+            Entry<IfcId> objectPlacement_6 = NotIfc.ImportExtensions.IfcIdCopy(ObjectPlacement, map);
+            Entry<IfcId> representation_7 = NotIfc.ImportExtensions.IfcIdCopy(Representation, map);
+            Entry<IfcId> tag_8 = NotIfc.ImportExtensions.IfcIdCopy(Tag, map);
             // GlobalId and ShapeType are copied unchanged, so the copy keeps the source guid in
             // the target model.
             new IfcRoof(other, idNew, GlobalId, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, ShapeType);

@@ -63,68 +63,68 @@ namespace NotIfc.Ifc2x3
 			// Fields missing from a short record are read as "$", so they parse as unset instead
 			// of failing on the index.
 			e=(1<data.Count) ? data[1] : "$";
-			if (!TryFromIfcString(e,out Entry<IfcId> ownerHistory_2))
+			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> ownerHistory_2))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				ownerHistory_2=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(2<data.Count) ? data[2] : "$";
-			if (!TryFromIfcString(e,out Entry<IfcId> name_3))
+			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> name_3))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				name_3=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(3<data.Count) ? data[3] : "$";
-			if (!TryFromIfcString(e,out Entry<IfcId> description_4))
+			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> description_4))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				description_4=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(4<data.Count) ? data[4] : "$";
-			if (!TryFromIfcString(e,out Entry<IfcId> applicableOccurrence_5))
+			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> applicableOccurrence_5))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				applicableOccurrence_5=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(5<data.Count) ? data[5] : "$";
-			if (!TryFromIfcString(e,out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
+			if (!ImportIO.TryFromIfcString(e,out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+e);
+				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+e);
 				// A failed collection parse falls back to the shared empty collection with a null
 				// marker, never to a null reference.
-				hasPropertySets_6=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,EmptyIfcIdCollection);
+				hasPropertySets_6=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			e=(6<data.Count) ? data[6] : "$";
-			if (!TryFromIfcString(e,out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
+			if (!ImportIO.TryFromIfcString(e,out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+e);
-				representationMaps_7=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,EmptyIfcIdCollection);
+				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+e);
+				representationMaps_7=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			e=(7<data.Count) ? data[7] : "$";
-			if (!TryFromIfcString(e,out Entry<IfcId> tag_8))
+			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> tag_8))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				tag_8=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(8<data.Count) ? data[8] : "$";
-			if (!TryFromIfcString(e,out Entry<IfcId> elementType_9))
+			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> elementType_9))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				elementType_9=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(9<data.Count) ? data[9] : "$";
-			if (!TryFromIfcString(e,out Entry<IfcSwitchingDeviceTypeEnum> predefinedType_10))
+			if (!ImportIO.TryFromIfcString(e,out Entry<IfcSwitchingDeviceTypeEnum> predefinedType_10))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc2x3.IfcSwitchingDeviceTypeEnum> from "+e);
+				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc2x3.IfcSwitchingDeviceTypeEnum> from "+e);
 				// The enum fallback uses its NULL member together with a null data marker.
 				predefinedType_10=new Entry<IfcSwitchingDeviceTypeEnum>(DataEntry.Null,IfcSwitchingDeviceTypeEnum.NULL);
 			}
@@ -165,15 +165,15 @@ namespace NotIfc.Ifc2x3
 		{
 			// The global id is kept as it stands, not remapped, so copying into a database that
 			// already holds it keeps the duplicate guid.
-			IfcId newid=IfcIdCopy(IfcId,map);
-			Entry<IfcId> ownerHistory_2=IfcIdCopy(OwnerHistory,map);
-			Entry<IfcId> name_3=IfcIdCopy(Name,map);
-			Entry<IfcId> description_4=IfcIdCopy(Description,map);
-			Entry<IfcId> applicableOccurrence_5=IfcIdCopy(ApplicableOccurrence,map);
-			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6=IfcIdCopy(HasPropertySets,map);
-			Entry<ReadOnlyCollection<IfcId>> representationMaps_7=IfcIdCopy(RepresentationMaps,map);
-			Entry<IfcId> tag_8=IfcIdCopy(Tag,map);
-			Entry<IfcId> elementType_9=IfcIdCopy(ElementType,map);
+			IfcId newid=IfcId.IfcIdCopy(map);
+			Entry<IfcId> ownerHistory_2=OwnerHistory.IfcIdCopy(map);
+			Entry<IfcId> name_3=Name.IfcIdCopy(map);
+			Entry<IfcId> description_4=Description.IfcIdCopy(map);
+			Entry<IfcId> applicableOccurrence_5=ApplicableOccurrence.IfcIdCopy(map);
+			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6=HasPropertySets.IfcIdCopy(map);
+			Entry<ReadOnlyCollection<IfcId>> representationMaps_7=RepresentationMaps.IfcIdCopy(map);
+			Entry<IfcId> tag_8=Tag.IfcIdCopy(map);
+			Entry<IfcId> elementType_9=ElementType.IfcIdCopy(map);
 			new IfcSwitchingDeviceType(other,newid, GlobalId, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9,PredefinedType);
 			return;
 		}
@@ -282,7 +282,7 @@ namespace NotIfc.Ifc2x3
 			// builds and returns false in release.
 			if (item is not IfcSwitchingDeviceType other)
 			{
-				Debug.Assert(false,$"Cannot compare IfcSwitchingDeviceType to {item.ClassId()}.");
+				Debug.Assert(false,$"Cannot compare IfcSwitchingDeviceType to {(IfcClassId)item.GetClassNr()}.");
 				return false;
 			}
 			if (!ImportDeepComparison.DeepEquals(Database,Name,thisAddOns,other.Database,other.Name,itemAddOns))

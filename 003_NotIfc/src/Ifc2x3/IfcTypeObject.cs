@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.Warning, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.WARNING, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				// On a parse failure the attribute becomes a Null entry with a null id. The object
 				// is still built, and the failure is reported only through the returned flag and
 				// the warning.
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.Warning, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.WARNING, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, xId);
 			}
 			str = (3 < data.Count) ? data[3] : "$";
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.Warning, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.WARNING, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, xId);
 			}
 			str = (4 < data.Count) ? data[4] : "$";
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.Warning, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.WARNING, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, xId);
 			}
 			str = (5 < data.Count) ? data[5] : "$";
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.Warning, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.WARNING, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				// A failed set falls back to a Null entry that holds the shared empty collection,
 				// never a null collection.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -210,10 +210,10 @@ namespace NotIfc.Ifc2x3
 		static private uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)
 		{
 			Crc32 digestStream = new Crc32();
-			name_3.Add(digestStream);
-			description_4.Add(digestStream);
-			applicableOccurrence_5.Add(digestStream);
-			hasPropertySets_6.AddExpressSet(digestStream);
+			digestStream.Add(name_3);
+			digestStream.Add(description_4);
+			digestStream.Add(applicableOccurrence_5);
+			digestStream.AddExpressSet(hasPropertySets_6);
 			return digestStream.Inverse;
 		}
 
@@ -251,13 +251,13 @@ namespace NotIfc.Ifc2x3
 			if(IfcClassId.IfcTypeObject != _item.ClassId())
 				return false;
 
-			if(!Name.DeepEquals(Database, thisAddOns, _item.Database, _item.Name, itemAddOns))
+			if(!Database.DeepEquals(Name, thisAddOns, _item.Database, _item.Name, itemAddOns))
 				return false;
-			if(!Description.DeepEquals(Database, thisAddOns, _item.Database, _item.Description, itemAddOns))
+			if(!Database.DeepEquals(Description, thisAddOns, _item.Database, _item.Description, itemAddOns))
 				return false;
-			if(!ApplicableOccurrence.DeepEquals(Database, thisAddOns, _item.Database, _item.ApplicableOccurrence, itemAddOns))
+			if(!Database.DeepEquals(ApplicableOccurrence, thisAddOns, _item.Database, _item.ApplicableOccurrence, itemAddOns))
 				return false;
-			if(!HasPropertySets.DeepEqualsExpressSet(Database, thisAddOns, _item.Database, _item.HasPropertySets, itemAddOns))
+			if(!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, _item.Database, _item.HasPropertySets, itemAddOns))
 				return false;
 			List<IfcId> thisAddOnsList = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> _thisAddOnsList)) ? _thisAddOnsList : null;
 			List<IfcId> itemAddOnsList = (itemAddOns != null && itemAddOns.TryGetValue(_item.IfcId, out List<IfcId> _itemAddOnsList)) ? _itemAddOnsList : null;

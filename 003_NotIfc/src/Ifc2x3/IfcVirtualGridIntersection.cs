@@ -56,7 +56,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(value, out Entry<ReadOnlyCollection<IfcId>> intersectingAxes_1))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcVirtualGridIntersection "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+      value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcVirtualGridIntersection "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+      value);
         // On a parse failure the attribute becomes a Null entry with an empty collection, the
         // entity is still built and registered, and the first tuple item reports false.
         intersectingAxes_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(value, out Entry<ReadOnlyCollection<double>> offsetDistances_2))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcVirtualGridIntersection "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<double>> from "+      value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcVirtualGridIntersection "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<double>> from "+      value);
         offsetDistances_2 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
       }
 
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc2x3
       // Add-ons registered against this entity are hashed as a set, so their order does not affect
       // the result.
       var selfAddOns = (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> tmp0)) ? tmp0 : null;
-      computedValue.Add(Database.DeepHashExpressSet(selfAddOns, addOns, isIfcAddOnList: true));
+      computedValue.Add(Database.DeepHashExpressSet(selfAddOns, addOns, true));
       return computedValue.Inverse;
     }
 
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc2x3
       var selfAddOns = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> tmp0)) ? tmp0 : null;
       var other = (itemAddOns != null && itemAddOns.TryGetValue(typedItem.IfcId, out List<IfcId> tmp1)) ? tmp1 : null;
       return Database.DeepEqualsExpressSet(selfAddOns, thisAddOns,
-        typedItem.Database, other, itemAddOns, isIfcAddOnList: true);
+        typedItem.Database, other, itemAddOns, true);
     }
 
     public readonly Entry<ReadOnlyCollection<IfcId>> IntersectingAxes;

@@ -107,105 +107,105 @@ namespace NotIfc.Ifc4
          s = data.Count > 1 ? data[1] : "$";
          // Every attribute is tried even after one fails, so one bad field only clears that field
          // and records a warning.
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> ownerHistory_2))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> ownerHistory_2))
          {
             good = false;
             s = data.Count > 1 ? data[1] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             // A field that cannot be parsed becomes an unset entry with a null id, so the entity
             // is still built and returned with good set to false.
             ownerHistory_2 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
          s = data.Count > 2 ? data[2] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> name_3))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> name_3))
          {
             good = false;
             s = data.Count > 2 ? data[2] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             name_3 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
          s = data.Count > 3 ? data[3] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> description_4))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> description_4))
          {
             good = false;
             s = data.Count > 3 ? data[3] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             description_4 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
          s = data.Count > 4 ? data[4] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> applicableOccurrence_5))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> applicableOccurrence_5))
          {
             good = false;
             s = data.Count > 4 ? data[4] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             applicableOccurrence_5 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
          s = data.Count > 5 ? data[5] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
          {
             good = false;
             s = data.Count > 5 ? data[5] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
             // Unparsable collections fall back to the shared empty id collection rather than null,
             // so later code can enumerate them safely.
             hasPropertySets_6 = new NotIfc.Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
          }
 
          s = data.Count > 6 ? data[6] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> identification_7))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> identification_7))
          {
             good = false;
             s = data.Count > 6 ? data[6] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             identification_7 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
          s = data.Count > 7 ? data[7] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> longDescription_8))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> longDescription_8))
          {
             good = false;
             s = data.Count > 7 ? data[7] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             longDescription_8 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
          s = data.Count > 8 ? data[8] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> resourceType_9))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> resourceType_9))
          {
             good = false;
             s = data.Count > 8 ? data[8] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             resourceType_9 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
          s = data.Count > 9 ? data[9] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<ReadOnlyCollection<IfcId>> baseCosts_10))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<ReadOnlyCollection<IfcId>> baseCosts_10))
          {
             good = false;
             s = data.Count > 9 ? data[9] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
             baseCosts_10 = new NotIfc.Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
          }
 
          s = data.Count > 10 ? data[10] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcId> baseQuantity_11))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> baseQuantity_11))
          {
             good = false;
             s = data.Count > 10 ? data[10] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             baseQuantity_11 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
          s = data.Count > 11 ? data[11] : "$";
-         if( !TryFromIfcString(s, out NotIfc.Entry<IfcConstructionEquipmentResourceTypeEnum> predefinedType_12))
+         if( !ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcConstructionEquipmentResourceTypeEnum> predefinedType_12))
          {
             good = false;
             s = data.Count > 11 ? data[11] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcConstructionEquipmentResourceTypeEnum> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcConstructionEquipmentResourceTypeEnum> from {s}");
             // Enum fields that fail fall back to the NULL member, marked unset.
             predefinedType_12 = new NotIfc.Entry<IfcConstructionEquipmentResourceTypeEnum>(DataEntry.Null, IfcConstructionEquipmentResourceTypeEnum.NULL);
          }
@@ -236,19 +236,19 @@ namespace NotIfc.Ifc4
          // Fields that may hold several kinds of value are written through SelectToIfcString with
          // the database so the right form of value is emitted; plain references and lists are
          // written directly.
-         return ToIfcString(IfcId) + "= IFCCONSTRUCTIONEQUIPMENTRESOURCETYPE(" +
-            ToIfcString(GlobalId) +
-            ","+ToIfcString(OwnerHistory) +
+         return ImportIO.ToIfcString(IfcId) + "= IFCCONSTRUCTIONEQUIPMENTRESOURCETYPE(" +
+            global::ImportIO.ToIfcString(GlobalId) +
+            ","+ImportIO.ToIfcString(OwnerHistory) +
             ","+Name.SelectToIfcString(Database) +
             ","+Description.SelectToIfcString(Database) +
             ","+ApplicableOccurrence.SelectToIfcString(Database) +
-            ","+ToIfcString(HasPropertySets) +
+            ","+ImportIO.ToIfcString(HasPropertySets) +
             ","+Identification.SelectToIfcString(Database) +
             ","+LongDescription.SelectToIfcString(Database) +
             ","+ResourceType.SelectToIfcString(Database) +
-            ","+ToIfcString(BaseCosts) +
-            ","+ToIfcString(BaseQuantity) +
-            ","+ToIfcString(PredefinedType) +
+            ","+ImportIO.ToIfcString(BaseCosts) +
+            ","+ImportIO.ToIfcString(BaseQuantity) +
+            ","+ImportIO.ToIfcString(PredefinedType) +
             ");";
       }
 

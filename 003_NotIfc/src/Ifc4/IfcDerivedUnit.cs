@@ -30,8 +30,8 @@ namespace NotIfc.Ifc4
     /// Elements that are not unit elements are dropped. A missing unit gives null, and a missing
     /// exponent gives 0. Example: m·s⁻² yields (m, 1), (s, -2).
     /// </summary>
-    public IEnumerable<(INamedUnit unit, int exponent)> UnitElements => Elements.Data != DataEntry.Value 
-      ? Array.Empty<(INamedUnit unit, int exponent)>() 
+    public IEnumerable<(INamedUnit, int)> UnitElements => Elements.Data != DataEntry.Value 
+      ? Array.Empty<(INamedUnit, int)>() 
       : Elements.Value.Select(Database.GetObject).OfType<IfcDerivedUnitElement>()
         .Select(e => ( 
           e.Unit.Data == DataEntry.Value ? Database.GetObject(e.Unit.Value) as INamedUnit : null, 
@@ -84,10 +84,10 @@ namespace NotIfc.Ifc4
 
       s = 0 < data.Count ? data[0] : "$";
       Entry<ReadOnlyCollection<IfcId>> elements_1;
-      if (!TryFromIfcString(s, out elements_1))
+      if (!ImportIO.TryFromIfcString(s, out elements_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // On failure the collection is the shared empty one rather than null, so later code may
         // read Value without a null check.
         elements_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -95,19 +95,19 @@ namespace NotIfc.Ifc4
 
       s = 1 < data.Count ? data[1] : "$";
       Entry<IfcDerivedUnitEnum> unitType_2;
-      if (!TryFromIfcString(s, out unitType_2))
+      if (!ImportIO.TryFromIfcString(s, out unitType_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDerivedUnitEnum> from " + s);
+        Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDerivedUnitEnum> from " + s);
         unitType_2 = new Entry<IfcDerivedUnitEnum>(DataEntry.Null, IfcDerivedUnitEnum.NULL);
       }
 
       s = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> userDefinedType_3;
-      if (!TryFromIfcString(s, out userDefinedType_3))
+      if (!ImportIO.TryFromIfcString(s, out userDefinedType_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         userDefinedType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -116,10 +116,10 @@ namespace NotIfc.Ifc4
 
     public override string ToString()
     {
-      return ToIfcString(this.IfcId) + "= IFCDERIVEDUNIT(" +
-        ToIfcString(Elements) + "," +
-        ToIfcString(UnitType) + "," +
-        SelectToIfcString(UserDefinedType, Database) + ");";
+      return ImportIO.ToIfcString(this.IfcId) + "= IFCDERIVEDUNIT(" +
+        ImportIO.ToIfcString(Elements) + "," +
+        ImportIO.ToIfcString(UnitType) + "," +
+        ImportIO.SelectToIfcString(UserDefinedType, Database) + ");";
     }
 
     public override IEnumerable<IfcId> ReferencedIfcIds()
@@ -264,7 +264,7 @@ namespace NotIfc.Ifc4
     {
       if (item is null) return false;
       if (!(item is IfcDerivedUnit castItem)) return false;
-      if (!DeepEqualsExpressSet(Database, Elements, thisAddOns, castItem.Database, castItem.Elements, itemAddOns)) return false;
+      if (!Database.DeepEqualsExpressSet(Elements, thisAddOns, castItem.Database, castItem.Elements, itemAddOns)) return false;
       if (!(UnitType == castItem.UnitType)) return false;
       if (!ImportDeepComparison.DeepEquals(Database, UserDefinedType, thisAddOns, castItem.Database, castItem.UserDefinedType, itemAddOns)) return false;
       

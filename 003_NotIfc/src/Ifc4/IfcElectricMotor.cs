@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
 				// A bad field does not stop parsing: it is reported, set to null, and the motor is
 				// still built and added, with ok false so the caller can tell.
 				ok = false;
-				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<IfcId> name_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<IfcId> description_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<IfcId> objectType_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				objectType_5 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<IfcId> objectPlacement_6))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				objectPlacement_6 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<IfcId> representation_7))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				representation_7 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<IfcId> tag_8))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				tag_8 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<Ifc4.IfcElectricMotorTypeEnum> predefinedType_9))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<Ifc4.IfcElectricMotorTypeEnum> from " + str);
+				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<Ifc4.IfcElectricMotorTypeEnum> from " + str);
 				predefinedType_9 = new Entry<Ifc4.IfcElectricMotorTypeEnum> (DataEntry.Null, Ifc4.IfcElectricMotorTypeEnum.NULL);
 			}
 
@@ -354,17 +354,17 @@ namespace NotIfc.Ifc4
 			var other = item as IfcElectricMotor;
 			if (other == null)
 				return false;
-			if (!Name.DeepEquals (Database, thisAddOns, other.Database, other.Name, itemAddOns))
+			if (!Database.DeepEquals(Name, thisAddOns, other.Database, other.Name, itemAddOns))
 				return false;
-			if (!Description.DeepEquals (Database, thisAddOns, other.Database, other.Description, itemAddOns))
+			if (!Database.DeepEquals(Description, thisAddOns, other.Database, other.Description, itemAddOns))
 				return false;
-			if (!ObjectType.DeepEquals (Database, thisAddOns, other.Database, other.ObjectType, itemAddOns))
+			if (!Database.DeepEquals(ObjectType, thisAddOns, other.Database, other.ObjectType, itemAddOns))
 				return false;
-			if (!ObjectPlacement.DeepEquals (Database, thisAddOns, other.Database, other.ObjectPlacement, itemAddOns))
+			if (!Database.DeepEquals(ObjectPlacement, thisAddOns, other.Database, other.ObjectPlacement, itemAddOns))
 				return false;
-			if (!Representation.DeepEquals (Database, thisAddOns, other.Database, other.Representation, itemAddOns))
+			if (!Database.DeepEquals(Representation, thisAddOns, other.Database, other.Representation, itemAddOns))
 				return false;
-			if (!Tag.DeepEquals (Database, thisAddOns, other.Database, other.Tag, itemAddOns))
+			if (!Database.DeepEquals(Tag, thisAddOns, other.Database, other.Tag, itemAddOns))
 				return false;
 			// The enum is compared by value; it refers to nothing, so there is nothing deeper to
 			// follow.

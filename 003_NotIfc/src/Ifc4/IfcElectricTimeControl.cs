@@ -123,21 +123,21 @@ namespace NotIfc.Ifc4
             bool success = true;
             string str;
             str = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 7 < data.Count ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 8 < data.Count ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcElectricTimeControlTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElectricTimeControlTypeEnum> from " + str); predefinedType_9 = new Entry<IfcElectricTimeControlTypeEnum>(DataEntry.Null, IfcElectricTimeControlTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcElectricTimeControlTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElectricTimeControlTypeEnum> from " + str); predefinedType_9 = new Entry<IfcElectricTimeControlTypeEnum>(DataEntry.Null, IfcElectricTimeControlTypeEnum.NULL); }
             return (success, new IfcElectricTimeControl(database, id,
             globalId_1,
             ownerHistory_2,
@@ -194,13 +194,13 @@ namespace NotIfc.Ifc4
             // AddCopyTo keeps the guid and the enum as they are, and only remaps ids through the
             // map. It performs no duplicate or guid check in the target.
             IfcId copy = SharedExtensions.IfcIdCopy(IfcId, map);
-            Entry<IfcId> OwnerHistory_c = global::ImportExtensions.IfcIdCopy(OwnerHistory, map);
-            Entry<IfcId> Name_c = global::ImportExtensions.IfcIdCopy(Name, map);
-            Entry<IfcId> Description_c = global::ImportExtensions.IfcIdCopy(Description, map);
-            Entry<IfcId> ObjectType_c = global::ImportExtensions.IfcIdCopy(ObjectType, map);
-            Entry<IfcId> ObjectPlacement_c = global::ImportExtensions.IfcIdCopy(ObjectPlacement, map);
-            Entry<IfcId> Representation_c = global::ImportExtensions.IfcIdCopy(Representation, map);
-            Entry<IfcId> Tag_c = global::ImportExtensions.IfcIdCopy(Tag, map);
+            Entry<IfcId> OwnerHistory_c = NotIfc.ImportExtensions.IfcIdCopy(OwnerHistory, map);
+            Entry<IfcId> Name_c = NotIfc.ImportExtensions.IfcIdCopy(Name, map);
+            Entry<IfcId> Description_c = NotIfc.ImportExtensions.IfcIdCopy(Description, map);
+            Entry<IfcId> ObjectType_c = NotIfc.ImportExtensions.IfcIdCopy(ObjectType, map);
+            Entry<IfcId> ObjectPlacement_c = NotIfc.ImportExtensions.IfcIdCopy(ObjectPlacement, map);
+            Entry<IfcId> Representation_c = NotIfc.ImportExtensions.IfcIdCopy(Representation, map);
+            Entry<IfcId> Tag_c = NotIfc.ImportExtensions.IfcIdCopy(Tag, map);
 
             new IfcElectricTimeControl(other, copy,
             GlobalId,
@@ -222,13 +222,13 @@ namespace NotIfc.Ifc4
             if (map.ContainsKey(IfcId)) return;
             // Referenced objects are spawned into the target first, so the copy's own references
             // and its content hash use target ids rather than source ids.
-            Entry<IfcId> OwnerHistory_c = global::ImportExtensions.IfcIdSpawn(OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
-            Entry<IfcId> Name_c = global::ImportExtensions.IfcIdSpawn(Name, Database, thisAddOns, target, targetAddOns, map);
-            Entry<IfcId> Description_c = global::ImportExtensions.IfcIdSpawn(Description, Database, thisAddOns, target, targetAddOns, map);
-            Entry<IfcId> ObjectType_c = global::ImportExtensions.IfcIdSpawn(ObjectType, Database, thisAddOns, target, targetAddOns, map);
-            Entry<IfcId> ObjectPlacement_c = global::ImportExtensions.IfcIdSpawn(ObjectPlacement, Database, thisAddOns, target, targetAddOns, map);
-            Entry<IfcId> Representation_c = global::ImportExtensions.IfcIdSpawn(Representation, Database, thisAddOns, target, targetAddOns, map);
-            Entry<IfcId> Tag_c = global::ImportExtensions.IfcIdSpawn(Tag, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> OwnerHistory_c = NotIfc.ImportExtensions.IfcIdSpawn(OwnerHistory, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> Name_c = NotIfc.ImportExtensions.IfcIdSpawn(Name, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> Description_c = NotIfc.ImportExtensions.IfcIdSpawn(Description, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> ObjectType_c = NotIfc.ImportExtensions.IfcIdSpawn(ObjectType, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> ObjectPlacement_c = NotIfc.ImportExtensions.IfcIdSpawn(ObjectPlacement, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> Representation_c = NotIfc.ImportExtensions.IfcIdSpawn(Representation, Database, thisAddOns, target, targetAddOns, map);
+            Entry<IfcId> Tag_c = NotIfc.ImportExtensions.IfcIdSpawn(Tag, Database, thisAddOns, target, targetAddOns, map);
             // A guid that already exists in the target gets a fresh one, because the target must
             // keep guids unique; otherwise the original guid is kept.
             QGuid globalId_c = target.GetIfcIdForGuid(GlobalId).HasValue ? target.SpawnGuid() : GlobalId;
@@ -378,7 +378,7 @@ namespace NotIfc.Ifc4
             // equal attributes but different add-ons hash differently. A missing map or entry
             // counts as no add-ons.
             List<IfcId> elementOf = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> l1) ? l1 : null;
-            crc.Add(Database.DeepHashExpressSet(elementOf, addOns, includeOtherSideAttributes: true));
+            crc.Add(Database.DeepHashExpressSet(elementOf, addOns, true));
             return crc.Inverse;
         }
 
@@ -400,7 +400,7 @@ namespace NotIfc.Ifc4
             if (PredefinedType != itemx.PredefinedType) return false;
             List<IfcId> l1 = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> thisAddOnList) ? thisAddOnList : null;
             List<IfcId> l2 = itemAddOns != null && itemAddOns.TryGetValue(itemx.IfcId, out List<IfcId> itemAddOnList) ? itemAddOnList : null;
-            return Database.DeepEqualsExpressSet(l1, thisAddOns, itemx.Database, l2, itemAddOns, includeOtherSideAttributes: true);
+            return Database.DeepEqualsExpressSet(l1, thisAddOns, itemx.Database, l2, itemAddOns, true);
         }
     }
 }

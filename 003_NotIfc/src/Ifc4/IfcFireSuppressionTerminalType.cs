@@ -45,31 +45,31 @@ namespace NotIfc.Ifc4
 			// goes on, so one call reports every bad field and still returns an object.
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcId> OwnerHistory)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
+				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
 				OwnerHistory = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			word0 = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcId> Name)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
+				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
 				Name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			word0 = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcId> Description)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
+				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
 				Description = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			word0 = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcId> ApplicableOccurrence)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
+				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
 				ApplicableOccurrence = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			word0 = (5 < data.Count ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<ReadOnlyCollection<IfcId>> HasPropertySets)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + word0);
+				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + word0);
 				// A list field that fails to parse becomes a Null entry holding an empty
 				// collection, not a null reference, so later hashing and copying can still walk
 				// it.
@@ -78,25 +78,25 @@ namespace NotIfc.Ifc4
 			word0 = (6 < data.Count ? data[6] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<ReadOnlyCollection<IfcId>> RepresentationMaps)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + word0);
+				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + word0);
 				RepresentationMaps = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			word0 = (7 < data.Count ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcId> Tag)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
+				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
 				Tag = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			word0 = (8 < data.Count ? data[8] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcId> ElementType)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
+				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
 				ElementType = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			word0 = (9 < data.Count ? data[9] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcFireSuppressionTerminalTypeEnum> PredefinedType)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcFireSuppressionTerminalTypeEnum> from " + word0);
+				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcFireSuppressionTerminalTypeEnum> from " + word0);
 				PredefinedType = new Entry<IfcFireSuppressionTerminalTypeEnum>(DataEntry.Null, IfcFireSuppressionTerminalTypeEnum.NULL);
 			}
 			// The object is built and added to the store even when a field failed; the first tuple
@@ -214,15 +214,15 @@ namespace NotIfc.Ifc4
 		static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcFireSuppressionTerminalTypeEnum> predefinedType_10)
 		{
 			var crc = new Crc32();
-			NotIfc.Ifc4.ImportIO.Add(crc, name_3);
-			NotIfc.Ifc4.ImportIO.Add(crc, description_4);
-			NotIfc.Ifc4.ImportIO.Add(crc, applicableOccurrence_5);
+			ImportIO.Add(crc, name_3);
+			ImportIO.Add(crc, description_4);
+			ImportIO.Add(crc, applicableOccurrence_5);
 			// The set is hashed without regard to order to agree with the set comparison in
 			// SameContent; changing either alone would let equal objects hash differently.
 			ImportExtensions.AddExpressSet(crc, hasPropertySets_6);
 			ImportExtensions.Add(crc, representationMaps_7);
-			NotIfc.Ifc4.ImportIO.Add(crc, tag_8);
-			NotIfc.Ifc4.ImportIO.Add(crc, elementType_9);
+			ImportIO.Add(crc, tag_8);
+			ImportIO.Add(crc, elementType_9);
 			// The enum is hashed as its Null or Value marker and, only when set, its value as one
 			// byte. This assumes no enum member is above 255.
 			crc.Add((byte)predefinedType_10.Data);

@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
 			if (!s.TryFromIfcString(out Entry<ReadOnlyCollection<int>> coordIndex_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.Error, $"{nameof(IfcIndexedPolygonalFace)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<int>> from {s}");
+				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcIndexedPolygonalFace)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<int>> from {s}");
 				// An unparseable index list becomes a null entry with an empty collection, and the
 				// face is still created and added with ok set to false.
 				coordIndex_1 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);}
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc4
 			var thisAddOns = addOns != null && addOns.TryGetValue(IfcId, out var ada) ? ada : null;
 			// The add-on set is hashed in an order-independent way; a face with no registered
 			// add-ons contributes the hash of a null set.
-			crc.Add(thisAddOns.DeepHashExpressSet(Database, addOns, true));
+			crc.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
 			return crc.Inverse;
 		}
 
@@ -219,7 +219,7 @@ namespace NotIfc.Ifc4
 			var thisAddOns_ = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var tha) ? tha : null;
 			var itemAddOns_ = itemAddOns != null && itemAddOns.TryGetValue(x.IfcId, out var ita) ? ita : null;
 			// An absent add-on entry on either side is passed as null to the set comparison.
-			return thisAddOns_.DeepEqualsExpressSet(Database, thisAddOns, x.Database, itemAddOns_, itemAddOns, true);
+			return Database.DeepEqualsExpressSet(thisAddOns_, thisAddOns, x.Database, itemAddOns_, itemAddOns, true);
 		}
 
 		/// <summary>

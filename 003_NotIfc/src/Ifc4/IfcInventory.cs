@@ -95,35 +95,35 @@ using Ifc4;
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcInventoryTypeEnum> predefinedType_6))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcInventoryTypeEnum> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcInventoryTypeEnum> from " + s);
 				predefinedType_6 = new Entry<IfcInventoryTypeEnum>(DataEntry.Null, IfcInventoryTypeEnum.NULL);
 			}
 			s = 6 < data.Count ? data[6] : "$";
@@ -132,14 +132,14 @@ using Ifc4;
 			if(!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> jurisdiction_7))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				jurisdiction_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 7 < data.Count ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> responsiblePersons_8))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// An unparsable list falls back to a shared empty collection instead of null, so
 				// later code can enumerate it without a null check.
 				responsiblePersons_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -148,21 +148,21 @@ using Ifc4;
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> lastUpdateDate_9))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				lastUpdateDate_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 9 < data.Count ? data[9] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> currentValue_10))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				currentValue_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 10 < data.Count ? data[10] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> originalValue_11))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				originalValue_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (parseSucceeded, new IfcInventory(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, predefinedType_6, jurisdiction_7, responsiblePersons_8, lastUpdateDate_9, currentValue_10, originalValue_11));
@@ -366,7 +366,7 @@ using Ifc4;
 			var tmp0 = addOns != null && addOns.TryGetValue(this.IfcId, out var v0) ? v0 : null;
 			// tmp0 may be null when there is no add-on map or no entry for this id;
 			// DeepHashExpressSet is called on it as an extension and must accept null.
-			hash.Add(tmp0.DeepHashExpressSet(this.Database, addOns, true));
+			hash.Add(this.Database.DeepHashExpressSet(tmp0, addOns, true));
 			return hash.Inverse;
 		}
 		/// <summary>
@@ -382,7 +382,7 @@ using Ifc4;
 			if(!DeepEquals(this.Database, ObjectType, thisAddOns, i.Database, i.ObjectType, itemAddOns)) return false;
 			if(this.PredefinedType != i.PredefinedType) return false;
 			if(!DeepEquals(this.Database, Jurisdiction, thisAddOns, i.Database, i.Jurisdiction, itemAddOns)) return false;
-			if(!DeepEqualsExpressSet(this.Database, this.ResponsiblePersons, thisAddOns, i.Database, i.ResponsiblePersons, itemAddOns)) return false;
+			if(!this.Database.DeepEqualsExpressSet(this.ResponsiblePersons, thisAddOns, i.Database, i.ResponsiblePersons, itemAddOns)) return false;
 			if(!DeepEquals(this.Database, LastUpdateDate, thisAddOns, i.Database, i.LastUpdateDate, itemAddOns)) return false;
 			if(!DeepEquals(this.Database, CurrentValue, thisAddOns, i.Database, i.CurrentValue, itemAddOns)) return false;
 			if(!DeepEquals(this.Database, OriginalValue, thisAddOns, i.Database, i.OriginalValue, itemAddOns)) return false;
@@ -391,7 +391,7 @@ using Ifc4;
 			var tmp1 = itemAddOns != null && itemAddOns.TryGetValue(i.IfcId, out var v1) ? v1 : null;
 			// Add-ons on both sides are compared as sets; either list may be null when no entry
 			// exists.
-			return tmp0.DeepEqualsExpressSet(this.Database, thisAddOns, i.Database, tmp1, itemAddOns, true);
+			return this.Database.DeepEqualsExpressSet(tmp0, thisAddOns, i.Database, tmp1, itemAddOns, true);
 		}
 	}
 }

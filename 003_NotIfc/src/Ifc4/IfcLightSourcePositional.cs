@@ -5,8 +5,6 @@ using Obtevia;
 
 
 using IfcLightFluxMeasure = System.Double;
-using IfcReal = System.Double;
-using IfcLengthMeasure = System.Double;
 
 namespace NotIfc.Ifc4
 {
@@ -14,10 +12,10 @@ namespace NotIfc.Ifc4
     {
         
         public readonly Entry<IfcId> Position;
-        public readonly Entry<IfcLengthMeasure> Radius;
-        public readonly Entry<IfcReal> ConstantAttenuation;
-        public readonly Entry<IfcReal> DistanceAttenuation;
-        public readonly Entry<IfcReal> QuadricAttenuation;
+        public readonly Entry<double> Radius;
+        public readonly Entry<double> ConstantAttenuation;
+        public readonly Entry<double> DistanceAttenuation;
+        public readonly Entry<double> QuadricAttenuation;
         
 
         public override IfcClassId ClassId()
@@ -31,10 +29,10 @@ namespace NotIfc.Ifc4
                 Entry<IfcLightFluxMeasure> ambientIntensity_3,
                 Entry<IfcLightFluxMeasure> intensity_4,
                 Entry<IfcId> position_5,
-                Entry<IfcLengthMeasure> radius_6,
-                Entry<IfcReal> constantAttenuation_7,
-                Entry<IfcReal> distanceAttenuation_8,
-                Entry<IfcReal> quadricAttenuation_9) : 
+                Entry<double> radius_6,
+                Entry<double> constantAttenuation_7,
+                Entry<double> distanceAttenuation_8,
+                Entry<double> quadricAttenuation_9) : 
                 this(
                     database, id,
                     name_1,
@@ -75,10 +73,10 @@ namespace NotIfc.Ifc4
                 Entry<IfcLightFluxMeasure> ambientIntensity_3,
                 Entry<IfcLightFluxMeasure> intensity_4,
                 Entry<IfcId> position_5,
-                Entry<IfcLengthMeasure> radius_6,
-                Entry<IfcReal> constantAttenuation_7,
-                Entry<IfcReal> distanceAttenuation_8,
-                Entry<IfcReal> quadricAttenuation_9,
+                Entry<double> radius_6,
+                Entry<double> constantAttenuation_7,
+                Entry<double> distanceAttenuation_8,
+                Entry<double> quadricAttenuation_9,
                 uint contentHash)
             : base(database, id, name_1, lightColour_2, ambientIntensity_3, intensity_4, contentHash)
         {
@@ -96,10 +94,10 @@ namespace NotIfc.Ifc4
                     Entry<IfcLightFluxMeasure> ambientIntensity_3,
                     Entry<IfcLightFluxMeasure> intensity_4,
                     Entry<IfcId> position_5,
-                    Entry<IfcLengthMeasure> radius_6,
-                    Entry<IfcReal> constantAttenuation_7,
-                    Entry<IfcReal> distanceAttenuation_8,
-                    Entry<IfcReal> quadricAttenuation_9
+                    Entry<double> radius_6,
+                    Entry<double> constantAttenuation_7,
+                    Entry<double> distanceAttenuation_8,
+                    Entry<double> quadricAttenuation_9
         )
         {
             // The hash is computed once and passed to both the probe and the new object, so both
@@ -171,7 +169,7 @@ namespace NotIfc.Ifc4
                 // reported. The object is still built, and the caller learns of the failure only
                 // through the returned flag.
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
+                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string s2 = (1 < data.Count ? data[1] : "$");
@@ -179,7 +177,7 @@ namespace NotIfc.Ifc4
             if (! ImportIO.TryFromIfcString(s2, out lightColour_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
+                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
                 lightColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string s3 = (2 < data.Count ? data[2] : "$");
@@ -187,7 +185,7 @@ namespace NotIfc.Ifc4
             if (! ImportIO.TryFromIfcString(s3, out ambientIntensity_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s3);
+                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s3);
                 ambientIntensity_3 = new Entry<IfcLightFluxMeasure>(DataEntry.Null, 0);
             }
             string s4 = (3 < data.Count ? data[3] : "$");
@@ -195,7 +193,7 @@ namespace NotIfc.Ifc4
             if (! ImportIO.TryFromIfcString(s4, out intensity_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s4);
+                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s4);
                 intensity_4 = new Entry<IfcLightFluxMeasure>(DataEntry.Null, 0);
             }
             string s5 = (4 < data.Count ? data[4] : "$");
@@ -203,40 +201,40 @@ namespace NotIfc.Ifc4
             if (! ImportIO.TryFromIfcString(s5, out position_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s5);
+                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s5);
                 position_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string s6 = (5 < data.Count ? data[5] : "$");
-            Entry<IfcLengthMeasure> radius_6;
+            Entry<double> radius_6;
             if (! ImportIO.TryFromIfcString(s6, out radius_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s6);
-                radius_6 = new Entry<IfcLengthMeasure>(DataEntry.Null, 0);
+                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s6);
+                radius_6 = new Entry<double>(DataEntry.Null, 0);
             }
             string s7 = (6 < data.Count ? data[6] : "$");
-            Entry<IfcReal> constantAttenuation_7;
+            Entry<double> constantAttenuation_7;
             if (! ImportIO.TryFromIfcString(s7, out constantAttenuation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s7);
-                constantAttenuation_7 = new Entry<IfcReal>(DataEntry.Null, 0);
+                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s7);
+                constantAttenuation_7 = new Entry<double>(DataEntry.Null, 0);
             }
             string s8 = (7 < data.Count ? data[7] : "$");
-            Entry<IfcReal> distanceAttenuation_8;
+            Entry<double> distanceAttenuation_8;
             if (! ImportIO.TryFromIfcString(s8, out distanceAttenuation_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s8);
-                distanceAttenuation_8 = new Entry<IfcReal>(DataEntry.Null, 0);
+                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s8);
+                distanceAttenuation_8 = new Entry<double>(DataEntry.Null, 0);
             }
             string s9 = (8 < data.Count ? data[8] : "$");
-            Entry<IfcReal> quadricAttenuation_9;
+            Entry<double> quadricAttenuation_9;
             if (! ImportIO.TryFromIfcString(s9, out quadricAttenuation_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s9);
-                quadricAttenuation_9 = new Entry<IfcReal>(DataEntry.Null, 0);
+                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s9);
+                quadricAttenuation_9 = new Entry<double>(DataEntry.Null, 0);
             }
             // The public constructor adds the object to the database under the given id, even when
             // parsing failed.
@@ -445,10 +443,10 @@ namespace NotIfc.Ifc4
             Entry<IfcLightFluxMeasure> ambientIntensity_3,
             Entry<IfcLightFluxMeasure> intensity_4,
             Entry<IfcId> position_5,
-            Entry<IfcLengthMeasure> radius_6,
-            Entry<IfcReal> constantAttenuation_7,
-            Entry<IfcReal> distanceAttenuation_8,
-            Entry<IfcReal> quadricAttenuation_9
+            Entry<double> radius_6,
+            Entry<double> constantAttenuation_7,
+            Entry<double> distanceAttenuation_8,
+            Entry<double> quadricAttenuation_9
             )
         {
             var res = new Crc32();

@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(token, database, out Entry<IfcId> mappingOrigin_1))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRepresentationMap {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {token}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRepresentationMap {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {token}");
                 // On failure the attribute falls back to a Null entry so the entity is still
                 // built; ok reports the error to the caller.
                 mappingOrigin_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> mappedRepresentation_2))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRepresentationMap {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRepresentationMap {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}");
                 mappedRepresentation_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -262,7 +262,7 @@ namespace NotIfc.Ifc4
             var otherAddOnIds = itemAddOns != null && itemAddOns.TryGetValue(x.IfcId, out List<IfcId> gotAddOnIds2) ? gotAddOnIds2 : null;
             // sorted: true matches the sorted hashing in DeepHash, so entities with equal hashes
             // can also compare equal.
-            return SharedDeepComparison.DeepEqualsExpressSet(Database, entityAddOnIds, thisAddOns, x.Database, otherAddOnIds, itemAddOns, sorted: true);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, entityAddOnIds, thisAddOns, x.Database, otherAddOnIds, itemAddOns, true);
         }
 
         // ---------- Partial-7 - SELECT - IfcProductRepresentationSelect ----------

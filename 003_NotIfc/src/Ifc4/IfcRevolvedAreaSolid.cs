@@ -10,7 +10,6 @@ using static NotIfc.SharedExtensions;
 using IfcLabel = System.String;
 using IfcText = System.String;
 using IfcInteger = System.Int32;
-using IfcReal = System.Double;
 using IfcBoolean = System.Boolean;
 using IfcLogical = System.Nullable<System.Boolean>;
 using IfcIdentifier = System.String;
@@ -27,7 +26,7 @@ namespace NotIfc.Ifc4
         
         public readonly Entry<IfcId> Axis;
         
-        public readonly Entry<IfcReal> Angle;
+        public readonly Entry<double> Angle;
         
         public override IfcClassId ClassId() => IfcClassId.IfcRevolvedAreaSolid;
         
@@ -35,7 +34,7 @@ namespace NotIfc.Ifc4
         /// Public constructor: computes the content hash from the four attributes and registers the
         /// entity in the database at once, so the id must not already be taken.
         /// </summary>
-        public IfcRevolvedAreaSolid(IfcDatabase database, IfcId id, Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<IfcReal>  angle_4) :
+        public IfcRevolvedAreaSolid(IfcDatabase database, IfcId id, Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<double>  angle_4) :
             this(database, id, sweptArea_1, position_2, axis_3, angle_4, ComputeContentHash(sweptArea_1, position_2, axis_3, angle_4))
         {
             AddToDatabase();
@@ -46,7 +45,7 @@ namespace NotIfc.Ifc4
         /// a lookup probe (null database, null id) and lets Spawn and subclasses decide when
         /// AddToDatabase runs.
         /// </summary>
-        protected IfcRevolvedAreaSolid(IfcDatabase database, IfcId id, Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<IfcReal>  angle_4, uint contentHash) :
+        protected IfcRevolvedAreaSolid(IfcDatabase database, IfcId id, Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<double>  angle_4, uint contentHash) :
             base(database, id, sweptArea_1, position_2, contentHash)
         {
             Axis = axis_3;
@@ -61,7 +60,7 @@ namespace NotIfc.Ifc4
         /// <param name="position_2">Provide the constructor value for attribute Position.</param>
         /// <param name="axis_3">Provide the constructor value for attribute Axis.</param>
         /// <param name="angle_4">Provide the constructor value for attribute Angle.</param>
-        public static IfcRevolvedAreaSolid Spawn(IfcDatabase db,Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<IfcReal>  angle_4)
+        public static IfcRevolvedAreaSolid Spawn(IfcDatabase db,Entry<IfcId>  sweptArea_1, Entry<IfcId>  position_2, Entry<IfcId>  axis_3, Entry<double>  angle_4)
         {
             // The hash covers only the four attribute entries, not the id, so the same attributes
             // give the same hash in any database.
@@ -97,39 +96,39 @@ namespace NotIfc.Ifc4
             // A missing trailing attribute is treated as "$", the unset marker, so short lists
             // parse as unset entries and do not throw.
             d = 0 < data.Count ? data[0] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcId>  sweptArea_1))
+            if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  sweptArea_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 // A failed field becomes a null entry, so the entity can still be built and the
                 // remaining fields are still checked and reported.
                 sweptArea_1 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
             d = 1 < data.Count ? data[1] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcId>  position_2))
+            if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  position_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 position_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
             d = 2 < data.Count ? data[2] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcId>  axis_3))
+            if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  axis_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 axis_3 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
             d = 3 < data.Count ? data[3] : "$";
-            if (!TryFromIfcString(d, out Entry<IfcReal>  angle_4))
+            if (!ImportIO.TryFromIfcString(d, out Entry<double>  angle_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
                 // A failed Angle is stored as a null entry holding 0.0. Comparisons look at the
                 // whole entry, not just the number.
-                angle_4 = new Entry<IfcReal>(DataEntry.Null,default(IfcReal));
+                angle_4 = new Entry<double>(DataEntry.Null,default(double));
             }
             
             return (success, new IfcRevolvedAreaSolid(database,id,sweptArea_1,position_2,axis_3,angle_4));
@@ -139,7 +138,7 @@ namespace NotIfc.Ifc4
         /// The argument order must match the parse order in TryRevolvedAreaSolidFromIfcString, or
         /// written files will not read back.
         /// </summary>
-        public override string ToString() => $"{ToIfcString(IfcId)}= IFCREVOLVEDAREASOLID({ToIfcString(SweptArea)},{ToIfcString(Position)},{ToIfcString(Axis)},{ToIfcString(Angle)});";
+        public override string ToString() => $"{ImportIO.ToIfcString(IfcId)}= IFCREVOLVEDAREASOLID({ImportIO.ToIfcString(SweptArea)},{ImportIO.ToIfcString(Position)},{ImportIO.ToIfcString(Axis)},{ImportIO.ToIfcString(Angle)});";
         #endregion
         public override IEnumerable<IfcId> ReferencedIfcIds()
         {
@@ -177,9 +176,9 @@ namespace NotIfc.Ifc4
             {
                 // References are spawned first so the hash and lookup use target ids. Hashing with
                 // source ids would never match target entities.
-                var newSweptArea = IfcIdSpawn(SweptArea, Database,thisAddOns,target,targetAddOns, map);
-                var newPosId = IfcIdSpawn(Position, Database,thisAddOns,target,targetAddOns, map);
-                var newAxis = IfcIdSpawn(Axis, Database,thisAddOns,target,targetAddOns, map);
+                var newSweptArea = SweptArea.IfcIdSpawn(Database,thisAddOns,target,targetAddOns, map);
+                var newPosId = Position.IfcIdSpawn(Database,thisAddOns,target,targetAddOns, map);
+                var newAxis = Axis.IfcIdSpawn(Database,thisAddOns,target,targetAddOns, map);
                 var hash = ComputeContentHash(newSweptArea, newPosId, newAxis, Angle);
                 var matches = target.ExistingIfcId(new IfcRevolvedAreaSolid(null,IfcId.Null,
                     newSweptArea, newPosId, newAxis, Angle, hash));
@@ -253,13 +252,13 @@ namespace NotIfc.Ifc4
             );
         }
 
-        private static uint ComputeContentHash(Entry<IfcId> sweptArea_1, Entry<IfcId> position_2, Entry<IfcId> axis_3, Entry<IfcReal> angle_4)
+        private static uint ComputeContentHash(Entry<IfcId> sweptArea_1, Entry<IfcId> position_2, Entry<IfcId> axis_3, Entry<double> angle_4)
         {
             var hash = new Crc32();
-            Add(hash, sweptArea_1);
-            Add(hash, position_2);
-            Add(hash, axis_3);
-            Add(hash, angle_4);
+            hash.Add(sweptArea_1);
+            hash.Add(position_2);
+            hash.Add(axis_3);
+            hash.Add(angle_4);
             // The result depends on the order of the Add calls. Reordering them changes every
             // stored hash, and duplicate lookups will miss.
             return hash.Inverse;
@@ -274,14 +273,14 @@ namespace NotIfc.Ifc4
         public override uint DeepHash(Dictionary<IfcId,List<IfcId>> addOns, bool callAsAddOn)
         {
             var hash = new Crc32();
-            AddDeepHash(hash,Database,SweptArea,addOns);
-            AddDeepHash(hash,Database,Position,addOns);
-            AddDeepHash(hash,Database,Axis,addOns);
-            Add(hash, Angle);
+            hash.AddDeepHash(Database,SweptArea,addOns);
+            hash.AddDeepHash(Database,Position,addOns);
+            hash.AddDeepHash(Database,Axis,addOns);
+            hash.Add(Angle);
             var thisAddOns = addOns!=null && addOns.TryGetValue(IfcId, out var val) ? val : null;
             // Add-ons attached to this entity are part of the hash, so entities that differ only
             // in add-ons hash differently.
-            hash.Add(DeepHashExpressSet(Database, thisAddOns, addOns, true));
+            hash.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
             return hash.Inverse;
         }
 
@@ -302,7 +301,7 @@ namespace NotIfc.Ifc4
             var itsAddOns = itemAddOns!=null && itemAddOns.TryGetValue(m.IfcId, out var mval) ? mval : null;
             // The add-on sets are looked up under each side's own id in its own map. A missing map
             // or key gives null.
-            return DeepEqualsExpressSet(Database, theseAddOns, thisAddOns, m.Database, itsAddOns, itemAddOns, true);
+            return Database.DeepEqualsExpressSet(theseAddOns, thisAddOns, m.Database, itsAddOns, itemAddOns, true);
         }
 
         #endregion

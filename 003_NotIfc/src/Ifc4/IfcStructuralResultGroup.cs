@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4
             // A missing trailing field is read as "$", the unset marker, so short records parse
             // instead of failing.
             elem = 1 < data.Count ? data[1] : "$";
-            if (!TryFromIfcString(elem, out Entry<IfcId> ownerHistory_2))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<IfcId> ownerHistory_2))
             {
                 // Parsing goes on after a bad field; the field falls back to Null and the caller
                 // learns from the returned flag that data was lost.
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4
             }
 
             elem = 2 < data.Count ? data[2] : "$";
-            if (!TryFromIfcString(elem, out Entry<IfcId> name_3))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<IfcId> name_3))
             {
                 allUnderstood = false;
                 Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + id.ToIfcString() + " : " +
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4
             }
 
             elem = 3 < data.Count ? data[3] : "$";
-            if (!TryFromIfcString(elem, out Entry<IfcId> description_4))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<IfcId> description_4))
             {
                 allUnderstood = false;
                 Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + id.ToIfcString() + " : " +
@@ -161,7 +161,7 @@ namespace NotIfc.Ifc4
             }
 
             elem = 4 < data.Count ? data[4] : "$";
-            if (!TryFromIfcString(elem, out Entry<IfcId> objectType_5))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<IfcId> objectType_5))
             {
                 allUnderstood = false;
                 Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + id.ToIfcString() + " : " +
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4
             }
 
             elem = 5 < data.Count ? data[5] : "$";
-            if (!TryFromIfcString(elem, out Entry<IfcAnalysisTheoryTypeEnum> theoryType_6))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<IfcAnalysisTheoryTypeEnum> theoryType_6))
             {
                 allUnderstood = false;
                 Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + id.ToIfcString() + " : " +
@@ -179,7 +179,7 @@ namespace NotIfc.Ifc4
             }
 
             elem = 6 < data.Count ? data[6] : "$";
-            if (!TryFromIfcString(elem, out Entry<IfcId> resultForLoadGroup_7))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<IfcId> resultForLoadGroup_7))
             {
                 allUnderstood = false;
                 Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + id.ToIfcString() + " : " +
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc4
             }
 
             elem = 7 < data.Count ? data[7] : "$";
-            if (!TryFromIfcString(elem, out Entry<bool> isLinear_8))
+            if (!ImportIO.TryFromIfcString(elem, out Entry<bool> isLinear_8))
             {
                 allUnderstood = false;
                 Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + id.ToIfcString() + " : " +
@@ -473,9 +473,9 @@ namespace NotIfc.Ifc4
             var hash = new Obtevia.Crc32();
             // Referenced entities are hashed by content rather than by id, so equal structures in
             // different databases give equal hashes.
-            AddDeepHash(hash, Database, Name, addOns);
-            AddDeepHash(hash, Database, Description, addOns);
-            AddDeepHash(hash, Database, ObjectType, addOns);
+            hash.AddDeepHash(Database, Name, addOns);
+            hash.AddDeepHash(Database, Description, addOns);
+            hash.AddDeepHash(Database, ObjectType, addOns);
             // The same state-then-value pattern as the content hash keeps both hashes consistent
             // for this field.
             hash.Add((byte)TheoryType.Data);
@@ -483,14 +483,14 @@ namespace NotIfc.Ifc4
             {
                 hash.Add((byte)TheoryType.Value);
             }
-            AddDeepHash(hash, Database, ResultForLoadGroup, addOns);
+            hash.AddDeepHash(Database, ResultForLoadGroup, addOns);
             hash.Add(IsLinear);
             // Add-ons hanging on this instance are hashed as a set, so their order in the list
             // does not change the result.
             List<IfcId> list = null;
             if (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> list2))
                 list = list2;
-            hash.Add(DeepHashExpressSet(Database, list, addOns, true));
+            hash.Add(Database.DeepHashExpressSet(list, addOns, true));
             return hash.Inverse;
         }
         
@@ -539,7 +539,7 @@ namespace NotIfc.Ifc4
             List<IfcId> list4 = null;
             if (itemAddOns!= null && itemAddOns.TryGetValue(item2.IfcId, out List<IfcId> list6))
                 list4 = list6;
-            if (!DeepEqualsExpressSet(Database, list, thisAddOns, item2.Database, list4, itemAddOns, true))
+            if (!Database.DeepEqualsExpressSet(list, thisAddOns, item2.Database, list4, itemAddOns, true))
                 return false;
             return true;
         }

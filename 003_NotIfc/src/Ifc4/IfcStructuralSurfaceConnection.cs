@@ -49,7 +49,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_2, out Entry<IfcId> ownerHistory_2))
             {
                 b = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_2);
+                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_2);
                 // On a parse failure the field becomes null and an error is logged. The object is
                 // still built, and the false flag reports the failure to the caller.
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_3, out Entry<IfcId> name_3))
             {
                 b = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_3);
+                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_4, out Entry<IfcId> description_4))
             {
                 b = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_4);
+                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_5, out Entry<IfcId> objectType_5))
             {
                 b = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_5);
+                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_5);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_6, out Entry<IfcId> objectPlacement_6))
             {
                 b = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_6);
+                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_6);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_7, out Entry<IfcId> representation_7))
             {
                 b = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_7);
+                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_7);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_8, out Entry<IfcId> appliedCondition_8))
             {
                 b = false;
-                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_8);
+                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_8);
                 appliedCondition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -274,7 +274,7 @@ namespace NotIfc.Ifc4
             // A null add-on dictionary, or no entry for this id, is passed on as a null set rather
             // than treated as an error.
             List<IfcId>? thisAddOns = addOns != null && addOns.TryGetValue(IfcId, out var thisAddOns_) ? thisAddOns_ : null;
-            crc32.Add(Database.DeepHashExpressSet(thisAddOns, addOns, addOnProperties: true));
+            crc32.Add(Database.DeepHashExpressSet(thisAddOns, addOns, true));
             return crc32.Inverse;
         }
         
@@ -296,7 +296,7 @@ namespace NotIfc.Ifc4
             List<IfcId>? secondAddOns = itemAddOns != null && itemAddOns.TryGetValue(casted.IfcId, out var secondAddOns_) ? secondAddOns_ : null;
             // Two objects that are equal field by field still differ when their attached add-on
             // sets are not deep-equal.
-            return Database.DeepEqualsExpressSet(firstAddOns, thisAddOns, casted.Database, secondAddOns, itemAddOns, addOnProperties: true);
+            return Database.DeepEqualsExpressSet(firstAddOns, thisAddOns, casted.Database, secondAddOns, itemAddOns, true);
         }
     }
 }

@@ -61,84 +61,84 @@ namespace NotIfc.Ifc4
 			bool succes_all=true;
 			text= 1 < data.Count ? data[1] : "$";
 			Entry<IfcId> ownerHistory_2;
-			if(!TryFromIfcString(text, out ownerHistory_2))
+			if(!ImportIO.TryFromIfcString(text, out ownerHistory_2))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 2 < data.Count ? data[2] : "$";
 			Entry<IfcId> name_3;
-			if(!TryFromIfcString(text, out name_3))
+			if(!ImportIO.TryFromIfcString(text, out name_3))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 3 < data.Count ? data[3] : "$";
 			Entry<IfcId> description_4;
-			if(!TryFromIfcString(text, out description_4))
+			if(!ImportIO.TryFromIfcString(text, out description_4))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 4 < data.Count ? data[4] : "$";
 			Entry<IfcId> objectType_5;
-			if(!TryFromIfcString(text, out objectType_5))
+			if(!ImportIO.TryFromIfcString(text, out objectType_5))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 5 < data.Count ? data[5] : "$";
 			Entry<IfcId> identification_6;
-			if(!TryFromIfcString(text, out identification_6))
+			if(!ImportIO.TryFromIfcString(text, out identification_6))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				identification_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 6 < data.Count ? data[6] : "$";
 			Entry<IfcId> longDescription_7;
-			if(!TryFromIfcString(text, out longDescription_7))
+			if(!ImportIO.TryFromIfcString(text, out longDescription_7))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				longDescription_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 7 < data.Count ? data[7] : "$";
 			Entry<IfcId> usage_8;
-			if(!TryFromIfcString(text, out usage_8))
+			if(!ImportIO.TryFromIfcString(text, out usage_8))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				usage_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 8 < data.Count ? data[8] : "$";
 			Entry<ReadOnlyCollection<IfcId>> baseCosts_9;
-			if(!TryFromIfcString(text, out baseCosts_9))
+			if(!ImportIO.TryFromIfcString(text, out baseCosts_9))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+text);
+				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+text);
 				// A failed BaseCosts list falls back to the shared empty collection rather than
 				// null, so later ContentEquals and hashing calls still have a collection.
 				baseCosts_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			text= 9 < data.Count ? data[9] : "$";
 			Entry<IfcId> baseQuantity_10;
-			if(!TryFromIfcString(text, out baseQuantity_10))
+			if(!ImportIO.TryFromIfcString(text, out baseQuantity_10))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				baseQuantity_10 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 10 < data.Count ? data[10] : "$";
 			Entry<IfcSubContractResourceTypeEnum> predefinedType_11;
-			if(!TryFromIfcString(text, out predefinedType_11))
+			if(!ImportIO.TryFromIfcString(text, out predefinedType_11))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<Ifc4.IfcSubContractResourceTypeEnum> from "+text);
+				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<Ifc4.IfcSubContractResourceTypeEnum> from "+text);
 				predefinedType_11 = new Entry<IfcSubContractResourceTypeEnum>(DataEntry.Null, IfcSubContractResourceTypeEnum.NULL);
 			}
 			return (succes_all, new IfcSubContractResource(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, longDescription_7, usage_8, baseCosts_9, baseQuantity_10, predefinedType_11));

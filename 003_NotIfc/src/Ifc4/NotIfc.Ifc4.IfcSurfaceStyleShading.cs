@@ -75,21 +75,21 @@ namespace NotIfc.Ifc4
       int index = 0;
 
       string attrIndex = index < data.Count ? data[index] : "$"; index++;
-      if (!TryFromIfcString(attrIndex, out Entry<IfcId> surfaceColour_1))
+      if (!ImportIO.TryFromIfcString(attrIndex, out Entry<IfcId> surfaceColour_1))
       {
         ok=false;
         Handle(
-          Type.Warning,
-          $"IfcSurfaceStyleShading {ToIfcString(id)} : Cannot parse Entry<IfcId> from {attrIndex}" );
+          Type.WARNING,
+          $"IfcSurfaceStyleShading {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attrIndex}" );
         surfaceColour_1=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       attrIndex = index < data.Count ? data[index] : "$"; index++;
-      if (!TryFromIfcString(attrIndex, out Entry<double> transparency_2))
+      if (!ImportIO.TryFromIfcString(attrIndex, out Entry<double> transparency_2))
       {
         ok=false;
         Handle(
-          Type.Warning,
-          $"IfcSurfaceStyleShading {ToIfcString(id)} : Cannot parse Entry<double> from {attrIndex}" );
+          Type.WARNING,
+          $"IfcSurfaceStyleShading {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {attrIndex}" );
         transparency_2=new Entry<double>(DataEntry.Null, 0);
       }
       return (ok, new IfcSurfaceStyleShading(database, id,
@@ -100,9 +100,9 @@ namespace NotIfc.Ifc4
 
     public override string ToString()
     {
-      return ToIfcString(IfcId) + "= IFCSURFACESTYLESHADING(" +
-               ToIfcString(SurfaceColour) + "," +
-               ToIfcString(Transparency) + ");";
+      return ImportIO.ToIfcString(IfcId) + "= IFCSURFACESTYLESHADING(" +
+               ImportIO.ToIfcString(SurfaceColour) + "," +
+               ImportIO.ToIfcString(Transparency) + ");";
     }
 
 
@@ -145,8 +145,8 @@ namespace NotIfc.Ifc4
               map.Add(IfcId, idx);
 #if DEBUG
               Handle(
-                Type.Error,
-                "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.AsString() + " in target " + target.Id + " already exists as " + obj.IfcId.AsString());
+                Type.ERROR,
+                "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.ToIfcString() + " already exists in target as " + obj.IfcId.ToIfcString());
 #endif
               return;
             }
@@ -158,8 +158,8 @@ namespace NotIfc.Ifc4
         map.Add(IfcId,sink.IfcId);
 #if DEBUG
         Handle(
-          Type.Error,
-          "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.AsString() + " = " + sink.IfcId.AsString() );
+          Type.ERROR,
+          "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.ToIfcString() + " = " + sink.IfcId.ToIfcString() );
 #endif
         if (thisAddOns.TryGetValue(IfcId, out List<IfcId> addOnIds))
         {
@@ -168,8 +168,8 @@ namespace NotIfc.Ifc4
             IfcBase[] addOns = addOnIds.Select(id => Database.GetObject(id)).Where(x => x != null).ToArray();
 #if DEBUG
             Handle(
-              Type.Error,
-              $"NotIfc.Ifc4.IfcSurfaceStyleShading {this.IfcId.AsString()} : {addOns.Length} add-ons");
+              Type.ERROR,
+              $"NotIfc.Ifc4.IfcSurfaceStyleShading {this.IfcId.ToIfcString()} : {addOns.Length} add-ons");
 #endif
             foreach (IfcBase addOn in addOns)
               addOn.SpawnAddOnTo(map,thisAddOns,target,targetAddOns,sink.IfcId);
@@ -183,8 +183,8 @@ namespace NotIfc.Ifc4
     {
       #if DEBUG
       Handle(
-        Type.Error,
-        "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.AsString() + " : SpawnAddOnTo not supported");
+        Type.ERROR,
+        "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.ToIfcString() + " : SpawnAddOnTo not supported");
         #endif
     }
 

@@ -50,22 +50,22 @@ namespace NotIfc.Ifc4x3Add2 {
       var result = true;
       
       var value2 = (1 < data.Count) ? data[1] : "$";
-      if (!ImportIO.TryFromIfcString(value2, out Entry<IfcId> ownerHistory_2)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value2); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value2, out Entry<IfcId> ownerHistory_2)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value2); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value3 = (2 < data.Count) ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(value3, out Entry<IfcId> name_3)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value3); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value3, out Entry<IfcId> name_3)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value3); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value4 = (3 < data.Count) ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(value4, out Entry<IfcId> description_4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value4); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value4, out Entry<IfcId> description_4)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value4); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value5 = (4 < data.Count) ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(value5, out Entry<IfcId> objectType_5)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value5); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value5, out Entry<IfcId> objectType_5)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value5); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value6 = (5 < data.Count) ? data[5] : "$";
-      if (!ImportIO.TryFromIfcString(value6, out Entry<IfcId> objectPlacement_6)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value6); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value6, out Entry<IfcId> objectPlacement_6)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value6); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value7 = (6 < data.Count) ? data[6] : "$";
-      if (!ImportIO.TryFromIfcString(value7, out Entry<IfcId> representation_7)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value7); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value7, out Entry<IfcId> representation_7)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value7); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value8 = (7 < data.Count) ? data[7] : "$";
-      if (!ImportIO.TryFromIfcString(value8, out Entry<IfcId> tag_8)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value8); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value8, out Entry<IfcId> tag_8)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value8); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value9 = (8 < data.Count) ? data[8] : "$";
       // A failed type parse falls back to the NULL enum value with a null data marker.
-      if (!ImportIO.TryFromIfcString(value9, out Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_9)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCommunicationsApplianceTypeEnum> from " + value9); predefinedType_9 = new Entry<IfcCommunicationsApplianceTypeEnum>(DataEntry.Null, IfcCommunicationsApplianceTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(value9, out Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_9)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCommunicationsApplianceTypeEnum> from " + value9); predefinedType_9 = new Entry<IfcCommunicationsApplianceTypeEnum>(DataEntry.Null, IfcCommunicationsApplianceTypeEnum.NULL); }
       return (result, new IfcCommunicationsAppliance(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9)); 
     }
 
@@ -127,12 +127,12 @@ namespace NotIfc.Ifc4x3Add2 {
     /// </summary>
     private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> objectPlacement_6, Entry<IfcId> representation_7, Entry<IfcId> tag_8, Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_9) {
       var result = new Crc32();
-      name_3.Add(result);
-      description_4.Add(result);
-      objectType_5.Add(result);
-      objectPlacement_6.Add(result);
-      representation_7.Add(result);
-      tag_8.Add(result);
+      result.Add(name_3);
+      result.Add(description_4);
+      result.Add(objectType_5);
+      result.Add(objectPlacement_6);
+      result.Add(representation_7);
+      result.Add(tag_8);
       // The data marker byte is always hashed so a null and an unset type differ; the enum byte is
       // added only when a value is present.
       result.Add((byte)(predefinedType_9.Data)); if (predefinedType_9.Data == DataEntry.Value) result.Add((byte)predefinedType_9.Value);
@@ -152,12 +152,12 @@ namespace NotIfc.Ifc4x3Add2 {
     /// </summary>
     public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn) {
       var result = new Crc32();
-      Name.AddDeepHash(Database, result, addOns);
-      Description.AddDeepHash(Database, result, addOns);
-      ObjectType.AddDeepHash(Database, result, addOns);
-      ObjectPlacement.AddDeepHash(Database, result, addOns);
-      Representation.AddDeepHash(Database, result, addOns);
-      Tag.AddDeepHash(Database, result, addOns);
+      Database.AddDeepHash(result, Name, addOns);
+      Database.AddDeepHash(result, Description, addOns);
+      Database.AddDeepHash(result, ObjectType, addOns);
+      Database.AddDeepHash(result, ObjectPlacement, addOns);
+      Database.AddDeepHash(result, Representation, addOns);
+      Database.AddDeepHash(result, Tag, addOns);
       result.Add((byte)(PredefinedType.Data)); if (PredefinedType.Data == DataEntry.Value) result.Add((byte)PredefinedType.Value);
       // Any add-ons registered against this id are hashed as an unordered set, so their order does
       // not change the result.
@@ -172,17 +172,17 @@ namespace NotIfc.Ifc4x3Add2 {
     public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn) {
       if (item == null || !(item is IfcCommunicationsAppliance castedItem))
         return false;
-      if (!Name.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Name, itemAddOns))
+      if (!Database.DeepEquals(Name, thisAddOns, castedItem.Database, castedItem.Name, itemAddOns))
         return false;
-      if (!Description.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Description, itemAddOns))
+      if (!Database.DeepEquals(Description, thisAddOns, castedItem.Database, castedItem.Description, itemAddOns))
         return false;
-      if (!ObjectType.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.ObjectType, itemAddOns))
+      if (!Database.DeepEquals(ObjectType, thisAddOns, castedItem.Database, castedItem.ObjectType, itemAddOns))
         return false;
-      if (!ObjectPlacement.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.ObjectPlacement, itemAddOns))
+      if (!Database.DeepEquals(ObjectPlacement, thisAddOns, castedItem.Database, castedItem.ObjectPlacement, itemAddOns))
         return false;
-      if (!Representation.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Representation, itemAddOns))
+      if (!Database.DeepEquals(Representation, thisAddOns, castedItem.Database, castedItem.Representation, itemAddOns))
         return false;
-      if (!Tag.DeepEquals(Database, thisAddOns, castedItem.Database, castedItem.Tag, itemAddOns))
+      if (!Database.DeepEquals(Tag, thisAddOns, castedItem.Database, castedItem.Tag, itemAddOns))
         return false;
       // The enum is compared directly since it holds no reference to follow.
       if (PredefinedType != castedItem.PredefinedType)

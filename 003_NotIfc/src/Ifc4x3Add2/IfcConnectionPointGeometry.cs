@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(iss, database, out Entry<IfcId> pointOnRelatingElement_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcConnectionPointGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcConnectionPointGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
                 pointOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(iss, database, out Entry<IfcId> pointOnRelatedElement_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcConnectionPointGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcConnectionPointGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
                 pointOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -161,7 +161,7 @@ namespace NotIfc.Ifc4x3Add2
             crc.AddDeepHash(Database, PointOnRelatingElement, addOns);
             crc.AddDeepHash(Database, PointOnRelatedElement, addOns);
             var addThis = addOns != null && addOns.TryGetValue(IfcId, out var _addThis) ? _addThis : null;
-            crc.Add(Shared.SharedDeepComparison.DeepHashExpressSet(Database, addThis, addOns, true));
+            crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, addThis, addOns, true));
             return crc.Inverse;
         }
 
@@ -194,7 +194,7 @@ namespace NotIfc.Ifc4x3Add2
             }
             var thisAddThis = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var _thisAddThis) ? _thisAddThis : null;
             var itemAddThis = itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out var _itemAddThis) ? _itemAddThis : null;
-            return Shared.SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddThis, thisAddOns, other.Database, itemAddThis, itemAddOns, true);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddThis, thisAddOns, other.Database, itemAddThis, itemAddOns, true);
         }
     }
 }

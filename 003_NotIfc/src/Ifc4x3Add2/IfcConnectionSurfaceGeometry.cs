@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(iss, database, out Entry<IfcId> surfaceOnRelatingElement_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcConnectionSurfaceGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcConnectionSurfaceGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
                 surfaceOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(iss, database, out Entry<IfcId> surfaceOnRelatedElement_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcConnectionSurfaceGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcConnectionSurfaceGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
                 surfaceOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4x3Add2
             crc.AddDeepHash(Database, SurfaceOnRelatingElement, addOns);
             crc.AddDeepHash(Database, SurfaceOnRelatedElement, addOns);
             var addThis = addOns != null && addOns.TryGetValue(IfcId, out var _addThis) ? _addThis : null;
-            crc.Add(Shared.SharedDeepComparison.DeepHashExpressSet(Database, addThis, addOns, true));
+            crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, addThis, addOns, true));
             return crc.Inverse;
         }
 
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4x3Add2
             }
             var thisAddThis = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var _thisAddThis) ? _thisAddThis : null;
             var itemAddThis = itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out var _itemAddThis) ? _itemAddThis : null;
-            return Shared.SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddThis, thisAddOns, other.Database, itemAddThis, itemAddOns, true);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddThis, thisAddOns, other.Database, itemAddThis, itemAddOns, true);
         }
     }
 }

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(iss, database, out Entry<IfcId> volumeOnRelatingElement_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcConnectionVolumeGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcConnectionVolumeGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
                 volumeOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(iss, database, out Entry<IfcId> volumeOnRelatedElement_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, $"IfcConnectionVolumeGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
+                Messages.Handle(Messages.Type.ERROR, $"IfcConnectionVolumeGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
                 volumeOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4x3Add2
             crc.AddDeepHash(Database, VolumeOnRelatingElement, addOns);
             crc.AddDeepHash(Database, VolumeOnRelatedElement, addOns);
             var addThis = addOns != null && addOns.TryGetValue(IfcId, out var _addThis) ? _addThis : null;
-            crc.Add(Shared.SharedDeepComparison.DeepHashExpressSet(Database, addThis, addOns, true));
+            crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, addThis, addOns, true));
             return crc.Inverse;
         }
 
@@ -181,7 +181,7 @@ namespace NotIfc.Ifc4x3Add2
             }
             var thisAddThis = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var _thisAddThis) ? _thisAddThis : null;
             var itemAddThis = itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out var _itemAddThis) ? _itemAddThis : null;
-            return Shared.SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddThis, thisAddOns, other.Database, itemAddThis, itemAddOns, true);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddThis, thisAddOns, other.Database, itemAddThis, itemAddOns, true);
         }
     }
 }

@@ -54,35 +54,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> applicableOccurrence))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 applicableOccurrence = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
+                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
                 // A collection that fails to parse gets an empty collection instead of null, so
                 // later code can iterate it without a null check.
                 hasPropertySets = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -91,28 +91,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> representationMaps))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
+                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
                 representationMaps = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             dataString = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 tag = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> elementType))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 elementType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcDuctFittingTypeEnum> predefinedType))
             {
                 success = false;
-                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDuctFittingTypeEnum> from " + dataString);
+                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDuctFittingTypeEnum> from " + dataString);
                 predefinedType = new Entry<IfcDuctFittingTypeEnum>(DataEntry.Null, IfcDuctFittingTypeEnum.NULL);
             }
             return (success, new IfcDuctFittingType(database, id, globalId, ownerHistory, name, description, applicableOccurrence, hasPropertySets, representationMaps, tag, elementType, predefinedType));
@@ -170,15 +170,15 @@ namespace NotIfc.Ifc4x3Add2
         private static uint ComputeContentHash(Entry<IfcId> name, Entry<IfcId> description, Entry<IfcId> applicableOccurrence, Entry<ReadOnlyCollection<IfcId>> hasPropertySets, Entry<ReadOnlyCollection<IfcId>> representationMaps, Entry<IfcId> tag, Entry<IfcId> elementType, Entry<IfcDuctFittingTypeEnum> predefinedType)
         {
             var digest = new Crc32();
-            name.Add(digest); //0
-            description.Add(digest); //1
-            applicableOccurrence.Add(digest); //2
+            digest.Add(name); //0
+            digest.Add(description); //1
+            digest.Add(applicableOccurrence); //2
             // Hashing property sets as a set gives the same hash for the same ids in any order,
             // which matches the set comparison in SameContent.
-            hasPropertySets.AddExpressSet(digest); //3
-            representationMaps.Add(digest); //4
-            tag.Add(digest); //5
-            elementType.Add(digest); //6
+            digest.AddExpressSet(hasPropertySets); //3
+            digest.Add(representationMaps); //4
+            digest.Add(tag); //5
+            digest.Add(elementType); //6
             // The flag is hashed before the value, so null and set enums never collide on the same
             // bytes.
             digest.Add((byte)predefinedType.Data); //7

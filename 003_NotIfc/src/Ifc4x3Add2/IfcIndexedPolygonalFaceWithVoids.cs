@@ -56,18 +56,18 @@ namespace NotIfc.Ifc4x3Add2
 			bool ok = true;
 
 		s = 0 < data.Count ? data[0] : "$";
-		if (!Import.ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> coordIndex_1))
+		if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> coordIndex_1))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.Error, "IfcIndexedPolygonalFaceWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
+			Messages.Handle(Messages.Type.ERROR, "IfcIndexedPolygonalFaceWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
 			coordIndex_1 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
 		}
 		s = 1 < data.Count ? data[1] : "$";
 		// Inner loops are a list of index lists. A failure falls back to an empty list of lists.
-		if (!Import.ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> innerCoordIndices_2))
+		if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> innerCoordIndices_2))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.Error, "IfcIndexedPolygonalFaceWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + s);
+			Messages.Handle(Messages.Type.ERROR, "IfcIndexedPolygonalFaceWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + s);
 			innerCoordIndices_2 = new Entry<ReadOnlyCollection<ReadOnlyCollection<int>>>(DataEntry.Null, ImportIO.EmptyInt32CollectionCollection);
 		}
 
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4x3Add2
 			// add-on set folded in afterwards.
 			c.Add(InnerCoordIndices);
 			var selfAddOn = (addOns != null && addOns.TryGetValue(IfcId, out var selfL)) ? selfL : null;
-			c.Add(selfAddOn.DeepHashExpressSet(Database, addOns, true));
+			c.Add(Database.DeepHashExpressSet(selfAddOn, addOns, true));
 
 			return c.Inverse;
 		}
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!InnerCoordIndices.ContentEquals(o.InnerCoordIndices)) return false;
 			var selfAddOn = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var selfL)) ? selfL : null;
 			var otherItemAddOn = (itemAddOns != null && itemAddOns.TryGetValue(o.IfcId, out var otherItemL)) ? otherItemL : null;
-			return selfAddOn.DeepEqualsExpressSet(Database,thisAddOns,o.Database,otherItemAddOn,itemAddOns,true);
+			return Database.DeepEqualsExpressSet(selfAddOn, thisAddOns, o.Database, otherItemAddOn, itemAddOns, true);
 		}
     }
 }

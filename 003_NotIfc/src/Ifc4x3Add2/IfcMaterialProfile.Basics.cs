@@ -60,14 +60,14 @@ namespace NotIfc.Ifc4x3Add2
 			var success = true; string temp;
 			// A missing position is read as "$", so a short argument list fills the trailing
 			// fields with unset values instead of failing.
-			temp = 0 < data.Count ? data[0] : "$"; Entry<IfcId> name_1; if (!ImportIO.TryFromIfcString(temp, out name_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-			temp = 1 < data.Count ? data[1] : "$"; Entry<IfcId> description_2; if (!ImportIO.TryFromIfcString(temp, out description_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-			temp = 2 < data.Count ? data[2] : "$"; Entry<IfcId> material_3; if (!ImportIO.TryFromIfcString(temp, out material_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); material_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-			temp = 3 < data.Count ? data[3] : "$"; Entry<IfcId> profile_4; if (!ImportIO.TryFromIfcString(temp, out profile_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); profile_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			temp = 0 < data.Count ? data[0] : "$"; Entry<IfcId> name_1; if (!ImportIO.TryFromIfcString(temp, out name_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			temp = 1 < data.Count ? data[1] : "$"; Entry<IfcId> description_2; if (!ImportIO.TryFromIfcString(temp, out description_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			temp = 2 < data.Count ? data[2] : "$"; Entry<IfcId> material_3; if (!ImportIO.TryFromIfcString(temp, out material_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); material_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			temp = 3 < data.Count ? data[3] : "$"; Entry<IfcId> profile_4; if (!ImportIO.TryFromIfcString(temp, out profile_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); profile_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// A failed parse logs an error, stores an unset entry and clears the success flag, but
 			// the entity is still created and added.
-			temp = 4 < data.Count ? data[4] : "$"; Entry<int> priority_5; if (!ImportIO.TryFromIfcString(temp, out priority_5)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfile " + id.ToIfcString() + " : Cannot parse Entry<int> from " + temp); priority_5 = new Entry<int>(DataEntry.Null, 0); }
-			temp = 5 < data.Count ? data[5] : "$"; Entry<IfcId> category_6; if (!ImportIO.TryFromIfcString(temp, out category_6)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); category_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			temp = 4 < data.Count ? data[4] : "$"; Entry<int> priority_5; if (!ImportIO.TryFromIfcString(temp, out priority_5)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfile " + id.ToIfcString() + " : Cannot parse Entry<int> from " + temp); priority_5 = new Entry<int>(DataEntry.Null, 0); }
+			temp = 5 < data.Count ? data[5] : "$"; Entry<IfcId> category_6; if (!ImportIO.TryFromIfcString(temp, out category_6)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); category_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// The entity is registered under the id from the file even when success is false.
 			return (success, new IfcMaterialProfile(database, id, name_1, description_2, material_3, profile_4, priority_5, category_6));
 		}
@@ -84,11 +84,11 @@ namespace NotIfc.Ifc4x3Add2
 		public override IEnumerable<IfcId> ReferencedIfcIds()
 		{
 			// Priority is not listed because it holds a number, not a reference.
-			if (Name) if (!Name.Value.IsNull) yield return Name.Value;
-			if (Description) if (!Description.Value.IsNull) yield return Description.Value;
-			if (Material) if (!Material.Value.IsNull) yield return Material.Value;
-			if (Profile) if (!Profile.Value.IsNull) yield return Profile.Value;
-			if (Category) if (!Category.Value.IsNull) yield return Category.Value;
+			if (Name.HasValue) if (!Name.Value.IsNull) yield return Name.Value;
+			if (Description.HasValue) if (!Description.Value.IsNull) yield return Description.Value;
+			if (Material.HasValue) if (!Material.Value.IsNull) yield return Material.Value;
+			if (Profile.HasValue) if (!Profile.Value.IsNull) yield return Profile.Value;
+			if (Category.HasValue) if (!Category.Value.IsNull) yield return Category.Value;
 		}
 
 		/// <summary>Copies this object with its references to another database</summary>

@@ -48,12 +48,12 @@ namespace NotIfc.Ifc4x3Add2
 		public static (bool success, IfcBase entity) TryMaterialProfileSetFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid c, List<string> data)
 		{
 			var success = true; string temp;
-			temp = 0 < data.Count ? data[0] : "$"; Entry<IfcId> name_1; if (!ImportIO.TryFromIfcString(temp, out name_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileSet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-			temp = 1 < data.Count ? data[1] : "$"; Entry<IfcId> description_2; if (!ImportIO.TryFromIfcString(temp, out description_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileSet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			temp = 0 < data.Count ? data[0] : "$"; Entry<IfcId> name_1; if (!ImportIO.TryFromIfcString(temp, out name_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileSet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			temp = 1 < data.Count ? data[1] : "$"; Entry<IfcId> description_2; if (!ImportIO.TryFromIfcString(temp, out description_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileSet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// A failed list parse falls back to an unset entry that holds the shared empty
 			// collection, not null.
-			temp = 2 < data.Count ? data[2] : "$"; Entry<ReadOnlyCollection<IfcId>> materialProfiles_3; if (!ImportIO.TryFromIfcString(temp, out materialProfiles_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileSet " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp); materialProfiles_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
-			temp = 3 < data.Count ? data[3] : "$"; Entry<IfcId> compositeProfile_4; if (!ImportIO.TryFromIfcString(temp, out compositeProfile_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileSet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); compositeProfile_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			temp = 2 < data.Count ? data[2] : "$"; Entry<ReadOnlyCollection<IfcId>> materialProfiles_3; if (!ImportIO.TryFromIfcString(temp, out materialProfiles_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileSet " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp); materialProfiles_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			temp = 3 < data.Count ? data[3] : "$"; Entry<IfcId> compositeProfile_4; if (!ImportIO.TryFromIfcString(temp, out compositeProfile_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileSet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp); compositeProfile_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// The set is registered under the file's id even when a field failed to parse.
 			return (success, new IfcMaterialProfileSet(database, id, name_1, description_2, materialProfiles_3, compositeProfile_4));
 		}
@@ -69,12 +69,12 @@ namespace NotIfc.Ifc4x3Add2
 		/// <summary>Referenced IfcIds (used for data integrity checks)</summary>
 		public override IEnumerable<IfcId> ReferencedIfcIds()
 		{
-			if (Name) if (!Name.Value.IsNull) yield return Name.Value;
-			if (Description) if (!Description.Value.IsNull) yield return Description.Value;
+			if (Name.HasValue) if (!Name.Value.IsNull) yield return Name.Value;
+			if (Description.HasValue) if (!Description.Value.IsNull) yield return Description.Value;
 			// Null ids inside the profile list are skipped, so list entries with no value are not
 			// reported as references.
-			if (MaterialProfiles) if (null != MaterialProfiles.Value) foreach (var id in MaterialProfiles.Value.Where(id => !id.IsNull)) yield return id;
-			if (CompositeProfile) if (!CompositeProfile.Value.IsNull) yield return CompositeProfile.Value;
+			if (MaterialProfiles.HasValue) if (null != MaterialProfiles.Value) foreach (var id in MaterialProfiles.Value.Where(id => !id.IsNull)) yield return id;
+			if (CompositeProfile.HasValue) if (!CompositeProfile.Value.IsNull) yield return CompositeProfile.Value;
 		}
 
 		/// <summary>Copies this object with its references to another database</summary>

@@ -72,29 +72,29 @@ namespace NotIfc.Ifc4x3Add2
       // A missing trailing field is read as "$", the unset marker.
       string str = 1 < data.Count ? data[1] : "$";
       Entry<IfcId> ownerHistory_2;
-      if (!ImportIO.TryFromIfcString(str, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> name_3;
-      if (!ImportIO.TryFromIfcString(str, out name_3)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out name_3)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 3 < data.Count ? data[3] : "$";
       Entry<IfcId> description_4;
-      if (!ImportIO.TryFromIfcString(str, out description_4)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out description_4)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 4 < data.Count ? data[4] : "$";
       Entry<IfcId> objectType_5;
-      if (!ImportIO.TryFromIfcString(str, out objectType_5)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out objectType_5)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 5 < data.Count ? data[5] : "$";
       Entry<IfcId> identification_6;
-      if (!ImportIO.TryFromIfcString(str, out identification_6)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); identification_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out identification_6)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); identification_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 6 < data.Count ? data[6] : "$";
       Entry<IfcProjectOrderTypeEnum> predefinedType_7;
       // An unparseable enum falls back to the NULL enum member, with the entry flagged null.
-      if (!ImportIO.TryFromIfcString(str, out predefinedType_7)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProjectOrderTypeEnum> from " + str); predefinedType_7 = new Entry<IfcProjectOrderTypeEnum>(DataEntry.Null, IfcProjectOrderTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(str, out predefinedType_7)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProjectOrderTypeEnum> from " + str); predefinedType_7 = new Entry<IfcProjectOrderTypeEnum>(DataEntry.Null, IfcProjectOrderTypeEnum.NULL); }
       str = 7 < data.Count ? data[7] : "$";
       Entry<IfcId> status_8;
-      if (!ImportIO.TryFromIfcString(str, out status_8)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); status_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out status_8)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); status_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 8 < data.Count ? data[8] : "$";
       Entry<IfcId> longDescription_9;
-      if (!ImportIO.TryFromIfcString(str, out longDescription_9)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); longDescription_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out longDescription_9)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); longDescription_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       // The entity is built even when ok is false; failed fields are stored as null.
       return (ok, new IfcProjectOrder(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, predefinedType_7, status_8, longDescription_9));
     }
@@ -195,12 +195,12 @@ namespace NotIfc.Ifc4x3Add2
     private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> objectType_5, Entry<IfcId> identification_6, Entry<IfcProjectOrderTypeEnum> predefinedType_7, Entry<IfcId> status_8, Entry<IfcId> longDescription_9)
     {
       Crc32 crc = new Crc32();
-      crc.Add(name_3); description_4.Add(crc); objectType_5.Add(crc); identification_6.Add(crc);
+      crc.Add(name_3); crc.Add(description_4); crc.Add(objectType_5); crc.Add(identification_6);
       // The presence state is hashed first, so an unset entry and a value entry hash differently.
       crc.Add((byte)predefinedType_7.Data);
       if (predefinedType_7.Data == DataEntry.Value)
         crc.Add((byte)predefinedType_7.Value);
-      crc.Add(status_8); longDescription_9.Add(crc);
+      crc.Add(status_8); crc.Add(longDescription_9);
       return crc.Inverse;
     }
 
@@ -227,7 +227,7 @@ namespace NotIfc.Ifc4x3Add2
       crc.AddDeepHash(Database, LongDescription, addOns);
       // Add-ons are folded in as a set; a missing entry counts as none.
       List<IfcId> internalAddOns = addOns is not null && addOns.TryGetValue(IfcId, out List<IfcId> r) ? r : null;
-      crc.Add(DeepHashExpressSet(Database, internalAddOns, addOns, true));
+      crc.Add(Database.DeepHashExpressSet(internalAddOns, addOns, true));
       return crc.Inverse;
     }
     /// <summary>
@@ -259,7 +259,7 @@ namespace NotIfc.Ifc4x3Add2
       // databases.
       List<IfcId> thisInternalAddOns = thisAddOns is not null && thisAddOns.TryGetValue(IfcId, out List<IfcId> thisR) ? thisR : null;
       List<IfcId> itemInternalAddOns = itemAddOns is not null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> itemR) ? itemR : null;
-      return DeepEqualsExpressSet(Database, thisInternalAddOns, thisAddOns, other.Database, itemInternalAddOns, itemAddOns, true);
+      return Database.DeepEqualsExpressSet(thisInternalAddOns, thisAddOns, other.Database, itemInternalAddOns, itemAddOns, true);
     }
   }
 }

@@ -118,46 +118,46 @@ public sealed class IfcRevolvedAreaSolidTapered : IfcRevolvedAreaSolid
     {
         bool construct = true;
         string nextArg = data.Count > 0 ? data[0] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> sweptArea_1))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> sweptArea_1))
         {
             construct = false;
-            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
                 " : Cannot parse Entry<IfcId> from " +
                 nextArg);
             sweptArea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         nextArg = data.Count > 1 ? data[1] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> position_2))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> position_2))
         {
             construct = false;
-            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
                 " : Cannot parse Entry<IfcId> from " +
                 nextArg);
             position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         nextArg = data.Count > 2 ? data[2] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> axis_3))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> axis_3))
         {
             construct = false;
-            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
                 " : Cannot parse Entry<IfcId> from " +
                 nextArg);
             axis_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         nextArg = data.Count > 3 ? data[3] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<double> angle_4))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<double> angle_4))
         {
             construct = false;
-            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
                 " : Cannot parse Entry<double> from " +
                 nextArg);
             angle_4 = new Entry<double>(DataEntry.Null, default);
         }
         nextArg = data.Count > 4 ? data[4] : "$";
-        if (!Import.ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> endSweptArea_5))
+        if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> endSweptArea_5))
         {
             construct = false;
-            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
                 " : Cannot parse Entry<IfcId> from " +
                 nextArg);
             endSweptArea_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

@@ -47,25 +47,25 @@ public sealed class IfcRoofType: IfcBuiltElementType
 		bool success = true;
 		string s;
 		s = 1 < data.Count ? data[1] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 2 < data.Count ? data[2] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 3 < data.Count ? data[3] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 4 < data.Count ? data[4] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 5 < data.Count ? data[5] : "$";
 		// An unparsable collection falls back to a Null entry that holds the shared empty id
 		// collection, not a null reference.
-		if (!ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 		s = 6 < data.Count ? data[6] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 		s = 7 < data.Count ? data[7] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 8 < data.Count ? data[8] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 9 < data.Count ? data[9] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.Ifc4x3Add2.IfcRoofTypeEnum> predefinedType_10)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRoofTypeEnum> from " + s); predefinedType_10 = new Entry<IfcRoofTypeEnum>(DataEntry.Null, IfcRoofTypeEnum.NULL); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.Ifc4x3Add2.IfcRoofTypeEnum> predefinedType_10)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoofType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRoofTypeEnum> from " + s); predefinedType_10 = new Entry<IfcRoofTypeEnum>(DataEntry.Null, IfcRoofTypeEnum.NULL); }
 		IfcRoofType roofType = new IfcRoofType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10);
 		return (success, roofType);
 	}
@@ -101,7 +101,7 @@ public sealed class IfcRoofType: IfcBuiltElementType
 	/// </summary>
 	public override void AddCopyTo( Dictionary<IfcId, IfcId> map, IfcDatabase other )
 	{
-		IfcId newIfcId = IfcIdCopy(this.IfcId, map);
+		IfcId newIfcId = this.IfcId.IfcIdCopy(map);
 		Entry<IfcId> newOwnerHistory = OwnerHistory.IfcIdCopy(map);
 		Entry<IfcId> newName = Name.IfcIdCopy(map);
 		Entry<IfcId> newDescription = Description.IfcIdCopy(map);
@@ -184,7 +184,7 @@ public sealed class IfcRoofType: IfcBuiltElementType
 		}
 		// A missing add-on entry gives a null list for DeepHashExpressSet.
 		List<IfcId> list = (addOns != null && addOns.TryGetValue(this.IfcId, out List<IfcId> l)) ? l : null;
-		crc32.Add(list.DeepHashExpressSet( Database, addOns, true));
+		crc32.Add(Database.DeepHashExpressSet(list, addOns, true));
 		return crc32.Inverse;
 	}
 
@@ -196,17 +196,17 @@ public sealed class IfcRoofType: IfcBuiltElementType
 	{
 		if (item == null ) return false;
 		if ( item is not IfcRoofType o ) return false;
-		if (!this.Name.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.Name, itemAddOns)) return false;
-		if (!this.Description.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.Description, itemAddOns)) return false;
-		if (!this.ApplicableOccurrence.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.ApplicableOccurrence, itemAddOns)) return false;
-		if (!this.HasPropertySets.DeepEqualsExpressSet( Database, thisAddOns, o.Database, o.HasPropertySets, itemAddOns)) return false;
-		if (!this.RepresentationMaps.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.RepresentationMaps, itemAddOns)) return false;
-		if (!this.Tag.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.Tag, itemAddOns)) return false;
-		if (!this.ElementType.DeepEquals( (IfcDataStorage)Database, thisAddOns, (IfcDataStorage)o.Database, o.ElementType, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.Name, thisAddOns, (IfcDataStorage)o.Database, o.Name, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.Description, thisAddOns, (IfcDataStorage)o.Database, o.Description, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.ApplicableOccurrence, thisAddOns, (IfcDataStorage)o.Database, o.ApplicableOccurrence, itemAddOns)) return false;
+		if (!Database.DeepEqualsExpressSet(this.HasPropertySets, thisAddOns, o.Database, o.HasPropertySets, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.RepresentationMaps, thisAddOns, (IfcDataStorage)o.Database, o.RepresentationMaps, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.Tag, thisAddOns, (IfcDataStorage)o.Database, o.Tag, itemAddOns)) return false;
+		if (!((IfcDataStorage)Database).DeepEquals(this.ElementType, thisAddOns, (IfcDataStorage)o.Database, o.ElementType, itemAddOns)) return false;
 		if (this.PredefinedType != o.PredefinedType) return false;
 		List<IfcId> thisAddOnList = (thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out List<IfcId> l)) ? l : null;
 		List<IfcId> itemAddOnList = (itemAddOns != null && itemAddOns.TryGetValue(o.IfcId, out List<IfcId> m)) ? m : null;
-		return thisAddOnList.DeepEqualsExpressSet( Database, thisAddOns, o.Database, itemAddOnList, itemAddOns, true);
+		return Database.DeepEqualsExpressSet(thisAddOnList, thisAddOns, o.Database, itemAddOnList, itemAddOns, true);
 	}
 
 }

@@ -58,74 +58,74 @@ namespace NotIfc.Ifc4x3Add2
 			string ifcString;
 			ifcString = 1 < data.Count ? data[1] : "$";
 			Entry<IfcId> ownerHistory_2;
-			if (!ImportIO.TryFromIfcString<IfcId>(ifcString, out ownerHistory_2))
+			if (!ImportIO.TryFromIfcString(ifcString, out ownerHistory_2))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			ifcString = 2 < data.Count ? data[2] : "$";
 			Entry<IfcId> name_3;
-			if (!ImportIO.TryFromIfcString<IfcId>(ifcString, out name_3))
+			if (!ImportIO.TryFromIfcString(ifcString, out name_3))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			ifcString = 3 < data.Count ? data[3] : "$";
 			Entry<IfcId> description_4;
-			if (!ImportIO.TryFromIfcString<IfcId>(ifcString, out description_4))
+			if (!ImportIO.TryFromIfcString(ifcString, out description_4))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			ifcString = 4 < data.Count ? data[4] : "$";
 			Entry<IfcId> applicableOccurrence_5;
-			if (!ImportIO.TryFromIfcString<IfcId>(ifcString, out applicableOccurrence_5))
+			if (!ImportIO.TryFromIfcString(ifcString, out applicableOccurrence_5))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			ifcString = 5 < data.Count ? data[5] : "$";
 			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
-			if (!ImportIO.TryFromIfcString<ReadOnlyCollection<IfcId>>(ifcString, out hasPropertySets_6))
+			if (!ImportIO.TryFromIfcString(ifcString, out hasPropertySets_6))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			ifcString = 6 < data.Count ? data[6] : "$";
 			Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
-			if (!ImportIO.TryFromIfcString<ReadOnlyCollection<IfcId>>(ifcString, out representationMaps_7))
+			if (!ImportIO.TryFromIfcString(ifcString, out representationMaps_7))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			ifcString = 7 < data.Count ? data[7] : "$";
 			Entry<IfcId> tag_8;
-			if (!ImportIO.TryFromIfcString<IfcId>(ifcString, out tag_8))
+			if (!ImportIO.TryFromIfcString(ifcString, out tag_8))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			ifcString = 8 < data.Count ? data[8] : "$";
 			Entry<IfcId> elementType_9;
-			if (!ImportIO.TryFromIfcString<IfcId>(ifcString, out elementType_9))
+			if (!ImportIO.TryFromIfcString(ifcString, out elementType_9))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			ifcString = 9 < data.Count ? data[9] : "$";
 			Entry<IfcStairTypeEnum> predefinedType_10;
-			if (!ImportIO.TryFromIfcString<IfcStairTypeEnum>(ifcString, out predefinedType_10))
+			if (!ImportIO.TryFromIfcString(ifcString, out predefinedType_10))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStairTypeEnum> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStairTypeEnum> from " + ifcString);
 				predefinedType_10 = new Entry<IfcStairTypeEnum>(DataEntry.Null, IfcStairTypeEnum.NULL);
 			}
 			// The entity is constructed and added to the database even when success is false.
@@ -267,13 +267,13 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			var hash = new Obtevia.Crc32();
 	
-			global::ImportDeepComparison.AddDeepHash(hash, Database, Name, addOns);
-			global::ImportDeepComparison.AddDeepHash(hash, Database, Description, addOns);
-			global::ImportDeepComparison.AddDeepHash(hash, Database, ApplicableOccurrence, addOns);
-			global::ImportDeepComparison.AddDeepHashExpressSet(hash, Database, HasPropertySets, addOns);
-			global::ImportDeepComparison.AddDeepHash(hash, Database, RepresentationMaps, addOns);
-			global::ImportDeepComparison.AddDeepHash(hash, Database, Tag, addOns);
-			global::ImportDeepComparison.AddDeepHash(hash, Database, ElementType, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHash(hash, Database, Name, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHash(hash, Database, Description, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHash(hash, Database, ApplicableOccurrence, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHashExpressSet(hash, Database, HasPropertySets, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHash(hash, Database, RepresentationMaps, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHash(hash, Database, Tag, addOns);
+			NotIfc.ImportDeepComparison.AddDeepHash(hash, Database, ElementType, addOns);
 			hash.Add((byte)PredefinedType.Data);
 			if (PredefinedType.Data == DataEntry.Value)
 				hash.Add((byte)PredefinedType.Value);
@@ -297,19 +297,19 @@ namespace NotIfc.Ifc4x3Add2
 	
 			if (!(item is IfcStairType altThis))
 				return false;
-			if (!global::ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, altThis.Database, altThis.Name, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, altThis.Database, altThis.Name, itemAddOns))
 				return false;
-			if (!global::ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, altThis.Database, altThis.Description, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, altThis.Database, altThis.Description, itemAddOns))
 				return false;
-			if (!global::ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, altThis.Database, altThis.ApplicableOccurrence, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, altThis.Database, altThis.ApplicableOccurrence, itemAddOns))
 				return false;
-			if (!global::ImportDeepComparison.DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, altThis.Database, altThis.HasPropertySets, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEqualsExpressSet(Database, HasPropertySets, thisAddOns, altThis.Database, altThis.HasPropertySets, itemAddOns))
 				return false;
-			if (!global::ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, altThis.Database, altThis.RepresentationMaps, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, altThis.Database, altThis.RepresentationMaps, itemAddOns))
 				return false;
-			if (!global::ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, altThis.Database, altThis.Tag, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, altThis.Database, altThis.Tag, itemAddOns))
 				return false;
-			if (!global::ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, altThis.Database, altThis.ElementType, itemAddOns))
+			if (!NotIfc.ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, altThis.Database, altThis.ElementType, itemAddOns))
 				return false;
 			// The enumeration holds no reference, so a direct comparison is enough.
 			if (PredefinedType != altThis.PredefinedType)

@@ -66,56 +66,56 @@ namespace NotIfc.Ifc4x3Add2
       {
         // A bad field does not stop parsing: it is logged, marked invalid and replaced by a null
         // entry, so an object is still built and returned with valid false.
-        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> name_3;
       if (!ImportIO.TryFromIfcString(dataString, out name_3))
       {
-        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 3 < data.Count ? data[3] : "$";
       Entry<IfcId> description_4;
       if (!ImportIO.TryFromIfcString(dataString, out description_4))
       {
-        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 4 < data.Count ? data[4] : "$";
       Entry<IfcId> objectType_5;
       if (!ImportIO.TryFromIfcString(dataString, out objectType_5))
       {
-        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 5 < data.Count ? data[5] : "$";
       Entry<IfcId> objectPlacement_6;
       if (!ImportIO.TryFromIfcString(dataString, out objectPlacement_6))
       {
-        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 6 < data.Count ? data[6] : "$";
       Entry<IfcId> representation_7;
       if (!ImportIO.TryFromIfcString(dataString, out representation_7))
       {
-        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 7 < data.Count ? data[7] : "$";
       Entry<IfcId> tag_8;
       if (!ImportIO.TryFromIfcString(dataString, out tag_8))
       {
-        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 8 < data.Count ? data[8] : "$";
       Entry<IfcTransportElementTypeEnum> predefinedType_9;
       if (!ImportIO.TryFromIfcString(dataString, out predefinedType_9))
       {
-        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTransportElementTypeEnum> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTransportElementTypeEnum> from " + dataString);
         predefinedType_9 = new Entry<IfcTransportElementTypeEnum>(DataEntry.Null, IfcTransportElementTypeEnum.NULL);
       }
       // The object is created and added to the database even when valid is false.
@@ -234,12 +234,12 @@ namespace NotIfc.Ifc4x3Add2
     public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
     {
       Crc32 hashBuilder = new Crc32();
-      Name.AddDeepHash(hashBuilder, Database, addOns);
-      Description.AddDeepHash(hashBuilder, Database, addOns);
-      ObjectType.AddDeepHash(hashBuilder, Database, addOns);
-      ObjectPlacement.AddDeepHash(hashBuilder, Database, addOns);
-      Representation.AddDeepHash(hashBuilder, Database, addOns);
-      Tag.AddDeepHash(hashBuilder, Database, addOns);
+      hashBuilder.AddDeepHash(Database, Name, addOns);
+      hashBuilder.AddDeepHash(Database, Description, addOns);
+      hashBuilder.AddDeepHash(Database, ObjectType, addOns);
+      hashBuilder.AddDeepHash(Database, ObjectPlacement, addOns);
+      hashBuilder.AddDeepHash(Database, Representation, addOns);
+      hashBuilder.AddDeepHash(Database, Tag, addOns);
       hashBuilder.Add((byte)PredefinedType.Data);
       if (PredefinedType.Data == DataEntry.Value)
         hashBuilder.Add((byte)PredefinedType.Value);
@@ -261,12 +261,12 @@ namespace NotIfc.Ifc4x3Add2
       if (item == null) return false;
       IfcTransportElement typedItem = item as IfcTransportElement;
       if (typedItem == null) return false;
-      if (!Name.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.Name, itemAddOns)) return false;
-      if (!Description.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.Description, itemAddOns)) return false;
-      if (!ObjectType.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.ObjectType, itemAddOns)) return false;
-      if (!ObjectPlacement.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.ObjectPlacement, itemAddOns)) return false;
-      if (!Representation.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.Representation, itemAddOns)) return false;
-      if (!Tag.DeepEquals(Database, thisAddOns, typedItem.Database, typedItem.Tag, itemAddOns)) return false;
+      if (!Database.DeepEquals(Name, thisAddOns, typedItem.Database, typedItem.Name, itemAddOns)) return false;
+      if (!Database.DeepEquals(Description, thisAddOns, typedItem.Database, typedItem.Description, itemAddOns)) return false;
+      if (!Database.DeepEquals(ObjectType, thisAddOns, typedItem.Database, typedItem.ObjectType, itemAddOns)) return false;
+      if (!Database.DeepEquals(ObjectPlacement, thisAddOns, typedItem.Database, typedItem.ObjectPlacement, itemAddOns)) return false;
+      if (!Database.DeepEquals(Representation, thisAddOns, typedItem.Database, typedItem.Representation, itemAddOns)) return false;
+      if (!Database.DeepEquals(Tag, thisAddOns, typedItem.Database, typedItem.Tag, itemAddOns)) return false;
       if (PredefinedType != typedItem.PredefinedType) return false;
       List<IfcId> propertySetsForDeepHash;
       propertySetsForDeepHash = thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out var propertySets) ? propertySets : null;

@@ -74,7 +74,7 @@ namespace Teltazo.SolidsSharp.Curve
             // parameter.
             crTrimInterval = new IwExtent1d(dTrimStart, dTrimEnd);
 
-            using (var scoper = new EditScoper(this, DeclareModification: false)) {
+            using (var scoper = new EditScoper(this)) {
                 if (NurbsCurve.Trim(crTrimInterval) != IwStatus.Success) {
                     IwAssert.Fails("IwBSplineCurve.Trim");
                 }
@@ -124,7 +124,7 @@ namespace Teltazo.SolidsSharp.Curve
             if (numStartDupePoints == 0 && numEndDupePoints == 0)
                 return;
 
-            using (var scoper = new EditScoper(this, DeclareModification: false)) {
+            using (var scoper = new EditScoper(this)) {
                 // The kept range skips numStartDupePoints at the front and numEndDupePoints at the
                 // back; weights use the same indices so points and weights stay paired.
                 var remainingIndices =
@@ -578,7 +578,7 @@ namespace Teltazo.SolidsSharp.Curve
                 for (var i = 0; i < num; ++i) {
                     var par = testKnotValues[i];
                     if (!optbInterpolateDerivatives) {
-                        crv.EvaluatePoint(par, out var pnt);
+                        crv.EvaluatePoint(par, out IwVector3d pnt);
                         var tmpPnts = new IwVector4d(pnt.x, pnt.y, pnt.z, 1);
                         Pnts[i] = tmpPnts;
                     } else {
@@ -963,9 +963,9 @@ namespace Teltazo.SolidsSharp.Curve
                     var u0 = knots[i - 2];
                     var u1 = knots[i - 1];
                     var u2 = knots[i];
-                    EvaluatePoint(u0, out var p0);
-                    EvaluatePoint(u1, out var p1);
-                    EvaluatePoint(u2, out var p2);
+                    EvaluatePoint(u0, out IwVector3d p0);
+                    EvaluatePoint(u1, out IwVector3d p1);
+                    EvaluatePoint(u2, out IwVector3d p2);
 
                     var d0 = p0.DistanceBetween(p1);
                     var d1 = p1.DistanceBetween(p2);

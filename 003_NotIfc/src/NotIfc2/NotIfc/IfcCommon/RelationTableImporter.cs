@@ -24,21 +24,20 @@ public class RelationTableImporter
     { }
     
     /// <summary>
-    /// Pairwise and one-to-many relations are always recorded. For other relations, only the first
-    /// key per relation and side is kept. The second element is the side for back relations, and
-    /// the first element otherwise.
+    /// Unconstrained relations are always recorded. For the others, only the first key per relation
+    /// and side is kept: the second element is the side where the first is unique for the second,
+    /// and the first element otherwise.
     /// </summary>
     public void Import(RelationKey key)
     {
-        var uniqueness = Uniqueness(key.Relation);
+        var uniqueness = key.Relation.Uniqueness();
         switch (uniqueness)
         {
-            case RelationUniqueness.Pairwise:
-            case RelationUniqueness.OneToMany:
+            case RelationUniqueness.Unconstrained:
                 Diff.SetAddition(key);
                 break;
             default:
-                var dedupKey = uniqueness == RelationUniqueness.BackRelation
+                var dedupKey = uniqueness == RelationUniqueness.UniqueFirstForSecond
                     ? key.Second
                     : key.First;
                 if (_importDeduplication.TryGetValue(key.Relation, out var previouslyImported))
@@ -49,7 +48,7 @@ public class RelationTableImporter
                         // already recorded; exact repeats are dropped silently.
                         if (!Diff.Contains(key, out _))
                         {
-                            Messages.Handle(Messages.Type.Debug, $"Keeping only one of multiple distinct values for {dedupKey} in {key.Relation}.");
+                            Messages.Handle(Messages.Type.DEBUG, $"Keeping only one of multiple distinct values for {dedupKey} in {key.Relation}.");
                         }
 
                         return;
