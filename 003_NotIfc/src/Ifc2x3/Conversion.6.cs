@@ -1041,14 +1041,13 @@ namespace NotIfc.Ifc2x3 {
                 return;
             }
             // Currency becomes text in the new schema. The enumeration's ToString output, for
-            // example "EUR" for the member EUR, is inserted into db4. The entry's state is
-            // IfcValue.String cast to DataEntry rather than plain Value, which marks the
-            // referenced id as holding a string.
+            // example "EUR" for the member EUR, is inserted into db4 as a string value, as the
+            // other conversions write their labels.
             new Ifc4.IfcMonetaryUnit(
                 db4,
                 entity2x3.IfcId,
                 new Entry<IfcId>(
-                    (DataEntry)IfcValue.String,
+                    DataEntry.Value,
                     db4.InsertString(entity2x3.Currency.Value.ToString())
                 )
             );

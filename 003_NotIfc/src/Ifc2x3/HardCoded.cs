@@ -1,4 +1,3 @@
-using NotIfc2;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

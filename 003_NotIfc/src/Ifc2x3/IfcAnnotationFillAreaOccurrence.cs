@@ -169,12 +169,12 @@ namespace NotIfc.Ifc2x3
 
         static uint ComputeContentHash(Entry<IfcId> item_1, Entry<ReadOnlyCollection<IfcId>> styles_2, Entry<IfcId> name_3, Entry<IfcId> fillStyleTarget_4, Entry<IfcGlobalOrLocalEnum> globalOrLocal_5)
         {
-            var hash = new Crc32()
-              .Add(item_1)
-              .AddExpressSet(styles_2)
-              .Add(name_3)
-              .Add(fillStyleTarget_4)
-              .Add((byte)globalOrLocal_5.Data);
+            var hash = new Crc32();
+            hash.Add(item_1);
+            hash.AddExpressSet(styles_2);
+            hash.Add(name_3);
+            hash.Add(fillStyleTarget_4);
+            hash.Add((byte)globalOrLocal_5.Data);
             if (globalOrLocal_5.Data == DataEntry.Value) hash.Add((byte)globalOrLocal_5.Value);
             return hash.Inverse;
         }

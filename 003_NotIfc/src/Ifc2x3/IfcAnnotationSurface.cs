@@ -121,9 +121,9 @@ namespace NotIfc.Ifc2x3
 
         static uint ComputeContentHash(Entry<IfcId> item_1, Entry<IfcId> textureCoordinates_2)
         {
-            var hash = new Crc32()
-              .Add(item_1)
-              .Add(textureCoordinates_2);
+            var hash = new Crc32();
+            hash.Add(item_1);
+            hash.Add(textureCoordinates_2);
             return hash.Inverse;
         }
 

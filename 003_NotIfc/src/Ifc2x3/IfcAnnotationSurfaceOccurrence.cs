@@ -120,10 +120,10 @@ namespace NotIfc.Ifc2x3
 
         static uint ComputeContentHash(Entry<IfcId> item_1, Entry<ReadOnlyCollection<IfcId>> styles_2, Entry<IfcId> name_3)
         {
-            var hash = new Crc32()
-              .Add(item_1)
-              .AddExpressSet(styles_2)
-              .Add(name_3);
+            var hash = new Crc32();
+            hash.Add(item_1);
+            hash.AddExpressSet(styles_2);
+            hash.Add(name_3);
             return hash.Inverse;
         }
 

@@ -268,7 +268,7 @@ namespace NotIfc.Ifc2x3
                 crc32.Add((byte)this.ArithmeticOperator.Value);
             crc32.AddDeepHash(this.Database, this.Name, addOns);
             crc32.AddDeepHash(this.Database, this.Description, addOns);
-            crc32.Add((addOns != null && addOns.TryGetValue(this.IfcId, out List<IfcId> myAddOns) ? myAddOns : null).DeepHashExpressSet(this.Database, addOns, true));
+            crc32.Add(this.Database.DeepHashExpressSet(addOns != null && addOns.TryGetValue(this.IfcId, out List<IfcId> myAddOns) ? myAddOns : null, addOns, true));
             return crc32.Inverse;
         }
 

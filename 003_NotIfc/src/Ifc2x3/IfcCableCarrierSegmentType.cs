@@ -89,7 +89,7 @@ namespace NotIfc.Ifc2x3
                 Messages.Handle(Messages.Type.ERROR, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data5}");
                 // Collection fields fall back to the shared empty collection instead of null, so
                 // later set and list comparisons never see a null list.
-                element5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+                element5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var data6 = data.Count > 6 ? data[6] : "$";
             Entry<ReadOnlyCollection<IfcId>> element6;
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3
             {
                 result = false;
                 Messages.Handle(Messages.Type.ERROR, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data6}");
-                element6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+                element6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var data7 = data.Count > 7 ? data[7] : "$";
             Entry<IfcId> element7;

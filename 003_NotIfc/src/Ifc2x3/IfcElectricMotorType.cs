@@ -250,7 +250,7 @@ namespace NotIfc.Ifc2x3
       crc.Add((byte)PredefinedType.Data);
       if (PredefinedType.Data == DataEntry.Value)
         crc.Add((byte)PredefinedType.Value);
-      global::System.Collections.Generic.List<IfcId> adds_3;
+      global::System.Collections.Generic.List<IfcId> adds_3 = null;
       var addAdd_3 = addOns != null && ((addOns).TryGetValue(this.IfcId, out adds_3));
       // The trailing true marks that these entities are hashed as add-ons.
       crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, addAdd_3 ? adds_3 : null, addOns, true));
@@ -285,9 +285,9 @@ namespace NotIfc.Ifc2x3
       // PredefinedType holds no reference, so a direct comparison is enough.
       if ((PredefinedType != right.PredefinedType))
         return false;
-      global::System.Collections.Generic.List<IfcId> adds_3;
+      global::System.Collections.Generic.List<IfcId> adds_3 = null;
       var addAdd_3 = thisAddOns != null && ((thisAddOns).TryGetValue(this.IfcId, out adds_3));
-      global::System.Collections.Generic.List<IfcId> adds_4;
+      global::System.Collections.Generic.List<IfcId> adds_4 = null;
       var add2Add_4 = itemAddOns != null && ((itemAddOns).TryGetValue((right.IfcId), out adds_4));
       // The add-ons of both sides are compared as sets, and either side may have none.
       return SharedDeepComparison.DeepEqualsExpressSet(Database, addAdd_3 ? adds_3 : null, thisAddOns, right.Database, add2Add_4 ? adds_4 : null, itemAddOns, true);

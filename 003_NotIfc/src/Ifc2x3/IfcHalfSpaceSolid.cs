@@ -228,7 +228,7 @@ namespace NotIfc.Ifc2x3
             // Add-ons registered for this entity are part of its deep identity. With no map, or no
             // entry for this id, they are treated as absent.
             List<IfcId> myAddons = addOns != null ? addOns.TryGetValue(IfcId, out var list) ? list : null : null;
-            hash.Add(Database.DeepHashExpressSet(myAddons, addOns));
+            hash.Add(Database.DeepHashExpressSet(myAddons, addOns, true));
 
             return hash.Inverse;
         }
@@ -250,7 +250,7 @@ namespace NotIfc.Ifc2x3
 
             List<IfcId> myAddons = thisAddOns != null ? thisAddOns.TryGetValue(IfcId, out var list) ? list : null : null;
             List<IfcId> otherAddons = itemAddOns != null ? itemAddOns.TryGetValue(castItem.IfcId, out var otherList) ? otherList : null : null;
-            return Database.DeepEqualsExpressSet(myAddons, thisAddOns, castItem.Database, otherAddons, itemAddOns);
+            return Database.DeepEqualsExpressSet(myAddons, thisAddOns, castItem.Database, otherAddons, itemAddOns, true);
         }
 
     }

@@ -378,7 +378,7 @@ namespace NotIfc.Ifc2x3
             // Add-ons for this id are folded in, and a missing map or missing entry counts as
             // none.
             List<IfcId> myAddons = addOns != null ? addOns.TryGetValue(IfcId, out var list) ? list : null : null;
-            hash.Add(Database.DeepHashExpressSet(myAddons, addOns));
+            hash.Add(Database.DeepHashExpressSet(myAddons, addOns, true));
 
             return hash.Inverse;
         }
@@ -406,7 +406,7 @@ namespace NotIfc.Ifc2x3
 
             List<IfcId> myAddons = thisAddOns != null ? thisAddOns.TryGetValue(IfcId, out var list) ? list : null : null;
             List<IfcId> otherAddons = itemAddOns != null ? itemAddOns.TryGetValue(castItem.IfcId, out var otherList) ? otherList : null : null;
-            return Database.DeepEqualsExpressSet(myAddons, thisAddOns, castItem.Database, otherAddons, itemAddOns);
+            return Database.DeepEqualsExpressSet(myAddons, thisAddOns, castItem.Database, otherAddons, itemAddOns, true);
         }
 
     }

@@ -51,7 +51,7 @@ namespace NotIfc.Ifc2x3
 				Messages.Handle(Messages.Type.ERROR, "IfcLinearDimension " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
 				// On failure the contents become a null entry holding an empty collection instead
 				// of a null collection, so later set operations never see null.
-				contents_1 = new Entry < ReadOnlyCollection < IfcId > > (DataEntry.Null, EmptyIfcIdCollection);
+				contents_1 = new Entry < ReadOnlyCollection < IfcId > > (DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			return (success, new IfcLinearDimension(database: database, id: id, contents_1: contents_1));
 		}

@@ -462,7 +462,7 @@ namespace NotIfc.Ifc2x3
 			ImportDeepComparison.AddDeepHash(crc, Database, UserDefinedQualifier, addOns);
 // A null add-on map, or no entry for this id, counts as having no add-ons.
 var new_addOns = (addOns is null) == false && addOns.TryGetValue(this.IfcId, out var list) ? list : null;
-            crc.Add(Obtevia.SharedDeepComparison.DeepHashExpressSet(Database, new_addOns, addOns, true));
+            crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, new_addOns, addOns, true));
 
             return crc.Inverse;
         }
@@ -527,7 +527,7 @@ var new_addOns = (addOns is null) == false && addOns.TryGetValue(this.IfcId, out
 // in their databases.
 var new_thisAddOns = (thisAddOns is null) == false && thisAddOns.TryGetValue(this.IfcId, out var list) ? list : null;
 var new_itemAddOns = (itemAddOns is null) == false && itemAddOns.TryGetValue(it.IfcId, out var item_list) ? item_list : null;
-                return Obtevia.SharedDeepComparison.DeepEqualsExpressSet(Database, new_thisAddOns, thisAddOns, it.Database, new_itemAddOns, itemAddOns, true);
+                return SharedDeepComparison.DeepEqualsExpressSet(Database, new_thisAddOns, thisAddOns, it.Database, new_itemAddOns, itemAddOns, true);
             }
             return false;
         }

@@ -138,7 +138,7 @@ namespace NotIfc.Ifc2x3 {
       // written record will not read back.
       return
       ImportIO.ToIfcString(this.IfcId) + "= IFCORDERACTION(" +
-      ImportIO.ToIfcString(GlobalId) + "," +
+      global::ImportIO.ToIfcString(GlobalId) + "," +
       ImportIO.ToIfcString(OwnerHistory) + "," +
       ImportIO.SelectToIfcString(Name, Database) + "," +
       ImportIO.SelectToIfcString(Description, Database) + "," +

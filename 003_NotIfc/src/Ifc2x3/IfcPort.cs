@@ -1,4 +1,3 @@
-using NotIfc2;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
         Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // An empty collection is used rather than null, so later hashing and comparison can read
         // the value without a null check.
-        hasPropertySetsParsed = new Entry<ReadOnlyCollection<IfcId>> (DataEntry.Null, EmptyIfcIdCollection);
+        hasPropertySetsParsed = new Entry<ReadOnlyCollection<IfcId>> (DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = (6 < data.Count) ? data[6] : "$";
       Entry<ReadOnlyCollection<IfcId>> representationMapsParsed;
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc2x3
       {
         result = false;
         Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
-        representationMapsParsed = new Entry<ReadOnlyCollection<IfcId>> (DataEntry.Null, EmptyIfcIdCollection);
+        representationMapsParsed = new Entry<ReadOnlyCollection<IfcId>> (DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = (7 < data.Count) ? data[7] : "$";
       Entry<IfcId> tagParsed;

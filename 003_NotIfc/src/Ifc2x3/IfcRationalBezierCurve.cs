@@ -81,7 +81,7 @@ namespace NotIfc.Ifc2x3
       {
         result = false;
         Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
-        controlPointsListParsed = new Entry<ReadOnlyCollection<IfcId>> (DataEntry.Null, EmptyIfcIdCollection);
+        controlPointsListParsed = new Entry<ReadOnlyCollection<IfcId>> (DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = (2 < data.Count) ? data[2] : "$";
       Entry<IfcBSplineCurveForm> curveFormParsed;
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3
       {
         result = false;
         Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
-        weightsDataParsed = new Entry<ReadOnlyCollection<double>> (DataEntry.Null, EmptyDoubleCollection);
+        weightsDataParsed = new Entry<ReadOnlyCollection<double>> (DataEntry.Null, ImportIO.EmptyDoubleCollection);
       }
       var entityParsed = new IfcRationalBezierCurve(database, id, degreeParsed, controlPointsListParsed, curveFormParsed, closedCurveParsed, selfIntersectParsed, weightsDataParsed);
       return (result, entityParsed);

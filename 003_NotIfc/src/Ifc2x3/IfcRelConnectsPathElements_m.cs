@@ -313,11 +313,11 @@ namespace NotIfc.Ifc2x3
         {
             if (item == null) return false;
             if (!(item is IfcRelConnectsPathElements typedItem)) return false;
-            if (!thisAddOns.DeepEquals(Name, typedItem.Database, typedItem.Name, itemAddOns)) return false;
-            if (!thisAddOns.DeepEquals(Description, typedItem.Database, typedItem.Description, itemAddOns)) return false;
-            if (!thisAddOns.DeepEquals(ConnectionGeometry, typedItem.Database, typedItem.ConnectionGeometry, itemAddOns)) return false;
-            if (!thisAddOns.DeepEquals(RelatingElement, typedItem.Database, typedItem.RelatingElement, itemAddOns)) return false;
-            if (!thisAddOns.DeepEquals(RelatedElement, typedItem.Database, typedItem.RelatedElement, itemAddOns)) return false;
+            if (!Database.DeepEquals(Name, thisAddOns, typedItem.Database, typedItem.Name, itemAddOns)) return false;
+            if (!Database.DeepEquals(Description, thisAddOns, typedItem.Database, typedItem.Description, itemAddOns)) return false;
+            if (!Database.DeepEquals(ConnectionGeometry, thisAddOns, typedItem.Database, typedItem.ConnectionGeometry, itemAddOns)) return false;
+            if (!Database.DeepEquals(RelatingElement, thisAddOns, typedItem.Database, typedItem.RelatingElement, itemAddOns)) return false;
+            if (!Database.DeepEquals(RelatedElement, thisAddOns, typedItem.Database, typedItem.RelatedElement, itemAddOns)) return false;
             if (!RelatingPriorities.ContentEquals(typedItem.RelatingPriorities)) return false;
             if (!RelatedPriorities.ContentEquals(typedItem.RelatedPriorities)) return false;
             if (RelatedConnectionType != typedItem.RelatedConnectionType) return false;

@@ -161,7 +161,7 @@ namespace NotIfc.Ifc2x3
         /// <summary>
         /// The IfcClassName of the instance (i.e. IfcRightCircularCylinder)
         /// </summary>
-        public override string ToString() { return $"{IfcId.ToIfcString()}= IFCRIGHTCIRCULARCYLINDER({(ImportIO.ToIfcString(Position))},{(global::ImportIO.ToIfcString(Height))},{(global::ImportIO.ToIfcString(Radius))});"; }
+        public override string ToString() { return $"{IfcId.ToIfcString()}= IFCRIGHTCIRCULARCYLINDER({(ImportIO.ToIfcString(Position))},{(ImportIO.ToIfcString(Height))},{(ImportIO.ToIfcString(Radius))});"; }
 
         /// <summary>
         /// Return all IfcIds that are referenced by this IfcDataStorage

@@ -198,7 +198,7 @@ namespace NotIfc.Ifc2x3
         /// <summary>
         /// The IfcClassName of the instance (i.e. IfcRoof)
         /// </summary>
-        public override string ToString() { return $"{IfcId.ToIfcString()}= IFCROOF({(global::ImportIO.ToIfcString(GlobalId))},{(ImportIO.ToIfcString(OwnerHistory))},{(ImportIO.SelectToIfcString(Name, Database))},{(ImportIO.SelectToIfcString(Description, Database))},{(ImportIO.SelectToIfcString(ObjectType, Database))},{(global::ImportIO.ToIfcString(ObjectPlacement))},{(global::ImportIO.ToIfcString(Representation))},{(ImportIO.SelectToIfcString(Tag, Database))},{(global::ImportIO.ToIfcString(ShapeType))});"; }
+        public override string ToString() { return $"{IfcId.ToIfcString()}= IFCROOF({(global::ImportIO.ToIfcString(GlobalId))},{(ImportIO.ToIfcString(OwnerHistory))},{(ImportIO.SelectToIfcString(Name, Database))},{(ImportIO.SelectToIfcString(Description, Database))},{(ImportIO.SelectToIfcString(ObjectType, Database))},{(ImportIO.ToIfcString(ObjectPlacement))},{(ImportIO.ToIfcString(Representation))},{(ImportIO.SelectToIfcString(Tag, Database))},{(ImportIO.ToIfcString(ShapeType))});"; }
 
         /// <summary>
         /// Return all IfcIds that are referenced by this IfcDataStorage

@@ -22,8 +22,8 @@ namespace NotIfc.Ifc2x3
         /// An unset prefix or name reads as the enum's zero value, so callers never see a Null
         /// marker through the unit interface.
         /// </summary>
-        public Obtevia.Units.IfcSIPrefix SIPrefix { get { return Prefix.Data == DataEntry.Value ? Prefix.Value : (Obtevia.Units.IfcSIPrefix)0; } }
-        public Obtevia.Units.IfcSIUnitName SIName { get { return Name.Data == DataEntry.Value ? Name.Value : (Obtevia.Units.IfcSIUnitName)0; } }
+        public Obtevia.Units.IfcSIPrefix SIPrefix { get { return Prefix.Data == DataEntry.Value ? (Obtevia.Units.IfcSIPrefix)Prefix.Value : (Obtevia.Units.IfcSIPrefix)0; } }
+        public Obtevia.Units.IfcSIUnitName SIName { get { return Name.Data == DataEntry.Value ? (Obtevia.Units.IfcSIUnitName)Name.Value : (Obtevia.Units.IfcSIUnitName)0; } }
 
         public IfcSIUnit(IfcDatabase database, IfcId id, Entry<IfcId> dimensions_1, Entry<IfcUnitEnum> unitType_2, Entry<IfcSIPrefix> prefix_3, Entry<IfcSIUnitName> name_4) : this(database, id, dimensions_1, unitType_2, prefix_3, name_4, ComputeContentHash(dimensions_1, unitType_2, prefix_3, name_4)) { AddToDatabase(); }
 

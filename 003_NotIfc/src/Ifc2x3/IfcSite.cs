@@ -108,13 +108,13 @@ namespace NotIfc.Ifc2x3
                 Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + str);
                 // Failed coordinates fall back to an empty integer list, so later comparison and
                 // hashing never see a null collection.
-                refLatitude_10 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, EmptyInt32Collection);
+                refLatitude_10 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
             }
             str = 10 < data.Count ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<int>> refLongitude_11)) {
                 valid = false;
                 Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + str);
-                refLongitude_11 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, EmptyInt32Collection);
+                refLongitude_11 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
             }
             str = 11 < data.Count ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<double> refElevation_12)) {

@@ -141,7 +141,7 @@ namespace NotIfc.Ifc2x3
         // Copy to another database
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            IfcId id = IfcId.IfcIdCopy(IfcId, map);
+            IfcId id = IfcId.IfcIdCopy(map);
             Entry<IfcId> ownerHistory = OwnerHistory.IfcIdCopy(map);
             Entry<IfcId> name = Name.IfcIdCopy(map);
             Entry<IfcId> description = Description.IfcIdCopy(map);

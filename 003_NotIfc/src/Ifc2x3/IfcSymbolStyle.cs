@@ -216,7 +216,7 @@ namespace NotIfc.Ifc2x3
 			hash.AddDeepHash(Database, StyleOfSymbol, addOns);
 			// The add-ons attached to this id are hashed as an unordered set. A missing dictionary
 			// or a missing key contributes a null list.
-			hash.Add(Obtevia.SharedDeepComparison.DeepHashExpressSet(Database, 
+			hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, 
 				addOns != null && addOns.TryGetValue(this.IfcId, out var ifcIdsToMatch) ? ifcIdsToMatch : null, 
 				addOns, true));
 			return hash.Inverse;
@@ -238,7 +238,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportDeepComparison.DeepEquals(Database, StyleOfSymbol, thisAddOns, input.Database, input.StyleOfSymbol, itemAddOns)) return false;
 			// Add-ons are looked up under each side's own id in each side's own dictionary, since
 			// the two objects may live in different databases.
-			return Obtevia.SharedDeepComparison.DeepEqualsExpressSet(
+			return SharedDeepComparison.DeepEqualsExpressSet(
 				Database,
 				thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out var thisIds) ? thisIds : null,
 				thisAddOns,

@@ -242,7 +242,7 @@ namespace NotIfc.Ifc2x3
 			hash.AddDeepHash(Database, ObjectType, addOns);	
 			// The add-ons found under this id are hashed as a set, so their order does not change
 			// the result.
-			hash.Add(Obtevia.SharedDeepComparison.DeepHashExpressSet(Database, 
+			hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, 
 				addOns != null && addOns.TryGetValue(this.IfcId, out var ifcIdsToMatch) ? ifcIdsToMatch : null, 
 				addOns, true));
 			return hash.Inverse;
@@ -265,7 +265,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, input.Database, input.Name, itemAddOns)) return false;
 			if (!ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, input.Database, input.Description, itemAddOns)) return false;
 			if (!ImportDeepComparison.DeepEquals(Database, ObjectType, thisAddOns, input.Database, input.ObjectType, itemAddOns)) return false;
-			return Obtevia.SharedDeepComparison.DeepEqualsExpressSet(
+			return SharedDeepComparison.DeepEqualsExpressSet(
 				Database,
 				thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out var thisIds) ? thisIds : null,
 				thisAddOns,

@@ -320,7 +320,7 @@ namespace NotIfc.Ifc2x3
 			hash.AddDeepHash(Database, ElementType, addOns);	
 			// The add-ons attached to this id are folded in last. A null dictionary or a missing
 			// key contributes a null list.
-			hash.Add(Obtevia.SharedDeepComparison.DeepHashExpressSet(Database, 
+			hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, 
 				addOns != null && addOns.TryGetValue(this.IfcId, out var ifcIdsToMatch) ? ifcIdsToMatch : null, 
 				addOns, true));
 			return hash.Inverse;
@@ -349,7 +349,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, input.Database, input.ElementType, itemAddOns)) return false;
 			// Each side's add-ons are looked up by its own id in its own dictionary, so objects
 			// from two databases can be compared.
-			return Obtevia.SharedDeepComparison.DeepEqualsExpressSet(
+			return SharedDeepComparison.DeepEqualsExpressSet(
 				Database,
 				thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out var thisIds) ? thisIds : null,
 				thisAddOns,

@@ -151,7 +151,7 @@ namespace NotIfc.Ifc2x3
       {
          var crc = new Crc32();
          ImportIO.Add(crc, mode_1);
-         (parameter_2).Add(crc);
+         crc.Add(parameter_2);
          return crc.Inverse;
       }
       public override IEnumerable<IfcId> AddOnTo()

@@ -125,7 +125,7 @@ namespace NotIfc.Ifc2x3
       private static uint ComputeContentHash(Entry<ReadOnlyCollection<IfcId>> textureMaps_1)
       {
          var crc = new Crc32();
-         (textureMaps_1).AddExpressSet(crc);
+         crc.AddExpressSet(textureMaps_1);
          return crc.Inverse;
       }
       public override IEnumerable<IfcId> AddOnTo()

@@ -105,7 +105,7 @@ namespace NotIfc.Ifc2x3
       private static uint ComputeContentHash(Entry<ReadOnlyCollection<double>> coordinates_1)
       {
          var crc = new Crc32();
-         (coordinates_1).Add(crc);
+         crc.Add(coordinates_1);
          return crc.Inverse;
       }
       public override IEnumerable<IfcId> AddOnTo()
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc2x3
       public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
       {
          var crc = new Crc32();
-         (Coordinates).Add(crc);
+         crc.Add(Coordinates);
          var thisAddOns = addOns != null && addOns.TryGetValue(this.IfcId, out var thisAddOnsL) ? thisAddOnsL : null;
          crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, thisAddOns, addOns, true));
          return crc.Inverse;

@@ -171,7 +171,7 @@ namespace NotIfc.Ifc2x3
 		/// </summary>
 		public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
 		{
-			var id = map.IfcIdCopy();
+			var id = IfcId.IfcIdCopy(map);
 			var owner_history_2 = OwnerHistory.IfcIdCopy(map);
 			var name_3 = Name.IfcIdCopy(map);
 			var description_4 = Description.IfcIdCopy(map);

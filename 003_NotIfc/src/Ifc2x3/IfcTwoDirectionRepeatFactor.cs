@@ -112,7 +112,7 @@ namespace NotIfc.Ifc2x3
 
 		public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
 		{
-			var id = map.IfcIdCopy();
+			var id = IfcId.IfcIdCopy(map);
 			var repeat_factor_1 = RepeatFactor.IfcIdCopy(map);
 			var second_repeat_factor_2 = SecondRepeatFactor.IfcIdCopy(map);
 			new IfcTwoDirectionRepeatFactor(other, id, repeat_factor_1, second_repeat_factor_2);

@@ -52,7 +52,7 @@ namespace NotIfc.Ifc4 {
 			return (ok, (IfcBase)new IfcAirTerminal(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
 		}
 
-		public override string ToString() { return this.IfcId.ToIfcString()+"= IFCAIRTERMINAL("+IfcStr.ToIfcString(GlobalId)+","+this.OwnerHistory.ToIfcString()+","+this.Name.SelectToIfcString(Database)+","+this.Description.SelectToIfcString(Database)+","+this.ObjectType.SelectToIfcString(Database)+","+this.ObjectPlacement.ToIfcString()+","+this.Representation.ToIfcString()+","+this.Tag.SelectToIfcString(Database)+","+this.PredefinedType.ToIfcString()+");"; }
+		public override string ToString() { return this.IfcId.ToIfcString()+"= IFCAIRTERMINAL("+global::ImportIO.ToIfcString(GlobalId)+","+this.OwnerHistory.ToIfcString()+","+this.Name.SelectToIfcString(Database)+","+this.Description.SelectToIfcString(Database)+","+this.ObjectType.SelectToIfcString(Database)+","+this.ObjectPlacement.ToIfcString()+","+this.Representation.ToIfcString()+","+this.Tag.SelectToIfcString(Database)+","+this.PredefinedType.ToIfcString()+");"; }
 
 		/// <summary>
 		/// Returns a new instance with the same IfcId instead of changing this one; a null id

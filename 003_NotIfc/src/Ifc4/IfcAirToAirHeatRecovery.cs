@@ -233,7 +233,7 @@ namespace NotIfc.Ifc4 {
 				hash.Add((byte) PredefinedType.Value);
 			}
 			if(addOns != null && addOns.TryGetValue(this.IfcId, out List<IfcId> addOnsList)) {
-				IEnumerable<IfcId> a = addOnsList;
+				IList<IfcId> a = addOnsList;
 				hash.Add(Database.DeepHashExpressSet(a, addOns, true));
 			} else {
 				// A null add-on set is still hashed, so objects with and without add-ons
@@ -276,7 +276,7 @@ namespace NotIfc.Ifc4 {
 				return false;
 			}
 			if(thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out List<IfcId> a_addOnsList)) {
-				IEnumerable<IfcId> a = a_addOnsList;
+				IList<IfcId> a = a_addOnsList;
 				if(itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out List<IfcId> b_addOnsList)) {
 					return Database.DeepEqualsExpressSet(a, thisAddOns, other.Database, b_addOnsList, itemAddOns, true);
 				}

@@ -1,7 +1,6 @@
 // Do not edit. core-cs/Templates/CSharpClass.cs
 
 using Obtevia;
-using static Obtevia.Conversion;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -102,12 +102,12 @@ namespace NotIfc.Ifc4
 			return IfcId.ToIfcString() + "= IFCCOLUMN("
 				+ GlobalId.ToIfcString() + ","
 				+ OwnerHistory.ToIfcString() + ","
-				+ Name.ToIfcString(Database) + ","
-				+ Description.ToIfcString(Database) + ","
-				+ ObjectType.ToIfcString(Database) + ","
+				+ Name.SelectToIfcString(Database) + ","
+				+ Description.SelectToIfcString(Database) + ","
+				+ ObjectType.SelectToIfcString(Database) + ","
 				+ ObjectPlacement.ToIfcString() + ","
 				+ Representation.ToIfcString() + ","
-				+ Tag.ToIfcString(Database) + ","
+				+ Tag.SelectToIfcString(Database) + ","
 				+ PredefinedType.ToIfcString()
 				+ ");";
 		}

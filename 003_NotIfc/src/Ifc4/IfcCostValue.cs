@@ -158,7 +158,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
       // A missing trailing field is read as "$" (unset). For example, a record with only 8 fields
       // leaves ArithmeticOperator and Components unset instead of failing on the list index.
       string stringData = (0 < data.Count) ? data[0] : "$";
-      Entry<IfcId> entryName_1 = null;
+      Entry<IfcId> entryName_1;
       if (!ImportIO.TryFromIfcString(stringData, out entryName_1))
       {
         done = false;
@@ -169,7 +169,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
         entryName_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (1 < data.Count) ? data[1] : "$";
-      Entry<IfcId> entryDescription_2 = null;
+      Entry<IfcId> entryDescription_2;
       if (!ImportIO.TryFromIfcString(stringData, out entryDescription_2))
       {
         done = false;
@@ -177,7 +177,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
         entryDescription_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (2 < data.Count) ? data[2] : "$";
-      Entry<IfcId> entryAppliedValue_3 = null;
+      Entry<IfcId> entryAppliedValue_3;
       // AppliedValue is a select type, so parsing it needs the database to resolve what the text
       // refers to.
       if (!ImportIO.TrySelectFromIfcString(stringData, database, out entryAppliedValue_3))
@@ -187,7 +187,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
         entryAppliedValue_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (3 < data.Count) ? data[3] : "$";
-      Entry<IfcId> entryUnitBasis_4 = null;
+      Entry<IfcId> entryUnitBasis_4;
       if (!ImportIO.TryFromIfcString(stringData, out entryUnitBasis_4))
       {
         done = false;
@@ -195,7 +195,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
         entryUnitBasis_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (4 < data.Count) ? data[4] : "$";
-      Entry<IfcId> entryApplicableDate_5 = null;
+      Entry<IfcId> entryApplicableDate_5;
       if (!ImportIO.TryFromIfcString(stringData, out entryApplicableDate_5))
       {
         done = false;
@@ -203,7 +203,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
         entryApplicableDate_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (5 < data.Count) ? data[5] : "$";
-      Entry<IfcId> entryFixedUntilDate_6 = null;
+      Entry<IfcId> entryFixedUntilDate_6;
       if (!ImportIO.TryFromIfcString(stringData, out entryFixedUntilDate_6))
       {
         done = false;
@@ -211,7 +211,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
         entryFixedUntilDate_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (6 < data.Count) ? data[6] : "$";
-      Entry<IfcId> entryCategory_7 = null;
+      Entry<IfcId> entryCategory_7;
       if (!ImportIO.TryFromIfcString(stringData, out entryCategory_7))
       {
         done = false;
@@ -219,7 +219,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
         entryCategory_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (7 < data.Count) ? data[7] : "$";
-      Entry<IfcId> entryCondition_8 = null;
+      Entry<IfcId> entryCondition_8;
       if (!ImportIO.TryFromIfcString(stringData, out entryCondition_8))
       {
         done = false;
@@ -227,7 +227,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
         entryCondition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (8 < data.Count) ? data[8] : "$";
-      Entry<IfcArithmeticOperatorEnum> entryArithmeticOperator_9 = null;
+      Entry<IfcArithmeticOperatorEnum> entryArithmeticOperator_9;
       if (!ImportIO.TryFromIfcString(stringData, out entryArithmeticOperator_9))
       {
         done = false;
@@ -237,7 +237,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
         entryArithmeticOperator_9 = new Entry<IfcArithmeticOperatorEnum>(DataEntry.Null, IfcArithmeticOperatorEnum.NULL);
       }
       stringData = (9 < data.Count) ? data[9] : "$";
-      Entry<ReadOnlyCollection<IfcId>> entryComponents_10 = null;
+      Entry<ReadOnlyCollection<IfcId>> entryComponents_10;
       if (!ImportIO.TryFromIfcString(stringData, out entryComponents_10))
       {
         done = false;

@@ -93,13 +93,13 @@ namespace NotIfc.Ifc4 {
 				Messages.Handle ( Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString ( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
 				// Collections fall back to an empty list, never null, so later code can enumerate
 				// them without checks.
-				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>> ( DataEntry.Null, EmptyIfcIdCollection );
+				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>> ( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}
 			s = 6 < data.Count ? data [ 6 ] : "$";
 			if ( !ImportIO.TryFromIfcString ( s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7 ) ) {
 				success = false;
 				Messages.Handle ( Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString ( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
-				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>> ( DataEntry.Null, EmptyIfcIdCollection );
+				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>> ( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}
 			s = 7 < data.Count ? data [ 7 ] : "$";
 			if ( !ImportIO.TryFromIfcString ( s, out Entry<IfcId> tag_8 ) ) {

@@ -375,7 +375,7 @@ namespace NotIfc.Ifc4
             // passed on as null.
             List<IfcId> thisHasAddOns = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var thisHasAddOns_) ? thisHasAddOns_ : null;
             List<IfcId> xHasAddOns = itemAddOns != null && itemAddOns.TryGetValue(x.IfcId, out var xHasAddOns_) ? xHasAddOns_ : null;
-            return Database.DeepEqualsExpressSet(thisHasAddOns, x.Database, xHasAddOns, itemAddOns, true);
+            return Database.DeepEqualsExpressSet(thisHasAddOns, thisAddOns, x.Database, xHasAddOns, itemAddOns, true);
         }
     }
 }

@@ -42,7 +42,7 @@ namespace NotIfc.Ifc4
     /// </summary>
     public Obtevia.Units.IfcDerivedUnitEnum DerivedUnitType => UnitType.Data != DataEntry.Value 
       ? default 
-      : UnitType.Value;
+      : (Obtevia.Units.IfcDerivedUnitEnum)UnitType.Value;
 
     /// <summary>
     /// Registers itself in the database, just as the profile constructor does.

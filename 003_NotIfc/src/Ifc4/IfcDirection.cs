@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
                     {
                         var ifc = (IfcDirection)target.GetObject(e);
 
-                        if (DeepEquals(thisAddOns, ifc, targetAddOns))
+                        if (DeepEquals(thisAddOns, ifc, targetAddOns, false))
                         {
                             map.Add(IfcId, e);
                             return;
@@ -213,7 +213,7 @@ namespace NotIfc.Ifc4
             // the result stays defined.
             var subAddOns = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> t) ? t : null;
 
-            h.Add(SharedDeepComparison.DeepHashExpressSet(Database, subAddOns, addOns));
+            h.Add(SharedDeepComparison.DeepHashExpressSet(Database, subAddOns, addOns, true));
             
             return h.Inverse;
         }
@@ -229,7 +229,7 @@ namespace NotIfc.Ifc4
             var subAddOns = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> u) ? u : null;
             var thatAddOns = itemAddOns != null && itemAddOns.TryGetValue(that.IfcId, out List<IfcId> v) ? v : null;
 
-            return SharedDeepComparison.DeepEqualsExpressSet(Database, subAddOns, thisAddOns, that.Database, thatAddOns, itemAddOns);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, subAddOns, thisAddOns, that.Database, thatAddOns, itemAddOns, true);
         }
     }
 }

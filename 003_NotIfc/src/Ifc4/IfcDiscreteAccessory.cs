@@ -314,7 +314,7 @@ namespace NotIfc.Ifc4
                         // A hash match alone is not enough: each candidate is checked deeply,
                         // including add-ons, in ascending id order, so the lowest matching id is
                         // always the one reused.
-                        if (DeepEquals(thisAddOns, ifc, targetAddOns))
+                        if (DeepEquals(thisAddOns, ifc, targetAddOns, false))
                         {
                             map.Add(IfcId, e);
                             return;
@@ -449,7 +449,7 @@ namespace NotIfc.Ifc4
 
             var subAddOns = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> t) ? t : null;
 
-            h.Add(SharedDeepComparison.DeepHashExpressSet(Database, subAddOns, addOns));
+            h.Add(SharedDeepComparison.DeepHashExpressSet(Database, subAddOns, addOns, true));
             
             return h.Inverse;
         }
@@ -473,7 +473,7 @@ namespace NotIfc.Ifc4
             var subAddOns = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> u) ? u : null;
             var thatAddOns = itemAddOns != null && itemAddOns.TryGetValue(that.IfcId, out List<IfcId> v) ? v : null;
 
-            return SharedDeepComparison.DeepEqualsExpressSet(Database, subAddOns, thisAddOns, that.Database, thatAddOns, itemAddOns);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, subAddOns, thisAddOns, that.Database, thatAddOns, itemAddOns, true);
         }
     }
 }

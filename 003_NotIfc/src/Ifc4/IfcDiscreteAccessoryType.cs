@@ -276,7 +276,7 @@ namespace NotIfc.Ifc4 {
 				crc32.Add( (byte) PredefinedType.Value );
 			// Add-ons attached to this entry are hashed as a set. When there are none, a null list
 			// is passed.
-			IEnumerable<IfcId> item2 = ( addOns != null && addOns.TryGetValue( this.IfcId, out var list ) ? list : null );
+			IList<IfcId> item2 = ( addOns != null && addOns.TryGetValue( this.IfcId, out var list ) ? list : null );
 			crc32.Add( Database.DeepHashExpressSet( item2, addOns, true ) );
 			return crc32.Inverse;
 		}
@@ -306,8 +306,8 @@ namespace NotIfc.Ifc4 {
 				return false;
 			if( PredefinedType != that.PredefinedType )
 				return false;
-			IEnumerable<IfcId> item2 = ( thisAddOns != null && thisAddOns.TryGetValue( this.IfcId, out var list ) ? list : null );
-			IEnumerable<IfcId> item3 = ( itemAddOns != null && itemAddOns.TryGetValue( that.IfcId, out var list2 ) ? list2 : null );
+			IList<IfcId> item2 = ( thisAddOns != null && thisAddOns.TryGetValue( this.IfcId, out var list ) ? list : null );
+			IList<IfcId> item3 = ( itemAddOns != null && itemAddOns.TryGetValue( that.IfcId, out var list2 ) ? list2 : null );
 			return Database.DeepEqualsExpressSet( item2, thisAddOns, that.Database, item3, itemAddOns, true );
 
 		}

@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4
         private static UInt32 ComputeContentHash(Entry<IfcId> name_1)
         {
             Crc32 hash = new Crc32();
-            ImportIO.Add(in hash, name_1); // Attribute: Name_1			
+            hash.Add(name_1); // Attribute: Name_1			
             // The hash covers only the Name, so it matches the SameContent comparison and keeps
             // equal entries in one hash bucket.
             return hash.Inverse;

@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (5 < data.Count) ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString<Entry<ReadOnlyCollection<IfcId>>>(s, out var hasPropertySets_6))
+            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.ERROR, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = (6 < data.Count) ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString<Entry<ReadOnlyCollection<IfcId>>>(s, out var representationMaps_7))
+            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.ERROR, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
@@ -305,13 +305,13 @@ namespace NotIfc.Ifc4
         public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
         {
             var crc = new Crc32();
-            Database.AddDeepHash(crc, Name, addOns);
-            Database.AddDeepHash(crc, Description, addOns);
-            Database.AddDeepHash(crc, ApplicableOccurrence, addOns);
-            Database.AddDeepHashExpressSet(crc, HasPropertySets, addOns);
-            Database.AddDeepHash(RepresentationMaps, crc, addOns);
-            Database.AddDeepHash(crc, Tag, addOns);
-            Database.AddDeepHash(crc, ElementType, addOns);
+            crc.AddDeepHash(Database, Name, addOns);
+            crc.AddDeepHash(Database, Description, addOns);
+            crc.AddDeepHash(Database, ApplicableOccurrence, addOns);
+            crc.AddDeepHashExpressSet(Database, HasPropertySets, addOns);
+            crc.AddDeepHash(Database, RepresentationMaps, addOns);
+            crc.AddDeepHash(Database, Tag, addOns);
+            crc.AddDeepHash(Database, ElementType, addOns);
             crc.Add((byte)PredefinedType.Data);
             if (PredefinedType.Data == DataEntry.Value)
                 crc.Add((byte)PredefinedType.Value);

@@ -250,7 +250,7 @@ namespace NotIfc.Ifc4
             crc.AddDeepHash(Database, LateDate, addOns);
             crc.AddDeepHash(Database, ScheduleDate, addOns);
             List<IfcId> thisAddOns;
-            IEnumerable<IfcId> _addOnTo;
+            IList<IfcId> _addOnTo;
             // A record with no add-on list in the dictionary hashes as an empty set instead of
             // failing.
             _addOnTo = (addOns != null && addOns.TryGetValue(IfcId, out thisAddOns)) ? thisAddOns : null;
@@ -274,10 +274,10 @@ namespace NotIfc.Ifc4
             if (!Database.DeepEquals(LateDate, thisAddOns, _item.Database, _item.LateDate, itemAddOns)) return false;
             if (!Database.DeepEquals(ScheduleDate, thisAddOns, _item.Database, _item.ScheduleDate, itemAddOns)) return false;
             List<IfcId> _thisAddOns;
-            IEnumerable<IfcId> _thisAddOnTo;
+            IList<IfcId> _thisAddOnTo;
             _thisAddOnTo = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out _thisAddOns)) ? _thisAddOns : null;
             List<IfcId> _itemAddOns;
-            IEnumerable<IfcId> _itemAddOnTo;
+            IList<IfcId> _itemAddOnTo;
             _itemAddOnTo = (itemAddOns != null && itemAddOns.TryGetValue(_item.IfcId, out _itemAddOns)) ? _itemAddOns : null;
             // Add-ons are compared as sets, so their order in the lists does not matter.
             if (!Database.DeepEqualsExpressSet(_thisAddOnTo, thisAddOns, _item.Database, _itemAddOnTo, itemAddOns, callAsAddOn: true)) return false;

@@ -80,8 +80,8 @@ namespace NotIfc.Ifc4
             : base(
                 database: database,
                 id: id,
-                name_1: name_1,
-                description_2: description_2,
+                name: name_1,
+                description: description_2,
                 contentHash: contentHash
                 )
         {

@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4
 				foreach (var x in os.OrderBy(x => x.Id))
 				{
 					var y = (IfcFacetedBrepWithVoids)target.GetObject(x);
-					if (DeepEquals(thisAddOns, y, targetAddOns))
+					if (DeepEquals(thisAddOns, y, targetAddOns, false))
 					{
 						map.Add(IfcId, x);
 						return;
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4
 			var y = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> x) ? x : null;
 			// The add-ons attached to this entity are part of the deep hash, so two entities with
 			// equal fields but different add-ons hash differently.
-			c.Add(Database.DeepHashExpressSet(y, addOns));
+			c.Add(Database.DeepHashExpressSet(y, addOns, true));
 			return c.Inverse;
 		}
 		
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc4
 			var z = itemAddOns != null && itemAddOns.TryGetValue(e.IfcId, out List<IfcId> w) ? w : null;
 			// Equal fields are not enough; the sets of add-ons hung on each entity must also
 			// match.
-			return Database.DeepEqualsExpressSet(x, thisAddOns, e.Database, z, itemAddOns);
+			return Database.DeepEqualsExpressSet(x, thisAddOns, e.Database, z, itemAddOns, true);
 		}
 	}
 }

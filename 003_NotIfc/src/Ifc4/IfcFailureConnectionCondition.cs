@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4
 				foreach (var x in os.OrderBy(x => x.Id))
 				{
 					var y = (IfcFailureConnectionCondition)target.GetObject(x);
-					if (DeepEquals(thisAddOns, y, targetAddOns))
+					if (DeepEquals(thisAddOns, y, targetAddOns, false))
 					{
 						map.Add(IfcId, x);
 						return;
@@ -234,7 +234,7 @@ namespace NotIfc.Ifc4
 			var y = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> x) ? x : null;
 			// The add-ons attached to this entity are folded in as a set, so their order does not
 			// change the hash.
-			c.Add(Database.DeepHashExpressSet(y, addOns));
+			c.Add(Database.DeepHashExpressSet(y, addOns, true));
 			return c.Inverse;
 		}
 		
@@ -264,7 +264,7 @@ namespace NotIfc.Ifc4
 			// as sets.
 			var x = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> y) ? y : null;
 			var z = itemAddOns != null && itemAddOns.TryGetValue(e.IfcId, out List<IfcId> w) ? w : null;
-			return Database.DeepEqualsExpressSet(x, thisAddOns, e.Database, z, itemAddOns);
+			return Database.DeepEqualsExpressSet(x, thisAddOns, e.Database, z, itemAddOns, true);
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
-using Shared;
 using Obtevia;
 using IIfcBase = NotIfc.IIfcBase;
 

@@ -377,15 +377,15 @@ using Ifc4;
 		{
 			if(item == null) return false;
 			if(!(item is IfcInventory i)) return false;
-			if(!DeepEquals(this.Database, Name, thisAddOns, i.Database, i.Name, itemAddOns)) return false;
-			if(!DeepEquals(this.Database, Description, thisAddOns, i.Database, i.Description, itemAddOns)) return false;
-			if(!DeepEquals(this.Database, ObjectType, thisAddOns, i.Database, i.ObjectType, itemAddOns)) return false;
+			if(!ImportDeepComparison.DeepEquals(this.Database, Name, thisAddOns, i.Database, i.Name, itemAddOns)) return false;
+			if(!ImportDeepComparison.DeepEquals(this.Database, Description, thisAddOns, i.Database, i.Description, itemAddOns)) return false;
+			if(!ImportDeepComparison.DeepEquals(this.Database, ObjectType, thisAddOns, i.Database, i.ObjectType, itemAddOns)) return false;
 			if(this.PredefinedType != i.PredefinedType) return false;
-			if(!DeepEquals(this.Database, Jurisdiction, thisAddOns, i.Database, i.Jurisdiction, itemAddOns)) return false;
+			if(!ImportDeepComparison.DeepEquals(this.Database, Jurisdiction, thisAddOns, i.Database, i.Jurisdiction, itemAddOns)) return false;
 			if(!this.Database.DeepEqualsExpressSet(this.ResponsiblePersons, thisAddOns, i.Database, i.ResponsiblePersons, itemAddOns)) return false;
-			if(!DeepEquals(this.Database, LastUpdateDate, thisAddOns, i.Database, i.LastUpdateDate, itemAddOns)) return false;
-			if(!DeepEquals(this.Database, CurrentValue, thisAddOns, i.Database, i.CurrentValue, itemAddOns)) return false;
-			if(!DeepEquals(this.Database, OriginalValue, thisAddOns, i.Database, i.OriginalValue, itemAddOns)) return false;
+			if(!ImportDeepComparison.DeepEquals(this.Database, LastUpdateDate, thisAddOns, i.Database, i.LastUpdateDate, itemAddOns)) return false;
+			if(!ImportDeepComparison.DeepEquals(this.Database, CurrentValue, thisAddOns, i.Database, i.CurrentValue, itemAddOns)) return false;
+			if(!ImportDeepComparison.DeepEquals(this.Database, OriginalValue, thisAddOns, i.Database, i.OriginalValue, itemAddOns)) return false;
 			//add ons
 			var tmp0 = thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out var v0) ? v0 : null;
 			var tmp1 = itemAddOns != null && itemAddOns.TryGetValue(i.IfcId, out var v1) ? v1 : null;

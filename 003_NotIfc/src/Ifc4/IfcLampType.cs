@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4
 		/// The attribute order here matches the order parsed from data, so a written entry reads
 		/// back the same.
 		/// </summary>
-		public override string ToString() { return this.IfcId.ToIfcString() + "= IFCLAMPTYPE(" + GlobalId.ToIfcString() + "," + OwnerHistory.ToIfcString() + "," + Name.ToIfcString(Database) + "," + Description.ToIfcString(Database) + "," + ApplicableOccurrence.ToIfcString(Database) + "," + HasPropertySets.ToIfcString() + "," + RepresentationMaps.ToIfcString() + "," + Tag.ToIfcString(Database) + "," + ElementType.ToIfcString(Database) + "," + PredefinedType.ToIfcString() + ");"; }
+		public override string ToString() { return this.IfcId.ToIfcString() + "= IFCLAMPTYPE(" + GlobalId.ToIfcString() + "," + OwnerHistory.ToIfcString() + "," + Name.SelectToIfcString(Database) + "," + Description.SelectToIfcString(Database) + "," + ApplicableOccurrence.SelectToIfcString(Database) + "," + HasPropertySets.ToIfcString() + "," + RepresentationMaps.ToIfcString() + "," + Tag.SelectToIfcString(Database) + "," + ElementType.SelectToIfcString(Database) + "," + PredefinedType.ToIfcString() + ");"; }
 		public override IEnumerable<IfcId> ReferencedIfcIds() { return base.ReferencedIfcIds(); }
 		/// <summary>
 		/// Every reference is translated through the map, so all referenced ids must already be

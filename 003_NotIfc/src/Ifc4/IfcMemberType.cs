@@ -284,13 +284,13 @@ namespace NotIfc.Ifc4
         {
             if (item == null) return false;
             if (!(item is IfcMemberType realItem)) return false;
-            if (!DeepEquals(Database, Name, thisAddOns, realItem.Database, realItem.Name, itemAddOns)) return false;
-            if (!DeepEquals(Database, Description, thisAddOns, realItem.Database, realItem.Description, itemAddOns)) return false;
-            if (!DeepEquals(Database, ApplicableOccurrence, thisAddOns, realItem.Database, realItem.ApplicableOccurrence, itemAddOns)) return false;
+            if (!ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, realItem.Database, realItem.Name, itemAddOns)) return false;
+            if (!ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, realItem.Database, realItem.Description, itemAddOns)) return false;
+            if (!ImportDeepComparison.DeepEquals(Database, ApplicableOccurrence, thisAddOns, realItem.Database, realItem.ApplicableOccurrence, itemAddOns)) return false;
             if (!Database.DeepEqualsExpressSet(HasPropertySets, thisAddOns, realItem.Database, realItem.HasPropertySets, itemAddOns)) return false;
-            if (!DeepEquals(Database, RepresentationMaps, thisAddOns, realItem.Database, realItem.RepresentationMaps, itemAddOns)) return false;
-            if (!DeepEquals(Database, Tag, thisAddOns, realItem.Database, realItem.Tag, itemAddOns)) return false;
-            if (!DeepEquals(Database, ElementType, thisAddOns, realItem.Database, realItem.ElementType, itemAddOns)) return false;
+            if (!ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, realItem.Database, realItem.RepresentationMaps, itemAddOns)) return false;
+            if (!ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, realItem.Database, realItem.Tag, itemAddOns)) return false;
+            if (!ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, realItem.Database, realItem.ElementType, itemAddOns)) return false;
             // The enumeration is compared directly because it holds no references.
             if (PredefinedType != realItem.PredefinedType) return false;
             var theseAddOns = thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out List<IfcId> thisAddOnList) ? thisAddOnList : null;

@@ -208,7 +208,7 @@ namespace NotIfc.Ifc4
                 // The probe object has a null database and no AddToDatabase call, so it exists
                 // only to carry the content hash and fields for the lookup; nothing is registered
                 // in the target here.
-                var existing = target.ExistingIfcId<IfcMotorConnection>(new IfcMotorConnection(null, IfcId.Null, newGlobalId, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, PredefinedType, contentHash));
+                var existing = target.ExistingIfcId(new IfcMotorConnection(null, IfcId.Null, newGlobalId, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, PredefinedType, contentHash));
                 if (existing != null && existing.Any())
                 {
                     // Candidates are tried in ascending id order so that, when several stored

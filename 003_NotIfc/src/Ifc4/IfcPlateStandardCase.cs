@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4
     {
       // Attribute order must match the entity's schema order, since readers of the file match
       // attributes by position.
-      return (ImportIO.ToIfcString(IfcId) + "= IFCPLATESTANDARDCASE(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database)  + "," + ImportIO.SelectToIfcString(Description, Database)  + "," + ImportIO.SelectToIfcString(ObjectType, Database)  + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.SelectToIfcString(Tag, Database)  + "," + ImportIO.ToIfcString(PredefinedType) + ");");
+      return (ImportIO.ToIfcString(IfcId) + "= IFCPLATESTANDARDCASE(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database)  + "," + ImportIO.SelectToIfcString(Description, Database)  + "," + ImportIO.SelectToIfcString(ObjectType, Database)  + "," + ImportIO.ToIfcString(ObjectPlacement) + "," + ImportIO.ToIfcString(Representation) + "," + ImportIO.SelectToIfcString(Tag, Database)  + "," + ImportIO.ToIfcString(PredefinedType) + ");");
     }
     public override IfcProduct UpdateWithGeometry(IfcId representationId, IfcId objectPlacementId)
     {

@@ -259,7 +259,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         public override void AddCopyTo(System.Collections.Generic.Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            var id = IfcId.IfcIdCopy(IfcId, map);
+            var id = IfcId.IfcIdCopy(map);
             var ownerHistory = OwnerHistory.IfcIdCopy(map);
             var name = Name.IfcIdCopy(map);
             var description = Description.IfcIdCopy(map);

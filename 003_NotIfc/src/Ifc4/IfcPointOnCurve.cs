@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4
 
         public override void AddCopyTo(System.Collections.Generic.Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            var id = IfcId.IfcIdCopy(IfcId, map);
+            var id = IfcId.IfcIdCopy(map);
             var basisCurve = BasisCurve.IfcIdCopy(map);
             // PointParameter holds no id and is copied as it is.
             new IfcPointOnCurve(other, id, basisCurve, PointParameter);

@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            new IfcPressureMeasure(other, this.IfcIdCopy(map), Value);
+            new IfcPressureMeasure(other, IfcId.IfcIdCopy(map), Value);
         }
         public override void SpawnDeepCopyTo(Dictionary<IfcId, IfcId> map, Dictionary<IfcId, List<IfcId>> thisAddOns, IfcDatabase target, Dictionary<IfcId, List<IfcId>> targetAddOns)
         {

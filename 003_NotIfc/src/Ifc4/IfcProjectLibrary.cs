@@ -99,15 +99,15 @@ ownerHistory_2, name_3, description_4, objectType_5, longName_6, phase_7, repres
 
         public override string ToString() {
             return this.IfcId.ToIfcString() + "= IFCPROJECTLIBRARY(" +
-			Obtevia.Import.ImportIO.ToIfcString(GlobalId) + "," +
-			Obtevia.Import.ImportIO.ToIfcString(OwnerHistory) + "," +
-			Obtevia.Import.ImportIO.SelectToIfcString(Name,Database) + "," +
-			Obtevia.Import.ImportIO.SelectToIfcString(Description,Database) + "," +
-			Obtevia.Import.ImportIO.SelectToIfcString(ObjectType,Database) + "," +
-			Obtevia.Import.ImportIO.SelectToIfcString(LongName,Database) + "," +
-			Obtevia.Import.ImportIO.SelectToIfcString(Phase,Database) + "," +
+			global::ImportIO.ToIfcString(GlobalId) + "," +
+			ImportIO.ToIfcString(OwnerHistory) + "," +
+			ImportIO.SelectToIfcString(Name,Database) + "," +
+			ImportIO.SelectToIfcString(Description,Database) + "," +
+			ImportIO.SelectToIfcString(ObjectType,Database) + "," +
+			ImportIO.SelectToIfcString(LongName,Database) + "," +
+			ImportIO.SelectToIfcString(Phase,Database) + "," +
 			ImportIO.ToIfcString(RepresentationContexts) + "," +
-			Obtevia.Import.ImportIO.ToIfcString(UnitsInContext) + ");";
+			ImportIO.ToIfcString(UnitsInContext) + ");";
 		}
 
 

@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
         {
             // Member ids are remapped through the map before the copy is registered in the other
             // database.
-            new IfcPropertySetDefinitionSet(other, this.IfcIdCopy(map), Value.IfcIdCopy(map, false));
+            new IfcPropertySetDefinitionSet(other, IfcId.IfcIdCopy(map), Value.IfcIdCopy(map, false));
         }
         public override void SpawnDeepCopyTo(Dictionary<IfcId, IfcId> map, Dictionary<IfcId, List<IfcId>> thisAddOns, IfcDatabase target, Dictionary<IfcId, List<IfcId>> targetAddOns)
         {

@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4
 
 			// New ids are one past the current maximum, e.g. max 41 gives #42; gaps left by
 			// removed entities are not reused.
-			return new IfcPropertySetTemplate(db, new IfcId(db.MaxIfcId() + 1u), globalId_1, ownerHistory_2, name_3, description_4, templateType_5, applicableEntity_6, hasPropertyTemplates_7);
+			return new IfcPropertySetTemplate(db, new IfcId(db.MaxIfcId() + 1), globalId_1, ownerHistory_2, name_3, description_4, templateType_5, applicableEntity_6, hasPropertyTemplates_7);
 		}
 
 		// GENERATED FromIfcString
@@ -217,7 +217,7 @@ namespace NotIfc.Ifc4
 						}
 					}
 
-				IfcPropertySetTemplate spawned = new IfcPropertySetTemplate(target, new IfcId(target.MaxIfcId() + 1u), guidCopy, ownerHistoryIfcIdSpawned, nameIfcIdSpawned, descriptionIfcIdSpawned, TemplateType, applicableEntityIfcIdSpawned, hasPropertyTemplatesIfcIdSpawned, contentHash);
+				IfcPropertySetTemplate spawned = new IfcPropertySetTemplate(target, new IfcId(target.MaxIfcId() + 1), guidCopy, ownerHistoryIfcIdSpawned, nameIfcIdSpawned, descriptionIfcIdSpawned, TemplateType, applicableEntityIfcIdSpawned, hasPropertyTemplatesIfcIdSpawned, contentHash);
 				spawned.AddToDatabase();
 				map.Add(this.IfcId, spawned.IfcId);
 				// Add-ons are copied after this entity is registered and mapped, so they can refer

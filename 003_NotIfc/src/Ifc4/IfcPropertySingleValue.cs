@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4
 			if (null != existingIfcIds)
 				return (IfcPropertySingleValue)db.GetObject(new IfcId(existingIfcIds.Select((IfcId x) => x.Id).Min()));
 
-			IfcPropertySingleValue spawned = new IfcPropertySingleValue(db, new IfcId(db.MaxIfcId() + 1u), name_1, description_2, nominalValue_3, unit_4, contentHash);
+			IfcPropertySingleValue spawned = new IfcPropertySingleValue(db, new IfcId(db.MaxIfcId() + 1), name_1, description_2, nominalValue_3, unit_4, contentHash);
 			spawned.AddToDatabase();
 			return spawned;
 		}
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4
 						}
 					}
 
-				IfcPropertySingleValue spawned = new IfcPropertySingleValue(target, new IfcId(target.MaxIfcId() + 1u), nameIfcIdSpawned, descriptionIfcIdSpawned, nominalValueIfcIdSpawned, unitIfcIdSpawned, contentHash);
+				IfcPropertySingleValue spawned = new IfcPropertySingleValue(target, new IfcId(target.MaxIfcId() + 1), nameIfcIdSpawned, descriptionIfcIdSpawned, nominalValueIfcIdSpawned, unitIfcIdSpawned, contentHash);
 				spawned.AddToDatabase();
 				map.Add(this.IfcId, spawned.IfcId);
 				if (thisAddOns.TryGetValue(this.IfcId, out var addOns))

@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            new IfcRatioMeasure(other, this.IfcIdCopy(map), Value);
+            new IfcRatioMeasure(other, IfcId.IfcIdCopy(map), Value);
         }
         public override void SpawnDeepCopyTo(Dictionary<IfcId, IfcId> map, Dictionary<IfcId, List<IfcId>> thisAddOns, IfcDatabase target, Dictionary<IfcId, List<IfcId>> targetAddOns)
         {

@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
 			var noErrors = true;
 			string dataString;
 
-			dataString = 0<data.Count ? data[0] : DataEntry.Null.ToIfcString();
+			dataString = 0<data.Count ? data[0] : "$";
 			Entry<IfcId> position_1;
 			if (!ImportIO.TryFromIfcString(dataString, out position_1)) {
 				noErrors = false;
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
 				position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
-			dataString = 1<data.Count ? data[1] : DataEntry.Null.ToIfcString();
+			dataString = 1<data.Count ? data[1] : "$";
 			Entry<double> xLength_2;
 			if (!ImportIO.TryFromIfcString(dataString, out xLength_2)) {
 				noErrors = false;
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
 				xLength_2 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 
-			dataString = 2<data.Count ? data[2] : DataEntry.Null.ToIfcString();
+			dataString = 2<data.Count ? data[2] : "$";
 			Entry<double> yLength_3;
 			if (!ImportIO.TryFromIfcString(dataString, out yLength_3)) {
 				noErrors = false;
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
 				yLength_3 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 
-			dataString = 3<data.Count ? data[3] : DataEntry.Null.ToIfcString();
+			dataString = 3<data.Count ? data[3] : "$";
 			Entry<double> height_4;
 			if (!ImportIO.TryFromIfcString(dataString, out height_4)) {
 				noErrors = false;

@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
 			var noErrors = true;
 			string dataString;
 
-			dataString = 0<data.Count ? data[0] : DataEntry.Null.ToIfcString();
+			dataString = 0<data.Count ? data[0] : "$";
 			Entry<IfcId> basisSurface_1;
 			if (!ImportIO.TryFromIfcString(dataString, out basisSurface_1)) {
 				noErrors = false;
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
 				basisSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
-			dataString = 1<data.Count ? data[1] : DataEntry.Null.ToIfcString();
+			dataString = 1<data.Count ? data[1] : "$";
 			Entry<double> u1_2;
 			if (!ImportIO.TryFromIfcString(dataString, out u1_2)) {
 				noErrors = false;
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
 				u1_2 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 
-			dataString = 2<data.Count ? data[2] : DataEntry.Null.ToIfcString();
+			dataString = 2<data.Count ? data[2] : "$";
 			Entry<double> v1_3;
 			if (!ImportIO.TryFromIfcString(dataString, out v1_3)) {
 				noErrors = false;
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
 				v1_3 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 
-			dataString = 3<data.Count ? data[3] : DataEntry.Null.ToIfcString();
+			dataString = 3<data.Count ? data[3] : "$";
 			Entry<double> u2_4;
 			if (!ImportIO.TryFromIfcString(dataString, out u2_4)) {
 				noErrors = false;
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
 				u2_4 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 
-			dataString = 4<data.Count ? data[4] : DataEntry.Null.ToIfcString();
+			dataString = 4<data.Count ? data[4] : "$";
 			Entry<double> v2_5;
 			if (!ImportIO.TryFromIfcString(dataString, out v2_5)) {
 				noErrors = false;
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
 				v2_5 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 
-			dataString = 5<data.Count ? data[5] : DataEntry.Null.ToIfcString();
+			dataString = 5<data.Count ? data[5] : "$";
 			Entry<bool> usense_6;
 			if (!ImportIO.TryFromIfcString(dataString, out usense_6)) {
 				noErrors = false;
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
 				usense_6 = new Entry<bool>(DataEntry.Null, false);
 			}
 
-			dataString = 6<data.Count ? data[6] : DataEntry.Null.ToIfcString();
+			dataString = 6<data.Count ? data[6] : "$";
 			Entry<bool> vsense_7;
 			if (!ImportIO.TryFromIfcString(dataString, out vsense_7)) {
 				noErrors = false;

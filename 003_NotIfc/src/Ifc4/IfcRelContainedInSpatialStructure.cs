@@ -1,5 +1,4 @@
 using Obtevia;
-using Shared;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

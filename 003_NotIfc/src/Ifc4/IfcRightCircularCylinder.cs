@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            var newId = IfcId.IfcIdCopy(IfcId, map);
+            var newId = IfcId.IfcIdCopy(map);
             
             var position_1 = Position.IfcIdCopy(map);
             

@@ -243,7 +243,7 @@ namespace NotIfc.Ifc4
                 uint contentHash = ComputeContentHash(name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, classificationRef_9, PredefinedType);
                 // The probe instance has a null database and is never added. It exists only so
                 // ExistingIfcId can look up records by content hash.
-                var sameContents = target.ExistingIfcId<IfcRoofType>(
+                var sameContents = target.ExistingIfcId(
                     new IfcRoofType(
                         null, IfcId.Null,
                         guid, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, classificationRef_9, PredefinedType,

@@ -25,12 +25,12 @@ namespace NotIfc.Ifc4
         /// Yields the NULL enum member whenever the entry holds no value, so callers never read
         /// Prefix.Value from an unset or derived entry.
         /// </summary>
-        public Obtevia.Units.IfcSIPrefix SIPrefix { get { return Prefix.Data == DataEntry.Value ? Prefix.Value : Obtevia.Units.IfcSIPrefix.NULL; } }
+        public Obtevia.Units.IfcSIPrefix SIPrefix { get { return Prefix.Data == DataEntry.Value ? (Obtevia.Units.IfcSIPrefix)Prefix.Value : Obtevia.Units.IfcSIPrefix.NULL; } }
 
         /// <summary>
         /// Same rule as SIPrefix: a non-value entry maps to NULL rather than exposing Name.Value.
         /// </summary>
-        public Obtevia.Units.IfcSIUnitName SIName { get { return Name.Data == DataEntry.Value ? Name.Value : Obtevia.Units.IfcSIUnitName.NULL; } }
+        public Obtevia.Units.IfcSIUnitName SIName { get { return Name.Data == DataEntry.Value ? (Obtevia.Units.IfcSIUnitName)Name.Value : Obtevia.Units.IfcSIUnitName.NULL; } }
 
         #region construction and destruction
 

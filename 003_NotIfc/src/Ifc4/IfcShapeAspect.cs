@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4 {
                   // A field missing at the end of the parsed list is read as "$", the unset
                   // marker, so short records still parse.
                   s_ = 0 < data.Count ? data[0] : "$";
-                  if (!ImportIO.TryFromIfcString<Entry<ReadOnlyCollection<IfcId>>>(s_, out var shapeRepresentations_1)) {
+                  if (!ImportIO.TryFromIfcString(s_, out Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.ERROR, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_}");
                         // On a parse failure the attribute becomes a Null entry, so the entity is
@@ -339,7 +339,7 @@ namespace NotIfc.Ifc4 {
                         representationType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 3 < data.Count ? data[3] : "$";
-                  if (!ImportIO.TryFromIfcString<Entry<ReadOnlyCollection<IfcId>>>(s_, out var items_4)) {
+                  if (!ImportIO.TryFromIfcString(s_, out Entry<ReadOnlyCollection<IfcId>> items_4)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.ERROR, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_}");
                         items_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

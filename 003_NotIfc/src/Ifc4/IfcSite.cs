@@ -116,13 +116,13 @@ public static (bool success, IfcBase result) TrySiteFromIfcString(IfcDatabase da
         Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + var);
         // The fallback for a bad coordinate is a null entry holding an empty collection, not a
         // null reference.
-        refLatitude_10 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, EmptyInt32Collection);
+        refLatitude_10 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
     }
     var = 10 < data.Count ? data[10] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<ReadOnlyCollection<int>> refLongitude_11)) {
         success = false;
         Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + var);
-        refLongitude_11 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, EmptyInt32Collection);
+        refLongitude_11 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
     }
     var = 11 < data.Count ? data[11] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<double> refElevation_12)) {

@@ -378,8 +378,8 @@ namespace NotIfc.Ifc4
 				return false;
 
 
-			IEnumerable< IfcId> iEnumerableIfcRelAssociates1 = thisAddOns != null && thisAddOns.TryGetValue( this.IfcId, out var outAddOns1) ? outAddOns1 : null;
-			IEnumerable< IfcId> iEnumerableIfcRelAssociates2 = itemAddOns != null && itemAddOns.TryGetValue( other.IfcId, out var outAddOns2) ? outAddOns2 : null;
+			IList< IfcId> iEnumerableIfcRelAssociates1 = thisAddOns != null && thisAddOns.TryGetValue( this.IfcId, out var outAddOns1) ? outAddOns1 : null;
+			IList< IfcId> iEnumerableIfcRelAssociates2 = itemAddOns != null && itemAddOns.TryGetValue( other.IfcId, out var outAddOns2) ? outAddOns2 : null;
 			if( ! this.Database.DeepEqualsExpressSet( iEnumerableIfcRelAssociates1, thisAddOns, other.Database, iEnumerableIfcRelAssociates2, itemAddOns, true))
 				return false;
 

@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            IfcId id = IfcId.IfcIdCopy(IfcId, map);
+            IfcId id = IfcId.IfcIdCopy(map);
             Entry<IfcId> name_1 = Name.IfcIdCopy(map);
             var copy = new IfcStructuralLoadSingleDisplacement(other, id, name_1, DisplacementX, DisplacementY, DisplacementZ, RotationalDisplacementRX, RotationalDisplacementRY, RotationalDisplacementRZ);
         }

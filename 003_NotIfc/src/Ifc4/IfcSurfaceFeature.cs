@@ -221,7 +221,7 @@ namespace NotIfc.Ifc4
                     // several targets share the hash; a hash match alone is not enough, DeepEquals
                     // decides.
                     var r = (IfcSurfaceFeature)target.GetObject(id);
-                    if (DeepEquals(thisAddOns, r, targetAddOns))
+                    if (DeepEquals(thisAddOns, r, targetAddOns, false))
                     {
                         // Reusing a match leaves the source guid unused in the target.
                         map.Add(IfcId, id);

@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4
                     var r = (IfcSurfaceOfLinearExtrusion)target.GetObject(id);
                     // Hash collisions are possible, so each candidate is confirmed by deep
                     // comparison before being reused.
-                    if (DeepEquals(thisAddOns, r, targetAddOns))
+                    if (DeepEquals(thisAddOns, r, targetAddOns, false))
                     {
                         map.Add(IfcId, id);
                         return;

@@ -25,7 +25,7 @@ namespace NotIfc.Ifc4 {
         }
         
         // internal constructor for transient IFC loading
-        internal IfcURIReference(IfcDatabase db, IfcId ifcId, IfcId value) : this(db, ifcId, value, Obtevia.MicroIfc.ImportIO.ContentHash(value)) { AddToDatabase(); }
+        internal IfcURIReference(IfcDatabase db, IfcId ifcId, IfcId value) : this(db, ifcId, value, ImportIO.ContentHash(value)) { AddToDatabase(); }
         
         // private constructor to bypass datatabase hash calculation - hash value known before constructor call
         private IfcURIReference(IfcDatabase db, IfcId ifcId, IfcId value, uint contentHash) : base(db, ifcId, contentHash) { this.Value = value; }
@@ -36,7 +36,7 @@ namespace NotIfc.Ifc4 {
         /// with the same text are not merged here.
         /// </summary>
         public static IfcURIReference Spawn(IfcDatabase db, IfcId value) {
-            uint contentHash = Obtevia.MicroIfc.ImportIO.ContentHash(value);
+            uint contentHash = ImportIO.ContentHash(value);
             IEnumerable<IfcId> eId = db.ExistingIfcId(new IfcURIReference(null, IfcId.Null, value, contentHash));
             if(eId != null) { return (IfcURIReference)db.GetObject(eId.First()); }
             // A new entity takes an id one below the store's current minimum; for example, with a

@@ -26,7 +26,7 @@ namespace NotIfc.Ifc4 {
         }
         
         // constructor for transient IFC loading
-        internal IfcVolumetricFlowRateMeasure(IfcDatabase db, IfcId ifcId, double value) : this(db, ifcId, value, Obtevia.MicroIfc.ImportIO.ContentHash(value)) { AddToDatabase(); }
+        internal IfcVolumetricFlowRateMeasure(IfcDatabase db, IfcId ifcId, double value) : this(db, ifcId, value, ImportIO.ContentHash(value)) { AddToDatabase(); }
         
         // private constructor to bypass datatabase hash calculation - hash value known before constructor call
         private IfcVolumetricFlowRateMeasure(IfcDatabase db, IfcId ifcId, double value, uint contentHash) : base(db, ifcId, contentHash) { this.Value = value; }
@@ -38,7 +38,7 @@ namespace NotIfc.Ifc4 {
         /// is used only for the lookup and is never added.
         /// </summary>
         public static IfcVolumetricFlowRateMeasure Spawn(IfcDatabase db, double value) {
-            uint contentHash = Obtevia.MicroIfc.ImportIO.ContentHash(value);
+            uint contentHash = ImportIO.ContentHash(value);
             IEnumerable<IfcId> eId = db.ExistingIfcId(new IfcVolumetricFlowRateMeasure(null, IfcId.Null, value, contentHash));
             if(eId != null) { return (IfcVolumetricFlowRateMeasure)db.GetObject(eId.First()); }
             // A new entity takes an id one below the store's current minimum; for example, with a

@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
             if (globalIfcId.HasValue) throw new Exception("IfcWasteTerminal.Spawn : database already contains guid " + globalId_1.IfcGuid);
             // The new id is one above the current maximum, so it never reuses an id already in the
             // database.
-            return new IfcWasteTerminal(db, new IfcId(db.MaxIfcId() + (uint)1), globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9);
+            return new IfcWasteTerminal(db, new IfcId(db.MaxIfcId() + 1), globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9);
         }
         #endregion
 

@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4
 			// Guids must be unique per database; a second Spawn with the same guid throws instead
 			// of creating a duplicate.
 			if (db.GetIfcIdForGuid(globalId_1) != null) throw new Exception("IfcWorkCalendar.Spawn : database already contains guid " + globalId_1.IfcGuid);
-			return new IfcWorkCalendar(db, new IfcId(db.MaxIfcId() + 1U), globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, workingTimes_7, exceptionTimes_8, predefinedType_9);
+			return new IfcWorkCalendar(db, new IfcId(db.MaxIfcId() + 1), globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, workingTimes_7, exceptionTimes_8, predefinedType_9);
 		}
 
 		/// <summary>
@@ -230,7 +230,7 @@ namespace NotIfc.Ifc4
 				}
 				// The new id is one above the current maximum, so it can never clash with an
 				// existing id in the target.
-				var spawnedObject = new IfcWorkCalendar(target, new IfcId(target.MaxIfcId() + 1U), globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, workingTimes_7, exceptionTimes_8, PredefinedType, contentHash);
+				var spawnedObject = new IfcWorkCalendar(target, new IfcId(target.MaxIfcId() + 1), globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, workingTimes_7, exceptionTimes_8, PredefinedType, contentHash);
 				spawnedObject.AddToDatabase();
 				map.Add(IfcId, spawnedObject.IfcId);
 				// Add-on relations are copied only after this object is in the map, so any

@@ -167,7 +167,7 @@ namespace NotIfc.Ifc4x3Add2
             // Only the add-ons registered under this entity's own id take part; a null map or a
             // missing key leaves the list null, which is passed on as is.
             addOns?.TryGetValue(IfcId, out thisAddOnsList);
-            crc.Add(Database.DeepHashExpressSet(thisAddOnsList, addOns));
+            crc.Add(Database.DeepHashExpressSet(thisAddOnsList, addOns, true));
             return crc.Inverse;
         }
 
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc4x3Add2
             thisAddOns?.TryGetValue(IfcId, out thisAddOnsList);
             List<IfcId> entityAddOnsList = null;
             itemAddOns?.TryGetValue(entity.IfcId, out entityAddOnsList);
-            return Database.DeepEqualsExpressSet(thisAddOnsList, thisAddOns, entity.Database, entityAddOnsList, itemAddOns);
+            return Database.DeepEqualsExpressSet(thisAddOnsList, thisAddOns, entity.Database, entityAddOnsList, itemAddOns, true);
         }
 
         #endregion Implementation of IfcBase
@@ -332,7 +332,7 @@ namespace NotIfc.Ifc4x3Add2
             crc.Add(InnerTexCoordIndices);
             List<IfcId> thisAddOnsList = null;
             addOns?.TryGetValue(IfcId, out thisAddOnsList);
-            crc.Add(Database.DeepHashExpressSet(thisAddOnsList, addOns));
+            crc.Add(Database.DeepHashExpressSet(thisAddOnsList, addOns, true));
             return crc.Inverse;
         }
 
@@ -350,7 +350,7 @@ namespace NotIfc.Ifc4x3Add2
             thisAddOns?.TryGetValue(IfcId, out thisAddOnsList);
             List<IfcId> entityAddOnsList = null;
             itemAddOns?.TryGetValue(entity.IfcId, out entityAddOnsList);
-            return Database.DeepEqualsExpressSet(thisAddOnsList, thisAddOns, entity.Database, entityAddOnsList, itemAddOns);
+            return Database.DeepEqualsExpressSet(thisAddOnsList, thisAddOns, entity.Database, entityAddOnsList, itemAddOns, true);
         }
 
         #endregion Implementation of IfcBase
@@ -512,7 +512,7 @@ namespace NotIfc.Ifc4x3Add2
             }
             List<IfcId> thisAddOnsList = null;
             addOns?.TryGetValue(IfcId, out thisAddOnsList);
-            crc.Add(Database.DeepHashExpressSet(thisAddOnsList, addOns));
+            crc.Add(Database.DeepHashExpressSet(thisAddOnsList, addOns, true));
             return crc.Inverse;
         }
 
@@ -529,7 +529,7 @@ namespace NotIfc.Ifc4x3Add2
             thisAddOns?.TryGetValue(IfcId, out thisAddOnsList);
             List<IfcId> entityAddOnsList = null;
             itemAddOns?.TryGetValue(entity.IfcId, out entityAddOnsList);
-            return Database.DeepEqualsExpressSet(thisAddOnsList, thisAddOns, entity.Database, entityAddOnsList, itemAddOns);
+            return Database.DeepEqualsExpressSet(thisAddOnsList, thisAddOns, entity.Database, entityAddOnsList, itemAddOns, true);
         }
 
         #endregion Implementation of IfcBase

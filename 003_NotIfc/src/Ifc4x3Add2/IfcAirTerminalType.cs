@@ -284,7 +284,8 @@ namespace NotIfc.Ifc4x3Add2
 			crc32.AddDeepHash(Database, ElementType, addOns);
 			crc32.Add((byte)PredefinedType.Data);
 			if (PredefinedType.Data == DataEntry.Value) crc32.Add((byte)PredefinedType.Value);
-			var thisAddOnsFound = addOns != null && addOns.TryGetValue(IfcId, out var thisAddOns);
+			List<IfcId> thisAddOns = null;
+			var thisAddOnsFound = addOns != null && addOns.TryGetValue(IfcId, out thisAddOns);
 			crc32.Add(SharedDeepComparison.DeepHashExpressSet(Database, thisAddOnsFound ? thisAddOns : null, addOns, true));
 			return crc32.Inverse;
 		}
@@ -308,8 +309,10 @@ namespace NotIfc.Ifc4x3Add2
 			if (PredefinedType != c.PredefinedType) return false;
 			// An item that has no entry in its add-on table is passed on as null, the same as when
 			// no table is given at all.
-			var thisAddOnsFound = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var thisAddOnsItems);
-			var itemAddOnsFound = itemAddOns != null && itemAddOns.TryGetValue(c.IfcId, out var itemAddOnsItems);
+			List<IfcId> thisAddOnsItems = null;
+			var thisAddOnsFound = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out thisAddOnsItems);
+			List<IfcId> itemAddOnsItems = null;
+			var itemAddOnsFound = itemAddOns != null && itemAddOns.TryGetValue(c.IfcId, out itemAddOnsItems);
 			return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddOnsFound ? thisAddOnsItems : null, thisAddOns, c.Database, itemAddOnsFound ? itemAddOnsItems : null, itemAddOns, true);
 		}
 	}

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using NotIfc2;
 using System.Runtime.CompilerServices;
 
 namespace NotIfc.Ifc4x3Add2

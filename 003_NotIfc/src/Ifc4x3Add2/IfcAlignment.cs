@@ -2,7 +2,6 @@ using Obtevia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NotIfc2;
 using System.Runtime.CompilerServices;
 
 namespace NotIfc.Ifc4x3Add2

@@ -152,12 +152,12 @@ namespace NotIfc.Ifc4x3Add2 {
     /// </summary>
     public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn) {
       var result = new Crc32();
-      Database.AddDeepHash(result, Name, addOns);
-      Database.AddDeepHash(result, Description, addOns);
-      Database.AddDeepHash(result, ObjectType, addOns);
-      Database.AddDeepHash(result, ObjectPlacement, addOns);
-      Database.AddDeepHash(result, Representation, addOns);
-      Database.AddDeepHash(result, Tag, addOns);
+      result.AddDeepHash(Database, Name, addOns);
+      result.AddDeepHash(Database, Description, addOns);
+      result.AddDeepHash(Database, ObjectType, addOns);
+      result.AddDeepHash(Database, ObjectPlacement, addOns);
+      result.AddDeepHash(Database, Representation, addOns);
+      result.AddDeepHash(Database, Tag, addOns);
       result.Add((byte)(PredefinedType.Data)); if (PredefinedType.Data == DataEntry.Value) result.Add((byte)PredefinedType.Value);
       // Any add-ons registered against this id are hashed as an unordered set, so their order does
       // not change the result.

@@ -145,13 +145,13 @@ namespace NotIfc.Ifc4x3Add2 {
     /// </summary>
     public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn) {
       var result = new Crc32();
-      Database.AddDeepHash(result, Name, addOns);
-      Database.AddDeepHash(result, Description, addOns);
-      Database.AddDeepHash(result, ApplicableOccurrence, addOns);
-      Database.AddDeepHashExpressSet(result, HasPropertySets, addOns);
-      Database.AddDeepHash(RepresentationMaps, result, addOns);
-      Database.AddDeepHash(result, Tag, addOns);
-      Database.AddDeepHash(result, ElementType, addOns);
+      result.AddDeepHash(Database, Name, addOns);
+      result.AddDeepHash(Database, Description, addOns);
+      result.AddDeepHash(Database, ApplicableOccurrence, addOns);
+      result.AddDeepHashExpressSet(Database, HasPropertySets, addOns);
+      result.AddDeepHash(Database, RepresentationMaps, addOns);
+      result.AddDeepHash(Database, Tag, addOns);
+      result.AddDeepHash(Database, ElementType, addOns);
       result.Add((byte)(PredefinedType.Data)); if (PredefinedType.Data == DataEntry.Value) result.Add((byte)PredefinedType.Value);
       // Add-ons registered under this id join the hash as an unordered set.
       List<IfcId> moreAddOns = (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> morePossAddOns)) ? morePossAddOns : null; result.Add(SharedDeepComparison.DeepHashExpressSet(Database, moreAddOns, addOns, true));

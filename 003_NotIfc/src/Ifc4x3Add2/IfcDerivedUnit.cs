@@ -27,7 +27,7 @@ namespace NotIfc.Ifc4x3Add2
         /// An unset UnitType reads as IfcDerivedUnitEnum.NULL, so callers cannot tell an explicit
         /// NULL from a missing value.
         /// </summary>
-        public Obtevia.Units.IfcDerivedUnitEnum DerivedUnitType => UnitType.Data == DataEntry.Value ? UnitType.Value : IfcDerivedUnitEnum.NULL;
+        public Obtevia.Units.IfcDerivedUnitEnum DerivedUnitType => UnitType.Data == DataEntry.Value ? UnitType.Value.Convert() : Obtevia.Units.IfcDerivedUnitEnum.NULL;
 
         public readonly Entry<IfcId> UserDefinedType;
         /// <summary>The name to be use for reporting the value in which the unit is used.</summary>

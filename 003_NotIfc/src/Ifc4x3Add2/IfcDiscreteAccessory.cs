@@ -47,7 +47,7 @@ namespace NotIfc.Ifc4x3Add2
 			// taken.
 			if (db.GetIfcIdForGuid(globalId_1).HasValue)
 				throw new Exception("IfcDiscreteAccessory.Spawn : database already contains guid " + globalId_1.IfcGuid);
-			return new IfcDiscreteAccessory(db, new IfcId(db.MaxIfcId() + 1u), globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9);
+			return new IfcDiscreteAccessory(db, new IfcId(db.MaxIfcId() + 1), globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9);
 		}
 
 		/// <summary>

@@ -40,7 +40,7 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			if (db.GetIfcIdForGuid(globalId_1).HasValue)
 				throw new Exception("IfcDiscreteAccessoryType.Spawn : database already contains guid " + globalId_1.IfcGuid);
-			return new IfcDiscreteAccessoryType(db, new IfcId(db.MaxIfcId() + 1u), globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10);
+			return new IfcDiscreteAccessoryType(db, new IfcId(db.MaxIfcId() + 1), globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10);
 		}
 
 		/// <summary>

@@ -178,7 +178,7 @@ namespace NotIfc.Ifc4x3Add2
 			hash.AddDeepHash(Database, ObjectPlacement, addOns);
 			hash.AddDeepHash(Database, Representation, addOns);
 			hash.AddDeepHash(Database, Tag, addOns);
-			IEnumerable<IfcId> ie = (addOns != null && addOns.TryGetValue(IfcId, out var l)) ? l : null;
+			IList<IfcId> ie = (addOns != null && addOns.TryGetValue(IfcId, out var l)) ? l : null;
 			hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, ie, addOns, true));
 			return hash.Inverse;
 		}
@@ -199,8 +199,8 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, data.Database, data.Tag, itemAddOns)) { return false; }
 			// Add-ons are looked up by each entity's own id in its own map. The ids may differ
 			// between the two databases.
-			IEnumerable<IfcId> ieThis = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var lThis)) ? lThis : null;
-			IEnumerable<IfcId> ieItem = (itemAddOns != null && itemAddOns.TryGetValue(data.IfcId, out var lItem)) ? lItem : null;
+			IList<IfcId> ieThis = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var lThis)) ? lThis : null;
+			IList<IfcId> ieItem = (itemAddOns != null && itemAddOns.TryGetValue(data.IfcId, out var lItem)) ? lItem : null;
 			return SharedDeepComparison.DeepEqualsExpressSet(Database, ieThis, thisAddOns, data.Database, ieItem, itemAddOns, true);
 		}
 

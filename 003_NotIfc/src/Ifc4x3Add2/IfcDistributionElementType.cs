@@ -176,7 +176,7 @@ namespace NotIfc.Ifc4x3Add2
 			hash.AddDeepHash(Database, RepresentationMaps, addOns);
 			hash.AddDeepHash(Database, Tag, addOns);
 			hash.AddDeepHash(Database, ElementType, addOns);
-			IEnumerable<IfcId> ie = (addOns != null && addOns.TryGetValue(IfcId, out var l)) ? l : null;
+			IList<IfcId> ie = (addOns != null && addOns.TryGetValue(IfcId, out var l)) ? l : null;
 			hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, ie, addOns, true));
 			return hash.Inverse;
 		}
@@ -197,8 +197,8 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, data.Database, data.RepresentationMaps, itemAddOns)) { return false; }
 			if (!ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, data.Database, data.Tag, itemAddOns)) { return false; }
 			if (!ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, data.Database, data.ElementType, itemAddOns)) { return false; }
-			IEnumerable<IfcId> ieThis = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var lThis)) ? lThis : null;
-			IEnumerable<IfcId> ieItem = (itemAddOns != null && itemAddOns.TryGetValue(data.IfcId, out var lItem)) ? lItem : null;
+			IList<IfcId> ieThis = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var lThis)) ? lThis : null;
+			IList<IfcId> ieItem = (itemAddOns != null && itemAddOns.TryGetValue(data.IfcId, out var lItem)) ? lItem : null;
 			return SharedDeepComparison.DeepEqualsExpressSet(Database, ieThis, thisAddOns, data.Database, ieItem, itemAddOns, true);
 		}
 	}

@@ -241,7 +241,7 @@ namespace NotIfc.Ifc4x3Add2
     public override string ToString()
     {
       return ImportIO.ToIfcString(IfcId) + "= IFCELECTRICFLOWTREATMENTDEVICE("
-        + ImportIO.ToIfcString(GlobalId) + ","
+        + global::ImportIO.ToIfcString(GlobalId) + ","
         + ImportIO.ToIfcString(OwnerHistory) + ","
         + ImportIO.SelectToIfcString(Name, Database) + ","
         + ImportIO.SelectToIfcString(Description, Database) + ","

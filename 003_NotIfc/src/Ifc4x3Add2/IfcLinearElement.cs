@@ -201,7 +201,7 @@ public class IfcLinearElement :
         crc.AddDeepHash(Database ,Representation, addOns);
         // No addOns map, or no entry for this id, passes null for the owned set.
         List<IfcId>? addOnsOwned = addOns != null && addOns.TryGetValue(IfcId, out var aoo) ? aoo : null;
-        crc.Add(Database.DeepHashExpressSet(addOnsOwned, addOns));
+        crc.Add(Database.DeepHashExpressSet(addOnsOwned, addOns, true));
         return crc.Inverse;
     }
 
@@ -226,7 +226,7 @@ public class IfcLinearElement :
             return false;
     	List<IfcId>? thisAddOnsOwned = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var taoo) ? taoo : null;
     	List<IfcId>? itemAddOnsOwned = itemAddOns != null && itemAddOns.TryGetValue(i.IfcId, out var iaoo) ? iaoo : null;
-        return Database.DeepEqualsExpressSet(thisAddOnsOwned, thisAddOns, i.Database, itemAddOnsOwned, itemAddOns);
+        return Database.DeepEqualsExpressSet(thisAddOnsOwned, thisAddOns, i.Database, itemAddOnsOwned, itemAddOns, true);
 	}
 }
 }

@@ -160,7 +160,7 @@ public sealed class IfcLinearPlacement : IfcObjectPlacement
 		crc.AddDeepHash(Database ,RelativePlacement, addOns);
 		crc.AddDeepHash(Database ,CartesianPosition, addOns);
         List<IfcId>? addOnsOwned = addOns != null && addOns.TryGetValue(IfcId, out var aoo) ? aoo : null;
-        crc.Add(Database.DeepHashExpressSet(addOnsOwned, addOns));
+        crc.Add(Database.DeepHashExpressSet(addOnsOwned, addOns, true));
         return crc.Inverse;
     }
 
@@ -178,7 +178,7 @@ public sealed class IfcLinearPlacement : IfcObjectPlacement
             return false;
     	List<IfcId>? thisAddOnsOwned = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var taoo) ? taoo : null;
     	List<IfcId>? itemAddOnsOwned = itemAddOns != null && itemAddOns.TryGetValue(i.IfcId, out var iaoo) ? iaoo : null;
-        return Database.DeepEqualsExpressSet(thisAddOnsOwned, thisAddOns, i.Database, itemAddOnsOwned, itemAddOns);
+        return Database.DeepEqualsExpressSet(thisAddOnsOwned, thisAddOns, i.Database, itemAddOnsOwned, itemAddOns, true);
 	}
 }
 }

@@ -197,7 +197,7 @@ public class IfcLinearPositioningElement :
         crc.AddDeepHash(Database ,ObjectPlacement, addOns);
         crc.AddDeepHash(Database ,Representation, addOns);
         List<IfcId>? addOnsOwned = addOns != null && addOns.TryGetValue(IfcId, out var aoo) ? aoo : null;
-        crc.Add(Database.DeepHashExpressSet(addOnsOwned, addOns));
+        crc.Add(Database.DeepHashExpressSet(addOnsOwned, addOns, true));
         return crc.Inverse;
     }
 
@@ -225,7 +225,7 @@ public class IfcLinearPositioningElement :
             return false;
     	List<IfcId>? thisAddOnsOwned = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var taoo) ? taoo : null;
     	List<IfcId>? itemAddOnsOwned = itemAddOns != null && itemAddOns.TryGetValue(i.IfcId, out var iaoo) ? iaoo : null;
-        return Database.DeepEqualsExpressSet(thisAddOnsOwned, thisAddOns, i.Database, itemAddOnsOwned, itemAddOns);
+        return Database.DeepEqualsExpressSet(thisAddOnsOwned, thisAddOns, i.Database, itemAddOnsOwned, itemAddOns, true);
 	}
 }
 }

@@ -226,7 +226,7 @@ namespace NotIfc.Ifc4x3Add2 {
             crc32.Add(Scale); // double
             List<IfcId> ifcIds;
             var list = addOns != null && addOns.TryGetValue(IfcId, out ifcIds) ? ifcIds : null;
-            crc32.Add(SharedDeepComparison.DeepHashExpressSet<IfcId>(Database, list, addOns, true));
+            crc32.Add(SharedDeepComparison.DeepHashExpressSet(Database, list, addOns, true));
             return crc32.Inverse;
         }
         /// <summary>
@@ -251,7 +251,7 @@ namespace NotIfc.Ifc4x3Add2 {
             list = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out ifcIds) ? ifcIds : null;
             List<IfcId> itemList, ifcIdsItem;
             itemList = itemAddOns != null && itemAddOns.TryGetValue(s.IfcId, out ifcIdsItem) ? ifcIdsItem : null;
-            return SharedDeepComparison.DeepEqualsExpressSet<IfcId>(Database, list, thisAddOns, s.Database, itemList, itemAddOns, true);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, list, thisAddOns, s.Database, itemList, itemAddOns, true);
         }
 
         #endregion

@@ -8,10 +8,10 @@ namespace NotIfc.Ifc4x3Add2
 		/// Each getter returns null when its entry holds no value, so callers cannot tell an unset
 		/// field from an empty one.
 		/// </summary>
-		public string GetName => (Name) ? Database.GetString(Name.Value) : null;
-		public string GetDescription => (Description) ? Database.GetString(Description.Value) : null;
-		public string GetCategory => (Category) ? Database.GetString(Category.Value) : null;
-		public IMaterial GetMaterial => (Material) ? Database.GetObject(Material.Value) as IMaterial : null;
-		public int? GetPriority => (Priority) ? Priority.Value : default(int?);
+		public string GetName => Name.HasValue ? Database.GetString(Name.Value) : null;
+		public string GetDescription => Description.HasValue ? Database.GetString(Description.Value) : null;
+		public string GetCategory => Category.HasValue ? Database.GetString(Category.Value) : null;
+		public IMaterial GetMaterial => Material.HasValue ? Database.GetObject(Material.Value) as IMaterial : null;
+		public int? GetPriority => Priority.HasValue ? Priority.Value : default(int?);
 	}
 }

@@ -167,16 +167,16 @@ namespace NotIfc.Ifc4x3Add2 {
       // Argument order must match the order TryMetricFromIfcString reads them, or a written file
       // will not read back into the same attributes.
       return ImportIO.ToIfcString(IfcId) + "= IFCMETRIC("
-        + ImportIO.SelectToIfcString(Name, data: Database) + ","
-        + ImportIO.SelectToIfcString(Description, data: Database) + ","
+        + ImportIO.SelectToIfcString(Name, Database) + ","
+        + ImportIO.SelectToIfcString(Description, Database) + ","
         + ImportIO.ToIfcString(ConstraintGrade) + ","
-        + ImportIO.SelectToIfcString(ConstraintSource, data: Database) + ","
-        + ImportIO.SelectToIfcString(CreatingActor, data: Database) + ","
-        + ImportIO.SelectToIfcString(CreationTime, data: Database) + ","
-        + ImportIO.SelectToIfcString(UserDefinedGrade, data: Database) + ","
+        + ImportIO.SelectToIfcString(ConstraintSource, Database) + ","
+        + ImportIO.SelectToIfcString(CreatingActor, Database) + ","
+        + ImportIO.SelectToIfcString(CreationTime, Database) + ","
+        + ImportIO.SelectToIfcString(UserDefinedGrade, Database) + ","
         + ImportIO.ToIfcString(Benchmark) + ","
-        + ImportIO.SelectToIfcString(ValueSource, data: Database) + ","
-        + ImportIO.SelectToIfcString(DataValue, data: Database) + ","
+        + ImportIO.SelectToIfcString(ValueSource, Database) + ","
+        + ImportIO.SelectToIfcString(DataValue, Database) + ","
         + ImportIO.ToIfcString(ReferencePath)
         + ");";
     }

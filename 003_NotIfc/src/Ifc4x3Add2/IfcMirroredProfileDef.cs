@@ -99,10 +99,10 @@ namespace NotIfc.Ifc4x3Add2 {
       // ToIfcString, the name and label through the select form.
       return ImportIO.ToIfcString(IfcId) + "= IFCMIRROREDPROFILEDEF("
         + ImportIO.ToIfcString(ProfileType) + ","
-        + ImportIO.SelectToIfcString(ProfileName, data: Database) + ","
+        + ImportIO.SelectToIfcString(ProfileName, Database) + ","
         + ImportIO.ToIfcString(ParentProfile) + ","
         + ImportIO.ToIfcString(Operator) + ","
-        + ImportIO.SelectToIfcString(Label, data: Database)
+        + ImportIO.SelectToIfcString(Label, Database)
         + ");";
     }
 

@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4x3Add2
         Messages.Handle(Messages.Type.ERROR, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
         // A failed list falls back to a null entry that holds an empty collection rather than a
         // null reference.
-        roles_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+        roles_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
       // Addresses
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         parseSuccess = false;
         Messages.Handle(Messages.Type.ERROR, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
-        addresses_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+        addresses_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
       return (parseSuccess, new IfcOrganization(database, id, identification_1, name_2, description_3, roles_4, addresses_5));

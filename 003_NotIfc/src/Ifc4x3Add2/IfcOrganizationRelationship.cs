@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         parseSuccess = false;
         Messages.Handle(Messages.Type.ERROR, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
-        relatedOrganizations_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+        relatedOrganizations_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
       return (parseSuccess, new IfcOrganizationRelationship(database, id, name_1, description_2, relatingOrganization_3, relatedOrganizations_4));

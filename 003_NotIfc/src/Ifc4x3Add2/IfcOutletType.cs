@@ -1,4 +1,3 @@
-using static NotIfc.Import;
 using Obtevia;
 using System;
 using System.Collections.Generic;
@@ -92,7 +91,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// TryOutletTypeFromIfcString. Select-typed fields are written through the database because
 		/// they may resolve to inline values instead of plain references.
 		/// </summary>
-		public override string ToString() => ImportIO.ToIfcString(IfcId) + "= IFCOUTLETTYPE(" + ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ApplicableOccurrence, Database) + "," + ImportIO.ToIfcString(HasPropertySets) + "," + ImportIO.ToIfcString(RepresentationMaps) + "," + ImportIO.SelectToIfcString(Tag, Database) + "," + ImportIO.SelectToIfcString(ElementType, Database) + "," + ImportIO.ToIfcString(PredefinedType) + ");";
+		public override string ToString() => ImportIO.ToIfcString(IfcId) + "= IFCOUTLETTYPE(" + global::ImportIO.ToIfcString(GlobalId) + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ApplicableOccurrence, Database) + "," + ImportIO.ToIfcString(HasPropertySets) + "," + ImportIO.ToIfcString(RepresentationMaps) + "," + ImportIO.SelectToIfcString(Tag, Database) + "," + ImportIO.SelectToIfcString(ElementType, Database) + "," + ImportIO.ToIfcString(PredefinedType) + ");";
 
 		//Override
 		public override IEnumerable<IfcId> ReferencedIfcIds()

@@ -1,4 +1,3 @@
-using static NotIfc.Import;
 using Obtevia;
 using System;
 using System.Collections.Generic;

@@ -213,7 +213,7 @@ namespace NotIfc.Ifc4x3Add2 // IFC ENTITY
         /// </summary>
         public override void AddCopyTo(Dictionary<IfcId, IfcId> map, IfcDatabase other)
         {
-            IfcId idCopy = this.IfcIdCopy(map);
+            IfcId idCopy = IfcId.IfcIdCopy(map);
             Entry<IfcId> ownerHistoryCopy = this.OwnerHistory.IfcIdCopy(map);
             Entry<IfcId> nameCopy = this.Name.IfcIdCopy(map);
             Entry<IfcId> descriptionCopy = this.Description.IfcIdCopy(map);

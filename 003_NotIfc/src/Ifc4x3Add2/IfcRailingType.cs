@@ -219,13 +219,13 @@ namespace NotIfc.Ifc4x3Add2
         private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcRailingTypeEnum> predefinedType_10)
         {
             var h = new Crc32();
-            h.Add<IfcId>(name_3);
-            h.Add<IfcId>(description_4);
-            h.Add<IfcId>(applicableOccurrence_5);
+            h.Add(name_3);
+            h.Add(description_4);
+            h.Add(applicableOccurrence_5);
             h.AddExpressSet(hasPropertySets_6);
             h.Add(representationMaps_7);
-            h.Add<IfcId>(tag_8);
-            h.Add<IfcId>(elementType_9);
+            h.Add(tag_8);
+            h.Add(elementType_9);
             // Hash the presence tag before the value, so an unset entry hashes differently from
             // any set value. When the tag is not Value, the stored enum is ignored, so unset
             // entries with different leftover values hash the same. DeepHash follows the same

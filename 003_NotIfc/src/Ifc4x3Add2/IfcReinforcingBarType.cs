@@ -98,11 +98,11 @@ namespace NotIfc.Ifc4x3Add2 {
             val = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
                 ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val);
-                hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection); }
+                hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             val = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
                 ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val);
-                representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection); }
+                representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             val = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> tag_8)) {
                 ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc4x3Add2 {
             // context instead of as plain ids.
             if (!ImportIO.TrySelectFromIfcString(val, database, out Entry<ReadOnlyCollection<IfcId>> bendingParameters_16)) {
                 ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + val);
-                bendingParameters_16 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection); }
+                bendingParameters_16 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             // The record is built and added to the database even when ok is false, so callers must
             // check ok and not rely on a failed parse leaving the database unchanged.
             return (ok, new IfcReinforcingBarType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10, nominalDiameter_11, crossSectionArea_12, barLength_13, barSurface_14, bendingShapeCode_15, bendingParameters_16));

@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4x3Add2
             {
                 success = false;
                 Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
-                hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+                hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             value = 6 < data.Count ? data[6] : "$";
             Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4x3Add2
             {
                 success = false;
                 Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
-                representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+                representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             value = 7 < data.Count ? data[7] : "$";
             Entry<IfcId> tag_8;
@@ -224,7 +224,7 @@ namespace NotIfc.Ifc4x3Add2
             {
                 success = false;
                 Messages.Handle(Messages.Type.WARNING, "IfcReinforcingMeshType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
-                bendingParameters_20 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+                bendingParameters_20 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
             return (success, new IfcReinforcingMeshType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10, meshLength_11, meshWidth_12, longitudinalBarNominalDiameter_13, transverseBarNominalDiameter_14, longitudinalBarCrossSectionArea_15, transverseBarCrossSectionArea_16, longitudinalBarSpacing_17, transverseBarSpacing_18, bendingShapeCode_19, bendingParameters_20));

@@ -32,7 +32,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// two records built with the same id both reach AddToDatabase; callers must supply an id
 		/// not already in use.
 		/// </summary>
-		public IfcRelAssignsToProcess(IfcDatabase database, IfcId id, QGuid? globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<ReadOnlyCollection<IfcId>> relatedObjects_5, Entry<bool> relatedObjectsType_6, Entry<IfcId> relatingProcess_7, Entry<IfcId> quantityInProcess_8)
+		public IfcRelAssignsToProcess(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<ReadOnlyCollection<IfcId>> relatedObjects_5, Entry<bool> relatedObjectsType_6, Entry<IfcId> relatingProcess_7, Entry<IfcId> quantityInProcess_8)
 			: this(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatedObjectsType_6, relatingProcess_7, quantityInProcess_8, ComputeContentHash(name_3, description_4, relatedObjects_5, relatedObjectsType_6, relatingProcess_7, quantityInProcess_8))
 		{
 			AddToDatabase();
@@ -43,7 +43,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// reflects exactly the arguments given. GlobalId and OwnerHistory are left out, so records
 		/// that differ only in those hash alike.
 		/// </summary>
-		private IfcRelAssignsToProcess(IfcDatabase database, IfcId id, QGuid? globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<ReadOnlyCollection<IfcId>> relatedObjects_5, Entry<bool> relatedObjectsType_6, Entry<IfcId> relatingProcess_7, Entry<IfcId> quantityInProcess_8, uint contentHash)
+		private IfcRelAssignsToProcess(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<ReadOnlyCollection<IfcId>> relatedObjects_5, Entry<bool> relatedObjectsType_6, Entry<IfcId> relatingProcess_7, Entry<IfcId> quantityInProcess_8, uint contentHash)
 			: base(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatedObjectsType_6, contentHash)
 		{
 			RelatingProcess = relatingProcess_7;
@@ -52,12 +52,12 @@ namespace NotIfc.Ifc4x3Add2
 		
 		/// <summary>IfcRelAssignsToProcess constructor helper. Makes a unique identifier and assigns sequential values starting at 1.</summary>
 		/// <exception cref="Exception">Guid already exist.</exception>
-		public static IfcRelAssignsToProcess Spawn(IfcDatabase db, QGuid? globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<ReadOnlyCollection<IfcId>> relatedObjects_5, Entry<bool> relatedObjectsType_6, Entry<IfcId> relatingProcess_7, Entry<IfcId> quantityInProcess_8)
+		public static IfcRelAssignsToProcess Spawn(IfcDatabase db, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<ReadOnlyCollection<IfcId>> relatedObjects_5, Entry<bool> relatedObjectsType_6, Entry<IfcId> relatingProcess_7, Entry<IfcId> quantityInProcess_8)
 		{
 			// Refuses a guid the database already maps to a record, so one guid never names two
 			// records.
 			if (db.GetIfcIdForGuid(globalId_1).HasValue)
-				throw new Exception($"{nameof(IfcRelAssignsToProcess)}.Spawn : database already contains guid {globalId_1!.IfcGuid}");
+				throw new Exception($"{nameof(IfcRelAssignsToProcess)}.Spawn : database already contains guid {globalId_1.IfcGuid}");
 			
 			// The new id is one past the current maximum, so ids rise in the order records are
 			// spawned; when the maximum is 41, the new record gets 42.
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// as "$", the null marker. A slot that fails to parse becomes a null entry and logs a
 		/// warning, and the record is built and returned anyway with success false.
 		/// </summary>
-		public static (bool success, IfcBase value) TryRelAssignsToProcessFromIfcString(IfcDatabase database, IfcId id, QGuid? globalId_1, List<string> data)
+		public static (bool success, IfcBase value) TryRelAssignsToProcessFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
 		{
 			bool success = true; string part;
 			part = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcRelAssignsToProcess)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + part); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
@@ -200,7 +200,7 @@ namespace NotIfc.Ifc4x3Add2
 #pragma warning disable CA1307 // Specify StringComparison for clarity
 			// The order the values are added is part of the hash; reordering changes every stored
 			// content hash.
-			var crc = new Crc32(); ImportIO.Add(crc, name_3); ImportIO.Add(crc, description_4); ImportIO.AddExpressSet(crc, relatedObjects_5); ImportIO.Add(crc, relatedObjectsType_6); ImportIO.Add(crc, relatingProcess_7); ImportIO.Add(crc, quantityInProcess_8); return crc.Inverse;
+			var crc = new Crc32(); crc.Add(name_3); crc.Add(description_4); crc.AddExpressSet(relatedObjects_5); crc.Add(relatedObjectsType_6); crc.Add(relatingProcess_7); crc.Add(quantityInProcess_8); return crc.Inverse;
 #pragma warning restore CA1307 // Specify StringComparison for clarity
 		}
 		
@@ -219,7 +219,7 @@ namespace NotIfc.Ifc4x3Add2
 			crc.AddDeepHash(Database, Name, addOns);
 			crc.AddDeepHash(Database, Description, addOns);
 			crc.AddDeepHashExpressSet(Database, RelatedObjects, addOns);
-			ImportIO.Add(crc, RelatedObjectsType);
+			crc.Add(RelatedObjectsType);
 			crc.AddDeepHash(Database, RelatingProcess, addOns);
 			crc.AddDeepHash(Database, QuantityInProcess, addOns);
 			

@@ -27,7 +27,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// Public constructor registers the new record in the database right after construction;
 		/// callers must supply an id not already in use.
 		/// </summary>
-		public IfcRelAssignsToProduct(IfcDatabase database, IfcId id, QGuid? globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<ReadOnlyCollection<IfcId>> relatedObjects_5, Entry<bool> relatedObjectsType_6, Entry<IfcId> relatingProduct_7)
+		public IfcRelAssignsToProduct(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<ReadOnlyCollection<IfcId>> relatedObjects_5, Entry<bool> relatedObjectsType_6, Entry<IfcId> relatingProduct_7)
 			: this(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatedObjectsType_6, relatingProduct_7, ComputeContentHash(name_3, description_4, relatedObjects_5, relatedObjectsType_6, relatingProduct_7))
 		{
 			AddToDatabase();
@@ -37,7 +37,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// The content hash covers everything except GlobalId and OwnerHistory and is fixed at
 		/// construction.
 		/// </summary>
-		private IfcRelAssignsToProduct(IfcDatabase database, IfcId id, QGuid? globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<ReadOnlyCollection<IfcId>> relatedObjects_5, Entry<bool> relatedObjectsType_6, Entry<IfcId> relatingProduct_7, uint contentHash)
+		private IfcRelAssignsToProduct(IfcDatabase database, IfcId id, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<ReadOnlyCollection<IfcId>> relatedObjects_5, Entry<bool> relatedObjectsType_6, Entry<IfcId> relatingProduct_7, uint contentHash)
 			: base(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatedObjectsType_6, contentHash)
 		{
 			RelatingProduct = relatingProduct_7;
@@ -45,12 +45,12 @@ namespace NotIfc.Ifc4x3Add2
 		
 		/// <summary>IfcRelAssignsToProduct constructor helper. Makes a unique identifier and assigns sequential values starting at 1.</summary>
 		/// <exception cref="Exception">Guid already exist.</exception>
-		public static IfcRelAssignsToProduct Spawn(IfcDatabase db, QGuid? globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<ReadOnlyCollection<IfcId>> relatedObjects_5, Entry<bool> relatedObjectsType_6, Entry<IfcId> relatingProduct_7)
+		public static IfcRelAssignsToProduct Spawn(IfcDatabase db, QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<ReadOnlyCollection<IfcId>> relatedObjects_5, Entry<bool> relatedObjectsType_6, Entry<IfcId> relatingProduct_7)
 		{
 			// Refuses a guid the database already maps to a record, so one guid never names two
 			// records.
 			if (db.GetIfcIdForGuid(globalId_1).HasValue)
-				throw new Exception($"{nameof(IfcRelAssignsToProduct)}.Spawn : database already contains guid {globalId_1!.IfcGuid}");
+				throw new Exception($"{nameof(IfcRelAssignsToProduct)}.Spawn : database already contains guid {globalId_1.IfcGuid}");
 			
 			// The new id is one past the current maximum; when the maximum is 41, the new record
 			// gets 42.
@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// marker. Parse failures become null entries with a warning, and the record is still built
 		/// with success false.
 		/// </summary>
-		public static (bool success, IfcBase value) TryRelAssignsToProductFromIfcString(IfcDatabase database, IfcId id, QGuid? globalId_1, List<string> data)
+		public static (bool success, IfcBase value) TryRelAssignsToProductFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
 		{
 			bool success = true; string part;
 			part = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcRelAssignsToProduct)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + part); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
@@ -169,7 +169,7 @@ namespace NotIfc.Ifc4x3Add2
 #pragma warning disable CA1307 // Specify StringComparison for clarity
 			// The order the values are added is part of the hash; reordering changes every stored
 			// content hash.
-			var crc = new Crc32(); ImportIO.Add(crc, name_3); ImportIO.Add(crc, description_4); ImportIO.AddExpressSet(crc, relatedObjects_5); ImportIO.Add(crc, relatedObjectsType_6); ImportIO.Add(crc, relatingProduct_7); return crc.Inverse;
+			var crc = new Crc32(); crc.Add(name_3); crc.Add(description_4); crc.AddExpressSet(relatedObjects_5); crc.Add(relatedObjectsType_6); crc.Add(relatingProduct_7); return crc.Inverse;
 #pragma warning restore CA1307 // Specify StringComparison for clarity
 		}
 		
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc4x3Add2
 			crc.AddDeepHash(Database, Name, addOns);
 			crc.AddDeepHash(Database, Description, addOns);
 			crc.AddDeepHashExpressSet(Database, RelatedObjects, addOns);
-			ImportIO.Add(crc, RelatedObjectsType);
+			crc.Add(RelatedObjectsType);
 			crc.AddDeepHash(Database, RelatingProduct, addOns);
 			
 			// For Addons, RelatedObjects is restricted to a single element.

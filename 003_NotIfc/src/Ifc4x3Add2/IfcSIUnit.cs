@@ -27,7 +27,7 @@ namespace NotIfc.Ifc4x3Add2 {
         /// Returns default when Name is unset. Callers cannot tell that apart from the default name
         /// value.
         /// </summary>
-        public Obtevia.Units.IfcSIUnitName SIName => Name.Data == DataEntry.Value ? Name.Value : default;
+        public Obtevia.Units.IfcSIUnitName SIName => Name.Data == DataEntry.Value ? (Obtevia.Units.IfcSIUnitName)Name.Value : default;
 
 
         /// <summary>

@@ -180,7 +180,7 @@ namespace NotIfc.Ifc4x3Add2
         + $"from {str}");
         // An unparsable collection falls back to an unset entry holding an empty collection, never
         // a null reference, so later set operations still have a collection to work on.
-        hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+        hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       str = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc4x3Add2
         success = false;
         Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> "
         + $"from {str}");
-        representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+        representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       str = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
@@ -224,7 +224,7 @@ namespace NotIfc.Ifc4x3Add2
     /// <inheritdoc/>
     public override string ToString() =>
     $"{ImportIO.ToIfcString(IfcId)}= {nameof(IfcSpaceHeaterType).ToUpper()}(" +
-    $"{ImportIO.ToIfcString(GlobalId)},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ApplicableOccurrence, Database)},{ImportIO.ToIfcString(HasPropertySets)},{ImportIO.ToIfcString(RepresentationMaps)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.SelectToIfcString(ElementType, Database)},{ImportIO.ToIfcString(PredefinedType)});";
+    $"{(global::ImportIO.ToIfcString(GlobalId))},{ImportIO.ToIfcString(OwnerHistory)},{ImportIO.SelectToIfcString(Name, Database)},{ImportIO.SelectToIfcString(Description, Database)},{ImportIO.SelectToIfcString(ApplicableOccurrence, Database)},{ImportIO.ToIfcString(HasPropertySets)},{ImportIO.ToIfcString(RepresentationMaps)},{ImportIO.SelectToIfcString(Tag, Database)},{ImportIO.SelectToIfcString(ElementType, Database)},{ImportIO.ToIfcString(PredefinedType)});";
 
     /// <inheritdoc/>
     public override IEnumerable<IfcId> ReferencedIfcIds() =>

@@ -69,9 +69,9 @@ namespace NotIfc.Ifc4x3Add2
             argumentData = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(argumentData, out Entry<IfcId> applicableOccurrence_5)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             argumentData = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(argumentData, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; ReportUnparsed(id, "Entry<ReadOnlyCollection<IfcId>>", argumentData); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(argumentData, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; ReportUnparsed(id, "Entry<ReadOnlyCollection<IfcId>>", argumentData); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             argumentData = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(argumentData, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; ReportUnparsed(id, "Entry<ReadOnlyCollection<IfcId>>", argumentData); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(argumentData, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; ReportUnparsed(id, "Entry<ReadOnlyCollection<IfcId>>", argumentData); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             argumentData = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(argumentData, out Entry<IfcId> tag_8)) { success = false; ReportUnparsed(id, "Entry<IfcId>", argumentData); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             argumentData = 8 < data.Count ? data[8] : "$";
@@ -140,17 +140,17 @@ namespace NotIfc.Ifc4x3Add2
         private static uint ComputeContentHash(Entry<IfcId> name_3, Entry<IfcId> description_4, Entry<IfcId> applicableOccurrence_5, Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6, Entry<ReadOnlyCollection<IfcId>> representationMaps_7, Entry<IfcId> tag_8, Entry<IfcId> elementType_9, Entry<IfcSpaceTypeEnum> predefinedType_10, Entry<IfcId> longName_11)
         {
             Crc32 computeCrc32 = new Crc32();
-            global::ImportIO.Add(computeCrc32, name_3);
-            global::ImportIO.Add(computeCrc32, description_4);
-            global::ImportIO.Add(computeCrc32, applicableOccurrence_5);
+            computeCrc32.Add(name_3);
+            computeCrc32.Add(description_4);
+            computeCrc32.Add(applicableOccurrence_5);
             computeCrc32.AddExpressSet(hasPropertySets_6);
             computeCrc32.Add(representationMaps_7);
-            global::ImportIO.Add(computeCrc32, tag_8);
-            global::ImportIO.Add(computeCrc32, elementType_9);
+            computeCrc32.Add(tag_8);
+            computeCrc32.Add(elementType_9);
             // The Data state is always hashed, but the enum value only when Data is Value. A null
             // or derived entry then hashes the same whatever the stale value is.
             computeCrc32.Add((byte)predefinedType_10.Data); if(predefinedType_10.Data == DataEntry.Value) computeCrc32.Add((byte)predefinedType_10.Value);
-            global::ImportIO.Add(computeCrc32, longName_11);
+            computeCrc32.Add(longName_11);
             return computeCrc32.Inverse;
         }
 

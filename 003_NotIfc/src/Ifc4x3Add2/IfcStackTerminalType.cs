@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4x3Add2
 		/// to resolve how their value is written.
 		/// </summary>
 		public override string ToString() =>
-			ImportIO.ToIfcString(IfcId) + "= IFCSTACKTERMINALTYPE(" + ImportIO.ToIfcString( GlobalId ) + "," + ImportIO.ToIfcString( OwnerHistory ) + "," + ImportIO.SelectToIfcString( Name,Database ) + "," + ImportIO.SelectToIfcString( Description,Database ) + "," + ImportIO.SelectToIfcString( ApplicableOccurrence,Database ) + "," + ImportIO.ToIfcString( HasPropertySets ) + "," + ImportIO.ToIfcString( RepresentationMaps ) + "," + ImportIO.SelectToIfcString( Tag,Database ) + "," + ImportIO.SelectToIfcString( ElementType,Database ) + "," + ImportIO.ToIfcString( PredefinedType ) + ");";
+			ImportIO.ToIfcString(IfcId) + "= IFCSTACKTERMINALTYPE(" + global::ImportIO.ToIfcString( GlobalId ) + "," + ImportIO.ToIfcString( OwnerHistory ) + "," + ImportIO.SelectToIfcString( Name,Database ) + "," + ImportIO.SelectToIfcString( Description,Database ) + "," + ImportIO.SelectToIfcString( ApplicableOccurrence,Database ) + "," + ImportIO.ToIfcString( HasPropertySets ) + "," + ImportIO.ToIfcString( RepresentationMaps ) + "," + ImportIO.SelectToIfcString( Tag,Database ) + "," + ImportIO.SelectToIfcString( ElementType,Database ) + "," + ImportIO.ToIfcString( PredefinedType ) + ");";
 		#endregion
 
 		/// <summary>

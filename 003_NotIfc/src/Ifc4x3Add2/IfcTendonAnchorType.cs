@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2
         Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_x5);
         // A list that fails to parse becomes Null with an empty collection rather than a null
         // reference, so later set and list comparisons have something to iterate.
-        hasPropertySets_x7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+        hasPropertySets_x7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
       string dataString_x6 = data.Count > 6 ? data[6] : "$";
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         success = false;
         Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_x6);
-        representationMaps_x8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, EmptyIfcIdCollection);
+        representationMaps_x8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
       string dataString_x7 = data.Count > 7 ? data[7] : "$";

@@ -249,7 +249,7 @@ namespace NotIfc.Ifc4x3Add2
       // Property sets are hashed as an unordered set, so their listed order does not change the
       // hash.
       hashBuilder.AddDeepHashExpressSet(Database, HasPropertySets, addOns);
-      hashBuilder.AddDeepHash(RepresentationMaps, Database, addOns);
+      hashBuilder.AddDeepHash(Database, RepresentationMaps, addOns);
       hashBuilder.AddDeepHash(Database, Tag, addOns);
       hashBuilder.AddDeepHash(Database, ElementType, addOns);
       hashBuilder.Add((byte)PredefinedType.Data);

@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         public override string ToString()
         {
-            return ImportIO.ToIfcString(this.IfcId) + "= IFCWASTETERMINALTYPE(" + ImportIO.ToIfcString(this.GlobalId) + "," + ImportIO.ToIfcString(this.OwnerHistory) + "," + ImportIO.SelectToIfcString(this.Name, this.Database) + "," + ImportIO.SelectToIfcString(this.Description, this.Database) + "," + ImportIO.SelectToIfcString(this.ApplicableOccurrence, this.Database) + "," + ImportIO.ToIfcString(this.HasPropertySets) + "," + ImportIO.ToIfcString(this.RepresentationMaps) + "," + ImportIO.SelectToIfcString(this.Tag, this.Database) + "," + ImportIO.SelectToIfcString(this.ElementType, this.Database) + "," + ImportIO.ToIfcString(this.PredefinedType) + ");";
+            return ImportIO.ToIfcString(this.IfcId) + "= IFCWASTETERMINALTYPE(" + global::ImportIO.ToIfcString(this.GlobalId) + "," + ImportIO.ToIfcString(this.OwnerHistory) + "," + ImportIO.SelectToIfcString(this.Name, this.Database) + "," + ImportIO.SelectToIfcString(this.Description, this.Database) + "," + ImportIO.SelectToIfcString(this.ApplicableOccurrence, this.Database) + "," + ImportIO.ToIfcString(this.HasPropertySets) + "," + ImportIO.ToIfcString(this.RepresentationMaps) + "," + ImportIO.SelectToIfcString(this.Tag, this.Database) + "," + ImportIO.SelectToIfcString(this.ElementType, this.Database) + "," + ImportIO.ToIfcString(this.PredefinedType) + ");";
         }
 
         /// <summary>

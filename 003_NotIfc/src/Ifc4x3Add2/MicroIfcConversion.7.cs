@@ -337,52 +337,6 @@ namespace NotIfc.Ifc4x3Add2
         }
 
         /// <summary>
-        /// Maps each prefix one to one. NULL, meaning no prefix, maps to NONE. Any value not listed
-        /// throws ArgumentOutOfRangeException, so a new enum member must be added here.
-        /// </summary>
-        public static Obtevia.Units.IfcSIPrefix Convert(this IfcSIPrefix prefix)
-        {
-            switch (prefix)
-            {
-                case IfcSIPrefix.NULL: return Obtevia.Units.IfcSIPrefix.NONE;
-                case IfcSIPrefix.ATTO: return Obtevia.Units.IfcSIPrefix.ATTO;
-                case IfcSIPrefix.CENTI: return Obtevia.Units.IfcSIPrefix.CENTI;
-                case IfcSIPrefix.DECA: return Obtevia.Units.IfcSIPrefix.DECA;
-                case IfcSIPrefix.DECI: return Obtevia.Units.IfcSIPrefix.DECI;
-                case IfcSIPrefix.EXA: return Obtevia.Units.IfcSIPrefix.EXA;
-                case IfcSIPrefix.FEMTO: return Obtevia.Units.IfcSIPrefix.FEMTO;
-                case IfcSIPrefix.GIGA: return Obtevia.Units.IfcSIPrefix.GIGA;
-                case IfcSIPrefix.HECTO: return Obtevia.Units.IfcSIPrefix.HECTO;
-                case IfcSIPrefix.KILO: return Obtevia.Units.IfcSIPrefix.KILO;
-                case IfcSIPrefix.MEGA: return Obtevia.Units.IfcSIPrefix.MEGA;
-                case IfcSIPrefix.MICRO: return Obtevia.Units.IfcSIPrefix.MICRO;
-                case IfcSIPrefix.MILLI: return Obtevia.Units.IfcSIPrefix.MILLI;
-                case IfcSIPrefix.NANO: return Obtevia.Units.IfcSIPrefix.NANO;
-                case IfcSIPrefix.PETA: return Obtevia.Units.IfcSIPrefix.PETA;
-                case IfcSIPrefix.PICO: return Obtevia.Units.IfcSIPrefix.PICO;
-                case IfcSIPrefix.TERA: return Obtevia.Units.IfcSIPrefix.TERA;
-                default:
-                    throw new ArgumentOutOfRangeException(nameof(prefix), prefix, null);
-            }
-        }
-
-        /// <summary>
-        /// Maps the schema-specific direction sense to the common enum by name, with NULL kept as
-        /// NULL. An unknown value throws.
-        /// </summary>
-        public static NotIfc.IfcCommon.IfcDirectionSenseEnum Convert(this NotIfc.Ifc4x3Add2.IfcDirectionSenseEnum directionSense)
-        {
-            switch (directionSense)
-            {
-                case NotIfc.Ifc4x3Add2.IfcDirectionSenseEnum.NULL: return NotIfc.IfcCommon.IfcDirectionSenseEnum.NULL;
-                case NotIfc.Ifc4x3Add2.IfcDirectionSenseEnum.NEGATIVE: return NotIfc.IfcCommon.IfcDirectionSenseEnum.NEGATIVE;
-                case NotIfc.Ifc4x3Add2.IfcDirectionSenseEnum.POSITIVE: return NotIfc.IfcCommon.IfcDirectionSenseEnum.POSITIVE;
-                default:
-                    throw new ArgumentOutOfRangeException(nameof(directionSense), directionSense, null);
-            }
-        }
-
-        /// <summary>
         /// Writes each lining attribute under its fixed property path for all the given GUIDs. An
         /// unset attribute is written as NoValue instead of being left out, so every path always
         /// gets an entry. Each value takes the default unit of its measure type at the moment it is
