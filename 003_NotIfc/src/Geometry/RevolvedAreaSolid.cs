@@ -15,7 +15,7 @@ namespace NotIfc.Geometry
     public override RepresentationItemId RepresentationItemId => RepresentationItemId.RevolvedAreaSolid;
 
     public RevolvedAreaSolid(Ifc2x3.IfcRevolvedAreaSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Axis.HasValue ? item.Axis.Value : IfcId.Null, item.Angle.HasValue ? item.Angle.Value : null) { }
-    public RevolvedAreaSolid(Ifc4.IfcRevolvedAreaSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Axis.HasValue ? item.Axis.Value : IfcId.Null, item.Angle.HasValue ? item.Angle.Value.Value : null) { }
+    public RevolvedAreaSolid(Ifc4.IfcRevolvedAreaSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Axis.HasValue ? item.Axis.Value : IfcId.Null, item.Angle.HasValue ? item.Angle.Value : null) { }
     public RevolvedAreaSolid(Ifc4x3Add2.IfcRevolvedAreaSolid item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, item.IfcId, item.SweptArea.HasValue ? item.SweptArea.Value : IfcId.Null, item.Position.HasValue ? item.Position.Value : IfcId.Null, item.Axis.HasValue ? item.Axis.Value : IfcId.Null, item.Angle.HasValue ? item.Angle.Value : null) { }
     protected RevolvedAreaSolid(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, IfcId sweptArea, IfcId position, IfcId axis, double? angle) : base(version, ifcId, sweptArea, position)
     {
