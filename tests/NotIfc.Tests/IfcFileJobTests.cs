@@ -5,7 +5,8 @@ using System.Linq;
 namespace NotIfc.Tests
 {
     // Jobs 7, 8, 9 and 12: read a STEP file into its schema database (IfcFileTools.ReadFile), write
-    // it back (WriteFile), convert IFC2x3 to IFC4 (ConvertToIfc4) and view its geometry through the
+    // it back (WriteFile), convert IFC2x3 to IFC4 and on to ADD2 TC1 (ConvertToIfc4 with
+    // readyForExport, which runs Ifc4.Conversion.Run) and view its geometry through the
     // schema-neutral Geometry.Database. The files under Data hold a project, a site, a storey, a
     // wall with a name and a property set, a unit assignment and an extruded area solid (#25).
     public class IfcFileJobTests
@@ -56,7 +57,7 @@ namespace NotIfc.Tests
         [Fact]
         public void ConvertsIfc2x3ToIfc4KeepingTheWall()
         {
-            var file = IfcFileTools.ConvertToIfc4(Read(DataFile("wall-ifc2x3.ifc")), false, BucketVersion.FileRead);
+            var file = IfcFileTools.ConvertToIfc4(Read(DataFile("wall-ifc2x3.ifc")), true, BucketVersion.FileRead);
             Assert.Equal(IfcVersion.IFC4, file.FileSchema.Version);
             var db = Assert.IsType<Ifc4.IfcDatabase>(file.DataStorage);
             var wall = Assert.Single(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcWall).OfType<Ifc4.IfcWall>());
