@@ -212,7 +212,7 @@ namespace NotIfc.Ifc2x3
             if (_stairflight.NumberOfRiser != null)
             {
                 FullPropertyPathId FPRP_Pset_StairFlightCommon_NumberOfRiser =
-                    new FullPropertyPathId(PsetPropertyPathEnum.NumberOfRiser);
+                    new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfRiser);
                 Obtevia.MicroIfc.PropertyTable.IntegerProperty IP_NumberOfRiser =
                     new Obtevia.MicroIfc.PropertyTable.IntegerProperty(DefinedTypeEnum.IfcInteger, _stairflight.NumberOfRiser.Value,
                         unitTable.DefaultUnit(DefinedTypeEnum.IfcInteger));
@@ -235,7 +235,7 @@ namespace NotIfc.Ifc2x3
             if (_stairflight.NumberOfTreads != null)
             {
                 FullPropertyPathId FPRP_Pset_StairFlightCommon_NumberOfTreads =
-                    new FullPropertyPathId(PsetPropertyPathEnum.NumberOfTreads);
+                    new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfTreads);
                 Obtevia.MicroIfc.PropertyTable.IntegerProperty IP_NumberOfTreads =
                     new Obtevia.MicroIfc.PropertyTable.IntegerProperty(DefinedTypeEnum.IfcInteger, _stairflight.NumberOfTreads.Value,
                         unitTable.DefaultUnit(DefinedTypeEnum.IfcInteger));
@@ -255,7 +255,7 @@ namespace NotIfc.Ifc2x3
             if (_stairflight.RiserHeight != null)
             {
                 FullPropertyPathId FPRP_Pset_StairFlightCommon_RiserHeight =
-                    new FullPropertyPathId(PsetPropertyPathEnum.RiserHeight);
+                    new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_RiserHeight);
                 Obtevia.MicroIfc.PropertyTable.DoubleProperty DP_RiserHeight =
                     new Obtevia.MicroIfc.PropertyTable.DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure,
                         _stairflight.RiserHeight.Value,
@@ -277,7 +277,7 @@ namespace NotIfc.Ifc2x3
             if (_stairflight.TreadLength != null)
             {
                 FullPropertyPathId FPRP_Pset_StairFlightCommon_TreadLength =
-                    new FullPropertyPathId(PsetPropertyPathEnum.TreadLength);
+                    new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_TreadLength);
                 Obtevia.MicroIfc.PropertyTable.DoubleProperty DP_TreadLength =
                     new Obtevia.MicroIfc.PropertyTable.DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure,
                         _stairflight.TreadLength.Value,

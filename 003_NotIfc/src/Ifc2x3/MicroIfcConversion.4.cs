@@ -106,11 +106,11 @@ namespace NotIfc.Ifc2x3
 				// Classes mapped without attributes pass both paths as FullPropertyPathId.Null and
 				// both texts as null. No predefined type or user-defined text is carried over for
 				// them, even if the source object has some.
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.BEAM, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcBeam, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcBuildingElementComponent:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcBuildingElementPart:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.BUILDINGELEMENTPART, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcBuildingElementPart, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcReinforcingElement:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcBuildingElementProxy:
@@ -127,18 +127,18 @@ namespace NotIfc.Ifc2x3
 					// NULL member is filtered here, so NOTDEFINED and every other member pass
 					// through as their enum name. ObjectType text is resolved through the object's
 					// Database, and only when it is present and not null.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.BUILDINGELEMENTPROXY, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementProxy_PredefinedType), (buildingElementProxy.CompositionType.HasValue && buildingElementProxy.CompositionType.Value != IfcElementCompositionEnum.NULL) ? buildingElementProxy.CompositionType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (buildingElementProxy.ObjectType.HasValue && !buildingElementProxy.ObjectType.Value.IsNull) ? buildingElementProxy.Database.GetString(buildingElementProxy.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcBuildingElementProxy, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementProxy_PredefinedType), (buildingElementProxy.CompositionType.HasValue && buildingElementProxy.CompositionType.Value != IfcElementCompositionEnum.NULL) ? buildingElementProxy.CompositionType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (buildingElementProxy.ObjectType.HasValue && !buildingElementProxy.ObjectType.Value.IsNull) ? buildingElementProxy.Database.GetString(buildingElementProxy.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcColumn:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.COLUMN, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcColumn, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcCurtainWall:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.CURTAINWALL, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcCurtainWall, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcDoor:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DOOR, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDoor, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcMember:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.MEMBER, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcMember, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcPlate:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.PLATE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcPlate, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcRailing:
 				{
 					IfcRailing railing = objDef as IfcRailing;
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc2x3
 					// null predefined text. Any other value gives its enum member name from
 					// ToString(). ObjectType text is looked up only when the value is present and
 					// not null, so an absent string never reaches GetString.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.RAILING, new FullPropertyPathId(EntityPropertyPathEnum.IfcRailing_PredefinedType), (railing.PredefinedType.HasValue && railing.PredefinedType.Value != IfcRailingTypeEnum.NULL && railing.PredefinedType.Value != IfcRailingTypeEnum.NOTDEFINED) ? railing.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (railing.ObjectType.HasValue && !railing.ObjectType.Value.IsNull) ? railing.Database.GetString(railing.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcRailing, new FullPropertyPathId(EntityPropertyPathEnum.IfcRailing_PredefinedType), (railing.PredefinedType.HasValue && railing.PredefinedType.Value != IfcRailingTypeEnum.NULL && railing.PredefinedType.Value != IfcRailingTypeEnum.NOTDEFINED) ? railing.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (railing.ObjectType.HasValue && !railing.ObjectType.Value.IsNull) ? railing.Database.GetString(railing.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcRamp:
 				{
@@ -161,10 +161,10 @@ namespace NotIfc.Ifc2x3
 					}
 					// The ramp's ShapeType, not a PredefinedType, feeds the newer ramp
 					// predefined-type path. NULL and NOTDEFINED are dropped as in the other cases.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.RAMP, new FullPropertyPathId(EntityPropertyPathEnum.IfcRamp_PredefinedType), (ramp.ShapeType.HasValue && ramp.ShapeType.Value != IfcRampTypeEnum.NULL && ramp.ShapeType.Value != IfcRampTypeEnum.NOTDEFINED) ? ramp.ShapeType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (ramp.ObjectType.HasValue && !ramp.ObjectType.Value.IsNull) ? ramp.Database.GetString(ramp.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcRamp, new FullPropertyPathId(EntityPropertyPathEnum.IfcRamp_PredefinedType), (ramp.ShapeType.HasValue && ramp.ShapeType.Value != IfcRampTypeEnum.NULL && ramp.ShapeType.Value != IfcRampTypeEnum.NOTDEFINED) ? ramp.ShapeType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (ramp.ObjectType.HasValue && !ramp.ObjectType.Value.IsNull) ? ramp.Database.GetString(ramp.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcRampFlight:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.RAMPFLIGHT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcRampFlight, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcRoof:
 				{
 					IfcRoof roof = objDef as IfcRoof;
@@ -174,7 +174,7 @@ namespace NotIfc.Ifc2x3
 					}
 					// The roof's ShapeType supplies the predefined-type text. It is filtered for
 					// NULL and NOTDEFINED.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ROOF, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoof_PredefinedType), (roof.ShapeType.HasValue && roof.ShapeType.Value != IfcRoofTypeEnum.NULL && roof.ShapeType.Value != IfcRoofTypeEnum.NOTDEFINED) ? roof.ShapeType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (roof.ObjectType.HasValue && !roof.ObjectType.Value.IsNull) ? roof.Database.GetString(roof.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcRoof, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoof_PredefinedType), (roof.ShapeType.HasValue && roof.ShapeType.Value != IfcRoofTypeEnum.NULL && roof.ShapeType.Value != IfcRoofTypeEnum.NOTDEFINED) ? roof.ShapeType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (roof.ObjectType.HasValue && !roof.ObjectType.Value.IsNull) ? roof.Database.GetString(roof.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcSlab:
 				{
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.SLAB, new FullPropertyPathId(EntityPropertyPathEnum.IfcSlab_PredefinedType), (slab.PredefinedType.HasValue && slab.PredefinedType.Value != IfcSlabTypeEnum.NULL && slab.PredefinedType.Value != IfcSlabTypeEnum.NOTDEFINED) ? slab.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (slab.ObjectType.HasValue && !slab.ObjectType.Value.IsNull) ? slab.Database.GetString(slab.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcSlab, new FullPropertyPathId(EntityPropertyPathEnum.IfcSlab_PredefinedType), (slab.PredefinedType.HasValue && slab.PredefinedType.Value != IfcSlabTypeEnum.NULL && slab.PredefinedType.Value != IfcSlabTypeEnum.NOTDEFINED) ? slab.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (slab.ObjectType.HasValue && !slab.ObjectType.Value.IsNull) ? slab.Database.GetString(slab.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcStair:
 				{
@@ -194,42 +194,42 @@ namespace NotIfc.Ifc2x3
 					}
 					// The stair's ShapeType supplies the predefined-type text, with the same NULL
 					// and NOTDEFINED filtering.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.STAIR, new FullPropertyPathId(EntityPropertyPathEnum.IfcStair_PredefinedType), (stair.ShapeType.HasValue && stair.ShapeType.Value != IfcStairTypeEnum.NULL && stair.ShapeType.Value != IfcStairTypeEnum.NOTDEFINED) ? stair.ShapeType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (stair.ObjectType.HasValue && !stair.ObjectType.Value.IsNull) ? stair.Database.GetString(stair.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcStair, new FullPropertyPathId(EntityPropertyPathEnum.IfcStair_PredefinedType), (stair.ShapeType.HasValue && stair.ShapeType.Value != IfcStairTypeEnum.NULL && stair.ShapeType.Value != IfcStairTypeEnum.NOTDEFINED) ? stair.ShapeType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (stair.ObjectType.HasValue && !stair.ObjectType.Value.IsNull) ? stair.Database.GetString(stair.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcStairFlight:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.STAIRFLIGHT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcStairFlight, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcWall:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.WALL, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcWall, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			// IfcWallStandardCase maps to the same WALL class as IfcWall. Both produce identical
 			// results, so the distinction between them is not kept.
 			case IfcClassId.IfcWallStandardCase:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.WALL, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcWall, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcWindow:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.WINDOW, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcWindow, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcDiscreteAccessory:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DISCRETEACCESSORY, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDiscreteAccessory, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFastener:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FASTENER, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFastener, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcMechanicalFastener:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.MECHANICALFASTENER, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcMechanicalFastener, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcOpeningElement:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.OPENINGELEMENT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcOpeningElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFurnishingElement:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FURNISHINGELEMENT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFurnishingElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcVirtualElement:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.VIRTUALELEMENT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcVirtualElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcGrid:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcPort:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcDistributionPort:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DISTRIBUTIONPORT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionPort, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcBuilding:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.BUILDING, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcBuilding, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcBuildingStorey:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.BUILDINGSTOREY, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcBuildingStorey, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcSite:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.SITE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcSite, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcStructuralActivity:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcStructuralAction:
@@ -289,7 +289,7 @@ namespace NotIfc.Ifc2x3
 			case IfcClassId.IfcTypeObject:
 				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.TYPEOBJECT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcTypeProduct:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.TYPEPRODUCT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcTypeProduct, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcElementType:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcBuildingElementType:
@@ -306,7 +306,7 @@ namespace NotIfc.Ifc2x3
 					// IfcObject_ObjectType path instead. The predefined-type path points at the
 					// occurrence attribute, here IfcBeam_PredefinedType, while the class becomes
 					// BEAMTYPE.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.BEAMTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcBeam_PredefinedType), (element3.PredefinedType.HasValue && element3.PredefinedType.Value != IfcBeamTypeEnum.NULL && element3.PredefinedType.Value != IfcBeamTypeEnum.NOTDEFINED) ? element3.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element3.ElementType.HasValue && !element3.ElementType.Value.IsNull) ? element3.Database.GetString(element3.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcBeamType, new FullPropertyPathId(EntityPropertyPathEnum.IfcBeam_PredefinedType), (element3.PredefinedType.HasValue && element3.PredefinedType.Value != IfcBeamTypeEnum.NULL && element3.PredefinedType.Value != IfcBeamTypeEnum.NOTDEFINED) ? element3.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element3.ElementType.HasValue && !element3.ElementType.Value.IsNull) ? element3.Database.GetString(element3.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcBuildingElementProxyType:
 				{
@@ -317,7 +317,7 @@ namespace NotIfc.Ifc2x3
 					}
 					// The proxy type reads its PredefinedType and filters both NULL and
 					// NOTDEFINED. The proxy occurrence above filters only NULL.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.BUILDINGELEMENTPROXYTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementProxy_PredefinedType), (element4.PredefinedType.HasValue && element4.PredefinedType.Value != IfcBuildingElementProxyTypeEnum.NULL && element4.PredefinedType.Value != IfcBuildingElementProxyTypeEnum.NOTDEFINED) ? element4.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element4.ElementType.HasValue && !element4.ElementType.Value.IsNull) ? element4.Database.GetString(element4.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcBuildingElementProxyType, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementProxy_PredefinedType), (element4.PredefinedType.HasValue && element4.PredefinedType.Value != IfcBuildingElementProxyTypeEnum.NULL && element4.PredefinedType.Value != IfcBuildingElementProxyTypeEnum.NOTDEFINED) ? element4.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element4.ElementType.HasValue && !element4.ElementType.Value.IsNull) ? element4.Database.GetString(element4.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcColumnType:
 				{
@@ -326,7 +326,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.COLUMNTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcColumn_PredefinedType), (element7.PredefinedType.HasValue && element7.PredefinedType.Value != IfcColumnTypeEnum.NULL && element7.PredefinedType.Value != IfcColumnTypeEnum.NOTDEFINED) ? element7.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element7.ElementType.HasValue && !element7.ElementType.Value.IsNull) ? element7.Database.GetString(element7.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcColumnType, new FullPropertyPathId(EntityPropertyPathEnum.IfcColumn_PredefinedType), (element7.PredefinedType.HasValue && element7.PredefinedType.Value != IfcColumnTypeEnum.NULL && element7.PredefinedType.Value != IfcColumnTypeEnum.NOTDEFINED) ? element7.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element7.ElementType.HasValue && !element7.ElementType.Value.IsNull) ? element7.Database.GetString(element7.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcCoveringType:
 				{
@@ -335,7 +335,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.COVERINGTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcCovering_PredefinedType), (element14.PredefinedType.HasValue && element14.PredefinedType.Value != IfcCoveringTypeEnum.NULL && element14.PredefinedType.Value != IfcCoveringTypeEnum.NOTDEFINED) ? element14.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element14.ElementType.HasValue && !element14.ElementType.Value.IsNull) ? element14.Database.GetString(element14.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcCoveringType, new FullPropertyPathId(EntityPropertyPathEnum.IfcCovering_PredefinedType), (element14.PredefinedType.HasValue && element14.PredefinedType.Value != IfcCoveringTypeEnum.NULL && element14.PredefinedType.Value != IfcCoveringTypeEnum.NOTDEFINED) ? element14.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element14.ElementType.HasValue && !element14.ElementType.Value.IsNull) ? element14.Database.GetString(element14.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcCurtainWallType:
 				{
@@ -344,7 +344,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.CURTAINWALLTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcCurtainWall_PredefinedType), (element18.PredefinedType.HasValue && element18.PredefinedType.Value != IfcCurtainWallTypeEnum.NULL && element18.PredefinedType.Value != IfcCurtainWallTypeEnum.NOTDEFINED) ? element18.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element18.ElementType.HasValue && !element18.ElementType.Value.IsNull) ? element18.Database.GetString(element18.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcCurtainWallType, new FullPropertyPathId(EntityPropertyPathEnum.IfcCurtainWall_PredefinedType), (element18.PredefinedType.HasValue && element18.PredefinedType.Value != IfcCurtainWallTypeEnum.NULL && element18.PredefinedType.Value != IfcCurtainWallTypeEnum.NOTDEFINED) ? element18.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element18.ElementType.HasValue && !element18.ElementType.Value.IsNull) ? element18.Database.GetString(element18.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcMemberType:
 				{
@@ -353,7 +353,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.MEMBERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcMember_PredefinedType), (element10.PredefinedType.HasValue && element10.PredefinedType.Value != IfcMemberTypeEnum.NULL && element10.PredefinedType.Value != IfcMemberTypeEnum.NOTDEFINED) ? element10.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element10.ElementType.HasValue && !element10.ElementType.Value.IsNull) ? element10.Database.GetString(element10.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcMemberType, new FullPropertyPathId(EntityPropertyPathEnum.IfcMember_PredefinedType), (element10.PredefinedType.HasValue && element10.PredefinedType.Value != IfcMemberTypeEnum.NULL && element10.PredefinedType.Value != IfcMemberTypeEnum.NOTDEFINED) ? element10.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element10.ElementType.HasValue && !element10.ElementType.Value.IsNull) ? element10.Database.GetString(element10.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcPlateType:
 				{
@@ -362,7 +362,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.PLATETYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcPlate_PredefinedType), (element22.PredefinedType.HasValue && element22.PredefinedType.Value != IfcPlateTypeEnum.NULL && element22.PredefinedType.Value != IfcPlateTypeEnum.NOTDEFINED) ? element22.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element22.ElementType.HasValue && !element22.ElementType.Value.IsNull) ? element22.Database.GetString(element22.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcPlateType, new FullPropertyPathId(EntityPropertyPathEnum.IfcPlate_PredefinedType), (element22.PredefinedType.HasValue && element22.PredefinedType.Value != IfcPlateTypeEnum.NULL && element22.PredefinedType.Value != IfcPlateTypeEnum.NOTDEFINED) ? element22.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element22.ElementType.HasValue && !element22.ElementType.Value.IsNull) ? element22.Database.GetString(element22.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcRailingType:
 				{
@@ -371,7 +371,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.RAILINGTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcRailing_PredefinedType), (element9.PredefinedType.HasValue && element9.PredefinedType.Value != IfcRailingTypeEnum.NULL && element9.PredefinedType.Value != IfcRailingTypeEnum.NOTDEFINED) ? element9.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element9.ElementType.HasValue && !element9.ElementType.Value.IsNull) ? element9.Database.GetString(element9.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcRailingType, new FullPropertyPathId(EntityPropertyPathEnum.IfcRailing_PredefinedType), (element9.PredefinedType.HasValue && element9.PredefinedType.Value != IfcRailingTypeEnum.NULL && element9.PredefinedType.Value != IfcRailingTypeEnum.NOTDEFINED) ? element9.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element9.ElementType.HasValue && !element9.ElementType.Value.IsNull) ? element9.Database.GetString(element9.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcRampFlightType:
 				{
@@ -380,7 +380,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.RAMPFLIGHTTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcRampFlight_PredefinedType), (element19.PredefinedType.HasValue && element19.PredefinedType.Value != IfcRampFlightTypeEnum.NULL && element19.PredefinedType.Value != IfcRampFlightTypeEnum.NOTDEFINED) ? element19.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element19.ElementType.HasValue && !element19.ElementType.Value.IsNull) ? element19.Database.GetString(element19.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcRampFlightType, new FullPropertyPathId(EntityPropertyPathEnum.IfcRampFlight_PredefinedType), (element19.PredefinedType.HasValue && element19.PredefinedType.Value != IfcRampFlightTypeEnum.NULL && element19.PredefinedType.Value != IfcRampFlightTypeEnum.NOTDEFINED) ? element19.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element19.ElementType.HasValue && !element19.ElementType.Value.IsNull) ? element19.Database.GetString(element19.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcSlabType:
 				{
@@ -389,7 +389,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.SLABTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcSlab_PredefinedType), (element11.PredefinedType.HasValue && element11.PredefinedType.Value != IfcSlabTypeEnum.NULL && element11.PredefinedType.Value != IfcSlabTypeEnum.NOTDEFINED) ? element11.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element11.ElementType.HasValue && !element11.ElementType.Value.IsNull) ? element11.Database.GetString(element11.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcSlabType, new FullPropertyPathId(EntityPropertyPathEnum.IfcSlab_PredefinedType), (element11.PredefinedType.HasValue && element11.PredefinedType.Value != IfcSlabTypeEnum.NULL && element11.PredefinedType.Value != IfcSlabTypeEnum.NOTDEFINED) ? element11.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element11.ElementType.HasValue && !element11.ElementType.Value.IsNull) ? element11.Database.GetString(element11.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcStairFlightType:
 				{
@@ -398,7 +398,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.STAIRFLIGHTTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcStairFlight_PredefinedType), (element8.PredefinedType.HasValue && element8.PredefinedType.Value != IfcStairFlightTypeEnum.NULL && element8.PredefinedType.Value != IfcStairFlightTypeEnum.NOTDEFINED) ? element8.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element8.ElementType.HasValue && !element8.ElementType.Value.IsNull) ? element8.Database.GetString(element8.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcStairFlightType, new FullPropertyPathId(EntityPropertyPathEnum.IfcStairFlight_PredefinedType), (element8.PredefinedType.HasValue && element8.PredefinedType.Value != IfcStairFlightTypeEnum.NULL && element8.PredefinedType.Value != IfcStairFlightTypeEnum.NOTDEFINED) ? element8.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element8.ElementType.HasValue && !element8.ElementType.Value.IsNull) ? element8.Database.GetString(element8.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcWallType:
 				{
@@ -407,12 +407,12 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.WALLTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcWall_PredefinedType), (element13.PredefinedType.HasValue && element13.PredefinedType.Value != IfcWallTypeEnum.NULL && element13.PredefinedType.Value != IfcWallTypeEnum.NOTDEFINED) ? element13.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element13.ElementType.HasValue && !element13.ElementType.Value.IsNull) ? element13.Database.GetString(element13.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcWallType, new FullPropertyPathId(EntityPropertyPathEnum.IfcWall_PredefinedType), (element13.PredefinedType.HasValue && element13.PredefinedType.Value != IfcWallTypeEnum.NULL && element13.PredefinedType.Value != IfcWallTypeEnum.NOTDEFINED) ? element13.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element13.ElementType.HasValue && !element13.ElementType.Value.IsNull) ? element13.Database.GetString(element13.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcDistributionElementType:
 				// IfcDistributionElementType maps to its own class with no attributes. Its more
 				// specific subtypes below each have their own cases.
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DISTRIBUTIONELEMENTTYPE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionElementType, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcDistributionControlElementType:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcActuatorType:
@@ -422,7 +422,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ACTUATORTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcActuator_PredefinedType), (element6.PredefinedType.HasValue && element6.PredefinedType.Value != IfcActuatorTypeEnum.NULL && element6.PredefinedType.Value != IfcActuatorTypeEnum.NOTDEFINED) ? element6.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element6.ElementType.HasValue && !element6.ElementType.Value.IsNull) ? element6.Database.GetString(element6.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcActuatorType, new FullPropertyPathId(EntityPropertyPathEnum.IfcActuator_PredefinedType), (element6.PredefinedType.HasValue && element6.PredefinedType.Value != IfcActuatorTypeEnum.NULL && element6.PredefinedType.Value != IfcActuatorTypeEnum.NOTDEFINED) ? element6.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element6.ElementType.HasValue && !element6.ElementType.Value.IsNull) ? element6.Database.GetString(element6.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcAlarmType:
 				{
@@ -431,7 +431,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ALARMTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcAlarm_PredefinedType), (element23.PredefinedType.HasValue && element23.PredefinedType.Value != IfcAlarmTypeEnum.NULL && element23.PredefinedType.Value != IfcAlarmTypeEnum.NOTDEFINED) ? element23.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element23.ElementType.HasValue && !element23.ElementType.Value.IsNull) ? element23.Database.GetString(element23.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcAlarmType, new FullPropertyPathId(EntityPropertyPathEnum.IfcAlarm_PredefinedType), (element23.PredefinedType.HasValue && element23.PredefinedType.Value != IfcAlarmTypeEnum.NULL && element23.PredefinedType.Value != IfcAlarmTypeEnum.NOTDEFINED) ? element23.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element23.ElementType.HasValue && !element23.ElementType.Value.IsNull) ? element23.Database.GetString(element23.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcControllerType:
 				{
@@ -440,7 +440,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.CONTROLLERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcController_PredefinedType), (element12.PredefinedType.HasValue && element12.PredefinedType.Value != IfcControllerTypeEnum.NULL && element12.PredefinedType.Value != IfcControllerTypeEnum.NOTDEFINED) ? element12.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element12.ElementType.HasValue && !element12.ElementType.Value.IsNull) ? element12.Database.GetString(element12.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcControllerType, new FullPropertyPathId(EntityPropertyPathEnum.IfcController_PredefinedType), (element12.PredefinedType.HasValue && element12.PredefinedType.Value != IfcControllerTypeEnum.NULL && element12.PredefinedType.Value != IfcControllerTypeEnum.NOTDEFINED) ? element12.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element12.ElementType.HasValue && !element12.ElementType.Value.IsNull) ? element12.Database.GetString(element12.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcFlowInstrumentType:
 				{
@@ -449,7 +449,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FLOWINSTRUMENTTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcFlowInstrument_PredefinedType), (element15.PredefinedType.HasValue && element15.PredefinedType.Value != IfcFlowInstrumentTypeEnum.NULL && element15.PredefinedType.Value != IfcFlowInstrumentTypeEnum.NOTDEFINED) ? element15.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element15.ElementType.HasValue && !element15.ElementType.Value.IsNull) ? element15.Database.GetString(element15.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFlowInstrumentType, new FullPropertyPathId(EntityPropertyPathEnum.IfcFlowInstrument_PredefinedType), (element15.PredefinedType.HasValue && element15.PredefinedType.Value != IfcFlowInstrumentTypeEnum.NULL && element15.PredefinedType.Value != IfcFlowInstrumentTypeEnum.NOTDEFINED) ? element15.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element15.ElementType.HasValue && !element15.ElementType.Value.IsNull) ? element15.Database.GetString(element15.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcSensorType:
 				{
@@ -458,7 +458,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.SENSORTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcSensor_PredefinedType), (element17.PredefinedType.HasValue && element17.PredefinedType.Value != IfcSensorTypeEnum.NULL && element17.PredefinedType.Value != IfcSensorTypeEnum.NOTDEFINED) ? element17.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element17.ElementType.HasValue && !element17.ElementType.Value.IsNull) ? element17.Database.GetString(element17.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcSensorType, new FullPropertyPathId(EntityPropertyPathEnum.IfcSensor_PredefinedType), (element17.PredefinedType.HasValue && element17.PredefinedType.Value != IfcSensorTypeEnum.NULL && element17.PredefinedType.Value != IfcSensorTypeEnum.NOTDEFINED) ? element17.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element17.ElementType.HasValue && !element17.ElementType.Value.IsNull) ? element17.Database.GetString(element17.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcDistributionFlowElementType:
 				return MicroIfcTools.FullCategoryInfo.Null;
@@ -469,7 +469,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DISTRIBUTIONCHAMBERELEMENTTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcDistributionChamberElement_PredefinedType), (element16.PredefinedType.HasValue && element16.PredefinedType.Value != IfcDistributionChamberElementTypeEnum.NULL && element16.PredefinedType.Value != IfcDistributionChamberElementTypeEnum.NOTDEFINED) ? element16.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element16.ElementType.HasValue && !element16.ElementType.Value.IsNull) ? element16.Database.GetString(element16.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionChamberElementType, new FullPropertyPathId(EntityPropertyPathEnum.IfcDistributionChamberElement_PredefinedType), (element16.PredefinedType.HasValue && element16.PredefinedType.Value != IfcDistributionChamberElementTypeEnum.NULL && element16.PredefinedType.Value != IfcDistributionChamberElementTypeEnum.NOTDEFINED) ? element16.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element16.ElementType.HasValue && !element16.ElementType.Value.IsNull) ? element16.Database.GetString(element16.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcEnergyConversionDeviceType:
 				return MicroIfcTools.FullCategoryInfo.Null;
@@ -480,7 +480,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.AIRTOAIRHEATRECOVERYTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirToAirHeatRecovery_PredefinedType), (element25.PredefinedType.HasValue && element25.PredefinedType.Value != IfcAirToAirHeatRecoveryTypeEnum.NULL && element25.PredefinedType.Value != IfcAirToAirHeatRecoveryTypeEnum.NOTDEFINED) ? element25.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element25.ElementType.HasValue && !element25.ElementType.Value.IsNull) ? element25.Database.GetString(element25.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcAirToAirHeatRecoveryType, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirToAirHeatRecovery_PredefinedType), (element25.PredefinedType.HasValue && element25.PredefinedType.Value != IfcAirToAirHeatRecoveryTypeEnum.NULL && element25.PredefinedType.Value != IfcAirToAirHeatRecoveryTypeEnum.NOTDEFINED) ? element25.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element25.ElementType.HasValue && !element25.ElementType.Value.IsNull) ? element25.Database.GetString(element25.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcBoilerType:
 				{
@@ -489,7 +489,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.BOILERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcBoiler_PredefinedType), (element27.PredefinedType.HasValue && element27.PredefinedType.Value != IfcBoilerTypeEnum.NULL && element27.PredefinedType.Value != IfcBoilerTypeEnum.NOTDEFINED) ? element27.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element27.ElementType.HasValue && !element27.ElementType.Value.IsNull) ? element27.Database.GetString(element27.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcBoilerType, new FullPropertyPathId(EntityPropertyPathEnum.IfcBoiler_PredefinedType), (element27.PredefinedType.HasValue && element27.PredefinedType.Value != IfcBoilerTypeEnum.NULL && element27.PredefinedType.Value != IfcBoilerTypeEnum.NOTDEFINED) ? element27.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element27.ElementType.HasValue && !element27.ElementType.Value.IsNull) ? element27.Database.GetString(element27.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcChillerType:
 				{
@@ -498,7 +498,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.CHILLERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcChiller_PredefinedType), (element26.PredefinedType.HasValue && element26.PredefinedType.Value != IfcChillerTypeEnum.NULL && element26.PredefinedType.Value != IfcChillerTypeEnum.NOTDEFINED) ? element26.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element26.ElementType.HasValue && !element26.ElementType.Value.IsNull) ? element26.Database.GetString(element26.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcChillerType, new FullPropertyPathId(EntityPropertyPathEnum.IfcChiller_PredefinedType), (element26.PredefinedType.HasValue && element26.PredefinedType.Value != IfcChillerTypeEnum.NULL && element26.PredefinedType.Value != IfcChillerTypeEnum.NOTDEFINED) ? element26.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element26.ElementType.HasValue && !element26.ElementType.Value.IsNull) ? element26.Database.GetString(element26.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcCoilType:
 				{
@@ -507,7 +507,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.COILTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcCoil_PredefinedType), (element29.PredefinedType.HasValue && element29.PredefinedType.Value != IfcCoilTypeEnum.NULL && element29.PredefinedType.Value != IfcCoilTypeEnum.NOTDEFINED) ? element29.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element29.ElementType.HasValue && !element29.ElementType.Value.IsNull) ? element29.Database.GetString(element29.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcCoilType, new FullPropertyPathId(EntityPropertyPathEnum.IfcCoil_PredefinedType), (element29.PredefinedType.HasValue && element29.PredefinedType.Value != IfcCoilTypeEnum.NULL && element29.PredefinedType.Value != IfcCoilTypeEnum.NOTDEFINED) ? element29.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element29.ElementType.HasValue && !element29.ElementType.Value.IsNull) ? element29.Database.GetString(element29.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcCondenserType:
 				{
@@ -516,7 +516,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.CONDENSERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcCondenser_PredefinedType), (element28.PredefinedType.HasValue && element28.PredefinedType.Value != IfcCondenserTypeEnum.NULL && element28.PredefinedType.Value != IfcCondenserTypeEnum.NOTDEFINED) ? element28.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element28.ElementType.HasValue && !element28.ElementType.Value.IsNull) ? element28.Database.GetString(element28.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcCondenserType, new FullPropertyPathId(EntityPropertyPathEnum.IfcCondenser_PredefinedType), (element28.PredefinedType.HasValue && element28.PredefinedType.Value != IfcCondenserTypeEnum.NULL && element28.PredefinedType.Value != IfcCondenserTypeEnum.NOTDEFINED) ? element28.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element28.ElementType.HasValue && !element28.ElementType.Value.IsNull) ? element28.Database.GetString(element28.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcCooledBeamType:
 				{
@@ -525,7 +525,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.COOLEDBEAMTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcCooledBeam_PredefinedType), (element30.PredefinedType.HasValue && element30.PredefinedType.Value != IfcCooledBeamTypeEnum.NULL && element30.PredefinedType.Value != IfcCooledBeamTypeEnum.NOTDEFINED) ? element30.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element30.ElementType.HasValue && !element30.ElementType.Value.IsNull) ? element30.Database.GetString(element30.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcCooledBeamType, new FullPropertyPathId(EntityPropertyPathEnum.IfcCooledBeam_PredefinedType), (element30.PredefinedType.HasValue && element30.PredefinedType.Value != IfcCooledBeamTypeEnum.NULL && element30.PredefinedType.Value != IfcCooledBeamTypeEnum.NOTDEFINED) ? element30.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element30.ElementType.HasValue && !element30.ElementType.Value.IsNull) ? element30.Database.GetString(element30.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcCoolingTowerType:
 				{
@@ -534,7 +534,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.COOLINGTOWERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcCoolingTower_PredefinedType), (element31.PredefinedType.HasValue && element31.PredefinedType.Value != IfcCoolingTowerTypeEnum.NULL && element31.PredefinedType.Value != IfcCoolingTowerTypeEnum.NOTDEFINED) ? element31.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element31.ElementType.HasValue && !element31.ElementType.Value.IsNull) ? element31.Database.GetString(element31.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcCoolingTowerType, new FullPropertyPathId(EntityPropertyPathEnum.IfcCoolingTower_PredefinedType), (element31.PredefinedType.HasValue && element31.PredefinedType.Value != IfcCoolingTowerTypeEnum.NULL && element31.PredefinedType.Value != IfcCoolingTowerTypeEnum.NOTDEFINED) ? element31.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element31.ElementType.HasValue && !element31.ElementType.Value.IsNull) ? element31.Database.GetString(element31.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcElectricGeneratorType:
 				{
@@ -543,7 +543,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICGENERATORTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricGenerator_PredefinedType), (element33.PredefinedType.HasValue && element33.PredefinedType.Value != IfcElectricGeneratorTypeEnum.NULL && element33.PredefinedType.Value != IfcElectricGeneratorTypeEnum.NOTDEFINED) ? element33.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element33.ElementType.HasValue && !element33.ElementType.Value.IsNull) ? element33.Database.GetString(element33.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricGeneratorType, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricGenerator_PredefinedType), (element33.PredefinedType.HasValue && element33.PredefinedType.Value != IfcElectricGeneratorTypeEnum.NULL && element33.PredefinedType.Value != IfcElectricGeneratorTypeEnum.NOTDEFINED) ? element33.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element33.ElementType.HasValue && !element33.ElementType.Value.IsNull) ? element33.Database.GetString(element33.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcElectricMotorType:
 				{
@@ -552,7 +552,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICMOTORTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricMotor_PredefinedType), (element34.PredefinedType.HasValue && element34.PredefinedType.Value != IfcElectricMotorTypeEnum.NULL && element34.PredefinedType.Value != IfcElectricMotorTypeEnum.NOTDEFINED) ? element34.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element34.ElementType.HasValue && !element34.ElementType.Value.IsNull) ? element34.Database.GetString(element34.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricMotorType, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricMotor_PredefinedType), (element34.PredefinedType.HasValue && element34.PredefinedType.Value != IfcElectricMotorTypeEnum.NULL && element34.PredefinedType.Value != IfcElectricMotorTypeEnum.NOTDEFINED) ? element34.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element34.ElementType.HasValue && !element34.ElementType.Value.IsNull) ? element34.Database.GetString(element34.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcEvaporativeCoolerType:
 				{
@@ -561,7 +561,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.EVAPORATIVECOOLERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcEvaporativeCooler_PredefinedType), (element32.PredefinedType.HasValue && element32.PredefinedType.Value != IfcEvaporativeCoolerTypeEnum.NULL && element32.PredefinedType.Value != IfcEvaporativeCoolerTypeEnum.NOTDEFINED) ? element32.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element32.ElementType.HasValue && !element32.ElementType.Value.IsNull) ? element32.Database.GetString(element32.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcEvaporativeCoolerType, new FullPropertyPathId(EntityPropertyPathEnum.IfcEvaporativeCooler_PredefinedType), (element32.PredefinedType.HasValue && element32.PredefinedType.Value != IfcEvaporativeCoolerTypeEnum.NULL && element32.PredefinedType.Value != IfcEvaporativeCoolerTypeEnum.NOTDEFINED) ? element32.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element32.ElementType.HasValue && !element32.ElementType.Value.IsNull) ? element32.Database.GetString(element32.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcEvaporatorType:
 				{
@@ -570,7 +570,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.EVAPORATORTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcEvaporator_PredefinedType), (element35.PredefinedType.HasValue && element35.PredefinedType.Value != IfcEvaporatorTypeEnum.NULL && element35.PredefinedType.Value != IfcEvaporatorTypeEnum.NOTDEFINED) ? element35.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element35.ElementType.HasValue && !element35.ElementType.Value.IsNull) ? element35.Database.GetString(element35.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcEvaporatorType, new FullPropertyPathId(EntityPropertyPathEnum.IfcEvaporator_PredefinedType), (element35.PredefinedType.HasValue && element35.PredefinedType.Value != IfcEvaporatorTypeEnum.NULL && element35.PredefinedType.Value != IfcEvaporatorTypeEnum.NOTDEFINED) ? element35.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element35.ElementType.HasValue && !element35.ElementType.Value.IsNull) ? element35.Database.GetString(element35.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcHeatExchangerType:
 				{
@@ -579,7 +579,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.HEATEXCHANGERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcHeatExchanger_PredefinedType), (element36.PredefinedType.HasValue && element36.PredefinedType.Value != IfcHeatExchangerTypeEnum.NULL && element36.PredefinedType.Value != IfcHeatExchangerTypeEnum.NOTDEFINED) ? element36.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element36.ElementType.HasValue && !element36.ElementType.Value.IsNull) ? element36.Database.GetString(element36.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcHeatExchangerType, new FullPropertyPathId(EntityPropertyPathEnum.IfcHeatExchanger_PredefinedType), (element36.PredefinedType.HasValue && element36.PredefinedType.Value != IfcHeatExchangerTypeEnum.NULL && element36.PredefinedType.Value != IfcHeatExchangerTypeEnum.NOTDEFINED) ? element36.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element36.ElementType.HasValue && !element36.ElementType.Value.IsNull) ? element36.Database.GetString(element36.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcHumidifierType:
 				{
@@ -588,7 +588,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.HUMIDIFIERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcHumidifier_PredefinedType), (element37.PredefinedType.HasValue && element37.PredefinedType.Value != IfcHumidifierTypeEnum.NULL && element37.PredefinedType.Value != IfcHumidifierTypeEnum.NOTDEFINED) ? element37.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element37.ElementType.HasValue && !element37.ElementType.Value.IsNull) ? element37.Database.GetString(element37.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcHumidifierType, new FullPropertyPathId(EntityPropertyPathEnum.IfcHumidifier_PredefinedType), (element37.PredefinedType.HasValue && element37.PredefinedType.Value != IfcHumidifierTypeEnum.NULL && element37.PredefinedType.Value != IfcHumidifierTypeEnum.NOTDEFINED) ? element37.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element37.ElementType.HasValue && !element37.ElementType.Value.IsNull) ? element37.Database.GetString(element37.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcMotorConnectionType:
 				{
@@ -597,7 +597,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.MOTORCONNECTIONTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcMotorConnection_PredefinedType), (element40.PredefinedType.HasValue && element40.PredefinedType.Value != IfcMotorConnectionTypeEnum.NULL && element40.PredefinedType.Value != IfcMotorConnectionTypeEnum.NOTDEFINED) ? element40.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element40.ElementType.HasValue && !element40.ElementType.Value.IsNull) ? element40.Database.GetString(element40.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcMotorConnectionType, new FullPropertyPathId(EntityPropertyPathEnum.IfcMotorConnection_PredefinedType), (element40.PredefinedType.HasValue && element40.PredefinedType.Value != IfcMotorConnectionTypeEnum.NULL && element40.PredefinedType.Value != IfcMotorConnectionTypeEnum.NOTDEFINED) ? element40.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element40.ElementType.HasValue && !element40.ElementType.Value.IsNull) ? element40.Database.GetString(element40.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcSpaceHeaterType:
 				{
@@ -606,7 +606,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.SPACEHEATERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcSpaceHeater_PredefinedType), (element38.PredefinedType.HasValue && element38.PredefinedType.Value != IfcSpaceHeaterTypeEnum.NULL && element38.PredefinedType.Value != IfcSpaceHeaterTypeEnum.NOTDEFINED) ? element38.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element38.ElementType.HasValue && !element38.ElementType.Value.IsNull) ? element38.Database.GetString(element38.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcSpaceHeaterType, new FullPropertyPathId(EntityPropertyPathEnum.IfcSpaceHeater_PredefinedType), (element38.PredefinedType.HasValue && element38.PredefinedType.Value != IfcSpaceHeaterTypeEnum.NULL && element38.PredefinedType.Value != IfcSpaceHeaterTypeEnum.NOTDEFINED) ? element38.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element38.ElementType.HasValue && !element38.ElementType.Value.IsNull) ? element38.Database.GetString(element38.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcTransformerType:
 				{
@@ -615,7 +615,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.TRANSFORMERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcTransformer_PredefinedType), (element41.PredefinedType.HasValue && element41.PredefinedType.Value != IfcTransformerTypeEnum.NULL && element41.PredefinedType.Value != IfcTransformerTypeEnum.NOTDEFINED) ? element41.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element41.ElementType.HasValue && !element41.ElementType.Value.IsNull) ? element41.Database.GetString(element41.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcTransformerType, new FullPropertyPathId(EntityPropertyPathEnum.IfcTransformer_PredefinedType), (element41.PredefinedType.HasValue && element41.PredefinedType.Value != IfcTransformerTypeEnum.NULL && element41.PredefinedType.Value != IfcTransformerTypeEnum.NOTDEFINED) ? element41.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element41.ElementType.HasValue && !element41.ElementType.Value.IsNull) ? element41.Database.GetString(element41.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcTubeBundleType:
 				{
@@ -624,7 +624,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.TUBEBUNDLETYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcTubeBundle_PredefinedType), (element42.PredefinedType.HasValue && element42.PredefinedType.Value != IfcTubeBundleTypeEnum.NULL && element42.PredefinedType.Value != IfcTubeBundleTypeEnum.NOTDEFINED) ? element42.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element42.ElementType.HasValue && !element42.ElementType.Value.IsNull) ? element42.Database.GetString(element42.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcTubeBundleType, new FullPropertyPathId(EntityPropertyPathEnum.IfcTubeBundle_PredefinedType), (element42.PredefinedType.HasValue && element42.PredefinedType.Value != IfcTubeBundleTypeEnum.NULL && element42.PredefinedType.Value != IfcTubeBundleTypeEnum.NOTDEFINED) ? element42.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element42.ElementType.HasValue && !element42.ElementType.Value.IsNull) ? element42.Database.GetString(element42.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcUnitaryEquipmentType:
 				{
@@ -633,7 +633,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.UNITARYEQUIPMENTTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryEquipment_PredefinedType), (element43.PredefinedType.HasValue && element43.PredefinedType.Value != IfcUnitaryEquipmentTypeEnum.NULL && element43.PredefinedType.Value != IfcUnitaryEquipmentTypeEnum.NOTDEFINED) ? element43.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element43.ElementType.HasValue && !element43.ElementType.Value.IsNull) ? element43.Database.GetString(element43.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcUnitaryEquipmentType, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryEquipment_PredefinedType), (element43.PredefinedType.HasValue && element43.PredefinedType.Value != IfcUnitaryEquipmentTypeEnum.NULL && element43.PredefinedType.Value != IfcUnitaryEquipmentTypeEnum.NOTDEFINED) ? element43.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element43.ElementType.HasValue && !element43.ElementType.Value.IsNull) ? element43.Database.GetString(element43.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcFlowControllerType:
 				return MicroIfcTools.FullCategoryInfo.Null;
@@ -644,7 +644,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.AIRTERMINALBOXTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminalBox_PredefinedType), (element45.PredefinedType.HasValue && element45.PredefinedType.Value != IfcAirTerminalBoxTypeEnum.NULL && element45.PredefinedType.Value != IfcAirTerminalBoxTypeEnum.NOTDEFINED) ? element45.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element45.ElementType.HasValue && !element45.ElementType.Value.IsNull) ? element45.Database.GetString(element45.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcAirTerminalBoxType, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminalBox_PredefinedType), (element45.PredefinedType.HasValue && element45.PredefinedType.Value != IfcAirTerminalBoxTypeEnum.NULL && element45.PredefinedType.Value != IfcAirTerminalBoxTypeEnum.NOTDEFINED) ? element45.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element45.ElementType.HasValue && !element45.ElementType.Value.IsNull) ? element45.Database.GetString(element45.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcDamperType:
 				{
@@ -653,7 +653,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DAMPERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcDamper_PredefinedType), (element46.PredefinedType.HasValue && element46.PredefinedType.Value != IfcDamperTypeEnum.NULL && element46.PredefinedType.Value != IfcDamperTypeEnum.NOTDEFINED) ? element46.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element46.ElementType.HasValue && !element46.ElementType.Value.IsNull) ? element46.Database.GetString(element46.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDamperType, new FullPropertyPathId(EntityPropertyPathEnum.IfcDamper_PredefinedType), (element46.PredefinedType.HasValue && element46.PredefinedType.Value != IfcDamperTypeEnum.NULL && element46.PredefinedType.Value != IfcDamperTypeEnum.NOTDEFINED) ? element46.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element46.ElementType.HasValue && !element46.ElementType.Value.IsNull) ? element46.Database.GetString(element46.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcElectricTimeControlType:
 				{
@@ -662,7 +662,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICTIMECONTROLTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricTimeControl_PredefinedType), (element47.PredefinedType.HasValue && element47.PredefinedType.Value != IfcElectricTimeControlTypeEnum.NULL && element47.PredefinedType.Value != IfcElectricTimeControlTypeEnum.NOTDEFINED) ? element47.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element47.ElementType.HasValue && !element47.ElementType.Value.IsNull) ? element47.Database.GetString(element47.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricTimeControlType, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricTimeControl_PredefinedType), (element47.PredefinedType.HasValue && element47.PredefinedType.Value != IfcElectricTimeControlTypeEnum.NULL && element47.PredefinedType.Value != IfcElectricTimeControlTypeEnum.NOTDEFINED) ? element47.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element47.ElementType.HasValue && !element47.ElementType.Value.IsNull) ? element47.Database.GetString(element47.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcFlowMeterType:
 				{
@@ -671,7 +671,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FLOWMETERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcFlowMeter_PredefinedType), (element48.PredefinedType.HasValue && element48.PredefinedType.Value != IfcFlowMeterTypeEnum.NULL && element48.PredefinedType.Value != IfcFlowMeterTypeEnum.NOTDEFINED) ? element48.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element48.ElementType.HasValue && !element48.ElementType.Value.IsNull) ? element48.Database.GetString(element48.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFlowMeterType, new FullPropertyPathId(EntityPropertyPathEnum.IfcFlowMeter_PredefinedType), (element48.PredefinedType.HasValue && element48.PredefinedType.Value != IfcFlowMeterTypeEnum.NULL && element48.PredefinedType.Value != IfcFlowMeterTypeEnum.NOTDEFINED) ? element48.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element48.ElementType.HasValue && !element48.ElementType.Value.IsNull) ? element48.Database.GetString(element48.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcProtectiveDeviceType:
 				{
@@ -680,7 +680,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.PROTECTIVEDEVICETYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcProtectiveDevice_PredefinedType), (element54.PredefinedType.HasValue && element54.PredefinedType.Value != IfcProtectiveDeviceTypeEnum.NULL && element54.PredefinedType.Value != IfcProtectiveDeviceTypeEnum.NOTDEFINED) ? element54.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element54.ElementType.HasValue && !element54.ElementType.Value.IsNull) ? element54.Database.GetString(element54.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcProtectiveDeviceType, new FullPropertyPathId(EntityPropertyPathEnum.IfcProtectiveDevice_PredefinedType), (element54.PredefinedType.HasValue && element54.PredefinedType.Value != IfcProtectiveDeviceTypeEnum.NULL && element54.PredefinedType.Value != IfcProtectiveDeviceTypeEnum.NOTDEFINED) ? element54.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element54.ElementType.HasValue && !element54.ElementType.Value.IsNull) ? element54.Database.GetString(element54.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcSwitchingDeviceType:
 				{
@@ -689,7 +689,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.SWITCHINGDEVICETYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcSwitchingDevice_PredefinedType), (element56.PredefinedType.HasValue && element56.PredefinedType.Value != IfcSwitchingDeviceTypeEnum.NULL && element56.PredefinedType.Value != IfcSwitchingDeviceTypeEnum.NOTDEFINED) ? element56.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element56.ElementType.HasValue && !element56.ElementType.Value.IsNull) ? element56.Database.GetString(element56.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcSwitchingDeviceType, new FullPropertyPathId(EntityPropertyPathEnum.IfcSwitchingDevice_PredefinedType), (element56.PredefinedType.HasValue && element56.PredefinedType.Value != IfcSwitchingDeviceTypeEnum.NULL && element56.PredefinedType.Value != IfcSwitchingDeviceTypeEnum.NOTDEFINED) ? element56.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element56.ElementType.HasValue && !element56.ElementType.Value.IsNull) ? element56.Database.GetString(element56.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcValveType:
 				{
@@ -698,7 +698,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.VALVETYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcValve_PredefinedType), (element53.PredefinedType.HasValue && element53.PredefinedType.Value != IfcValveTypeEnum.NULL && element53.PredefinedType.Value != IfcValveTypeEnum.NOTDEFINED) ? element53.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element53.ElementType.HasValue && !element53.ElementType.Value.IsNull) ? element53.Database.GetString(element53.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcValveType, new FullPropertyPathId(EntityPropertyPathEnum.IfcValve_PredefinedType), (element53.PredefinedType.HasValue && element53.PredefinedType.Value != IfcValveTypeEnum.NULL && element53.PredefinedType.Value != IfcValveTypeEnum.NOTDEFINED) ? element53.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element53.ElementType.HasValue && !element53.ElementType.Value.IsNull) ? element53.Database.GetString(element53.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcFlowFittingType:
 				return MicroIfcTools.FullCategoryInfo.Null;
@@ -709,7 +709,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.CABLECARRIERFITTINGTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcCableCarrierFitting_PredefinedType), (element44.PredefinedType.HasValue && element44.PredefinedType.Value != IfcCableCarrierFittingTypeEnum.NULL && element44.PredefinedType.Value != IfcCableCarrierFittingTypeEnum.NOTDEFINED) ? element44.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element44.ElementType.HasValue && !element44.ElementType.Value.IsNull) ? element44.Database.GetString(element44.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcCableCarrierFittingType, new FullPropertyPathId(EntityPropertyPathEnum.IfcCableCarrierFitting_PredefinedType), (element44.PredefinedType.HasValue && element44.PredefinedType.Value != IfcCableCarrierFittingTypeEnum.NULL && element44.PredefinedType.Value != IfcCableCarrierFittingTypeEnum.NOTDEFINED) ? element44.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element44.ElementType.HasValue && !element44.ElementType.Value.IsNull) ? element44.Database.GetString(element44.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcDuctFittingType:
 				{
@@ -718,7 +718,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DUCTFITTINGTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcDuctFitting_PredefinedType), (element50.PredefinedType.HasValue && element50.PredefinedType.Value != IfcDuctFittingTypeEnum.NULL && element50.PredefinedType.Value != IfcDuctFittingTypeEnum.NOTDEFINED) ? element50.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element50.ElementType.HasValue && !element50.ElementType.Value.IsNull) ? element50.Database.GetString(element50.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDuctFittingType, new FullPropertyPathId(EntityPropertyPathEnum.IfcDuctFitting_PredefinedType), (element50.PredefinedType.HasValue && element50.PredefinedType.Value != IfcDuctFittingTypeEnum.NULL && element50.PredefinedType.Value != IfcDuctFittingTypeEnum.NOTDEFINED) ? element50.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element50.ElementType.HasValue && !element50.ElementType.Value.IsNull) ? element50.Database.GetString(element50.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcJunctionBoxType:
 				{
@@ -727,7 +727,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.JUNCTIONBOXTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcJunctionBox_PredefinedType), (element52.PredefinedType.HasValue && element52.PredefinedType.Value != IfcJunctionBoxTypeEnum.NULL && element52.PredefinedType.Value != IfcJunctionBoxTypeEnum.NOTDEFINED) ? element52.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element52.ElementType.HasValue && !element52.ElementType.Value.IsNull) ? element52.Database.GetString(element52.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcJunctionBoxType, new FullPropertyPathId(EntityPropertyPathEnum.IfcJunctionBox_PredefinedType), (element52.PredefinedType.HasValue && element52.PredefinedType.Value != IfcJunctionBoxTypeEnum.NULL && element52.PredefinedType.Value != IfcJunctionBoxTypeEnum.NOTDEFINED) ? element52.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element52.ElementType.HasValue && !element52.ElementType.Value.IsNull) ? element52.Database.GetString(element52.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcPipeFittingType:
 				{
@@ -736,7 +736,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.PIPEFITTINGTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcPipeFitting_PredefinedType), (element51.PredefinedType.HasValue && element51.PredefinedType.Value != IfcPipeFittingTypeEnum.NULL && element51.PredefinedType.Value != IfcPipeFittingTypeEnum.NOTDEFINED) ? element51.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element51.ElementType.HasValue && !element51.ElementType.Value.IsNull) ? element51.Database.GetString(element51.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcPipeFittingType, new FullPropertyPathId(EntityPropertyPathEnum.IfcPipeFitting_PredefinedType), (element51.PredefinedType.HasValue && element51.PredefinedType.Value != IfcPipeFittingTypeEnum.NULL && element51.PredefinedType.Value != IfcPipeFittingTypeEnum.NOTDEFINED) ? element51.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element51.ElementType.HasValue && !element51.ElementType.Value.IsNull) ? element51.Database.GetString(element51.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcFlowMovingDeviceType:
 				return MicroIfcTools.FullCategoryInfo.Null;
@@ -747,7 +747,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.COMPRESSORTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcCompressor_PredefinedType), (element49.PredefinedType.HasValue && element49.PredefinedType.Value != IfcCompressorTypeEnum.NULL && element49.PredefinedType.Value != IfcCompressorTypeEnum.NOTDEFINED) ? element49.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element49.ElementType.HasValue && !element49.ElementType.Value.IsNull) ? element49.Database.GetString(element49.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcCompressorType, new FullPropertyPathId(EntityPropertyPathEnum.IfcCompressor_PredefinedType), (element49.PredefinedType.HasValue && element49.PredefinedType.Value != IfcCompressorTypeEnum.NULL && element49.PredefinedType.Value != IfcCompressorTypeEnum.NOTDEFINED) ? element49.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element49.ElementType.HasValue && !element49.ElementType.Value.IsNull) ? element49.Database.GetString(element49.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcFanType:
 				{
@@ -756,7 +756,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FANTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcFan_PredefinedType), (element55.PredefinedType.HasValue && element55.PredefinedType.Value != IfcFanTypeEnum.NULL && element55.PredefinedType.Value != IfcFanTypeEnum.NOTDEFINED) ? element55.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element55.ElementType.HasValue && !element55.ElementType.Value.IsNull) ? element55.Database.GetString(element55.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFanType, new FullPropertyPathId(EntityPropertyPathEnum.IfcFan_PredefinedType), (element55.PredefinedType.HasValue && element55.PredefinedType.Value != IfcFanTypeEnum.NULL && element55.PredefinedType.Value != IfcFanTypeEnum.NOTDEFINED) ? element55.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element55.ElementType.HasValue && !element55.ElementType.Value.IsNull) ? element55.Database.GetString(element55.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcPumpType:
 				{
@@ -765,7 +765,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.PUMPTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcPump_PredefinedType), (element57.PredefinedType.HasValue && element57.PredefinedType.Value != IfcPumpTypeEnum.NULL && element57.PredefinedType.Value != IfcPumpTypeEnum.NOTDEFINED) ? element57.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element57.ElementType.HasValue && !element57.ElementType.Value.IsNull) ? element57.Database.GetString(element57.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcPumpType, new FullPropertyPathId(EntityPropertyPathEnum.IfcPump_PredefinedType), (element57.PredefinedType.HasValue && element57.PredefinedType.Value != IfcPumpTypeEnum.NULL && element57.PredefinedType.Value != IfcPumpTypeEnum.NOTDEFINED) ? element57.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element57.ElementType.HasValue && !element57.ElementType.Value.IsNull) ? element57.Database.GetString(element57.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcFlowSegmentType:
 				return MicroIfcTools.FullCategoryInfo.Null;
@@ -776,7 +776,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.CABLECARRIERSEGMENTTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcCableCarrierSegment_PredefinedType), (element39.PredefinedType.HasValue && element39.PredefinedType.Value != IfcCableCarrierSegmentTypeEnum.NULL && element39.PredefinedType.Value != IfcCableCarrierSegmentTypeEnum.NOTDEFINED) ? element39.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element39.ElementType.HasValue && !element39.ElementType.Value.IsNull) ? element39.Database.GetString(element39.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcCableCarrierSegmentType, new FullPropertyPathId(EntityPropertyPathEnum.IfcCableCarrierSegment_PredefinedType), (element39.PredefinedType.HasValue && element39.PredefinedType.Value != IfcCableCarrierSegmentTypeEnum.NULL && element39.PredefinedType.Value != IfcCableCarrierSegmentTypeEnum.NOTDEFINED) ? element39.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element39.ElementType.HasValue && !element39.ElementType.Value.IsNull) ? element39.Database.GetString(element39.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcCableSegmentType:
 				{
@@ -785,7 +785,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.CABLESEGMENTTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcCableSegment_PredefinedType), (element43.PredefinedType.HasValue && element43.PredefinedType.Value != IfcCableSegmentTypeEnum.NULL && element43.PredefinedType.Value != IfcCableSegmentTypeEnum.NOTDEFINED) ? element43.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element43.ElementType.HasValue && !element43.ElementType.Value.IsNull) ? element43.Database.GetString(element43.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcCableSegmentType, new FullPropertyPathId(EntityPropertyPathEnum.IfcCableSegment_PredefinedType), (element43.PredefinedType.HasValue && element43.PredefinedType.Value != IfcCableSegmentTypeEnum.NULL && element43.PredefinedType.Value != IfcCableSegmentTypeEnum.NOTDEFINED) ? element43.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element43.ElementType.HasValue && !element43.ElementType.Value.IsNull) ? element43.Database.GetString(element43.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcDuctSegmentType:
 				{
@@ -794,7 +794,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DUCTSEGMENTTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcDuctSegment_PredefinedType), (element47.PredefinedType.HasValue && element47.PredefinedType.Value != IfcDuctSegmentTypeEnum.NULL && element47.PredefinedType.Value != IfcDuctSegmentTypeEnum.NOTDEFINED) ? element47.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element47.ElementType.HasValue && !element47.ElementType.Value.IsNull) ? element47.Database.GetString(element47.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDuctSegmentType, new FullPropertyPathId(EntityPropertyPathEnum.IfcDuctSegment_PredefinedType), (element47.PredefinedType.HasValue && element47.PredefinedType.Value != IfcDuctSegmentTypeEnum.NULL && element47.PredefinedType.Value != IfcDuctSegmentTypeEnum.NOTDEFINED) ? element47.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element47.ElementType.HasValue && !element47.ElementType.Value.IsNull) ? element47.Database.GetString(element47.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcPipeSegmentType:
 				{
@@ -803,7 +803,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.PIPESEGMENTTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcPipeSegment_PredefinedType), (element46.PredefinedType.HasValue && element46.PredefinedType.Value != IfcPipeSegmentTypeEnum.NULL && element46.PredefinedType.Value != IfcPipeSegmentTypeEnum.NOTDEFINED) ? element46.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element46.ElementType.HasValue && !element46.ElementType.Value.IsNull) ? element46.Database.GetString(element46.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcPipeSegmentType, new FullPropertyPathId(EntityPropertyPathEnum.IfcPipeSegment_PredefinedType), (element46.PredefinedType.HasValue && element46.PredefinedType.Value != IfcPipeSegmentTypeEnum.NULL && element46.PredefinedType.Value != IfcPipeSegmentTypeEnum.NOTDEFINED) ? element46.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element46.ElementType.HasValue && !element46.ElementType.Value.IsNull) ? element46.Database.GetString(element46.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcFlowStorageDeviceType:
 				return MicroIfcTools.FullCategoryInfo.Null;
@@ -814,7 +814,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICFLOWSTORAGEDEVICETYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricFlowStorageDevice_PredefinedType), (element58.PredefinedType.HasValue && element58.PredefinedType.Value != IfcElectricFlowStorageDeviceTypeEnum.NULL && element58.PredefinedType.Value != IfcElectricFlowStorageDeviceTypeEnum.NOTDEFINED) ? element58.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element58.ElementType.HasValue && !element58.ElementType.Value.IsNull) ? element58.Database.GetString(element58.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricFlowStorageDeviceType, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricFlowStorageDevice_PredefinedType), (element58.PredefinedType.HasValue && element58.PredefinedType.Value != IfcElectricFlowStorageDeviceTypeEnum.NULL && element58.PredefinedType.Value != IfcElectricFlowStorageDeviceTypeEnum.NOTDEFINED) ? element58.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element58.ElementType.HasValue && !element58.ElementType.Value.IsNull) ? element58.Database.GetString(element58.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcTankType:
 				{
@@ -823,7 +823,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.TANKTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcTank_PredefinedType), (element59.PredefinedType.HasValue && element59.PredefinedType.Value != IfcTankTypeEnum.NULL && element59.PredefinedType.Value != IfcTankTypeEnum.NOTDEFINED) ? element59.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element59.ElementType.HasValue && !element59.ElementType.Value.IsNull) ? element59.Database.GetString(element59.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcTankType, new FullPropertyPathId(EntityPropertyPathEnum.IfcTank_PredefinedType), (element59.PredefinedType.HasValue && element59.PredefinedType.Value != IfcTankTypeEnum.NULL && element59.PredefinedType.Value != IfcTankTypeEnum.NOTDEFINED) ? element59.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element59.ElementType.HasValue && !element59.ElementType.Value.IsNull) ? element59.Database.GetString(element59.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcFlowTerminalType:
 				return MicroIfcTools.FullCategoryInfo.Null;
@@ -834,7 +834,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.AIRTERMINALTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), (element3.PredefinedType.HasValue && element3.PredefinedType.Value != IfcAirTerminalTypeEnum.NULL && element3.PredefinedType.Value != IfcAirTerminalTypeEnum.NOTDEFINED) ? element3.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element3.ElementType.HasValue && !element3.ElementType.Value.IsNull) ? element3.Database.GetString(element3.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcAirTerminalType, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), (element3.PredefinedType.HasValue && element3.PredefinedType.Value != IfcAirTerminalTypeEnum.NULL && element3.PredefinedType.Value != IfcAirTerminalTypeEnum.NOTDEFINED) ? element3.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element3.ElementType.HasValue && !element3.ElementType.Value.IsNull) ? element3.Database.GetString(element3.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcElectricApplianceType:
 				{
@@ -843,7 +843,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICAPPLIANCETYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricAppliance_PredefinedType), (element60.PredefinedType.HasValue && element60.PredefinedType.Value != IfcElectricApplianceTypeEnum.NULL && element60.PredefinedType.Value != IfcElectricApplianceTypeEnum.NOTDEFINED) ? element60.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element60.ElementType.HasValue && !element60.ElementType.Value.IsNull) ? element60.Database.GetString(element60.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricApplianceType, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricAppliance_PredefinedType), (element60.PredefinedType.HasValue && element60.PredefinedType.Value != IfcElectricApplianceTypeEnum.NULL && element60.PredefinedType.Value != IfcElectricApplianceTypeEnum.NOTDEFINED) ? element60.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element60.ElementType.HasValue && !element60.ElementType.Value.IsNull) ? element60.Database.GetString(element60.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcElectricHeaterType:
 			{
@@ -855,7 +855,7 @@ namespace NotIfc.Ifc2x3
 				// The heater type is folded into ELECTRICAPPLIANCETYPE with the fixed predefined
 				// text "FREESTANDINGELECTRICHEATER" and null user text. The object's own
 				// predefined type and ElementType are never read.
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICAPPLIANCETYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricAppliance_PredefinedType), "FREESTANDINGELECTRICHEATER", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricApplianceType, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricAppliance_PredefinedType), "FREESTANDINGELECTRICHEATER", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), null);
 			}
 			case IfcClassId.IfcFireSuppressionTerminalType:
 				{
@@ -864,7 +864,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FIRESUPPRESSIONTERMINALTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcFireSuppressionTerminal_PredefinedType), (element62.PredefinedType.HasValue && element62.PredefinedType.Value != IfcFireSuppressionTerminalTypeEnum.NULL && element62.PredefinedType.Value != IfcFireSuppressionTerminalTypeEnum.NOTDEFINED) ? element62.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element62.ElementType.HasValue && !element62.ElementType.Value.IsNull) ? element62.Database.GetString(element62.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFireSuppressionTerminalType, new FullPropertyPathId(EntityPropertyPathEnum.IfcFireSuppressionTerminal_PredefinedType), (element62.PredefinedType.HasValue && element62.PredefinedType.Value != IfcFireSuppressionTerminalTypeEnum.NULL && element62.PredefinedType.Value != IfcFireSuppressionTerminalTypeEnum.NOTDEFINED) ? element62.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element62.ElementType.HasValue && !element62.ElementType.Value.IsNull) ? element62.Database.GetString(element62.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcGasTerminalType:
 			{
@@ -880,25 +880,25 @@ namespace NotIfc.Ifc2x3
 					switch (element63.PredefinedType.HasValue ? element63.PredefinedType.Value : IfcGasTerminalTypeEnum.NULL)
 					{
 					case IfcGasTerminalTypeEnum.GASAPPLIANCE:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.AIRTERMINALTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), "IfcGasTerminalType.GASAPPLIANCE");
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcAirTerminalType, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), "IfcGasTerminalType.GASAPPLIANCE");
 					case IfcGasTerminalTypeEnum.GASBOOSTER:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.AIRTERMINALTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), "IfcGasTerminalType.GASBOOSTER");
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcAirTerminalType, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), "IfcGasTerminalType.GASBOOSTER");
 					case IfcGasTerminalTypeEnum.GASBURNER:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.AIRTERMINALTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), "IfcGasTerminalType.GASBURNER");
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcAirTerminalType, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), "IfcGasTerminalType.GASBURNER");
 					case IfcGasTerminalTypeEnum.USERDEFINED:
 						// The ElementType text is appended after a dot only when it is present and
 						// not null. For example, ElementType "Hob" gives
 						// "IfcGasTerminalType.USERDEFINED.Hob", and no ElementType gives
 						// "IfcGasTerminalType.USERDEFINED".
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.AIRTERMINALTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), "IfcGasTerminalType.USERDEFINED" + ((element63.ElementType.HasValue && !element63.ElementType.Value.IsNull) ? ("." + element63.Database.GetString(element63.ElementType.Value)) : string.Empty));
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcAirTerminalType, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), "IfcGasTerminalType.USERDEFINED" + ((element63.ElementType.HasValue && !element63.ElementType.Value.IsNull) ? ("." + element63.Database.GetString(element63.ElementType.Value)) : string.Empty));
 					case IfcGasTerminalTypeEnum.NULL:
 					// NULL and NOTDEFINED share one result. The default branch returns the same
 					// value, so any enum member without its own case is also recorded as
 					// NOTDEFINED.
 					case IfcGasTerminalTypeEnum.NOTDEFINED:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.AIRTERMINALTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), "IfcGasTerminalType.NOTDEFINED");
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcAirTerminalType, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), "IfcGasTerminalType.NOTDEFINED");
 					default:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.AIRTERMINALTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), "IfcGasTerminalType.NOTDEFINED");
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcAirTerminalType, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminal_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), "IfcGasTerminalType.NOTDEFINED");
 					}
 			}
 			case IfcClassId.IfcLampType:
@@ -908,7 +908,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.LAMPTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcLamp_PredefinedType), (element64.PredefinedType.HasValue && element64.PredefinedType.Value != IfcLampTypeEnum.NULL && element64.PredefinedType.Value != IfcLampTypeEnum.NOTDEFINED) ? element64.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element64.ElementType.HasValue && !element64.ElementType.Value.IsNull) ? element64.Database.GetString(element64.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcLampType, new FullPropertyPathId(EntityPropertyPathEnum.IfcLamp_PredefinedType), (element64.PredefinedType.HasValue && element64.PredefinedType.Value != IfcLampTypeEnum.NULL && element64.PredefinedType.Value != IfcLampTypeEnum.NOTDEFINED) ? element64.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element64.ElementType.HasValue && !element64.ElementType.Value.IsNull) ? element64.Database.GetString(element64.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcLightFixtureType:
 				{
@@ -917,7 +917,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.LIGHTFIXTURETYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcLightFixture_PredefinedType), (element65.PredefinedType.HasValue && element65.PredefinedType.Value != IfcLightFixtureTypeEnum.NULL && element65.PredefinedType.Value != IfcLightFixtureTypeEnum.NOTDEFINED) ? element65.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element65.ElementType.HasValue && !element65.ElementType.Value.IsNull) ? element65.Database.GetString(element65.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcLightFixtureType, new FullPropertyPathId(EntityPropertyPathEnum.IfcLightFixture_PredefinedType), (element65.PredefinedType.HasValue && element65.PredefinedType.Value != IfcLightFixtureTypeEnum.NULL && element65.PredefinedType.Value != IfcLightFixtureTypeEnum.NOTDEFINED) ? element65.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element65.ElementType.HasValue && !element65.ElementType.Value.IsNull) ? element65.Database.GetString(element65.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcOutletType:
 				{
@@ -926,7 +926,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.OUTLETTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcOutlet_PredefinedType), (element66.PredefinedType.HasValue && element66.PredefinedType.Value != IfcOutletTypeEnum.NULL && element66.PredefinedType.Value != IfcOutletTypeEnum.NOTDEFINED) ? element66.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element66.ElementType.HasValue && !element66.ElementType.Value.IsNull) ? element66.Database.GetString(element66.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcOutletType, new FullPropertyPathId(EntityPropertyPathEnum.IfcOutlet_PredefinedType), (element66.PredefinedType.HasValue && element66.PredefinedType.Value != IfcOutletTypeEnum.NULL && element66.PredefinedType.Value != IfcOutletTypeEnum.NOTDEFINED) ? element66.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element66.ElementType.HasValue && !element66.ElementType.Value.IsNull) ? element66.Database.GetString(element66.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcSanitaryTerminalType:
 				{
@@ -935,7 +935,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.SANITARYTERMINALTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcSanitaryTerminal_PredefinedType), (element67.PredefinedType.HasValue && element67.PredefinedType.Value != IfcSanitaryTerminalTypeEnum.NULL && element67.PredefinedType.Value != IfcSanitaryTerminalTypeEnum.NOTDEFINED) ? element67.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element67.ElementType.HasValue && !element67.ElementType.Value.IsNull) ? element67.Database.GetString(element67.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcSanitaryTerminalType, new FullPropertyPathId(EntityPropertyPathEnum.IfcSanitaryTerminal_PredefinedType), (element67.PredefinedType.HasValue && element67.PredefinedType.Value != IfcSanitaryTerminalTypeEnum.NULL && element67.PredefinedType.Value != IfcSanitaryTerminalTypeEnum.NOTDEFINED) ? element67.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element67.ElementType.HasValue && !element67.ElementType.Value.IsNull) ? element67.Database.GetString(element67.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcStackTerminalType:
 				{
@@ -944,7 +944,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.STACKTERMINALTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcStackTerminal_PredefinedType), (element68.PredefinedType.HasValue && element68.PredefinedType.Value != IfcStackTerminalTypeEnum.NULL && element68.PredefinedType.Value != IfcStackTerminalTypeEnum.NOTDEFINED) ? element68.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element68.ElementType.HasValue && !element68.ElementType.Value.IsNull) ? element68.Database.GetString(element68.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcStackTerminalType, new FullPropertyPathId(EntityPropertyPathEnum.IfcStackTerminal_PredefinedType), (element68.PredefinedType.HasValue && element68.PredefinedType.Value != IfcStackTerminalTypeEnum.NULL && element68.PredefinedType.Value != IfcStackTerminalTypeEnum.NOTDEFINED) ? element68.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element68.ElementType.HasValue && !element68.ElementType.Value.IsNull) ? element68.Database.GetString(element68.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcWasteTerminalType:
 				{
@@ -953,7 +953,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.WASTETERMINALTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcWasteTerminal_PredefinedType), (element69.PredefinedType.HasValue && element69.PredefinedType.Value != IfcWasteTerminalTypeEnum.NULL && element69.PredefinedType.Value != IfcWasteTerminalTypeEnum.NOTDEFINED) ? element69.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element69.ElementType.HasValue && !element69.ElementType.Value.IsNull) ? element69.Database.GetString(element69.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcWasteTerminalType, new FullPropertyPathId(EntityPropertyPathEnum.IfcWasteTerminal_PredefinedType), (element69.PredefinedType.HasValue && element69.PredefinedType.Value != IfcWasteTerminalTypeEnum.NULL && element69.PredefinedType.Value != IfcWasteTerminalTypeEnum.NOTDEFINED) ? element69.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element69.ElementType.HasValue && !element69.ElementType.Value.IsNull) ? element69.Database.GetString(element69.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcFlowTreatmentDeviceType:
 				return MicroIfcTools.FullCategoryInfo.Null;
@@ -964,7 +964,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DUCTSILENCERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcDuctSilencer_PredefinedType), (element70.PredefinedType.HasValue && element70.PredefinedType.Value != IfcDuctSilencerTypeEnum.NULL && element70.PredefinedType.Value != IfcDuctSilencerTypeEnum.NOTDEFINED) ? element70.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element70.ElementType.HasValue && !element70.ElementType.Value.IsNull) ? element70.Database.GetString(element70.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDuctSilencerType, new FullPropertyPathId(EntityPropertyPathEnum.IfcDuctSilencer_PredefinedType), (element70.PredefinedType.HasValue && element70.PredefinedType.Value != IfcDuctSilencerTypeEnum.NULL && element70.PredefinedType.Value != IfcDuctSilencerTypeEnum.NOTDEFINED) ? element70.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element70.ElementType.HasValue && !element70.ElementType.Value.IsNull) ? element70.Database.GetString(element70.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcFilterType:
 				{
@@ -973,12 +973,12 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FILTERTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcFilter_PredefinedType), (element71.PredefinedType.HasValue && element71.PredefinedType.Value != IfcFilterTypeEnum.NULL && element71.PredefinedType.Value != IfcFilterTypeEnum.NOTDEFINED) ? element71.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element71.ElementType.HasValue && !element71.ElementType.Value.IsNull) ? element71.Database.GetString(element71.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFilterType, new FullPropertyPathId(EntityPropertyPathEnum.IfcFilter_PredefinedType), (element71.PredefinedType.HasValue && element71.PredefinedType.Value != IfcFilterTypeEnum.NULL && element71.PredefinedType.Value != IfcFilterTypeEnum.NOTDEFINED) ? element71.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element71.ElementType.HasValue && !element71.ElementType.Value.IsNull) ? element71.Database.GetString(element71.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcElementComponentType:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcDiscreteAccessoryType:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DISCRETEACCESSORYTYPE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDiscreteAccessoryType, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcVibrationIsolatorType:
 				{
 					IfcVibrationIsolatorType element73 = objDef as IfcVibrationIsolatorType;
@@ -986,18 +986,18 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.VIBRATIONISOLATORTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcVibrationIsolator_PredefinedType), (element73.PredefinedType.HasValue && element73.PredefinedType.Value != IfcVibrationIsolatorTypeEnum.NULL && element73.PredefinedType.Value != IfcVibrationIsolatorTypeEnum.NOTDEFINED) ? element73.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element73.ElementType.HasValue && !element73.ElementType.Value.IsNull) ? element73.Database.GetString(element73.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcVibrationIsolatorType, new FullPropertyPathId(EntityPropertyPathEnum.IfcVibrationIsolator_PredefinedType), (element73.PredefinedType.HasValue && element73.PredefinedType.Value != IfcVibrationIsolatorTypeEnum.NULL && element73.PredefinedType.Value != IfcVibrationIsolatorTypeEnum.NOTDEFINED) ? element73.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element73.ElementType.HasValue && !element73.ElementType.Value.IsNull) ? element73.Database.GetString(element73.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcFastenerType:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FASTENERTYPE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFastenerType, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcMechanicalFastenerType:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.MECHANICALFASTENERTYPE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcMechanicalFastenerType, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFurnishingElementType:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FURNISHINGELEMENTTYPE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFurnishingElementType, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFurnitureType:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FURNITURETYPE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFurnitureType, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcSystemFurnitureElementType:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.SYSTEMFURNITUREELEMENTTYPE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcSystemFurnitureElementType, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcSpatialStructureElementType:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcSpaceType:
@@ -1007,7 +1007,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.SPACETYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcSpace_PredefinedType), (element72.PredefinedType.HasValue && element72.PredefinedType.Value != IfcSpaceTypeEnum.NULL && element72.PredefinedType.Value != IfcSpaceTypeEnum.NOTDEFINED) ? element72.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element72.ElementType.HasValue && !element72.ElementType.Value.IsNull) ? element72.Database.GetString(element72.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcSpaceType, new FullPropertyPathId(EntityPropertyPathEnum.IfcSpace_PredefinedType), (element72.PredefinedType.HasValue && element72.PredefinedType.Value != IfcSpaceTypeEnum.NULL && element72.PredefinedType.Value != IfcSpaceTypeEnum.NOTDEFINED) ? element72.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element72.ElementType.HasValue && !element72.ElementType.Value.IsNull) ? element72.Database.GetString(element72.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcTransportElementType:
 				{
@@ -1016,7 +1016,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.TRANSPORTELEMENTTYPE, new FullPropertyPathId(EntityPropertyPathEnum.IfcTransportElement_PredefinedType), (element74.PredefinedType.HasValue && element74.PredefinedType.Value != IfcTransportElementTypeEnum.NULL && element74.PredefinedType.Value != IfcTransportElementTypeEnum.NOTDEFINED) ? element74.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element74.ElementType.HasValue && !element74.ElementType.Value.IsNull) ? element74.Database.GetString(element74.ElementType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcTransportElementType, new FullPropertyPathId(EntityPropertyPathEnum.IfcTransportElement_PredefinedType), (element74.PredefinedType.HasValue && element74.PredefinedType.Value != IfcTransportElementTypeEnum.NULL && element74.PredefinedType.Value != IfcTransportElementTypeEnum.NOTDEFINED) ? element74.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), (element74.ElementType.HasValue && !element74.ElementType.Value.IsNull) ? element74.Database.GetString(element74.ElementType.Value) : null);
 				}
 			case IfcClassId.IfcWindowStyle:
 			{
@@ -1027,7 +1027,7 @@ namespace NotIfc.Ifc2x3
 				}
 				// A window style always gets the predefined text "NOTDEFINED" and null user text.
 				// No attribute of the style is read; the cast only rejects a mismatched CLR type.
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.WINDOWSTYLE, new FullPropertyPathId(EntityPropertyPathEnum.IfcWindowStyle_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcWindowType, new FullPropertyPathId(EntityPropertyPathEnum.IfcWindowStyle_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), null);
 			}
 			case IfcClassId.IfcDoorStyle:
 			{
@@ -1038,20 +1038,20 @@ namespace NotIfc.Ifc2x3
 				}
 				// A door style always gets the predefined text "NOTDEFINED" and null user text, in
 				// the same way as the window style.
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DOORSTYLE, new FullPropertyPathId(EntityPropertyPathEnum.IfcDoorStyle_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDoorType, new FullPropertyPathId(EntityPropertyPathEnum.IfcDoorStyle_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), null);
 			}
 			case IfcClassId.IfcDistributionElement:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DISTRIBUTIONELEMENT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcDistributionControlElement:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DISTRIBUTIONCONTROLELEMENT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionControlElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcDistributionFlowElement:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DISTRIBUTIONFLOWELEMENT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionFlowElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcDistributionChamberElement:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DISTRIBUTIONCHAMBERELEMENT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionChamberElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcEnergyConversionDevice:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ENERGYCONVERSIONDEVICE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcEnergyConversionDevice, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFlowController:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FLOWCONTROLLER, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFlowController, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcElectricDistributionPoint:
 				{
 					IfcElectricDistributionPoint element0 = objDef as IfcElectricDistributionPoint;
@@ -1069,37 +1069,37 @@ namespace NotIfc.Ifc2x3
 					case IfcElectricDistributionPointFunctionEnum.ALARMPANEL:
 						// These branches set the ObjectType path but leave the user text null, so
 						// only the predefined text carries the function.
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.UNITARYCONTROLELEMENT, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "ALARMPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcUnitaryControlElement, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "ALARMPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.CONSUMERUNIT:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICDISTRIBUTIONBOARD, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "CONSUMERUNIT", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "CONSUMERUNIT", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.CONTROLPANEL:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.UNITARYCONTROLELEMENT, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "CONTROLPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcUnitaryControlElement, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "CONTROLPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.DISTRIBUTIONBOARD:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICDISTRIBUTIONBOARD, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "DISTRIBUTIONBOARD", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "DISTRIBUTIONBOARD", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.GASDETECTORPANEL:
 						// The source member GASDETECTORPANEL is written as "GASDETECTIONPANEL".
 						// The text is not the source member name.
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.UNITARYCONTROLELEMENT, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "GASDETECTIONPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcUnitaryControlElement, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "GASDETECTIONPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.INDICATORPANEL:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.UNITARYCONTROLELEMENT, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "INDICATORPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcUnitaryControlElement, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "INDICATORPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.MIMICPANEL:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.UNITARYCONTROLELEMENT, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "MIMICPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcUnitaryControlElement, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "MIMICPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.MOTORCONTROLCENTRE:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICDISTRIBUTIONBOARD, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "MOTORCONTROLCENTRE", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "MOTORCONTROLCENTRE", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.SWITCHBOARD:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICDISTRIBUTIONBOARD, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "SWITCHBOARD", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "SWITCHBOARD", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.USERDEFINED:
 						// User text is taken from UserDefinedFunction, not ObjectType. Text "X"
 						// gives "IfcElectricDistributionPoint.USERDEFINED.X", and an absent or
 						// null value gives "IfcElectricDistributionPoint.USERDEFINED".
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICDISTRIBUTIONBOARD, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), "IfcElectricDistributionPoint.USERDEFINED" + ((element0.UserDefinedFunction.HasValue && !element0.UserDefinedFunction.Value.IsNull) ? ("." + element0.Database.GetString(element0.UserDefinedFunction.Value)) : string.Empty));
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), "IfcElectricDistributionPoint.USERDEFINED" + ((element0.UserDefinedFunction.HasValue && !element0.UserDefinedFunction.Value.IsNull) ? ("." + element0.Database.GetString(element0.UserDefinedFunction.Value)) : string.Empty));
 					case IfcElectricDistributionPointFunctionEnum.NULL:
 					case IfcElectricDistributionPointFunctionEnum.NOTDEFINED:
 						// NULL, NOTDEFINED and any member without its own case all give a
 						// distribution board with predefined text "NOTDEFINED".
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICDISTRIBUTIONBOARD, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					default:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICDISTRIBUTIONBOARD, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					}
 				}
 			case IfcClassId.IfcProxy:
@@ -1112,26 +1112,26 @@ namespace NotIfc.Ifc2x3
 					// Every IfcProxy becomes a building element proxy with predefined text
 					// "USERDEFINED" and the fixed user text "IfcProxy.". Nothing from the proxy
 					// itself is added after the dot.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.BUILDINGELEMENTPROXY, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementProxy_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), "IfcProxy.");
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcBuildingElementProxy, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementProxy_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), "IfcProxy.");
 				}
 			case IfcClassId.IfcFlowFitting:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FLOWFITTING, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFlowFitting, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFlowMovingDevice:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FLOWMOVINGDEVICE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFlowMovingDevice, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFlowSegment:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FLOWSEGMENT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFlowSegment, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFlowStorageDevice:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FLOWSTORAGEDEVICE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFlowStorageDevice, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFlowTerminal:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FLOWTERMINAL, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFlowTerminal, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFlowTreatmentDevice:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FLOWTREATMENTDEVICE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFlowTreatmentDevice, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcElectricalCircuit:
 				// Only the type check is needed here because no attribute is read. The predefined
 				// text is always "ELECTRICAL" and the user text is null.
 				if (objDef is IfcElectricalCircuit)
 				{
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELECTRICALCIRCUIT, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricalCircuit_PredefinedType), "ELECTRICAL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionCircuit, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricalCircuit_PredefinedType), "ELECTRICAL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 				}
 				else
 				{
@@ -1142,7 +1142,7 @@ namespace NotIfc.Ifc2x3
 				{
 					// An electrical element maps to the generic DISTRIBUTIONELEMENT class with no
 					// attributes.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DISTRIBUTIONELEMENT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 				}
 				else
 				{
@@ -1155,7 +1155,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ELEMENTASSEMBLY, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementAssembly_PredefinedType), (element4.PredefinedType.HasValue && element4.PredefinedType.Value != IfcElementAssemblyTypeEnum.NULL && element4.PredefinedType.Value != IfcElementAssemblyTypeEnum.NOTDEFINED) ? element4.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element4.ObjectType.HasValue && !element4.ObjectType.Value.IsNull) ? element4.Database.GetString(element4.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElementAssembly, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementAssembly_PredefinedType), (element4.PredefinedType.HasValue && element4.PredefinedType.Value != IfcElementAssemblyTypeEnum.NULL && element4.PredefinedType.Value != IfcElementAssemblyTypeEnum.NOTDEFINED) ? element4.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element4.ObjectType.HasValue && !element4.ObjectType.Value.IsNull) ? element4.Database.GetString(element4.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcElementComponent:
 				return MicroIfcTools.FullCategoryInfo.Null;
@@ -1164,7 +1164,7 @@ namespace NotIfc.Ifc2x3
 				{
 					// An equipment element also maps to DISTRIBUTIONELEMENT with no attributes, so
 					// after conversion it cannot be told apart from an electrical element.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.DISTRIBUTIONELEMENT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 				}
 				else
 				{
@@ -1193,7 +1193,7 @@ namespace NotIfc.Ifc2x3
 					}
 					// The transport element's OperationType supplies the predefined-type text. It
 					// is filtered for NULL and NOTDEFINED.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.TRANSPORTELEMENT, new FullPropertyPathId(EntityPropertyPathEnum.IfcTransportElement_PredefinedType), (element2.OperationType.HasValue && element2.OperationType.Value != IfcTransportElementTypeEnum.NULL && element2.OperationType.Value != IfcTransportElementTypeEnum.NOTDEFINED) ? element2.OperationType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element2.ObjectType.HasValue && !element2.ObjectType.Value.IsNull) ? element2.Database.GetString(element2.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcTransportElement, new FullPropertyPathId(EntityPropertyPathEnum.IfcTransportElement_PredefinedType), (element2.OperationType.HasValue && element2.OperationType.Value != IfcTransportElementTypeEnum.NULL && element2.OperationType.Value != IfcTransportElementTypeEnum.NOTDEFINED) ? element2.OperationType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element2.ObjectType.HasValue && !element2.ObjectType.Value.IsNull) ? element2.Database.GetString(element2.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcCovering:
 				{
@@ -1202,7 +1202,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.COVERING, new FullPropertyPathId(EntityPropertyPathEnum.IfcCovering_PredefinedType), (element5.PredefinedType.HasValue && element5.PredefinedType.Value != IfcCoveringTypeEnum.NULL && element5.PredefinedType.Value != IfcCoveringTypeEnum.NOTDEFINED) ? element5.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element5.ObjectType.HasValue && !element5.ObjectType.Value.IsNull) ? element5.Database.GetString(element5.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcCovering, new FullPropertyPathId(EntityPropertyPathEnum.IfcCovering_PredefinedType), (element5.PredefinedType.HasValue && element5.PredefinedType.Value != IfcCoveringTypeEnum.NULL && element5.PredefinedType.Value != IfcCoveringTypeEnum.NOTDEFINED) ? element5.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element5.ObjectType.HasValue && !element5.ObjectType.Value.IsNull) ? element5.Database.GetString(element5.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcFooting:
 				{
@@ -1211,7 +1211,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.FOOTING, new FullPropertyPathId(EntityPropertyPathEnum.IfcFooting_PredefinedType), (element6.PredefinedType.HasValue && element6.PredefinedType.Value != IfcFootingTypeEnum.NULL && element6.PredefinedType.Value != IfcFootingTypeEnum.NOTDEFINED) ? element6.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element6.ObjectType.HasValue && !element6.ObjectType.Value.IsNull) ? element6.Database.GetString(element6.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFooting, new FullPropertyPathId(EntityPropertyPathEnum.IfcFooting_PredefinedType), (element6.PredefinedType.HasValue && element6.PredefinedType.Value != IfcFootingTypeEnum.NULL && element6.PredefinedType.Value != IfcFootingTypeEnum.NOTDEFINED) ? element6.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element6.ObjectType.HasValue && !element6.ObjectType.Value.IsNull) ? element6.Database.GetString(element6.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcPile:
 				{
@@ -1220,7 +1220,7 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.PILE, new FullPropertyPathId(EntityPropertyPathEnum.IfcPile_PredefinedType), (element7.PredefinedType.HasValue && element7.PredefinedType.Value != IfcPileTypeEnum.NULL && element7.PredefinedType.Value != IfcPileTypeEnum.NOTDEFINED) ? element7.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element7.ObjectType.HasValue && !element7.ObjectType.Value.IsNull) ? element7.Database.GetString(element7.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcPile, new FullPropertyPathId(EntityPropertyPathEnum.IfcPile_PredefinedType), (element7.PredefinedType.HasValue && element7.PredefinedType.Value != IfcPileTypeEnum.NULL && element7.PredefinedType.Value != IfcPileTypeEnum.NOTDEFINED) ? element7.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element7.ObjectType.HasValue && !element7.ObjectType.Value.IsNull) ? element7.Database.GetString(element7.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcReinforcingBar:
 				{
@@ -1231,10 +1231,10 @@ namespace NotIfc.Ifc2x3
 					}
 					// The reinforcing bar's BarRole supplies the predefined-type text, through the
 					// IfcReinforcingBar_BarRole path.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.REINFORCINGBAR, new FullPropertyPathId(EntityPropertyPathEnum.IfcReinforcingBar_BarRole), (element8.BarRole.HasValue && element8.BarRole.Value != IfcReinforcingBarRoleEnum.NULL && element8.BarRole.Value != IfcReinforcingBarRoleEnum.NOTDEFINED) ? element8.BarRole.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element8.ObjectType.HasValue && !element8.ObjectType.Value.IsNull) ? element8.Database.GetString(element8.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcReinforcingBar, new FullPropertyPathId(EntityPropertyPathEnum.IfcReinforcingBar_BarRole), (element8.BarRole.HasValue && element8.BarRole.Value != IfcReinforcingBarRoleEnum.NULL && element8.BarRole.Value != IfcReinforcingBarRoleEnum.NOTDEFINED) ? element8.BarRole.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element8.ObjectType.HasValue && !element8.ObjectType.Value.IsNull) ? element8.Database.GetString(element8.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcReinforcingMesh:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.REINFORCINGMESH, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcReinforcingMesh, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcTendon:
 				{
 					IfcTendon element9 = objDef as IfcTendon;
@@ -1242,10 +1242,10 @@ namespace NotIfc.Ifc2x3
 					{
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.TENDON, new FullPropertyPathId(EntityPropertyPathEnum.IfcTendon_PredefinedType), (element9.PredefinedType.HasValue && element9.PredefinedType.Value != IfcTendonTypeEnum.NULL && element9.PredefinedType.Value != IfcTendonTypeEnum.NOTDEFINED) ? element9.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element9.ObjectType.HasValue && !element9.ObjectType.Value.IsNull) ? element9.Database.GetString(element9.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcTendon, new FullPropertyPathId(EntityPropertyPathEnum.IfcTendon_PredefinedType), (element9.PredefinedType.HasValue && element9.PredefinedType.Value != IfcTendonTypeEnum.NULL && element9.PredefinedType.Value != IfcTendonTypeEnum.NOTDEFINED) ? element9.PredefinedType.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element9.ObjectType.HasValue && !element9.ObjectType.Value.IsNull) ? element9.Database.GetString(element9.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcTendonAnchor:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.TENDONANCHOR, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcTendonAnchor, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcSpatialStructureElement:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcSpace:
@@ -1257,14 +1257,14 @@ namespace NotIfc.Ifc2x3
 					}
 					// The space's InteriorOrExteriorSpace value is written to the space
 					// predefined-type path. It is filtered for NULL and NOTDEFINED.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.SPACE, new FullPropertyPathId(EntityPropertyPathEnum.IfcSpace_PredefinedType), (element2.InteriorOrExteriorSpace.HasValue && element2.InteriorOrExteriorSpace.Value != IfcInternalOrExternalEnum.NULL && element2.InteriorOrExteriorSpace.Value != IfcInternalOrExternalEnum.NOTDEFINED) ? element2.InteriorOrExteriorSpace.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element2.ObjectType.HasValue && !element2.ObjectType.Value.IsNull) ? element2.Database.GetString(element2.ObjectType.Value) : null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcSpace, new FullPropertyPathId(EntityPropertyPathEnum.IfcSpace_PredefinedType), (element2.InteriorOrExteriorSpace.HasValue && element2.InteriorOrExteriorSpace.Value != IfcInternalOrExternalEnum.NULL && element2.InteriorOrExteriorSpace.Value != IfcInternalOrExternalEnum.NOTDEFINED) ? element2.InteriorOrExteriorSpace.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element2.ObjectType.HasValue && !element2.ObjectType.Value.IsNull) ? element2.Database.GetString(element2.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcSystem:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.SYSTEM, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcSystem, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcZone:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.ZONE, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcZone, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcGroup:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.GROUP, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcGroup, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			// Any class id without a case, including subclasses of mapped classes, returns
 			// FullCategoryInfo.Null.
 			default:

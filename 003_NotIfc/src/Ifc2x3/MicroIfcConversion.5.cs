@@ -115,7 +115,7 @@ namespace NotIfc.Ifc2x3
                     if (!categoryMap.ContainsKey(valueObj.GlobalId))
                         continue;
                     var relationKey = new RelationKey(
-                        GuidRelationEnum.GroupHasAssignment,
+                        GuidRelationEnum.GroupToObjectDef,
                         keyObj.GlobalId,
                         valueObj.GlobalId);
                     diff.Import(relationKey);
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc2x3
                 // case above, so both sources give one relation direction. Swapping the order here
                 // would create a second, mismatched key for the same link.
                 var relationKey = new RelationKey(
-                    GuidRelationEnum.ElementHasPort,
+                    GuidRelationEnum.ElementToPort,
                     relatedObj.GlobalId,
                     keyObj.GlobalId);
                 diff.Import(relationKey);
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc2x3
                     if (!categoryMap.ContainsKey(valueObj.GlobalId))
                         continue;
                     var relationKey = new RelationKey(
-                        valueObj is IfcPort ? GuidRelationEnum.ElementHasPort : GuidRelationEnum.NestHasSubObject,
+                        valueObj is IfcPort ? GuidRelationEnum.ElementToPort : GuidRelationEnum.NestsWholeToPart,
                         keyObj.GlobalId,
                         valueObj.GlobalId);
                     diff.Import(relationKey);
@@ -203,7 +203,7 @@ namespace NotIfc.Ifc2x3
                     if (!categoryMap.ContainsKey(valueObj.GlobalId))
                         continue;
                     var relationKey = new RelationKey(
-                        GuidRelationEnum.SpaceContainsElement,
+                        GuidRelationEnum.SpatialStructureToProduct,
                         keyObj.GlobalId,
                         valueObj.GlobalId);
                     diff.Import(relationKey);
@@ -226,7 +226,7 @@ namespace NotIfc.Ifc2x3
                 if (!categoryMap.ContainsKey(voidObj.GlobalId) || !categoryMap.ContainsKey(buildingObj.GlobalId))
                     continue;
                 var relationKey = new RelationKey(
-                    GuidRelationEnum.OpeningFilledByElement,
+                    GuidRelationEnum.FillsOpeningToElement,
                     voidObj.GlobalId,
                     buildingObj.GlobalId);
                 diff.Import(relationKey);
@@ -251,7 +251,7 @@ namespace NotIfc.Ifc2x3
                 if (!categoryMap.ContainsKey(buildingObj.GlobalId) || !categoryMap.ContainsKey(voidObj.GlobalId))
                     continue;
                 var relationKey = new RelationKey(
-                    GuidRelationEnum.ElementHasOpening,
+                    GuidRelationEnum.VoidsElementToSubtraction,
                     buildingObj.GlobalId,
                     voidObj.GlobalId);
                 diff.Import(relationKey);
@@ -281,7 +281,7 @@ namespace NotIfc.Ifc2x3
                     if (!categoryMap.ContainsKey(valueObj.GlobalId))
                         continue;
                     var relationKey = new RelationKey(
-                        GuidRelationEnum.DecompositionHasSubObject,
+                        GuidRelationEnum.AggregatesWholeToPart,
                         defObj.GlobalId,
                         valueObj.GlobalId);
                     diff.Import(relationKey);
@@ -294,7 +294,7 @@ namespace NotIfc.Ifc2x3
             foreach (var kv in instanceToType)
             {
                 var relationKey = new RelationKey(
-                    GuidRelationEnum.DefinitionHasInstances,
+                    GuidRelationEnum.DefinesTypeToObject,
                     kv.Value,
                     kv.Key);
                 diff.Import(relationKey);
@@ -327,7 +327,7 @@ namespace NotIfc.Ifc2x3
                     // the element as parent. No separate covering relation is used, so readers of
                     // that relation see these coverings mixed with aggregation children.
                     var relationKey = new RelationKey(
-                        GuidRelationEnum.DecompositionHasSubObject,
+                        GuidRelationEnum.AggregatesWholeToPart,
                         buildingObj.GlobalId,
                         valueObj.GlobalId);
                     diff.Import(relationKey);
@@ -362,7 +362,7 @@ namespace NotIfc.Ifc2x3
                     // Space coverings reuse SpaceContainsElement with the space first. They become
                     // indistinguishable from elements placed by spatial containment.
                     var relationKey = new RelationKey(
-                        GuidRelationEnum.SpaceContainsElement,
+                        GuidRelationEnum.SpatialStructureToProduct,
                         spaceObj.GlobalId,
                         valueObj.GlobalId);
                     diff.Import(relationKey);

@@ -151,49 +151,49 @@ namespace NotIfc.Ifc2x3
             // non-negative one, and offsets the plain length measure. The measure type also
             // selects which default unit is taken from unitTable, so changing one changes the unit
             // recorded.
-            var deltaPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_LiningDepth);
+            var deltaPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningDepth);
             diff.DoubleDiffs.Import(guids, deltaPath, source.LiningDepth.HasValue ?
                 new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.LiningDepth.Value,
                     unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
 
-            var wallPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_LiningThickness);
+            var wallPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningThickness);
             diff.DoubleDiffs.Import(guids, wallPath, source.LiningThickness.HasValue ?
                 new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.LiningThickness.Value,
                     unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
 
-            var deltaDPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_ThresholdDepth);
+            var deltaDPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_ThresholdDepth);
             diff.DoubleDiffs.Import(guids, deltaDPath, source.ThresholdDepth.HasValue ?
                 new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.ThresholdDepth.Value,
                     unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
 
-            var wallDPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_ThresholdThickness);
+            var wallDPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_ThresholdThickness);
             diff.DoubleDiffs.Import(guids, wallDPath, source.ThresholdThickness.HasValue ?
                 new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.ThresholdThickness.Value,
                     unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
 
-            var mullPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_TransomThickness);
+            var mullPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_TransomThickness);
             diff.DoubleDiffs.Import(guids, mullPath, source.TransomThickness.HasValue ?
                 new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.TransomThickness.Value,
                     unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-            var mullOffPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_TransomOffset);
+            var mullOffPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_TransomOffset);
             diff.DoubleDiffs.Import(guids, mullOffPath, source.TransomOffset.HasValue ?
                 new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.TransomOffset.Value,
                     unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
 
-            var liningOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_LiningOffset);
+            var liningOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningOffset);
             diff.DoubleDiffs.Import(guids, liningOffsetPath, source.LiningOffset.HasValue ?
                 new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningOffset.Value,
                     unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
-            var thresholdOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_ThresholdOffset);
+            var thresholdOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_ThresholdOffset);
             diff.DoubleDiffs.Import(guids, thresholdOffsetPath, source.ThresholdOffset.HasValue ?
                 new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.ThresholdOffset.Value,
                     unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
 
-            var casingThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_CasingThickness);
+            var casingThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_CasingThickness);
             diff.DoubleDiffs.Import(guids, casingThicknessPath, source.CasingThickness.HasValue ?
                 new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.CasingThickness.Value,
                     unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
-            var casingDepthPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_CasingDepth);
+            var casingDepthPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_CasingDepth);
             diff.DoubleDiffs.Import(guids, casingDepthPath, source.CasingDepth.HasValue ?
                 new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.CasingDepth.Value,
                     unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
@@ -205,11 +205,11 @@ namespace NotIfc.Ifc2x3
         private static void InsertDoorPanelProperties(PropertyTableModifications diff, IList<QGuid> guids,
                                                             IfcDoorPanelProperties source, UnitTable unitTable)
         {
-            var depthPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_PanelDepth);
+            var depthPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelDepth);
             diff.DoubleDiffs.Import(guids, depthPath, source.PanelDepth.HasValue ?
                 new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.PanelDepth.Value,
                     unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
-            var opPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_PanelOperation);
+            var opPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelOperation);
             // A missing PanelOperation is folded into the NULL member, so a missing value and an
             // explicit NULL both produce StringProperty.NoValue.
             var opType = source.PanelOperation.HasValue ?
@@ -221,11 +221,11 @@ namespace NotIfc.Ifc2x3
 
             // PanelWidth is stored as a normalised ratio, not as a length, and takes the default
             // unit for that measure type.
-            var widthPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_PanelWidth);
+            var widthPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelWidth);
             diff.DoubleDiffs.Import(guids, widthPath, source.PanelWidth.HasValue ?
                 new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.PanelWidth.Value,
                     unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
-            var posPath = new FullPropertyPathId(PsetPropertyPathEnum.PsetDoorWindow_PanelPosition);
+            var posPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelPosition);
             // A missing PanelPosition is handled the same way as a missing PanelOperation: it
             // becomes NULL and then NoValue.
             var posType = source.PanelPosition.HasValue ?

@@ -43,7 +43,7 @@ namespace NotIfc.Ifc2x3
 
 		private static void InsertPostalAddress(PropertyTableModifications diff, QGuid guid, IfcPostalAddress source, UnitTable unitTable)
 		{
-			FullPropertyPathId purposePath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_Purpose);
+			FullPropertyPathId purposePath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Purpose);
 			IfcAddressTypeEnum purpose = source.Purpose ?? IfcAddressTypeEnum.NULL;
 			ulong purposeCode = (ulong)purpose;
 			// Unlike the covering properties, the postal address skips unset fields entirely
@@ -54,22 +54,22 @@ namespace NotIfc.Ifc2x3
 				diff.StringDiffs.Import(guid, purposePath, StringProperty.Create(DefinedTypeEnum.IfcLabel, purposeStr));
 			}
 
-			FullPropertyPathId descriptionPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_Description);
+			FullPropertyPathId descriptionPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Description);
 			// A field counts as present only if the entry has a value and a non-null id. Otherwise
 			// no string is read.
 			string descriptionStr = source.Description.HasValue && !source.Description.Value.IsNull ? source.Database.GetString(source.Description.Value) : null;
 			// Description is typed as IfcText. The other text fields use IfcLabel.
 			if (descriptionStr != null) diff.StringDiffs.Import(guid, descriptionPath, new StringProperty(DefinedTypeEnum.IfcText, descriptionStr));
 
-			FullPropertyPathId userDefinedPurposePath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_UserDefinedPurpose);
+			FullPropertyPathId userDefinedPurposePath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_UserDefinedPurpose);
 			string userDefinedPurposeStr = source.UserDefinedPurpose.HasValue && !source.UserDefinedPurpose.Value.IsNull ? source.Database.GetString(source.UserDefinedPurpose.Value) : null;
 			if (userDefinedPurposeStr != null) diff.StringDiffs.Import(guid, userDefinedPurposePath, new StringProperty(DefinedTypeEnum.IfcLabel, userDefinedPurposeStr));
 
-			FullPropertyPathId internalLocationPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_InternalLocation);
+			FullPropertyPathId internalLocationPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_InternalLocation);
 			string internalLocationStr = source.InternalLocation.HasValue && !source.InternalLocation.Value.IsNull ? source.Database.GetString(source.InternalLocation.Value) : null;
 			if (internalLocationStr != null) diff.StringDiffs.Import(guid, internalLocationPath, new StringProperty(DefinedTypeEnum.IfcLabel, internalLocationStr));
 
-			FullPropertyPathId addressLinesPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_AddressLines);
+			FullPropertyPathId addressLinesPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_AddressLines);
 			if (source.AddressLines.HasValue && source.AddressLines.Value !=null)
 			{
 				// Line order is kept. A line whose string lookup returns null becomes NoValue, so
@@ -80,23 +80,23 @@ namespace NotIfc.Ifc2x3
 							source.AddressLines.Value.Select(id => source.Database.GetString(id)).Select(str => str==null ? StringProperty.NoValue : new StringProperty(DefinedTypeEnum.IfcLabel, str)).ToArray())));
 			}
 
-			FullPropertyPathId postalBoxPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_PostalBox);
+			FullPropertyPathId postalBoxPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_PostalBox);
 			string postalBoxStr = source.PostalBox.HasValue && !source.PostalBox.Value.IsNull ? source.Database.GetString(source.PostalBox.Value) : null;
 			if (postalBoxStr != null) diff.StringDiffs.Import(guid, postalBoxPath, new StringProperty(DefinedTypeEnum.IfcLabel, postalBoxStr));
 
-			FullPropertyPathId townPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_Town);
+			FullPropertyPathId townPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Town);
 			string townStr = source.Town.HasValue && !source.Town.Value.IsNull ? source.Database.GetString(source.Town.Value) : null;
 			if (townStr != null) diff.StringDiffs.Import(guid, townPath, new StringProperty(DefinedTypeEnum.IfcLabel, townStr));
 
-			FullPropertyPathId regionPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_Region);
+			FullPropertyPathId regionPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Region);
 			string regionStr = source.Region.HasValue && !source.Region.Value.IsNull ? source.Database.GetString(source.Region.Value) : null;
 			if (regionStr != null) diff.StringDiffs.Import(guid, regionPath, new StringProperty(DefinedTypeEnum.IfcLabel, regionStr));
 
-			FullPropertyPathId postalCodePath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_PostalCode);
+			FullPropertyPathId postalCodePath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_PostalCode);
 			string postalCodeStr = source.PostalCode.HasValue && !source.PostalCode.Value.IsNull ? source.Database.GetString(source.PostalCode.Value) : null;
 			if (postalCodeStr != null) diff.StringDiffs.Import(guid, postalCodePath, new StringProperty(DefinedTypeEnum.IfcLabel, postalCodeStr));
 
-			FullPropertyPathId countryPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_Country);
+			FullPropertyPathId countryPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Country);
 			string countryStr = source.Country.HasValue && !source.Country.Value.IsNull ? source.Database.GetString(source.Country.Value) : null;
 			if (countryStr != null) diff.StringDiffs.Import(guid, countryPath, new StringProperty(DefinedTypeEnum.IfcLabel, countryStr));
 		}

@@ -13,7 +13,7 @@ namespace NotIfc.Ifc4 {
             Obtevia.MicroIfc.PropertyTable.StringProperty propValue = default;
             // s is null when the property is missing or has no value. A null s falls to the
             // default arm, so the predefined type becomes NULL.
-            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)122), ref propValue) && propValue.HasValue ? propValue.Value : (string)null;
+            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)122), out propValue) && propValue.HasValue ? propValue.Value : (string)null;
             // Matching is exact and case-sensitive, so "rigidsegment" or a value with surrounding
             // spaces ends up as NULL. NOTDEFINED is deliberately collapsed into NULL and written
             // as an absent attribute, not as a value.
@@ -31,7 +31,7 @@ namespace NotIfc.Ifc4 {
         }
         private static IfcObjectDefinition ExportIfc4Add2Tc1PipeSegment(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx) {
             Obtevia.MicroIfc.PropertyTable.StringProperty propValue = default;
-            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)153), ref propValue) && propValue.HasValue ? propValue.Value : (string)null;
+            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)153), out propValue) && propValue.HasValue ? propValue.Value : (string)null;
             // Unrecognised, misspelt or lower-case names map to NULL, so the attribute is omitted
             // rather than failing the export. Unlike some other factories, no label is synthesized
             // here.
@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4 {
             Obtevia.MicroIfc.PropertyTable.StringProperty propValue = default;
             // A missing property yields a null s, which goes to the default case and leaves the
             // attribute null.
-            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)125), ref propValue) && propValue.HasValue ? propValue.Value : (string)null;
+            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)125), out propValue) && propValue.HasValue ? propValue.Value : (string)null;
             IfcElectricFlowStorageDeviceTypeEnum enumValue;
             // Matching is exact and case-sensitive. Anything not listed, including NOTDEFINED,
             // becomes NULL and is written as an absent attribute.
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4 {
             // This must run after the switch, because the condition that follows depends on the
             // mapped enumValue. It reads the same path that other factories pass straight through
             // in this argument position.
-            var predefinedTypeProperty = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), ref propValue2) && propValue2.HasValue ? propValue2.Value : (string)null;
+            var predefinedTypeProperty = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), out propValue2) && propValue2.HasValue ? propValue2.Value : (string)null;
             // Only names that this enum lacks but that were mapped to USERDEFINED above get a
             // synthesized label. A literal "USERDEFINED" input does not, and neither does any
             // element that already carries its own value at path 85, which always takes
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4 {
             Obtevia.MicroIfc.PropertyTable.StringProperty propValue = default;
             // A missing property or one with no value gives a null s, which ends in the default
             // case as NULL.
-            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)176), ref propValue) && propValue.HasValue ? propValue.Value : (string)null;
+            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)176), out propValue) && propValue.HasValue ? propValue.Value : (string)null;
             IfcTankTypeEnum enumValue;
             switch (s) {
                 case "BASIN":
@@ -167,7 +167,7 @@ namespace NotIfc.Ifc4 {
                     break;
             }
             Obtevia.MicroIfc.PropertyTable.StringProperty propValue2 = default;
-            var predefinedTypeProperty = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), ref propValue2) && propValue2.HasValue ? propValue2.Value : (string)null;
+            var predefinedTypeProperty = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), out propValue2) && propValue2.HasValue ? propValue2.Value : (string)null;
             // Same rule as the other factories: "OILRETENTIONTRAY" with no value at path 85
             // becomes USERDEFINED with the label "Ifc4x3.IfcTank.OILRETENTIONTRAY". If path 85 is
             // already set, that text is kept, and the original name does not appear in the output.
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc4 {
         }
         private static IfcObjectDefinition ExportIfc4Add2Tc1AirTerminal(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx) {
             Obtevia.MicroIfc.PropertyTable.StringProperty propValue = default;
-            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)98), ref propValue) && propValue.HasValue ? propValue.Value : (string)null;
+            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)98), out propValue) && propValue.HasValue ? propValue.Value : (string)null;
             // Only the four IFC4 names plus USERDEFINED produce a value. Everything else,
             // including a null s, leaves the attribute null.
             var enumValue = s switch {
@@ -203,7 +203,7 @@ namespace NotIfc.Ifc4 {
         private static IfcObjectDefinition ExportIfc4Add2Tc1AudioVisualAppliance(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx) {
             Obtevia.MicroIfc.PropertyTable.StringProperty propValue = default;
             // A null s, from a missing property or one with no value, goes to the default case.
-            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)271), ref propValue) && propValue.HasValue ? propValue.Value : (string)null;
+            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)271), out propValue) && propValue.HasValue ? propValue.Value : (string)null;
             IfcAudioVisualApplianceTypeEnum enumValue;
             switch (s) {
                 case "AMPLIFIER":
@@ -258,7 +258,7 @@ namespace NotIfc.Ifc4 {
                     break;
             }
             Obtevia.MicroIfc.PropertyTable.StringProperty propValue2 = default;
-            var predefinedTypeProperty = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), ref propValue2) && propValue2.HasValue ? propValue2.Value : (string)null;
+            var predefinedTypeProperty = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), out propValue2) && propValue2.HasValue ? propValue2.Value : (string)null;
             // "COMMUNICATIONTERMINAL" or "RECORDINGEQUIPMENT" with no value at path 85 become
             // USERDEFINED with a label such as
             // "Ifc4x3.IfcAudioVisualAppliance.RECORDINGEQUIPMENT". An existing value at path 85 is
@@ -273,7 +273,7 @@ namespace NotIfc.Ifc4 {
             Obtevia.MicroIfc.PropertyTable.StringProperty propValue = default;
             // A null s goes to the default case and produces a null predefined type, with no
             // label.
-            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)277), ref propValue) && propValue.HasValue ? propValue.Value : (string)null;
+            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)277), out propValue) && propValue.HasValue ? propValue.Value : (string)null;
             IfcCommunicationsApplianceTypeEnum enumValue;
             switch (s) {
                 case "ANTENNA":
@@ -362,7 +362,7 @@ namespace NotIfc.Ifc4 {
                     break;
             }
             Obtevia.MicroIfc.PropertyTable.StringProperty propValue2 = default;
-            var predefinedTypeProperty = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), ref propValue2) && propValue2.HasValue ? propValue2.Value : (string)null;
+            var predefinedTypeProperty = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), out propValue2) && propValue2.HasValue ? propValue2.Value : (string)null;
             // Every name that falls back to USERDEFINED is preserved as
             // "Ifc4x3.IfcCommunicationsAppliance." plus the name, for example
             // "Ifc4x3.IfcCommunicationsAppliance.TRANSPONDER". This happens only when path 85
@@ -376,7 +376,7 @@ namespace NotIfc.Ifc4 {
         }
         private static IfcObjectDefinition ExportIfc4Add2Tc1ElectricAppliance(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx) {
             Obtevia.MicroIfc.PropertyTable.StringProperty propValue = default;
-            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)124), ref propValue) && propValue.HasValue ? propValue.Value : (string)null;
+            var s = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)124), out propValue) && propValue.HasValue ? propValue.Value : (string)null;
             // The match is exact and case-sensitive. Names outside this list, including newer
             // ones, become NULL and no label is added, so the original name is not carried into
             // the output.

@@ -1,5 +1,6 @@
 using Obtevia;
 using static Obtevia.MicroIfc.PropertyTable;
+using Obtevia.MicroIfc;
 
 namespace NotIfc.Ifc4
 {

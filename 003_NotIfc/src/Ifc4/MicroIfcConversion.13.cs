@@ -14,7 +14,7 @@ namespace NotIfc.Ifc4
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
             // The raw predefined type is null when the property is missing or has no value. A null
             // string falls through the switch to the default case.
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)135), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)135), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcFireSuppressionTerminalTypeEnum predefinedTypeEnum;
             // Matching is exact and case-sensitive. NOTDEFINED, null and any unlisted string all
             // end up as NULL, and no ObjectType name is synthesized for them.
@@ -51,7 +51,7 @@ namespace NotIfc.Ifc4
                     break;
             }
             Obtevia.MicroIfc.PropertyTable.StringProperty objectTypeRaw = default;
-            string objectType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), ref objectTypeRaw) && objectTypeRaw.HasValue ? objectTypeRaw.Value : null;
+            string objectType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), out objectTypeRaw) && objectTypeRaw.HasValue ? objectTypeRaw.Value : null;
             // An explicit ObjectType always wins. Only when it is absent, and the raw value was
             // folded into USERDEFINED, is a name built from the raw value, so the original type
             // still reaches the output. For example, "FIREMONITOR" with no ObjectType becomes
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1Lamp(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)144), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)144), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcLampTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1LightFixture(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)145), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)145), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcLightFixtureTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1MedicalDevice(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)298), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)298), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcMedicalDeviceTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -196,7 +196,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1MobileTelecommunicationsAppliance(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)351), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)351), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcCommunicationsApplianceTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -253,7 +253,7 @@ namespace NotIfc.Ifc4
                     break;
             }
             Obtevia.MicroIfc.PropertyTable.StringProperty objectTypeRaw = default;
-            string objectType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), ref objectTypeRaw) && objectTypeRaw.HasValue ? objectTypeRaw.Value : null;
+            string objectType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), out objectTypeRaw) && objectTypeRaw.HasValue ? objectTypeRaw.Value : null;
             // Same rule as for fire-suppression terminals. A raw value such as "MASTERUNIT" with
             // no ObjectType becomes "Ifc4x3.IfcMobileTelecommunicationsAppliance.MASTERUNIT". An
             // ObjectType that is already present is never overwritten.
@@ -269,7 +269,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1Outlet(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)150), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)150), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcOutletTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -307,7 +307,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1SanitaryTerminal(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)165), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)165), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcSanitaryTerminalTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -360,7 +360,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1Signal(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)362), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)362), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcAudioVisualApplianceTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -386,7 +386,7 @@ namespace NotIfc.Ifc4
                     break;
             }
             Obtevia.MicroIfc.PropertyTable.StringProperty objectTypeRaw = default;
-            string objectType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), ref objectTypeRaw) && objectTypeRaw.HasValue ? objectTypeRaw.Value : null;
+            string objectType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), out objectTypeRaw) && objectTypeRaw.HasValue ? objectTypeRaw.Value : null;
             // Same rule again. "AUDIO", "MIXED" and "VISUAL" become "Ifc4x3.IfcSignal.<raw>" when
             // ObjectType is absent.
             if (predefinedTypeEnum == IfcAudioVisualApplianceTypeEnum.USERDEFINED && predefinedTypeRaw != "USERDEFINED" && objectType == null) objectType = "Ifc4x3.IfcSignal." + predefinedTypeRaw;
@@ -401,7 +401,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1SpaceHeater(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)168), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)168), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcSpaceHeaterTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -430,7 +430,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1StackTerminal(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)170), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)170), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcStackTerminalTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -462,7 +462,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1WasteTerminal(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)185), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)185), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcWasteTerminalTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {

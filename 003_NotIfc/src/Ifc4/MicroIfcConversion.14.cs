@@ -20,12 +20,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Name.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Description.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.ObjectType.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Tag.AsFull())
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag))
             );
         }
 
@@ -33,7 +33,7 @@ namespace NotIfc.Ifc4
         {
             // A property that is absent and one that is present without a value both give null.
             // Null then matches only the default arm of the switch.
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.PredefinedType.AsFull(), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                              ? temp_PredefinedType.Value
                              : null;
             // NOTDEFINED is folded into NULL together with missing and unknown text. As a result,
@@ -53,12 +53,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Name.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Description.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.ObjectType.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Tag.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcDuctSilencerTypeEnum>(enum_PredefinedType == IfcDuctSilencerTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, enum_PredefinedType)
             );
         }
@@ -72,18 +72,18 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Name.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Description.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.ObjectType.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Tag.AsFull())
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag))
             );
         }
 
         static IfcObjectDefinition ExportIfc4Add2Tc1Filter(QGuid guid, ExportContext ctx)
         {
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.PredefinedType.AsFull(), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                              ? temp_PredefinedType.Value
                              : null;
             // Unlike assemblies, accessories and parts, unmapped filter kinds are not folded into
@@ -106,19 +106,19 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Name.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Description.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.ObjectType.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Tag.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcFilterTypeEnum>(enum_PredefinedType == IfcFilterTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, enum_PredefinedType)
             );
         }
 
         static IfcObjectDefinition ExportIfc4Add2Tc1Interceptor(QGuid guid, ExportContext ctx)
         {
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.PredefinedType.AsFull(), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                                           ? temp_PredefinedType.Value
                                           : null;
             // Interceptor kinds outside this list are written with an unset PredefinedType, and
@@ -139,19 +139,19 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Name.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Description.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.ObjectType.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Tag.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcInterceptorTypeEnum>(enum_PredefinedType == IfcInterceptorTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, enum_PredefinedType)
             );
         }
 
         static IfcObjectDefinition ExportIfc4Add2Tc1ElementAssembly(QGuid guid, ExportContext ctx)
         {
-            var prop_AssemblyPlace = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.AssemblyPlace.AsFull(), out var temp_AssemblyPlace) && temp_AssemblyPlace.HasValue
+            var prop_AssemblyPlace = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.AssemblyPlace), out var temp_AssemblyPlace) && temp_AssemblyPlace.HasValue
                          ? temp_AssemblyPlace.Value
                          : null;
             // SITE and FACTORY are the only places carried over. NOTDEFINED, a missing property
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4
                 _ => IfcAssemblyPlaceEnum.NULL
             };
             
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.PredefinedType.AsFull(), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                          ? temp_PredefinedType.Value
                          : null;
             // Matching is exact and case-sensitive, so "truss" falls to the default arm and is
@@ -209,7 +209,7 @@ namespace NotIfc.Ifc4
             // because it may need to be replaced before it is stored.
             var propObjectType = ctx.Properties.StringProperties.TryGetValue(
                     guid,
-                    EntityPropertyPathEnum.ObjectType.AsFull(),
+                    new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                     out var objectType
                 ) && objectType.HasValue
                     ? objectType.Value
@@ -231,12 +231,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Name.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Description.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 propObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, propObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Tag.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcAssemblyPlaceEnum>(enumAssemblyPlace is not IfcAssemblyPlaceEnum.NULL ? DataEntry.Value : DataEntry.Null, enumAssemblyPlace),
                 new Entry<IfcElementAssemblyTypeEnum>(enumPredefinedType is not IfcElementAssemblyTypeEnum.NULL ? DataEntry.Value : DataEntry.Null, enumPredefinedType)
             );
@@ -244,7 +244,7 @@ namespace NotIfc.Ifc4
         
         static IfcObjectDefinition ExportIfc4Add2Tc1BuildingElementPart(QGuid guid, ExportContext ctx)
         {
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.PredefinedType.AsFull(), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                          ? temp_PredefinedType.Value
                          : null;
             // NOTDEFINED is listed first but behaves the same as the default arm. The order of the
@@ -264,7 +264,7 @@ namespace NotIfc.Ifc4
 
             var propObjectType = ctx.Properties.StringProperties.TryGetValue(
                     guid,
-                    EntityPropertyPathEnum.ObjectType.AsFull(),
+                    new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                     out var objectType
                 ) && objectType.HasValue
                     ? objectType.Value
@@ -282,19 +282,19 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Name.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Description.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 propObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, propObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Tag.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcBuildingElementPartTypeEnum>(enumPredefinedType is not IfcBuildingElementPartTypeEnum.NULL ? DataEntry.Value : DataEntry.Null, enumPredefinedType)
             );
         }
         
         static IfcObjectDefinition ExportIfc4Add2Tc1DiscreteAccessory(QGuid guid, ExportContext ctx)
         {
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.PredefinedType.AsFull(), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                          ? temp_PredefinedType.Value
                          : null;
             var enumPredefinedType = prop_PredefinedType switch
@@ -328,7 +328,7 @@ namespace NotIfc.Ifc4
 
             var propObjectType = ctx.Properties.StringProperties.TryGetValue(
                     guid,
-                    EntityPropertyPathEnum.ObjectType.AsFull(),
+                    new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                     out var objectType
                 ) && objectType.HasValue
                     ? objectType.Value
@@ -347,19 +347,19 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Name.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Description.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 propObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, propObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Tag.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcDiscreteAccessoryTypeEnum>(enumPredefinedType is not IfcDiscreteAccessoryTypeEnum.NULL ? DataEntry.Value : DataEntry.Null, enumPredefinedType)
             );
         }
         
         static IfcObjectDefinition ExportIfc4Add2Tc1Fastener(QGuid guid, ExportContext ctx)
         {
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.PredefinedType.AsFull(), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                          ? temp_PredefinedType.Value
                          : null;
             // Fastener kinds outside GLUE, MORTAR and WELD become unset. There is no ObjectType
@@ -379,19 +379,19 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Name.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Description.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.ObjectType.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Tag.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcFastenerTypeEnum>(enumPredefinedType is not IfcFastenerTypeEnum.NULL ? DataEntry.Value : DataEntry.Null, enumPredefinedType)
             );
         }
 
         static IfcObjectDefinition ExportIfc4Add2Tc1ImpactProtectionDevice(QGuid guid, ExportContext ctx)
         {
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.PredefinedType.AsFull(), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                          ? temp_PredefinedType.Value
                          : null;
             // Every recognised impact protection kind maps to USERDEFINED. NOTDEFINED, a missing
@@ -410,7 +410,7 @@ namespace NotIfc.Ifc4
             
             var propObjectType = ctx.Properties.StringProperties.TryGetValue(
                     guid,
-                    EntityPropertyPathEnum.ObjectType.AsFull(),
+                    new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                     out var objectType
                 ) && objectType.HasValue
                     ? objectType.Value
@@ -434,12 +434,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Name.AsFull()),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Description.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 propObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, propObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Tag.AsFull()),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcBuildingElementProxyTypeEnum>(enumPredefinedType is not IfcBuildingElementProxyTypeEnum.NULL ? DataEntry.Value : DataEntry.Null, enumPredefinedType)
             );
         }

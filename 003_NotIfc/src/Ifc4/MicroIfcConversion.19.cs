@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4
         {
             // An absent property and a stored entry without a value both become null, and both map
             // to NOTDEFINED below.
-            var tempvar1 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcCompressorType_PredefinedType, out var temp1) && temp1.HasValue) ? null : temp1.Value;
+            var tempvar1 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_CompressorType), out var temp1) && temp1.HasValue) ? null : temp1.Value;
             // Matching is exact and case-sensitive. Any unlisted text, such as "rotary" in lower
             // case, falls to NOTDEFINED rather than failing.
             var predefinedType = tempvar1; var tempvar2 = predefinedType switch  {
@@ -37,7 +37,7 @@ namespace NotIfc.Ifc4
             "TWINSCREW" => IfcCompressorTypeEnum.TWINSCREW,
             "USERDEFINED" => IfcCompressorTypeEnum.USERDEFINED,
             _ => IfcCompressorTypeEnum.NOTDEFINED,
-        }; var ifcCompressorTypeEnum = tempvar2; { return new IfcCompressorType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcObjectDefinition_GlobalId), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Name), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Description), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_ApplicableOccurrence), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_Tag),   /*  Table: IfcCompressorType:   */new Entry <IfcCompressorTypeEnum> ((byte) ifcCompressorTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcCompressorTypeEnum)); }; }
+        }; var ifcCompressorTypeEnum = tempvar2; { return new IfcCompressorType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),   /*  Table: IfcCompressorType:   */new Entry <IfcCompressorTypeEnum> ((byte) ifcCompressorTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcCompressorTypeEnum)); }; }
 
         /// <summary>
         /// Builds a fan type entity. It has the same shape as the compressor export, with a direct
@@ -46,7 +46,7 @@ namespace NotIfc.Ifc4
         static IfcObjectDefinition ExportIfc4Add2Tc1FanType (QGuid guid, ExportContext ctx)
         {
             // A missing predefined type yields null, which maps to NOTDEFINED.
-            var tempvar3 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcFanType_PredefinedType, out var temp2) && temp2.HasValue) ? null : temp2.Value;
+            var tempvar3 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_FanType), out var temp2) && temp2.HasValue) ? null : temp2.Value;
             var predefinedType = tempvar3; var tempvar4 = predefinedType switch  {
             null => IfcFanTypeEnum.NOTDEFINED,
             "CENTRIFUGALFORWARDCURVED" => IfcFanTypeEnum.CENTRIFUGALFORWARDCURVED,
@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
             "PROPELLORAXIAL" => IfcFanTypeEnum.PROPELLORAXIAL,
             "USERDEFINED" => IfcFanTypeEnum.USERDEFINED,
             _ => IfcFanTypeEnum.NOTDEFINED,
-        }; var ifcFanTypeEnum = tempvar4; { return new IfcFanType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcObjectDefinition_GlobalId), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Name), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Description), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_ApplicableOccurrence), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_Tag),   /*  Table: IfcFanType:   */new Entry <IfcFanTypeEnum> ((byte) ifcFanTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcFanTypeEnum)); }; }
+        }; var ifcFanTypeEnum = tempvar4; { return new IfcFanType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),   /*  Table: IfcFanType:   */new Entry <IfcFanTypeEnum> ((byte) ifcFanTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcFanTypeEnum)); }; }
 
         /// <summary>
         /// Builds a pump type entity. SUBMERSIBLEPUMP and SUMPPUMP map to their own values, so no
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1PumpType (QGuid guid, ExportContext ctx)
         {
-            var tempvar5 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcPumpType_PredefinedType, out var temp3) && temp3.HasValue) ? null : temp3.Value;
+            var tempvar5 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_PumpType), out var temp3) && temp3.HasValue) ? null : temp3.Value;
             var predefinedType = tempvar5; var tempvar6 = predefinedType switch  {
             null => IfcPumpTypeEnum.NOTDEFINED,
             "CIRCULATOR" => IfcPumpTypeEnum.CIRCULATOR,
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
             "SUBMERSIBLEPUMP" => IfcPumpTypeEnum.SUBMERSIBLEPUMP,
             "SUMPPUMP" => IfcPumpTypeEnum.SUMPPUMP,
             _ => IfcPumpTypeEnum.NOTDEFINED,
-        }; var ifcPumpTypeEnum = tempvar6; { return new IfcPumpType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcObjectDefinition_GlobalId), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Name), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Description), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_ApplicableOccurrence), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_Tag),   /*  Table: IfcPumpType:   */new Entry <IfcPumpTypeEnum> ((byte) ifcPumpTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcPumpTypeEnum)); }; }
+        }; var ifcPumpTypeEnum = tempvar6; { return new IfcPumpType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),   /*  Table: IfcPumpType:   */new Entry <IfcPumpTypeEnum> ((byte) ifcPumpTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcPumpTypeEnum)); }; }
 
         /// <summary>
         /// Builds a cable carrier segment type. CABLEBRACKET, CATENARYWIRE and DROPPER have no
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
         static IfcObjectDefinition ExportIfc4Add2Tc1CableCarrierSegmentType (QGuid guid, ExportContext ctx)
         {
             // Null here means the property is missing or has no value.
-            var tempvar7 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcCableCarrierSegmentType_PredefinedType, out var temp4) && temp4.HasValue) ? null : temp4.Value;
+            var tempvar7 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_CableCarrierSegmentType), out var temp4) && temp4.HasValue) ? null : temp4.Value;
             // Adding a subtype to the USERDEFINED group is enough to make it receive the fallback
             // name. Mapping it to its own value instead means it gets only the plain Tag.
             var predefinedType = tempvar7; var tempvar8 = predefinedType switch  {
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
             "CATENARYWIRE" => IfcCableCarrierSegmentTypeEnum.USERDEFINED,
             "DROPPER" => IfcCableCarrierSegmentTypeEnum.USERDEFINED,
             _ => IfcCableCarrierSegmentTypeEnum.NOTDEFINED,
-        }; var ifcCableCarrierSegmentTypeEnum = tempvar8; var tempvar9 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcTypeObject_Tag, out var temp5) && temp5.HasValue) ? null : temp5.Value;
+        }; var ifcCableCarrierSegmentTypeEnum = tempvar8; var tempvar9 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var temp5) && temp5.HasValue) ? null : temp5.Value;
             // For subtypes the switch folds into USERDEFINED, the stored Tag is used as the
             // element type name, or "Ifc4x3.IfcCableCarrierSegmentType." plus the text if there is
             // no Tag. For example, "DROPPER" with no Tag gives
@@ -110,10 +110,10 @@ namespace NotIfc.Ifc4
             // subtype is never null in the fallback branch, because a null type maps to
             // NOTDEFINED.
             var tempvar10 = ifcCableCarrierSegmentTypeEnum != IfcCableCarrierSegmentTypeEnum.USERDEFINED || predefinedType == "USERDEFINED" ? tempvar9 : tempvar9 ?? "Ifc4x3.IfcCableCarrierSegmentType." + predefinedType;
-            // This constructor takes no separate Tag argument; the stored Tag reaches the entity
-            // only through the element type slot. A null element type is written as a null entry
-            // with IfcId.Null, and no string is spawned in the database.
-            var elementType = tempvar10; { return new IfcCableCarrierSegmentType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcObjectDefinition_GlobalId), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Name), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Description), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_ApplicableOccurrence),   /*  Table: IfcCableCarrierSegmentType:   */elementType != null ? new Entry <IfcId> (DataEntry.Value,  ObteviaString.Spawn (ctx.Database, elementType).IfcId) : new Entry <IfcId> (DataEntry.Null,  IfcId.Null), new Entry <IfcCableCarrierSegmentTypeEnum> ((byte) ifcCableCarrierSegmentTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcCableCarrierSegmentTypeEnum)); }; }
+            // The element type comes from the stored ElementType (or the IFC 4.3 type name kept
+            // above). A null element type is written as a null entry with IfcId.Null, and no string
+            // is spawned in the database.
+            var elementType = tempvar10; { return new IfcCableCarrierSegmentType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),   /*  Table: IfcCableCarrierSegmentType:   */elementType != null ? new Entry <IfcId> (DataEntry.Value,  ObteviaString.Spawn (ctx.Database, elementType).IfcId) : new Entry <IfcId> (DataEntry.Null,  IfcId.Null), new Entry <IfcCableCarrierSegmentTypeEnum> ((byte) ifcCableCarrierSegmentTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcCableCarrierSegmentTypeEnum)); }; }
 
         /// <summary>
         /// Builds a cable segment type. Six newer subtypes collapse into USERDEFINED and are told
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1CableSegmentType (QGuid guid, ExportContext ctx)
         {
-            var tempvar11 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcCableSegmentType_PredefinedType, out var temp6) && temp6.HasValue) ? null : temp6.Value;
+            var tempvar11 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_CableSegmentType), out var temp6) && temp6.HasValue) ? null : temp6.Value;
             var predefinedType = tempvar11; var tempvar12 = predefinedType switch  {
             null => IfcCableSegmentTypeEnum.NOTDEFINED,
             "CABLESEGMENT" => IfcCableSegmentTypeEnum.CABLESEGMENT,
@@ -136,12 +136,12 @@ namespace NotIfc.Ifc4
             "STITCHWIRE" => IfcCableSegmentTypeEnum.USERDEFINED,
             "WIREPAIRSEGMENT" => IfcCableSegmentTypeEnum.USERDEFINED,
             _ => IfcCableSegmentTypeEnum.NOTDEFINED,
-        }; var ifcCableSegmentTypeEnum = tempvar12; var tempvar13 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcTypeObject_Tag, out var temp7) && temp7.HasValue) ? null : temp7.Value;
+        }; var ifcCableSegmentTypeEnum = tempvar12; var tempvar13 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var temp7) && temp7.HasValue) ? null : temp7.Value;
             // Same fallback as for cable carriers. "FIBERSEGMENT" with no Tag becomes
             // "Ifc4x3.IfcCableSegmentType.FIBERSEGMENT". BUSBARSEGMENT and CORESEGMENT map to
             // their own values, so they keep the plain Tag.
             var tempvar14 = ifcCableSegmentTypeEnum != IfcCableSegmentTypeEnum.USERDEFINED || predefinedType == "USERDEFINED" ? tempvar13 : tempvar13 ?? "Ifc4x3.IfcCableSegmentType." + predefinedType;
-            var elementType = tempvar14; { return new IfcCableSegmentType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcObjectDefinition_GlobalId), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Name), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Description), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_ApplicableOccurrence),   /*  Table: IfcCableSegmentType:   */elementType != null ? new Entry <IfcId> (DataEntry.Value,  ObteviaString.Spawn (ctx.Database, elementType).IfcId) : new Entry <IfcId> (DataEntry.Null,  IfcId.Null), new Entry <IfcCableSegmentTypeEnum> ((byte) ifcCableSegmentTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcCableSegmentTypeEnum)); }; }
+            var elementType = tempvar14; { return new IfcCableSegmentType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),   /*  Table: IfcCableSegmentType:   */elementType != null ? new Entry <IfcId> (DataEntry.Value,  ObteviaString.Spawn (ctx.Database, elementType).IfcId) : new Entry <IfcId> (DataEntry.Null,  IfcId.Null), new Entry <IfcCableSegmentTypeEnum> ((byte) ifcCableSegmentTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcCableSegmentTypeEnum)); }; }
 
         /// <summary>
         /// Conveyor segments have no dedicated entity here, so they are written as a generic
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4
         static IfcObjectDefinition ExportIfc4Add2Tc1ConveyorSegmentType (QGuid guid, ExportContext ctx)
         {
             // This constructor has no enumeration argument; the Tag is passed straight through.
-            return new IfcDistributionElementType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcObjectDefinition_GlobalId), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Name), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Description), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_ApplicableOccurrence), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_Tag)); }
+            return new IfcDistributionElementType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType))); }
 
         /// <summary>
         /// Builds a duct segment type. Only the two segment kinds and USERDEFINED are recognised;
@@ -159,14 +159,14 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1DuctSegmentType (QGuid guid, ExportContext ctx)
         {
-            var tempvar15 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcDuctSegmentType_PredefinedType, out var temp8) && temp8.HasValue) ? null : temp8.Value;
+            var tempvar15 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_DuctSegmentType), out var temp8) && temp8.HasValue) ? null : temp8.Value;
             var predefinedType = tempvar15; var tempvar16 = predefinedType switch  {
             null => IfcDuctSegmentTypeEnum.NOTDEFINED,
             "RIGIDSEGMENT" => IfcDuctSegmentTypeEnum.RIGIDSEGMENT,
             "FLEXIBLESEGMENT" => IfcDuctSegmentTypeEnum.FLEXIBLESEGMENT,
             "USERDEFINED" => IfcDuctSegmentTypeEnum.USERDEFINED,
             _ => IfcDuctSegmentTypeEnum.NOTDEFINED,
-        }; var ifcDuctSegmentTypeEnum = tempvar16; { return new IfcDuctSegmentType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcObjectDefinition_GlobalId), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Name), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Description), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_ApplicableOccurrence), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_Tag),   /*  Table: IfcDuctSegmentType:   */new Entry <IfcDuctSegmentTypeEnum> ((byte) ifcDuctSegmentTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcDuctSegmentTypeEnum)); }; }
+        }; var ifcDuctSegmentTypeEnum = tempvar16; { return new IfcDuctSegmentType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),   /*  Table: IfcDuctSegmentType:   */new Entry <IfcDuctSegmentTypeEnum> ((byte) ifcDuctSegmentTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcDuctSegmentTypeEnum)); }; }
 
         /// <summary>
         /// Builds a pipe segment type. GUTTER, SPOOL and CULVERT keep their own values, so no
@@ -174,7 +174,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1PipeSegmentType (QGuid guid, ExportContext ctx)
         {
-            var tempvar17 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcPipeSegmentType_PredefinedType, out var temp9) && temp9.HasValue) ? null : temp9.Value;
+            var tempvar17 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_PipeSegmentType), out var temp9) && temp9.HasValue) ? null : temp9.Value;
             var predefinedType = tempvar17; var tempvar18 = predefinedType switch  {
             null => IfcPipeSegmentTypeEnum.NOTDEFINED,
             "FLEXIBLESEGMENT" => IfcPipeSegmentTypeEnum.FLEXIBLESEGMENT,
@@ -184,7 +184,7 @@ namespace NotIfc.Ifc4
             "USERDEFINED" => IfcPipeSegmentTypeEnum.USERDEFINED,
             "CULVERT" => IfcPipeSegmentTypeEnum.CULVERT,
             _ => IfcPipeSegmentTypeEnum.NOTDEFINED,
-        }; var ifcPipeSegmentTypeEnum = tempvar18; { return new IfcPipeSegmentType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcObjectDefinition_GlobalId), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Name), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Description), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_ApplicableOccurrence), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_Tag),   /*  Table: IfcPipeSegmentType:   */new Entry <IfcPipeSegmentTypeEnum> ((byte) ifcPipeSegmentTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcPipeSegmentTypeEnum)); }; }
+        }; var ifcPipeSegmentTypeEnum = tempvar18; { return new IfcPipeSegmentType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),   /*  Table: IfcPipeSegmentType:   */new Entry <IfcPipeSegmentTypeEnum> ((byte) ifcPipeSegmentTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcPipeSegmentTypeEnum)); }; }
 
         /// <summary>
         /// Builds an electric flow storage device type. CAPACITOR, COMPENSATOR, INDUCTOR and
@@ -192,7 +192,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1ElectricFlowStorageDeviceType (QGuid guid, ExportContext ctx)
         {
-            var tempvar19 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcElectricFlowStorageDeviceType_PredefinedType, out var temp10) && temp10.HasValue) ? null : temp10.Value;
+            var tempvar19 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_ElectricFlowStorageDeviceType), out var temp10) && temp10.HasValue) ? null : temp10.Value;
             // The arms for CAPACITORBANK and INDUCTORBANK are distinct from the USERDEFINED arms
             // for CAPACITOR and INDUCTOR. Because the texts must match exactly, a bank never falls
             // into the fallback.
@@ -209,12 +209,12 @@ namespace NotIfc.Ifc4
             "INDUCTOR" => IfcElectricFlowStorageDeviceTypeEnum.USERDEFINED,
             "RECHARGER" => IfcElectricFlowStorageDeviceTypeEnum.USERDEFINED,
             _ => IfcElectricFlowStorageDeviceTypeEnum.NOTDEFINED,
-        }; var ifcElectricFlowStorageDeviceTypeEnum = tempvar20; var tempvar21 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcTypeObject_Tag, out var temp11) && temp11.HasValue) ? null : temp11.Value;
+        }; var ifcElectricFlowStorageDeviceTypeEnum = tempvar20; var tempvar21 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var temp11) && temp11.HasValue) ? null : temp11.Value;
             // A recharger with no Tag gets the element type
             // "Ifc4x3.IfcElectricFlowStorageDeviceType.RECHARGER". A set Tag always takes
             // precedence over the generated name.
             var tempvar22 = ifcElectricFlowStorageDeviceTypeEnum != IfcElectricFlowStorageDeviceTypeEnum.USERDEFINED || predefinedType == "USERDEFINED" ? tempvar21 : tempvar21 ?? "Ifc4x3.IfcElectricFlowStorageDeviceType." + predefinedType;
-            var elementType = tempvar22; { return new IfcElectricFlowStorageDeviceType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcObjectDefinition_GlobalId), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Name), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Description), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_ApplicableOccurrence),   /*  Table: IfcElectricFlowStorageDeviceType:   */elementType != null ? new Entry <IfcId> (DataEntry.Value,  ObteviaString.Spawn (ctx.Database, elementType).IfcId) : new Entry <IfcId> (DataEntry.Null,  IfcId.Null), new Entry <IfcElectricFlowStorageDeviceTypeEnum> ((byte) ifcElectricFlowStorageDeviceTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcElectricFlowStorageDeviceTypeEnum)); }; }
+            var elementType = tempvar22; { return new IfcElectricFlowStorageDeviceType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),   /*  Table: IfcElectricFlowStorageDeviceType:   */elementType != null ? new Entry <IfcId> (DataEntry.Value,  ObteviaString.Spawn (ctx.Database, elementType).IfcId) : new Entry <IfcId> (DataEntry.Null,  IfcId.Null), new Entry <IfcElectricFlowStorageDeviceTypeEnum> ((byte) ifcElectricFlowStorageDeviceTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcElectricFlowStorageDeviceTypeEnum)); }; }
 
         /// <summary>
         /// Builds a tank type entity, using the same element type fallback as the other types that
@@ -222,7 +222,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1TankType (QGuid guid, ExportContext ctx)
         {
-            var tempvar23 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcTankType_PredefinedType, out var temp12) && temp12.HasValue) ? null : temp12.Value;
+            var tempvar23 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_TankType), out var temp12) && temp12.HasValue) ? null : temp12.Value;
             // Here "NOTDEFINED" is matched explicitly, but it gives the same result as the default
             // arm and the null arm.
             var predefinedType = tempvar23; var tempvar24 = predefinedType switch  {
@@ -238,14 +238,14 @@ namespace NotIfc.Ifc4
             "VESSEL" => IfcTankTypeEnum.VESSEL,
             "OILRETENTIONTRAY" => IfcTankTypeEnum.USERDEFINED,
             _ => IfcTankTypeEnum.NOTDEFINED,
-        }; var ifcTankTypeEnum = tempvar24; var tempvar25 = !(ctx.Properties.StringProperties.TryGetValue (guid,  FullPropertyPathId.IfcTypeObject_Tag, out var temp13) && temp13.HasValue) ? null : temp13.Value;
+        }; var ifcTankTypeEnum = tempvar24; var tempvar25 = !(ctx.Properties.StringProperties.TryGetValue (guid,  new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var temp13) && temp13.HasValue) ? null : temp13.Value;
             // OILRETENTIONTRAY is the only tank text that folds into USERDEFINED, so it is the
             // only one that can receive the generated "Ifc4x3.IfcTankType.OILRETENTIONTRAY" name.
             var tempvar26 = ifcTankTypeEnum != IfcTankTypeEnum.USERDEFINED || predefinedType == "USERDEFINED" ? tempvar25 : tempvar25 ?? "Ifc4x3.IfcTankType." + predefinedType;
             // In every export, the enumeration member whose underlying byte is 0 is written as a
             // null entry rather than a value. Reordering the generated enumerations would change
             // which member is dropped.
-            var elementType = tempvar26; { return new IfcTankType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcObjectDefinition_GlobalId), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Name), ctx.StringPropertyToObteviaString (guid,  FullPropertyPathId.IfcRoot_Description), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString (guid,  FullPropertyPathId.IfcTypeObject_ApplicableOccurrence),   /*  Table: IfcTankType:   */elementType != null ? new Entry <IfcId> (DataEntry.Value,  ObteviaString.Spawn (ctx.Database, elementType).IfcId) : new Entry <IfcId> (DataEntry.Null,  IfcId.Null), new Entry <IfcTankTypeEnum> ((byte) ifcTankTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcTankTypeEnum)); }; }
+            var elementType = tempvar26; { return new IfcTankType (ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory (guid), /*  Table: IfcObjectDefinition:   */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), ctx.HasPropertySets (guid), ctx.RepresentationMaps (guid),   /*  Table: IfcTypeObject:    */ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),   /*  Table: IfcTankType:   */elementType != null ? new Entry <IfcId> (DataEntry.Value,  ObteviaString.Spawn (ctx.Database, elementType).IfcId) : new Entry <IfcId> (DataEntry.Null,  IfcId.Null), new Entry <IfcTankTypeEnum> ((byte) ifcTankTypeEnum == 0 ? DataEntry.Null :  DataEntry.Value,  ifcTankTypeEnum)); }; }
 
     }
 }

@@ -18,55 +18,55 @@ namespace NotIfc.Ifc4
             IfcAddressTypeEnum purpose = source.Purpose ?? IfcAddressTypeEnum.NULL;
             if (purpose != IfcAddressTypeEnum.NULL)
             {
-                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_Purpose), StringProperty.Create(DefinedTypeEnum.IfcLabel, purpose.ToString()));
+                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Purpose), StringProperty.Create(DefinedTypeEnum.IfcLabel, purpose.ToString()));
             }
             // A field counts as absent when the optional is missing or flagged IsNull; otherwise
             // its id is resolved through the source database.
             string description = source.Description?.IsNull == false ? source.Database.GetString(source.Description.Value) : null;
             if (description != null)
             {
-                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_Description), new StringProperty(DefinedTypeEnum.IfcText, description));
+                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Description), new StringProperty(DefinedTypeEnum.IfcText, description));
             }
             string userDefinedPurpose = source.UserDefinedPurpose?.IsNull == false ? source.Database.GetString(source.UserDefinedPurpose.Value) : null;
             if (userDefinedPurpose != null)
             {
-                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_UserDefinedPurpose), new StringProperty(DefinedTypeEnum.IfcLabel, userDefinedPurpose));
+                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_UserDefinedPurpose), new StringProperty(DefinedTypeEnum.IfcLabel, userDefinedPurpose));
             }
             string internalLocation = source.InternalLocation?.IsNull == false ? source.Database.GetString(source.InternalLocation.Value) : null;
             if (internalLocation != null)
             {
-                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_InternalLocation), new StringProperty(DefinedTypeEnum.IfcLabel, internalLocation));
+                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_InternalLocation), new StringProperty(DefinedTypeEnum.IfcLabel, internalLocation));
             }
             // Address lines are written as one list; a line whose id resolves to null stays in
             // place as NoValue so later lines keep their positions.
             if (source.AddressLines.HasValue && source.AddressLines.Value != null)
             {
-                diff.StringListDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_AddressLines), new PropertyList<StringProperty>(new ReadOnlyCollection<StringProperty>(source.AddressLines.Value.Select(id => source.Database.GetString(id)).Select(str => str == null ? StringProperty.NoValue : new StringProperty(DefinedTypeEnum.IfcLabel, str)).ToArray())));
+                diff.StringListDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_AddressLines), new PropertyList<StringProperty>(new ReadOnlyCollection<StringProperty>(source.AddressLines.Value.Select(id => source.Database.GetString(id)).Select(str => str == null ? StringProperty.NoValue : new StringProperty(DefinedTypeEnum.IfcLabel, str)).ToArray())));
             }
             string postalBox = source.PostalBox?.IsNull == false ? source.Database.GetString(source.PostalBox.Value) : null;
             if (postalBox != null)
             {
-                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_PostalBox), new StringProperty(DefinedTypeEnum.IfcLabel, postalBox));
+                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_PostalBox), new StringProperty(DefinedTypeEnum.IfcLabel, postalBox));
             }
             string town = source.Town?.IsNull == false ? source.Database.GetString(source.Town.Value) : null;
             if (town != null)
             {
-                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_Town), new StringProperty(DefinedTypeEnum.IfcLabel, town));
+                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Town), new StringProperty(DefinedTypeEnum.IfcLabel, town));
             }
             string region = source.Region?.IsNull == false ? source.Database.GetString(source.Region.Value) : null;
             if (region != null)
             {
-                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_Region), new StringProperty(DefinedTypeEnum.IfcLabel, region));
+                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Region), new StringProperty(DefinedTypeEnum.IfcLabel, region));
             }
             string postalCode = source.PostalCode?.IsNull == false ? source.Database.GetString(source.PostalCode.Value) : null;
             if (postalCode != null)
             {
-                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_PostalCode), new StringProperty(DefinedTypeEnum.IfcLabel, postalCode));
+                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_PostalCode), new StringProperty(DefinedTypeEnum.IfcLabel, postalCode));
             }
             string country = source.Country?.IsNull == false ? source.Database.GetString(source.Country.Value) : null;
             if (country != null)
             {
-                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_Country), new StringProperty(DefinedTypeEnum.IfcLabel, country));
+                diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Country), new StringProperty(DefinedTypeEnum.IfcLabel, country));
             }
         }
         /// <summary>
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
             Entry<IfcAddressTypeEnum> purpose;
             // A missing, valueless or unrecognised purpose string all fall to the default branch
             // and give a Null purpose. Matching is case-sensitive, so "office" is not accepted.
-            switch (ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_Purpose), out StringProperty str) && str.HasValue ? str.Value : null)
+            switch (ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Purpose), out StringProperty str) && str.HasValue ? str.Value : null)
             {
                 case "OFFICE":
                     purpose = new Entry<IfcAddressTypeEnum>(DataEntry.Value, IfcAddressTypeEnum.OFFICE);
@@ -99,17 +99,17 @@ namespace NotIfc.Ifc4
                     purpose = new Entry<IfcAddressTypeEnum>(DataEntry.Null, IfcAddressTypeEnum.NULL);
                     break;
             }
-            Entry<IfcId> description = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_Description));
-            Entry<IfcId> userDefinedPurpose = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_UserDefinedPurpose));
-            Entry<IfcId> internalLocation = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_InternalLocation));
+            Entry<IfcId> description = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Description));
+            Entry<IfcId> userDefinedPurpose = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_UserDefinedPurpose));
+            Entry<IfcId> internalLocation = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_InternalLocation));
             // NoValue list items become IfcId.Null, keeping the positions of the lines that the
             // import wrote.
-            Entry<ReadOnlyCollection<IfcId>> addressLines = ctx.Properties.StringListProperties.TryGetValue(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_AddressLines), out PropertyList<StringProperty> strings) && strings.HasValue ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, new ReadOnlyCollection<IfcId>(strings.Values.Select(x => x.HasValue ? x.Value : null).Select(x => x != null ? ObteviaString.Spawn(ctx.Database, x).IfcId : IfcId.Null).ToArray())) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null);
-            Entry<IfcId> postalBox = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_PostalBox));
-            Entry<IfcId> town = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_Town));
-            Entry<IfcId> region = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_Region));
-            Entry<IfcId> postalCode = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_PostalCode));
-            Entry<IfcId> country = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.IfcPostalAddress_Country));
+            Entry<ReadOnlyCollection<IfcId>> addressLines = ctx.Properties.StringListProperties.TryGetValue(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_AddressLines), out PropertyList<StringProperty> strings) && strings.HasValue ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, new ReadOnlyCollection<IfcId>(strings.Values.Select(x => x.HasValue ? x.Value : null).Select(x => x != null ? ObteviaString.Spawn(ctx.Database, x).IfcId : IfcId.Null).ToArray())) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null);
+            Entry<IfcId> postalBox = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_PostalBox));
+            Entry<IfcId> town = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Town));
+            Entry<IfcId> region = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Region));
+            Entry<IfcId> postalCode = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_PostalCode));
+            Entry<IfcId> country = ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Country));
             // Any one present field is enough to create the entity, so an address with only a town
             // still produces a full IfcPostalAddress.
             if (purpose.HasValue || description.HasValue || userDefinedPurpose.HasValue || internalLocation.HasValue || addressLines.HasValue || postalBox.HasValue || town.HasValue || region.HasValue || postalCode.HasValue || country.HasValue)

@@ -17,13 +17,13 @@ namespace NotIfc.Ifc4
             // An unset or NULL operation type becomes NoValue; any other value is stored as its
             // enum name, labelled IfcLabel.
             IfcPermeableCoveringOperationEnum operationType = source.OperationType ?? IfcPermeableCoveringOperationEnum.NULL;
-            diff.StringDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.IfcPermeableCoveringProperties_OperationType), operationType == IfcPermeableCoveringOperationEnum.NULL ? StringProperty.NoValue : StringProperty.Create(DefinedTypeEnum.IfcLabel, operationType.ToString()));
+            diff.StringDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_OperationType), operationType == IfcPermeableCoveringOperationEnum.NULL ? StringProperty.NoValue : StringProperty.Create(DefinedTypeEnum.IfcLabel, operationType.ToString()));
             IfcWindowPanelPositionEnum panelPosition = source.PanelPosition ?? IfcWindowPanelPositionEnum.NULL;
-            diff.StringDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.IfcPermeableCoveringProperties_PanelPosition), panelPosition == IfcWindowPanelPositionEnum.NULL ? StringProperty.NoValue : StringProperty.Create(DefinedTypeEnum.IfcLabel, panelPosition.ToString()));
+            diff.StringDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_PanelPosition), panelPosition == IfcWindowPanelPositionEnum.NULL ? StringProperty.NoValue : StringProperty.Create(DefinedTypeEnum.IfcLabel, panelPosition.ToString()));
             // Lengths are tagged with the table's default unit for positive length measures, so
             // the raw number is taken as already in that unit.
-            diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.IfcPermeableCoveringProperties_FrameDepth), source.FrameDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.FrameDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
-            diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.IfcPermeableCoveringProperties_FrameThickness), source.FrameThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.FrameThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
+            diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameDepth), source.FrameDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.FrameDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
+            diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameThickness), source.FrameThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.FrameThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
         }
     }
 }

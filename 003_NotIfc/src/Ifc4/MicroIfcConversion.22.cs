@@ -238,7 +238,7 @@ namespace NotIfc.Ifc4 {
 						foreach (IfcId obj in objs.Value) {
 							IfcObjectDefinition elem = db.GetObject(obj) as IfcObjectDefinition;
 							if (elem != null && categoryMap.ContainsKey(elem.GlobalId)) {
-								importer.Import(new RelationKey(GuidRelationEnum.group_contains_object, group.GlobalId, elem.GlobalId));
+								importer.Import(new RelationKey(GuidRelationEnum.GroupToObjectDef, group.GlobalId, elem.GlobalId));
 							}
 						}
 					}
@@ -254,7 +254,7 @@ namespace NotIfc.Ifc4 {
 						// The key is written element first and port second, the reverse of the IFC
 						// attribute order, matching the container-first order used by the other
 						// relations.
-						importer.Import(new RelationKey(GuidRelationEnum.element_contains_port, elem.GlobalId, port.GlobalId));
+						importer.Import(new RelationKey(GuidRelationEnum.ElementToPort, elem.GlobalId, port.GlobalId));
 					}
 				}
 			}
@@ -270,7 +270,7 @@ namespace NotIfc.Ifc4 {
 								// Ports nested under an object are recorded as
 								// element_contains_port, the same as IfcRelConnectsPortToElement,
 								// so both ways of attaching a port give one relation kind.
-								var k = elemB is IfcPort ? GuidRelationEnum.element_contains_port : GuidRelationEnum.nested_contains_object;
+								var k = elemB is IfcPort ? GuidRelationEnum.ElementToPort : GuidRelationEnum.NestsWholeToPart;
 								importer.Import(new RelationKey(k, elemA.GlobalId, elemB.GlobalId));
 							}
 						}
@@ -286,7 +286,7 @@ namespace NotIfc.Ifc4 {
 						foreach (IfcId obj in objs.Value) {
 							IfcProduct product = db.GetObject(obj) as IfcProduct;
 							if (product != null && categoryMap.ContainsKey(product.GlobalId)) {
-								importer.Import(new RelationKey(GuidRelationEnum.container_spatial_contains, spatialElement.GlobalId, product.GlobalId));
+								importer.Import(new RelationKey(GuidRelationEnum.SpatialStructureToProduct, spatialElement.GlobalId, product.GlobalId));
 							}
 						}
 					}
@@ -301,7 +301,7 @@ namespace NotIfc.Ifc4 {
 					if (openingElement != null && fillElement != null && categoryMap.ContainsKey(openingElement.GlobalId) && categoryMap.ContainsKey(fillElement.GlobalId)) {
 						// The opening is stored as the container and the filling element as the
 						// member.
-						importer.Import(new RelationKey(GuidRelationEnum.fill_fills_opening, openingElement.GlobalId, fillElement.GlobalId));
+						importer.Import(new RelationKey(GuidRelationEnum.FillsOpeningToElement, openingElement.GlobalId, fillElement.GlobalId));
 					}
 				}
 			}
@@ -315,7 +315,7 @@ namespace NotIfc.Ifc4 {
 					// relation above.
 					IfcFeatureElementSubtraction openingElement = db.GetObject(open.Value) as IfcFeatureElementSubtraction;
 					if (parentElement != null && openingElement != null && categoryMap.ContainsKey(parentElement.GlobalId) && categoryMap.ContainsKey(openingElement.GlobalId)) {
-						importer.Import(new RelationKey(GuidRelationEnum.parent_contains_opening, parentElement.GlobalId, openingElement.GlobalId));
+						importer.Import(new RelationKey(GuidRelationEnum.VoidsElementToSubtraction, parentElement.GlobalId, openingElement.GlobalId));
 					}
 				}
 			}
@@ -328,7 +328,7 @@ namespace NotIfc.Ifc4 {
 						foreach (IfcId objB in objBs.Value) {
 							IfcObjectDefinition elemB = db.GetObject(objB) as IfcObjectDefinition;
 							if (elemB != null && categoryMap.ContainsKey(elemB.GlobalId)) {
-								importer.Import(new RelationKey(GuidRelationEnum.aggregate_contains_object, elemA.GlobalId, elemB.GlobalId));
+								importer.Import(new RelationKey(GuidRelationEnum.AggregatesWholeToPart, elemA.GlobalId, elemB.GlobalId));
 							}
 						}
 					}
@@ -337,7 +337,7 @@ namespace NotIfc.Ifc4 {
 			// These pairs are imported without a categoryMap check; each entry gives type as
 			// container and instance as member.
 			foreach (var kvp in instanceToType) {
-				importer.Import(new RelationKey(GuidRelationEnum.type_defines_instance, kvp.Value, kvp.Key));
+				importer.Import(new RelationKey(GuidRelationEnum.DefinesTypeToObject, kvp.Value, kvp.Key));
 			}
 			foreach (IfcRelCoversBldgElements ifc in db.GetAllEntitiesOfType(IfcClassId.IfcRelCoversBldgElements).Select(x => (IfcRelCoversBldgElements)x)) {
 				Entry<IfcId> elem = ifc.RelatingBuildingElement;
@@ -351,7 +351,7 @@ namespace NotIfc.Ifc4 {
 								// Coverings of a building element reuse aggregate_contains_object,
 								// so they cannot be told apart from IfcRelAggregates children in
 								// the table.
-								importer.Import(new RelationKey(GuidRelationEnum.aggregate_contains_object, bldgElement.GlobalId, covering.GlobalId));
+								importer.Import(new RelationKey(GuidRelationEnum.AggregatesWholeToPart, bldgElement.GlobalId, covering.GlobalId));
 							}
 						}
 					}
@@ -368,7 +368,7 @@ namespace NotIfc.Ifc4 {
 							if (covering != null && categoryMap.ContainsKey(covering.GlobalId)) {
 								// Coverings of a space reuse container_spatial_contains, so they
 								// appear like elements contained in the spatial structure.
-								importer.Import(new RelationKey(GuidRelationEnum.container_spatial_contains, sp.GlobalId, covering.GlobalId));
+								importer.Import(new RelationKey(GuidRelationEnum.SpatialStructureToProduct, sp.GlobalId, covering.GlobalId));
 							}
 						}
 					}

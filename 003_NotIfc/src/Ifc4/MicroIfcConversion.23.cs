@@ -51,33 +51,33 @@ namespace NotIfc.Ifc4
         /// existing value for that property is overwritten rather than kept.
         /// </summary>
         static void InsertWindowLiningProperties(PropertyTableModifications diff, IList<Obtevia.QGuid> guids, NotIfc.Ifc4.IfcWindowLiningProperties source, UnitTable unitTable) {
-            var LiningDepth = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_LiningDepth);
+            var LiningDepth = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_LiningDepth);
             // Depth uses the positive-length default unit while thicknesses use the non-negative
             // one; each value takes the unit of its own measure kind, and these may differ if the
             // model assigns them separately.
             diff.DoubleDiffs.Import(guids, LiningDepth, source.LiningDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.LiningDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
-            var LiningThickness = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_LiningThickness);
+            var LiningThickness = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_LiningThickness);
             diff.DoubleDiffs.Import(guids, LiningThickness, source.LiningThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.LiningThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-            var TransomThickness = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_TransomThickness);
+            var TransomThickness = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_TransomThickness);
             diff.DoubleDiffs.Import(guids, TransomThickness, source.TransomThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.TransomThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-            var MullionThickness = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_MullionThickness);
+            var MullionThickness = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_MullionThickness);
             diff.DoubleDiffs.Import(guids, MullionThickness, source.MullionThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.MullionThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-            var FirstTransomOffset = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_FirstTransomOffset);
+            var FirstTransomOffset = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_FirstTransomOffset);
             // Offsets are normalised ratios, not lengths, so they take the ratio default unit; 0.5
             // means halfway whatever the length unit is.
             diff.DoubleDiffs.Import(guids, FirstTransomOffset, source.FirstTransomOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FirstTransomOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
-            var SecondTransomOffset = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_SecondTransomOffset);
+            var SecondTransomOffset = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_SecondTransomOffset);
             diff.DoubleDiffs.Import(guids, SecondTransomOffset, source.SecondTransomOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.SecondTransomOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
-            var FirstMullionOffset = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_FirstMullionOffset);
+            var FirstMullionOffset = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_FirstMullionOffset);
             diff.DoubleDiffs.Import(guids, FirstMullionOffset, source.FirstMullionOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FirstMullionOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
-            var SecondMullionOffset = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_SecondMullionOffset);
+            var SecondMullionOffset = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_SecondMullionOffset);
             diff.DoubleDiffs.Import(guids, SecondMullionOffset, source.SecondMullionOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.SecondMullionOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
-            var LiningOffset = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_LiningOffset);
+            var LiningOffset = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_LiningOffset);
             // The offsets here are signed lengths, so they use the plain length unit.
             diff.DoubleDiffs.Import(guids, LiningOffset, source.LiningOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
-            var LiningToPanelOffsetX = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_LiningToPanelOffsetX);
+            var LiningToPanelOffsetX = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_LiningToPanelOffsetX);
             diff.DoubleDiffs.Import(guids, LiningToPanelOffsetX, source.LiningToPanelOffsetX.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningToPanelOffsetX.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
-            var LiningToPanelOffsetY = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_LiningToPanelOffsetY);
+            var LiningToPanelOffsetY = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_LiningToPanelOffsetY);
             diff.DoubleDiffs.Import(guids, LiningToPanelOffsetY, source.LiningToPanelOffsetY.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningToPanelOffsetY.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
         }
 
@@ -85,19 +85,19 @@ namespace NotIfc.Ifc4
         /// Same rule as the lining properties: a missing field writes NoValue for all guids.
         /// </summary>
         static void InsertWindowPanelProperties(PropertyTableModifications diff, IList<Obtevia.QGuid> guids, NotIfc.Ifc4.IfcWindowPanelProperties source, UnitTable unitTable) {
-            var OperationType = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowPanelProperties_OperationType);
+            var OperationType = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowPanelProperties_OperationType);
             // A missing operation type is folded into the NULL member so that both cases take one
             // path and write no value.
             var psetWindow_Common_OperationType = source.OperationType.HasValue ? source.OperationType.Value : NotIfc.Ifc4.IfcWindowPanelOperationEnum.NULL;
             // The enum member name is stored as the label text, so renaming an enum member changes
             // the stored string.
             diff.StringDiffs.Import(guids, OperationType, psetWindow_Common_OperationType != NotIfc.Ifc4.IfcWindowPanelOperationEnum.NULL ? StringProperty.Create(DefinedTypeEnum.IfcLabel, psetWindow_Common_OperationType.ToString()) : StringProperty.NoValue);
-            var PanelPosition = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowPanelProperties_PanelPosition);
+            var PanelPosition = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowPanelProperties_PanelPosition);
             var psetWindow_Common_PanelPosition = source.PanelPosition.HasValue ? source.PanelPosition.Value : NotIfc.Ifc4.IfcWindowPanelPositionEnum.NULL;
             diff.StringDiffs.Import(guids, PanelPosition, psetWindow_Common_PanelPosition != NotIfc.Ifc4.IfcWindowPanelPositionEnum.NULL ? StringProperty.Create(DefinedTypeEnum.IfcLabel, psetWindow_Common_PanelPosition.ToString()) : StringProperty.NoValue);
-            var FrameDepth = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowPanelProperties_FrameDepth);
+            var FrameDepth = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowPanelProperties_FrameDepth);
             diff.DoubleDiffs.Import(guids, FrameDepth, source.FrameDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.FrameDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
-            var FrameThickness = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowPanelProperties_FrameThickness);
+            var FrameThickness = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowPanelProperties_FrameThickness);
             diff.DoubleDiffs.Import(guids, FrameThickness, source.FrameThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.FrameThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
         }
     }

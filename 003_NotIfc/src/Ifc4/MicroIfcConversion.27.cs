@@ -120,7 +120,7 @@ public static partial class MicroIfcConversion
         private void ExportIfcRelAssignsToGroup()
         {
             // Only process In-Scope IfcRelAssignsToGroup relations
-            var groupGroups = Relations.GetEnumerator(GuidRelationEnum.IfcRelAssignsToGroup)
+            var groupGroups = Relations.GetEnumerator(GuidRelationEnum.GroupToObjectDef)
                 .Select(pair => (group: pair.Item1, instance: pair.Item2))
                 .Where(pair => _exportScope.Contains(pair.group) && _exportScope.Contains(pair.instance))
                 .GroupBy(pair => pair.group);
@@ -150,7 +150,7 @@ public static partial class MicroIfcConversion
         private void ExportIfcRelConnectsPortToElement()
         {
             // Export IfcRelConnectsPortToElement relationships
-            foreach (var (portGuid, elementGuid) in Relations.GetEnumerator(GuidRelationEnum.IfcRelConnectsPortToElement))
+            foreach (var (portGuid, elementGuid) in Relations.GetEnumerator(GuidRelationEnum.PortToElement))
             {
                 // A port link is written only when the port is an IfcPort kind and its element an
                 // IfcDistributionElement kind; any other pair is skipped without notice.
@@ -169,7 +169,7 @@ public static partial class MicroIfcConversion
 
         private void ExportIfcRelNests()
         {
-            var nestsGroups = Relations.GetEnumerator(GuidRelationEnum.IfcRelNests)
+            var nestsGroups = Relations.GetEnumerator(GuidRelationEnum.NestsWholeToPart)
                 .Select(pair => (whole: pair.Item1, part: pair.Item2))
                 .GroupBy(pair => pair.whole);
 
@@ -198,7 +198,7 @@ public static partial class MicroIfcConversion
 
         private void ExportIfcRelAggregates()
         {
-            var aggregatesGroups = Relations.GetEnumerator(GuidRelationEnum.IfcRelAggregates)
+            var aggregatesGroups = Relations.GetEnumerator(GuidRelationEnum.AggregatesWholeToPart)
                 .Select(pair => (whole: pair.Item1, part: pair.Item2))
                 .GroupBy(pair => pair.whole);
 
@@ -228,7 +228,7 @@ public static partial class MicroIfcConversion
         private void ExportIfcRelFillsElement()
         {
             // Export IfcRelFillsElement relationships
-            var fillsElementRelations = Relations.GetEnumerator(GuidRelationEnum.IfcRelFillsElement)
+            var fillsElementRelations = Relations.GetEnumerator(GuidRelationEnum.FillsOpeningToElement)
                 .Select(pair => (opening: pair.Item1, filling: pair.Item2))
                 .ToArray();
 
@@ -253,7 +253,7 @@ public static partial class MicroIfcConversion
         private void ExportIfcRelVoidsElement()
         {
             // Export IfcRelVoidsElement relationships
-            var voidsElementRelations = Relations.GetEnumerator(GuidRelationEnum.IfcRelVoidsElement)
+            var voidsElementRelations = Relations.GetEnumerator(GuidRelationEnum.VoidsElementToSubtraction)
                 .Select(pair => (host: pair.Item1, opening: pair.Item2))
                 .ToArray();
 
@@ -278,7 +278,7 @@ public static partial class MicroIfcConversion
 
         private void ExportIfcRelContainedInSpatialStructure()
         {
-            var containedGroups = Relations.GetEnumerator(GuidRelationEnum.IfcRelContainedInSpatialStructure)
+            var containedGroups = Relations.GetEnumerator(GuidRelationEnum.SpatialStructureToProduct)
                 .Select(pair => (structure: pair.Item1, product: pair.Item2))
                 .GroupBy(pair => pair.structure);
 

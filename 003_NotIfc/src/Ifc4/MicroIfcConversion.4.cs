@@ -3,6 +3,7 @@ namespace NotIfc.Ifc4 {
     using System.Collections.Generic;
     using System.Linq;
     using Obtevia;
+    using Obtevia.MicroIfc;
     using static Obtevia.MicroIfc.PropertyTable;
     using Obtevia.Units;
 
@@ -100,15 +101,15 @@ namespace NotIfc.Ifc4 {
             if (name != null) {
                 // Name is stored as a compact string, while Description and ObjectType go into the
                 // plain string diffs as IfcText and IfcLabel.
-                diff.CompactStringDiffs.Import(obj.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.Name, CompactStringProperty.Decompose(name));
+                diff.CompactStringDiffs.Import(obj.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name), CompactStringProperty.Decompose(name));
             }
             var description = obj.Description.HasValue && !obj.Description.Value.IsNull ? obj.Database.GetString(obj.Description.Value) : null;
             if (description != null) {
-                diff.StringDiffs.Import(obj.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.Description, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcText, description));
+                diff.StringDiffs.Import(obj.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcText, description));
             }
             var objectType = obj.ObjectType.HasValue && !obj.ObjectType.Value.IsNull ? obj.Database.GetString(obj.ObjectType.Value) : null;
             if (objectType != null) {
-                diff.StringDiffs.Import(obj.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.ObjectType, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, objectType));
+                diff.StringDiffs.Import(obj.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ObjectType), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, objectType));
             }
         }
         
@@ -121,7 +122,7 @@ namespace NotIfc.Ifc4 {
             var elem = (IfcElement)basis;
             var tag = elem.Tag.HasValue && !elem.Tag.Value.IsNull ? elem.Database.GetString(elem.Tag.Value) : null;
             if (tag != null) {
-                diff.CompactStringDiffs.Import(elem.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.Tag, CompactStringProperty.Decompose(tag));
+                diff.CompactStringDiffs.Import(elem.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Tag), CompactStringProperty.Decompose(tag));
             }
         }
         
@@ -133,15 +134,15 @@ namespace NotIfc.Ifc4 {
             var type = (IfcTypeObject)basis;
             var name = type.Name.HasValue && !type.Name.Value.IsNull ? type.Database.GetString(type.Name.Value) : null;
             if (name != null) {
-                diff.CompactStringDiffs.Import(type.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.Name, CompactStringProperty.Decompose(name));
+                diff.CompactStringDiffs.Import(type.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name), CompactStringProperty.Decompose(name));
             }
             var description = type.Description.HasValue && !type.Description.Value.IsNull ? type.Database.GetString(type.Description.Value) : null;
             if (description != null) {
-                diff.StringDiffs.Import(type.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.Description, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcText, description));
+                diff.StringDiffs.Import(type.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcText, description));
             }
             var applicableOccurrence = type.ApplicableOccurrence.HasValue && !type.ApplicableOccurrence.Value.IsNull ? type.Database.GetString(type.ApplicableOccurrence.Value) : null;
             if (applicableOccurrence != null) {
-                diff.StringDiffs.Import(type.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.ApplicableOccurrence, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcIdentifier, applicableOccurrence));
+                diff.StringDiffs.Import(type.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ApplicableOccurrence), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcIdentifier, applicableOccurrence));
             }
         }
 
@@ -150,7 +151,7 @@ namespace NotIfc.Ifc4 {
             var elem = (IfcTypeProduct)basis;
             var tag = elem.Tag.HasValue && !elem.Tag.Value.IsNull ? elem.Database.GetString(elem.Tag.Value) : null;
             if (tag != null) {
-                diff.CompactStringDiffs.Import(elem.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.Tag, CompactStringProperty.Decompose(tag));
+                diff.CompactStringDiffs.Import(elem.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Tag), CompactStringProperty.Decompose(tag));
             }
         }
 
@@ -163,7 +164,7 @@ namespace NotIfc.Ifc4 {
             var elem = (IfcElementType)basis;
             var elementType = elem.ElementType.HasValue && !elem.ElementType.Value.IsNull ? elem.Database.GetString(elem.ElementType.Value) : null;
             if (elementType != null) {
-                diff.StringDiffs.Import(elem.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.ElementType, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, elementType));
+                diff.StringDiffs.Import(elem.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ElementType), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, elementType));
             }
         }
 
@@ -176,23 +177,23 @@ namespace NotIfc.Ifc4 {
             var proj = (IfcProject)basis;
             var name = proj.Name.HasValue && !proj.Name.Value.IsNull ? proj.Database.GetString(proj.Name.Value) : null;
             if (name != null) {
-                diff.CompactStringDiffs.Import(proj.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.Name, CompactStringProperty.Decompose(name));
+                diff.CompactStringDiffs.Import(proj.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name), CompactStringProperty.Decompose(name));
             }
             var description = proj.Description.HasValue && !proj.Description.Value.IsNull ? proj.Database.GetString(proj.Description.Value) : null;
             if (description != null) {
-                diff.StringDiffs.Import(proj.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.Description, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcText, description));
+                diff.StringDiffs.Import(proj.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcText, description));
             }
             var objectType = proj.ObjectType.HasValue && !proj.ObjectType.Value.IsNull ? proj.Database.GetString(proj.ObjectType.Value) : null;
             if (objectType != null) {
-                diff.StringDiffs.Import(proj.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.ObjectType, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, objectType));
+                diff.StringDiffs.Import(proj.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ObjectType), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, objectType));
             }
             var longName = proj.LongName.HasValue && !proj.LongName.Value.IsNull ? proj.Database.GetString(proj.LongName.Value) : null;
             if (longName != null) {
-                diff.StringDiffs.Import(proj.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.LongName, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, longName));
+                diff.StringDiffs.Import(proj.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.LongName), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, longName));
             }
             var phaseName = proj.Phase.HasValue && !proj.Phase.Value.IsNull ? proj.Database.GetString(proj.Phase.Value) : null;
             if (phaseName != null) {
-                diff.StringDiffs.Import(proj.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.Phase, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, phaseName));
+                diff.StringDiffs.Import(proj.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Phase), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, phaseName));
             }
         }
 
@@ -200,23 +201,23 @@ namespace NotIfc.Ifc4 {
             var lib = (IfcProjectLibrary)basis;
             var name = lib.Name.HasValue && !lib.Name.Value.IsNull ? lib.Database.GetString(lib.Name.Value) : null;
             if (name != null) {
-                diff.CompactStringDiffs.Import(lib.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.Name, CompactStringProperty.Decompose(name));
+                diff.CompactStringDiffs.Import(lib.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name), CompactStringProperty.Decompose(name));
             }
             var description = lib.Description.HasValue && !lib.Description.Value.IsNull ? lib.Database.GetString(lib.Description.Value) : null;
             if (description != null) {
-                diff.StringDiffs.Import(lib.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.Description, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcText, description));
+                diff.StringDiffs.Import(lib.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcText, description));
             }
             var objectType = lib.ObjectType.HasValue && !lib.ObjectType.Value.IsNull ? lib.Database.GetString(lib.ObjectType.Value) : null;
             if (objectType != null) {
-                diff.StringDiffs.Import(lib.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.ObjectType, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, objectType));
+                diff.StringDiffs.Import(lib.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ObjectType), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, objectType));
             }
             var longName = lib.LongName.HasValue && !lib.LongName.Value.IsNull ? lib.Database.GetString(lib.LongName.Value) : null;
             if (longName != null) {
-                diff.StringDiffs.Import(lib.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.LongName, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, longName));
+                diff.StringDiffs.Import(lib.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.LongName), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, longName));
             }
             var phaseName = lib.Phase.HasValue && !lib.Phase.Value.IsNull ? lib.Database.GetString(lib.Phase.Value) : null;
             if (phaseName != null) {
-                diff.StringDiffs.Import(lib.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.Phase, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, phaseName));
+                diff.StringDiffs.Import(lib.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Phase), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, phaseName));
             }
         }
 
@@ -229,7 +230,7 @@ namespace NotIfc.Ifc4 {
             var sys = (IfcBuildingSystem)basis;
             var longName = sys.LongName.HasValue && !sys.LongName.Value.IsNull ? sys.Database.GetString(sys.LongName.Value) : null;
             if (longName != null) {
-                diff.StringDiffs.Import(sys.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.LongName, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, longName));
+                diff.StringDiffs.Import(sys.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.LongName), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, longName));
             }
         }
 
@@ -238,7 +239,7 @@ namespace NotIfc.Ifc4 {
             var sys = (IfcDistributionSystem)basis;
             var longName = sys.LongName.HasValue && !sys.LongName.Value.IsNull ? sys.Database.GetString(sys.LongName.Value) : null;
             if (longName != null) {
-                diff.StringDiffs.Import(sys.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.LongName, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, longName));
+                diff.StringDiffs.Import(sys.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.LongName), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, longName));
             }
         }
 
@@ -247,7 +248,7 @@ namespace NotIfc.Ifc4 {
             var circ = (IfcDistributionCircuit)basis;
             var longName = circ.LongName.HasValue && !circ.LongName.Value.IsNull ? circ.Database.GetString(circ.LongName.Value) : null;
             if (longName != null) {
-                diff.StringDiffs.Import(circ.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.LongName, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, longName));
+                diff.StringDiffs.Import(circ.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.LongName), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, longName));
             }
         }
 
@@ -256,7 +257,7 @@ namespace NotIfc.Ifc4 {
             var zone = (IfcZone)basis;
             var longName = zone.LongName.HasValue && !zone.LongName.Value.IsNull ? zone.Database.GetString(zone.LongName.Value) : null;
             if (longName != null) {
-                diff.StringDiffs.Import(zone.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.LongName, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, longName));
+                diff.StringDiffs.Import(zone.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.LongName), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, longName));
             }
         }
 
@@ -279,10 +280,10 @@ namespace NotIfc.Ifc4 {
             if (door.OverallHeight.HasValue) {
                 // The stored value is tagged with the table's default length unit as it stands; no
                 // unit conversion takes place.
-                diff.DoubleDiffs.Import(door.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.OverallHeight, new Obtevia.MicroIfc.PropertyTable.DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, door.OverallHeight.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure)));
+                diff.DoubleDiffs.Import(door.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.OverallHeight), new Obtevia.MicroIfc.PropertyTable.DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, door.OverallHeight.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure)));
             }
             if (door.OverallWidth.HasValue) {
-                diff.DoubleDiffs.Import(door.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.OverallWidth, new Obtevia.MicroIfc.PropertyTable.DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, door.OverallWidth.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure)));
+                diff.DoubleDiffs.Import(door.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.OverallWidth), new Obtevia.MicroIfc.PropertyTable.DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, door.OverallWidth.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure)));
             }
 
             // userDefined is taken from the type only when the type itself supplied USERDEFINED.
@@ -300,7 +301,7 @@ namespace NotIfc.Ifc4 {
                 }
             }
             if (operationType != null) {
-                diff.StringDiffs.Import(door.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.OperationType, StringProperty.Create(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, operationType));
+                diff.StringDiffs.Import(door.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.OperationType), StringProperty.Create(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, operationType));
             }
             // This runs after the type lookup, so a type's user-defined text takes precedence over
             // the occurrence's. That only happens when the occurrence had no usable operation type
@@ -310,7 +311,7 @@ namespace NotIfc.Ifc4 {
 
             }
             if (userDefined != null) {
-                diff.StringDiffs.Import(door.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.UserDefinedOperationType, new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, userDefined));
+                diff.StringDiffs.Import(door.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.UserDefinedOperationType), new StringProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, userDefined));
             }
         }
         
@@ -322,7 +323,7 @@ namespace NotIfc.Ifc4 {
             // a pile does not consult its type object.
             string constructionType = pile.ConstructionType.HasValue && pile.ConstructionType.Value != default(IfcPileConstructionEnum) && pile.ConstructionType.Value != IfcPileConstructionEnum.NOTDEFINED ? pile.ConstructionType.Value.ToString() : null;
             if (constructionType != null) {
-                diff.StringDiffs.Import(pile.GlobalId, Obtevia.MicroIfc.EntityPropertyPathEnum.ConstructionType, StringProperty.Create(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, constructionType));
+                diff.StringDiffs.Import(pile.GlobalId, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ConstructionType), StringProperty.Create(Obtevia.MicroIfc.DefinedTypeEnum.IfcLabel, constructionType));
             }
         }
 

@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4
             // then falls to the default case and is exported as an unset attribute.
             var partitioningEnumString =
                     ctx.Properties.StringProperties.TryGetValue(
-                            guid, FullPropertyPathIds.StairFlight.PartitioningEnum, out var partitioningEnumStringProp) &&
+                            guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcStairFlight_PredefinedType), out var partitioningEnumStringProp) &&
                     partitioningEnumStringProp.HasValue
                     ? partitioningEnumStringProp.Value
                     : null;
@@ -64,12 +64,12 @@ namespace NotIfc.Ifc4
             return new IfcStairFlight(ctx.Database, ctx.NextMaxIfcId,
                     guid,
                     ctx.OwnerHistory(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.StairFlight.Name),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.StairFlight.Description),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.StairFlight.ObjectType),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.StairFlight.Tag),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                     new Entry<int>(DataEntry.Null, 0),
                     new Entry<int>(DataEntry.Null, 0),
                     new Entry<double>(DataEntry.Null, 0d),
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
         {
             var predefinedTypeString =
                     ctx.Properties.StringProperties.TryGetValue(
-                            guid, FullPropertyPathIds.TrackElement.PredefinedType, out var predefinedTypeStringProp) &&
+                            guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcTrackElement_PredefinedType), out var predefinedTypeStringProp) &&
                     predefinedTypeStringProp.HasValue
                     ? predefinedTypeStringProp.Value
                     : null;
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4
             // The ObjectType is read before the fallback decision, so that a value supplied by the
             // user prevents the derived label from being written.
             var objectType = ctx.Properties.StringProperties.TryGetValue(
-                    guid, FullPropertyPathIds.TrackElement.ObjectType,
+                    guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                     out var objectTypeStringProperty) && objectTypeStringProperty.HasValue
                     ? objectTypeStringProperty.Value : null;
 
@@ -173,14 +173,14 @@ namespace NotIfc.Ifc4
             return new IfcBuildingElementProxy(ctx.Database, ctx.NextMaxIfcId,
                     guid,
                     ctx.OwnerHistory(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.TrackElement.Name),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.TrackElement.Description),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                     objectType != null
                         ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId)
                         : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.TrackElement.Tag),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                     new Entry<IfcBuildingElementProxyTypeEnum>(
                             predefinedType == IfcBuildingElementProxyTypeEnum.NULL
                                     ? DataEntry.Null
@@ -196,7 +196,7 @@ namespace NotIfc.Ifc4
         {
             var predefinedTypeString =
                     ctx.Properties.StringProperties.TryGetValue(
-                            guid, FullPropertyPathIds.Wall.PredefinedType, out var predefinedTypeStringProp) &&
+                            guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcWall_PredefinedType), out var predefinedTypeStringProp) &&
                     predefinedTypeStringProp.HasValue
                     ? predefinedTypeStringProp.Value
                     : null;
@@ -270,7 +270,7 @@ namespace NotIfc.Ifc4
             // The ObjectType is read first, so that the fallback below only fills an empty object
             // type.
             var objectType = ctx.Properties.StringProperties.TryGetValue(
-                    guid, FullPropertyPathIds.Wall.ObjectType,
+                    guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                     out var objectTypeStringProperty) && objectTypeStringProperty.HasValue
                     ? objectTypeStringProperty.Value : null;
 
@@ -288,14 +288,14 @@ namespace NotIfc.Ifc4
             return new IfcWall(ctx.Database, ctx.NextMaxIfcId,
                     guid,
                     ctx.OwnerHistory(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Wall.Name),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.Wall.Description),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                     objectType != null 
                         ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId) 
                         : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Wall.Tag),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                     new Entry<IfcWallTypeEnum>(
                             predefinedType == IfcWallTypeEnum.NULL
                                     ? DataEntry.Null
@@ -311,7 +311,7 @@ namespace NotIfc.Ifc4
         {
             string predefinedTypeEnumString =
                     ctx.Properties.StringProperties.TryGetValue(
-                            guid, FullPropertyPathIds.Window.PredefinedType,
+                            guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcWindow_PredefinedType),
                             out var predefinedTypeEnumStringProp) &&
                     predefinedTypeEnumStringProp.HasValue
                     ? predefinedTypeEnumStringProp.Value
@@ -349,7 +349,7 @@ namespace NotIfc.Ifc4
 
             string partitioningTypeEnumString =
                     ctx.Properties.StringProperties.TryGetValue(
-                            guid, FullPropertyPathIds.Window.PartitioningType,
+                            guid, new FullPropertyPathId(EntityPropertyPathEnum.PartitioningType),
                             out var partitioningTypeEnumStringProp) &&
                     partitioningTypeEnumStringProp.HasValue
                     ? partitioningTypeEnumStringProp.Value
@@ -414,14 +414,14 @@ namespace NotIfc.Ifc4
             return new IfcWindow(ctx.Database, ctx.NextMaxIfcId,
                     guid,
                     ctx.OwnerHistory(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Window.Name),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.Window.Description),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.Window.ObjectType),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Window.Tag),
-                    ctx.DoublePropertyToDefaultUnits(guid, FullPropertyPathIds.Window.OverallWidth),
-                    ctx.DoublePropertyToDefaultUnits(guid, FullPropertyPathIds.Window.OverallHeight),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                    ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.OverallWidth)),
+                    ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.OverallHeight)),
                     new Entry<IfcWindowTypeEnum>(
                             predefinedType == IfcWindowTypeEnum.NULL
                                     ? DataEntry.Null
@@ -430,7 +430,7 @@ namespace NotIfc.Ifc4
                             partitioningType == IfcWindowTypePartitioningEnum.NULL
                                     ? DataEntry.Null
                                     : DataEntry.Value, partitioningType),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.Window.UserDefinedPartitioningType));
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.UserDefinedPartitioningType)));
         }
 
         #endregion // Ifc4_Add2_Tc1.IfcWindow.cs
@@ -445,13 +445,13 @@ namespace NotIfc.Ifc4
             return new IfcCivilElement(ctx.Database, ctx.NextMaxIfcId,
                     guid,
                     ctx.OwnerHistory(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.CivilElement.Name),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.CivilElement.Description),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.CivilElement.ObjectType),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
                     ctx.CompactStringPropertyToObteviaString(guid,
-                        FullPropertyPathIds.CivilElement.Tag));
+                        new FullPropertyPathId(EntityPropertyPathEnum.Tag)));
         }
 
         #endregion // Ifc4_Add2_Tc1.IfcCivilElement.cs
@@ -465,13 +465,13 @@ namespace NotIfc.Ifc4
             return new IfcDistributionElement(ctx.Database, ctx.NextMaxIfcId,
                     guid,
                     ctx.OwnerHistory(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.DistributionElement.Name),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.DistributionElement.Description),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.DistributionElement.ObjectType),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
                     ctx.CompactStringPropertyToObteviaString(guid,
-                        FullPropertyPathIds.DistributionElement.Tag));
+                        new FullPropertyPathId(EntityPropertyPathEnum.Tag)));
         }
 
         #endregion // Ifc4_Add2_Tc1.IfcDistributionElement.cs
@@ -485,13 +485,13 @@ namespace NotIfc.Ifc4
             return new IfcDistributionControlElement(ctx.Database, ctx.NextMaxIfcId,
                     guid,
                     ctx.OwnerHistory(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.DistributionControlElement.Name),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.DistributionControlElement.Description),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.DistributionControlElement.ObjectType),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
                     ctx.CompactStringPropertyToObteviaString(guid,
-                        FullPropertyPathIds.DistributionControlElement.Tag));
+                        new FullPropertyPathId(EntityPropertyPathEnum.Tag)));
         }
 
         #endregion // Ifc4_Add2_Tc1.IfcDistributionControlElement.cs
@@ -503,7 +503,7 @@ namespace NotIfc.Ifc4
         {
             string predefinedTypeEnumString =
                 ctx.Properties.StringProperties.TryGetValue(
-                        guid, FullPropertyPathIds.Actuator.PredefinedType,
+                        guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcActuator_PredefinedType),
                         out var predefinedTypeEnumStringProp) &&
                 predefinedTypeEnumStringProp.HasValue
                         ? predefinedTypeEnumStringProp.Value
@@ -550,12 +550,12 @@ namespace NotIfc.Ifc4
             return new IfcActuator(ctx.Database, ctx.NextMaxIfcId,
                     guid,
                     ctx.OwnerHistory(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Actuator.Name),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.Actuator.Description),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.Actuator.ObjectType),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Actuator.Tag),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                     new Entry<IfcActuatorTypeEnum>(
                             predefinedType == IfcActuatorTypeEnum.NULL
                                     ? DataEntry.Null
@@ -570,7 +570,7 @@ namespace NotIfc.Ifc4
             ExportIfc4Add2Tc1Alarm(QGuid guid, ExportContext ctx)
         {
             var predefinedTypeEnumString = ctx.Properties.StringProperties.TryGetValue(
-                    guid, FullPropertyPathIds.Alarm.PredefinedType,
+                    guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcAlarm_PredefinedType),
                     out var predefinedTypeEnumStringProp) && predefinedTypeEnumStringProp.HasValue
                     ? predefinedTypeEnumStringProp.Value
                     : null;
@@ -632,7 +632,7 @@ namespace NotIfc.Ifc4
             // The ObjectType is read first, so that the fallback below only fills an empty object
             // type.
             var objectType = ctx.Properties.StringProperties.TryGetValue(
-                guid, FullPropertyPathIds.Alarm.ObjectType, out var objectTypeStringProperty) && objectTypeStringProperty.HasValue
+                guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType), out var objectTypeStringProperty) && objectTypeStringProperty.HasValue
                     ? objectTypeStringProperty.Value : null;
 
             // "RAILWAYCROCODILE" and "RAILWAYDETONATOR" map to USERDEFINED. When no ObjectType is
@@ -648,14 +648,14 @@ namespace NotIfc.Ifc4
             return new IfcAlarm(ctx.Database, ctx.NextMaxIfcId,
                     guid,
                     ctx.OwnerHistory(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Alarm.Name),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.Alarm.Description),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                     objectType != null
                             ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId)
                             : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Alarm.Tag),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                     new Entry<IfcAlarmTypeEnum>(
                             predefinedType == IfcAlarmTypeEnum.NULL
                                     ? DataEntry.Null
@@ -671,7 +671,7 @@ namespace NotIfc.Ifc4
         {
             string predefinedTypeEnumString =
                 ctx.Properties.StringProperties.TryGetValue(
-                        guid, FullPropertyPathIds.Controller.PredefinedType,
+                        guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcController_PredefinedType),
                         out var predefinedTypeEnumStringProp) &&
                 predefinedTypeEnumStringProp.HasValue
                         ? predefinedTypeEnumStringProp.Value
@@ -717,12 +717,12 @@ namespace NotIfc.Ifc4
             return new IfcController(ctx.Database, ctx.NextMaxIfcId,
                     guid,
                     ctx.OwnerHistory(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Controller.Name),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.Controller.Description),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.Controller.ObjectType),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.Controller.Tag),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                     new Entry<IfcControllerTypeEnum>(
                             predefinedType == IfcControllerTypeEnum.NULL
                                     ? DataEntry.Null
@@ -738,7 +738,7 @@ namespace NotIfc.Ifc4
         {
             var predefinedTypeEnumString =
                     ctx.Properties.StringProperties.TryGetValue(
-                            guid, FullPropertyPathIds.FlowInstrument.PredefinedType,
+                            guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcFlowInstrument_PredefinedType),
                             out var predefinedTypeEnumStringProp) &&
                     predefinedTypeEnumStringProp.HasValue
                     ? predefinedTypeEnumStringProp.Value
@@ -807,7 +807,7 @@ namespace NotIfc.Ifc4
             // The ObjectType is read first, so that the fallback below only fills an empty object
             // type.
             var objectType = ctx.Properties.StringProperties.TryGetValue(
-                guid, FullPropertyPathIds.FlowInstrument.ObjectType, out var objectTypeStringProperty) && objectTypeStringProperty.HasValue
+                guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType), out var objectTypeStringProperty) && objectTypeStringProperty.HasValue
                     ? objectTypeStringProperty.Value : null;
 
             // "COMBINED" and "VOLTMETER" map to USERDEFINED. When no ObjectType is set, their
@@ -823,14 +823,14 @@ namespace NotIfc.Ifc4
             return new IfcFlowInstrument(ctx.Database, ctx.NextMaxIfcId,
                     guid,
                     ctx.OwnerHistory(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.FlowInstrument.Name),
-                    ctx.StringPropertyToObteviaString(guid, FullPropertyPathIds.FlowInstrument.Description),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                     objectType != null
                             ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId)
                             : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
-                    ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathIds.FlowInstrument.Tag),
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                     new Entry<IfcFlowInstrumentTypeEnum>(
                             predefinedType == IfcFlowInstrumentTypeEnum.NULL
                                     ? DataEntry.Null
@@ -846,7 +846,7 @@ namespace NotIfc.Ifc4
         {
             var predefinedTypeEnumString =
                     ctx.Properties.StringProperties.TryGetValue(
-                            guid, FullPropertyPathIds.ProtectiveDeviceTrippingUnit.PredefinedType,
+                            guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProtectiveDeviceTrippingUnit_PredefinedType),
                             out var predefinedTypeEnumStringProp) &&
                     predefinedTypeEnumStringProp.HasValue
                     ? predefinedTypeEnumStringProp.Value
@@ -892,15 +892,15 @@ namespace NotIfc.Ifc4
                     guid,
                     ctx.OwnerHistory(guid),
                     ctx.CompactStringPropertyToObteviaString(guid,
-                            FullPropertyPathIds.ProtectiveDeviceTrippingUnit.Name),
+                            new FullPropertyPathId(EntityPropertyPathEnum.Name)),
                     ctx.StringPropertyToObteviaString(guid,
-                            FullPropertyPathIds.ProtectiveDeviceTrippingUnit.Description),
+                            new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                     ctx.StringPropertyToObteviaString(guid,
-                            FullPropertyPathIds.ProtectiveDeviceTrippingUnit.ObjectType),
+                            new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
                     ctx.CompactStringPropertyToObteviaString(guid,
-                            FullPropertyPathIds.ProtectiveDeviceTrippingUnit.Tag),
+                            new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                     new Entry<IfcProtectiveDeviceTrippingUnitTypeEnum>(
                             predefinedType == IfcProtectiveDeviceTrippingUnitTypeEnum.NULL
                                     ? DataEntry.Null

@@ -17,7 +17,7 @@ namespace NotIfc.Ifc4
 			// A property that is absent or has no value gives null here. Null falls through to the
 			// default arm of the switch below. The switch compares strings exactly, so "column" in
 			// lower case is not matched and becomes NOTDEFINED.
-			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.PredefinedType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
+			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_ColumnType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
 			var predefinedTypeValue_1 = predefinedType_1 switch
 			{
 				"COLUMN" => IfcColumnTypeEnum.COLUMN,
@@ -29,7 +29,7 @@ namespace NotIfc.Ifc4
 				"STANDCOLUMN" => IfcColumnTypeEnum.USERDEFINED,
 				_ => IfcColumnTypeEnum.NOTDEFINED,
 			};
-			string elementType__2 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
+			string elementType__2 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
 			// The original code is kept only when three things hold: the mapping collapsed it to
 			// USERDEFINED, the source was not literally USERDEFINED, and the model had no element
 			// type of its own. An explicit element type always wins. For example, PIERSTEM with no
@@ -42,12 +42,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.Name)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.Description)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.ApplicableOccurrence)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcColumnType.PropertyEnum.Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				new Entry<IfcColumnTypeEnum>(data: predefinedTypeValue_1 == default(IfcColumnTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1CourseType(QGuid guid, ExportContext ctx)
 		{
-			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.PredefinedType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
+			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_CourseType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
 			var predefinedTypeValue_1 = predefinedType_1 switch
 			{
 				"ARMOUR" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
 				"NOTDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
 				_ => IfcBuildingElementProxyTypeEnum.USERDEFINED,
 			};
-			string elementType__2 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
+			string elementType__2 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
 			// The first condition is always true here, because every input maps to USERDEFINED. A
 			// source NOTDEFINED gives "Ifc4x3.IfcCourseType.NOTDEFINED". A missing predefined type
 			// interpolates null as empty text, giving "Ifc4x3.IfcCourseType." with a trailing dot.
@@ -87,12 +87,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.Name)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.Description)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.ApplicableOccurrence)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCourseType.PropertyEnum.Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				new Entry<IfcBuildingElementProxyTypeEnum>(data: predefinedTypeValue_1 == default(IfcBuildingElementProxyTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1CoveringType(QGuid guid, ExportContext ctx)
 		{
-			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.PredefinedType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
+			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_CoveringType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
 			var predefinedTypeValue_1 = predefinedType_1 switch
 			{
 				"CEILING" => IfcCoveringTypeEnum.CEILING,
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4
 				"TOPPING" => IfcCoveringTypeEnum.USERDEFINED,
 				_ => IfcCoveringTypeEnum.NOTDEFINED,
 			};
-			string elementType__2 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
+			string elementType__2 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
 			// An explicit USERDEFINED in the source is left alone. Its element type stays whatever
 			// the model holds, or absent.
 			if (predefinedTypeValue_1 == IfcCoveringTypeEnum.USERDEFINED && predefinedType_1 != "USERDEFINED" && elementType__2 == null) {
@@ -135,12 +135,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.Name)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.Description)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.ApplicableOccurrence)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCoveringType.PropertyEnum.Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				new Entry<IfcCoveringTypeEnum>(data: predefinedTypeValue_1 == default(IfcCoveringTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1CurtainWallType(QGuid guid, ExportContext ctx)
 		{
-			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.PredefinedType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
+			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_CurtainWallType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
 			var predefinedTypeValue_1 = predefinedType_1 switch
 			{
 				"USERDEFINED" => IfcCurtainWallTypeEnum.USERDEFINED,
@@ -165,13 +165,13 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.Name)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.Description)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.ApplicableOccurrence)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.Tag)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCurtainWallType.PropertyEnum.ElementType)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
 				new Entry<IfcCurtainWallTypeEnum>(data: predefinedTypeValue_1 == default(IfcCurtainWallTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
 		}
@@ -184,7 +184,7 @@ namespace NotIfc.Ifc4
 		{
 			// The element type is read through the proxy type's property id rather than a
 			// deep-foundation id.
-			string elementType_1 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
+			string elementType_1 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
 			// Without an explicit element type, the fixed text "Ifc4x3.IfcDeepFoundationType" is
 			// written so the source class stays recognisable. Because of this fallback, the null
 			// branch in the constructor call below is never taken.
@@ -196,12 +196,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.Name)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.Description)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.ApplicableOccurrence)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcBuildingElementProxyType.PropertyEnum.Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				elementType_1 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType_1).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				new Entry<IfcBuildingElementProxyTypeEnum>(data: DataEntry.Value, value: IfcBuildingElementProxyTypeEnum.USERDEFINED)
 			);
@@ -213,7 +213,7 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1CaissonFoundationType(QGuid guid, ExportContext ctx)
 		{
-			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.PredefinedType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
+			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_CaissonFoundationType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
 			var predefinedTypeValue_1 = predefinedType_1 switch
 			{
 				"CAISSON" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
@@ -222,7 +222,7 @@ namespace NotIfc.Ifc4
 				"NOTDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
 				_ => IfcBuildingElementProxyTypeEnum.USERDEFINED,
 			};
-			string elementType__2 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
+			string elementType__2 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
 			// Only a source value of USERDEFINED avoids the annotation. For example, WELL with no
 			// element type gives "Ifc4x3.IfcCaissonFoundationType.WELL".
 			if (predefinedTypeValue_1 == IfcBuildingElementProxyTypeEnum.USERDEFINED && predefinedType_1 != "USERDEFINED" && elementType__2 == null) {
@@ -233,12 +233,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.Name)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.Description)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.ApplicableOccurrence)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcCaissonFoundationType.PropertyEnum.Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				new Entry<IfcBuildingElementProxyTypeEnum>(data: predefinedTypeValue_1 == default(IfcBuildingElementProxyTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
@@ -250,7 +250,7 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1PileType(QGuid guid, ExportContext ctx)
 		{
-			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.PredefinedType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
+			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_PileType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
 			var predefinedTypeValue_1 = predefinedType_1 switch
 			{
 				"BORED" => IfcPileTypeEnum.BORED,
@@ -268,13 +268,13 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.Name)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.Description)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.ApplicableOccurrence)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.Tag)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcPileType.PropertyEnum.ElementType)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
 				new Entry<IfcPileTypeEnum>(data: predefinedTypeValue_1 == default(IfcPileTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
 		}
@@ -285,7 +285,7 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1DoorType(QGuid guid, ExportContext ctx)
 		{
-			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.PredefinedType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
+			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_DoorType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
 			var predefinedTypeValue_1 = predefinedType_1 switch
 			{
 				"NOTDEFINED" => IfcDoorTypeEnum.NOTDEFINED,
@@ -297,7 +297,7 @@ namespace NotIfc.Ifc4
 				"TURNSTILE" => IfcDoorTypeEnum.USERDEFINED,
 				_ => IfcDoorTypeEnum.NOTDEFINED,
 			};
-			string elementType__2 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
+			string elementType__2 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
 			// The same keep-the-code rule as the other exporters applies. For example, TURNSTILE
 			// with no element type gives "Ifc4x3.IfcDoorType.TURNSTILE".
 			if (predefinedTypeValue_1 == IfcDoorTypeEnum.USERDEFINED && predefinedType_1 != "USERDEFINED" && elementType__2 == null) {
@@ -305,7 +305,7 @@ namespace NotIfc.Ifc4
 			}
 			// The operation type is mapped independently of the predefined type. Unlisted or
 			// missing values become NOTDEFINED, and no code is kept for them.
-			string operationType__3 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.OperationType), out StringProperty operationType) && operationType.HasValue ? operationType.Value : null;
+			string operationType__3 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.OperationType), out StringProperty operationType) && operationType.HasValue ? operationType.Value : null;
 			var operationTypeValue__3 = operationType__3 switch
 			{
 				"SINGLE_SWING_LEFT" => IfcDoorTypeOperationEnum.SINGLE_SWING_LEFT,
@@ -335,17 +335,17 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.Name)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.Description)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.ApplicableOccurrence)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				new Entry<IfcDoorTypeEnum>(data: predefinedTypeValue_1 == default(IfcDoorTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1),
 				new Entry<IfcDoorTypeOperationEnum>(data: operationTypeValue__3 == default(IfcDoorTypeOperationEnum) ? DataEntry.Null : DataEntry.Value, operationTypeValue__3),
-				ctx.BooleanToValue(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.ParameterTakesPrecedence)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcDoorType.PropertyEnum.UserDefinedOperationType))
+				ctx.BooleanToValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ParameterTakesPrecedence)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.UserDefinedOperationType))
 			);
 		}
 
@@ -355,7 +355,7 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1FootingType(QGuid guid, ExportContext ctx)
 		{
-			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.PredefinedType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
+			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_FootingType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
 			var predefinedTypeValue_1 = predefinedType_1 switch
 			{
 				"CAISSON_FOUNDATION" => IfcFootingTypeEnum.CAISSON_FOUNDATION,
@@ -372,13 +372,13 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.Name)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.Description)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.ApplicableOccurrence)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.Tag)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcFootingType.PropertyEnum.ElementType)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
 				new Entry<IfcFootingTypeEnum>(data: predefinedTypeValue_1 == default(IfcFootingTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);
 		}
@@ -389,14 +389,14 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1KerbType(QGuid guid, ExportContext ctx)
 		{
-			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.PredefinedType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
+			string predefinedType_1 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_KerbType), out StringProperty enumKey) && enumKey.HasValue ? enumKey.Value : null;
 			var predefinedTypeValue_1 = predefinedType_1 switch
 			{
 				"USERDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
 				"NOTDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
 				_ => IfcBuildingElementProxyTypeEnum.USERDEFINED,
 			};
-			string elementType__2 = ctx.Properties.StringProperties.TryGetValue(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
+			string elementType__2 = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out StringProperty elementType) && elementType.HasValue ? elementType.Value : null;
 			// Any source value other than USERDEFINED is kept in the element type when none
 			// exists. NOTDEFINED gives "Ifc4x3.IfcKerbType.NOTDEFINED", and a missing value gives
 			// "Ifc4x3.IfcKerbType.".
@@ -408,12 +408,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.Name)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.Description)),
-				ctx.StringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.ApplicableOccurrence)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, FullPropertyPathId.FromProperty(IfcKerbType.PropertyEnum.Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				elementType__2 != null ? new Entry<IfcId>(data: DataEntry.Value, value: ObteviaString.Spawn(ctx.Database, elementType__2).IfcId) : new Entry<IfcId>(data: DataEntry.Null, value: IfcId.Null),
 				new Entry<IfcBuildingElementProxyTypeEnum>(data: predefinedTypeValue_1 == default(IfcBuildingElementProxyTypeEnum) ? DataEntry.Null : DataEntry.Value, predefinedTypeValue_1)
 			);

@@ -14,7 +14,7 @@ namespace NotIfc.Ifc4 {
 			{
 				// The lookup must fail softly. A missing entry or an entry without a value yields
 				// null, and the switch then maps null to the NOTDEFINED fallback.
-				string value = ctx.Properties.StringProperties.TryGetValue(guid, O433Entity.AirTerminalTypeType, out var e) && e.HasValue ? e.Value : null;
+				string value = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_AirTerminalType), out var e) && e.HasValue ? e.Value : null;
 				predefinedType = value switch {
 					"GRILLE" => IfcAirTerminalTypeEnum.GRILLE,
 					"REGISTER" => IfcAirTerminalTypeEnum.REGISTER,
@@ -27,30 +27,31 @@ namespace NotIfc.Ifc4 {
 			}
 			
 			// The constructor arguments are positional, so their order must match the entity's
-			// attribute order. ObjectType and PropertySetNormalized go through the compact string
-			// conversion, while Description, Tag and ElementType use the plain one.
+			// attribute order: name, description, applicable occurrence, property sets,
+			// representation maps, tag, element type. Name and tag go through the compact string
+			// conversion, as the import stores them, the others through the plain one.
 			var entity = new IfcAirTerminalType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, O433Entity.ObjectType),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Description),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Tag),
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, O433Entity.PropertySetNormalized),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.ElementType),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
 				new Entry<IfcAirTerminalTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType)
 				);
 			return entity;
 		}
 
 		/// <summary>
-		/// Unlike the simple mappers, this one also builds the ApplicableOccurrence entry. That
+		/// Unlike the simple mappers, this one also builds the ElementType entry. That
 		/// lets keywords with no member of this enum still keep their meaning through a label.
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1AudioVisualApplianceType(QGuid guid, ExportContext ctx) {
 			IfcAudioVisualApplianceTypeEnum predefinedType;
-			Entry<IfcId> applicableOccurrence;
+			Entry<IfcId> elementType;
 			{
-				string value = ctx.Properties.StringProperties.TryGetValue(guid, O433Entity.AudioVisualApplianceTypeType, out var e) && e.HasValue ? e.Value : null;
+				string value = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_AudioVisualApplianceType), out var e) && e.HasValue ? e.Value : null;
 				switch (value) {
 					case "TELEPHONE":
 						predefinedType = IfcAudioVisualApplianceTypeEnum.TELEPHONE;
@@ -104,7 +105,7 @@ namespace NotIfc.Ifc4 {
 						predefinedType = IfcAudioVisualApplianceTypeEnum.NOTDEFINED;
 						break;
 				}
-				string userDefinedType = ctx.Properties.StringProperties.TryGetValue(guid, O433Entity.ElementType, out var p) && p.HasValue ? p.Value : null;
+				string userDefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var p) && p.HasValue ? p.Value : null;
 				// A keyword that has no member of this enum, such as COMMUNICATIONTERMINAL, lands
 				// on USERDEFINED, so it would be lost. When no ElementType is stored, a label of
 				// the form "Ifc4x3.IfcAudioVisualApplianceType.<keyword>" is built to keep it. A
@@ -113,19 +114,19 @@ namespace NotIfc.Ifc4 {
 				if (predefinedType == IfcAudioVisualApplianceTypeEnum.USERDEFINED && value != "USERDEFINED" && userDefinedType == null) {
 					userDefinedType = "Ifc4x3.IfcAudioVisualApplianceType."+value;
 				}
-				// ApplicableOccurrence carries the user-defined label in this export. When neither
-				// a stored ElementType nor a synthesized label exists, it is written as null.
-				applicableOccurrence = userDefinedType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+				// The label is written as the type's ElementType. When neither a stored ElementType
+				// nor a synthesized label exists, it is written as null.
+				elementType = userDefinedType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			var entity = new IfcAudioVisualApplianceType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, O433Entity.ObjectType),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Description),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Tag),
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, O433Entity.PropertySetNormalized),
-				applicableOccurrence,
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+				elementType,
 				new Entry<IfcAudioVisualApplianceTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType)
 				);
 			return entity;
@@ -137,9 +138,9 @@ namespace NotIfc.Ifc4 {
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1CommunicationsApplianceType(QGuid guid, ExportContext ctx) {
 			IfcCommunicationsApplianceTypeEnum predefinedType;
-			Entry<IfcId> applicableOccurrence;
+			Entry<IfcId> elementType;
 			{
-				string value = ctx.Properties.StringProperties.TryGetValue(guid, O433Entity.CommunicationsApplianceTypeType, out var e) && e.HasValue ? e.Value : null;
+				string value = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_CommunicationsApplianceType), out var e) && e.HasValue ? e.Value : null;
 				switch (value) {
 					case "COMPUTER":
 						predefinedType = IfcCommunicationsApplianceTypeEnum.COMPUTER;
@@ -224,7 +225,7 @@ namespace NotIfc.Ifc4 {
 						predefinedType = IfcCommunicationsApplianceTypeEnum.NOTDEFINED;
 						break;
 				}
-				string userDefinedType = ctx.Properties.StringProperties.TryGetValue(guid, O433Entity.ElementType, out var p) && p.HasValue ? p.Value : null;
+				string userDefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var p) && p.HasValue ? p.Value : null;
 				// Keywords with no member of this enum, from AUTOMATON through TRANSPORTEQUIPMENT,
 				// are folded into USERDEFINED. Unless an ElementType is already stored, the
 				// original keyword survives only in the
@@ -234,17 +235,17 @@ namespace NotIfc.Ifc4 {
 				if (predefinedType == IfcCommunicationsApplianceTypeEnum.USERDEFINED && value != "USERDEFINED" && userDefinedType == null) {
 					userDefinedType = "Ifc4x3.IfcCommunicationsApplianceType."+value;
 				}
-				applicableOccurrence = userDefinedType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+				elementType = userDefinedType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			var entity = new IfcCommunicationsApplianceType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, O433Entity.ObjectType),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Description),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Tag),
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, O433Entity.PropertySetNormalized),
-				applicableOccurrence,
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+				elementType,
 				new Entry<IfcCommunicationsApplianceTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType)
 				);
 			return entity;
@@ -257,7 +258,7 @@ namespace NotIfc.Ifc4 {
 		private static IfcObjectDefinition ExportIfc4Add2Tc1ElectricApplianceType(QGuid guid, ExportContext ctx) {
 			IfcElectricApplianceTypeEnum predefinedType;
 			{
-				string value = ctx.Properties.StringProperties.TryGetValue(guid, O433Entity.ElectricApplianceTypeType, out var e) && e.HasValue ? e.Value : null;
+				string value = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_ElectricApplianceType), out var e) && e.HasValue ? e.Value : null;
 				predefinedType = value switch {
 					"FREESTANDINGWATERHEATER" => IfcElectricApplianceTypeEnum.FREESTANDINGWATERHEATER,
 					"DISHWASHER" => IfcElectricApplianceTypeEnum.DISHWASHER,
@@ -282,13 +283,13 @@ namespace NotIfc.Ifc4 {
 			}
 			
 			var entity = new IfcElectricApplianceType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, O433Entity.ObjectType),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Description),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Tag),
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, O433Entity.PropertySetNormalized),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.ElementType),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
 				new Entry<IfcElectricApplianceTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType)
 				);
 			return entity;
@@ -300,9 +301,9 @@ namespace NotIfc.Ifc4 {
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1FireSuppressionTerminalType(QGuid guid, ExportContext ctx) {
 			IfcFireSuppressionTerminalTypeEnum predefinedType;
-			Entry<IfcId> applicableOccurrence;
+			Entry<IfcId> elementType;
 			{
-				string value = ctx.Properties.StringProperties.TryGetValue(guid, O433Entity.FireSuppressionTerminalTypeType, out var e) && e.HasValue ? e.Value : null;
+				string value = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_FireSuppressionTerminalType), out var e) && e.HasValue ? e.Value : null;
 				switch (value) {
 					case "BREECHINGINLET":
 						predefinedType = IfcFireSuppressionTerminalTypeEnum.BREECHINGINLET;
@@ -333,7 +334,7 @@ namespace NotIfc.Ifc4 {
 						predefinedType = IfcFireSuppressionTerminalTypeEnum.NOTDEFINED;
 						break;
 				}
-				string userDefinedType = ctx.Properties.StringProperties.TryGetValue(guid, O433Entity.ElementType, out var p) && p.HasValue ? p.Value : null;
+				string userDefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var p) && p.HasValue ? p.Value : null;
 				// FIREMONITOR is the only keyword here folded into USERDEFINED, so it is the only
 				// one that can produce a synthesized
 				// "Ifc4x3.IfcFireSuppressionTerminalType.FIREMONITOR" label. A stored ElementType
@@ -341,17 +342,17 @@ namespace NotIfc.Ifc4 {
 				if (predefinedType == IfcFireSuppressionTerminalTypeEnum.USERDEFINED && value != "USERDEFINED" && userDefinedType == null) {
 					userDefinedType = "Ifc4x3.IfcFireSuppressionTerminalType."+value;
 				}
-				applicableOccurrence = userDefinedType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+				elementType = userDefinedType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			var entity = new IfcFireSuppressionTerminalType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, O433Entity.ObjectType),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Description),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Tag),
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, O433Entity.PropertySetNormalized),
-				applicableOccurrence,
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+				elementType,
 				new Entry<IfcFireSuppressionTerminalTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType)
 				);
 			return entity;
@@ -364,7 +365,7 @@ namespace NotIfc.Ifc4 {
 		private static IfcObjectDefinition ExportIfc4Add2Tc1LampType(QGuid guid, ExportContext ctx) {
 			IfcLampTypeEnum predefinedType;
 			{
-				string value = ctx.Properties.StringProperties.TryGetValue(guid, O433Entity.LampTypeType, out var e) && e.HasValue ? e.Value : null;
+				string value = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_LampType), out var e) && e.HasValue ? e.Value : null;
 				predefinedType = value switch {
 					"COMPACTFLUORESCENT" => IfcLampTypeEnum.COMPACTFLUORESCENT,
 					"FLUORESCENT" => IfcLampTypeEnum.FLUORESCENT,
@@ -382,13 +383,13 @@ namespace NotIfc.Ifc4 {
 			}
 			
 			var entity = new IfcLampType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, O433Entity.ObjectType),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Description),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Tag),
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, O433Entity.PropertySetNormalized),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.ElementType),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
 				new Entry<IfcLampTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType)
 				);
 			return entity;
@@ -401,7 +402,7 @@ namespace NotIfc.Ifc4 {
 		private static IfcObjectDefinition ExportIfc4Add2Tc1LightFixtureType(QGuid guid, ExportContext ctx) {
 			IfcLightFixtureTypeEnum predefinedType;
 			{
-				string value = ctx.Properties.StringProperties.TryGetValue(guid, O433Entity.LightFixtureTypeType, out var e) && e.HasValue ? e.Value : null;
+				string value = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_LightFixtureType), out var e) && e.HasValue ? e.Value : null;
 				predefinedType = value switch {
 					"POINTSOURCE" => IfcLightFixtureTypeEnum.POINTSOURCE,
 					"DIRECTIONSOURCE" => IfcLightFixtureTypeEnum.DIRECTIONSOURCE,
@@ -413,13 +414,13 @@ namespace NotIfc.Ifc4 {
 			}
 			
 			var entity = new IfcLightFixtureType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, O433Entity.ObjectType),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Description),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Tag),
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, O433Entity.PropertySetNormalized),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.ElementType),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
 				new Entry<IfcLightFixtureTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType)
 				);
 			return entity;
@@ -431,13 +432,13 @@ namespace NotIfc.Ifc4 {
 			// predefined-type attribute. Any stored liquid-terminal keyword is therefore not
 			// carried over, and only ElementType holds a subtype label.
 			var entity = new IfcDistributionElementType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, O433Entity.ObjectType),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Description),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Tag),
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, O433Entity.PropertySetNormalized),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.ElementType)
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType))
 				);
 			return entity;
 		}
@@ -449,7 +450,7 @@ namespace NotIfc.Ifc4 {
 		private static IfcObjectDefinition ExportIfc4Add2Tc1MedicalDeviceType(QGuid guid, ExportContext ctx) {
 			IfcMedicalDeviceTypeEnum predefinedType;
 			{
-				string value = ctx.Properties.StringProperties.TryGetValue(guid, O433Entity.MedicalDeviceTypeType, out var e) && e.HasValue ? e.Value : null;
+				string value = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_MedicalDeviceType), out var e) && e.HasValue ? e.Value : null;
 				predefinedType = value switch {
 					"AIRSTATION" => IfcMedicalDeviceTypeEnum.AIRSTATION,
 					"FEEDAIRUNIT" => IfcMedicalDeviceTypeEnum.FEEDAIRUNIT,
@@ -463,13 +464,13 @@ namespace NotIfc.Ifc4 {
 			}
 			
 			var entity = new IfcMedicalDeviceType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, O433Entity.ObjectType),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Description),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.Tag),
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
 				ctx.HasPropertySets(guid),
 				ctx.RepresentationMaps(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, O433Entity.PropertySetNormalized),
-				ctx.StringPropertyToObteviaString(guid, O433Entity.ElementType),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
 				new Entry<IfcMedicalDeviceTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType)
 				);
 			return entity;

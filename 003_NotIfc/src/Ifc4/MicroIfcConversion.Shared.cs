@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
             Entry<ReadOnlyCollection<IfcId>> _representationContextsCache;
             readonly Dictionary<Unit, IfcId> _unitCache;
             readonly Dictionary<QGuid, List<IfcId>> _psetCache; // Keep track of Psets and their properties to be able to link them later on
-            readonly Dictionary<QGuid, (IfcId, IfcClassId)> _objDefCache;
+            readonly Dictionary<QGuid, (IfcId id, IfcClassId classId)> _objDefCache;
             /// <summary>
             /// The next free id is recomputed from the database on every read, so each entity must
             /// be created before this is read again. Reading it twice before creating anything
@@ -271,7 +271,7 @@ namespace NotIfc.Ifc4
                 _representationContextsCache = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null);
                 _unitCache = new Dictionary<Unit, IfcId>();
                 _psetCache = new Dictionary<QGuid, List<IfcId>>();
-                _objDefCache = new Dictionary<QGuid, (IfcId, IfcClassId)>();
+                _objDefCache = new Dictionary<QGuid, (IfcId id, IfcClassId classId)>();
                 // The target database is created last. The scope pass does not use it, but every
                 // method called from Run writes into it.
                 Database = new IfcDatabase(BucketVersion.ServerCompressable);
@@ -402,7 +402,7 @@ namespace NotIfc.Ifc4
                     {
                         _exportScope.Add(guid);
                     }
-                    else if (oId.IsOfType(IfcObjectDefinitionEnum.IfcRelateesConstant))
+                    else if (oId.IsOfType(IfcObjectDefinitionEnum.IfcObject))
                     {
                         if (scopeFilter is null || scopeFilter.IsInScope(guid))
                         {
@@ -410,7 +410,7 @@ namespace NotIfc.Ifc4
                         }
                     }
                 }
-                foreach ((QGuid typeGuid, QGuid guid) in Relations.GetEnumerator(GuidRelationEnum.TypeToInstance))
+                foreach ((QGuid typeGuid, QGuid guid) in Relations.GetEnumerator(GuidRelationEnum.DefinesTypeToObject))
                 {
                     if (scopeFilter is null || scopeFilter.IsInScope(guid))
                     {
@@ -426,7 +426,7 @@ namespace NotIfc.Ifc4
                         else
                         {
                             if (InstanceTypeCompatibility.CheckRelDefinesByType(
-                                new RelationKey(GuidRelationEnum.TypeToInstance, typeGuid, guid),
+                                new RelationKey(GuidRelationEnum.DefinesTypeToObject, typeGuid, guid),
                                 Declarations, null, Relations, null, Properties, null))
                             {
                                 // A type enters the scope only through a valid link to an in-scope

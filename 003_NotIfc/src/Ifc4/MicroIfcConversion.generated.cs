@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4
         {
             // A property that is absent or present without a value both give null here. Null falls
             // to the default branch.
-            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.BuildingStorey__2_4_3_2_2_1_1__CompositionType, out var composition_prop) && composition_prop.HasValue ? composition_prop.Value : null;
+            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingStorey__2_4_3_2_2_1_1__CompositionType), out var composition_prop) && composition_prop.HasValue ? composition_prop.Value : null;
             IfcElementCompositionEnum ifcEnumValue;
             switch (conversionBasedUnit_enumValue)
             {
@@ -40,14 +40,14 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_2_Name),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag)),
                 new Entry<IfcElementCompositionEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue),
-                ctx.DoublePropertyToDefaultUnits(guid, EntityPropertyPathEnum.BuildingStorey__2_4_3_2_2_1_1__Elevation));
+                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingStorey__2_4_3_2_2_1_1__Elevation)));
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1Building(QGuid guid, ExportContext ctx)
         {
-            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.BuildingStorey__2_4_3_2_2_1_1__CompositionType, out var composition_prop) && composition_prop.HasValue ? composition_prop.Value : null;
+            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingStorey__2_4_3_2_2_1_1__CompositionType), out var composition_prop) && composition_prop.HasValue ? composition_prop.Value : null;
             IfcElementCompositionEnum ifcEnumValue;
             switch (conversionBasedUnit_enumValue)
             {
@@ -81,15 +81,15 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_2_Name),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag)),
                 new Entry<IfcElementCompositionEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue),
-                ctx.DoublePropertyToDefaultUnits(guid, EntityPropertyPathEnum.Building__2_4_3_2_2_1_2__ElevationOfRefHeight),
-                ctx.DoublePropertyToDefaultUnits(guid, EntityPropertyPathEnum.Building__2_4_3_2_2_1_2__TerrainElevation),
+                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.Building__2_4_3_2_2_1_2__ElevationOfRefHeight)),
+                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.Building__2_4_3_2_2_1_2__TerrainElevation)),
                 ifcValue4);
         }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1Site(QGuid guid, ExportContext ctx)
         {
-            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.BuildingStorey__2_4_3_2_2_1_1__CompositionType, out var composition_prop) && composition_prop.HasValue ? composition_prop.Value : null;
+            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingStorey__2_4_3_2_2_1_1__CompositionType), out var composition_prop) && composition_prop.HasValue ? composition_prop.Value : null;
             IfcElementCompositionEnum ifcEnumValue;
             switch (conversionBasedUnit_enumValue)
             {
@@ -122,17 +122,17 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_2_Name),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag)),
                 new Entry<IfcElementCompositionEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue),
-                ctx.CompoundPlaneAngleMeasureToArray(guid, EntityPropertyPathEnum.Site__2_4_3_2_2_1_2__RefLatitude),
-                ctx.CompoundPlaneAngleMeasureToArray(guid, EntityPropertyPathEnum.Site__2_4_3_2_2_1_2__RefLongitude),
-                ctx.DoublePropertyToDefaultUnits(guid, EntityPropertyPathEnum.Site__2_4_3_2_2_1_2__RefElevation),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Site__2_4_3_2_2_1_2__LandTitleNumber),
+                ctx.CompoundPlaneAngleMeasureToArray(guid, new FullPropertyPathId(EntityPropertyPathEnum.Site__2_4_3_2_2_1_2__RefLatitude)),
+                ctx.CompoundPlaneAngleMeasureToArray(guid, new FullPropertyPathId(EntityPropertyPathEnum.Site__2_4_3_2_2_1_2__RefLongitude)),
+                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.Site__2_4_3_2_2_1_2__RefElevation)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Site__2_4_3_2_2_1_2__LandTitleNumber)),
                 ifcValue4);
         }
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1Space(QGuid guid, ExportContext ctx)
         {
-            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.BuildingStorey__2_4_3_2_2_1_1__CompositionType, out var composition_prop) && composition_prop.HasValue ? composition_prop.Value : null;
+            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingStorey__2_4_3_2_2_1_1__CompositionType), out var composition_prop) && composition_prop.HasValue ? composition_prop.Value : null;
             IfcElementCompositionEnum ifcEnumValue;
             switch (conversionBasedUnit_enumValue)
             {
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4
             }
             // Missing predefined text gives null, which falls to the default branch and becomes
             // NULL.
-            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.Space__2_4_3_2_2_1_2__PredefinedType, out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
+            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.Space__2_4_3_2_2_1_2__PredefinedType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
             IfcSpaceTypeEnum ifcEnumValue4;
             switch (Common_enumValue)
             {
@@ -198,7 +198,7 @@ namespace NotIfc.Ifc4
                     ifcEnumValue4 = IfcSpaceTypeEnum.NULL;
                     break;
             }
-            var objectType = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType, out var ObjectType_prop) && ObjectType_prop.HasValue ? ObjectType_prop.Value : null;
+            var objectType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType), out var ObjectType_prop) && ObjectType_prop.HasValue ? ObjectType_prop.Value : null;
             var ownObjectType = objectType;
             // The object type is synthesized only when three things hold: the value was folded
             // into USERDEFINED, the stored text was not literally USERDEFINED, and no object type
@@ -215,15 +215,15 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_2_Name),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
                 ownObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ownObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag)),
                 new Entry<IfcElementCompositionEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue),
                 new Entry<IfcSpaceTypeEnum>(ifcEnumValue4 == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue4),
-                ctx.DoublePropertyToDefaultUnits(guid, EntityPropertyPathEnum.Space__2_4_3_2_2_1_3__ElevationWithFlooring));
+                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.Space__2_4_3_2_2_1_3__ElevationWithFlooring)));
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1SpatialZone(QGuid guid, ExportContext ctx)
         {
-            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.SpatialZone__2_4_2_2_2_PredefinedType, out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
+            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.SpatialZone__2_4_2_2_2_PredefinedType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
             IfcSpatialZoneTypeEnum ifcEnumValue;
             switch (Common_enumValue)
             {
@@ -280,7 +280,7 @@ namespace NotIfc.Ifc4
                     ifcEnumValue = IfcSpatialZoneTypeEnum.NULL;
                     break;
             }
-            var objectType = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType, out var ObjectType_prop) && ObjectType_prop.HasValue ? ObjectType_prop.Value : null;
+            var objectType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType), out var ObjectType_prop) && ObjectType_prop.HasValue ? ObjectType_prop.Value : null;
             var ownObjectType = objectType;
             // The same rule as for spaces applies. "INTERFERENCE" or "RESERVATION" with no stored
             // object type becomes "Ifc4x3.IfcSpatialZone.INTERFERENCE" or
@@ -295,12 +295,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_2_Name),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
                 ownObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ownObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag)),
                 new Entry<IfcSpatialZoneTypeEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue));
         }
 
@@ -314,9 +314,9 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_2_Name),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_6_Description),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
                 ctx.HasPropertySets(guid));
         }
 
@@ -331,12 +331,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_2_Name),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_6_Description),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag));
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag)));
         }
 
         /// <summary>
@@ -345,7 +345,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1BuiltElementType(QGuid guid, ExportContext ctx)
         {
-            var name = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__ElementType, out var name_prop) && name_prop.HasValue ? name_prop.Value : null;
+            var name = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__ElementType), out var name_prop) && name_prop.HasValue ? name_prop.Value : null;
             // With no stored element type, a fixed name is used. This makes the element type
             // always a value, so the null branch in the constructor call is never taken.
             if (name == null)
@@ -358,12 +358,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_2_Name),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_6_Description),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag)),
                 name != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, name).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 new Entry<IfcBuildingElementProxyTypeEnum>(DataEntry.Value, IfcBuildingElementProxyTypeEnum.USERDEFINED));
         }
@@ -374,7 +374,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1BeamType(QGuid guid, ExportContext ctx)
         {
-            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.BeamType__2_4_3_2_2_2_3__PredefinedType, out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
+            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BeamType__2_4_3_2_2_2_3__PredefinedType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
             IfcBeamTypeEnum ifcEnumValue;
             switch (Common_enumValue)
             {
@@ -428,7 +428,7 @@ namespace NotIfc.Ifc4
                     ifcEnumValue = IfcBeamTypeEnum.NOTDEFINED;
                     break;
             }
-            var objectType = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__ElementType, out var ObjectType_prop) && ObjectType_prop.HasValue ? ObjectType_prop.Value : null;
+            var objectType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__ElementType), out var ObjectType_prop) && ObjectType_prop.HasValue ? ObjectType_prop.Value : null;
             var ownObjectType = objectType;
             // The object type is read from the BuildingElementProxyType ElementType path, and that
             // same path also feeds the proxy type exports. A folded value such as "PIERCAP", with
@@ -443,12 +443,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_2_Name),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_6_Description),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag)),
                 ownObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ownObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 new Entry<IfcBeamTypeEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue));
         }
@@ -460,7 +460,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1BearingType(QGuid guid, ExportContext ctx)
         {
-            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.BearingType__2_4_3_2_2_1_1__PredefinedType, out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
+            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BearingType__2_4_3_2_2_1_1__PredefinedType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
             IfcBuildingElementProxyTypeEnum ifcEnumValue;
             switch (Common_enumValue)
             {
@@ -501,7 +501,7 @@ namespace NotIfc.Ifc4
                     ifcEnumValue = IfcBuildingElementProxyTypeEnum.USERDEFINED;
                     break;
             }
-            var objectType = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__ElementType, out var ObjectType_prop) && ObjectType_prop.HasValue ? ObjectType_prop.Value : null;
+            var objectType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__ElementType), out var ObjectType_prop) && ObjectType_prop.HasValue ? ObjectType_prop.Value : null;
             var ownObjectType = objectType;
             // Because every branch gives USERDEFINED, this condition depends only on the stored
             // text and the stored object type. When the predefined type is missing, the null
@@ -517,12 +517,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_2_Name),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_6_Description),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag)),
                 ownObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ownObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 new Entry<IfcBuildingElementProxyTypeEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue));
         }
@@ -533,7 +533,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1BuildingElementProxyType(QGuid guid, ExportContext ctx)
         {
-            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__PredefinedType, out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
+            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__PredefinedType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
             IfcBuildingElementProxyTypeEnum ifcEnumValue;
             switch (conversionBasedUnit_enumValue)
             {
@@ -570,13 +570,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_2_Name),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_6_Description),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__ElementType),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__ElementType)),
                 new Entry<IfcBuildingElementProxyTypeEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue));
         }
 
@@ -586,7 +586,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1ChimneyType(QGuid guid, ExportContext ctx)
         {
-            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, EntityPropertyPathEnum.ChimneyType__2_4_2_2_4__PredefinedType, out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
+            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ChimneyType__2_4_2_2_4__PredefinedType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
             IfcChimneyTypeEnum ifcEnumValue;
             switch (conversionBasedUnit_enumValue)
             {
@@ -606,13 +606,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_2_Name),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.Object_2_3_2_1_6_Description),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag),
-                ctx.StringPropertyToObteviaString(guid, EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__ElementType),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__ElementType)),
                 new Entry<IfcChimneyTypeEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue));
         }
     }

@@ -12,7 +12,7 @@ namespace NotIfc.Ifc4 {
             PropertyTable.StringProperty property = default;
             // The predefined type is read as text. A missing property or a property without a
             // value gives null, and null falls through to the default case below.
-            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.FlowMeterTypePredefinedType), ref property) && property.HasValue ? property.Value : null;
+            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.FlowMeterTypePredefinedType), out property) && property.HasValue ? property.Value : null;
             IfcFlowMeterTypeEnum predefinedType;
             // Matching is exact and case-sensitive. Any name not listed here, including null and
             // the empty string, becomes NOTDEFINED.
@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4 {
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1ProtectiveDeviceType(QGuid guid, ExportContext ctx) {
             PropertyTable.StringProperty property = default;
-            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ProtectiveDeviceTypePredefinedType), ref property) && property.HasValue ? property.Value : null;
+            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ProtectiveDeviceTypePredefinedType), out property) && property.HasValue ? property.Value : null;
             IfcProtectiveDeviceTypeEnum predefinedType;
             switch (predefinedText) {
             case "FUSEDISCONNECTOR": predefinedType = IfcProtectiveDeviceTypeEnum.FUSEDISCONNECTOR; break;
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4 {
             // ElementType is read here as raw text, not converted directly, because a fallback may
             // have to be generated before it is written.
             PropertyTable.StringProperty elementTypeProperty = default;
-            string elementType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), ref elementTypeProperty) && elementTypeProperty.HasValue ? elementTypeProperty.Value : null;
+            string elementType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out elementTypeProperty) && elementTypeProperty.HasValue ? elementTypeProperty.Value : null;
             // Only names that were folded into USERDEFINED get an element type built for them. A
             // literal "USERDEFINED" is left alone, and so is any ElementType already stored, so an
             // explicit value always wins over the generated one.
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4 {
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1SwitchingDeviceType(QGuid guid, ExportContext ctx) {
             PropertyTable.StringProperty property = default;
-            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.SwitchingDeviceTypePredefinedType), ref property) && property.HasValue ? property.Value : null;
+            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.SwitchingDeviceTypePredefinedType), out property) && property.HasValue ? property.Value : null;
             IfcSwitchingDeviceTypeEnum predefinedType;
             switch (predefinedText) {
             case "CONTACTOR": predefinedType = IfcSwitchingDeviceTypeEnum.CONTACTOR; break;
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4 {
             default: predefinedType = IfcSwitchingDeviceTypeEnum.NOTDEFINED; break;
             }
             PropertyTable.StringProperty elementTypeProperty = default;
-            string elementType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), ref elementTypeProperty) && elementTypeProperty.HasValue ? elementTypeProperty.Value : null;
+            string elementType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out elementTypeProperty) && elementTypeProperty.HasValue ? elementTypeProperty.Value : null;
             // The check against the literal "USERDEFINED" keeps a genuine user-defined entry from
             // receiving a made-up element type such as "...SwitchingDeviceType.USERDEFINED".
             if (predefinedType == IfcSwitchingDeviceTypeEnum.USERDEFINED && predefinedText != "USERDEFINED" && elementType == null) {
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4 {
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1ValveType(QGuid guid, ExportContext ctx) {
             PropertyTable.StringProperty property = default;
-            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ValveTypePredefinedType), ref property) && property.HasValue ? property.Value : null;
+            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ValveTypePredefinedType), out property) && property.HasValue ? property.Value : null;
             IfcValveTypeEnum predefinedType;
             switch (predefinedText) {
             case "AIRRELEASE": predefinedType = IfcValveTypeEnum.AIRRELEASE; break;
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4 {
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1CableCarrierFittingType(QGuid guid, ExportContext ctx) {
             PropertyTable.StringProperty property = default;
-            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.CableCarrierFittingTypePredefinedType), ref property) && property.HasValue ? property.Value : null;
+            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.CableCarrierFittingTypePredefinedType), out property) && property.HasValue ? property.Value : null;
             IfcCableCarrierFittingTypeEnum predefinedType;
             switch (predefinedText) {
             case "BEND": predefinedType = IfcCableCarrierFittingTypeEnum.BEND; break;
@@ -200,7 +200,7 @@ namespace NotIfc.Ifc4 {
             default: predefinedType = IfcCableCarrierFittingTypeEnum.NOTDEFINED; break;
             }
             PropertyTable.StringProperty elementTypeProperty = default;
-            string elementType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), ref elementTypeProperty) && elementTypeProperty.HasValue ? elementTypeProperty.Value : null;
+            string elementType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out elementTypeProperty) && elementTypeProperty.HasValue ? elementTypeProperty.Value : null;
             // The same rule as the other fallbacks applies: an ElementType already stored is never
             // overwritten.
             if (predefinedType == IfcCableCarrierFittingTypeEnum.USERDEFINED && predefinedText != "USERDEFINED" && elementType == null) {
@@ -222,7 +222,7 @@ namespace NotIfc.Ifc4 {
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1CableFittingType(QGuid guid, ExportContext ctx) {
             PropertyTable.StringProperty property = default;
-            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.CableFittingTypePredefinedType), ref property) && property.HasValue ? property.Value : null;
+            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.CableFittingTypePredefinedType), out property) && property.HasValue ? property.Value : null;
             IfcCableFittingTypeEnum predefinedType;
             switch (predefinedText) {
             case "CONNECTOR": predefinedType = IfcCableFittingTypeEnum.CONNECTOR; break;
@@ -237,7 +237,7 @@ namespace NotIfc.Ifc4 {
             default: predefinedType = IfcCableFittingTypeEnum.NOTDEFINED; break;
             }
             PropertyTable.StringProperty elementTypeProperty = default;
-            string elementType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), ref elementTypeProperty) && elementTypeProperty.HasValue ? elementTypeProperty.Value : null;
+            string elementType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out elementTypeProperty) && elementTypeProperty.HasValue ? elementTypeProperty.Value : null;
             if (predefinedType == IfcCableFittingTypeEnum.USERDEFINED && predefinedText != "USERDEFINED" && elementType == null) {
                 elementType = "Ifc4x3.IfcCableFittingType." + predefinedText;
             }
@@ -258,7 +258,7 @@ namespace NotIfc.Ifc4 {
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1DuctFittingType(QGuid guid, ExportContext ctx) {
             PropertyTable.StringProperty property = default;
-            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.DuctFittingTypePredefinedType), ref property) && property.HasValue ? property.Value : null;
+            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.DuctFittingTypePredefinedType), out property) && property.HasValue ? property.Value : null;
             IfcDuctFittingTypeEnum predefinedType;
             switch (predefinedText) {
             case "BEND": predefinedType = IfcDuctFittingTypeEnum.BEND; break;
@@ -288,7 +288,7 @@ namespace NotIfc.Ifc4 {
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1JunctionBoxType(QGuid guid, ExportContext ctx) {
             PropertyTable.StringProperty property = default;
-            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.JunctionBoxTypePredefinedType), ref property) && property.HasValue ? property.Value : null;
+            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.JunctionBoxTypePredefinedType), out property) && property.HasValue ? property.Value : null;
             IfcJunctionBoxTypeEnum predefinedType;
             switch (predefinedText) {
             case "USERDEFINED": predefinedType = IfcJunctionBoxTypeEnum.USERDEFINED; break;
@@ -313,7 +313,7 @@ namespace NotIfc.Ifc4 {
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1PipeFittingType(QGuid guid, ExportContext ctx) {
             PropertyTable.StringProperty property = default;
-            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PipeFittingTypePredefinedType), ref property) && property.HasValue ? property.Value : null;
+            string predefinedText = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PipeFittingTypePredefinedType), out property) && property.HasValue ? property.Value : null;
             IfcPipeFittingTypeEnum predefinedType;
             switch (predefinedText) {
             case "BEND": predefinedType = IfcPipeFittingTypeEnum.BEND; break;

@@ -1,6 +1,7 @@
 using System;
 using Obtevia;
 using Obtevia.MicroIfc;
+using static Obtevia.MicroIfc.PropertyTable;
 
 namespace NotIfc.Ifc4 {
   public static partial class MicroIfcConversion {

@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
             // NumberOfRisers
             if (arg.NumberOfRisers.HasValue)
             {
-                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.StairFlightNumberOfRisers);
+                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfRisers);
                 // The count is stored as an IfcInteger with that type's default unit, so it
                 // compares against an existing pset integer of the same form.
                 var prop = new IntegerProperty(DefinedTypeEnum.IfcInteger, (arg.NumberOfRisers.Value), unitTable.DefaultUnit(DefinedTypeEnum.IfcInteger));
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4x3Add2
             // NumberOfTreads
             if (arg.NumberOfTreads.HasValue)
             {
-                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.StairFlightNumberOfTreads);
+                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfTreads);
                 var prop = new IntegerProperty(DefinedTypeEnum.IfcInteger, (arg.NumberOfTreads.Value), unitTable.DefaultUnit(DefinedTypeEnum.IfcInteger));
                 if (diff.IntegerDiffs.TryGetValue(arg.GlobalId, propertyPathId, out var _, out var existing) && existing.HasValue)
                 {
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc4x3Add2
             // RiserHeight
             if (arg.RiserHeight.HasValue)
             {
-                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.StairFlightRiserHeight);
+                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_RiserHeight);
                 var prop = new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, (arg.RiserHeight.Value), unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure));
                 // Same pset-first rule as the integer counts, applied to lengths in the default
                 // length unit.
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4x3Add2
             // TreadLength
             if (arg.TreadLength.HasValue)
             {
-                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.StairFlightTreadLength);
+                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_TreadLength);
                 // Tread length follows the same pset-first rule and produces the same warning text
                 // as riser height.
                 var prop = new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, (arg.TreadLength.Value), unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure));

@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2
                             var obj = db.GetObject(objectId) as IfcObjectDefinition;
                             if (obj != null && categoryMap.ContainsKey(obj.GlobalId))
                             {
-                                importer.Import(new RelationKey(GuidRelationEnum.GroupMembership, group.GlobalId, obj.GlobalId));
+                                importer.Import(new RelationKey(GuidRelationEnum.GroupToObjectDef, group.GlobalId, obj.GlobalId));
                             }
                         }
                     }
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
                     var element = db.GetObject(elementEntry.Value) as IfcElement;
                     if (port != null && element != null && categoryMap.ContainsKey(port.GlobalId) && categoryMap.ContainsKey(element.GlobalId))
                     {
-                        importer.Import(new RelationKey(GuidRelationEnum.ElementPort, element.GlobalId, port.GlobalId));
+                        importer.Import(new RelationKey(GuidRelationEnum.ElementToPort, element.GlobalId, port.GlobalId));
                     }
                 }
             }
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4x3Add2
                                 // same kind that IfcRelConnectsPortToElement produces, so both
                                 // ways of attaching a port end up as one relation kind. Any other
                                 // nested child is recorded as Nesting.
-                                var relationType = child is IfcPort ? GuidRelationEnum.ElementPort : GuidRelationEnum.Nesting;
+                                var relationType = child is IfcPort ? GuidRelationEnum.ElementToPort : GuidRelationEnum.NestsWholeToPart;
                                 importer.Import(new RelationKey(relationType, parent.GlobalId, child.GlobalId));
                             }
                         }
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc4x3Add2
                             var element = db.GetObject(elementId) as IfcProduct;
                             if (element != null && categoryMap.ContainsKey(element.GlobalId))
                             {
-                                importer.Import(new RelationKey(GuidRelationEnum.SpatialContainment, structure.GlobalId, element.GlobalId));
+                                importer.Import(new RelationKey(GuidRelationEnum.SpatialStructureToProduct, structure.GlobalId, element.GlobalId));
                             }
                         }
                     }
@@ -180,7 +180,7 @@ namespace NotIfc.Ifc4x3Add2
                         // The key runs from the opening to the filling element, while the voiding
                         // loop below runs from the building element to the opening. This keeps the
                         // parent-then-child order of each relation kind's own key.
-                        importer.Import(new RelationKey(GuidRelationEnum.Voiding, openingElement.GlobalId, buildingElement.GlobalId));
+                        importer.Import(new RelationKey(GuidRelationEnum.FillsOpeningToElement, openingElement.GlobalId, buildingElement.GlobalId));
                     }
                 }
             }
@@ -197,7 +197,7 @@ namespace NotIfc.Ifc4x3Add2
                     var openingElement = db.GetObject(openingElementEntry.Value) as IfcFeatureElementSubtraction;
                     if (buildingElement != null && openingElement != null && categoryMap.ContainsKey(buildingElement.GlobalId) && categoryMap.ContainsKey(openingElement.GlobalId))
                     {
-                        importer.Import(new RelationKey(GuidRelationEnum.ElementFeature, buildingElement.GlobalId, openingElement.GlobalId));
+                        importer.Import(new RelationKey(GuidRelationEnum.VoidsElementToSubtraction, buildingElement.GlobalId, openingElement.GlobalId));
                     }
                 }
             }
@@ -217,7 +217,7 @@ namespace NotIfc.Ifc4x3Add2
                             var child = db.GetObject(childId) as IfcObjectDefinition;
                             if (child != null && categoryMap.ContainsKey(child.GlobalId))
                             {
-                                importer.Import(new RelationKey(GuidRelationEnum.Complex, parent.GlobalId, child.GlobalId));
+                                importer.Import(new RelationKey(GuidRelationEnum.AggregatesWholeToPart, parent.GlobalId, child.GlobalId));
                             }
                         }
                     }
@@ -227,7 +227,7 @@ namespace NotIfc.Ifc4x3Add2
             // in is imported as given. The categoryMap filter used for the other relation kinds is
             // not applied here. The key holds the type first and the occurrence second.
             foreach (var kvp in instanceToType)
-                importer.Import(new RelationKey(GuidRelationEnum.TypeOccurrence, kvp.Value, kvp.Key));
+                importer.Import(new RelationKey(GuidRelationEnum.DefinesTypeToObject, kvp.Value, kvp.Key));
 
             // IfcRelCoversBldgElements
             var relCoversBldgElements = db.GetAllEntitiesOfType(IfcClassId.IfcRelCoversBldgElements).Select(x => (IfcRelCoversBldgElements)x);
@@ -248,7 +248,7 @@ namespace NotIfc.Ifc4x3Add2
                                 // Coverings attached to a building element reuse the Complex kind,
                                 // the same one aggregation uses. After import, the two sources
                                 // cannot be told apart.
-                                importer.Import(new RelationKey(GuidRelationEnum.Complex, buildingElement.GlobalId, covering.GlobalId));
+                                importer.Import(new RelationKey(GuidRelationEnum.AggregatesWholeToPart, buildingElement.GlobalId, covering.GlobalId));
                             }
                         }
                     }
@@ -273,7 +273,7 @@ namespace NotIfc.Ifc4x3Add2
                                 // Coverings of a space reuse SpatialContainment, so they appear as
                                 // though the space contained them, like the elements placed by
                                 // IfcRelContainedInSpatialStructure.
-                                importer.Import(new RelationKey(GuidRelationEnum.SpatialContainment, space.GlobalId, covering.GlobalId));
+                                importer.Import(new RelationKey(GuidRelationEnum.SpatialStructureToProduct, space.GlobalId, covering.GlobalId));
                             }
                         }
                     }
@@ -344,39 +344,39 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         private static void InsertWindowLiningProperties(PropertyTableModifications diff, IList<QGuid> guids, IfcWindowLiningProperties source, UnitTable unitTable)
         {
-            var liningDepthPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_LiningDepth);
+            var liningDepthPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_LiningDepth);
             diff.DoubleDiffs.Import(guids, liningDepthPath,
                 source.LiningDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.LiningDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
-            var liningThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_LiningThickness);
+            var liningThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_LiningThickness);
             diff.DoubleDiffs.Import(guids, liningThicknessPath,
                 source.LiningThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.LiningThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-            var transomThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_TransomThickness);
+            var transomThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_TransomThickness);
             diff.DoubleDiffs.Import(guids, transomThicknessPath,
                 source.TransomThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.TransomThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-            var mullionThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_MullionThickness);
+            var mullionThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_MullionThickness);
             diff.DoubleDiffs.Import(guids, mullionThicknessPath,
                 source.MullionThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.MullionThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-            var firstTransomOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_FirstTransomOffset);
+            var firstTransomOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_FirstTransomOffset);
             // Offsets are stored as normalised ratios, not lengths, so they take the ratio default
             // unit. For example, 0.5 means halfway, whatever the length unit is.
             diff.DoubleDiffs.Import(guids, firstTransomOffsetPath,
                 source.FirstTransomOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FirstTransomOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
-            var secondTransomOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_SecondTransomOffset);
+            var secondTransomOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_SecondTransomOffset);
             diff.DoubleDiffs.Import(guids, secondTransomOffsetPath,
                 source.SecondTransomOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.SecondTransomOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
-            var firstMullionOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_FirstMullionOffset);
+            var firstMullionOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_FirstMullionOffset);
             diff.DoubleDiffs.Import(guids, firstMullionOffsetPath,
                 source.FirstMullionOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FirstMullionOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
-            var secondMullionOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_SecondMullionOffset);
+            var secondMullionOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_SecondMullionOffset);
             diff.DoubleDiffs.Import(guids, secondMullionOffsetPath,
                 source.SecondMullionOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.SecondMullionOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
-            var liningOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_LiningOffset);
+            var liningOffsetPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_LiningOffset);
             diff.DoubleDiffs.Import(guids, liningOffsetPath,
                 source.LiningOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
-            var liningToPanelOffsetXPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_LiningToPanelOffsetX);
+            var liningToPanelOffsetXPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_LiningToPanelOffsetX);
             diff.DoubleDiffs.Import(guids, liningToPanelOffsetXPath,
                 source.LiningToPanelOffsetX.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningToPanelOffsetX.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
-            var liningToPanelOffsetYPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowLiningProperties_LiningToPanelOffsetY);
+            var liningToPanelOffsetYPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_LiningToPanelOffsetY);
             diff.DoubleDiffs.Import(guids, liningToPanelOffsetYPath,
                 source.LiningToPanelOffsetY.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningToPanelOffsetY.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
         }
@@ -387,19 +387,19 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         private static void InsertWindowPanelProperties(PropertyTableModifications diff, IList<QGuid> guids, IfcWindowPanelProperties source, UnitTable unitTable)
         {
-            var operationTypePath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowPanelProperties_OperationType);
+            var operationTypePath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowPanelProperties_OperationType);
             // Treating a missing value as NULL lets the single check below cover both cases.
             var operationType = source.OperationType.HasValue ? source.OperationType.Value : IfcWindowPanelOperationEnum.NULL;
             diff.StringDiffs.Import(guids, operationTypePath,
                 operationType != IfcWindowPanelOperationEnum.NULL ? StringProperty.Create(DefinedTypeEnum.IfcLabel, operationType.ToString()) : StringProperty.NoValue);
-            var panelPositionPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowPanelProperties_PanelPosition);
+            var panelPositionPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowPanelProperties_PanelPosition);
             var panelPosition = source.PanelPosition.HasValue ? source.PanelPosition.Value : IfcWindowPanelPositionEnum.NULL;
             diff.StringDiffs.Import(guids, panelPositionPath,
                 panelPosition != IfcWindowPanelPositionEnum.NULL ? StringProperty.Create(DefinedTypeEnum.IfcLabel, panelPosition.ToString()) : StringProperty.NoValue);
-            var frameDepthPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowPanelProperties_FrameDepth);
+            var frameDepthPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowPanelProperties_FrameDepth);
             diff.DoubleDiffs.Import(guids, frameDepthPath,
                 source.FrameDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.FrameDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
-            var frameThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.IfcWindowPanelProperties_FrameThickness);
+            var frameThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowPanelProperties_FrameThickness);
             diff.DoubleDiffs.Import(guids, frameThicknessPath,
                 source.FrameThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.FrameThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
         }

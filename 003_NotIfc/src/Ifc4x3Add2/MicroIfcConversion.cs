@@ -36,29 +36,29 @@ namespace NotIfc.Ifc4x3Add2
 		private static void InsertDoorLiningProperties(PropertyTableModifications diff, IList<QGuid> guids, IfcDoorLiningProperties source, UnitTable unitTable)
 		{
 			FullPropertyPathId path;
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_LiningDepth);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningDepth);
 			diff.DoubleDiffs.Import(guids, path, (source.LiningDepth.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.LiningDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_LiningThickness);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningThickness);
 			diff.DoubleDiffs.Import(guids, path, (source.LiningThickness.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.LiningThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_ThresholdDepth);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_ThresholdDepth);
 			diff.DoubleDiffs.Import(guids, path, (source.ThresholdDepth.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.ThresholdDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_ThresholdThickness);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_ThresholdThickness);
 			diff.DoubleDiffs.Import(guids, path, (source.ThresholdThickness.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.ThresholdThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_TransomThickness);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_TransomThickness);
 			diff.DoubleDiffs.Import(guids, path, (source.TransomThickness.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.TransomThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_TransomOffset);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_TransomOffset);
 			diff.DoubleDiffs.Import(guids, path, (source.TransomOffset.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.TransomOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_LiningOffset);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningOffset);
 			diff.DoubleDiffs.Import(guids, path, (source.LiningOffset.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_ThresholdOffset);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_ThresholdOffset);
 			diff.DoubleDiffs.Import(guids, path, (source.ThresholdOffset.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.ThresholdOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_CasingThickness);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_CasingThickness);
 			diff.DoubleDiffs.Import(guids, path, (source.CasingThickness.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.CasingThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_CasingDepth);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_CasingDepth);
 			diff.DoubleDiffs.Import(guids, path, (source.CasingDepth.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.CasingDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_LiningToPanelOffsetX);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningToPanelOffsetX);
 			diff.DoubleDiffs.Import(guids, path, (source.LiningToPanelOffsetX.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningToPanelOffsetX.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorLiningProperties_LiningToPanelOffsetY);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningToPanelOffsetY);
 			diff.DoubleDiffs.Import(guids, path, (source.LiningToPanelOffsetY.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, source.LiningToPanelOffsetY.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure)) : DoubleProperty.NoValue);
 		}
 
@@ -69,18 +69,18 @@ namespace NotIfc.Ifc4x3Add2
 		private static void InsertDoorPanelProperties(PropertyTableModifications diff, IList<QGuid> guids, IfcDoorPanelProperties source, UnitTable unitTable)
 		{
 			FullPropertyPathId path;
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorPanelProperties_PanelDepth);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelDepth);
 			diff.DoubleDiffs.Import(guids, path, (source.PanelDepth.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.PanelDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorPanelProperties_PanelOperation);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelOperation);
 			// An absent enum and an explicit NULL enum member are treated alike. Both become
 			// StringProperty.NoValue, so the literal name "NULL" is never stored.
 			IfcDoorPanelOperationEnum operation = (source.PanelOperation.HasValue) ? source.PanelOperation.Value : IfcDoorPanelOperationEnum.NULL;
 			// The stored label is the enum member name produced by ToString. Renaming an enum
 			// member therefore changes the stored value.
 			diff.StringDiffs.Import(guids, path, (operation != IfcDoorPanelOperationEnum.NULL) ? StringProperty.Create(DefinedTypeEnum.IfcLabel, operation.ToString()) : StringProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorPanelProperties_PanelWidth);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelWidth);
 			diff.DoubleDiffs.Import(guids, path, (source.PanelWidth.HasValue) ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.PanelWidth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
-			path = new FullPropertyPathId(PsetPropertyPathEnum.DoorPanelProperties_PanelPosition);
+			path = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelPosition);
 			IfcDoorPanelPositionEnum position = (source.PanelPosition.HasValue) ? source.PanelPosition.Value : IfcDoorPanelPositionEnum.NULL;
 			diff.StringDiffs.Import(guids, path, (position != IfcDoorPanelPositionEnum.NULL) ? StringProperty.Create(DefinedTypeEnum.IfcLabel, position.ToString()) : StringProperty.NoValue);
 		}
