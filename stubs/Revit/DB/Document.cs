@@ -186,14 +186,27 @@ namespace Autodesk.Revit.DB
             return m_status = TransactionStatus.Started;
         }
 
+        /// <summary>Keeps the changes; they become part of the enclosing transaction, which may still roll them back.</summary>
+        public TransactionStatus Commit()
+        {
+            CheckInnermost();
+            m_document.EndScope(true);
+            return m_status = TransactionStatus.Committed;
+        }
+
         public TransactionStatus RollBack()
+        {
+            CheckInnermost();
+            m_document.EndScope(false);
+            return m_status = TransactionStatus.RolledBack;
+        }
+
+        private void CheckInnermost()
         {
             if (m_status != TransactionStatus.Started || m_document.OpenScopes != m_depth)
             {
                 throw new InvalidOperationException("The sub-transaction is not the innermost open one.");
             }
-            m_document.EndScope(false);
-            return m_status = TransactionStatus.RolledBack;
         }
 
         public void Dispose()
