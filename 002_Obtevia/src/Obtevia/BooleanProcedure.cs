@@ -47,12 +47,12 @@ public static partial class Procs
             if (blanksAreIllegal)
             {
                 errors ??= new();
-                errors.Add(BlanksName, new(false, Localization.NoPartsSelected));
+                errors.Add(BooleanInput.BlanksName, new(false, Localization.NoPartsSelected));
             }
             if (toolsAreIllegal)
             {
                 errors ??= new();
-                errors.Add(ToolsName, new(false, Localization.NoPartsSelected));
+                errors.Add(BooleanInput.ToolsName, new(false, Localization.NoPartsSelected));
             }
             return errors != null ? new ProcedureValidation(input, false, Localization.NoPartsSelected, errors) : new ProcedureValidation(input, true);
         }

@@ -194,7 +194,7 @@ namespace Obtevia
 			ClassificationModifications = classificationModifications ?? new AddRemoveChange<QGuid>(null, null, null);
 		}
 
-		public override IEnumerable<(int submodNr, IDataModification modification)> NonEmptyModifications()
+		public override IEnumerable<(int, IDataModification)> NonEmptyModifications()
 		{
 			if (ClassificationModifications.Any)
 				yield return ((int) SubModifications.Classification, ClassificationModifications);

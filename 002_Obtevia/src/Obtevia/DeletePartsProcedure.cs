@@ -19,7 +19,7 @@ namespace Obtevia
 			{
 				Parts = null;
 			}
-			public override IReadOnlyList<(string ParameterName, Type ParameterType)> ParameterTypes => _inputTypes;
+			public override IReadOnlyList<(string, Type)> ParameterTypes => _inputTypes;
 			static List<(string ParameterName, Type ParameterType)> _inputTypes = new List<(string ParameterName, Type ParameterType)> { (PartsInputName, typeof(Parts)) };
 			protected override ProcedureInput GetEmpty() => new DeletePartsInput();
 		}

@@ -287,7 +287,7 @@ namespace Obtevia
 		/// <summary>
 		/// Only kinds with entries are listed, and the enum values act as ids in the stream.
 		/// </summary>
-		public override IEnumerable<(int submodNr, IDataModification modification)> NonEmptyModifications()
+		public override IEnumerable<(int, IDataModification)> NonEmptyModifications()
 		{
 			if (AxisModifications.Any)
 				yield return ((int)SubModifications.Axis, AxisModifications);

@@ -33,7 +33,7 @@ namespace Obtevia
 				set { Set(nameof(Meter), value); }
 			}
 
-			public override IReadOnlyList<(string ParameterName, Type ParameterType)> ParameterTypes => _inputTypes;
+			public override IReadOnlyList<(string, Type)> ParameterTypes => _inputTypes;
 			static List<(string ParameterName, Type ParameterType)> _inputTypes = new List<(string ParameterName, Type ParameterType)>
 				{ (nameof(Parts), typeof(Parts)),
 				  (nameof(Meter), typeof(double?)) };

@@ -53,7 +53,7 @@ namespace Obtevia
             /// <summary>
             /// Always the same shared list, so callers must not rely on getting a fresh copy.
             /// </summary>
-            public override IReadOnlyList<(string id, Type type)> ParameterTypes => _inputTypes;
+            public override IReadOnlyList<(string, Type)> ParameterTypes => _inputTypes;
 
             protected override ProcedureInput GetEmpty()
             {
@@ -80,7 +80,7 @@ namespace Obtevia
                 ("Properties", typeof(List<(MicroIfc.FullPropertyPathId path, PropertyHelper.NewPropVal newVal, List<ModelProductReference>)>))
             };
 
-            public override IReadOnlyList<(string id, Type type)> ParameterTypes => _inputTypes;
+            public override IReadOnlyList<(string, Type)> ParameterTypes => _inputTypes;
 
             protected override ProcedureInput GetEmpty()
             {
@@ -114,7 +114,7 @@ namespace Obtevia
             /// <summary>
             /// Built anew on each read, unlike the shared lists of the other inputs.
             /// </summary>
-            public override IReadOnlyList<(string id, Type type)> ParameterTypes => new List<(string id, Type type)>
+            public override IReadOnlyList<(string, Type)> ParameterTypes => new List<(string id, Type type)>
             {
                 (SourceFacesName, typeof(List<GeometryTable.FullSubentPath>)),
                 (TargetFaceName, typeof(GeometryTable.FullSubentPath?))

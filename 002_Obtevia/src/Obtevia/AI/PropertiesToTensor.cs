@@ -35,11 +35,11 @@ namespace Obtevia.AI
         {
         }
 
-        protected override IEnumerable<(FullPropertyPathId id, LogicalProperty value)> GetProperties(PropertyTableState properties, QGuid id)
+        protected override IEnumerable<(FullPropertyPathId, LogicalProperty)> GetProperties(PropertyTableState properties, QGuid id)
         {
             // Custom-source properties are dropped so only properties from the fixed property
             // enumeration reach the vector.
-            return properties.LogicalProperties.GetAllProperties(id).Where(p => p.id.Source.IsCustom() == false);
+            return properties.LogicalProperties.GetAllProperties(id).Where(p => p.fppId.Source.IsCustom() == false);
         }
 
         protected override float ComputeValue(LogicalProperty propertyData)

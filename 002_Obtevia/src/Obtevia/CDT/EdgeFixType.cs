@@ -7,6 +7,8 @@ namespace Obtevia.CDT
     {
         NotFixed,
         Grid,
-        Boundary
+        Boundary,
+        /// <summary>An edge that must stay (a grid edge) without bounding the region.</summary>
+        Constrained = Grid
     }
 }

@@ -25,6 +25,27 @@ namespace Obtevia.CalculationBasis
             }
         }
 
+        /// <summary>
+        /// Whether the curve, placed with the transformation, runs along the Z axis (up or down)
+        /// within angleTol radians: its chord is that close to Z and its middle point stays
+        /// within the same angle of the chord.
+        /// </summary>
+        private static bool IsZAA(this IwCurve curve, TransformSRT transform, double angleTol)
+        {
+            curve.GetEnds(out var start, out var end);
+            var s = transform.TransformPoint(start);
+            var e = transform.TransformPoint(end);
+            var chord = e - s;
+            var length = chord.Length();
+            if (length == 0)
+                return false;
+            if (System.Math.Abs(chord.z) < length * System.Math.Cos(angleTol))
+                return false;
+            var middle = transform.TransformPoint(curve.MidPoint);
+            var offChord = IwVector3d.Cross(middle - s, chord).Length() / length;
+            return offChord <= length * System.Math.Sin(angleTol);
+        }
+
         private static IwCurve GetRailingGuideCurve(this IList<LabeledBrep> labeledBreps, bool cutAxis, double tol)
         {
             TransformSRT currentTransform = TransformSRT.Identity();

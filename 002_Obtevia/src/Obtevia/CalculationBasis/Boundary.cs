@@ -51,7 +51,7 @@ namespace Obtevia.CalculationBasis
             foreach (var face in _brep.EnumerateFaces())
             {
                 // Points on face edges count as on the boundary, within the stored tolerance.
-                if (TopologyAnalysis.IsPointOnFace(face, point, includeEdges: true, tol: _tol))
+                if (TopologyAnalysis.IsPointOnFace(face, point, allowBoundary: true, tol: _tol))
                 {
                     return true;
                 }

@@ -99,7 +99,7 @@ namespace Obtevia.CalculationBasis
                         null,
                         ventSurface,
                         FaceType.Vent,
-                        ventOutward ? FaceOrientation.Outward : FaceOrientation.Inward,
+                        ventOutward ? FaceOrientation.SurfaceToVoid : FaceOrientation.SurfaceToNonVoid,
                         face.LocationFromBrep(),
                         MoveType.Unknown,
                         [new FaceBoundById(movedInfo.FaceId, SurfaceSide.NegativeNormal)],

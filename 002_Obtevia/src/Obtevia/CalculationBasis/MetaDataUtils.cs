@@ -325,7 +325,7 @@ public static class MetaDataUtils
 
     // 0.1 is the normal tolerance used for the parallel check.
     var equalResult = SurfaceIsParallelTo(partReferenceSurface, refSurfaceForOffset, partLeadSurfaces.Tolerance, normalEqualTol: 0.1);
-    if (!equalResult.isParallel)
+    if (!equalResult.parallel)
       return (null, new CalculationError(QLogLevel.Error, $"Error in {nameof(ReconstructMaterialLayers)}: part lead surfaces are not parallel to reference surface.", null, partGuid));
 
     partReferenceSurface.EvaluatePoint(partReferenceSurface.NaturalUVDomain.Mid, out var p1);

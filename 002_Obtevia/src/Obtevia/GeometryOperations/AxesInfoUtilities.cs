@@ -75,6 +75,50 @@ namespace Obtevia.GeometryOperations
             return SetResultPositionAxis(gcurve, axesInfos, tol);
         }
 
+        /// <summary>
+        /// The common axis: the glued guide curve moved across its direction to the centre of
+        /// the axes glued into it (for parallel layers, the middle of the layers' axes). Along its
+        /// direction it keeps the guide's extent.
+        /// </summary>
+        private static IwCurve SetResultPositionAxis(GluedCurve gluedCurve, AxesInfos axesInfos, double tol)
+        {
+            IwCurve guide = gluedCurve.GuideCurve;
+            if (guide is null)
+            {
+                return null;
+            }
+            IwVector3d start = guide.StartPoint;
+            IwVector3d direction = guide.EndPoint - start;
+            if (direction.Length() < tol)
+            {
+                return guide;
+            }
+            direction = direction.Normalize();
+
+            IwVector3d sum = IwVector3d.Zero;
+            int count = 0;
+            foreach (var (labeledBrepId, transformation, axisInfo) in axesInfos.GetAxesInfosList())
+            {
+                if (axisInfo?.Axis is null || !gluedCurve.GluedCurveLabeledBrepId.Contains((labeledBrepId, transformation)))
+                {
+                    continue;
+                }
+                IwVector3d relative = axisInfo.Axis.MidPoint - start;
+                sum = sum + (relative - direction * relative.Dot(direction));
+                count++;
+            }
+            if (count == 0)
+            {
+                return guide;
+            }
+            IwVector3d offset = sum / count;
+            if (offset.Length() < tol)
+            {
+                return guide;
+            }
+            return new TransformSRT(offset, IwVector3d.UnitX, IwVector3d.UnitY).GetTransformedCurve(guide);
+        }
+
         private static GluedCurve FilterForNeglectedObjects(List<GluedCurve> combineAxesCurves, IList<LabeledBrep> labeledBreps, double tol)
         {
             // Ascending sort by cached guide length, so Last() is the longest curve and becomes

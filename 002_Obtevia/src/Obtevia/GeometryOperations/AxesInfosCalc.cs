@@ -216,7 +216,7 @@ namespace Obtevia.GeometryOperations
                     continue;
                 }
 
-                var extents = labeledBrep.Brep.CalculateExtents(labeledBrep.Transformation);
+                var extents = BoundingBoxUtilities.CalculateExtents(labeledBrep.Brep, labeledBrep.Transformation);
                 if (!extents.HasValue)
                 {
                     // A part without extents cannot be measured against the guide curve and is

@@ -29,6 +29,76 @@ namespace Obtevia.GeometryOperations
         /// Returns each distinct sample point once, with the weights of all edges that produced it
         /// summed. Solids that are neither exact nor meshed give an empty sequence.
         /// </summary>
+        /// <summary>
+        /// Whether two surfaces run parallel: their normals agree (or are opposite) within
+        /// normalEqualTol degrees and their distance is the same everywhere within tolerance.
+        /// Two planes are compared directly. Other surfaces are compared at a grid of
+        /// SamplesParallel × SamplesParallel points of the first surface dropped onto the
+        /// second: at least OverlapFractionParallelNURBS of them must land, all with matching
+        /// normals on the same side, and their distances may spread by DistTolMultNURBSSampling ×
+        /// tolerance at most. Returns whether they are parallel, whether the normals point
+        /// against each other, and the (mean) distance between them.
+        /// </summary>
+        public static (bool parallel, bool opposing, double distance) SurfaceIsParallelTo(IwSurface surface, IwSurface other, double tolerance,
+            double normalEqualTol = _angleTolParallelNURBSDegrees)
+        {
+            if (surface == null || other == null)
+                return (false, false, 0);
+            double cosTol = Math.Cos(IwMath.DegreesToRadians(normalEqualTol));
+
+            if (surface is IwPlane plane && other is IwPlane otherPlane)
+            {
+                var uv = plane.NaturalUVDomain.Mid;
+                var otherUv = otherPlane.NaturalUVDomain.Mid;
+                var normal = plane.EvaluateNormal(uv);
+                var otherNormal = otherPlane.EvaluateNormal(otherUv);
+                var dot = normal.Dot(otherNormal);
+                if (Math.Abs(dot) < cosTol)
+                    return (false, false, 0);
+                var distance = Math.Abs((otherPlane.EvaluatePoint(otherUv) - plane.EvaluatePoint(uv)).Dot(normal));
+                return (true, dot < 0, distance);
+            }
+
+            var domain = surface.NaturalUVDomain;
+            int total = 0;
+            int landed = 0;
+            int opposingCount = 0;
+            double minDistance = double.MaxValue;
+            double maxDistance = double.MinValue;
+            double sumDistance = 0;
+            for (int i = 0; i < _nSamplesParallel; i++)
+            {
+                double u = domain.Min.x + (domain.Max.x - domain.Min.x) * (i + 0.5) / _nSamplesParallel;
+                for (int j = 0; j < _nSamplesParallel; j++)
+                {
+                    double v = domain.Min.y + (domain.Max.y - domain.Min.y) * (j + 0.5) / _nSamplesParallel;
+                    total++;
+                    var uv = new IwVector2d(u, v);
+                    var point = surface.EvaluatePoint(uv);
+                    if (!other.DropPoint(point, out IwVector2d otherUv, out double distance))
+                        continue;
+                    var normal = surface.EvaluateNormal(uv);
+                    var otherNormal = other.EvaluateNormal(otherUv);
+                    var dot = normal.Dot(otherNormal);
+                    if (Math.Abs(dot) < cosTol)
+                        return (false, false, 0);
+                    landed++;
+                    if (dot < 0) opposingCount++;
+                    minDistance = Math.Min(minDistance, distance);
+                    maxDistance = Math.Max(maxDistance, distance);
+                    sumDistance += distance;
+                }
+            }
+
+            if (landed == 0 || landed < total * _overlapFractionParallelNURBS)
+                return (false, false, 0);
+            if (opposingCount != 0 && opposingCount != landed)
+                return (false, false, 0);
+            if (maxDistance - minDistance > tolerance * _distTolMultNURBSSampling)
+                return (false, false, 0);
+            return (true, opposingCount == landed, sumDistance / landed);
+        }
+
         public static IEnumerable<(IwVector3d point, double weight)> SampleEdges(this OblaVio.BrepVariants.Brep solid)
         {
             var samplesWithWeights = new Dictionary<IwVector3d, double>();

@@ -382,7 +382,7 @@ namespace Obtevia.GeometryOperations
 						// Positive when the face's outward normal agrees with the opposing flag
 						// from the parallel test, Negative otherwise; pairs later require
 						// differing orientations.
-						var orientation = (faces[i].SurfaceNormalIsOutward() == oposing) ? IwOrientationType.Positive : IwOrientationType.Negative;
+						var orientation = (faces[i].SurfaceNormalIsOutward() == oposing) ? IwOrientationType.SameOrientation : IwOrientationType.OppositeOrientation;
 						// The library's approximate area is used when available; otherwise the
 						// area is computed with the 1cm² accuracy threshold.
 						var a = faces[i].ApproximateArea() ?? BrepAnalysis.CalculateFaceArea(faces[i], _accFaceArea); // Area used in computation and result.

@@ -111,7 +111,7 @@ namespace Obtevia.GeometryOperations
 
             // The result is the section of the brep lying on the mid surface.
             return OblaVio.Booleans.CutOperations.IntersectWithSurface(brepInner,
-                 midSurf);
+                 midSurf) ?? Brep.Empty();
         }
     }
 }

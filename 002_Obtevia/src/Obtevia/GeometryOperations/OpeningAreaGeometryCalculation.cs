@@ -112,7 +112,8 @@ namespace Obtevia.GeometryOperations
             // surface do not contribute.
             return BooleanOperations.UnionBreps(
                 breps.Select(brep => CutOperations.IntersectWithSurface(brep, midSurface))
-                    .Where(brep => !brep.IsEmpty())
+                    .Where(brep => brep is { } cut && !cut.IsEmpty())
+                    .Select(brep => brep!.Value)
                     .ToList(),
                 null, true);
         }

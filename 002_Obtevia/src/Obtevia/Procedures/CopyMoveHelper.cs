@@ -28,7 +28,7 @@ namespace Obtevia.Procedures {
         /// <summary>
         /// Copy products and apply a transformation to the copies
         /// </summary>
-        public static async Task<Dictionary<QGuid,QGuid>> CopyAndMoveTopLevel( IEnumerable<QGuid> products, TransformSRT transform, Model model, ScopeFilter scopeFilter, MT19937 twister, bool advancedOpeningHandling = false, ErrorCollection errors = null ) {
+        public static async Task<Dictionary<QGuid,QGuid>> CopyAndMoveTopLevel( IEnumerable<QGuid> products, TransformSRT transform, Model model, ScopeFilter scopeFilter, MT19937 twister = null, bool advancedOpeningHandling = false, ErrorCollection errors = null ) {
             // The single transform is wrapped as a one-element sequence, so the list holds at most
             // one mapping.
             var emptylist = await CopyAndMoveTopLevel( products, transform.ToEnumerable(), model, scopeFilter, twister, advancedOpeningHandling, errors );

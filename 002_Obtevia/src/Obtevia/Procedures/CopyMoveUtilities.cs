@@ -15,7 +15,7 @@ using System.Linq;
 namespace Obtevia.Procedures {
     public static class CopyMoveUtilities {
 
-        public static async Task GatherAllLeafProductsToMoveOrCopy( Model model, IEnumerable<QGuid> products, HashSet<QGuid> productsToCopyOrMove, ScopeFilter scopeFilter, MT19937 twister, bool advancedOpeningHandling = false ) {
+        public static async Task GatherAllLeafProductsToMoveOrCopy( Model model, IEnumerable<QGuid> products, HashSet<QGuid> productsToCopyOrMove, ScopeFilter scopeFilter, MT19937 twister = null, bool advancedOpeningHandling = false ) {
             foreach ( var product in products ) {
                 productsToCopyOrMove.Add( product );
                 await GatherRelatedLeafProductsToMoveOrCopy( product, model, productsToCopyOrMove, scopeFilter, twister, advancedOpeningHandling );

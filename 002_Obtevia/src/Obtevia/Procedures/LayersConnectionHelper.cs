@@ -26,7 +26,7 @@ namespace Obtevia.Procedures
         private readonly Model _model;
         private readonly MT19937 _twister;
 
-        public LayersConnectionHelper(Model model, MT19937 twister)
+        public LayersConnectionHelper(Model model, MT19937 twister = null)
         {
             _model = model;
             

@@ -33,7 +33,7 @@ namespace Obtevia.Procedures
     readonly MT19937? _twister;
 
 
-    public MaterialAssignmentHelper(Model model, MT19937? twister)
+    public MaterialAssignmentHelper(Model model, MT19937? twister = null)
     {
       _model = model;
       _twister = twister;

@@ -55,7 +55,7 @@ namespace Obtevia.Procedures
         /// <param name="twister"></param>
         /// <param name="prod2refSideUse"> If provided dictionary defines the reference side to be used for each product. Note, this implies that the IModelAccess must be supplied with modifyable state as metadata is cached for performance. NOTE: A product can not be in this dictionary and as consequence use reference side from IModelAccess.</param>
         /// <returns></returns>
-        public static async Task SplitInPlies(IEnumerable<QGuid> productGuids, Model model, ErrorCollection errors, Func<Task<bool>> isCanceledWithYield, ScopeFilter scopeFilter, MT19937 twister, IReadOnlyDictionary<QGuid, bool> prod2refSideUse = null)
+        public static async Task SplitInPlies(IEnumerable<QGuid> productGuids, Model model, ErrorCollection errors, Func<Task<bool>> isCanceledWithYield, ScopeFilter scopeFilter, MT19937 twister = null, IReadOnlyDictionary<QGuid, bool> prod2refSideUse = null)
         {
             var materials = await model.GetMaterials();
             var geomMetaData = await model.GetGeometryMetaData();
@@ -237,7 +237,7 @@ namespace Obtevia.Procedures
         }
 
         public static async Task FlipPlies(IEnumerable<QGuid> productGuids, Model model, ErrorCollection errors,
-            Func<Task<bool>> isCanceledWithYield, ScopeFilter scopeFilter, MT19937 twister)
+            Func<Task<bool>> isCanceledWithYield, ScopeFilter scopeFilter, MT19937 twister = null)
         {
             var newLayersPerProduct = new Dictionary<QGuid, List<MaterialLayer>>();
             var modelDiff = await ModelModifications.StartFrom(model);

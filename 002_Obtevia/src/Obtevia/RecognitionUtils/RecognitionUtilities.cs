@@ -410,7 +410,7 @@ namespace Obtevia.RecognitionUtils
 
                     foreach (var loopuse in faceuse.EnumerateLoopuses())
                     {
-                        if (loopuse.Orientation == IwLoopuse.LoopuseOrientation.eOuter)
+                        if (loopuse.Orientation == IwOrientationType.SameOrientation)
                         {
                             yield return currentLoop;
                         }
@@ -425,7 +425,7 @@ namespace Obtevia.RecognitionUtils
                 case IwPolyFace polyface:
                     foreach (var loop in polyface.EnumerateLoops())
                     {
-                        if (loop.Orientation == IwPolyLoop.LoopOrientation.eOuter)
+                        if (loop.Orientation == IwOrientationType.SameOrientation)
                         {
                             yield return currentLoop;
                         }
@@ -452,7 +452,7 @@ namespace Obtevia.RecognitionUtils
 
                     foreach (var loopuse in faceuse.EnumerateLoopuses())
                     {
-                        if (loopuse.Orientation == IwLoopuse.LoopuseOrientation.eOuter)
+                        if (loopuse.Orientation == IwOrientationType.SameOrientation)
                         {
                             foreach (var edge in loopuse.EnumerateEdges())
                             {
@@ -467,7 +467,7 @@ namespace Obtevia.RecognitionUtils
                 case IwPolyFace polyface:
                     foreach (var loop in polyface.EnumerateLoops())
                     {
-                        if (loop.Orientation == IwPolyLoop.LoopOrientation.eOuter)
+                        if (loop.Orientation == IwOrientationType.SameOrientation)
                         {
                             foreach (var edge in loop.EnumerateEdges())
                             {
@@ -731,7 +731,7 @@ namespace Obtevia.RecognitionUtils
                     var point = surface.EvaluatePoint(domain.Evaluate(uPar, vPar));
                     // Points in the surface domain but outside the face boundary, for example in
                     // holes, are dropped.
-                    if (face.IsPointOnFace(point, checkBoundary: true, tol))
+                    if (face.IsPointOnFace(point, allowBoundary: true, tol))
                     {
                         yield return point;
                     }

@@ -75,6 +75,20 @@ public struct IntVector2d : IEquatable<IntVector2d>
         acc[1] += high + (acc[0] < val ? (ulong)1 : 0);
     }
 
+    /// <summary>
+    /// Exact in-circle test: true when point lies strictly inside the circle through first,
+    /// second and third (given counter-clockwise). The determinant is evaluated with big integers,
+    /// since its terms reach four times the coordinates' bit length.
+    /// </summary>
+    public static bool IsInCircle(in IntVector2d point, in IntVector2d first, in IntVector2d second, in IntVector2d third)
+    {
+        var p = new BigIntVector2d(point);
+        var a = new BigIntVector2d(first) - p;
+        var b = new BigIntVector2d(second) - p;
+        var c = new BigIntVector2d(third) - p;
+        return a.LengthSquared() * b.Cross(c) - b.LengthSquared() * a.Cross(c) + c.LengthSquared() * a.Cross(b) > 0;
+    }
+
     public bool Equals(IntVector2d other) => X == other.X && Y == other.Y;
     public override int GetHashCode() => HashCode.Combine(X, Y);
 }
