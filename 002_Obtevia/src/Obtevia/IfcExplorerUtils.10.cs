@@ -178,7 +178,7 @@ namespace Obtevia
         /// <summary>
         /// Represents a filter with its type, value, unit, property path, and product references.
         /// </summary>
-        public struct FilterInfo : IEquatable<FilterInfo>
+        public partial struct FilterInfo : IEquatable<FilterInfo>
         {
             /// <summary>
             /// Gets or sets the type of the filter.

@@ -5,327 +5,298 @@ using System.Threading.Tasks;
 using Obtevia.CalculationBasis;
 using Obtevia.Library;
 using Obtevia.MicroIfc;
+using Obtevia.Units;
 using static Obtevia.MicroIfc.DeclarationTable;
 using static Obtevia.MicroIfc.PropertyTable;
 using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.ProductPredicates;
 
-#pragma warning disable CS0162 // Unreachable code detected
-
 namespace Obtevia
 {
-
 	public static partial class IfcExplorerUtils
 	{
 		/// <summary>
-		/// Get the search keys for one prop for an explorer overview (not a search), helps to define filters for smart views
+		/// Get the search keys for one prop for an explorer overview (not a search), helps to define filters for smart views.
+		/// For every path, each distinct value of the property becomes one overview item (value,
+		/// path name) holding the visible products that carry it. A later path's values for a key
+		/// replace an earlier path's. overviewItems is appended to, never cleared.
 		/// </summary>
 		/// <returns>A task representing the async operation</returns>
-		public static Task GetOverviewItemsQontent(
-			Model model, List<FullPropertyPath> fps, List<FixedSearchInfo> overviewItems)
+		public static async Task GetOverviewItemsQontent(Model model, List<FullPropertyPathId> fps, List<FixedSearchInfo> overviewItems)
 		{
-			var allBooleans = new List<(string key, IEnumerable<(QGuid, string)>)>();
+			var propertyTable = await model.GetPropertyTable();
+			var declarationTable = await model.GetDeclarationTable();
 
-			// Replaces entries by key: any existing entry whose key matches an incoming one is
-			// removed before the new batch is appended, so a later path's values for a key win
-			// over an earlier path's.
-			void addBooeans(List<(string key, IEnumerable<(QGuid, string)>)> booleans_)
+			var valuesPerKey = new Dictionary<string, List<(QGuid owner, string value)>>();
+			foreach (var fp in fps.Where(p => !p.IsNull))
 			{
-				foreach (var (key, val) in booleans_)
-					if (allBooleans.FirstOrDefault(va => (va.key == key)) is (string, IEnumerable<(QGuid, string)>) va)
-						allBooleans.Remove(va);
-				allBooleans.AddRange(booleans_);
+				valuesPerKey[IfcQueryUtils.Name(fp)] = PathValues(propertyTable, fp).ToList();
 			}
 
-			// The collection runs on a worker task and the grouping runs in the continuation,
-			// which only starts after every path has been gathered. overviewItems is appended to,
-			// never cleared, so callers pass an empty list if they want only this model's items.
-			return Task.Factory.StartNew(() =>
+			foreach (var (key, values) in valuesPerKey)
 			{
-				// allBooleans is captured by the closure, so it is cleared here to start each run
-				// empty.
-				allBooleans.Clear();
-				var booleans = new List<(string key, IEnumerable<(QGuid, string)>)>();
-				// Paths with no steps are skipped and add nothing to the overview.
-				foreach (var fp in fps.Where(p => p.Path.allSteps.Length > 0))
-				{
-					booleans.Clear();
-					QueryUtils.GetStringBooleans(model.ProductIds, fp, model.GetPsdProperties().PropertyTable, booleans);
-
-					// This removal repeats what addBooeans does itself, so the key replacement
-					// happens once either way.
-					foreach (var (key, val) in booleans)
-						if (allBooleans.FirstOrDefault(va => (va.key == key)) is (string, IEnumerable<(QGuid, string)>) va)
-							allBooleans.Remove(va);
-
-					addBooeans(booleans);
-
-				}
-			}).ContinueWith(r =>
-			{
-				// Blocks on the declaration table; visibility is checked here, after collection,
-				// so hidden elements never reach a Part.
-				var declarationTable = model.GetPsdProperties().DeclarationTable.Result;
-
-				foreach (var (key, val) in allBooleans)
-				{
-					var pv = val.Where(g => TypesUtilities.IsVisible(declarationTable, g.Item1));
-
-					// One overview item per distinct value under a key. For example, values "A",
-					// "A", "B" under key "K" give two items: (A, K) with two parts and (B, K) with
-					// one.
-					IEnumerable<IGrouping<string, (QGuid, string)>> grps = pv.GroupBy(r => r.Item2);
-
-					overviewItems.AddRange(grps.Select(grp => new FixedSearchInfo()
+				// One overview item per distinct value under a key. For example, values "A", "A",
+				// "B" under key "K" give two items: (A, K) with two parts and (B, K) with one.
+				overviewItems.AddRange(values
+					.Where(v => TypesUtilities.IsVisible(declarationTable, v.owner))
+					.GroupBy(v => v.value)
+					.Select(grp => new FixedSearchInfo()
 					{
 						FixedItem = new(grp.Key, key),
-						Parts = grp.Select(i => new Part(model, i.Item1)).ToList()
+						Parts = grp.Select(i => new Part(model, i.owner)).ToList()
 					}));
-				}
-			});
+			}
 		}
 
 		/// <summary>
-		/// Get the search keys for one prop for an explorer search, this is not an overview, can find several 
+		/// Get the search keys for one prop for an explorer search, this is not an overview, can find several.
+		/// Visible objects are grouped by name; a null or empty search keeps every name, otherwise
+		/// the name must contain it (ignoring case).
 		/// </summary>
 		/// <returns>A task representing the async operation</returns>
-		public static Task<List<FixedSearchInfo>> GetNameSearchResult(Model model, string? searchVal, FullPropertyPath path) =>
-			TypesUtilities.GetDefinitionsName(model).ContinueWith(va =>
-				{
-					var declarationTable = model.GetPsdProperties().DeclarationTable.Result;
-
-					var r = va.Result.Where(g => TypesUtilities.IsVisible(declarationTable, g.Item1)).AsEnumerable();
-					// With a null or empty search every visible name is kept, and the match
-					// ignores case.
-					if ((searchVal != null) && (searchVal != ""))
-						r = r.Where(i => string.IsNullOrEmpty(searchVal) || i.Item2.Contains(searchVal, StringComparison.OrdinalIgnoreCase));
-					// Elements that share a name are merged into a single result, so one search
-					// can return several groups.
-					IEnumerable<IGrouping<string, (QGuid, string)>> grps = r.GroupBy(r => r.Item2);
-
-					return grps.Select(grp => new FixedSearchInfo()
-					{
-						FixedItem = new(grp.Key, "Name"),
-						Parts = grp.Select(i => new Part(model, i.Item1)).ToList()
-					}).ToList();
-				});
+		public static Task<List<FixedSearchInfo>> GetNameSearchResult(Model model, string? searchVal, FullPropertyPathId path) =>
+			AttributeSearchResult(model, searchVal, "Name", (properties, guid) => properties.GetName(guid));
 
 		/// <summary>
-		/// Get the search keys for one prop for an explorer search, this is not an overview, can find several 
+		/// As GetNameSearchResult, on the descriptions.
 		/// </summary>
 		/// <returns>A task representing the async operation</returns>
-		public static Task<List<FixedSearchInfo>> GetDescriptionSearchResult(Model model, string? searchVal, FullPropertyPath path) =>
-			TypesUtilities.GetDefinitionsDescription(model).ContinueWith(va =>
-				{
-					var declarationTable = model.GetPsdProperties().DeclarationTable.Result;
+		public static Task<List<FixedSearchInfo>> GetDescriptionSearchResult(Model model, string? searchVal, FullPropertyPathId path) =>
+			AttributeSearchResult(model, searchVal, "Q_Description", (properties, guid) => properties.GetDescription(guid));
 
-					var r = va.Result.Where(g => TypesUtilities.IsVisible(declarationTable, g.Item1)).AsEnumerable();
-					// Same rule as the name search: an empty search keeps every visible
-					// description.
-					if ((searchVal != null) && (searchVal != ""))
-						r = r.Where(i => string.IsNullOrEmpty(searchVal) || i.Item2.Contains(searchVal, StringComparison.OrdinalIgnoreCase));
-					IEnumerable<IGrouping<string, (QGuid, string)>> grps = r.GroupBy(r => r.Item2);
+		private static async Task<List<FixedSearchInfo>> AttributeSearchResult(Model model, string? searchVal, string filterType,
+			Func<PropertyTableState, QGuid, string> attribute)
+		{
+			var declarationTable = await model.GetDeclarationTable();
+			var propertyTable = await model.GetPropertyTable();
 
-					return grps.Select(grp => new FixedSearchInfo()
-					{
-						FixedItem = new(grp.Key, "Q_Description"),
-						Parts = grp.Select(i => new Part(model, i.Item1)).ToList()
-					}).ToList();
-				});
+			var named = declarationTable.GetEnumerator(new ScopeFilter())
+				.Select(entry => entry.Item1)
+				.Where(guid => TypesUtilities.IsVisible(declarationTable, guid))
+				.Select(guid => (guid, value: attribute(propertyTable, guid)))
+				.Where(item => !string.IsNullOrEmpty(item.value));
+			if (!string.IsNullOrEmpty(searchVal))
+				named = named.Where(item => item.value.Contains(searchVal, StringComparison.OrdinalIgnoreCase));
+
+			// Elements that share a name are merged into a single result, so one search can
+			// return several groups.
+			return named.GroupBy(item => item.value).Select(grp => new FixedSearchInfo()
+			{
+				FixedItem = new(grp.Key, filterType),
+				Parts = grp.Select(i => new Part(model, i.guid)).ToList()
+			}).ToList();
+		}
 
 		/// <summary>
 		/// Get the all elementIds with a propValue for a specific path j.e: NL-SfB, IfcMaterial,...
+		/// The visible owners of the property are grouped by value; a blank search keeps every
+		/// value, otherwise the value must contain it (ignoring case).
 		/// </summary>
 		/// <returns>A task representing the async operation</returns>
-		public static Task<List<FixedSearchInfo>> GetBooleanValuesForPath(Model model, string? searchVal, FullPropertyPath path)
+		public static async Task<List<FixedSearchInfo>> GetBooleanValuesForPath(Model model, string? searchVal, FullPropertyPathId path)
 		{
-			// Lower-casing both sides makes the key match case-insensitive; searchToLower is null
-			// only when searchVal is null, and the whitespace check below skips the filter in that
-			// case.
-			var searchToLower = searchVal?.ToLower();
-			var booleans = new List<(string key, IEnumerable<(QGuid, string)>)>();
+			var propertyTable = await model.GetPropertyTable();
+			var declarationTable = await model.GetDeclarationTable();
 
-			QueryUtils.GetStringBooleans(model.ProductIds, path, model.GetPsdProperties().PropertyTable, booleans);
-
-			(string key, IEnumerable<(QGuid, string)>)[] r = booleans.ToArray();
-
-			// A blank or whitespace-only search keeps every key.
+			var values = PathValues(propertyTable, path).Where(v => TypesUtilities.IsVisible(declarationTable, v.owner));
 			if (!string.IsNullOrWhiteSpace(searchVal))
+				values = values.Where(v => v.value.Contains(searchVal, StringComparison.OrdinalIgnoreCase));
+
+			return values.GroupBy(v => v.value).Select(g => new FixedSearchInfo()
 			{
-				r = r.Where(g => g.key.ToLower().Contains(searchToLower ?? "")).ToArray();
-			}
-
-			var declarationTable = model.GetPsdProperties().DeclarationTable.Result;
-
-			// Results are grouped on the value string (Item2), not on the outer key, so two keys
-			// with the same value merge into one group. The work runs synchronously and is wrapped
-			// in a completed task.
-			return Task.FromResult(r.SelectMany(g => (g.Item2).Select(g => (Key: g.Item2, Value: (ElementId: g.Item1, PropertyValue: g.Item1))))
-				   .Where(g => TypesUtilities.IsVisible(declarationTable, g.Value.ElementId))
-				   .GroupBy(g => g.Key).Select(g => new FixedSearchInfo()
-				   {
-					   FixedItem = new(g.Key, IfcQueryUtils.Name(path)),
-					   Parts = g.Select(g => new Part(model, g.Value.ElementId)).ToList()
-				   }).ToList());
+				FixedItem = new(g.Key, IfcQueryUtils.Name(path)),
+				Parts = g.Select(v => new Part(model, v.owner)).ToList()
+			}).ToList();
 		}
 
-		public static Task<List<FilterInfo>> GetQTypes(Model model, Bitmask8 layers, ScopeFilter scopeFilter, string? searchVal, bool fixedSearch)
+		/// <summary>
+		/// The type objects in scope whose name matches (an empty search matches everything;
+		/// fixedSearch asks for the whole name, ignoring case), each with the visible objects of
+		/// that type.
+		/// </summary>
+		public static async Task<List<FilterInfo>> GetQTypes(Model model, ScopeFilter scopeFilter, string? searchVal, bool fixedSearch)
 		{
-			var schema = model.GetPsdProperties().Header.Result.Schema;
-			var declarationTable = model.GetPsdProperties().DeclarationTable.Result;
-			var propertyTable = model.GetPsdProperties().PropertyTable.Result;
-			var relationTable = model.GetPsdProperties().RelationTable.Result;
+			var declarationTable = await model.GetDeclarationTable();
+			var propertyTable = await model.GetPropertyTable();
+			var relationTable = await model.GetRelationTable();
 
-			SchemaVersion sdaiVersion = schema.ToEnum();
-			// Only type objects are gathered, and they are reduced to the scope before matching.
-			var types = declarationTable.GetIdsForType(sdaiVersion.IfcObjectDefinition(), IfcObjectDefinitionEnum.Type);
-			var typeObjGuids = scopeFilter.FilterMasked(types, declarationTable);
+			var typeObjGuids = scopeFilter.FilterMasked(declarationTable.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcTypeObject, scopeFilter), declarationTable);
 
-			// An empty string matches everything. fixedSearch asks for a whole-name match that
-			// ignores case; otherwise a substring match is used.
-			Func<QGuid, bool> r = typeObj => searchVal == ""
+			Func<QGuid, bool> matches = typeObj => string.IsNullOrEmpty(searchVal)
 						? true
 						: fixedSearch
 						? propertyTable.GetName(typeObj).Equals(searchVal, StringComparison.OrdinalIgnoreCase)
 						: propertyTable.GetName(typeObj).Contains(searchVal, StringComparison.OrdinalIgnoreCase);
 
-			var grps = typeObjGuids
-				.Where(r)
+			return typeObjGuids
+				.Where(matches)
 				.Select(typeObj => new FilterInfo()
 				{
 					FilterType = "QType",
 					FilterValue = propertyTable.GetName(typeObj),
+					FppId = FullPropertyPathId.Null,
 					ProductRefs = relationTable.GetRelatedToType(typeObj, scopeFilter)
-						.Where(obj => declarationTable.IsOfType(obj, IfcObjectDefinitionEnum.Occurrence) && TypesUtilities.IsVisible(declarationTable, obj))
+						.Where(obj => declarationTable.IsOfType(obj, IfcObjectDefinitionEnum.IfcProduct) && TypesUtilities.IsVisible(declarationTable, obj))
 						.Select(i => new ModelProductReference(model, i)).ToList()
-				});
-
-			return Task.FromResult(grps.ToList());
+				}).ToList();
 		}
 
-		public static Task<List<FilterInfo>> TypesSearch<T>(Model model, ScopeFilters scopeFilters,
-		string? searchVal, bool fixedSearch) where T : struct, IEquatable<T>
+		/// <summary>
+		/// Filters over the values of every property of kind T in the model: one filter per
+		/// distinct value whose text matches (an empty search matches everything), named after
+		/// the path of its first occurrence, over the visible objects in scope carrying it.
+		/// </summary>
+		public static async Task<List<FilterInfo>> TypesSearch<T>(Model model, ScopeFilters scopeFilters,
+			string? searchVal, bool fixedSearch) where T : struct, IEquatable<T>
 		{
-			var booleanProperties = model.GetPsdProperties().RelationProperties<T>();
-
-			// When RelationProperties returns null, this list is null too and the result is an
-			// empty list.
-			var booleanObjectsRaw = booleanProperties?.Select(it => (it.Item3, it.Item1.valueEnumeration.Value, it.Item2.Item2)).ToList();
-
-			// searchVal == "" keeps everything; in the non-fixed branch a null search becomes "",
-			// which also matches every name.
-			Func<string, bool> r = typeObj => searchVal == ""
-				? true
-				: fixedSearch
-				? typeObj.Equals(searchVal, StringComparison.OrdinalIgnoreCase)
-				: typeObj.Contains(searchVal ?? "", StringComparison.OrdinalIgnoreCase);
-
-			// FilterType and FppId come from the first property whose primary value equals the
-			// group key. If none matches, they fall back to default.
-			var filterInfoOut = booleanObjectsRaw is null ? new List<FilterInfo>()// Empty
-				: booleanObjectsRaw.GroupBy(g => g.Value).Select(grp => new FilterInfo
-				{
-					FilterType = IfcQueryUtils.Name(booleanProperties?.FirstOrDefault(it => grp.Key == it.pValue.primaryValue.Value).Item2.Item1 ?? default),
-					FilterValue = grp.Key.ToString(),
-					Unit = GetUnit(grp.Key),
-					FppId = booleanProperties?.FirstOrDefault(it => grp.Key == it.pValue.primaryValue.Value).pValue.propName ?? default,
-					ProductRefs = grp
-					.Where(eleId => TypesUtilities.IsVisible(model.GetPsdProperties().DeclarationTable.Result, eleId.Item1)).Select(i => new ModelProductReference(model, i.Item1)).ToList()
-				});
-
-			return Task.FromResult(filterInfoOut.ToList());
+			var propertyTable = await model.GetPropertyTable();
+			var declarationTable = await model.GetDeclarationTable();
+			var scopeFilter = scopeFilters.GetScopeFilter(model);
+			return ValueFilters<T>(model, propertyTable, declarationTable, scopeFilter, searchVal, fixedSearch);
 		}
 
-		public static Task<List<FilterInfo>> GetMaterialFilterInfo(Model model, ScopeFilter scopeFilter, string? searchVal, bool fixedSearch)
+		public static async Task<List<FilterInfo>> GetMaterialFilterInfo(Model model, ScopeFilter scopeFilter, string? searchVal, bool fixedSearch)
 		{
-			var materialTable = model.GetPsdProperties().MaterialTable.Result;
+			var materialTable = await model.GetMaterials();
 
-			var materialLayerInfos = materialTable.MaterialLayerSets.Select(materialLayer => new FilterInfo
+			bool matches(string name) => string.IsNullOrEmpty(searchVal)
+				|| (fixedSearch ? string.Equals(name, searchVal, StringComparison.OrdinalIgnoreCase) : (name ?? "").Contains(searchVal, StringComparison.OrdinalIgnoreCase));
+
+			var materialLayerInfos = materialTable.MaterialLayerSets.Where(materialLayer => matches(materialLayer.Name)).Select(materialLayer => new FilterInfo
 			{
 				FilterType = "Q_Material",
 				FilterValue = materialLayer.Name,
 				FppId = FullPropertyPathId.Null,
-				ProductRefs = materialTable.GetGuidsWithMaterialLayerSet(materialLayer)
-					.Select(g => new ModelProductReference(model, g))
-					.Where(g => scopeFilter.IsInScope(g.ProductId))
-					.ToList()
+				ProductRefs = ProductReferences(materialTable.GetGuidsWithMaterialLayerSet(materialLayer), model, scopeFilter.IsInScope)
 			});
 
-			var materialInfos = materialTable.Materials.Select(material => new FilterInfo
+			var materialInfos = materialTable.Materials.Where(material => matches(material.Name)).Select(material => new FilterInfo
 			{
 				FilterType = "Q_Material",
 				FilterValue = material.Name,
 				FppId = FullPropertyPathId.Null,
-				ProductRefs = materialTable.GetGuidsWithMaterial(material)
-					.Select(g => new ModelProductReference(model, g))
-					.Where(g => scopeFilter.IsInScope(g.ProductId))
-					.ToList()
+				ProductRefs = ProductReferences(materialTable.GetGuidsWithMaterial(material), model, scopeFilter.IsInScope)
 			});
 
-			return Task.FromResult(materialLayerInfos.Concat(materialInfos).ToList());
-		}
-
-		public static Task<List<FilterInfo>> GetMaterialFilterInfo<T>(Model model, ScopeFilter scopeFilter,
-		string? searchVal, bool fixedSearch) where T : struct, IEquatable<T>
-		{
-			var booleanProperties = model.GetPsdProperties().RelationProperties<T>();
-			var booleanObjectsRaw = booleanProperties?.Select(it => (it.Item3, it.Item1.valueEnumeration.Value, it.Item2.Item2)).ToList();
-			// With no properties, a single null-id placeholder is passed so Filter gets a
-			// non-empty input; the null check on the next line then discards the result anyway.
-			var resolveMasked = scopeFilter.Filter<T>(booleanObjectsRaw is null ? new[] { (QGuid.Null, default(T)) }.AsEnumerable() : booleanObjectsRaw.Select(r => (r.Item1, r.Value)), model.GetPsdProperties().DeclarationTable.Result);
-			var filterInfoOut = booleanObjectsRaw is null ? new List<FilterInfo>()// Empty
-				: resolveMasked.GroupBy(g => g.Item2, r => Model.SDAIInstanceId(r.Item1)).Select(grp => new FilterInfo
-				{
-					FilterType = IfcQueryUtils.Name(booleanProperties?.FirstOrDefault(it => grp.Key.Equals(it.pValue.primaryValue.Value)).Item2.Item1 ?? default),
-					FilterValue = grp.Key.ToString(),
-					Unit = GetUnit(grp.Key),
-					FppId = booleanProperties?.FirstOrDefault(it => grp.Key.Equals(it.pValue.primaryValue.Value)).pValue.propName ?? FullPropertyPathId.Null,
-					ProductRefs = grp.Where(eleId => TypesUtilities.IsVisible(model.GetPsdProperties().DeclarationTable.Result, eleId)).Select(i => new ModelProductReference(model, i)).ToList()
-				});
-			return Task.FromResult(filterInfoOut.ToList());
+			return materialLayerInfos.Concat(materialInfos).ToList();
 		}
 
 		/// <summary>
-		/// Only identifier, text and label values carry a unit; any other type gives null.
+		/// As TypesSearch, under one scope filter.
 		/// </summary>
-		public static string? GetUnit<PropType>(PropType prop) => prop switch
+		public static async Task<List<FilterInfo>> GetMaterialFilterInfo<T>(Model model, ScopeFilter scopeFilter,
+			string? searchVal, bool fixedSearch) where T : struct, IEquatable<T>
 		{
-			IfcIdentifier v => v.unit,
-			IfcText v => v.unit,
-			IfcLabel v => v.unit,
-			_ => default
+			var propertyTable = await model.GetPropertyTable();
+			var declarationTable = await model.GetDeclarationTable();
+			return ValueFilters<T>(model, propertyTable, declarationTable, scopeFilter, searchVal, fixedSearch);
+		}
+
+		private static List<FilterInfo> ValueFilters<T>(Model model, PropertyTableState propertyTable, DeclarationTableState declarationTable,
+			ScopeFilter scopeFilter, string? searchVal, bool fixedSearch) where T : struct, IEquatable<T>
+		{
+			var bucket = Bucket<T>(propertyTable);
+			if (bucket is null)
+				return new List<FilterInfo>();
+
+			Func<string, bool> matches = value => string.IsNullOrEmpty(searchVal)
+				|| (fixedSearch ? value.Equals(searchVal, StringComparison.OrdinalIgnoreCase) : value.Contains(searchVal, StringComparison.OrdinalIgnoreCase));
+
+			return bucket.GetEnumerator()
+				.Where(row => !row.fppId.IsNull && matches(row.data.ToString()))
+				.GroupBy(row => row.data)
+				.Select(grp => new FilterInfo
+				{
+					FilterType = IfcQueryUtils.Name(grp.First().fppId),
+					FilterValue = grp.Key.ToString(),
+					Unit = GetUnit(grp.Key),
+					FppId = grp.First().fppId,
+					ProductRefs = ProductReferences(grp.Select(row => row.guid), model, guid => scopeFilter.IsInScope(guid) && TypesUtilities.IsVisible(declarationTable, guid))
+				}).ToList();
+		}
+
+		/// <summary>
+		/// The bucket of the property table that holds values of kind T, or null for other kinds.
+		/// </summary>
+		private static IReadOnlyStateBucket<T> Bucket<T>(PropertyTableState properties) where T : struct, IEquatable<T> => typeof(T) switch
+		{
+			var t when t == typeof(BooleanProperty) => (IReadOnlyStateBucket<T>)properties.BooleanProperties,
+			var t when t == typeof(CompactStringProperty) => (IReadOnlyStateBucket<T>)properties.CompactStringProperties,
+			var t when t == typeof(ComplexNumberProperty) => (IReadOnlyStateBucket<T>)properties.ComplexNumberProperties,
+			var t when t == typeof(CompoundPlaneAngleProperty) => (IReadOnlyStateBucket<T>)properties.CompoundPlaneAngleProperties,
+			var t when t == typeof(DoubleProperty) => (IReadOnlyStateBucket<T>)properties.DoubleProperties,
+			var t when t == typeof(IntegerProperty) => (IReadOnlyStateBucket<T>)properties.IntegerProperties,
+			var t when t == typeof(LogicalProperty) => (IReadOnlyStateBucket<T>)properties.LogicalProperties,
+			var t when t == typeof(SelectProperty) => (IReadOnlyStateBucket<T>)properties.SelectProperties,
+			var t when t == typeof(StringProperty) => (IReadOnlyStateBucket<T>)properties.StringProperties,
+			var t when t == typeof(PropertyList<BooleanProperty>) => (IReadOnlyStateBucket<T>)properties.BooleanListProperties,
+			var t when t == typeof(PropertyList<DoubleProperty>) => (IReadOnlyStateBucket<T>)properties.DoubleListProperties,
+			var t when t == typeof(PropertyList<IntegerProperty>) => (IReadOnlyStateBucket<T>)properties.IntegerListProperties,
+			var t when t == typeof(PropertyList<SelectProperty>) => (IReadOnlyStateBucket<T>)properties.SelectListProperties,
+			var t when t == typeof(PropertyList<StringProperty>) => (IReadOnlyStateBucket<T>)properties.StringListProperties,
+			_ => null
 		};
 
 		/// <summary>
-		/// Get the floors of a building, returned as fixed searches.
+		/// The owners of the property at the path with the value's text, over every kind of value.
+		/// </summary>
+		private static IEnumerable<(QGuid owner, string value)> PathValues(PropertyTableState properties, FullPropertyPathId path)
+		{
+			IEnumerable<(QGuid, string)> Of<T>(IReadOnlyStateBucket<T> bucket) where T : struct, IEquatable<T>
+				=> bucket.GetEnumerator().Where(row => row.fppId == path).Select(row => (row.guid, row.data.ToString()));
+
+			return Of(properties.BooleanProperties)
+				.Concat(Of(properties.CompactStringProperties))
+				.Concat(Of(properties.ComplexNumberProperties))
+				.Concat(Of(properties.CompoundPlaneAngleProperties))
+				.Concat(Of(properties.DoubleProperties))
+				.Concat(Of(properties.IntegerProperties))
+				.Concat(Of(properties.LogicalProperties))
+				.Concat(Of(properties.SelectProperties))
+				.Concat(Of(properties.StringProperties))
+				.Concat(Of(properties.BooleanListProperties))
+				.Concat(Of(properties.DoubleListProperties))
+				.Concat(Of(properties.IntegerListProperties))
+				.Concat(Of(properties.SelectListProperties))
+				.Concat(Of(properties.StringListProperties));
+		}
+
+		/// <summary>
+		/// The unit a property value carries: integer and double values (also inside a select)
+		/// have one; every other kind of value gives Unit.Null.
+		/// </summary>
+		public static Unit GetUnit<PropType>(PropType prop) => prop switch
+		{
+			IntegerProperty v => v.Unit,
+			DoubleProperty v => v.Unit,
+			SelectProperty v => v.Data is null ? Unit.Null : GetUnit(v.Data),
+			_ => Unit.Null
+		};
+
+		/// <summary>
+		/// Get the floors of a building, returned as fixed searches: the storeys below the
+		/// buildings in scope named as the item's value, each with the leaf products it contains.
+		/// A null or empty search keeps every floor.
 		/// </summary>
 		/// <returns>A task representing the async operation</returns>
-		public static Task<List<FixedSearchInfo>> GetFloors(Model model, ScopeFilter scopeFilter, FixedSearchItem building, string? searchVal)
+		public static async Task<List<FixedSearchInfo>> GetFloors(Model model, ScopeFilter scopeFilter, FixedSearchItem building, string? searchVal)
 		{
-			var schema = model.GetPsdProperties().Header.Result.Schema;
+			var declarationTable = await model.GetDeclarationTable();
+			var relationTable = await model.GetRelationTable();
+			var propTable = await model.GetPropertyTable();
 
-			var declarationTable = model.GetPsdProperties().DeclarationTable.Result;
-			var relationTable = model.GetPsdProperties().RelationTable.Result;
-			var propTable = model.GetPsdProperties().PropertyTable.Result;
+			var buildGuids = scopeFilter.FilterMasked(declarationTable.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcBuilding, scopeFilter), declarationTable);
 
-			SchemaVersion sdaiVersion = schema.ToEnum();
-			// Floors are found by walking down from the buildings in scope whose name equals the
-			// requested building's FilterValue.
-			var _buildings = declarationTable.GetIdsForType(sdaiVersion.IfcSpatialElement(), IfcSpatialElementEnum.IfcBuilding);
-			var buildGuids = scopeFilter.FilterMasked(_buildings, declarationTable);
-
-			return Task.FromResult(buildGuids.Where(obj => building.FilterValue == IfcQueryUtils.GetBuildingName(scopeFilter, obj, declarationTable, relationTable, propTable)).SelectMany(b =>
-				(Obtevia.MicroIfc.RelationTableStateExtensions.GetChildren(relationTable, b, scopeFilter)
+			return buildGuids.Where(obj => building.FilterValue == IfcQueryUtils.GetBuildingName(scopeFilter, obj, declarationTable, relationTable, propTable)).SelectMany(b =>
+				RelationTableStateExtensions.GetChildren(relationTable, b, scopeFilter)
 				.Select(floor => new FixedSearchInfo
 				{
 					FixedItem = new(propTable.GetName(floor), "Q_Floors"),
-					Parts = (IfcQueryUtils.GetLeafIds(Obtevia.MicroIfc.RelationTableStateExtensions.GetRelated(relationTable, floor, Obtevia.MicroIfc.RelationTable.GuidRelationEnum.SpatialStructureToProduct, scopeFilter).ToList(), relationTable, scopeFilter))
+					Parts = IfcQueryUtils.GetLeafIds(RelationTableStateExtensions.GetRelated(relationTable, floor, GuidRelationEnum.SpatialStructureToProduct, scopeFilter).ToList(), relationTable, scopeFilter)
 							.Select(g => new Part(model, g)).ToList()
 				}))
-			).ToList()
 			.Where(floor => string.IsNullOrEmpty(searchVal) || floor.FixedItem.FilterValue.Contains(searchVal, StringComparison.OrdinalIgnoreCase))
-			.ToList());
+			.ToList();
 		}
 	}
 }
-#pragma warning restore CS0162 // Unreachable code detected

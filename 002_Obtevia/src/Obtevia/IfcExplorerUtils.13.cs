@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using Obtevia.CalculationBasis;
+using Obtevia.MicroIfc;
 
 namespace Obtevia
 {
@@ -13,7 +15,7 @@ namespace Obtevia
             /// different spelling or case) falls through every branch and yields an empty list,
             /// never an exception.
             /// </summary>
-            public static async Task<List<FixedSearchInfo>> GetSearchResult(string srchVal, string filterType, IEnumerable<Obtevia.MicroIfc.State> models, List<ScopeFilter> scopeFilters)
+            public static async Task<List<FixedSearchInfo>> GetSearchResult(string srchVal, string filterType, IEnumerable<Model> models, ScopeFilters scopeFilters)
             {
                 var output = new List<FixedSearchInfo>();
                 if (filterType == "Q_Model")
@@ -154,11 +156,10 @@ Products: grp.SelectMany(it => it.ProductRefs).ToList()));
                          // found in two models produces two separate entries rather than one
                          // merged entry.
                          output.AddRange(declTable.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcProduct, modelScope)
-                                             .Where(iden => propTable.GetAttribute(iden, IfcPropertyTable.IfcName) as String != null)
-                                             .Select(iden => (iden, propTable.GetAttribute(iden, IfcPropertyTable.IfcName).ToString()))
-                                             .Where(duo => Filtering.Valmatch(Filtering.GetCombos(duo.Item2).ToArray(), srchVal.ToLower()))
+                                             .Select(iden => (iden, propTable.GetName(iden)))
+                                             .Where(duo => !string.IsNullOrEmpty(duo.Item2) && duo.Item2.Contains(srchVal, StringComparison.OrdinalIgnoreCase))
                                              .GroupBy(duo => duo.Item2)
-                                             .Select(grp => new FixedSearchInfo() { FixedItem = new FixedSearchItem(grp.Key, filterType), Parts = grp.Select(duo => new Part(duo.iden.ProductId.Guid)).ToList()})
+                                             .Select(grp => new FixedSearchInfo() { FixedItem = new FixedSearchItem(grp.Key, filterType), Parts = grp.Select(duo => new Part(model, duo.iden)).ToList()})
                              );
                      }
                  }
@@ -172,11 +173,10 @@ Products: grp.SelectMany(it => it.ProductRefs).ToList()));
                          var modelScope = scopeFilters.GetScopeFilter(model);
 
                          output.AddRange(declTable.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcProduct, modelScope)
-                                             .Where(iden => propTable.GetAttribute(iden, IfcPropertyTable.IfcDescription) as String != null)
-                                             .Select(iden => (iden, propTable.GetAttribute(iden, IfcPropertyTable.IfcDescription).ToString()))
-                                             .Where(duo => Filtering.Valmatch(Filtering.GetCombos(duo.Item2).ToArray(), srchVal.ToLower()))
+                                             .Select(iden => (iden, propTable.GetDescription(iden)))
+                                             .Where(duo => !string.IsNullOrEmpty(duo.Item2) && duo.Item2.Contains(srchVal, StringComparison.OrdinalIgnoreCase))
                                              .GroupBy(duo => duo.Item2)
-                                             .Select(grp => new FixedSearchInfo() { FixedItem = new FixedSearchItem(grp.Key, filterType), Parts = grp.Select(duo => new Part(duo.iden.ProductId.Guid)).ToList() })
+                                             .Select(grp => new FixedSearchInfo() { FixedItem = new FixedSearchItem(grp.Key, filterType), Parts = grp.Select(duo => new Part(model, duo.iden)).ToList() })
                              );
                      }
                  }

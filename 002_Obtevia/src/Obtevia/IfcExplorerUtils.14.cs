@@ -18,7 +18,7 @@ namespace Obtevia
             public List<string> CompleteFilterTypes;
         }
 
-        public struct FixedSearchInfo
+        public partial struct FixedSearchInfo
         {
             /// <summary>
             /// Struct copies share the same Parts list, so a change through one copy is seen by

@@ -86,6 +86,7 @@ public static partial class IfcExplorerUtils
         {
             MaterialTable materialTable = await model.GetMaterials();
             ScopeFilter scopeFilter = scopeFilters.GetScopeFilter(model);
+            var declarations = await model.GetDeclarationTable();
 
             results.AddRange(materialTable.MaterialLayerSets
                 .Where((Library.MaterialTable.MaterialLayerSet materialLayer) => search == string.Empty || (fixedSearch ? materialLayer.Name.Equals(search) : materialLayer.Name.Contains(search, StringComparison.OrdinalIgnoreCase)))
@@ -93,18 +94,18 @@ public static partial class IfcExplorerUtils
                 {
                     return new FilterInfo()
                     {
-                        FilterType = Constants.Q_MaterialLayerSet,
+                        FilterType = FilterType.MaterialLayerSet,
                         FilterValue = materialLayer.Name,
-                        ProductRefs = materialLayer.GetProductReferences(model, t => scopeFilter.IsFilteredIn(t) && t.IsVisible(model.DeclarationTableState)),
+                        ProductRefs = ProductReferences(materialTable.GetGuidsWithMaterialLayerSet(materialLayer), model, t => scopeFilter.IsFilteredIn(t) && declarations.IsVisible(t)),
                     };
                 }));
             results.AddRange(materialTable.Materials
                 .Where((Library.MaterialTable.Material material) => fixedSearch ? material.Name.Equals(search) : material.Name.Contains(search, StringComparison.OrdinalIgnoreCase))
                 .Select((Library.MaterialTable.Material material) => new FilterInfo()
                 {
-                    FilterType = Constants.Q_Material,
+                    FilterType = FilterType.Material,
                     FilterValue = material.Name,
-                    ProductRefs = material.GetProductReferences(model, t => scopeFilter.IsFilteredIn(t) && t.IsVisible(model.DeclarationTableState)),
+                    ProductRefs = ProductReferences(materialTable.GetGuidsWithMaterial(material), model, t => scopeFilter.IsFilteredIn(t) && declarations.IsVisible(t)),
                 }));
         }
 
@@ -132,7 +133,7 @@ public static partial class IfcExplorerUtils
             results.AddRange(classificationTable.GetAllClassifications().Select(kvp => ($"{kvp.Key.Identification} {kvp.Key.Name}", kvp.Value))
                 .Where(kvp => search == string.Empty || (fixedSearch ? kvp.Item1.Equals(search) : kvp.Item1.Contains(search, StringComparison.OrdinalIgnoreCase))).Select(kvp => new FilterInfo()
                     {
-                        FilterType = Constants.Q_Classification,
+                        FilterType = FilterType.ClassificationCode,
                         FilterValue = kvp.Item1,
                         FppId = FullPropertyPathId.Null,
                         ProductRefs = kvp.Value.Where(g => scopeFilter.IsFilteredIn(g) && TypesUtilities.IsVisible(declarationTable, g)).Select(guid => new ModelProductReference(model, guid)).ToList()

@@ -89,7 +89,7 @@ namespace Obtevia
             var relationTable = await model.GetRelationTable();
             foreach (var (key, value) in compactStringGroupedByValue)
             {
-                Unit? unit = GetUnit<CompactStringProperty>(key);
+                Unit unit = GetUnit<CompactStringProperty>(key);
                 // Matches for one value are grouped by property path, so each path produces one
                 // filter entry whose products are all the owners sharing that value.
                 results.UnionWith(value.GroupBy(v => v.Item2).Select(

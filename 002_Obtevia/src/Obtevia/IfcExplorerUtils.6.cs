@@ -155,19 +155,19 @@ public static partial class IfcExplorerUtils
 				// FilterType must appear somewhere in the property path, while Set is only matched
 				// against the first path element, which is the property set. An empty Set disables
 				// the set check.
-				if (!data.Fpp.Info.Path.Contains(item.FilterType))
+				if (!data.fppId.Info.Path.Contains(item.FilterType))
 					return false;
-				if (item.Set != "" && !data.Fpp.Info.Path.First().Contains(item.Set))
+				if (item.Set != "" && !data.fppId.Info.Path.First().Contains(item.Set))
 					return false;
 				// The bounds are exclusive on both sides. For example, with Min 2 and Max 5, the
 				// values 3 and 4 match but 2 and 5 do not. Properties without a value are skipped
 				// before the comparison.
-				return data.Prop.HasValue && data.Prop.Value > item.Min && data.Prop.Value < item.Max
-				       && declarationTable.IsOfType(data.Id, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(data.Id);
+				return data.data.HasValue && data.data.Value > item.Min && data.data.Value < item.Max
+				       && declarationTable.IsOfType(data.guid, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(data.guid);
 			}).Select(it => new FilterInfo
 			{
-				FilterType = item.FilterType, FilterValue = it.Prop.ToString(), FppId = it.Fpp, Unit = it.Prop.Unit,
-				ProductRefs = new() { new(model, it.Id) }
+				FilterType = item.FilterType, FilterValue = it.data.ToString(), FppId = it.fppId, Unit = it.data.Unit,
+				ProductRefs = new() { new(model, it.guid) }
 			});
 	}
 
@@ -176,16 +176,16 @@ public static partial class IfcExplorerUtils
 		return propTable.DoubleProperties.GetEnumerator()
 			.Where(data =>
 			{
-				if (!data.Fpp.Info.Path.Contains(item.FilterType))
+				if (!data.fppId.Info.Path.Contains(item.FilterType))
 					return false;
-				if (item.Set != "" && !data.Fpp.Info.Path.First().Contains(item.Set))
+				if (item.Set != "" && !data.fppId.Info.Path.First().Contains(item.Set))
 					return false;
-				return data.Prop.HasValue && data.Prop.Value > item.Min && data.Prop.Value < item.Max
-				       && declarationTable.IsOfType(data.Id, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(data.Id);
+				return data.data.HasValue && data.data.Value > item.Min && data.data.Value < item.Max
+				       && declarationTable.IsOfType(data.guid, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(data.guid);
 			}).Select(it => new FilterInfo
 			{
-				FilterType = item.FilterType, FilterValue = it.Prop.ToString(), Unit = it.Prop.Unit, FppId = it.Fpp,
-				ProductRefs = new() { new(model, it.Id) }
+				FilterType = item.FilterType, FilterValue = it.data.ToString(), Unit = it.data.Unit, FppId = it.fppId,
+				ProductRefs = new() { new(model, it.guid) }
 			});
 	}
 

@@ -72,7 +72,7 @@ namespace Obtevia
                     .OrderByDescending(duo => duo.score).Select(list => list.s).ToList();
             }
 
-            var fixedSearch = await SearchOnFixed(fixedSearchItems, models, scopeFilters, ignoreParentSearch: true);
+            var fixedSearch = await SearchOnFixed(fixedSearchItems, models, scopeFilters);
 
             // it is intended that all filters are returned if the search field is empty
             if (search == null || search == "")
@@ -100,7 +100,7 @@ namespace Obtevia
                 // very broad matches.
                 if (word.Length >= 2)
                 {
-                    var xx = await Search(word, models, scopeFilters, parentOverview, ignorePropSearch: false, propData);
+                    var xx = await Search(word, models, scopeFilters, parentOverview, doGuidSearch: false, propData);
                     results.Add(xx);
                 }
             }
@@ -279,7 +279,7 @@ namespace Obtevia
                 // distinct value yields one FilterInfo.
                 propResults.AddRange(values
                     .Where(v => v.val.ToString().Contains(possibleValue, StringComparison.OrdinalIgnoreCase))
-                    .GroupBy(val => val.val).Select(grp => new FilterInfo(model, declarationTable, path, grp.Key)));
+                    .GroupBy(val => val.val).Select(grp => new FilterInfo(model, declarationTable, path, grp.Key, grp.Select(v => v.cptGuid))));
             }
         }
     }

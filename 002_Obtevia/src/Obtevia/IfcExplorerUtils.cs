@@ -5,6 +5,9 @@ using System.Threading.Tasks;
 using Obtevia.CalculationBasis;
 using Obtevia.MicroIfc;
 using static Obtevia.MicroIfc.PropertyTable;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
+using Obtevia.ProductPredicates;
 
 namespace Obtevia
 {
@@ -195,8 +198,10 @@ namespace Obtevia
 
 
         /// <summary>
-        /// Only "Q_Buildings" items yield floors, and any other item returns an empty list. A null
-        /// or empty searchVal keeps all the leaves of the building.
+        /// Only "Q_Buildings" items yield floors, and any other item returns an empty list. The
+        /// building is found by its name (the item's value); each storey below it in the spatial
+        /// structure becomes a floor suggestion with its leaf products. A null or empty searchVal
+        /// keeps every floor, otherwise the floor name must contain it.
         /// </summary>
         public static async Task<List<FixedSearchInfo>> GetFloorsOfBuilding(FixedSearchItem building, string searchVal, ScopeFilters scopeFilters)
         {
@@ -205,23 +210,29 @@ namespace Obtevia
             {
                 foreach (var model in Session.AllModels)
                 {
-
                     var scopeFilter = scopeFilters.GetScopeFilter(model);
-
                     var declarationTable = await model.GetDeclarationTable();
-
                     var propTable = await model.GetPropertyTable();
-
                     var relationTable = await model.GetRelationTable();
 
-                    //get all buildings, floors etc of which the filtertype matches the searchitem that has been clicked
-                    var potentialItems = declarationTable.GetAllEntitiesOfType(Obtevia.MicroIfc.IfcObjectDefinitionEnum.IfcBuilding, scopeFilter)
-                                                            .Where(s => s == building.Id)
-                                                            .SelectMany(o => relationTable.GetLeafIds(o, scopeFilter))
-                                                            .Select(f => new FixedSearchInfo(model.Name, "Q_Floors", f))
-                                                            .Where(f => string.IsNullOrEmpty(searchVal) || f.FixedItem.FilterValue.Contains(searchVal, StringComparison.OrdinalIgnoreCase));
-
-                    floors.AddRange(potentialItems);
+                    var buildings = declarationTable.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcBuilding, scopeFilter)
+                        .Where(b => propTable.GetName(b) == building.FilterValue);
+                    foreach (var buildingGuid in buildings)
+                    {
+                        var storeys = CalculationUtilities.GetAllChildren(buildingGuid, relationTable, scopeFilter)
+                            .Where(child => declarationTable.IsOfType(child, IfcObjectDefinitionEnum.IfcBuildingStorey));
+                        foreach (var storey in storeys)
+                        {
+                            var name = propTable.GetName(storey);
+                            if (!string.IsNullOrEmpty(searchVal) && !name.Contains(searchVal, StringComparison.OrdinalIgnoreCase))
+                                continue;
+                            floors.Add(new FixedSearchInfo
+                            {
+                                FixedItem = new FixedSearchItem(name, "Q_Floors"),
+                                Parts = LeafParts(model, relationTable, declarationTable, scopeFilter, storey).ToList(),
+                            });
+                        }
+                    }
                 }
             }
             return floors;
@@ -234,27 +245,22 @@ namespace Obtevia
             // one visible leaf inside its scope. A null srchVal matches every model.
             foreach (var (v2, acc) in Session.VersionedModels)
             {
-                var _v2 = v2;
-
-                var model = _v2.Model;
-
+                var model = v2.Model;
                 var scopeFilter = scopeFilters.GetScopeFilter(model);
-
-                var modelName = _v2.Name;
-
+                var modelName = v2.Name;
                 var declarationTable = await model.GetDeclarationTable();
-
                 var relationTable = await model.GetRelationTable();
 
                 if (srchVal == null || modelName.Contains(srchVal, StringComparison.OrdinalIgnoreCase))
                 {
-                    var res = IfcQueryUtils.GetLeafIds(declarationTable.GetAllEntitiesOfType(Obtevia.MicroIfc.IfcObjectDefinitionEnum.IfcProduct, scopeFilter).Where(p => declarationTable.IsVisible(p)).ToList(), relationTable, scopeFilter).Where(obj => declarationTable.IsVisible(obj));
-                    if (!res.IsNullOrEmpty())
+                    var res = IfcQueryUtils.GetLeafIds(declarationTable.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcProduct, scopeFilter).Where(p => declarationTable.IsVisible(p)).ToList(), relationTable, scopeFilter)
+                        .Where(obj => declarationTable.IsVisible(obj)).ToList();
+                    if (res.Count > 0)
                     {
                         //There is at least one element in this model within the current scope
                         models.Add(new FixedSearchInfo()
                         {
-                            FixedItem = new FixedSearchItem(model.Name, "Q_Model"),
+                            FixedItem = new FixedSearchItem(modelName, "Q_Model"),
                             Parts = res.Select(obj => new Part(model, obj)).ToList()
                         });
                     }
@@ -263,126 +269,101 @@ namespace Obtevia
             return models;
         }
 
+        /// <summary>
+        /// Suggestions for one filter type: property sets, property names or property values by
+        /// name, types (with the parents of rarely used types), and, when the chosen kind gives
+        /// nothing for a model, storeys and other spatial elements, classification codes and
+        /// material layer sets whose names contain the search text. Each suggestion carries the
+        /// visible leaf products it stands for.
+        /// </summary>
         public static async Task<List<FixedSearchInfo>> GetSearchSuggestions(IEnumerable<Model> models, string filterType, string srchVal, ScopeFilters scopeFilters)
         {
             var suggestions = new List<FixedSearchInfo>();
-            var floorResults = new List<FilterInfo>();
             foreach (var model in models)
             {
-
                 var scopeFilter = scopeFilters.GetScopeFilter(model);
-
                 var propTable = await model.GetPropertyTable();
-
                 var declarationTable = await model.GetDeclarationTable();
-
                 var relationTable = await model.GetRelationTable();
+                var found = new List<(string value, string type, HashSet<QGuid> products)>();
 
-                // Property-set matching here is case-sensitive, unlike the name-based matching in
-                // the fallback search.
                 if (filterType == FilterInfo.PROPERTY_SET_TYPE)
                 {
-                    floorResults.AddRange(
-                        relationTable.GetPropertyRelations()
-                                        //You need to filter the signature, not the relation, otherwise no results
-                                        .Where(r => propTable.GetProperty(relationTable.GetPropertyRelation(r).Signature).PropertyName.Contains(srchVal))
-                                        .Where(s => scopeFilter.Predicate(s))
-                                        .GroupBy(
-                                            r => relationTable.GetPropertyRelation(r).Signature, r => r, // key and value selectors
-                                            (key, g) => new { Key = key, Values = g })
-                                                  .Select(r => new FilterInfo(
-                                                            RelationQueryUtils.GetSignatureOfPropertyRelation(propTable.GetProperty(r.Key)), // FilterValue
-                                                            FilterInfo.PROPERTY_SET_TYPE, // FilterType
-                                                            r.Key, // signature
-                                                            r.Values
-                                                        )));
+                    // Property sets are the first step of the property paths.
+                    foreach (var grp in PropertyOwners(propTable).Where(o => o.path.Length > 1 && o.path[0].Contains(srchVal))
+                                                                .GroupBy(o => o.path[0]))
+                    {
+                        found.Add((grp.Key, FilterInfo.PROPERTY_SET_TYPE, grp.Select(o => o.owner).Where(scopeFilter.Predicate).ToHashSet()));
+                    }
                 }
                 else if (filterType == FilterInfo.PROPERTY_NAME_TYPE)
                 {
-                    floorResults.AddRange(
-                        relationTable.GetDefinedByRelations()
-                                        .Where(r => propTable.GetPropertiesInPropertySet(relationTable.GetPropertySetForDefinedBy(r)).Select(p => p.PropertyName).Contains(srchVal))
-                                        .SelectMany(p => relationTable.GetLeafIds(p, scopeFilter))
-                                        .Where(r => scopeFilter.Predicate(r))
-                                        .Select(rel => new FilterInfo(FilterInfo.PROPERTY_NAME_TYPE, FilterInfo.PROPERTY_NAME_TYPE, rel))
-                    );
+                    var owners = PropertyOwners(propTable).Where(o => o.path[^1] == srchVal).Select(o => o.owner).Where(scopeFilter.Predicate).ToHashSet();
+                    if (owners.Count > 0)
+                        found.Add((FilterInfo.PROPERTY_NAME_TYPE, FilterInfo.PROPERTY_NAME_TYPE, owners));
                 }
                 else if (filterType == FilterInfo.PROPERTY_VALUE_TYPE)
                 {
-                    floorResults.AddRange(
-                            relationTable.GetDefinedByRelations()
-                                        .SelectMany(r => relationTable.GetLeafIds(r, scopeFilter))
-                                        .Where(r => scopeFilter.Predicate(r))
-                                        .Select(rel => new FilterInfo(FilterInfo.PROPERTY_VALUE_TYPE, FilterInfo.PROPERTY_VALUE_TYPE, rel))
-                        );
+                    var owners = PropertyOwners(propTable).Select(o => o.owner).Where(scopeFilter.Predicate).ToHashSet();
+                    if (owners.Count > 0)
+                        found.Add((FilterInfo.PROPERTY_VALUE_TYPE, FilterInfo.PROPERTY_VALUE_TYPE, owners));
                 }
                 else if (filterType == "QType")
                 {
-                    var queryResults = new List<FilterInfo>();
+                    var typeMatches = declarationTable.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcTypeObject, scopeFilter)
+                        .Select(t => (label: TypeLabel(propTable, declarationTable, t), type: t))
+                        .Where(t => t.label.Contains(srchVal))
+                        .Select(t => (t.label, products: relationTable.GetRelatedToType(t.type, scopeFilter).ToHashSet()))
+                        .OrderByDescending(t => t.products.Count)
+                        .ToList();
+                    foreach (var (label, products) in typeMatches)
+                        found.Add((label, "QType", products));
 
-                    queryResults.AddRange(
-                        declarationTable.GetAllEntitiesOfType(Obtevia.MicroIfc.IfcObjectDefinitionEnum.IfcTypeObject, scopeFilters.GetScopeFilter(model))
-                                .Where(t => declarationTable.GetIfcElementType(t).Contains(srchVal))
-                                .Select(o => new FilterInfo(declarationTable.GetIfcElementType(o), "QType", o))
-                    );
-
-                    //It is sorted by the number of occurences, if a FilterInfo has fewer than 3 occurences its parents are included in the results as well
-                    queryResults.Sort((o1, o2) => o2.ProductRefs.Count.CompareTo(o1.ProductRefs.Count));
-                    // Types used by fewer than this many products count as weak matches. Example:
-                    // a type on 2 products is a direct match whose parents are added, while one on
-                    // 3 or more stands alone.
-                    List<FilterInfo> directMatches = queryResults.Where(res => res.ProductRefs.Count < _maxAllowedOccurenceToBeStandAlone).ToList();
-                    // Only the first product reference of each weak match is used to find parents.
-                    // The GroupBy removes duplicate parents, so each parent yields one "Q_Parents"
-                    // filter.
-                    List<QGuid> parentsOfDirectMatches = directMatches.SelectMany(dM => relationTable.GetParts(dM.ProductRefs.First(), scopeFilter)).GroupBy(r => r).Select(r => r.Key).ToList();
-                    foreach (var parent in parentsOfDirectMatches)
-                    {
-                        // A new AllPathsFromNode is built for every parent. Its results become the
-                        // parent filter's product references, held as a set so repeats collapse.
-                        var refs = new HashSet<QGuid>(new AllPathsFromNode(relationTable, declarationTable, scopeFilter).Invoke(parent));
-                        queryResults.Add(new FilterInfo(declarationTable.GetName(parent), "Q_Parents", parent, refs));
-                    }
-                    floorResults.AddRange(queryResults);
+                    // Types used by fewer than this many products count as weak matches; the
+                    // parent of their first product is offered as well, once per parent.
+                    var parents = typeMatches.Where(t => t.products.Count > 0 && t.products.Count < _maxAllowedOccurenceToBeStandAlone)
+                        .Select(t => relationTable.GetParent(t.products.First(), scopeFilter))
+                        .Where(p => p != QGuid.Empty)
+                        .Distinct();
+                    foreach (var parent in parents)
+                        found.Add((propTable.GetName(parent), "Q_Parents", new HashSet<QGuid> { parent }));
                 }
 
-                // The fallback search over floors, classifications and materials runs only when
-                // the chosen filter type produced nothing for this model. Because floorResults is
-                // cleared per model, the check is made separately for each model.
-                if (floorResults.Count == 0)
+                // The fallback search over spatial elements, classifications and materials runs
+                // only when the chosen filter type produced nothing for this model.
+                if (found.Count == 0)
                 {
-                    var allRes = new List<FilterInfo>();
-                    allRes.AddRange(
-                        declarationTable.GetAllEntitiesOfType(Obtevia.MicroIfc.IfcObjectDefinitionEnum.IfcSpatialStructureElement, scopeFilters.GetScopeFilter(model))
-                                    .Where(r => declarationTable.GetName(r).Contains(srchVal, StringComparison.OrdinalIgnoreCase))
-                                    .Select(rel => new FilterInfo(FilterInfo.FLOOR_RES, "Q_Floors", rel))
-                    );
-                    allRes.AddRange(
-                        relationTable.GetClassificationAssociations()
-                                .Where(r => relationTable.GetClassificationReference(r).Contains(srchVal, StringComparison.OrdinalIgnoreCase))
-                                .SelectMany(r => relationTable.GetLeafIds(r, scopeFilter))
-                                .Where(r => scopeFilter.Predicate(r))
-                                .Select(r => new FilterInfo(FilterInfo.CLASSI_RES, "Q_Classification", r))
-                    );
+                    foreach (var spatial in declarationTable.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcSpatialStructureElement, scopeFilter)
+                                 .Where(r => propTable.GetName(r).Contains(srchVal, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        found.Add((propTable.GetName(spatial), "Q_Floors", new HashSet<QGuid> { spatial }));
+                    }
+
+                    var classifications = await model.GetClassificationSystem();
+                    foreach (var (code, guids) in classifications.GetAllClassifications())
+                    {
+                        var label = $"{code.Identification} {code.Name}";
+                        if (label.Contains(srchVal, StringComparison.OrdinalIgnoreCase))
+                            found.Add((label, "Q_Classification", guids.Where(scopeFilter.Predicate).ToHashSet()));
+                    }
+
                     // Material sets without a name are always kept, whatever the search value.
-                    // Named ones must contain the search value, ignoring case.
-                    allRes.AddRange(
-                        relationTable.GetAssociatesMaterialRelations()
-                                .Select(r => relationTable.GetMaterialSetOrMaterialSetUsage(r))
-                                .Where(r => String.IsNullOrEmpty(declarationTable.GetName(r)) || declarationTable.GetName(r).Contains(srchVal, StringComparison.OrdinalIgnoreCase))
-                                //Want to add material in form: matRes{set or name of material}
-                                .SelectMany(r => relationTable.GetLeafIds(r, scopeFilter))
-                                .Where(r => scopeFilter.Predicate(r))
-                                .Select(r => new FilterInfo(FilterInfo.MAT_LAYER_RES + declarationTable.GetName(relationTable.GetParent(r)), "Q_MaterialLayerSet", r))
-                    );
-                    floorResults.AddRange(allRes);
+                    var materials = await model.GetMaterials();
+                    foreach (var layerSet in materials.MaterialLayerSets)
+                    {
+                        if (string.IsNullOrEmpty(layerSet.Name) || layerSet.Name.Contains(srchVal, StringComparison.OrdinalIgnoreCase))
+                            found.Add((layerSet.Name ?? "", "Q_MaterialLayerSet", materials.GetGuidsWithMaterialLayerSet(layerSet).Where(scopeFilter.Predicate).ToHashSet()));
+                    }
                 }
 
-                // Every filter becomes one suggestion whose parts are bound to the current model.
-                // The list is cleared afterwards so results never carry over into the next model's
-                // fallback check.
-                suggestions.AddRange(floorResults.Select(f => new FixedSearchInfo(new FixedSearchItem(f.FilterValue, f.FilterType), f.ProductRefs.Select(id => new Part(model, id)).ToList())));
-                floorResults.Clear();
+                // Every suggestion stands for the visible leaves of its products in this model.
+                suggestions.AddRange(found
+                    .Select(f => new FixedSearchInfo
+                    {
+                        FixedItem = new FixedSearchItem(f.value, f.type),
+                        Parts = f.products.SelectMany(p => LeafParts(model, relationTable, declarationTable, scopeFilter, p)).Distinct().ToList(),
+                    })
+                    .Where(f => f.Parts.Count > 0));
             }
             return suggestions;
         }
@@ -392,23 +373,29 @@ namespace Obtevia
             foreach (var model in models)
             {
                 var scopeFilter = scopeFilters.GetScopeFilter(model);
-
                 var propTable = await model.GetPropertyTable();
-
                 var declarationTable = await model.GetDeclarationTable();
-
                 var relationTable = await model.GetRelationTable();
 
-                var types = declarationTable.GetAllEntitiesOfType(Obtevia.MicroIfc.IfcObjectDefinitionEnum.IfcTypeObject, scopeFilters.GetScopeFilter(model));
+                var types = declarationTable.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcTypeObject, scopeFilter);
 
                 // A fixed search needs an exact, case-sensitive type match. Otherwise a
                 // case-insensitive substring match is enough.
-                results.AddRange(
-                    types.Where(t => fixedSearch
-                                        ? declarationTable.GetIfcElementType(t) == searchVal
-                                        : declarationTable.GetIfcElementType(t).Contains(searchVal, StringComparison.OrdinalIgnoreCase))
-                         .Select(t => new FilterInfo(declarationTable.GetIfcElementType(t), "QType", t))
-                );
+                foreach (var type in types)
+                {
+                    var label = TypeLabel(propTable, declarationTable, type);
+                    if (fixedSearch ? label != searchVal : !label.Contains(searchVal, StringComparison.OrdinalIgnoreCase))
+                        continue;
+                    results.Add(new FilterInfo
+                    {
+                        FilterType = "QType",
+                        FilterValue = label,
+                        FppId = FullPropertyPathId.Null,
+                        ProductRefs = relationTable.GetRelatedToType(type, scopeFilter)
+                            .Where(declarationTable.IsVisible)
+                            .Select(product => new ModelProductReference(model, product)).ToList(),
+                    });
+                }
             }
         }
 
@@ -474,9 +461,10 @@ namespace Obtevia
 
                     // For list properties, the defining relations are gathered first and their
                     // leaves are merged, so each part is counted once per value.
+                    // Property rows are keyed by the object that owns them.
                     foreach (var (_id, relation) in rels)
                     {
-                        relevantDefinites.UnionWith(relationTable.GetDefinesProperty(_id));
+                        relevantDefinites.Add(_id);
                     }
 
                     foreach (var definit in relevantDefinites)

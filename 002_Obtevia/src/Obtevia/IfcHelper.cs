@@ -9,7 +9,7 @@ namespace Obtevia
 {
     public static class IfcHelper
     {
-        public static IEnumerable<QGuid> GetVisibleLeafProductGuids(DeclarationTableState declarations, RelationTableState relations, ScopeFilter scopeFilter)
+        public static IEnumerable<QGuid> GetVisibleLeafProductGuids(this DeclarationTableState declarations, RelationTableState relations, ScopeFilter scopeFilter)
         {
             // Sites are appended whether or not they are leaves or visible, and Distinct drops a
             // site that the leaf filter already returned.

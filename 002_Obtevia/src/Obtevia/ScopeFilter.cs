@@ -13,7 +13,7 @@ namespace Obtevia;
 /// Stores the complement of the scope: an empty set means everything is in scope, so a fresh
 /// instance acts as a no-op filter.
 /// </summary>
-public class ScopeFilter
+public partial class ScopeFilter
 {
     private HashSet<QGuid> _guidsOutOfScope = new HashSet<QGuid>();
 

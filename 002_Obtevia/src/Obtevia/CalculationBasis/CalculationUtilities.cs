@@ -63,7 +63,7 @@ public static partial class CalculationUtilities
     /// A product without a geometry entry yields an empty list instead of null, so callers can
     /// always enumerate the result.
     /// </summary>
-    public static async Task<IList<LabeledBrep>> GetLabeledBreps(QGuid productGUID, GeometryTable geomTable)
+    public static async Task<IList<LabeledBrep>> GetLabeledBreps(this QGuid productGUID, GeometryTable geomTable)
     {
         var geometry = geomTable.GetGeometry(productGUID);
         if (geometry == null)
@@ -205,7 +205,7 @@ public static partial class CalculationUtilities
         var secondWorldPnt = firstEdge.EvaluatePoint(1);
         var thirdWorldPnt = firstEdge.EvaluatePoint(0.5);
         var pnts = new[] { firstWorldPnt, thirdWorldPnt, secondWorldPnt };
-        foreach (var pnt in pnts.Enumerate())
+        foreach (var pnt in pnts)
         {
             var firstNormalOpt = firstFace.GetFaceNormalInPoint(pnt, firstFace.GetTolerance());
             // The sample point is moved into the second face's local frame to evaluate its normal.
@@ -251,7 +251,51 @@ public static partial class CalculationUtilities
             return unionBrepOpt.Value;
         }
         QLog.LogWarning()?.Message("IGBoolean failed in union list of breps.");
-        return breps.SafeUnionBreps();
+        return BooleanOperations.SafeUnionBreps(breps);
+    }
+
+    /// <summary>
+    /// The direction of the longest straight edge of the breps (in world coordinates), or null
+    /// when there is none. With perpendicularTo, only edges at right angles to it (within one
+    /// degree) count.
+    /// </summary>
+    private static IwVector3d? DirOfLongestEdgeSpan(List<LabeledBrep> labeledBreps, IwVector3d? perpendicularTo)
+    {
+        double maxSin = Math.Sin(IwMath.DegreesToRadians(1.0));
+        IwVector3d? best = null;
+        double bestLength = 0;
+        foreach (var labeledBrep in labeledBreps)
+        {
+            foreach (var edge in labeledBrep.Brep.EnumerateEdges())
+            {
+                if (!edge.IsLinear())
+                    continue;
+                var start = labeledBrep.Transformation.TransformPoint(edge.EvaluatePoint(0));
+                var end = labeledBrep.Transformation.TransformPoint(edge.EvaluatePoint(1));
+                var span = end - start;
+                double length = span.Length();
+                if (length <= bestLength || length == 0)
+                    continue;
+                var direction = span / length;
+                if (perpendicularTo.HasValue && Math.Abs(direction.Dot(perpendicularTo.Value.Normalize())) > maxSin)
+                    continue;
+                best = direction;
+                bestLength = length;
+            }
+        }
+        return best;
+    }
+
+    /// <summary>
+    /// A unit direction at right angles to the primary one: horizontal when the primary is not
+    /// vertical, else the X axis.
+    /// </summary>
+    private static IwVector3d DefaultSecondaryDirection(IwVector3d primaryDir)
+    {
+        var horizontal = IwVector3d.Cross(IwVector3d.UnitZ, primaryDir);
+        if (horizontal.Length() < 1e-6)
+            return IwVector3d.UnitX;
+        return horizontal.Normalize();
     }
 
     private static IwBasis CalculateObbDirections(List<LabeledBrep> labeledBreps)
@@ -419,7 +463,7 @@ public static partial class CalculationUtilities
                     CurveAnalysis.GetReversedCurveLoop(l), surfaceBrep.GetTolerance()));
                 foreach (var trimmedBrepProj in trimBreps)
                 {
-                    var area = trimmedBrepProj.CalculateArea();
+                    var area = trimmedBrepProj.CalculateArea(1e-05);
                     // Patches with an area up to and including maximalPatchArea are kept.
                     if (DoubleCompare.LessOrEqual(area, maximalPatchArea))
                     {
@@ -648,10 +692,10 @@ public static partial class CalculationUtilities
             var transf = labeledBrep.Transformation;
             foreach (var sample in labeledBrep.Brep.SampleEdges())
             {
-                var worldPoint = transf.TransformPoint(sample.position);
+                var worldPoint = transf.TransformPoint(sample.point);
                 // Edge lengths are scaled by the absolute transform scale, so mirrored transforms
                 // still give positive lengths.
-                var worldLength = sample.length * Math.Abs(transf.Scale);
+                var worldLength = sample.weight * Math.Abs(transf.Scale);
                 yield return (worldPoint, worldLength);
             }
         }
@@ -874,7 +918,7 @@ public static partial class CalculationUtilities
     var corners = new IwVector3d[8];
     extent.Value.ComputeEightCorners(corners);
     var extendedPoints = corners.Select(point => new PointExtension(point, IwVector3d.Zero)).ToList();
-    return surface.GetExtendedSurface(null, extendedPoints);
+    return surface.GetExtendedSurface(null, extendedPoints, 1, 1e-10);
 }
 
     public readonly struct FaceData

@@ -252,6 +252,27 @@ namespace Obtevia.GeometryOperations
         }
 
         /// <summary>
+        /// The reference surface's normal turned to point out of the product, at the point of
+        /// relative parameters (u, v) of its natural domain (0.5, 0.5 is the middle).
+        /// </summary>
+        public IwVector3d GetOutwardRefNormal(double u = 0.5, double v = 0.5)
+            => OutwardNormal(GetReferenceSurface(), ReferenceSurfaceNormalIsOutward(), u, v);
+
+        /// <summary>
+        /// As GetOutwardRefNormal, for the opposing surface.
+        /// </summary>
+        public IwVector3d GetOutwardOppoNormal(double u = 0.5, double v = 0.5)
+            => OutwardNormal(GetOpposingSurface(), OpposingSurfaceNormalIsOutward(), u, v);
+
+        private static IwVector3d OutwardNormal(IwSurface surface, bool normalIsOutward, double u, double v)
+        {
+            var domain = surface.NaturalUVDomain;
+            var uv = new IwVector2d(domain.Min.x + u * (domain.Max.x - domain.Min.x), domain.Min.y + v * (domain.Max.y - domain.Min.y));
+            var normal = surface.EvaluateNormal(uv);
+            return normalIsOutward ? normal : -normal;
+        }
+
+        /// <summary>
         /// Uses the underlying surfaces when they are planes or cylinders, otherwise a surface obtained from the
         /// lead faces.
         /// </summary>

@@ -1,4 +1,5 @@
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Surface;
 using Obtevia.CalculationBasis;
 using static Obtevia.CalculationBasis.BoundingElementsFinder;
 using Obtevia.GeometryOperations;
@@ -6,6 +7,7 @@ using Obtevia.MicroIfc;
 using static Obtevia.MicroIfc.DeclarationTable;
 using static Obtevia.MicroIfc.RelationTable;
 using OblaVio.BoundingBoxes;
+using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;
 using OblaVio.Transformations;
 using System;
@@ -42,7 +44,7 @@ namespace Obtevia.Procedures
 
             if (TypesUtilities.IsNotConstructionElement(declarations, product))
             {
-                errors.AddError(new CalculationError(Obtevia.MicroIfc.Io.Deserialize.QLogLevel.Error, Localization.AddRoomLayerStartElement, Localization.AddRoomLayerStartElement, product));
+                errors.AddError(new CalculationError(QLogLevel.Error, Localization.AddRoomLayerStartElement, Localization.AddRoomLayerStartElement, product));
                 return;
             }
             else if (declarations.IsOfType(product, Obtevia.MicroIfc.IfcObjectDefinitionEnum.IfcWall))
@@ -152,9 +154,9 @@ namespace Obtevia.Procedures
             double minimumOpeningSize = layerOpts.OpeningSize * geomTable.OneMeter;
 
             ConnectedFacesFinderOpts connectionOpts = new ConnectedFacesFinderOpts(
-                allowInputToBeInRelationTable: false,
-                isIgnoredFromNewBrep: TypesUtilities.IsNotConstructionElement,
-                isIgnoredFromBoundingBrep: TypesUtilities.IsNotBoundingElement);
+                sameType: false,
+                connectionFilter: TypesUtilities.IsNotConstructionElement,
+                boudingFilter: TypesUtilities.IsNotBoundingElement);
 
             var boundaryOpts = BoundaryDetectionOpts.ForRoomDetection(minimumOpeningSize, connectionOpts);
             BoundaryDetector boundaryDetector = new BoundaryDetector(_model, boundaryOpts, tol, 1e-05);
@@ -210,7 +212,7 @@ namespace Obtevia.Procedures
                 foreach (Face openingFace in openingDetector.OpeningFacesGroups.SelectMany(s => s))
                 {
                     IwExtent2d faceDomain = openingFace.GetFaceDomain();
-                    Surface surface = openingFace.GetSurface(false);
+                    IwSurface surface = openingFace.GetSurface(false);
                     IwVector3d ptWcs = surface.EvaluatePoint(faceDomain.Mid);
                     // The surface is evaluated in brep-local coordinates; the instance transform
                     // converts the point to world coordinates to match other hits.
@@ -241,7 +243,7 @@ namespace Obtevia.Procedures
             (QGuid guid, IwVector3d point)? adjacentResult = await FindAdjacentSlab(wall, point, tol, scopeFilter);
             if (adjacentResult == null)
             {
-                errors.AddError(new CalculationError(Obtevia.MicroIfc.Io.Deserialize.QLogLevel.Error, Localization.AddRoomLayerFailedRoomDetection, Localization.AddRoomLayerFailedRoomDetection, wall));
+                errors.AddError(new CalculationError(QLogLevel.Error, Localization.AddRoomLayerFailedRoomDetection, Localization.AddRoomLayerFailedRoomDetection, wall));
                 return;
             }
 
@@ -314,6 +316,43 @@ namespace Obtevia.Procedures
 
             return null;
         }
+        /// <summary>
+        /// The point of a slab lead face below (or above) the picked point: the point dropped onto
+        /// each lead face's surface counts when it lies on that face and also on the picked wall
+        /// face, both within tol (boundaries included), i.e. where the slab meets the wall.
+        /// </summary>
+        private static IwVector3d? FindSlabPoint(Face wallFace, IEnumerable<Face> slabLeadFaces, IwVector3d point, double tol)
+        {
+            foreach (Face slabFace in slabLeadFaces)
+            {
+                var surface = slabFace.GetSurface(true);
+                if (surface == null || !surface.DropPoint(point, out IwVector2d uv, out double _))
+                    continue;
+                IwVector3d dropped = surface.EvaluatePoint(uv);
+                if (TopologyAnalysis.IsPointOnFace(slabFace, dropped, allowBoundary: true, tol: tol)
+                    && TopologyAnalysis.IsPointOnFace(wallFace, dropped, allowBoundary: true, tol: tol))
+                {
+                    return dropped;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The hit on the bounding element an edge of the room boundary came from: the edge's
+        /// middle point on the bounding face the edge records. Edges not taken from a bounding
+        /// element, or without a recorded face, give no hit.
+        /// </summary>
+        private static async Task<GeometryTableQuery.HitWithPath?> ConvertToHit(Edge edge, BoundingElementsFinder.BoundingInfo info,
+            Func<Task<bool>> isCanceledWithYield, ScopeFilter scopeFilter)
+        {
+            if (await isCanceledWithYield())
+                return null;
+            if (!info.FromBounding || info.Fsp.IsEmpty() || !scopeFilter.IsInScope(info.Fsp.InstancePath.ProductGuid))
+                return null;
+            return new GeometryTableQuery.HitWithPath(edge.EvaluatePoint(0.5), info.Fsp);
+        }
+
         /// <summary>
         /// Turns each boundary edge that has bounding information into a hit on the bounding
         /// element, dropping edges without a hit, products absent from the declaration table, and

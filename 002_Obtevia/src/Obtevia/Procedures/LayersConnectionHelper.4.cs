@@ -262,7 +262,7 @@ namespace Obtevia.Procedures
     /// Strategy for one pairing of element orientations: how a vertex is projected onto the result
     /// surface and which faces are dropped afterwards.
     /// </summary>
-    private abstract class IntersectionCalculator
+    internal abstract class IntersectionCalculator
     {
       /// <summary>
       /// A default return, meaning breakLoop false, tells the caller no intersection was found for

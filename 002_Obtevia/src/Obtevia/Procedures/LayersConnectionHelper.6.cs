@@ -280,7 +280,7 @@ namespace Obtevia.Procedures
                 connectionPairs.Select(pair => (pair.Source, pair.Target));
         }
 
-        private sealed class ProductPreprocessHandler
+        internal sealed class ProductPreprocessHandler
         {
             private readonly BrepIntersectionHandler _intersectionHandler;
             private readonly IReadOnlyList<GeometryTable.InstancePath> _instancePaths;

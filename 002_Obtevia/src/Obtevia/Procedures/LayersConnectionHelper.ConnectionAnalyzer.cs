@@ -29,8 +29,8 @@ namespace Obtevia.Procedures
             public async Task<ConnectionInfo?> AutoDetectConnection(QGuid product1, QGuid product2, bool allowAssignRoles, ScopeFilter scopeFilter)
             {
                 var geomCache = await _modelContext.GetGeometryCache();
-                (var leadSurfaces1, var error1) = await geomCache.GetLeadSurfaces(product1, _modelContext, scopeFilter, dispose: false);
-                (var leadSurfaces2, var error2) = await geomCache.GetLeadSurfaces(product2, _modelContext, scopeFilter, dispose: false);
+                (var leadSurfaces1, var error1) = await geomCache.GetLeadSurfaces(product1, _modelContext, scopeFilter);
+                (var leadSurfaces2, var error2) = await geomCache.GetLeadSurfaces(product2, _modelContext, scopeFilter);
 
                 // Either product failing to give lead surfaces ends detection with no connection
                 // rather than an error.

@@ -42,7 +42,7 @@ namespace Obtevia.Procedures
     
     public async Task AssignMaterial(QGuid product, Material material, double? optThicknessInMeter, LeadSurfaceUse sideToAdjust, ScopeFilter scopeFilter, ErrorCollection errors, System.Func<Task<bool>> isCanceledWithYield)
     {
-      await AssignMaterial(product.Enumerate(), material, optThicknessInMeter, LeadSurfaceUseHandler.Create(sideToAdjust), scopeFilter, errors, isCanceledWithYield);
+      await AssignMaterial(product.ToEnumerable(), material, optThicknessInMeter, LeadSurfaceUseHandler.Create(sideToAdjust), scopeFilter, errors, isCanceledWithYield);
     }
 
 
@@ -75,7 +75,7 @@ namespace Obtevia.Procedures
 
     public async Task AssignMaterial(QGuid product, MaterialLayerSet materialLayerSet, LeadSurfaceUse sideToAdjust, ScopeFilter scopeFilter, ErrorCollection errors, System.Func<Task<bool>> isCanceledWithYield)
     {
-      await AssignMaterial(product.Enumerate(), materialLayerSet, LeadSurfaceUseHandler.Create(sideToAdjust), scopeFilter, errors, isCanceledWithYield);
+      await AssignMaterial(product.ToEnumerable(), materialLayerSet, LeadSurfaceUseHandler.Create(sideToAdjust), scopeFilter, errors, isCanceledWithYield);
     }
 
 

@@ -184,7 +184,7 @@ namespace Obtevia.Procedures
             }
 
             LeadSurfaces leadSurfaces = (await LeadSurfaceCalc.GetLeadSurfaces(product, _model,
-                await _model.GetGeometryCache(), scopeFilter)).leadSurfaces;
+                await _model.GetGeometryCache(), scopeFilter)).surfaces;
             if (leadSurfaces is null)
             {
                 return;
@@ -201,7 +201,7 @@ namespace Obtevia.Procedures
                 {
                     LeadSurfaces adjLeadSurfaces =
                         (await LeadSurfaceCalc.GetLeadSurfaces(adjacentProduct, _model,
-                            await _model.GetGeometryCache(), scopeFilter)).leadSurfaces;
+                            await _model.GetGeometryCache(), scopeFilter)).surfaces;
                     if (adjLeadSurfaces is not null)
                     {
                         IwVector3d adjNormal = adjLeadSurfaces.GetOutwardRefNormal();
@@ -481,7 +481,7 @@ namespace Obtevia.Procedures
             IwVector2d lastPoint, IwVector2d prevPoint, ScopeFilter scopeFilter)
         {
             var startLeadSurfaces = (await LeadSurfaceCalc.GetLeadSurfaces(product, _model,
-                await _model.GetGeometryCache(), scopeFilter)).leadSurfaces;
+                await _model.GetGeometryCache(), scopeFilter)).surfaces;
             if (startLeadSurfaces is null)
             {
                 return new List<QGuid>();
@@ -506,7 +506,7 @@ namespace Obtevia.Procedures
                     : interval2d.Item1;
 
                 var nextLeadSurfaces = (await LeadSurfaceCalc.GetLeadSurfaces(prod, _model,
-                    await _model.GetGeometryCache(), scopeFilter)).leadSurfaces;
+                    await _model.GetGeometryCache(), scopeFilter)).surfaces;
 
                 var refNormal =
                     new IwVector2d(nextLeadSurfaces.GetOutwardRefNormal().x, nextLeadSurfaces.GetOutwardRefNormal().y);

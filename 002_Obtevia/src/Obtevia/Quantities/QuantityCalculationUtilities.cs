@@ -1,5 +1,6 @@
 using Obtevia.CalculationBasis;
 using Obtevia.Library;
+using Obtevia.MicroIfc;
 using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Quantities;
 using Obtevia.Units;
