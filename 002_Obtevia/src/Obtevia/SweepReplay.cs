@@ -4,6 +4,7 @@ using Teltazo.SolidsSharp.Surface;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.Linq;
+using OblaVio.BrepVariants;
 
 namespace Obtevia
 {

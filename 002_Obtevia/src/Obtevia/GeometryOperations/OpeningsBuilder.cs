@@ -445,7 +445,7 @@ namespace Obtevia.GeometryOperations
 
 			firstCurve.EvaluatePlanar(firstTrim, out IwVector3d _, out var startDer);
 			secondCurve.EvaluatePlanar(secondTrim, out IwVector3d _, out var endDer);
-			var curve = IwBSplineCurve.ApproximatePoints(polyLine, IwCurveParameterizationType.eParameterization_Centripetal,
+			var curve = IwBSplineCurve.ApproximatePoints(polyLine, IwCurveParameterizationType.Centripetal,
 				startDer, endDer, periodic: false, tolerance: tolerance.PlanarTolerance);
 			if (curve == null)
 			{

@@ -1026,6 +1026,10 @@ namespace Obtevia.MicroIfc
         _Id = 563,
         entity_predefined_type_userdefined = 564,
         DefinesOccurrence = 565,
+        PredefinedType_AlignmentType = 566,
+        PredefinedType_EarthworksCutType = 567,
+        IfcAlignment_PredefinedType = PredefinedType_AlignmentType,
+        IfcEarthworksCut_PredefinedType = PredefinedType_EarthworksCutType,
         // Relation paths of the generated tables (P1: the object's own, P2: through its type).
         P1_IsDefinedBy = IsDefinedBy,
         P1_DefinesOccurrence = DefinesOccurrence,

@@ -863,5 +863,6 @@ namespace Obtevia.MicroIfc
         Occurrence = 683,
         StandardCase = 684,
         Type = 685,
+        IfcVoidingFeature = 686,
     }
 }
