@@ -165,10 +165,9 @@ namespace NotIfc.Ifc2x3
         }
         public static void InsertAttributes(PropertyTableModifications diff, IfcObjectDefinition item, IfcTypeObject type, UnitTable unitTable)
         {
-            // ClassId minus 596 indexes _attributes, so the table is ordered by class id starting
-            // at 596; a class id below 596 yields a negative index and one past the table's end
-            // throws.
-            var i = (ushort)item.ClassId() - 596;
+            // The class id minus IfcObjectDefinition's indexes _attributes, so the table is ordered
+            // by class id starting at IfcObjectDefinition; every object definition has a slot.
+            var i = (ushort)item.ClassId() - (ushort)IfcClassId.IfcObjectDefinition;
             _attributes[i](diff, item, type, unitTable);
         }
     }

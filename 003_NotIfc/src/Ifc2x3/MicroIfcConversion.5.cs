@@ -53,7 +53,7 @@ namespace NotIfc.Ifc2x3
 
             // Add the properties to the diff
             foreach (var kv in pset2spd)
-                InsertPropertySetProperty(diff, kv.Value.Item2, kv.Value.Item1, kv.Key.Item1, kv.Key.Item2, ctx);
+                diff.InsertPropertySetProperty(kv.Value.Item2, kv.Value.Item1, kv.Key.Item1, kv.Key.Item2, ctx);
 
             // Add predefined properties to the diff
             foreach (var kv in pid2spd)
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
             // result contains only what this import produced.
             var diff = GeneratePropertyTableModifications(db, instanceToType, categoryMap, ctx);
             var state =  new PropertyTableState();
-            state.ApplyModifications(diff);
+            state.ApplyModifications(diff, false);
             return state;
         }
 
@@ -381,7 +381,7 @@ namespace NotIfc.Ifc2x3
         {
             var diff = GenerateRelationTableModifications(db, instanceToType, categoryMap);
             var state = new RelationTableState();
-            state.ApplyModifications(diff);
+            state.ApplyModifications(diff, false);
             return state;
         }
 

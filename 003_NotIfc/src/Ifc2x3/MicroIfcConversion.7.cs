@@ -5,240 +5,239 @@ using Obtevia.Units;
 namespace NotIfc.Ifc2x3 {
 public static partial class MicroIfcConversion {
     private static readonly Action<PropertyTableModifications,IfcObjectDefinition,IfcTypeObject,UnitTable>[] _attributes = new Action<PropertyTableModifications,IfcObjectDefinition,IfcTypeObject,UnitTable>[] {
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        InsertObject,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        InsertObject,
-        CustomElectricalCircuit,
-        Void,
-        InsertObject,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        InsertElement,
-        Void,
-        InsertElement,
-        Void,
-        InsertReinforcingBar,
-        InsertReinforcingMesh,
-        InsertTendon,
-        InsertTendonAnchor,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        InsertDoor,
-        InsertElement,
-        InsertElement,
-        InsertPile,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        InsertStairFlight,
-        InsertElement,
-        InsertElement,
-        InsertWindow,
-        InsertElement,
-        InsertDistributionControlElement,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        CustomElectricDistributionPoint,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        InsertElement,
-        CustomElectricalElement,
-        InsertElementAssembly,
-        Void,
-        InsertElement,
-        InsertElement,
-        InsertMechanicalFastener,
-        CustomEquipmentElement,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        InsertElement,
-        InsertElement,
-        InsertTransportElement,
-        InsertElement,
-        Void,
-        Void,
-        InsertDistributionPort,
-        CustomProxy,
-        Void,
-        InsertBuilding,
-        InsertBuildingStorey,
-        InsertSite,
-        InsertSpace,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        InsertProject,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        Void,
-        InsertTypeObject,
-        InsertTypeProduct,
-        CustomDoorStyle,
-        Void,
-        Void,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        Void,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        Void,
-        InsertElementType,
-        Void,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        Void,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        Void,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        Void,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        Void,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        Void,
-        InsertElementType,
-        InsertElementType,
-        Void,
-        InsertElementType,
-        InsertElementType,
-        CustomElectricHeaterType,
-        InsertElementType,
-        CustomGasTerminalType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        Void,
-        InsertElementType,
-        InsertElementType,
-        Void,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertElementType,
-        InsertFurnitureType,
-        InsertElementType,
-        Void,
-        InsertElementType,
-        InsertElementType,
-        CustomWindowStyle,
+        Void, // IfcObjectDefinition
+        Void, // IfcObject
+        Void, // IfcActor
+        Void, // IfcOccupant
+        Void, // IfcControl
+        Void, // IfcActionRequest
+        Void, // IfcConditionCriterion
+        Void, // IfcCostItem
+        Void, // IfcCostSchedule
+        Void, // IfcEquipmentStandard
+        Void, // IfcFurnitureStandard
+        Void, // IfcPerformanceHistory
+        Void, // IfcPermit
+        Void, // IfcProjectOrder
+        Void, // IfcProjectOrderRecord
+        Void, // IfcScheduleTimeControl
+        Void, // IfcServiceLife
+        Void, // IfcSpaceProgram
+        Void, // IfcTimeSeriesSchedule
+        Void, // IfcWorkControl
+        Void, // IfcWorkPlan
+        Void, // IfcWorkSchedule
+        InsertObject, // IfcGroup
+        Void, // IfcAsset
+        InsertObject, // IfcCondition
+        Void, // IfcInventory
+        Void, // IfcStructuralLoadGroup
+        Void, // IfcStructuralResultGroup
+        InsertObject, // IfcSystem
+        CustomElectricalCircuit, // IfcElectricalCircuit
+        Void, // IfcStructuralAnalysisModel
+        InsertObject, // IfcZone
+        Void, // IfcProcess
+        Void, // IfcProcedure
+        Void, // IfcTask
+        Void, // IfcMove
+        Void, // IfcOrderAction
+        Void, // IfcProduct
+        InsertObject, // IfcAnnotation
+        Void, // IfcElement
+        InsertElement, // IfcBuildingElement
+        InsertElement, // IfcBeam
+        InsertElement, // IfcBuildingElementComponent
+        InsertElement, // IfcBuildingElementPart
+        InsertElement, // IfcReinforcingElement
+        InsertReinforcingBar, // IfcReinforcingBar
+        InsertReinforcingMesh, // IfcReinforcingMesh
+        InsertTendon, // IfcTendon
+        InsertTendonAnchor, // IfcTendonAnchor
+        InsertElement, // IfcBuildingElementProxy
+        InsertElement, // IfcColumn
+        InsertElement, // IfcCovering
+        InsertElement, // IfcCurtainWall
+        InsertDoor, // IfcDoor
+        InsertElement, // IfcFooting
+        InsertElement, // IfcMember
+        InsertPile, // IfcPile
+        InsertElement, // IfcPlate
+        InsertElement, // IfcRailing
+        InsertElement, // IfcRamp
+        InsertElement, // IfcRampFlight
+        InsertElement, // IfcRoof
+        InsertElement, // IfcSlab
+        InsertElement, // IfcStair
+        InsertStairFlight, // IfcStairFlight
+        InsertElement, // IfcWall
+        InsertElement, // IfcWallStandardCase
+        InsertWindow, // IfcWindow
+        InsertElement, // IfcDistributionElement
+        InsertDistributionControlElement, // IfcDistributionControlElement
+        InsertElement, // IfcDistributionFlowElement
+        InsertElement, // IfcDistributionChamberElement
+        InsertElement, // IfcEnergyConversionDevice
+        InsertElement, // IfcFlowController
+        CustomElectricDistributionPoint, // IfcElectricDistributionPoint
+        InsertElement, // IfcFlowFitting
+        InsertElement, // IfcFlowMovingDevice
+        InsertElement, // IfcFlowSegment
+        InsertElement, // IfcFlowStorageDevice
+        InsertElement, // IfcFlowTerminal
+        InsertElement, // IfcFlowTreatmentDevice
+        CustomElectricalElement, // IfcElectricalElement
+        InsertElementAssembly, // IfcElementAssembly
+        InsertElement, // IfcElementComponent
+        InsertElement, // IfcDiscreteAccessory
+        InsertElement, // IfcFastener
+        InsertMechanicalFastener, // IfcMechanicalFastener
+        CustomEquipmentElement, // IfcEquipmentElement
+        InsertElement, // IfcFeatureElement
+        InsertElement, // IfcFeatureElementAddition
+        InsertElement, // IfcProjectionElement
+        InsertElement, // IfcFeatureElementSubtraction
+        InsertElement, // IfcEdgeFeature
+        InsertElement, // IfcChamferEdgeFeature
+        InsertElement, // IfcRoundedEdgeFeature
+        InsertElement, // IfcOpeningElement
+        InsertElement, // IfcFurnishingElement
+        InsertTransportElement, // IfcTransportElement
+        InsertElement, // IfcVirtualElement
+        InsertObject, // IfcGrid
+        InsertObject, // IfcPort
+        InsertDistributionPort, // IfcDistributionPort
+        CustomProxy, // IfcProxy
+        InsertObject, // IfcSpatialStructureElement
+        InsertBuilding, // IfcBuilding
+        InsertBuildingStorey, // IfcBuildingStorey
+        InsertSite, // IfcSite
+        InsertSpace, // IfcSpace
+        Void, // IfcStructuralActivity
+        Void, // IfcStructuralAction
+        Void, // IfcStructuralLinearAction
+        Void, // IfcStructuralLinearActionVarying
+        Void, // IfcStructuralPlanarAction
+        Void, // IfcStructuralPlanarActionVarying
+        Void, // IfcStructuralPointAction
+        Void, // IfcStructuralReaction
+        Void, // IfcStructuralPointReaction
+        Void, // IfcStructuralItem
+        Void, // IfcStructuralConnection
+        Void, // IfcStructuralCurveConnection
+        Void, // IfcStructuralPointConnection
+        Void, // IfcStructuralSurfaceConnection
+        Void, // IfcStructuralMember
+        Void, // IfcStructuralCurveMember
+        Void, // IfcStructuralCurveMemberVarying
+        Void, // IfcStructuralSurfaceMember
+        Void, // IfcStructuralSurfaceMemberVarying
+        InsertProject, // IfcProject
+        Void, // IfcResource
+        Void, // IfcConstructionResource
+        Void, // IfcConstructionEquipmentResource
+        Void, // IfcConstructionMaterialResource
+        Void, // IfcConstructionProductResource
+        Void, // IfcCrewResource
+        Void, // IfcLaborResource
+        Void, // IfcSubContractResource
+        InsertTypeObject, // IfcTypeObject
+        InsertTypeProduct, // IfcTypeProduct
+        CustomDoorStyle, // IfcDoorStyle
+        Void, // IfcElementType
+        InsertElementType, // IfcBuildingElementType
+        InsertElementType, // IfcBeamType
+        InsertElementType, // IfcBuildingElementProxyType
+        InsertElementType, // IfcColumnType
+        InsertElementType, // IfcCoveringType
+        InsertElementType, // IfcCurtainWallType
+        InsertElementType, // IfcMemberType
+        InsertElementType, // IfcPlateType
+        InsertElementType, // IfcRailingType
+        InsertElementType, // IfcRampFlightType
+        InsertElementType, // IfcSlabType
+        InsertElementType, // IfcStairFlightType
+        InsertElementType, // IfcWallType
+        InsertElementType, // IfcDistributionElementType
+        InsertElementType, // IfcDistributionControlElementType
+        InsertElementType, // IfcActuatorType
+        InsertElementType, // IfcAlarmType
+        InsertElementType, // IfcControllerType
+        InsertElementType, // IfcFlowInstrumentType
+        InsertElementType, // IfcSensorType
+        InsertElementType, // IfcDistributionFlowElementType
+        InsertElementType, // IfcDistributionChamberElementType
+        InsertElementType, // IfcEnergyConversionDeviceType
+        InsertElementType, // IfcAirToAirHeatRecoveryType
+        InsertElementType, // IfcBoilerType
+        InsertElementType, // IfcChillerType
+        InsertElementType, // IfcCoilType
+        InsertElementType, // IfcCondenserType
+        InsertElementType, // IfcCooledBeamType
+        InsertElementType, // IfcCoolingTowerType
+        InsertElementType, // IfcElectricGeneratorType
+        InsertElementType, // IfcElectricMotorType
+        InsertElementType, // IfcEvaporativeCoolerType
+        InsertElementType, // IfcEvaporatorType
+        InsertElementType, // IfcHeatExchangerType
+        InsertElementType, // IfcHumidifierType
+        InsertElementType, // IfcMotorConnectionType
+        InsertElementType, // IfcSpaceHeaterType
+        InsertElementType, // IfcTransformerType
+        InsertElementType, // IfcTubeBundleType
+        InsertElementType, // IfcUnitaryEquipmentType
+        InsertElementType, // IfcFlowControllerType
+        InsertElementType, // IfcAirTerminalBoxType
+        InsertElementType, // IfcDamperType
+        InsertElementType, // IfcElectricTimeControlType
+        InsertElementType, // IfcFlowMeterType
+        InsertElementType, // IfcProtectiveDeviceType
+        InsertElementType, // IfcSwitchingDeviceType
+        InsertElementType, // IfcValveType
+        InsertElementType, // IfcFlowFittingType
+        InsertElementType, // IfcCableCarrierFittingType
+        InsertElementType, // IfcDuctFittingType
+        InsertElementType, // IfcJunctionBoxType
+        InsertElementType, // IfcPipeFittingType
+        InsertElementType, // IfcFlowMovingDeviceType
+        InsertElementType, // IfcCompressorType
+        InsertElementType, // IfcFanType
+        InsertElementType, // IfcPumpType
+        InsertElementType, // IfcFlowSegmentType
+        InsertElementType, // IfcCableCarrierSegmentType
+        InsertElementType, // IfcCableSegmentType
+        InsertElementType, // IfcDuctSegmentType
+        InsertElementType, // IfcPipeSegmentType
+        InsertElementType, // IfcFlowStorageDeviceType
+        InsertElementType, // IfcElectricFlowStorageDeviceType
+        InsertElementType, // IfcTankType
+        InsertElementType, // IfcFlowTerminalType
+        InsertElementType, // IfcAirTerminalType
+        InsertElementType, // IfcElectricApplianceType
+        CustomElectricHeaterType, // IfcElectricHeaterType
+        InsertElementType, // IfcFireSuppressionTerminalType
+        CustomGasTerminalType, // IfcGasTerminalType
+        InsertElementType, // IfcLampType
+        InsertElementType, // IfcLightFixtureType
+        InsertElementType, // IfcOutletType
+        InsertElementType, // IfcSanitaryTerminalType
+        InsertElementType, // IfcStackTerminalType
+        InsertElementType, // IfcWasteTerminalType
+        InsertElementType, // IfcFlowTreatmentDeviceType
+        InsertElementType, // IfcDuctSilencerType
+        InsertElementType, // IfcFilterType
+        InsertElementType, // IfcElementComponentType
+        InsertElementType, // IfcDiscreteAccessoryType
+        InsertElementType, // IfcVibrationIsolatorType
+        InsertElementType, // IfcFastenerType
+        InsertElementType, // IfcMechanicalFastenerType
+        InsertElementType, // IfcFurnishingElementType
+        InsertFurnitureType, // IfcFurnitureType
+        InsertElementType, // IfcSystemFurnitureElementType
+        InsertElementType, // IfcSpatialStructureElementType
+        InsertElementType, // IfcSpaceType
+        InsertElementType, // IfcTransportElementType
+        CustomWindowStyle, // IfcWindowStyle
     };
 }
 }

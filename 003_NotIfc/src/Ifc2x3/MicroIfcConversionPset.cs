@@ -17,26 +17,26 @@ namespace NotIfc.Ifc2x3
 
 		private static void InsertPermeableCoveringProperties(PropertyTableModifications diff, IList<QGuid> guids, IfcPermeableCoveringProperties source, UnitTable unitTable)
 		{
-			FullPropertyPathId operationTypePath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringCommon_OperationType);
-			IfcPermeableCoveringOperationEnum operationType = source.OperationType ?? IfcPermeableCoveringOperationEnum.NULL;
+			FullPropertyPathId operationTypePath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_OperationType);
+			IfcPermeableCoveringOperationEnum operationType = (source.OperationType.HasValue ? source.OperationType.Value : IfcPermeableCoveringOperationEnum.NULL);
 			ulong operationTypeCode = (ulong)operationType;
 			string operationTypeStr = operationType.ToString();
 			// A zero enum code, which is also what an unset attribute becomes, is written as
 			// NoValue rather than left out. This clears any earlier value on these guids.
 			diff.StringDiffs.Import(guids, operationTypePath, operationTypeCode == 0 ? StringProperty.NoValue : StringProperty.Create(DefinedTypeEnum.IfcLabel, operationTypeStr));
 
-			FullPropertyPathId panelPositionPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringCommon_PanelPosition);
-			IfcWindowPanelPositionEnum panelPosition = source.PanelPosition ?? IfcWindowPanelPositionEnum.NULL;
+			FullPropertyPathId panelPositionPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_PanelPosition);
+			IfcWindowPanelPositionEnum panelPosition = (source.PanelPosition.HasValue ? source.PanelPosition.Value : IfcWindowPanelPositionEnum.NULL);
 			ulong panelPositionCode = (ulong)panelPosition;
 			string panelPositionStr = panelPosition.ToString();
 			diff.StringDiffs.Import(guids, panelPositionPath, panelPositionCode == 0 ? StringProperty.NoValue : StringProperty.Create(DefinedTypeEnum.IfcLabel, panelPositionStr));
 
-			FullPropertyPathId frameDepthPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringCommon_FrameDepth);
+			FullPropertyPathId frameDepthPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameDepth);
 			// Both frame values are stored as normalised ratios in the default unit for that
 			// measure. An unset value is written as NoValue.
 			diff.DoubleDiffs.Import(guids, frameDepthPath, source.FrameDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FrameDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
 
-			FullPropertyPathId frameThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringCommon_FrameThickness);
+			FullPropertyPathId frameThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameThickness);
 			diff.DoubleDiffs.Import(guids, frameThicknessPath, source.FrameThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FrameThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
 		}
 
@@ -44,7 +44,7 @@ namespace NotIfc.Ifc2x3
 		private static void InsertPostalAddress(PropertyTableModifications diff, QGuid guid, IfcPostalAddress source, UnitTable unitTable)
 		{
 			FullPropertyPathId purposePath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Purpose);
-			IfcAddressTypeEnum purpose = source.Purpose ?? IfcAddressTypeEnum.NULL;
+			IfcAddressTypeEnum purpose = (source.Purpose.HasValue ? source.Purpose.Value : IfcAddressTypeEnum.NULL);
 			ulong purposeCode = (ulong)purpose;
 			// Unlike the covering properties, the postal address skips unset fields entirely
 			// instead of writing NoValue, so existing values on the guid stay untouched.
@@ -393,6 +393,23 @@ namespace NotIfc.Ifc2x3
 			RunEntityAttributes(resultDiff, db, instanceToType, categoryMap, ctx);
 
 			return resultDiff;
+		}
+
+		/// <summary>
+		/// Imports the entity attributes of every object definition that has a category through the
+		/// converter of its class (InsertAttributes), passing the object's type object when
+		/// instanceToType has one. Uncategorised definitions (controls, processes, resources, ...) are
+		/// skipped, as they are by the property sets.
+		/// </summary>
+		static void RunEntityAttributes(PropertyTableModifications diff, IfcDatabase db, Dictionary<QGuid, QGuid> instanceToType, Dictionary<QGuid, MicroIfcTools.FullCategoryInfo> categoryMap, Obtevia.Units.UnitContext ctx)
+		{
+			foreach (IfcObjectDefinition item in db.GetAllEntitiesOfType(IfcClassId.IfcObjectDefinition).Select(x => (IfcObjectDefinition)x))
+			{
+				if (!categoryMap.ContainsKey(item.GlobalId))
+					continue;
+				IfcTypeObject type = instanceToType.TryGetValue(item.GlobalId, out QGuid typeGuid) ? db.GetObject(typeGuid) as IfcTypeObject : null;
+				InsertAttributes(diff, item, type, ctx.UnitTable);
+			}
 		}
 
 

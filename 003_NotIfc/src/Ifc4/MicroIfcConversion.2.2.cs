@@ -15,24 +15,24 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static void InsertPostalAddress(PropertyTableModifications diff, QGuid guid, IfcPostalAddress source, UnitTable unitTable)
         {
-            IfcAddressTypeEnum purpose = source.Purpose ?? IfcAddressTypeEnum.NULL;
+            IfcAddressTypeEnum purpose = (source.Purpose.HasValue ? source.Purpose.Value : IfcAddressTypeEnum.NULL);
             if (purpose != IfcAddressTypeEnum.NULL)
             {
                 diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Purpose), StringProperty.Create(DefinedTypeEnum.IfcLabel, purpose.ToString()));
             }
             // A field counts as absent when the optional is missing or flagged IsNull; otherwise
             // its id is resolved through the source database.
-            string description = source.Description?.IsNull == false ? source.Database.GetString(source.Description.Value) : null;
+            string description = (source.Description.HasValue && !source.Description.Value.IsNull) ? source.Database.GetString(source.Description.Value) : null;
             if (description != null)
             {
                 diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Description), new StringProperty(DefinedTypeEnum.IfcText, description));
             }
-            string userDefinedPurpose = source.UserDefinedPurpose?.IsNull == false ? source.Database.GetString(source.UserDefinedPurpose.Value) : null;
+            string userDefinedPurpose = (source.UserDefinedPurpose.HasValue && !source.UserDefinedPurpose.Value.IsNull) ? source.Database.GetString(source.UserDefinedPurpose.Value) : null;
             if (userDefinedPurpose != null)
             {
                 diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_UserDefinedPurpose), new StringProperty(DefinedTypeEnum.IfcLabel, userDefinedPurpose));
             }
-            string internalLocation = source.InternalLocation?.IsNull == false ? source.Database.GetString(source.InternalLocation.Value) : null;
+            string internalLocation = (source.InternalLocation.HasValue && !source.InternalLocation.Value.IsNull) ? source.Database.GetString(source.InternalLocation.Value) : null;
             if (internalLocation != null)
             {
                 diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_InternalLocation), new StringProperty(DefinedTypeEnum.IfcLabel, internalLocation));
@@ -43,27 +43,27 @@ namespace NotIfc.Ifc4
             {
                 diff.StringListDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_AddressLines), new PropertyList<StringProperty>(new ReadOnlyCollection<StringProperty>(source.AddressLines.Value.Select(id => source.Database.GetString(id)).Select(str => str == null ? StringProperty.NoValue : new StringProperty(DefinedTypeEnum.IfcLabel, str)).ToArray())));
             }
-            string postalBox = source.PostalBox?.IsNull == false ? source.Database.GetString(source.PostalBox.Value) : null;
+            string postalBox = (source.PostalBox.HasValue && !source.PostalBox.Value.IsNull) ? source.Database.GetString(source.PostalBox.Value) : null;
             if (postalBox != null)
             {
                 diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_PostalBox), new StringProperty(DefinedTypeEnum.IfcLabel, postalBox));
             }
-            string town = source.Town?.IsNull == false ? source.Database.GetString(source.Town.Value) : null;
+            string town = (source.Town.HasValue && !source.Town.Value.IsNull) ? source.Database.GetString(source.Town.Value) : null;
             if (town != null)
             {
                 diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Town), new StringProperty(DefinedTypeEnum.IfcLabel, town));
             }
-            string region = source.Region?.IsNull == false ? source.Database.GetString(source.Region.Value) : null;
+            string region = (source.Region.HasValue && !source.Region.Value.IsNull) ? source.Database.GetString(source.Region.Value) : null;
             if (region != null)
             {
                 diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Region), new StringProperty(DefinedTypeEnum.IfcLabel, region));
             }
-            string postalCode = source.PostalCode?.IsNull == false ? source.Database.GetString(source.PostalCode.Value) : null;
+            string postalCode = (source.PostalCode.HasValue && !source.PostalCode.Value.IsNull) ? source.Database.GetString(source.PostalCode.Value) : null;
             if (postalCode != null)
             {
                 diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_PostalCode), new StringProperty(DefinedTypeEnum.IfcLabel, postalCode));
             }
-            string country = source.Country?.IsNull == false ? source.Database.GetString(source.Country.Value) : null;
+            string country = (source.Country.HasValue && !source.Country.Value.IsNull) ? source.Database.GetString(source.Country.Value) : null;
             if (country != null)
             {
                 diff.StringDiffs.Import(guid, new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Country), new StringProperty(DefinedTypeEnum.IfcLabel, country));

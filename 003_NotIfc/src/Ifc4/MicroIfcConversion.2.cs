@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4
         {
             // Only a monetary measure type with exactly this dimension vector becomes a currency
             // unit. Any other combination returns IfcId.Null and nothing is cached.
-            if (measureType != MeasureType.MonetaryMeasure || unit.Dimensions != new Dimensions(0, 0, 0, 0, 0, 0, 0, 0, 1, 0))
+            if (measureType != MeasureType.Currency || unit.Dimensions != Dimensions.Of(Dimensions.Currency))
                 return IfcId.Null;
 
             // Custom units keep their own name as the currency label. Built-in units use the text
@@ -79,13 +79,13 @@ namespace NotIfc.Ifc4
         static IfcId ToIfc(this Dimensions dimensions, IfcDatabase db)
         {
             return IfcDimensionalExponents.Spawn(db,
-                dimensions.Length.AsEntry(),
-                dimensions.Mass.AsEntry(),
-                dimensions.Time.AsEntry(),
-                dimensions.ElectricCurrent.AsEntry(),
-                dimensions.ThermodynamicTemperature.AsEntry(),
-                dimensions.AmountOfSubstance.AsEntry(),
-                dimensions.LuminousIntensity.AsEntry()
+                dimensions[Dimensions.Length].AsEntry(),
+                dimensions[Dimensions.Mass].AsEntry(),
+                dimensions[Dimensions.Time].AsEntry(),
+                dimensions[Dimensions.Current].AsEntry(),
+                dimensions[Dimensions.Temperature].AsEntry(),
+                dimensions[Dimensions.Amount].AsEntry(),
+                dimensions[Dimensions.Luminous].AsEntry()
                 ).IfcId;
         }
 
@@ -569,8 +569,8 @@ namespace NotIfc.Ifc4
             if (!value.HasValue)
                 return IfcId.Null;
 
-            // Only BooleanEnum.TRUE maps to true. Every other present value is written as false.
-            return IfcBoolean.Spawn(db, value.Value == BooleanEnum.TRUE).IfcId;
+            // Only BooleanEnum.True maps to true. Every other present value is written as false.
+            return IfcBoolean.Spawn(db, value.Value == BooleanEnum.True).IfcId;
         }
         /// <summary>
         /// Builds a single-value property. A missing value becomes a null nominal value rather than

@@ -16,9 +16,9 @@ namespace NotIfc.Ifc4
         {
             // An unset or NULL operation type becomes NoValue; any other value is stored as its
             // enum name, labelled IfcLabel.
-            IfcPermeableCoveringOperationEnum operationType = source.OperationType ?? IfcPermeableCoveringOperationEnum.NULL;
+            IfcPermeableCoveringOperationEnum operationType = (source.OperationType.HasValue ? source.OperationType.Value : IfcPermeableCoveringOperationEnum.NULL);
             diff.StringDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_OperationType), operationType == IfcPermeableCoveringOperationEnum.NULL ? StringProperty.NoValue : StringProperty.Create(DefinedTypeEnum.IfcLabel, operationType.ToString()));
-            IfcWindowPanelPositionEnum panelPosition = source.PanelPosition ?? IfcWindowPanelPositionEnum.NULL;
+            IfcWindowPanelPositionEnum panelPosition = (source.PanelPosition.HasValue ? source.PanelPosition.Value : IfcWindowPanelPositionEnum.NULL);
             diff.StringDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_PanelPosition), panelPosition == IfcWindowPanelPositionEnum.NULL ? StringProperty.NoValue : StringProperty.Create(DefinedTypeEnum.IfcLabel, panelPosition.ToString()));
             // Lengths are tagged with the table's default unit for positive length measures, so
             // the raw number is taken as already in that unit.

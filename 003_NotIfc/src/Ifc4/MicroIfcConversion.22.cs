@@ -171,6 +171,23 @@ namespace NotIfc.Ifc4 {
 			return diff;
 		}
 
+		/// <summary>
+		/// Imports the entity attributes of every object definition that has a category through the
+		/// converter of its class (InsertAttributes), passing the object's type object when
+		/// instanceToType has one. Uncategorised definitions (controls, processes, resources, ...) are
+		/// skipped, as they are by the property sets.
+		/// </summary>
+		static void RunEntityAttributes(PropertyTableModifications diff, IfcDatabase db, Dictionary<QGuid, QGuid> instanceToType, Dictionary<QGuid, MicroIfcTools.FullCategoryInfo> categoryMap, UnitContext ctx)
+		{
+			foreach (IfcObjectDefinition item in db.GetAllEntitiesOfType(IfcClassId.IfcObjectDefinition).Select(x => (IfcObjectDefinition)x))
+			{
+				if (!categoryMap.ContainsKey(item.GlobalId))
+					continue;
+				IfcTypeObject type = instanceToType.TryGetValue(item.GlobalId, out QGuid typeGuid) ? db.GetObject(typeGuid) as IfcTypeObject : null;
+				InsertAttributes(diff, item, type, ctx.UnitTable);
+			}
+		}
+
 		static void RunPropertySetDefinitions(
 			PropertyTableModifications diff,
 			IfcDatabase db,
@@ -212,7 +229,7 @@ namespace NotIfc.Ifc4 {
 		{
 			PropertyTableModifications diff = GeneratePropertyTableModifications(db, instanceToType, categoryMap, ctx);
 			PropertyTableState state = new PropertyTableState();
-			state.ApplyModifications(diff);
+			state.ApplyModifications(diff, false);
 			return state;
 		}
 
@@ -388,7 +405,7 @@ namespace NotIfc.Ifc4 {
 		{
 			RelationTableModifications diff = GenerateRelationTableModifications(db, instanceToType, categoryMap);
 			RelationTableState state = new RelationTableState();
-			state.ApplyModifications(diff);
+			state.ApplyModifications(diff, false);
 			return state;
 		}
 

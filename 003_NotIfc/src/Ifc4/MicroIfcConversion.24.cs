@@ -20,350 +20,359 @@ namespace NotIfc.Ifc4
         private static readonly Action<PropertyTableModifications, IfcObjectDefinition, IfcTypeObject, UnitTable>[]
             _attributes = new Action<PropertyTableModifications, IfcObjectDefinition, IfcTypeObject, UnitTable>[]
             {
-                Void,
-                Void,
-                InsertProject,
-                InsertProjectLibrary,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                InsertObject,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                InsertObject,
-                InsertBuildingSystem,
-                InsertDistributionSystem,
-                InsertDistributionCircuit,
-                Void,
-                InsertZone,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertDoor,
-                InsertDoor,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertPile,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertStairFlight,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertWindow,
-                InsertWindow,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                CustomElectricDistributionBoard,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElementAssembly,
-                Void,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertMechanicalFastener,
-                Void,
-                InsertReinforcingBar,
-                InsertReinforcingMesh,
-                InsertTendon,
-                InsertTendonAnchor,
-                InsertElement,
-                Void,
-                Void,
-                Void,
-                Void,
-                InsertElement,
-                InsertElement,
-                Void,
-                Void,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                InsertElement,
-                Void,
-                Void,
-                InsertDistributionPort,
-                CustomProxy,
-                Void,
-                Void,
-                InsertExternalSpatialElement,
-                Void,
-                InsertBuilding,
-                InsertBuildingStorey,
-                InsertSite,
-                InsertSpace,
-                InsertSpatialZone,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                InsertTypeObject,
-                Void,
-                Void,
-                Void,
-                Void,
-                InsertTypeProduct,
-                CustomDoorStyle,
-                Void,
-                Void,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertDoorType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertWindowType,
-                InsertElementType,
-                InsertElementType,
-                Void,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                Void,
-                InsertElementType,
-                Void,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                Void,
-                InsertElementType,
-                InsertElementType,
-                CustomElectricDistributionBoardType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                Void,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                Void,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                Void,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                Void,
-                InsertElementType,
-                InsertElementType,
-                Void,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                Void,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                Void,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                InsertMechanicalFastenerType,
-                Void,
-                InsertReinforcingBarType,
-                InsertReinforcingMeshType,
-                InsertElementType,
-                InsertTendonType,
-                InsertElementType,
-                InsertElementType,
-                InsertFurnitureType,
-                InsertElementType,
-                InsertElementType,
-                InsertElementType,
-                Void,
-                Void,
-                InsertSpaceType,
-                InsertSpatialZoneType,
-                CustomWindowStyle,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
-                Void,
+                Void, // IfcObjectDefinition
+                Void, // IfcContext
+                InsertProject, // IfcProject
+                InsertProjectLibrary, // IfcProjectLibrary
+                Void, // IfcObject
+                Void, // IfcActor
+                Void, // IfcOccupant
+                Void, // IfcControl
+                Void, // IfcActionRequest
+                Void, // IfcCostItem
+                Void, // IfcCostSchedule
+                Void, // IfcPerformanceHistory
+                Void, // IfcPermit
+                Void, // IfcProjectOrder
+                Void, // IfcWorkCalendar
+                Void, // IfcWorkControl
+                Void, // IfcWorkPlan
+                Void, // IfcWorkSchedule
+                InsertObject, // IfcGroup
+                Void, // IfcAsset
+                Void, // IfcInventory
+                Void, // IfcStructuralLoadGroup
+                Void, // IfcStructuralLoadCase
+                Void, // IfcStructuralResultGroup
+                InsertObject, // IfcSystem
+                InsertBuildingSystem, // IfcBuildingSystem
+                InsertDistributionSystem, // IfcDistributionSystem
+                InsertDistributionCircuit, // IfcDistributionCircuit
+                Void, // IfcStructuralAnalysisModel
+                InsertZone, // IfcZone
+                Void, // IfcProcess
+                Void, // IfcEvent
+                Void, // IfcProcedure
+                Void, // IfcTask
+                Void, // IfcProduct
+                InsertObject, // IfcAnnotation
+                Void, // IfcElement
+                InsertElement, // IfcBuildingElement
+                InsertElement, // IfcBeam
+                InsertElement, // IfcBeamStandardCase
+                InsertElement, // IfcBuildingElementProxy
+                InsertElement, // IfcChimney
+                InsertElement, // IfcColumn
+                InsertElement, // IfcColumnStandardCase
+                InsertElement, // IfcCovering
+                InsertElement, // IfcCurtainWall
+                InsertDoor, // IfcDoor
+                InsertDoor, // IfcDoorStandardCase
+                InsertElement, // IfcFooting
+                InsertElement, // IfcMember
+                InsertElement, // IfcMemberStandardCase
+                InsertPile, // IfcPile
+                InsertElement, // IfcPlate
+                InsertElement, // IfcPlateStandardCase
+                InsertElement, // IfcRailing
+                InsertElement, // IfcRamp
+                InsertElement, // IfcRampFlight
+                InsertElement, // IfcRoof
+                InsertElement, // IfcShadingDevice
+                InsertElement, // IfcSlab
+                InsertElement, // IfcSlabElementedCase
+                InsertElement, // IfcSlabStandardCase
+                InsertElement, // IfcStair
+                InsertStairFlight, // IfcStairFlight
+                InsertElement, // IfcWall
+                InsertElement, // IfcWallElementedCase
+                InsertElement, // IfcWallStandardCase
+                InsertWindow, // IfcWindow
+                InsertWindow, // IfcWindowStandardCase
+                InsertElement, // IfcCivilElement
+                InsertElement, // IfcDistributionElement
+                InsertElement, // IfcDistributionControlElement
+                InsertElement, // IfcActuator
+                InsertElement, // IfcAlarm
+                InsertElement, // IfcController
+                InsertElement, // IfcFlowInstrument
+                InsertElement, // IfcProtectiveDeviceTrippingUnit
+                InsertElement, // IfcSensor
+                InsertElement, // IfcUnitaryControlElement
+                InsertElement, // IfcDistributionFlowElement
+                InsertElement, // IfcDistributionChamberElement
+                InsertElement, // IfcEnergyConversionDevice
+                InsertElement, // IfcAirToAirHeatRecovery
+                InsertElement, // IfcBoiler
+                InsertElement, // IfcBurner
+                InsertElement, // IfcChiller
+                InsertElement, // IfcCoil
+                InsertElement, // IfcCondenser
+                InsertElement, // IfcCooledBeam
+                InsertElement, // IfcCoolingTower
+                InsertElement, // IfcElectricGenerator
+                InsertElement, // IfcElectricMotor
+                InsertElement, // IfcEngine
+                InsertElement, // IfcEvaporativeCooler
+                InsertElement, // IfcEvaporator
+                InsertElement, // IfcHeatExchanger
+                InsertElement, // IfcHumidifier
+                InsertElement, // IfcMotorConnection
+                InsertElement, // IfcSolarDevice
+                InsertElement, // IfcTransformer
+                InsertElement, // IfcTubeBundle
+                InsertElement, // IfcUnitaryEquipment
+                InsertElement, // IfcFlowController
+                InsertElement, // IfcAirTerminalBox
+                InsertElement, // IfcDamper
+                CustomElectricDistributionBoard, // IfcElectricDistributionBoard
+                InsertElement, // IfcElectricTimeControl
+                InsertElement, // IfcFlowMeter
+                InsertElement, // IfcProtectiveDevice
+                InsertElement, // IfcSwitchingDevice
+                InsertElement, // IfcValve
+                InsertElement, // IfcFlowFitting
+                InsertElement, // IfcCableCarrierFitting
+                InsertElement, // IfcCableFitting
+                InsertElement, // IfcDuctFitting
+                InsertElement, // IfcJunctionBox
+                InsertElement, // IfcPipeFitting
+                InsertElement, // IfcFlowMovingDevice
+                InsertElement, // IfcCompressor
+                InsertElement, // IfcFan
+                InsertElement, // IfcPump
+                InsertElement, // IfcFlowSegment
+                InsertElement, // IfcCableCarrierSegment
+                InsertElement, // IfcCableSegment
+                InsertElement, // IfcDuctSegment
+                InsertElement, // IfcPipeSegment
+                InsertElement, // IfcFlowStorageDevice
+                InsertElement, // IfcElectricFlowStorageDevice
+                InsertElement, // IfcTank
+                InsertElement, // IfcFlowTerminal
+                InsertElement, // IfcAirTerminal
+                InsertElement, // IfcAudioVisualAppliance
+                InsertElement, // IfcCommunicationsAppliance
+                InsertElement, // IfcElectricAppliance
+                InsertElement, // IfcFireSuppressionTerminal
+                InsertElement, // IfcLamp
+                InsertElement, // IfcLightFixture
+                InsertElement, // IfcMedicalDevice
+                InsertElement, // IfcOutlet
+                InsertElement, // IfcSanitaryTerminal
+                InsertElement, // IfcSpaceHeater
+                InsertElement, // IfcStackTerminal
+                InsertElement, // IfcWasteTerminal
+                InsertElement, // IfcFlowTreatmentDevice
+                InsertElement, // IfcDuctSilencer
+                InsertElement, // IfcFilter
+                InsertElement, // IfcInterceptor
+                InsertElementAssembly, // IfcElementAssembly
+                InsertElement, // IfcElementComponent
+                InsertElement, // IfcBuildingElementPart
+                InsertElement, // IfcDiscreteAccessory
+                InsertElement, // IfcFastener
+                InsertMechanicalFastener, // IfcMechanicalFastener
+                InsertElement, // IfcReinforcingElement
+                InsertReinforcingBar, // IfcReinforcingBar
+                InsertReinforcingMesh, // IfcReinforcingMesh
+                InsertTendon, // IfcTendon
+                InsertTendonAnchor, // IfcTendonAnchor
+                InsertElement, // IfcVibrationIsolator
+                InsertElement, // IfcFeatureElement
+                InsertElement, // IfcFeatureElementAddition
+                InsertElement, // IfcProjectionElement
+                InsertElement, // IfcFeatureElementSubtraction
+                InsertElement, // IfcOpeningElement
+                InsertElement, // IfcOpeningStandardCase
+                InsertElement, // IfcVoidingFeature
+                InsertElement, // IfcSurfaceFeature
+                InsertElement, // IfcFurnishingElement
+                InsertElement, // IfcFurniture
+                InsertElement, // IfcSystemFurnitureElement
+                InsertElement, // IfcGeographicElement
+                InsertElement, // IfcTransportElement
+                InsertElement, // IfcVirtualElement
+                InsertObject, // IfcGrid
+                InsertObject, // IfcPort
+                InsertDistributionPort, // IfcDistributionPort
+                CustomProxy, // IfcProxy
+                InsertObject, // IfcSpatialElement
+                InsertObject, // IfcExternalSpatialStructureElement
+                InsertExternalSpatialElement, // IfcExternalSpatialElement
+                InsertObject, // IfcSpatialStructureElement
+                InsertBuilding, // IfcBuilding
+                InsertBuildingStorey, // IfcBuildingStorey
+                InsertSite, // IfcSite
+                InsertSpace, // IfcSpace
+                InsertSpatialZone, // IfcSpatialZone
+                Void, // IfcStructuralActivity
+                Void, // IfcStructuralAction
+                Void, // IfcStructuralCurveAction
+                Void, // IfcStructuralLinearAction
+                Void, // IfcStructuralPointAction
+                Void, // IfcStructuralSurfaceAction
+                Void, // IfcStructuralPlanarAction
+                Void, // IfcStructuralReaction
+                Void, // IfcStructuralCurveReaction
+                Void, // IfcStructuralPointReaction
+                Void, // IfcStructuralSurfaceReaction
+                Void, // IfcStructuralItem
+                Void, // IfcStructuralConnection
+                Void, // IfcStructuralCurveConnection
+                Void, // IfcStructuralPointConnection
+                Void, // IfcStructuralSurfaceConnection
+                Void, // IfcStructuralMember
+                Void, // IfcStructuralCurveMember
+                Void, // IfcStructuralCurveMemberVarying
+                Void, // IfcStructuralSurfaceMember
+                Void, // IfcStructuralSurfaceMemberVarying
+                Void, // IfcResource
+                Void, // IfcConstructionResource
+                Void, // IfcConstructionEquipmentResource
+                Void, // IfcConstructionMaterialResource
+                Void, // IfcConstructionProductResource
+                Void, // IfcCrewResource
+                Void, // IfcLaborResource
+                Void, // IfcSubContractResource
+                InsertTypeObject, // IfcTypeObject
+                Void, // IfcTypeProcess
+                Void, // IfcEventType
+                Void, // IfcProcedureType
+                Void, // IfcTaskType
+                InsertTypeProduct, // IfcTypeProduct
+                CustomDoorStyle, // IfcDoorStyle
+                Void, // IfcElementType
+                InsertElementType, // IfcBuildingElementType
+                InsertElementType, // IfcBeamType
+                InsertElementType, // IfcBuildingElementProxyType
+                InsertElementType, // IfcChimneyType
+                InsertElementType, // IfcColumnType
+                InsertElementType, // IfcCoveringType
+                InsertElementType, // IfcCurtainWallType
+                InsertDoorType, // IfcDoorType
+                InsertElementType, // IfcFootingType
+                InsertElementType, // IfcMemberType
+                InsertElementType, // IfcPileType
+                InsertElementType, // IfcPlateType
+                InsertElementType, // IfcRailingType
+                InsertElementType, // IfcRampFlightType
+                InsertElementType, // IfcRampType
+                InsertElementType, // IfcRoofType
+                InsertElementType, // IfcShadingDeviceType
+                InsertElementType, // IfcSlabType
+                InsertElementType, // IfcStairFlightType
+                InsertElementType, // IfcStairType
+                InsertElementType, // IfcWallType
+                InsertWindowType, // IfcWindowType
+                InsertElementType, // IfcCivilElementType
+                InsertElementType, // IfcDistributionElementType
+                InsertElementType, // IfcDistributionControlElementType
+                InsertElementType, // IfcActuatorType
+                InsertElementType, // IfcAlarmType
+                InsertElementType, // IfcControllerType
+                InsertElementType, // IfcFlowInstrumentType
+                InsertElementType, // IfcProtectiveDeviceTrippingUnitType
+                InsertElementType, // IfcSensorType
+                InsertElementType, // IfcUnitaryControlElementType
+                InsertElementType, // IfcDistributionFlowElementType
+                InsertElementType, // IfcDistributionChamberElementType
+                InsertElementType, // IfcEnergyConversionDeviceType
+                InsertElementType, // IfcAirToAirHeatRecoveryType
+                InsertElementType, // IfcBoilerType
+                InsertElementType, // IfcBurnerType
+                InsertElementType, // IfcChillerType
+                InsertElementType, // IfcCoilType
+                InsertElementType, // IfcCondenserType
+                InsertElementType, // IfcCooledBeamType
+                InsertElementType, // IfcCoolingTowerType
+                InsertElementType, // IfcElectricGeneratorType
+                InsertElementType, // IfcElectricMotorType
+                InsertElementType, // IfcEngineType
+                InsertElementType, // IfcEvaporativeCoolerType
+                InsertElementType, // IfcEvaporatorType
+                InsertElementType, // IfcHeatExchangerType
+                InsertElementType, // IfcHumidifierType
+                InsertElementType, // IfcMotorConnectionType
+                InsertElementType, // IfcSolarDeviceType
+                InsertElementType, // IfcTransformerType
+                InsertElementType, // IfcTubeBundleType
+                InsertElementType, // IfcUnitaryEquipmentType
+                InsertElementType, // IfcFlowControllerType
+                InsertElementType, // IfcAirTerminalBoxType
+                InsertElementType, // IfcDamperType
+                CustomElectricDistributionBoardType, // IfcElectricDistributionBoardType
+                InsertElementType, // IfcElectricTimeControlType
+                InsertElementType, // IfcFlowMeterType
+                InsertElementType, // IfcProtectiveDeviceType
+                InsertElementType, // IfcSwitchingDeviceType
+                InsertElementType, // IfcValveType
+                InsertElementType, // IfcFlowFittingType
+                InsertElementType, // IfcCableCarrierFittingType
+                InsertElementType, // IfcCableFittingType
+                InsertElementType, // IfcDuctFittingType
+                InsertElementType, // IfcJunctionBoxType
+                InsertElementType, // IfcPipeFittingType
+                InsertElementType, // IfcFlowMovingDeviceType
+                InsertElementType, // IfcCompressorType
+                InsertElementType, // IfcFanType
+                InsertElementType, // IfcPumpType
+                InsertElementType, // IfcFlowSegmentType
+                InsertElementType, // IfcCableCarrierSegmentType
+                InsertElementType, // IfcCableSegmentType
+                InsertElementType, // IfcDuctSegmentType
+                InsertElementType, // IfcPipeSegmentType
+                InsertElementType, // IfcFlowStorageDeviceType
+                InsertElementType, // IfcElectricFlowStorageDeviceType
+                InsertElementType, // IfcTankType
+                InsertElementType, // IfcFlowTerminalType
+                InsertElementType, // IfcAirTerminalType
+                InsertElementType, // IfcAudioVisualApplianceType
+                InsertElementType, // IfcCommunicationsApplianceType
+                InsertElementType, // IfcElectricApplianceType
+                InsertElementType, // IfcFireSuppressionTerminalType
+                InsertElementType, // IfcLampType
+                InsertElementType, // IfcLightFixtureType
+                InsertElementType, // IfcMedicalDeviceType
+                InsertElementType, // IfcOutletType
+                InsertElementType, // IfcSanitaryTerminalType
+                InsertElementType, // IfcSpaceHeaterType
+                InsertElementType, // IfcStackTerminalType
+                InsertElementType, // IfcWasteTerminalType
+                InsertElementType, // IfcFlowTreatmentDeviceType
+                InsertElementType, // IfcDuctSilencerType
+                InsertElementType, // IfcFilterType
+                InsertElementType, // IfcInterceptorType
+                InsertElementType, // IfcElementAssemblyType
+                InsertElementType, // IfcElementComponentType
+                InsertElementType, // IfcBuildingElementPartType
+                InsertElementType, // IfcDiscreteAccessoryType
+                InsertElementType, // IfcFastenerType
+                InsertMechanicalFastenerType, // IfcMechanicalFastenerType
+                InsertElementType, // IfcReinforcingElementType
+                InsertReinforcingBarType, // IfcReinforcingBarType
+                InsertReinforcingMeshType, // IfcReinforcingMeshType
+                InsertElementType, // IfcTendonAnchorType
+                InsertTendonType, // IfcTendonType
+                InsertElementType, // IfcVibrationIsolatorType
+                InsertElementType, // IfcFurnishingElementType
+                InsertFurnitureType, // IfcFurnitureType
+                InsertElementType, // IfcSystemFurnitureElementType
+                InsertElementType, // IfcGeographicElementType
+                InsertElementType, // IfcTransportElementType
+                InsertTypeProduct, // IfcSpatialElementType
+                InsertTypeProduct, // IfcSpatialStructureElementType
+                InsertSpaceType, // IfcSpaceType
+                InsertSpatialZoneType, // IfcSpatialZoneType
+                CustomWindowStyle, // IfcWindowStyle
+                Void, // IfcTypeResource
+                Void, // IfcConstructionResourceType
+                Void, // IfcConstructionEquipmentResourceType
+                Void, // IfcConstructionMaterialResourceType
+                Void, // IfcConstructionProductResourceType
+                Void, // IfcCrewResourceType
+                Void, // IfcLaborResourceType
+                Void, // IfcSubContractResourceType
             };
 
         private static Func<QGuid, ExportContext, IfcObjectDefinition>[] _exportObjectDefinitions =

@@ -328,7 +328,7 @@ namespace NotIfc.Ifc4
                                 break;
                             // Only strings support enumerated values. An enumerated mapping on any
                             // other kind falls into default and throws.
-                            case PropertyTable.PropertyType.Enumerated:
+                            case PropertyTable.PropertyType.Enum:
 
                                 value = ConvertPropertyEnumeratedValue(Database, prop, propDef);
                                 break;

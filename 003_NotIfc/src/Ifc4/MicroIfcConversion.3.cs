@@ -464,8 +464,8 @@ public static partial class MicroIfcConversion
             BucketEnum.Double => ExportIfcValue(db, (DoubleProperty)value.Data, toDefault, units),
             BucketEnum.Integer => ExportIfcValue(db, (IntegerProperty)value.Data, toDefault, units),
             BucketEnum.Logical => ExportIfcValue(db, (LogicalProperty)value.Data),
-            BucketEnum.Complex => ExportIfcValue(db, (ComplexNumberProperty)value.Data),
-            BucketEnum.PlaneAngle => ExportIfcValue(db, (CompoundPlaneAngleProperty)value.Data),
+            BucketEnum.ComplexNumber => ExportIfcValue(db, (ComplexNumberProperty)value.Data),
+            BucketEnum.CompoundPlaneAngle => ExportIfcValue(db, (CompoundPlaneAngleProperty)value.Data),
             BucketEnum.String => ExportIfcValue(db, (StringProperty)value.Data),
             _ => throw new System.NotImplementedException(value.Bucket.ToString()),
         };

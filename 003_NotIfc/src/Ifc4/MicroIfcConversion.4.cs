@@ -338,7 +338,7 @@ namespace NotIfc.Ifc4 {
             var stairflight = (IfcStairFlight)basis;
 
             if (stairflight.NumberOfRisers.HasValue) {
-                var key = Obtevia.MicroIfc.DefaultPsetPropertyPaths.NumberOfRisers;
+                var key = new FullPropertyPathId(Obtevia.MicroIfc.PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfRiser);
                 var found = new IntegerProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger, stairflight.NumberOfRisers.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger));
                 // Only an existing entry that actually holds a value blocks the import; an entry
                 // that is present but empty is overwritten by the attribute.
@@ -351,7 +351,7 @@ namespace NotIfc.Ifc4 {
                 }
             }
             if (stairflight.NumberOfTreads.HasValue) {
-                var key = Obtevia.MicroIfc.DefaultPsetPropertyPaths.NumberOfTreads;
+                var key = new FullPropertyPathId(Obtevia.MicroIfc.PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfTreads);
                 var found = new IntegerProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger, stairflight.NumberOfTreads.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger));
                 if (diff.IntegerDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
@@ -365,7 +365,7 @@ namespace NotIfc.Ifc4 {
             // not converted here. A mismatch with the pset value is reported but never resolved in
             // favour of the attribute.
             if (stairflight.RiserHeight.HasValue) {
-                var key = Obtevia.MicroIfc.DefaultPsetPropertyPaths.RiserHeight;
+                var key = new FullPropertyPathId(Obtevia.MicroIfc.PsetPropertyPathEnum.Pset_StairFlightCommon_RiserHeight);
                 var found = new DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, stairflight.RiserHeight.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure));
                 if (diff.DoubleDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
@@ -376,7 +376,7 @@ namespace NotIfc.Ifc4 {
                 }
             }
             if (stairflight.TreadLength.HasValue) {
-                var key = Obtevia.MicroIfc.DefaultPsetPropertyPaths.TreadLength;
+                var key = new FullPropertyPathId(Obtevia.MicroIfc.PsetPropertyPathEnum.Pset_StairFlightCommon_TreadLength);
                 var found = new DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, stairflight.TreadLength.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure));
                 if (diff.DoubleDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {

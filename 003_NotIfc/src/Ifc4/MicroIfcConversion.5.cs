@@ -35,13 +35,13 @@ namespace NotIfc.Ifc4
             // The element's own partitioning wins; the type's is read only when the element's is
             // null, zero or NOTDEFINED. The zero test drops a default-valued enum, so a zero
             // member is never exported even if it is a named value.
-            if (target.PartitioningType is not null and not 0 and not IfcWindowTypePartitioningEnum.NOTDEFINED)
+            if (target.PartitioningType is { Data: DataEntry.Value, Value: not 0 and not IfcWindowTypePartitioningEnum.NOTDEFINED })
             {
                 value = target.PartitioningType.Value.ToString();
             }
             else if (typeRoleTyped != null)
             {
-                if (typeRoleTyped.PartitioningType is not null and not 0 and not IfcWindowTypePartitioningEnum.NOTDEFINED)
+                if (typeRoleTyped.PartitioningType is { Data: DataEntry.Value, Value: not 0 and not IfcWindowTypePartitioningEnum.NOTDEFINED })
                 {
                     value = typeRoleTyped.PartitioningType.Value.ToString();
                     // The type's user-defined label is taken only when the type's partitioning is
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
             var target = ((IfcElementAssembly)basis);
             string value = null;
             // Null, zero and NOTDEFINED all mean "no value", and then no entry is written.
-            if (target.AssemblyPlace is not null and not 0 and not IfcAssemblyPlaceEnum.NOTDEFINED)
+            if (target.AssemblyPlace is { Data: DataEntry.Value, Value: not 0 and not IfcAssemblyPlaceEnum.NOTDEFINED })
             {
                 value = target.AssemblyPlace.Value.ToString();
             }
@@ -200,13 +200,13 @@ namespace NotIfc.Ifc4
             string barSurface = null;
             // The element's surface takes precedence. The type's surface is read only when the
             // element's is null or zero.
-            if (target.BarSurface is not null and not 0)
+            if (target.BarSurface is { Data: DataEntry.Value, Value: not 0 })
             {
                 barSurface = target.BarSurface.Value.ToString();
             }
             else if (typeRoleTyped != null)
             {
-                if (typeRoleTyped.BarSurface is not null and not 0)
+                if (typeRoleTyped.BarSurface is { Data: DataEntry.Value, Value: not 0 })
                 {
                     barSurface = typeRoleTyped.BarSurface.Value.ToString();
                 }
@@ -434,7 +434,7 @@ namespace NotIfc.Ifc4
             string flowDirection = null;
             // Flow direction and system type are handled independently. Either can be written
             // without the other, and null, zero and NOTDEFINED each suppress their own entry.
-            if (target.FlowDirection is not null and not 0 and not IfcFlowDirectionEnum.NOTDEFINED)
+            if (target.FlowDirection is { Data: DataEntry.Value, Value: not 0 and not IfcFlowDirectionEnum.NOTDEFINED })
             {
                 flowDirection = target.FlowDirection.Value.ToString();
             }
@@ -444,7 +444,7 @@ namespace NotIfc.Ifc4
             }
             
             string systemType = null;
-            if (target.SystemType is not null and not 0 and not IfcDistributionSystemEnum.NOTDEFINED)
+            if (target.SystemType is { Data: DataEntry.Value, Value: not 0 and not IfcDistributionSystemEnum.NOTDEFINED })
             {
                 systemType = target.SystemType.Value.ToString();
             }

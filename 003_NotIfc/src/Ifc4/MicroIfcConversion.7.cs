@@ -46,19 +46,19 @@ namespace NotIfc.Ifc4 {
                 ctx.Database,
                 ctx.NextMaxIfcId,
                 // IfcRoot
-                guid: guid,
+                guid,
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
+                _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
-                objectPlacement: ctx.ObjectPlacement(guid),
+                ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcBuildingElementProxy
-                predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
+                new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
         }
 
@@ -82,19 +82,19 @@ namespace NotIfc.Ifc4 {
                 ctx.Database,
                 ctx.NextMaxIfcId,
                 // IfcRoot
-                guid: guid,
+                guid,
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
                 // IfcProduct
-                objectPlacement: ctx.ObjectPlacement(guid),
+                ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcBuildingElementProxy
-                predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
+                new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
         }
 
@@ -114,19 +114,19 @@ namespace NotIfc.Ifc4 {
                 ctx.Database,
                 ctx.NextMaxIfcId,
                 // IfcRoot
-                guid: guid,
+                guid,
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
                 // IfcProduct
-                objectPlacement: ctx.ObjectPlacement(guid),
+                ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcChimney
-                predefinedType: new Entry<IfcChimneyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
+                new Entry<IfcChimneyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
         }
 
@@ -157,19 +157,19 @@ namespace NotIfc.Ifc4 {
                 ctx.Database,
                 ctx.NextMaxIfcId,
                 // IfcRoot
-                guid: guid,
+                guid,
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
+                _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
-                objectPlacement: ctx.ObjectPlacement(guid),
+                ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcColumn
-                predefinedType: new Entry<IfcColumnTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
+                new Entry<IfcColumnTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
         }
 
@@ -198,19 +198,19 @@ namespace NotIfc.Ifc4 {
                 ctx.Database,
                 ctx.NextMaxIfcId,
                 // IfcRoot
-                guid: guid,
+                guid,
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
+                _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
-                objectPlacement: ctx.ObjectPlacement(guid),
+                ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcBuildingElementProxy
-                predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
+                new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
         }
 
@@ -247,19 +247,19 @@ namespace NotIfc.Ifc4 {
                 ctx.Database,
                 ctx.NextMaxIfcId,
                 // IfcRoot
-                guid: guid,
+                guid,
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
+                _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
-                objectPlacement: ctx.ObjectPlacement(guid),
+                ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcCovering
-                predefinedType: new Entry<IfcCoveringTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
+                new Entry<IfcCoveringTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
         }
 
@@ -278,19 +278,19 @@ namespace NotIfc.Ifc4 {
                 ctx.Database,
                 ctx.NextMaxIfcId,
                 // IfcRoot
-                guid: guid,
+                guid,
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
                 // IfcProduct
-                objectPlacement: ctx.ObjectPlacement(guid),
+                ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcCurtainWall
-                predefinedType: new Entry<IfcCurtainWallTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
+                new Entry<IfcCurtainWallTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
         }
 
@@ -310,19 +310,19 @@ namespace NotIfc.Ifc4 {
                 ctx.Database,
                 ctx.NextMaxIfcId,
                 // IfcRoot
-                guid: guid,
+                guid,
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
+                _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
-                objectPlacement: ctx.ObjectPlacement(guid),
+                ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcBuildingElementProxy
-                predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>(DataEntry.Value, IfcBuildingElementProxyTypeEnum.USERDEFINED)
+                new Entry<IfcBuildingElementProxyTypeEnum>(DataEntry.Value, IfcBuildingElementProxyTypeEnum.USERDEFINED)
                 );
         }
 
@@ -349,19 +349,19 @@ namespace NotIfc.Ifc4 {
                 ctx.Database,
                 ctx.NextMaxIfcId,
                 // IfcRoot
-                guid: guid,
+                guid,
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
+                _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
-                objectPlacement: ctx.ObjectPlacement(guid),
+                ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcBuildingElementProxy
-                predefinedType: new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
+                new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
         }
 
@@ -384,7 +384,7 @@ namespace NotIfc.Ifc4 {
             };
             // The construction type is read and mapped on its own, separately from the predefined
             // type. Either one can be unset while the other holds a value.
-            string? _PConstructionType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcPile_ConstructionType), out var ctProperty) && ctProperty.HasValue ? ctProperty.Value : null;
+            string? _PConstructionType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ConstructionType), out var ctProperty) && ctProperty.HasValue ? ctProperty.Value : null;
             IfcPileConstructionEnum _PCotvsc = _PConstructionType switch {
                 "CAST_IN_PLACE" => IfcPileConstructionEnum.CAST_IN_PLACE,
                 "COMPOSITE" => IfcPileConstructionEnum.COMPOSITE,
@@ -400,19 +400,19 @@ namespace NotIfc.Ifc4 {
                 ctx.Database,
                 ctx.NextMaxIfcId,
                 // IfcRoot
-                guid: guid,
+                guid,
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
                 // IfcObject
-                objectTypeOpt: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
                 // IfcProduct
-                objectPlacement: ctx.ObjectPlacement(guid),
+                ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
                 // IfcPile
-                predefinedType: new Entry<IfcPileTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc),
+                new Entry<IfcPileTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc),
                 new Entry<IfcPileConstructionEnum>((byte)_PCotvsc == 0 ? DataEntry.Null : DataEntry.Value, _PCotvsc)
                 );
         }

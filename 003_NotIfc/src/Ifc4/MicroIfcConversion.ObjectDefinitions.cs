@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4
         {
             // A missing property, or one whose HasValue is false, yields null. Null then falls
             // through to the default arm and becomes NOTDEFINED.
-            string? predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, toPredefinedType_IfcGeographicElementType, out Obtevia.MicroIfc.PropertyTable.StringProperty r0) && r0.HasValue ? r0.Value : null;
+            string? predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.PredefinedType_GeographicElementType), out Obtevia.MicroIfc.PropertyTable.StringProperty r0) && r0.HasValue ? r0.Value : null;
             // Source values without a counterpart in the target enum map to USERDEFINED and are
             // flagged below for element-type naming. Unknown strings and null map to NOTDEFINED,
             // which is written as an unset attribute.
@@ -25,7 +25,7 @@ namespace NotIfc.Ifc4
             
             // The element type is read before the fallback check so that an explicit source value
             // always wins over the synthesized name.
-            string? elementType = ctx.Properties.StringProperties.TryGetValue(guid, toElementType, out Obtevia.MicroIfc.PropertyTable.StringProperty r1) && r1.HasValue ? r1.Value : null;
+            string? elementType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ElementType), out Obtevia.MicroIfc.PropertyTable.StringProperty r1) && r1.HasValue ? r1.Value : null;
             // Only values that were remapped to USERDEFINED get a synthesized element type, so the
             // original name survives the export. An explicit USERDEFINED keeps whatever element
             // type the source had, and an existing element type is never overwritten. For example,
@@ -41,12 +41,12 @@ namespace NotIfc.Ifc4
                     ctx.NextMaxIfcId,
                     guid, //guid
                     ctx.OwnerHistory(guid), //ownerhistory
-                    ctx.CompactStringPropertyToObteviaString(guid, toName), //name
-                    ctx.StringPropertyToObteviaString(guid, toDescription), //description
-                    ctx.StringPropertyToObteviaString(guid, toApplicableOccurrence), //applicableOccurrence
+                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name)), //name
+                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description)), //description
+                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
                     ctx.HasPropertySets(guid), //hasPropertySets
                     ctx.RepresentationMaps(guid), //hasRepresentationMaps
-                    ctx.CompactStringPropertyToObteviaString(guid, toTag), //tag
+                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Tag)), //tag
                     elementType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, elementType).IfcId) // elementType
                                         : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     new Entry<IfcGeographicElementTypeEnum>((predefinedTypeEnum == 0 /*NOTDEFINED*/ ? DataEntry.Null : DataEntry.Value), predefinedTypeEnum))  /*predefinedType*/;
@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition? ExportIfc4Add2Tc1TransportElementType(QGuid guid, ExportContext ctx)
         {
-            string? predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, toPredefinedType_IfcTransportElementType, out Obtevia.MicroIfc.PropertyTable.StringProperty r0) && r0.HasValue ? r0.Value : null;
+            string? predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.PredefinedType_TransportElementType), out Obtevia.MicroIfc.PropertyTable.StringProperty r0) && r0.HasValue ? r0.Value : null;
             var predefinedTypeEnum = predefinedType switch
             {
                 "ELEVATOR" => IfcTransportElementTypeEnum.ELEVATOR,
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
                 _ => IfcTransportElementTypeEnum.NOTDEFINED,
             };
             
-            string? elementType = ctx.Properties.StringProperties.TryGetValue(guid, toElementType, out Obtevia.MicroIfc.PropertyTable.StringProperty r1) && r1.HasValue ? r1.Value : null;
+            string? elementType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ElementType), out Obtevia.MicroIfc.PropertyTable.StringProperty r1) && r1.HasValue ? r1.Value : null;
             // An unrecognised string maps to NOTDEFINED rather than USERDEFINED. It therefore gets
             // no synthesized element type and its name is dropped.
             if (predefinedTypeEnum == IfcTransportElementTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && elementType == null)
@@ -83,12 +83,12 @@ namespace NotIfc.Ifc4
                     ctx.NextMaxIfcId,
                     guid, //guid
                     ctx.OwnerHistory(guid), //ownerhistory
-                    ctx.CompactStringPropertyToObteviaString(guid, toName), //name
-                    ctx.StringPropertyToObteviaString(guid, toDescription), //description
-                    ctx.StringPropertyToObteviaString(guid, toApplicableOccurrence), //applicableOccurrence
+                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name)), //name
+                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description)), //description
+                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
                     ctx.HasPropertySets(guid), //hasPropertySets
                     ctx.RepresentationMaps(guid), //hasRepresentationMaps
-                    ctx.CompactStringPropertyToObteviaString(guid, toTag), //tag
+                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Tag)), //tag
                     elementType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, elementType).IfcId) // elementType
                                         : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     new Entry<IfcTransportElementTypeEnum>((predefinedTypeEnum == 0 /*NOTDEFINED*/ ? DataEntry.Null : DataEntry.Value), predefinedTypeEnum))  /*predefinedType*/;
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition? ExportIfc4Add2Tc1VehicleType(QGuid guid, ExportContext ctx)
         {
-            string? predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, toPredefinedType_IfcVehicleType, out Obtevia.MicroIfc.PropertyTable.StringProperty r0) && r0.HasValue ? r0.Value : null;
+            string? predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.PredefinedType_VehicleType), out Obtevia.MicroIfc.PropertyTable.StringProperty r0) && r0.HasValue ? r0.Value : null;
             var predefinedTypeEnum = predefinedType switch
             {
                 "CARGO" => IfcTransportElementTypeEnum.USERDEFINED, //Mapped from unsupported predefined type
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
             
             // An explicit element type from the source still takes precedence over the synthesized
             // name.
-            string? elementType = ctx.Properties.StringProperties.TryGetValue(guid, toElementType, out Obtevia.MicroIfc.PropertyTable.StringProperty r1) && r1.HasValue ? r1.Value : null;
+            string? elementType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ElementType), out Obtevia.MicroIfc.PropertyTable.StringProperty r1) && r1.HasValue ? r1.Value : null;
             // Because every case lands on USERDEFINED, any value other than "USERDEFINED" is
             // prefixed when no element type exists. A missing predefined type concatenates as an
             // empty string, giving "Ifc4x3.IfcVehicleType.", and "NOTDEFINED" gives
@@ -133,12 +133,12 @@ namespace NotIfc.Ifc4
                     ctx.NextMaxIfcId,
                     guid, //guid
                     ctx.OwnerHistory(guid), //ownerhistory
-                    ctx.CompactStringPropertyToObteviaString(guid, toName), //name
-                    ctx.StringPropertyToObteviaString(guid, toDescription), //description
-                    ctx.StringPropertyToObteviaString(guid, toApplicableOccurrence), //applicableOccurrence
+                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name)), //name
+                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description)), //description
+                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
                     ctx.HasPropertySets(guid), //hasPropertySets
                     ctx.RepresentationMaps(guid), //hasRepresentationMaps
-                    ctx.CompactStringPropertyToObteviaString(guid, toTag), //tag
+                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Tag)), //tag
                     elementType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, elementType).IfcId) // elementType
                                         : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     new Entry<IfcTransportElementTypeEnum>((predefinedTypeEnum == 0 /*NOTDEFINED*/ ? DataEntry.Null : DataEntry.Value), predefinedTypeEnum))  /*predefinedType*/;
@@ -149,7 +149,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition? ExportIfc4Add2Tc1SpaceType(QGuid guid, ExportContext ctx)
         {
-            string? predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, toPredefinedType_IfcSpaceType, out Obtevia.MicroIfc.PropertyTable.StringProperty r0) && r0.HasValue ? r0.Value : null;
+            string? predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.PredefinedType_SpaceType), out Obtevia.MicroIfc.PropertyTable.StringProperty r0) && r0.HasValue ? r0.Value : null;
             var predefinedTypeEnum = predefinedType switch
             {
                 "USERDEFINED" => IfcSpaceTypeEnum.USERDEFINED,
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4
                 _ => IfcSpaceTypeEnum.NOTDEFINED,
             };
             
-            string? elementType = ctx.Properties.StringProperties.TryGetValue(guid, toElementType, out Obtevia.MicroIfc.PropertyTable.StringProperty r1) && r1.HasValue ? r1.Value : null;
+            string? elementType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ElementType), out Obtevia.MicroIfc.PropertyTable.StringProperty r1) && r1.HasValue ? r1.Value : null;
             // The synthesized name uses the source entity name, so "BERTH" becomes
             // "Ifc4x3.IfcSpaceType.BERTH".
             if (predefinedTypeEnum == IfcSpaceTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && elementType == null)
@@ -176,16 +176,16 @@ namespace NotIfc.Ifc4
                     ctx.NextMaxIfcId,
                     guid, //guid
                     ctx.OwnerHistory(guid), //ownerhistory
-                    ctx.CompactStringPropertyToObteviaString(guid, toName), //name
-                    ctx.StringPropertyToObteviaString(guid, toDescription), //description
-                    ctx.StringPropertyToObteviaString(guid, toApplicableOccurrence), //applicableOccurrence
+                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name)), //name
+                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description)), //description
+                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
                     ctx.HasPropertySets(guid), //hasPropertySets
                     ctx.RepresentationMaps(guid), //hasRepresentationMaps
-                    ctx.CompactStringPropertyToObteviaString(guid, toTag), //tag
+                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Tag)), //tag
                     elementType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, elementType).IfcId) // elementType
                                         : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     new Entry<IfcSpaceTypeEnum>((predefinedTypeEnum == 0 /*NOTDEFINED*/ ? DataEntry.Null : DataEntry.Value), predefinedTypeEnum), //predefinedType
-                    ctx.StringPropertyToObteviaString(guid, toLongName))  /*longName*/;
+                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.LongName)))  /*longName*/;
         }
         
         /// <summary>
@@ -194,7 +194,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition? ExportIfc4Add2Tc1SpatialZoneType(QGuid guid, ExportContext ctx)
         {
-            string? predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, toPredefinedType_IfcSpatialZoneType, out Obtevia.MicroIfc.PropertyTable.StringProperty r0) && r0.HasValue ? r0.Value : null;
+            string? predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.PredefinedType_SpatialZoneType), out Obtevia.MicroIfc.PropertyTable.StringProperty r0) && r0.HasValue ? r0.Value : null;
             var predefinedTypeEnum = predefinedType switch
             {
                 "CONSTRUCTION" => IfcSpatialZoneTypeEnum.CONSTRUCTION,
@@ -212,7 +212,7 @@ namespace NotIfc.Ifc4
                 _ => IfcSpatialZoneTypeEnum.NOTDEFINED,
             };
             
-            string? elementType = ctx.Properties.StringProperties.TryGetValue(guid, toElementType, out Obtevia.MicroIfc.PropertyTable.StringProperty r1) && r1.HasValue ? r1.Value : null;
+            string? elementType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ElementType), out Obtevia.MicroIfc.PropertyTable.StringProperty r1) && r1.HasValue ? r1.Value : null;
             // For example, "RESERVATION" with no element type becomes
             // "Ifc4x3.IfcSpatialZoneType.RESERVATION".
             if (predefinedTypeEnum == IfcSpatialZoneTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && elementType == null)
@@ -223,16 +223,16 @@ namespace NotIfc.Ifc4
                     ctx.NextMaxIfcId,
                     guid, //guid
                     ctx.OwnerHistory(guid), //ownerhistory
-                    ctx.CompactStringPropertyToObteviaString(guid, toName), //name
-                    ctx.StringPropertyToObteviaString(guid, toDescription), //description
-                    ctx.StringPropertyToObteviaString(guid, toApplicableOccurrence), //applicableOccurrence
+                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name)), //name
+                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description)), //description
+                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
                     ctx.HasPropertySets(guid), //hasPropertySets
                     ctx.RepresentationMaps(guid), //hasRepresentationMaps
-                    ctx.CompactStringPropertyToObteviaString(guid, toTag), //tag
+                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Tag)), //tag
                     elementType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, elementType).IfcId) // elementType
                                         : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     new Entry<IfcSpatialZoneTypeEnum>((predefinedTypeEnum == 0 /*NOTDEFINED*/ ? DataEntry.Null : DataEntry.Value), predefinedTypeEnum), //predefinedType
-                    ctx.StringPropertyToObteviaString(guid, toLongName))  /*longName*/;
+                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.LongName)))  /*longName*/;
         }
         
         /// <summary>

@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4
                 {
                     // The ids are sorted so that the output does not depend on the order in which
                     // the property sets were cached.
-                    return new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, lst.OrderBy(x => x.Id).ToArray().AsReadOnlyCollection());
+                    return new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, Array.AsReadOnly(lst.OrderBy(x => x.Id).ToArray()));
                 }
                 else
                 {
@@ -193,7 +193,7 @@ namespace NotIfc.Ifc4
                     var srcUnit = property.Unit;
                     // The target unit comes from the property's declared data type, so every value
                     // of one data type is written in the same default unit.
-                    var dstUnit = Units.DefaultUnit(fppId.Info.DataType.Value);
+                    var dstUnit = Units.DefaultUnit(fppId.Info.DataType.Item1);
                     if (property.Value.TryConvert(srcUnit, dstUnit, out var result))
                     {
                         return new Entry<double>(DataEntry.Value, result);
@@ -221,7 +221,7 @@ namespace NotIfc.Ifc4
             public Entry<bool> BooleanToValue(QGuid guid, FullPropertyPathId fppId)
             {
                 var value = Properties.BooleanProperties.TryGetValue(guid, fppId, out var prop) && prop.HasValue
-                    ? prop.Value : BooleanEnum.None;
+                    ? prop.Value : BooleanEnum.Null;
 
                 switch (value)
                 {
@@ -229,9 +229,9 @@ namespace NotIfc.Ifc4
                         return new Entry<bool>(DataEntry.Value, true);
                     case BooleanEnum.False:
                         return new Entry<bool>(DataEntry.Value, false);
-                    case BooleanEnum.None:
+                    case BooleanEnum.Null:
                     default:
-                        // BooleanEnum.None, and any missing or empty property, becomes a null
+                        // BooleanEnum.Null, and any missing or empty property, becomes a null
                         // entry; the false here is only a filler.
                         return new Entry<bool>(DataEntry.Null, false);
                 }
@@ -244,7 +244,7 @@ namespace NotIfc.Ifc4
                     // Each list item is exported as its own value entity, so the returned ids keep
                     // the order of prop.Values.
                     var lst = prop.Values.Select(p => ExportIfcValue(Database, p, true, Units)).ToArray();
-                    return new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, lst.AsReadOnlyCollection());
+                    return new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, Array.AsReadOnly(lst));
                 }
                 else
                 {
@@ -287,7 +287,7 @@ namespace NotIfc.Ifc4
                 var UnitAssignment = ExportUnitAssignment(Database, Units, _unitCache);
                 _unitAssignmentCache = new Entry<IfcId>(DataEntry.Value, UnitAssignment);
                 var ModelGeometricRepresentationContext = createModelGeometricRepresentationContext(Database);
-                _representationContextsCache = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, (new[] { ModelGeometricRepresentationContext }).AsReadOnlyCollection());
+                _representationContextsCache = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, Array.AsReadOnly(new[] { ModelGeometricRepresentationContext }));
 
                 // Property sets come before object definitions, which read _psetCache through
                 // HasPropertySets. Object definitions in turn come before the relationships that
@@ -334,7 +334,7 @@ namespace NotIfc.Ifc4
                         new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null),
                         new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null),
                         new Entry<IfcId>(DataEntry.Null, IfcId.Null),
-                        new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, (new[] { ObteviaString.Spawn(Database, UserInfo.EmailAddress).IfcId }).AsReadOnlyCollection()),
+                        new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, Array.AsReadOnly(new[] { ObteviaString.Spawn(Database, UserInfo.EmailAddress).IfcId })),
                         new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                         new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null)
                     )
@@ -353,7 +353,7 @@ namespace NotIfc.Ifc4
                     new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null),
                     new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null),
                     new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null),
-                    telecomAddress != null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, (new[] { telecomAddress.IfcId }).AsReadOnlyCollection()) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null));
+                    telecomAddress != null ? new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, Array.AsReadOnly(new[] { telecomAddress.IfcId })) : new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, null));
 
                 // The user's organisation name is always written, falling back to an empty string,
                 // so the person-and-organization entry always has an organization with a name.
@@ -487,17 +487,18 @@ namespace NotIfc.Ifc4
             }
 
             /// <summary>
-            /// Chooses which property definitions are exported. A null result skips the property,
-            /// while Information and DefaultForGroup sources throw, so callers must filter those
-            /// out beforehand.
+            /// Chooses which property definitions are exported. A null result skips the property.
+            /// Standard property sets are exported (all but Pset_Address, which the address entity
+            /// carries), as are express attributes, post-IFC4 entries and imported properties;
+            /// Obtevia's own and Revit-link data are not. A null source throws.
             /// </summary>
             private static FullPropertyPathId? ExportToIfc4Pset(FullPropertyPathId fppId)
             {
                 switch (fppId.Source)
                 {
-                    case Source.IFC2X3:
+                    case Source.IfcPsetMerged:
                         // Only path[0] is read, so this assumes the path holds at least one
-                        // element for the IFC2X3 source.
+                        // element for a standard property set.
                         if (fppId.Info.Path[0] == "Pset_Address")
                         {
                             return null;
@@ -506,15 +507,16 @@ namespace NotIfc.Ifc4
                         {
                             return fppId;
                         }
-                    case Source.IFC4:
-                    case Source.IFC4Fallback:
-                    case Source.IFC4X3:
+                    case Source.IfcExpressMerged:
+                    case Source.Post4X:
+                    case Source.Import:
                         return fppId;
-                    case Source.Pset_obtevia_Default:
-                    case Source.Link_Revit:
+                    case Source.ObteviaStatic:
+                    case Source.ObteviaDatabase:
+                    case Source.ObteviaLibrary:
+                    case Source.Revit:
                         return null;
-                    case Source.Information:
-                    case Source.DefaultForGroup:
+                    case Source.Null:
                     default:
                         throw new NotSupportedException();
                 }
@@ -590,7 +592,7 @@ namespace NotIfc.Ifc4
                                 var propGroup = new PropGroup(complexPropertyName, properties);
                                 if (!complexPropertyCache.TryGetValue(propGroup, out var complexPropertyId))
                                 {
-                                    ReadOnlyCollection<IfcId> lst = propGroup.Properties.AsReadOnlyCollection();
+                                    ReadOnlyCollection<IfcId> lst = Array.AsReadOnly(propGroup.Properties);
 
                                     // create complex property
                                     complexPropertyId = new IfcComplexProperty(target, new IfcId(target.MaxIfcId() + 1),

@@ -289,7 +289,7 @@ namespace NotIfc.Ifc4
 
             var operation = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelOperation);
             // An absent operation is folded into NULL so that absent and NULL both write NoValue.
-            var doorPanelOperationEnum = source.PanelOperation ?? IfcDoorPanelOperationEnum.NULL;
+            var doorPanelOperationEnum = (source.PanelOperation.HasValue ? source.PanelOperation.Value : IfcDoorPanelOperationEnum.NULL);
 
             diff.StringDiffs.Import(guids,
                                     operation,
@@ -307,7 +307,7 @@ namespace NotIfc.Ifc4
                                         : DoubleProperty.NoValue);
 
             var position = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorPanelProperties_PanelPosition);
-            var panelPosition = source.PanelPosition ?? IfcDoorPanelPositionEnum.NULL;
+            var panelPosition = (source.PanelPosition.HasValue ? source.PanelPosition.Value : IfcDoorPanelPositionEnum.NULL);
 
             diff.StringDiffs.Import(guids,
                                     position,
@@ -373,13 +373,13 @@ namespace NotIfc.Ifc4
             // A unit with total absolute exponent below 2 and no negative exponent is a single
             // plain unit (for example metre^1), which the named-unit path handles; a unit like
             // metre^-1 still has a sum of 1 but is kept here because its exponent is negative.
-            if (unit.Elements.Sum(elem => Math.Abs(elem.Exponent)) < 2)
+            if (unit.Elements.Sum(elem => Math.Abs(elem.exponent)) < 2)
             {
-                if (unit.Elements.All(elem => 0 < elem.Exponent))
+                if (unit.Elements.All(elem => 0 < elem.exponent))
                     return IfcId.Null;
             }
 
-            var unitType = measureType?.ToIfcDerivedUnitEnum() ?? IfcDerivedUnitEnum.USERDEFINED;
+            var unitType = (IfcDerivedUnitEnum?)measureType?.ToIfcDerivedUnitEnum() ?? IfcDerivedUnitEnum.USERDEFINED;
 
             var ifcId = IfcDerivedUnit.Spawn(db,
                                              unit.Elements
@@ -418,7 +418,7 @@ namespace NotIfc.Ifc4
 
             // With no measure type the unit type stays NULL, which is what element units of a
             // derived unit receive.
-            var unitType = measureType?.ToIfcUnitEnum() ?? IfcUnitEnum.NULL;
+            var unitType = (IfcUnitEnum?)measureType?.ToIfcUnitEnum() ?? IfcUnitEnum.NULL;
 
             // The order matters: SI units are tried first, then conversion-based units with an
             // offset, then plain conversion-based units, and context-dependent units only when
@@ -439,7 +439,7 @@ namespace NotIfc.Ifc4
         {
             // Handle kilogram as a special case.
             List<(Unit Unit, int Exponent)> elementList =
-                unit.AsUnitName != UnitName.KiloGram
+                unit.AsUnitName != UnitName.Kilogram
                     ? unit.Elements.ToList()
                     : new List<(Unit Unit, int Exponent)> { (new Unit(UnitName.Gram), 1) };
 
@@ -462,7 +462,7 @@ namespace NotIfc.Ifc4
                                 unit.Dimensions.ToIfc(db).AsEntry(),
                                 unitType.AsEntry(),
                                 unit.Prefactor.ToPrefix().AsEntry(),
-                                unitName.AsEntry()).IfcId;
+                                ((IfcSIUnitName)unitName).AsEntry()).IfcId;
 
             // The cache is filled only after a successful spawn, so units rejected above are
             // retried by the later conversion paths.
@@ -487,13 +487,13 @@ namespace NotIfc.Ifc4
             if (elementList.Remove((radian, 1))) value *= radian.Prefactor;
 
             // Remove eventual exponents of 10, currently only Decibel can have denominators.
-            var decibel = elementList.FirstOrDefault(pair => pair.Unit.AsUnitName == UnitName.Decibel);
-            if (!decibel.Unit.IsNull)
+            var decibel = elementList.FirstOrDefault(pair => pair.unit.AsUnitName == UnitName.Decibel);
+            if (!decibel.unit.IsNull)
             {
                 elementList.Remove(decibel);
                 // A decibel element contributes a power of ten to the factor; for example exponent
                 // -1 multiplies the value by 0.1.
-                value *= Math.Pow(10, decibel.Exponent);
+                value *= Math.Pow(10, decibel.exponent);
             }
 
             // Check that there is only a single element left.
@@ -501,7 +501,7 @@ namespace NotIfc.Ifc4
                 return IfcId.Null;
 
             // Check that it has exponent 1.
-            if (elementList.First().Exponent != 1)
+            if (elementList.First().exponent != 1)
                 return IfcId.Null;
 
             // The remaining single element is converted through the public ToIfc so it is also
@@ -509,7 +509,7 @@ namespace NotIfc.Ifc4
             var unitComponent =
                 IfcMeasureWithUnit.Spawn(db,
                                          IfcPositiveRatioMeasure.Spawn(db, value).IfcId.AsEntry(),
-                                         elementList.First().Unit.ToIfc(db, measureType, exportConversion).AsEntry()).IfcId;
+                                         elementList.First().unit.ToIfc(db, measureType, exportConversion).AsEntry()).IfcId;
 
             var ifcValue =
                 IfcConversionBasedUnit.Spawn(db,

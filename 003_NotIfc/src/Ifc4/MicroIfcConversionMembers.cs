@@ -39,12 +39,11 @@ namespace NotIfc.Ifc4
 	public static partial class MicroIfcConversion
 	{
 		/// <summary>
-		/// The attribute table is indexed by class id minus 665, so every class routed here must
-		/// have an id of at least 665 and a slot in _attributes. A lower id gives a negative index,
-		/// and one past the end gives an index beyond the table; both throw instead of silently
-		/// skipping.
+		/// The attribute table is indexed by class id minus IfcObjectDefinition's, so every object
+		/// definition has a slot in _attributes; any other class gives an index outside the table
+		/// and throws instead of silently skipping.
 		/// </summary>
-		public static void InsertAttributes(Obtevia.MicroIfc.PropertyTable.PropertyTableModifications diff, IfcObjectDefinition item, IfcTypeObject type, Obtevia.Units.UnitTable unitTable) => _attributes[(int)item.ClassId() - 665].Invoke(diff, item, type, unitTable);
+		public static void InsertAttributes(Obtevia.MicroIfc.PropertyTable.PropertyTableModifications diff, IfcObjectDefinition item, IfcTypeObject type, Obtevia.Units.UnitTable unitTable) => _attributes[(int)item.ClassId() - (int)IfcClassId.IfcObjectDefinition].Invoke(diff, item, type, unitTable);
 		/// <summary>
 		/// LongName is read from the IfcSpatialZoneType_LongName path, the same key that
 		/// InsertSpatialZoneType writes. Every exporter here that takes a long name shares that one

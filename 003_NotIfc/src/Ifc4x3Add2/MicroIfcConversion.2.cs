@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
             // NumberOfRisers
             if (arg.NumberOfRisers.HasValue)
             {
-                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfRisers);
+                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfRiser);
                 // The count is stored as an IfcInteger with that type's default unit, so it
                 // compares against an existing pset integer of the same form.
                 var prop = new IntegerProperty(DefinedTypeEnum.IfcInteger, (arg.NumberOfRisers.Value), unitTable.DefaultUnit(DefinedTypeEnum.IfcInteger));

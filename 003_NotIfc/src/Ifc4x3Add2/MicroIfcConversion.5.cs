@@ -129,10 +129,9 @@ namespace NotIfc.Ifc4x3Add2
 
         public static void InsertAttributes(PropertyTableModifications diff, IfcObjectDefinition item, IfcTypeObject type, UnitTable unitTable)
         {
-            // The class id, taken as an unsigned 16-bit value, minus 735 indexes the converter
-            // table. Ids below 735 give a negative index and ids past the table's end overrun it;
-            // both throw.
-            int index = (ushort)item.ClassId() - 735;
+            // The class id, taken as an unsigned 16-bit value, minus IfcObjectDefinition's indexes
+            // the converter table, which has a slot for every object definition.
+            int index = (ushort)item.ClassId() - (ushort)IfcClassId.IfcObjectDefinition;
             // Each table entry receives the same four arguments and casts item to its own class,
             // so entry order must match class id order.
             _attributes[index](diff, item, type, unitTable);

@@ -14,10 +14,10 @@ namespace NotIfc.Ifc4x3Add2
 
         private static void InsertPermeableCoveringProperties(PropertyTableModifications diff, IList<QGuid> guids, IfcPermeableCoveringProperties source, UnitTable unitTable)
         {
-            const PsetPropertyPathEnum fieldEnum_operationType = PsetPropertyPathEnum.Pset_PermeableCoveringCommon_OperationType;
-            const PsetPropertyPathEnum fieldEnum_panelPosition = PsetPropertyPathEnum.Pset_PermeableCoveringCommon_PanelPosition;
-            const PsetPropertyPathEnum fieldEnum_frameDepth = PsetPropertyPathEnum.Pset_PermeableCoveringCommon_FrameDepth;
-            const PsetPropertyPathEnum fieldEnum_frameThickness = PsetPropertyPathEnum.Pset_PermeableCoveringCommon_FrameThickness;
+            const PsetPropertyPathEnum fieldEnum_operationType = PsetPropertyPathEnum.Pset_PermeableCoveringProperties_OperationType;
+            const PsetPropertyPathEnum fieldEnum_panelPosition = PsetPropertyPathEnum.Pset_PermeableCoveringProperties_PanelPosition;
+            const PsetPropertyPathEnum fieldEnum_frameDepth = PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameDepth;
+            const PsetPropertyPathEnum fieldEnum_frameThickness = PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameThickness;
             const DefinedTypeEnum t_operationType = DefinedTypeEnum.IfcLabel;
             const DefinedTypeEnum t_panelPosition = DefinedTypeEnum.IfcLabel;
             const DefinedTypeEnum t_frame = DefinedTypeEnum.IfcPositiveLengthMeasure;
@@ -391,6 +391,23 @@ namespace NotIfc.Ifc4x3Add2
             RunPropertySetDefinitions(diff, db, instanceToType, categoryMap, ctx);
             RunEntityAttributes(diff, db ,instanceToType, categoryMap, ctx);
             return diff;
+        }
+
+        /// <summary>
+        /// Imports the entity attributes of every object definition that has a category through the
+        /// converter of its class (InsertAttributes), passing the object's type object when
+        /// instanceToType has one. Uncategorised definitions (controls, processes, resources, ...) are
+        /// skipped, as they are by the property sets.
+        /// </summary>
+        static void RunEntityAttributes(PropertyTableModifications diff, IfcDatabase db, Dictionary<QGuid, QGuid> instanceToType, Dictionary<QGuid, MicroIfcTools.FullCategoryInfo> categoryMap, UnitContext ctx)
+        {
+            foreach (IfcObjectDefinition item in db.GetAllEntitiesOfType(IfcClassId.IfcObjectDefinition).Select(x => (IfcObjectDefinition)x))
+            {
+                if (!categoryMap.ContainsKey(item.GlobalId))
+                    continue;
+                IfcTypeObject type = instanceToType.TryGetValue(item.GlobalId, out QGuid typeGuid) ? db.GetObject(typeGuid) as IfcTypeObject : null;
+                InsertAttributes(diff, item, type, ctx.UnitTable);
+            }
         }
     }
 }

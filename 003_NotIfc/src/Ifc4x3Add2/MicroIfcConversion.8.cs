@@ -9,429 +9,421 @@ namespace NotIfc.Ifc4x3Add2
         private static readonly Action<PropertyTable.PropertyTableModifications, IfcObjectDefinition, IfcTypeObject, UnitTable>[] _attributes
             = new Action<PropertyTable.PropertyTableModifications, IfcObjectDefinition, IfcTypeObject, UnitTable>[]
             {
-                Void
-                , Void
-                , InsertProject
-                , InsertProjectLibrary
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , InsertObject
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , InsertObject
-                , InsertBuildingSystem
-                , InsertBuiltSystem
-                , InsertDistributionSystem
-                , InsertDistributionCircuit
-                , Void
-                , InsertZone
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertPile
-                , InsertDoor
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertStairFlight
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertWindow
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , CustomElectricDistributionBoard
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElementAssembly
-                , Void
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertMechanicalFastener
-                , Void
-                , InsertReinforcingBar
-                , InsertReinforcingMesh
-                , InsertTendon
-                , InsertTendonAnchor
-                , InsertTendonConduit
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , InsertElement
-                , Void
-                , Void
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , Void
-                , Void
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , Void
-                , InsertElement
-                , InsertElement
-                , InsertElement
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , InsertDistributionPort
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , InsertExternalSpatialElement
-                , Void
-                , InsertBuildingStorey
-                , InsertFacility
-                , InsertBridge
-                , InsertBuilding
-                , InsertMarineFacility
-                , InsertRailway
-                , InsertRoad
-                , Void
-                , InsertBridgePart
-                , InsertFacilityPartCommon
-                , InsertMarinePart
-                , InsertRailwayPart
-                , InsertRoadPart
-                , InsertSite
-                , InsertSpace
-                , InsertSpatialZone
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , InsertTypeObject
-                , Void
-                , Void
-                , Void
-                , Void
-                , InsertTypeProduct
-                , Void
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertDoorType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertWindowType
-                , InsertElementType
-                , InsertElementType
-                , Void
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , Void
-                , InsertElementType
-                , Void
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , Void
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , CustomElectricDistributionBoardType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , Void
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , Void
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , Void
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , Void
-                , InsertElementType
-                , InsertElementType
-                , Void
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , Void
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , Void
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertMechanicalFastenerType
-                , Void
-                , InsertReinforcingBarType
-                , InsertReinforcingMeshType
-                , InsertElementType
-                , InsertElementType
-                , InsertTendonType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertElementType
-                , InsertFurnitureType
-                , InsertElementType
-                , InsertElementType
-                , Void
-                , InsertElementType
-                , InsertElementType
-                , Void
-                , Void
-                , InsertSpaceType
-                , InsertSpatialZoneType
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
-                , Void
+                Void // IfcObjectDefinition
+                , Void // IfcContext
+                , InsertProject // IfcProject
+                , InsertProjectLibrary // IfcProjectLibrary
+                , Void // IfcObject
+                , Void // IfcActor
+                , Void // IfcOccupant
+                , Void // IfcControl
+                , Void // IfcActionRequest
+                , Void // IfcCostItem
+                , Void // IfcCostSchedule
+                , Void // IfcPerformanceHistory
+                , Void // IfcPermit
+                , Void // IfcProjectOrder
+                , Void // IfcWorkCalendar
+                , Void // IfcWorkControl
+                , Void // IfcWorkPlan
+                , Void // IfcWorkSchedule
+                , InsertObject // IfcGroup
+                , Void // IfcAsset
+                , Void // IfcInventory
+                , Void // IfcStructuralLoadGroup
+                , Void // IfcStructuralLoadCase
+                , Void // IfcStructuralResultGroup
+                , InsertObject // IfcSystem
+                , InsertBuildingSystem // IfcBuildingSystem
+                , InsertBuiltSystem // IfcBuiltSystem
+                , InsertDistributionSystem // IfcDistributionSystem
+                , InsertDistributionCircuit // IfcDistributionCircuit
+                , Void // IfcStructuralAnalysisModel
+                , InsertZone // IfcZone
+                , Void // IfcProcess
+                , Void // IfcEvent
+                , Void // IfcProcedure
+                , Void // IfcTask
+                , Void // IfcProduct
+                , InsertObject // IfcAnnotation
+                , Void // IfcElement
+                , InsertElement // IfcBuiltElement
+                , InsertElement // IfcBeam
+                , InsertElement // IfcBearing
+                , InsertElement // IfcBuildingElementProxy
+                , InsertElement // IfcChimney
+                , InsertElement // IfcColumn
+                , InsertElement // IfcCourse
+                , InsertElement // IfcCovering
+                , InsertElement // IfcCurtainWall
+                , InsertElement // IfcDeepFoundation
+                , InsertElement // IfcCaissonFoundation
+                , InsertPile // IfcPile
+                , InsertDoor // IfcDoor
+                , InsertElement // IfcEarthworksElement
+                , InsertElement // IfcEarthworksFill
+                , InsertElement // IfcReinforcedSoil
+                , InsertElement // IfcFooting
+                , InsertElement // IfcKerb
+                , InsertElement // IfcMember
+                , InsertElement // IfcMooringDevice
+                , InsertElement // IfcNavigationElement
+                , InsertElement // IfcPavement
+                , InsertElement // IfcPlate
+                , InsertElement // IfcRail
+                , InsertElement // IfcRailing
+                , InsertElement // IfcRamp
+                , InsertElement // IfcRampFlight
+                , InsertElement // IfcRoof
+                , InsertElement // IfcShadingDevice
+                , InsertElement // IfcSlab
+                , InsertElement // IfcStair
+                , InsertStairFlight // IfcStairFlight
+                , InsertElement // IfcTrackElement
+                , InsertElement // IfcWall
+                , InsertElement // IfcWallStandardCase
+                , InsertWindow // IfcWindow
+                , InsertElement // IfcCivilElement
+                , InsertElement // IfcDistributionElement
+                , InsertElement // IfcDistributionControlElement
+                , InsertElement // IfcActuator
+                , InsertElement // IfcAlarm
+                , InsertElement // IfcController
+                , InsertElement // IfcFlowInstrument
+                , InsertElement // IfcProtectiveDeviceTrippingUnit
+                , InsertElement // IfcSensor
+                , InsertElement // IfcUnitaryControlElement
+                , InsertElement // IfcDistributionFlowElement
+                , InsertElement // IfcDistributionChamberElement
+                , InsertElement // IfcEnergyConversionDevice
+                , InsertElement // IfcAirToAirHeatRecovery
+                , InsertElement // IfcBoiler
+                , InsertElement // IfcBurner
+                , InsertElement // IfcChiller
+                , InsertElement // IfcCoil
+                , InsertElement // IfcCondenser
+                , InsertElement // IfcCooledBeam
+                , InsertElement // IfcCoolingTower
+                , InsertElement // IfcElectricGenerator
+                , InsertElement // IfcElectricMotor
+                , InsertElement // IfcEngine
+                , InsertElement // IfcEvaporativeCooler
+                , InsertElement // IfcEvaporator
+                , InsertElement // IfcHeatExchanger
+                , InsertElement // IfcHumidifier
+                , InsertElement // IfcMotorConnection
+                , InsertElement // IfcSolarDevice
+                , InsertElement // IfcTransformer
+                , InsertElement // IfcTubeBundle
+                , InsertElement // IfcUnitaryEquipment
+                , InsertElement // IfcFlowController
+                , InsertElement // IfcAirTerminalBox
+                , InsertElement // IfcDamper
+                , InsertElement // IfcDistributionBoard
+                , CustomElectricDistributionBoard // IfcElectricDistributionBoard
+                , InsertElement // IfcElectricTimeControl
+                , InsertElement // IfcFlowMeter
+                , InsertElement // IfcProtectiveDevice
+                , InsertElement // IfcSwitchingDevice
+                , InsertElement // IfcValve
+                , InsertElement // IfcFlowFitting
+                , InsertElement // IfcCableCarrierFitting
+                , InsertElement // IfcCableFitting
+                , InsertElement // IfcDuctFitting
+                , InsertElement // IfcJunctionBox
+                , InsertElement // IfcPipeFitting
+                , InsertElement // IfcFlowMovingDevice
+                , InsertElement // IfcCompressor
+                , InsertElement // IfcFan
+                , InsertElement // IfcPump
+                , InsertElement // IfcFlowSegment
+                , InsertElement // IfcCableCarrierSegment
+                , InsertElement // IfcCableSegment
+                , InsertElement // IfcConveyorSegment
+                , InsertElement // IfcDuctSegment
+                , InsertElement // IfcPipeSegment
+                , InsertElement // IfcFlowStorageDevice
+                , InsertElement // IfcElectricFlowStorageDevice
+                , InsertElement // IfcTank
+                , InsertElement // IfcFlowTerminal
+                , InsertElement // IfcAirTerminal
+                , InsertElement // IfcAudioVisualAppliance
+                , InsertElement // IfcCommunicationsAppliance
+                , InsertElement // IfcElectricAppliance
+                , InsertElement // IfcFireSuppressionTerminal
+                , InsertElement // IfcLamp
+                , InsertElement // IfcLightFixture
+                , InsertElement // IfcLiquidTerminal
+                , InsertElement // IfcMedicalDevice
+                , InsertElement // IfcMobileTelecommunicationsAppliance
+                , InsertElement // IfcOutlet
+                , InsertElement // IfcSanitaryTerminal
+                , InsertElement // IfcSignal
+                , InsertElement // IfcSpaceHeater
+                , InsertElement // IfcStackTerminal
+                , InsertElement // IfcWasteTerminal
+                , InsertElement // IfcFlowTreatmentDevice
+                , InsertElement // IfcDuctSilencer
+                , InsertElement // IfcElectricFlowTreatmentDevice
+                , InsertElement // IfcFilter
+                , InsertElement // IfcInterceptor
+                , InsertElementAssembly // IfcElementAssembly
+                , InsertElement // IfcElementComponent
+                , InsertElement // IfcBuildingElementPart
+                , InsertElement // IfcDiscreteAccessory
+                , InsertElement // IfcFastener
+                , InsertElement // IfcImpactProtectionDevice
+                , InsertMechanicalFastener // IfcMechanicalFastener
+                , InsertElement // IfcReinforcingElement
+                , InsertReinforcingBar // IfcReinforcingBar
+                , InsertReinforcingMesh // IfcReinforcingMesh
+                , InsertTendon // IfcTendon
+                , InsertTendonAnchor // IfcTendonAnchor
+                , InsertTendonConduit // IfcTendonConduit
+                , InsertElement // IfcSign
+                , InsertElement // IfcVibrationDamper
+                , InsertElement // IfcVibrationIsolator
+                , InsertElement // IfcFeatureElement
+                , InsertElement // IfcFeatureElementAddition
+                , InsertElement // IfcProjectionElement
+                , InsertElement // IfcFeatureElementSubtraction
+                , InsertElement // IfcEarthworksCut
+                , InsertElement // IfcOpeningElement
+                , InsertElement // IfcVoidingFeature
+                , InsertElement // IfcSurfaceFeature
+                , InsertElement // IfcFurnishingElement
+                , InsertElement // IfcFurniture
+                , InsertElement // IfcSystemFurnitureElement
+                , InsertElement // IfcGeographicElement
+                , InsertElement // IfcGeotechnicalElement
+                , InsertElement // IfcGeotechnicalAssembly
+                , InsertElement // IfcBorehole
+                , InsertElement // IfcGeomodel
+                , InsertElement // IfcGeoslice
+                , InsertElement // IfcGeotechnicalStratum
+                , InsertElement // IfcTransportationDevice
+                , InsertElement // IfcTransportElement
+                , InsertElement // IfcVehicle
+                , InsertElement // IfcVirtualElement
+                , InsertObject // IfcLinearElement
+                , InsertObject // IfcAlignmentCant
+                , InsertObject // IfcAlignmentHorizontal
+                , InsertObject // IfcAlignmentSegment
+                , InsertObject // IfcAlignmentVertical
+                , InsertObject // IfcPort
+                , InsertDistributionPort // IfcDistributionPort
+                , InsertObject // IfcPositioningElement
+                , InsertObject // IfcGrid
+                , InsertObject // IfcLinearPositioningElement
+                , InsertObject // IfcAlignment
+                , InsertObject // IfcReferent
+                , InsertObject // IfcSpatialElement
+                , InsertObject // IfcExternalSpatialStructureElement
+                , InsertExternalSpatialElement // IfcExternalSpatialElement
+                , InsertObject // IfcSpatialStructureElement
+                , InsertBuildingStorey // IfcBuildingStorey
+                , InsertFacility // IfcFacility
+                , InsertBridge // IfcBridge
+                , InsertBuilding // IfcBuilding
+                , InsertMarineFacility // IfcMarineFacility
+                , InsertRailway // IfcRailway
+                , InsertRoad // IfcRoad
+                , InsertObject // IfcFacilityPart
+                , InsertBridgePart // IfcBridgePart
+                , InsertFacilityPartCommon // IfcFacilityPartCommon
+                , InsertMarinePart // IfcMarinePart
+                , InsertRailwayPart // IfcRailwayPart
+                , InsertRoadPart // IfcRoadPart
+                , InsertSite // IfcSite
+                , InsertSpace // IfcSpace
+                , InsertSpatialZone // IfcSpatialZone
+                , Void // IfcStructuralActivity
+                , Void // IfcStructuralAction
+                , Void // IfcStructuralCurveAction
+                , Void // IfcStructuralLinearAction
+                , Void // IfcStructuralPointAction
+                , Void // IfcStructuralSurfaceAction
+                , Void // IfcStructuralPlanarAction
+                , Void // IfcStructuralReaction
+                , Void // IfcStructuralCurveReaction
+                , Void // IfcStructuralPointReaction
+                , Void // IfcStructuralSurfaceReaction
+                , Void // IfcStructuralItem
+                , Void // IfcStructuralConnection
+                , Void // IfcStructuralCurveConnection
+                , Void // IfcStructuralPointConnection
+                , Void // IfcStructuralSurfaceConnection
+                , Void // IfcStructuralMember
+                , Void // IfcStructuralCurveMember
+                , Void // IfcStructuralCurveMemberVarying
+                , Void // IfcStructuralSurfaceMember
+                , Void // IfcStructuralSurfaceMemberVarying
+                , Void // IfcResource
+                , Void // IfcConstructionResource
+                , Void // IfcConstructionEquipmentResource
+                , Void // IfcConstructionMaterialResource
+                , Void // IfcConstructionProductResource
+                , Void // IfcCrewResource
+                , Void // IfcLaborResource
+                , Void // IfcSubContractResource
+                , InsertTypeObject // IfcTypeObject
+                , Void // IfcTypeProcess
+                , Void // IfcEventType
+                , Void // IfcProcedureType
+                , Void // IfcTaskType
+                , InsertTypeProduct // IfcTypeProduct
+                , Void // IfcElementType
+                , InsertElementType // IfcBuiltElementType
+                , InsertElementType // IfcBeamType
+                , InsertElementType // IfcBearingType
+                , InsertElementType // IfcBuildingElementProxyType
+                , InsertElementType // IfcChimneyType
+                , InsertElementType // IfcColumnType
+                , InsertElementType // IfcCourseType
+                , InsertElementType // IfcCoveringType
+                , InsertElementType // IfcCurtainWallType
+                , InsertElementType // IfcDeepFoundationType
+                , InsertElementType // IfcCaissonFoundationType
+                , InsertElementType // IfcPileType
+                , InsertDoorType // IfcDoorType
+                , InsertElementType // IfcFootingType
+                , InsertElementType // IfcKerbType
+                , InsertElementType // IfcMemberType
+                , InsertElementType // IfcMooringDeviceType
+                , InsertElementType // IfcNavigationElementType
+                , InsertElementType // IfcPavementType
+                , InsertElementType // IfcPlateType
+                , InsertElementType // IfcRailingType
+                , InsertElementType // IfcRailType
+                , InsertElementType // IfcRampFlightType
+                , InsertElementType // IfcRampType
+                , InsertElementType // IfcRoofType
+                , InsertElementType // IfcShadingDeviceType
+                , InsertElementType // IfcSlabType
+                , InsertElementType // IfcStairFlightType
+                , InsertElementType // IfcStairType
+                , InsertElementType // IfcTrackElementType
+                , InsertElementType // IfcWallType
+                , InsertWindowType // IfcWindowType
+                , InsertElementType // IfcCivilElementType
+                , InsertElementType // IfcDistributionElementType
+                , InsertElementType // IfcDistributionControlElementType
+                , InsertElementType // IfcActuatorType
+                , InsertElementType // IfcAlarmType
+                , InsertElementType // IfcControllerType
+                , InsertElementType // IfcFlowInstrumentType
+                , InsertElementType // IfcProtectiveDeviceTrippingUnitType
+                , InsertElementType // IfcSensorType
+                , InsertElementType // IfcUnitaryControlElementType
+                , InsertElementType // IfcDistributionFlowElementType
+                , InsertElementType // IfcDistributionChamberElementType
+                , InsertElementType // IfcEnergyConversionDeviceType
+                , InsertElementType // IfcAirToAirHeatRecoveryType
+                , InsertElementType // IfcBoilerType
+                , InsertElementType // IfcBurnerType
+                , InsertElementType // IfcChillerType
+                , InsertElementType // IfcCoilType
+                , InsertElementType // IfcCondenserType
+                , InsertElementType // IfcCooledBeamType
+                , InsertElementType // IfcCoolingTowerType
+                , InsertElementType // IfcElectricGeneratorType
+                , InsertElementType // IfcElectricMotorType
+                , InsertElementType // IfcEngineType
+                , InsertElementType // IfcEvaporativeCoolerType
+                , InsertElementType // IfcEvaporatorType
+                , InsertElementType // IfcHeatExchangerType
+                , InsertElementType // IfcHumidifierType
+                , InsertElementType // IfcMotorConnectionType
+                , InsertElementType // IfcSolarDeviceType
+                , InsertElementType // IfcTransformerType
+                , InsertElementType // IfcTubeBundleType
+                , InsertElementType // IfcUnitaryEquipmentType
+                , InsertElementType // IfcFlowControllerType
+                , InsertElementType // IfcAirTerminalBoxType
+                , InsertElementType // IfcDamperType
+                , InsertElementType // IfcDistributionBoardType
+                , CustomElectricDistributionBoardType // IfcElectricDistributionBoardType
+                , InsertElementType // IfcElectricTimeControlType
+                , InsertElementType // IfcFlowMeterType
+                , InsertElementType // IfcProtectiveDeviceType
+                , InsertElementType // IfcSwitchingDeviceType
+                , InsertElementType // IfcValveType
+                , InsertElementType // IfcFlowFittingType
+                , InsertElementType // IfcCableCarrierFittingType
+                , InsertElementType // IfcCableFittingType
+                , InsertElementType // IfcDuctFittingType
+                , InsertElementType // IfcJunctionBoxType
+                , InsertElementType // IfcPipeFittingType
+                , InsertElementType // IfcFlowMovingDeviceType
+                , InsertElementType // IfcCompressorType
+                , InsertElementType // IfcFanType
+                , InsertElementType // IfcPumpType
+                , InsertElementType // IfcFlowSegmentType
+                , InsertElementType // IfcCableCarrierSegmentType
+                , InsertElementType // IfcCableSegmentType
+                , InsertElementType // IfcConveyorSegmentType
+                , InsertElementType // IfcDuctSegmentType
+                , InsertElementType // IfcPipeSegmentType
+                , InsertElementType // IfcFlowStorageDeviceType
+                , InsertElementType // IfcElectricFlowStorageDeviceType
+                , InsertElementType // IfcTankType
+                , InsertElementType // IfcFlowTerminalType
+                , InsertElementType // IfcAirTerminalType
+                , InsertElementType // IfcAudioVisualApplianceType
+                , InsertElementType // IfcCommunicationsApplianceType
+                , InsertElementType // IfcElectricApplianceType
+                , InsertElementType // IfcFireSuppressionTerminalType
+                , InsertElementType // IfcLampType
+                , InsertElementType // IfcLightFixtureType
+                , InsertElementType // IfcLiquidTerminalType
+                , InsertElementType // IfcMedicalDeviceType
+                , InsertElementType // IfcMobileTelecommunicationsApplianceType
+                , InsertElementType // IfcOutletType
+                , InsertElementType // IfcSanitaryTerminalType
+                , InsertElementType // IfcSignalType
+                , InsertElementType // IfcSpaceHeaterType
+                , InsertElementType // IfcStackTerminalType
+                , InsertElementType // IfcWasteTerminalType
+                , InsertElementType // IfcFlowTreatmentDeviceType
+                , InsertElementType // IfcDuctSilencerType
+                , InsertElementType // IfcElectricFlowTreatmentDeviceType
+                , InsertElementType // IfcFilterType
+                , InsertElementType // IfcInterceptorType
+                , InsertElementType // IfcElementAssemblyType
+                , InsertElementType // IfcElementComponentType
+                , InsertElementType // IfcBuildingElementPartType
+                , InsertElementType // IfcDiscreteAccessoryType
+                , InsertElementType // IfcFastenerType
+                , InsertElementType // IfcImpactProtectionDeviceType
+                , InsertMechanicalFastenerType // IfcMechanicalFastenerType
+                , InsertElementType // IfcReinforcingElementType
+                , InsertReinforcingBarType // IfcReinforcingBarType
+                , InsertReinforcingMeshType // IfcReinforcingMeshType
+                , InsertElementType // IfcTendonAnchorType
+                , InsertElementType // IfcTendonConduitType
+                , InsertTendonType // IfcTendonType
+                , InsertElementType // IfcSignType
+                , InsertElementType // IfcVibrationDamperType
+                , InsertElementType // IfcVibrationIsolatorType
+                , InsertElementType // IfcFurnishingElementType
+                , InsertFurnitureType // IfcFurnitureType
+                , InsertElementType // IfcSystemFurnitureElementType
+                , InsertElementType // IfcGeographicElementType
+                , InsertElementType // IfcTransportationDeviceType
+                , InsertElementType // IfcTransportElementType
+                , InsertElementType // IfcVehicleType
+                , InsertTypeProduct // IfcSpatialElementType
+                , InsertTypeProduct // IfcSpatialStructureElementType
+                , InsertSpaceType // IfcSpaceType
+                , InsertSpatialZoneType // IfcSpatialZoneType
+                , Void // IfcTypeResource
+                , Void // IfcConstructionResourceType
+                , Void // IfcConstructionEquipmentResourceType
+                , Void // IfcConstructionMaterialResourceType
+                , Void // IfcConstructionProductResourceType
+                , Void // IfcCrewResourceType
+                , Void // IfcLaborResourceType
+                , Void // IfcSubContractResourceType
             };
     }
 }
