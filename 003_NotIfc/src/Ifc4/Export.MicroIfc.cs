@@ -14,8 +14,8 @@ namespace NotIfc.Ifc4
 			// yields null.
 			var type_IfcShadingDeviceType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcShadingDeviceType), out var pathValue_IfcShadingDeviceType) && pathValue_IfcShadingDeviceType.HasValue ? pathValue_IfcShadingDeviceType.Value : null;
 			// Matching is exact and case-sensitive. A missing property, a property without a
-			// value, and unknown text all end as NOTDEFINED. This type has no label slot, so
-			// nothing of the original kind is kept beyond that.
+			// value, and unknown text all end as NOTDEFINED. IFC4 has all of its kinds, so no
+			// qualified label is needed.
 			var enumValue_IfcShadingDeviceType = type_IfcShadingDeviceType switch
 			{
 				"JALOUSIE" => IfcShadingDeviceTypeEnum.JALOUSIE,
@@ -25,14 +25,13 @@ namespace NotIfc.Ifc4
 				"NOTDEFINED" => IfcShadingDeviceTypeEnum.NOTDEFINED,
 				_ => IfcShadingDeviceTypeEnum.NOTDEFINED
 			};
-			// The tag path is passed straight through as the tag argument, and no label slot is
-			// filled.
+			// The stored element type is passed straight through; no label is generated.
 			return new IfcShadingDeviceType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), // .ElementType.
 				new Entry<IfcShadingDeviceTypeEnum>(enumValue_IfcShadingDeviceType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcShadingDeviceType));
 		}
 
@@ -60,20 +59,19 @@ namespace NotIfc.Ifc4
 				"WEARING" => IfcSlabTypeEnum.USERDEFINED,
 				_ => IfcSlabTypeEnum.NOTDEFINED
 			};
-			// The label is read from the same property path that the other exporters pass as the
-			// tag argument. A value stored there always takes precedence over the qualified label
-			// built below.
-			var userDefinedType_IfcSlabType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag), out var pathValue_IfcSlabType2) && pathValue_IfcSlabType2.HasValue ? pathValue_IfcSlabType2.Value : null;
+			// The label is the stored element type. A value stored there always takes precedence
+			// over the qualified label built below.
+			var userDefinedType_IfcSlabType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var pathValue_IfcSlabType2) && pathValue_IfcSlabType2.HasValue ? pathValue_IfcSlabType2.Value : null;
 			// When the kind maps to USERDEFINED only because IFC4 lacks it, and nothing is stored
-			// under the tag path, the original kind is kept as a qualified label. For example,
+			// as element type, the original kind is kept as a qualified label. For example,
 			// "PAVING" with no stored value gives "Ifc4x3.IfcSlabType.PAVING". A literal
 			// "USERDEFINED" kind never gets this label, and a stored value is never overwritten.
 			if (enumValue_IfcSlabType == IfcSlabTypeEnum.USERDEFINED && type_IfcSlabType != "USERDEFINED" && userDefinedType_IfcSlabType == null) userDefinedType_IfcSlabType = $"Ifc4x3.IfcSlabType.{type_IfcSlabType}";
 			return new IfcSlabType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
 				userDefinedType_IfcSlabType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType_IfcSlabType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
 				new Entry<IfcSlabTypeEnum>(enumValue_IfcSlabType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcSlabType));
 		}
@@ -97,11 +95,11 @@ namespace NotIfc.Ifc4
 				_ => IfcStairFlightTypeEnum.NOTDEFINED
 			};
 			return new IfcStairFlightType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), // .ElementType.
 				new Entry<IfcStairFlightTypeEnum>(enumValue_IfcStairFlightType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcStairFlightType));
 		}
 
@@ -135,17 +133,17 @@ namespace NotIfc.Ifc4
 				"LADDER" => IfcStairTypeEnum.USERDEFINED,
 				_ => IfcStairTypeEnum.NOTDEFINED
 			};
-			// The label is taken from the tag path. Any stored value wins over the generated
+			// The label is the stored element type. Any stored value wins over the generated
 			// "Ifc4x3.IfcStairType.LADDER" label.
-			var userDefinedType_IfcStairType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag), out var pathValue_IfcStairType2) && pathValue_IfcStairType2.HasValue ? pathValue_IfcStairType2.Value : null;
+			var userDefinedType_IfcStairType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var pathValue_IfcStairType2) && pathValue_IfcStairType2.HasValue ? pathValue_IfcStairType2.Value : null;
 			// "LADDER" is the only stair kind that reaches this branch without being the literal
 			// "USERDEFINED".
 			if (enumValue_IfcStairType == IfcStairTypeEnum.USERDEFINED && type_IfcStairType != "USERDEFINED" && userDefinedType_IfcStairType == null) userDefinedType_IfcStairType = $"Ifc4x3.IfcStairType.{type_IfcStairType}";
 			return new IfcStairType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
 				userDefinedType_IfcStairType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType_IfcStairType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
 				new Entry<IfcStairTypeEnum>(enumValue_IfcStairType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcStairType));
 		}
@@ -174,7 +172,7 @@ namespace NotIfc.Ifc4
 				"NOTDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
 				_ => IfcBuildingElementProxyTypeEnum.USERDEFINED
 			};
-			var userDefinedType_IfcTrackElementType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag), out var pathValue_IfcTrackElementType2) && pathValue_IfcTrackElementType2.HasValue ? pathValue_IfcTrackElementType2.Value : null;
+			var userDefinedType_IfcTrackElementType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var pathValue_IfcTrackElementType2) && pathValue_IfcTrackElementType2.HasValue ? pathValue_IfcTrackElementType2.Value : null;
 			// Every branch of the switch above yields USERDEFINED, so this condition depends only
 			// on the kind text and the stored value. A null kind interpolates as empty and gives
 			// "Ifc4x3.IfcTrackElementType." with nothing after the dot. "NOTDEFINED" gives
@@ -184,10 +182,10 @@ namespace NotIfc.Ifc4
 			// looks up this element expects IfcBuildingElementProxyType, not a track-specific
 			// class.
 			return new IfcBuildingElementProxyType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
 				userDefinedType_IfcTrackElementType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType_IfcTrackElementType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
 				new Entry<IfcBuildingElementProxyTypeEnum>(enumValue_IfcTrackElementType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcTrackElementType));
 		}
@@ -218,18 +216,18 @@ namespace NotIfc.Ifc4
 				"WAVEWALL" => IfcWallTypeEnum.USERDEFINED,
 				_ => IfcWallTypeEnum.NOTDEFINED
 			};
-			// The label is taken from the tag path. Any stored value wins over a generated label
+			// The label is the stored element type. Any stored value wins over a generated label
 			// such as "Ifc4x3.IfcWallType.RETAININGWALL".
-			var userDefinedType_IfcWallType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag), out var pathValue_IfcWallType2) && pathValue_IfcWallType2.HasValue ? pathValue_IfcWallType2.Value : null;
+			var userDefinedType_IfcWallType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var pathValue_IfcWallType2) && pathValue_IfcWallType2.HasValue ? pathValue_IfcWallType2.Value : null;
 			// Only "RETAININGWALL" and "WAVEWALL" reach this branch without being the literal
 			// "USERDEFINED". "MOVABLE", "PARAPET", "PARTITIONING" and "SOLIDWALL" keep their own
 			// IFC4 members.
 			if (enumValue_IfcWallType == IfcWallTypeEnum.USERDEFINED && type_IfcWallType != "USERDEFINED" && userDefinedType_IfcWallType == null) userDefinedType_IfcWallType = $"Ifc4x3.IfcWallType.{type_IfcWallType}";
 			return new IfcWallType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
 				userDefinedType_IfcWallType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedType_IfcWallType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
 				new Entry<IfcWallTypeEnum>(enumValue_IfcWallType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcWallType));
 		}
@@ -275,15 +273,15 @@ namespace NotIfc.Ifc4
 			// before the precedence flag and the partitioning properties, so swapping them would
 			// silently misplace attributes.
 			return new IfcWindowType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), // .ElementType.
 				new Entry<IfcWindowTypeEnum>(enumValue_IfcWindowType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcWindowType),
 				new Entry<IfcWindowTypePartitioningEnum>(partitioningType_enum_IfcWindowType is 0 ? DataEntry.Null : DataEntry.Value, partitioningType_enum_IfcWindowType),
 				ctx.BooleanToValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityWindowTypeParameterTakesPrecedence)), // .EntityWindowTypeParameterTakesPrecedence.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityWindowTypePartitioningProperties)));
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.UserDefinedPartitioningType)));
 		}
 
 		/// <summary>
@@ -293,11 +291,11 @@ namespace NotIfc.Ifc4
 		private static IfcObjectDefinition ExportIfc4Add2Tc1CivilElementType(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
 		{
 			return new IfcCivilElementType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)));
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)));
 		}
 
 		/// <summary>
@@ -307,11 +305,11 @@ namespace NotIfc.Ifc4
 		private static IfcObjectDefinition ExportIfc4Add2Tc1DistributionElementType(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
 		{
 			return new IfcDistributionElementType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)));
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)));
 		}
 
 		/// <summary>
@@ -336,11 +334,11 @@ namespace NotIfc.Ifc4
 			// Each call takes the next id from the context, so calling an exporter twice for one
 			// guid creates two objects.
 			return new IfcActuatorType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), // .ElementType.
 				new Entry<IfcActuatorTypeEnum>(enumValue_IfcActuatorType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcActuatorType));
 		}
 	}

@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4
             };
             // This is read after the mapping so that a user-entered element type string can take
             // priority over the derived one.
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             // A stored element type string always wins over the derived one. The explicit
             // "USERDEFINED" is left alone because it has no category name worth keeping. Only the
             // mapped newer categories reach the assignment.
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
                 "NOTDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
                 _ => IfcBuildingElementProxyTypeEnum.USERDEFINED,
             };
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             // Because typeOut is always USERDEFINED here, this branch runs whenever no element
             // type string is stored and the value is not the literal "USERDEFINED". For example,
             // "NOTDEFINED" gives "Ifc4x3.IfcMooringDeviceType.NOTDEFINED".
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4
                 "NOTDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
                 _ => IfcBuildingElementProxyTypeEnum.USERDEFINED,
             };
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             if (typeOut == IfcBuildingElementProxyTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && typeString == null)
             {
                 // For example, "BUOY" gives "Ifc4x3.IfcNavigationElementType.BUOY".
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc4
                 "NOTDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
                 _ => IfcBuildingElementProxyTypeEnum.USERDEFINED,
             };
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             if (typeOut == IfcBuildingElementProxyTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && typeString == null)
             {
                 // For example, "RIGID" gives "Ifc4x3.IfcPavementType.RIGID".
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc4
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
@@ -219,7 +219,7 @@ namespace NotIfc.Ifc4
                 "WEB_PLATE" => IfcPlateTypeEnum.USERDEFINED,
                 _ => IfcPlateTypeEnum.NOTDEFINED,
             };
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             if (typeOut == IfcPlateTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && typeString == null)
             {
                 // For example, "GUSSET_PLATE" gives "Ifc4x3.IfcPlateType.GUSSET_PLATE".
@@ -232,7 +232,7 @@ namespace NotIfc.Ifc4
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
@@ -260,7 +260,7 @@ namespace NotIfc.Ifc4
                 "FENCE" => IfcRailingTypeEnum.USERDEFINED,
                 _ => IfcRailingTypeEnum.NOTDEFINED,
             };
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             if (typeOut == IfcRailingTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && typeString == null)
             {
                 // For example, "FENCE" gives "Ifc4x3.IfcRailingType.FENCE".
@@ -273,7 +273,7 @@ namespace NotIfc.Ifc4
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
@@ -303,7 +303,7 @@ namespace NotIfc.Ifc4
                 "NOTDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
                 _ => IfcBuildingElementProxyTypeEnum.USERDEFINED,
             };
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             if (typeOut == IfcBuildingElementProxyTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && typeString == null)
             {
                 // For example, "CHECKRAIL" gives "Ifc4x3.IfcRailType.CHECKRAIL".
@@ -316,7 +316,7 @@ namespace NotIfc.Ifc4
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
@@ -349,11 +349,11 @@ namespace NotIfc.Ifc4
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
@@ -384,11 +384,11 @@ namespace NotIfc.Ifc4
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
@@ -426,11 +426,11 @@ namespace NotIfc.Ifc4
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
     }

@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
 			// NOTDEFINED. ObjectType is written as a spawned string only when one was found or
 			// generated, and is null otherwise.
 			return new IfcSensor(
-				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_Name)), predefinedTypeOverride__PropValue != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, predefinedTypeOverride__PropValue).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObjectDefinition_Tag)), new Entry<IfcSensorTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
+				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), predefinedTypeOverride__PropValue != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, predefinedTypeOverride__PropValue).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcSensorTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
 		}
 		
 		/// <summary>
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
 			// Same argument order as IfcSensor, with the ObjectType from the code above and
 			// PredefinedType left unset when it is 0.
 			return new IfcUnitaryControlElement(
-				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_Name)), predefinedTypeOverride__PropValue != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, predefinedTypeOverride__PropValue).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObjectDefinition_Tag)), new Entry<IfcUnitaryControlElementTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
+				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), predefinedTypeOverride__PropValue != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, predefinedTypeOverride__PropValue).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcUnitaryControlElementTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
 		}
 		
 		/// <summary>
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
 		static IfcObjectDefinition ExportIfc4Add2Tc1DistributionFlowElement(QGuid guid, ExportContext ctx)
 		{
 			return new IfcDistributionFlowElement(
-				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObjectDefinition_Tag)));
+				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)));
 		}
 		
 		/// <summary>
@@ -149,7 +149,7 @@ namespace NotIfc.Ifc4
 			};
 			// PredefinedType is unset when the mapped value is 0.
 			return new IfcDistributionChamberElement(
-				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObjectDefinition_Tag)), new Entry<IfcDistributionChamberElementTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
+				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcDistributionChamberElementTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
 		}
 		
 		/// <summary>
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4
 		static IfcObjectDefinition ExportIfc4Add2Tc1EnergyConversionDevice(QGuid guid, ExportContext ctx)
 		{
 			return new IfcEnergyConversionDevice(
-				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObjectDefinition_Tag)));
+				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)));
 		}
 		
 		/// <summary>
@@ -184,7 +184,7 @@ namespace NotIfc.Ifc4
 				_ => IfcAirToAirHeatRecoveryTypeEnum.NULL
 			};
 			return new IfcAirToAirHeatRecovery(
-				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObjectDefinition_Tag)), new Entry<IfcAirToAirHeatRecoveryTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
+				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcAirToAirHeatRecoveryTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
 		}
 		
 		/// <summary>
@@ -202,7 +202,7 @@ namespace NotIfc.Ifc4
 				_ => IfcBoilerTypeEnum.NULL
 			};
 			return new IfcBoiler(
-				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObjectDefinition_Tag)), new Entry<IfcBoilerTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
+				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcBoilerTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
 		}
 		
 		/// <summary>
@@ -219,7 +219,7 @@ namespace NotIfc.Ifc4
 				_ => IfcBurnerTypeEnum.NULL
 			};
 			return new IfcBurner(
-				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObjectDefinition_Tag)), new Entry<IfcBurnerTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
+				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcBurnerTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
 		}
 		
 		/// <summary>
@@ -238,7 +238,7 @@ namespace NotIfc.Ifc4
 				_ => IfcChillerTypeEnum.NULL
 			};
 			return new IfcChiller(
-				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObjectDefinition_Tag)), new Entry<IfcChillerTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
+				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcChillerTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
 		}
 		
 		/// <summary>
@@ -262,7 +262,7 @@ namespace NotIfc.Ifc4
 				_ => IfcCoilTypeEnum.NULL
 			};
 			return new IfcCoil(
-				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObjectDefinition_Tag)), new Entry<IfcCoilTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
+				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcCoilTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
 		}
 		
 		/// <summary>
@@ -285,7 +285,7 @@ namespace NotIfc.Ifc4
 				_ => IfcCondenserTypeEnum.NULL
 			};
 			return new IfcCondenser(
-				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObjectDefinition_Tag)), new Entry<IfcCondenserTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
+				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcCondenserTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
 		}
 		
 		/// <summary>
@@ -303,7 +303,7 @@ namespace NotIfc.Ifc4
 				_ => IfcCooledBeamTypeEnum.NULL
 			};
 			return new IfcCooledBeam(
-				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObjectDefinition_Tag)), new Entry<IfcCooledBeamTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
+				ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcCooledBeamTypeEnum>(predefinedType == 0 ? DataEntry.Null : DataEntry.Value, predefinedType));
 		}
 	}
 }

@@ -30,12 +30,12 @@ namespace NotIfc.Ifc4
             // arguments would silently move values into the wrong attributes.
             var entity = new IfcCoolingTower(ctx.Database,ctx.NextMaxIfcId,guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcCoolingTowerTypeEnum>(type == 0 ? DataEntry.Null : DataEntry.Value, type)
                 );
             return entity;
@@ -62,12 +62,12 @@ namespace NotIfc.Ifc4
             // no fallback is needed.
             var entity = new IfcElectricGenerator(ctx.Database,ctx.NextMaxIfcId,guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcElectricGeneratorTypeEnum>(type == 0 ? DataEntry.Null : DataEntry.Value, type)
                 );
             return entity;
@@ -96,12 +96,12 @@ namespace NotIfc.Ifc4
 
             var entity = new IfcElectricMotor(ctx.Database,ctx.NextMaxIfcId,guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcElectricMotorTypeEnum>(type == 0 ? DataEntry.Null : DataEntry.Value, type)
                 );
             return entity;
@@ -125,12 +125,12 @@ namespace NotIfc.Ifc4
 
             var entity = new IfcEngine(ctx.Database,ctx.NextMaxIfcId,guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcEngineTypeEnum>(type == 0 ? DataEntry.Null : DataEntry.Value, type)
                 );
             return entity;
@@ -163,12 +163,12 @@ namespace NotIfc.Ifc4
 
             var entity = new IfcEvaporativeCooler(ctx.Database,ctx.NextMaxIfcId,guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcEvaporativeCoolerTypeEnum>(type == 0 ? DataEntry.Null : DataEntry.Value, type)
                 );
             return entity;
@@ -196,12 +196,12 @@ namespace NotIfc.Ifc4
 
             var entity = new IfcEvaporator(ctx.Database,ctx.NextMaxIfcId,guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcEvaporatorTypeEnum>(type == 0 ? DataEntry.Null : DataEntry.Value, type)
                 );
             return entity;
@@ -245,12 +245,12 @@ namespace NotIfc.Ifc4
             // exports.
             var entity = new IfcHeatExchanger(ctx.Database,ctx.NextMaxIfcId,guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 userDefinedTypePath != null ?  new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedTypePath).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcHeatExchangerTypeEnum>(type == 0 ? DataEntry.Null : DataEntry.Value, type)
                 );
             return entity;
@@ -285,12 +285,12 @@ namespace NotIfc.Ifc4
 
             var entity = new IfcHumidifier(ctx.Database,ctx.NextMaxIfcId,guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcHumidifierTypeEnum>(type == 0 ? DataEntry.Null : DataEntry.Value, type)
                 );
             return entity;
@@ -315,12 +315,12 @@ namespace NotIfc.Ifc4
 
             var entity = new IfcMotorConnection(ctx.Database,ctx.NextMaxIfcId,guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcMotorConnectionTypeEnum>(type == 0 ? DataEntry.Null : DataEntry.Value, type)
                 );
             return entity;
@@ -344,12 +344,12 @@ namespace NotIfc.Ifc4
 
             var entity = new IfcSolarDevice(ctx.Database,ctx.NextMaxIfcId,guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcSolarDeviceTypeEnum>(type == 0 ? DataEntry.Null : DataEntry.Value, type)
                 );
             return entity;
@@ -394,12 +394,12 @@ namespace NotIfc.Ifc4
             // fallback, rather than from the property store directly.
             var entity = new IfcTransformer(ctx.Database,ctx.NextMaxIfcId,guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 userDefinedTypePath != null ?  new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefinedTypePath).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcTransformerTypeEnum>(type == 0 ? DataEntry.Null : DataEntry.Value, type)
                 );
             return entity;
@@ -424,12 +424,12 @@ namespace NotIfc.Ifc4
 
             var entity = new IfcTubeBundle(ctx.Database,ctx.NextMaxIfcId,guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcTubeBundleTypeEnum>(type == 0 ? DataEntry.Null : DataEntry.Value, type)
                 );
             return entity;

@@ -37,7 +37,7 @@ namespace NotIfc.Ifc4
 			// "NOTDEFINED", an unknown code and a missing property all export with no predefined
 			// type. The constructor argument order must match the entity's attribute order, since
 			// the values are passed by position.
-			var item = new IfcUnitaryEquipment(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcRootReferencePrototype_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcObject_Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_Tag)), new Entry<IfcUnitaryEquipmentTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
+			var item = new IfcUnitaryEquipment(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcUnitaryEquipmentTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
 			return item;
 		}
 
@@ -47,7 +47,7 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1FlowController(QGuid guid, ExportContext ctx)
 		{
-			var item = new IfcFlowController(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcRootReferencePrototype_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcObject_Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_Tag)));
+			var item = new IfcFlowController(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)));
 			return item;
 		}
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
 				"NOTDEFINED" => IfcAirTerminalBoxTypeEnum.NULL,
 				_ => IfcAirTerminalBoxTypeEnum.NULL,
 			};
-			var item = new IfcAirTerminalBox(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcRootReferencePrototype_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcObject_Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_Tag)), new Entry<IfcAirTerminalBoxTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
+			var item = new IfcAirTerminalBox(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcAirTerminalBoxTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
 			return item;
 		}
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
 				"NOTDEFINED" => IfcDamperTypeEnum.NULL,
 				_ => IfcDamperTypeEnum.NULL,
 			};
-			var item = new IfcDamper(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcRootReferencePrototype_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcObject_Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_Tag)), new Entry<IfcDamperTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
+			var item = new IfcDamper(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcDamperTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
 			return item;
 		}
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
 		private static IfcObjectDefinition ExportIfc4Add2Tc1DistributionBoard(QGuid guid, ExportContext ctx)
 		{
 			var controlling_prop = (Obtevia.MicroIfc.PropertyTable.StringProperty) default;
-			var controlling = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), out controlling_prop) && controlling_prop.HasValue ? controlling_prop.Value : (string)null;
+			var controlling = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_DistributionBoardType), out controlling_prop) && controlling_prop.HasValue ? controlling_prop.Value : (string)null;
 			var Ifc4Add2Tc1TranslatedPredefinedType = controlling switch
 			{
 				"CONSUMERUNIT" => IfcElectricDistributionBoardTypeEnum.CONSUMERUNIT,
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc4
 			// Object type is written from the resolved string, not read again from the property
 			// table, so a fallback set above is what gets exported. A null string becomes a null
 			// entry, not an empty string.
-			var obj = new IfcElectricDistributionBoard(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcRootReferencePrototype_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcObject_Description)), Ifc4Add2Tc1TranslatedObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, Ifc4Add2Tc1TranslatedObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_Tag)), new Entry<IfcElectricDistributionBoardTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
+			var obj = new IfcElectricDistributionBoard(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), Ifc4Add2Tc1TranslatedObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, Ifc4Add2Tc1TranslatedObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcElectricDistributionBoardTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
 			return obj;
 		}
 
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4
 				"NOTDEFINED" => IfcElectricTimeControlTypeEnum.NULL,
 				_ => IfcElectricTimeControlTypeEnum.NULL,
 			};
-			var item = new IfcElectricTimeControl(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcRootReferencePrototype_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcObject_Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_Tag)), new Entry<IfcElectricTimeControlTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
+			var item = new IfcElectricTimeControl(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcElectricTimeControlTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
 			return item;
 		}
 
@@ -184,7 +184,7 @@ namespace NotIfc.Ifc4
 				"NOTDEFINED" => IfcFlowMeterTypeEnum.NULL,
 				_ => IfcFlowMeterTypeEnum.NULL,
 			};
-			var item = new IfcFlowMeter(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcRootReferencePrototype_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcObject_Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_Tag)), new Entry<IfcFlowMeterTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
+			var item = new IfcFlowMeter(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcFlowMeterTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
 			return item;
 		}
 
@@ -222,7 +222,7 @@ namespace NotIfc.Ifc4
 				customObjectType = "Ifc4x3.IfcProtectiveDevice." + controlling;
 			}
 			var Ifc4Add2Tc1TranslatedObjectType = customObjectType;
-			var obj = new IfcProtectiveDevice(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcRootReferencePrototype_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcObject_Description)), Ifc4Add2Tc1TranslatedObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, Ifc4Add2Tc1TranslatedObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_Tag)), new Entry<IfcProtectiveDeviceTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
+			var obj = new IfcProtectiveDevice(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), Ifc4Add2Tc1TranslatedObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, Ifc4Add2Tc1TranslatedObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcProtectiveDeviceTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
 			return obj;
 		}
 
@@ -260,7 +260,7 @@ namespace NotIfc.Ifc4
 				customObjectType = "Ifc4x3.IfcSwitchingDevice." + controlling;
 			}
 			var Ifc4Add2Tc1TranslatedObjectType = customObjectType;
-			var obj = new IfcSwitchingDevice(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcRootReferencePrototype_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcObject_Description)), Ifc4Add2Tc1TranslatedObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, Ifc4Add2Tc1TranslatedObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_Tag)), new Entry<IfcSwitchingDeviceTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
+			var obj = new IfcSwitchingDevice(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), Ifc4Add2Tc1TranslatedObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, Ifc4Add2Tc1TranslatedObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcSwitchingDeviceTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
 			return obj;
 		}
 
@@ -299,7 +299,7 @@ namespace NotIfc.Ifc4
 				"NOTDEFINED" => IfcValveTypeEnum.NULL,
 				_ => IfcValveTypeEnum.NULL,
 			};
-			var item = new IfcValve(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcRootReferencePrototype_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcObject_Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_Tag)), new Entry<IfcValveTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
+			var item = new IfcValve(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcValveTypeEnum>(Ifc4Add2Tc1TranslatedPredefinedType == 0 ? DataEntry.Null : DataEntry.Value, Ifc4Add2Tc1TranslatedPredefinedType));
 			return item;
 		}
 
@@ -309,7 +309,7 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		private static IfcObjectDefinition ExportIfc4Add2Tc1FlowFitting(QGuid guid, ExportContext ctx)
 		{
-			var item = new IfcFlowFitting(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcRootReferencePrototype_Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcObject_Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.IfcProduct_Tag)));
+			var item = new IfcFlowFitting(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)));
 			return item;
 		}
     }

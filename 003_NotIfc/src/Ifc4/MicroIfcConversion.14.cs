@@ -33,7 +33,7 @@ namespace NotIfc.Ifc4
         {
             // A property that is absent and one that is present without a value both give null.
             // Null then matches only the default arm of the switch.
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_DuctSilencerType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                              ? temp_PredefinedType.Value
                              : null;
             // NOTDEFINED is folded into NULL together with missing and unknown text. As a result,
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4
 
         static IfcObjectDefinition ExportIfc4Add2Tc1Filter(QGuid guid, ExportContext ctx)
         {
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_FilterType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                              ? temp_PredefinedType.Value
                              : null;
             // Unlike assemblies, accessories and parts, unmapped filter kinds are not folded into
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
 
         static IfcObjectDefinition ExportIfc4Add2Tc1Interceptor(QGuid guid, ExportContext ctx)
         {
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_InterceptorType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                                           ? temp_PredefinedType.Value
                                           : null;
             // Interceptor kinds outside this list are written with an unset PredefinedType, and
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4
                 _ => IfcAssemblyPlaceEnum.NULL
             };
             
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_ElementAssemblyType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                          ? temp_PredefinedType.Value
                          : null;
             // Matching is exact and case-sensitive, so "truss" falls to the default arm and is
@@ -244,7 +244,7 @@ namespace NotIfc.Ifc4
         
         static IfcObjectDefinition ExportIfc4Add2Tc1BuildingElementPart(QGuid guid, ExportContext ctx)
         {
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_BuildingElementPartType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                          ? temp_PredefinedType.Value
                          : null;
             // NOTDEFINED is listed first but behaves the same as the default arm. The order of the
@@ -294,7 +294,7 @@ namespace NotIfc.Ifc4
         
         static IfcObjectDefinition ExportIfc4Add2Tc1DiscreteAccessory(QGuid guid, ExportContext ctx)
         {
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_DiscreteAccessoryType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                          ? temp_PredefinedType.Value
                          : null;
             var enumPredefinedType = prop_PredefinedType switch
@@ -359,7 +359,7 @@ namespace NotIfc.Ifc4
         
         static IfcObjectDefinition ExportIfc4Add2Tc1Fastener(QGuid guid, ExportContext ctx)
         {
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_FastenerType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                          ? temp_PredefinedType.Value
                          : null;
             // Fastener kinds outside GLUE, MORTAR and WELD become unset. There is no ObjectType
@@ -391,7 +391,7 @@ namespace NotIfc.Ifc4
 
         static IfcObjectDefinition ExportIfc4Add2Tc1ImpactProtectionDevice(QGuid guid, ExportContext ctx)
         {
-            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
+            var prop_PredefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_ImpactProtectionDeviceType), out var temp_PredefinedType) && temp_PredefinedType.HasValue
                          ? temp_PredefinedType.Value
                          : null;
             // Every recognised impact protection kind maps to USERDEFINED. NOTDEFINED, a missing

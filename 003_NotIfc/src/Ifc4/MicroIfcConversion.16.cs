@@ -39,12 +39,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(85))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcOpeningElementTypeEnum>(userDefinedTypeEnum == IfcOpeningElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, userDefinedTypeEnum)
             );
         }
@@ -60,12 +60,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(85))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230)))
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag))
             );
         }
         /// <summary>
@@ -128,12 +128,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 objectType,
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcFurnitureTypeEnum>(predefinedTypeEnum == IfcFurnitureTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
             );
         }
@@ -181,12 +181,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 objectType,
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcSystemFurnitureElementTypeEnum>(predefinedTypeEnum == IfcSystemFurnitureElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
             );
         }
@@ -234,12 +234,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 objectType,
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcGeographicElementTypeEnum>(predefinedTypeEnum == IfcGeographicElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
             );
         }
@@ -288,12 +288,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 objectType,
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcTransportElementTypeEnum>(predefinedTypeEnum == IfcTransportElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
             );
         }
@@ -352,12 +352,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 objectType,
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcTransportElementTypeEnum>(predefinedTypeEnum == IfcTransportElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
             );
         }
@@ -373,12 +373,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(85))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(230)))
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag))
             );
         }
         /// <summary>
@@ -500,8 +500,8 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 objectType,
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
@@ -540,12 +540,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(79))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(33))),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(85))),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)(71))),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.LongName)),
                 new Entry<IfcExternalSpatialElementTypeEnum>(intendedUseEnum == IfcExternalSpatialElementTypeEnum.NULL ? DataEntry.Null : DataEntry.Value, intendedUseEnum)
             );
         }

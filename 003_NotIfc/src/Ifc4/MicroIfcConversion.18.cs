@@ -16,7 +16,7 @@ namespace NotIfc.Ifc4
         {
             // The result is null when the property is absent or has no value. The switch then
             // falls to default, so the entity is exported as NOTDEFINED.
-            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcHeatExchangerType), out var p) && p.HasValue) ? p.Value : null);
+            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_HeatExchangerType), out var p) && p.HasValue) ? p.Value : null);
             IfcHeatExchangerTypeEnum specType;
             switch (entityPropCaseSpec)
             {
@@ -38,7 +38,7 @@ namespace NotIfc.Ifc4
             // because it may be replaced by the synthetic label below before it is turned into a
             // database string. Exporters without newer-only codes pass it through
             // StringPropertyToObteviaString directly.
-            var userDefType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var p2) && p2.HasValue ? p2.Value : null;
+            var userDefType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var p2) && p2.HasValue ? p2.Value : null;
             // A label is made only for codes that were folded into USERDEFINED by the switch. All
             // three tests are needed. Without the second test, an explicit USERDEFINED would get
             // the useless label "...USERDEFINED". Without the third, a PredefinedType text the
@@ -57,12 +57,12 @@ namespace NotIfc.Ifc4
             // plain string conversion. Each call takes ctx.NextMaxIfcId for the new entity.
             return new IfcHeatExchangerType(ctx.Database, ctx.NextMaxIfcId, guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 userDefType != null ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefType).IfcId) : new(DataEntry.Null, IfcId.Null),
                 new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1HumidifierType(QGuid guid, ExportContext ctx)
         {
-            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcHumidifierType), out var p) && p.HasValue) ? p.Value : null);
+            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_HumidifierType), out var p) && p.HasValue) ? p.Value : null);
             IfcHumidifierTypeEnum specType;
             switch (entityPropCaseSpec)
             {
@@ -98,13 +98,13 @@ namespace NotIfc.Ifc4
 
             return new IfcHumidifierType(ctx.Database, ctx.NextMaxIfcId, guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1MotorConnectionType(QGuid guid, ExportContext ctx)
         {
-            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcMotorConnectionType), out var p) && p.HasValue) ? p.Value : null);
+            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_MotorConnectionType), out var p) && p.HasValue) ? p.Value : null);
             IfcMotorConnectionTypeEnum specType;
             switch (entityPropCaseSpec)
             {
@@ -128,13 +128,13 @@ namespace NotIfc.Ifc4
 
             return new IfcMotorConnectionType(ctx.Database, ctx.NextMaxIfcId, guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1SolarDeviceType(QGuid guid, ExportContext ctx)
         {
-            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcSolarDeviceType), out var p) && p.HasValue) ? p.Value : null);
+            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_SolarDeviceType), out var p) && p.HasValue) ? p.Value : null);
             IfcSolarDeviceTypeEnum specType;
             switch (entityPropCaseSpec)
             {
@@ -157,13 +157,13 @@ namespace NotIfc.Ifc4
 
             return new IfcSolarDeviceType(ctx.Database, ctx.NextMaxIfcId, guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1TransformerType(QGuid guid, ExportContext ctx)
         {
-            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcTransformerType), out var p) && p.HasValue) ? p.Value : null);
+            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_TransformerType), out var p) && p.HasValue) ? p.Value : null);
             IfcTransformerTypeEnum specType;
             switch (entityPropCaseSpec)
             {
@@ -194,7 +194,7 @@ namespace NotIfc.Ifc4
 
             // This read happens after the switch because the decision to label depends on
             // specType.
-            var userDefType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var p2) && p2.HasValue ? p2.Value : null;
+            var userDefType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var p2) && p2.HasValue ? p2.Value : null;
             // As for heat exchangers, a synthetic label is made only when a newer-schema code was
             // mapped to USERDEFINED and no PredefinedType text is stored. Given stored user text,
             // that text wins and the code is dropped.
@@ -209,12 +209,12 @@ namespace NotIfc.Ifc4
 
             return new IfcTransformerType(ctx.Database, ctx.NextMaxIfcId, guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 userDefType != null ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefType).IfcId) : new(DataEntry.Null, IfcId.Null),
                 new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
@@ -225,7 +225,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1TubeBundleType(QGuid guid, ExportContext ctx)
         {
-            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcTubeBundleType), out var p) && p.HasValue) ? p.Value : null);
+            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_TubeBundleType), out var p) && p.HasValue) ? p.Value : null);
             IfcTubeBundleTypeEnum specType;
             switch (entityPropCaseSpec)
             {
@@ -237,13 +237,13 @@ namespace NotIfc.Ifc4
 
             return new IfcTubeBundleType(ctx.Database, ctx.NextMaxIfcId, guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
@@ -253,7 +253,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1UnitaryEquipmentType(QGuid guid, ExportContext ctx)
         {
-            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryEquipmentType), out var p) && p.HasValue) ? p.Value : null);
+            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_UnitaryEquipmentType), out var p) && p.HasValue) ? p.Value : null);
             IfcUnitaryEquipmentTypeEnum specType;
             switch (entityPropCaseSpec)
             {
@@ -269,13 +269,13 @@ namespace NotIfc.Ifc4
 
             return new IfcUnitaryEquipmentType(ctx.Database, ctx.NextMaxIfcId, guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
@@ -285,7 +285,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1AirTerminalBoxType(QGuid guid, ExportContext ctx)
         {
-            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcAirTerminalBoxType), out var p) && p.HasValue) ? p.Value : null);
+            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_AirTerminalBoxType), out var p) && p.HasValue) ? p.Value : null);
             IfcAirTerminalBoxTypeEnum specType;
             switch (entityPropCaseSpec)
             {
@@ -299,13 +299,13 @@ namespace NotIfc.Ifc4
 
             return new IfcAirTerminalBoxType(ctx.Database, ctx.NextMaxIfcId, guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
@@ -315,7 +315,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1DamperType(QGuid guid, ExportContext ctx)
         {
-            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcDamperType), out var p) && p.HasValue) ? p.Value : null);
+            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_DamperType), out var p) && p.HasValue) ? p.Value : null);
             IfcDamperTypeEnum specType;
             switch (entityPropCaseSpec)
             {
@@ -337,13 +337,13 @@ namespace NotIfc.Ifc4
 
             return new IfcDamperType(ctx.Database, ctx.NextMaxIfcId, guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
 
@@ -354,7 +354,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1DistributionBoardType(QGuid guid, ExportContext ctx)
         {
-            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoardType), out var p) && p.HasValue) ? p.Value : null);
+            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_DistributionBoardType), out var p) && p.HasValue) ? p.Value : null);
             IfcElectricDistributionBoardTypeEnum specType;
             switch (entityPropCaseSpec)
             {
@@ -374,7 +374,7 @@ namespace NotIfc.Ifc4
 
             // This read happens after the switch because the decision to label depends on
             // specType.
-            var userDefType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType), out var p2) && p2.HasValue ? p2.Value : null;
+            var userDefType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var p2) && p2.HasValue ? p2.Value : null;
             // As above, the stored PredefinedType text takes priority over the synthetic label. An
             // explicit USERDEFINED with no text leaves elementType null.
             if (specType == IfcElectricDistributionBoardTypeEnum.USERDEFINED
@@ -390,12 +390,12 @@ namespace NotIfc.Ifc4
 
             return new IfcElectricDistributionBoardType(ctx.Database, ctx.NextMaxIfcId, guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 userDefType != null ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, userDefType).IfcId) : new(DataEntry.Null, IfcId.Null),
                 new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
@@ -406,7 +406,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         static IfcObjectDefinition ExportIfc4Add2Tc1ElectricTimeControlType(QGuid guid, ExportContext ctx)
         {
-            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricTimeControlType), out var p) && p.HasValue) ? p.Value : null);
+            var entityPropCaseSpec = (string)((ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_ElectricTimeControlType), out var p) && p.HasValue) ? p.Value : null);
             IfcElectricTimeControlTypeEnum specType;
             switch (entityPropCaseSpec)
             {
@@ -420,13 +420,13 @@ namespace NotIfc.Ifc4
 
             return new IfcElectricTimeControlType(ctx.Database, ctx.NextMaxIfcId, guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcBuildingElementTypebes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootdes)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRootOT)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementTypetag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new((byte)specType == 0 ? DataEntry.Null : DataEntry.Value, specType));
         }
     }

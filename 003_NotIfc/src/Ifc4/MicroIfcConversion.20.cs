@@ -10,13 +10,13 @@ namespace NotIfc.Ifc4
     {
 
         /// <summary>
-        /// Builds an element assembly type from the COBIE_TYPE_CLASSIFICATIONNOTATION text. Names
+        /// Builds an element assembly type from its stored predefined type. Names
         /// that IFC4 lacks but the later schema has are exported as USERDEFINED, and their original
         /// name is kept in the ElementType label.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1ElementAssemblyType(QGuid guid, ExportContext ctx)
         {
-            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_CLASSIFICATIONNOTATION), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
+            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_ElementAssemblyType), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
             // Matching is ordinal and case-sensitive, so "pier" is not recognised. Null, empty or
             // unknown text falls through to NOTDEFINED and gets no generated label. Each name must
             // appear once: a later duplicate arm would never be reached.
@@ -52,7 +52,7 @@ namespace NotIfc.Ifc4
                 classificationNotation == "TRAFFIC_CALMING_DEVICE" ? IfcElementAssemblyTypeEnum.USERDEFINED :
                 classificationNotation == "TURNOUTPANEL" ? IfcElementAssemblyTypeEnum.USERDEFINED :
                 IfcElementAssemblyTypeEnum.NOTDEFINED;
-            var predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_MODELREFERENCE), out var _predefinedType) && _predefinedType.HasValue ? _predefinedType.Value : null;
+            var predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var _predefinedType) && _predefinedType.HasValue ? _predefinedType.Value : null;
             // The generated label is used only when three things hold: the mapping gave
             // USERDEFINED, the stored text was not literally "USERDEFINED", and no model reference
             // was stored. A stored model reference always takes precedence. A plain "USERDEFINED"
@@ -69,24 +69,23 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_NAME)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_DESCRIPTION)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_COMPONENT_BARCODE)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_COMPONENTS)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 predefinedType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, predefinedType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 new Entry<IfcElementAssemblyTypeEnum>(((byte)elementAssemblyType == (byte)0) ? DataEntry.Null : DataEntry.Value, elementAssemblyType)
                 );
         }
         
         /// <summary>
-        /// Builds a building element part type. The classification is read from
-        /// COBIE_TYPE_ASSETTYPE, not from the classification notation path the other methods use.
+        /// Builds a building element part type from its stored predefined type.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1BuildingElementPartType(QGuid guid, ExportContext ctx)
         {
-            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_ASSETTYPE), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
+            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_BuildingElementPartType), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
             // Only INSULATION and PRECASTPANEL map to their own members. The later-schema names
             // collapse to USERDEFINED, and anything else becomes NOTDEFINED.
             var buildingElementPartType =
@@ -98,7 +97,7 @@ namespace NotIfc.Ifc4
                 classificationNotation == "ARMOURUNIT" ? IfcBuildingElementPartTypeEnum.USERDEFINED :
                 classificationNotation == "SAFETYCAGE" ? IfcBuildingElementPartTypeEnum.USERDEFINED :
                 IfcBuildingElementPartTypeEnum.NOTDEFINED;
-            var predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_MODELREFERENCE), out var _predefinedType) && _predefinedType.HasValue ? _predefinedType.Value : null;
+            var predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var _predefinedType) && _predefinedType.HasValue ? _predefinedType.Value : null;
             // The rule matches the element assembly case. "APRON", for example, produces the label
             // "Ifc4x3.IfcBuildingElementPartType.APRON" unless a model reference is already
             // stored.
@@ -112,24 +111,23 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_NAME)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_DESCRIPTION)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_COMPONENT_BARCODE)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_COMPONENTS)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 predefinedType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, predefinedType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 new Entry<IfcBuildingElementPartTypeEnum>(((byte)buildingElementPartType == (byte)0) ? DataEntry.Null : DataEntry.Value, buildingElementPartType)
                 );
         }
         
         /// <summary>
-        /// Builds a discrete accessory type. The classification text is read from
-        /// COBIE_TYPE_CLASSIFICATIONREFERENCE.
+        /// Builds a discrete accessory type from its stored predefined type.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1DiscreteAccessoryType(QGuid guid, ExportContext ctx)
         {
-            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_CLASSIFICATIONREFERENCE), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
+            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_DiscreteAccessoryType), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
             // NOTDEFINED is tested first here. Because every arm compares against a different
             // literal, the order does not change the result.
             var discreteAccessoryType =
@@ -157,7 +155,7 @@ namespace NotIfc.Ifc4
                 classificationNotation == "SOUNDABSORPTION" ? IfcDiscreteAccessoryTypeEnum.USERDEFINED :
                 classificationNotation == "TENSIONINGEQUIPMENT" ? IfcDiscreteAccessoryTypeEnum.USERDEFINED :
                 IfcDiscreteAccessoryTypeEnum.NOTDEFINED;
-            var predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_MODELREFERENCE), out var _predefinedType) && _predefinedType.HasValue ? _predefinedType.Value : null;
+            var predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var _predefinedType) && _predefinedType.HasValue ? _predefinedType.Value : null;
             // "RAILPAD", for example, produces the label "Ifc4x3.IfcDiscreteAccessoryType.RAILPAD"
             // when no model reference is stored.
             if (discreteAccessoryType == IfcDiscreteAccessoryTypeEnum.USERDEFINED && classificationNotation != "USERDEFINED" && predefinedType == null)
@@ -170,24 +168,24 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_NAME)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_DESCRIPTION)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_COMPONENT_BARCODE)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_COMPONENTS)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 predefinedType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, predefinedType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 new Entry<IfcDiscreteAccessoryTypeEnum>(((byte)discreteAccessoryType == (byte)0) ? DataEntry.Null : DataEntry.Value, discreteAccessoryType)
                 );
         }
         
         /// <summary>
-        /// Builds a fastener type from COBIE_TYPE_CLASSIFICATIONDESCRIPTION. Unlike its neighbours,
+        /// Builds a fastener type from its stored predefined type. Unlike its neighbours,
         /// it has no later-schema names and generates no label.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1FastenerType(QGuid guid, ExportContext ctx)
         {
-            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_CLASSIFICATIONDESCRIPTION), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
+            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_FastenerType), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
             // Only the five literal IFC4 names are recognised. Everything else, including null,
             // becomes NOTDEFINED.
             var fastenerType =
@@ -203,25 +201,24 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_NAME)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_DESCRIPTION)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_COMPONENT_BARCODE)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_COMPONENTS)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_MODELREFERENCE)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new Entry<IfcFastenerTypeEnum>(((byte)fastenerType == (byte)0) ? DataEntry.Null : DataEntry.Value, fastenerType)
                 );
         }
         
         /// <summary>
         /// Exports an impact protection device as a building element proxy type, because the target
-        /// schema has no dedicated entity for it. The classification text is read from
-        /// COBIE_TYPE_DESIGNATEDUSE.
+        /// schema has no dedicated entity for it. The kind is read from its stored predefined type.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1ImpactProtectionDeviceType(QGuid guid, ExportContext ctx)
         {
-            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_DESIGNATEDUSE), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
+            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_ImpactProtectionDeviceType), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
             // Every arm, including the default, yields USERDEFINED, so the proxy type is
             // USERDEFINED for any input. The listed names only document the expected values.
             var buildingElementProxyType =
@@ -232,7 +229,7 @@ namespace NotIfc.Ifc4
                 classificationNotation == "USERDEFINED" ? IfcBuildingElementProxyTypeEnum.USERDEFINED :
                 classificationNotation == "NOTDEFINED" ? IfcBuildingElementProxyTypeEnum.USERDEFINED :
                 IfcBuildingElementProxyTypeEnum.USERDEFINED;
-            var predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_MODELREFERENCE), out var _predefinedType) && _predefinedType.HasValue ? _predefinedType.Value : null;
+            var predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var _predefinedType) && _predefinedType.HasValue ? _predefinedType.Value : null;
             // Since the type is always USERDEFINED, a label is generated whenever the text is not
             // "USERDEFINED" and no model reference exists. This includes "NOTDEFINED" and unknown
             // text.
@@ -249,24 +246,24 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_NAME)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_DESCRIPTION)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_COMPONENT_BARCODE)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_COMPONENTS)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 predefinedType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, predefinedType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 new Entry<IfcBuildingElementProxyTypeEnum>(((byte)buildingElementProxyType == (byte)0) ? DataEntry.Null : DataEntry.Value, buildingElementProxyType)
                 );
         }
         
         /// <summary>
-        /// Builds a mechanical fastener type. The classification text is read from
-        /// COBIE_TYPE_MANUFACTURER, and nominal diameter and length are exported as well.
+        /// Builds a mechanical fastener type from its stored predefined type; nominal diameter and
+        /// length are exported as well.
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1MechanicalFastenerType(QGuid guid, ExportContext ctx)
         {
-            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_MANUFACTURER), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
+            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_MechanicalFastenerType), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
             var mechanicalFastenerType =
                 classificationNotation == "NOTDEFINED" ? IfcMechanicalFastenerTypeEnum.NOTDEFINED :
                 classificationNotation == "ANCHORBOLT" ? IfcMechanicalFastenerTypeEnum.ANCHORBOLT :
@@ -286,7 +283,7 @@ namespace NotIfc.Ifc4
                 classificationNotation == "RAILJOINT" ? IfcMechanicalFastenerTypeEnum.USERDEFINED :
                 classificationNotation == "ROPE" ? IfcMechanicalFastenerTypeEnum.USERDEFINED :
                 IfcMechanicalFastenerTypeEnum.NOTDEFINED;
-            var predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_MODELREFERENCE), out var _predefinedType) && _predefinedType.HasValue ? _predefinedType.Value : null;
+            var predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var _predefinedType) && _predefinedType.HasValue ? _predefinedType.Value : null;
             // "COUPLER", for example, produces the label
             // "Ifc4x3.IfcMechanicalFastenerType.COUPLER" when no model reference is stored.
             if (mechanicalFastenerType == IfcMechanicalFastenerTypeEnum.USERDEFINED && classificationNotation != "USERDEFINED" && predefinedType == null)
@@ -299,16 +296,16 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_NAME)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_DESCRIPTION)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_COMPONENT_BARCODE)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_COMPONENTS)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 predefinedType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, predefinedType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 new Entry<IfcMechanicalFastenerTypeEnum>(((byte)mechanicalFastenerType == (byte)0) ? DataEntry.Null : DataEntry.Value, mechanicalFastenerType),
-                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_NOMINALDIAMETER)),
-                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_NOMINALLENGTH))
+                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.NominalDiameter)),
+                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.NominalLength))
                 );
         }
         
@@ -318,9 +315,9 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1ReinforcingBarType(QGuid guid, ExportContext ctx)
         {
-            // The bar role comes from COBIE_TYPE_SHAPE. Only "SPACEBAR" is a later-schema name
+            // The bar role comes from the stored predefined type. Only "SPACEBAR" is a later-schema name
             // that collapses to USERDEFINED.
-            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_SHAPE), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
+            var classificationNotation = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_ReinforcingBarType), out var _classificationNotation1) && _classificationNotation1.HasValue ? _classificationNotation1.Value : null;
             var reinforcingBarType =
                 classificationNotation == "ANCHORING" ? IfcReinforcingBarTypeEnum.ANCHORING :
                 classificationNotation == "EDGE" ? IfcReinforcingBarTypeEnum.EDGE :
@@ -334,15 +331,15 @@ namespace NotIfc.Ifc4
                 classificationNotation == "NOTDEFINED" ? IfcReinforcingBarTypeEnum.NOTDEFINED :
                 classificationNotation == "SPACEBAR" ? IfcReinforcingBarTypeEnum.USERDEFINED :
                 IfcReinforcingBarTypeEnum.NOTDEFINED;
-            var predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_MODELREFERENCE), out var _predefinedType) && _predefinedType.HasValue ? _predefinedType.Value : null;
+            var predefinedType = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var _predefinedType) && _predefinedType.HasValue ? _predefinedType.Value : null;
             if (reinforcingBarType == IfcReinforcingBarTypeEnum.USERDEFINED && classificationNotation != "USERDEFINED" && predefinedType == null)
             {
                 // For example, "SPACEBAR" produces the label
                 // "Ifc4x3.IfcReinforcingBarType.SPACEBAR".
                 predefinedType = $"Ifc4x3.IfcReinforcingBarType.{classificationNotation}";
             }
-            // The surface finish is read from COBIE_TYPE_ASSETACCOUNTINGTYPE.
-            var surfaceConfiguration = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_ASSETACCOUNTINGTYPE), out var _surfaceConfiguration1) && _surfaceConfiguration1.HasValue ? _surfaceConfiguration1.Value : null;
+            // The surface finish is read from the stored BarSurface.
+            var surfaceConfiguration = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BarSurface), out var _surfaceConfiguration1) && _surfaceConfiguration1.HasValue ? _surfaceConfiguration1.Value : null;
             // Only exact "PLAIN" or "TEXTURED" is kept. Anything else becomes the NULL member,
             // which is written as a null attribute if its underlying value is 0.
             var reinforcingBarSurface =
@@ -355,20 +352,20 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_NAME)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_DESCRIPTION)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_COMPONENT_BARCODE)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_COMPONENTS)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 predefinedType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, predefinedType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 new Entry<IfcReinforcingBarTypeEnum>(((byte)reinforcingBarType == (byte)0) ? DataEntry.Null : DataEntry.Value, reinforcingBarType),
-                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_NOMINALDIAMETER)),
-                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_CROSSSECTIONAREA)),
-                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_BARLENGTH)),
+                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.NominalDiameter)),
+                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.CrossSectionArea)),
+                ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.BarLength)),
                 new Entry<IfcReinforcingBarSurfaceEnum>(((byte)reinforcingBarSurface == (byte)0) ? DataEntry.Null : DataEntry.Value, reinforcingBarSurface),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_BENDINGSHAPECODE)),
-                ctx.SelectListToArray(guid, new FullPropertyPathId(EntityPropertyPathEnum.COBIE_TYPE_BENDINGPARAMETERS))
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.BendingShapeCode)),
+                ctx.SelectListToArray(guid, new FullPropertyPathId(EntityPropertyPathEnum.BendingParameters))
                 );
         }
     }

@@ -27,11 +27,11 @@ namespace NotIfc.Ifc4
 				_ => IfcAirToAirHeatRecoveryTypeEnum.NOTDEFINED
 			};
 			return new IfcAirToAirHeatRecoveryType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), // .ElementType.
 				new Entry<IfcAirToAirHeatRecoveryTypeEnum>(enumValue_IfcAirToAirHeatRecoveryType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcAirToAirHeatRecoveryType));
 		}
 
@@ -55,11 +55,11 @@ namespace NotIfc.Ifc4
 				_ => IfcAlarmTypeEnum.NOTDEFINED
 			};
 			return new IfcAlarmType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), // .ElementType.
 				new Entry<IfcAlarmTypeEnum>(enumValue_IfcAlarmType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcAlarmType));
 		}
 
@@ -82,11 +82,11 @@ namespace NotIfc.Ifc4
 				_ => IfcControllerTypeEnum.NOTDEFINED
 			};
 			return new IfcControllerType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), // .ElementType.
 				new Entry<IfcControllerTypeEnum>(enumValue_IfcControllerType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcControllerType));
 		}
 
@@ -112,11 +112,11 @@ namespace NotIfc.Ifc4
 				_ => IfcDistributionChamberElementTypeEnum.NOTDEFINED
 			};
 			return new IfcDistributionChamberElementType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), // .ElementType.
 				new Entry<IfcDistributionChamberElementTypeEnum>(enumValue_IfcDistributionChamberElementType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcDistributionChamberElementType));
 		}
 
@@ -142,11 +142,11 @@ namespace NotIfc.Ifc4
 				_ => IfcFlowInstrumentTypeEnum.NOTDEFINED
 			};
 			return new IfcFlowInstrumentType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), // .ElementType.
 				new Entry<IfcFlowInstrumentTypeEnum>(enumValue_IfcFlowInstrumentType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcFlowInstrumentType));
 		}
 
@@ -168,11 +168,11 @@ namespace NotIfc.Ifc4
 				_ => IfcProtectiveDeviceTrippingUnitTypeEnum.NOTDEFINED
 			};
 			return new IfcProtectiveDeviceTrippingUnitType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), // .ElementType.
 				new Entry<IfcProtectiveDeviceTrippingUnitTypeEnum>(enumValue_IfcProtectiveDeviceTrippingUnitType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcProtectiveDeviceTrippingUnitType));
 		}
 
@@ -214,11 +214,11 @@ namespace NotIfc.Ifc4
 				_ => IfcSensorTypeEnum.NOTDEFINED
 			};
 			return new IfcSensorType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), // .ElementType.
 				new Entry<IfcSensorTypeEnum>(enumValue_IfcSensorType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcSensorType));
 		}
 
@@ -244,11 +244,11 @@ namespace NotIfc.Ifc4
 				_ => IfcUnitaryControlElementTypeEnum.NOTDEFINED
 			};
 			return new IfcUnitaryControlElementType(ctx.Database, ctx.NextMaxIfcId, guid,
-				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityIsTypedByIfcTypeObject)), // .EntityIsTypedByIfcTypeObject.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionName_Name)), // .EntityObjectDefinitionName_Name.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityEntityDescription_Description)), // .EntityEntityDescription_Description.
-				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EnumInfixIfcTypeProductType)), // .EnumInfixIfcTypeProductType.
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.EntityObjectDefinitionTag)), // .EntityObjectDefinitionTag.
+				ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), // .Name.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), // .Description.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), // .ApplicableOccurrence.
+				ctx.HasPropertySets(guid), ctx.RepresentationMaps(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), // .Tag.
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), // .ElementType.
 				new Entry<IfcUnitaryControlElementTypeEnum>(enumValue_IfcUnitaryControlElementType is 0 ? DataEntry.Null : DataEntry.Value, enumValue_IfcUnitaryControlElementType));
 		}
 	}

@@ -48,15 +48,15 @@ namespace NotIfc.Ifc4 {
                 // IfcRoot
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 // IfcObject
                 _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 // IfcBuildingElementProxy
                 new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -84,15 +84,15 @@ namespace NotIfc.Ifc4 {
                 // IfcRoot
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 // IfcObject
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 // IfcProduct
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 // IfcBuildingElementProxy
                 new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -116,15 +116,15 @@ namespace NotIfc.Ifc4 {
                 // IfcRoot
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 // IfcObject
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 // IfcProduct
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 // IfcChimney
                 new Entry<IfcChimneyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -159,15 +159,15 @@ namespace NotIfc.Ifc4 {
                 // IfcRoot
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 // IfcObject
                 _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 // IfcColumn
                 new Entry<IfcColumnTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -200,15 +200,15 @@ namespace NotIfc.Ifc4 {
                 // IfcRoot
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 // IfcObject
                 _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 // IfcBuildingElementProxy
                 new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -249,15 +249,15 @@ namespace NotIfc.Ifc4 {
                 // IfcRoot
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 // IfcObject
                 _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 // IfcCovering
                 new Entry<IfcCoveringTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -280,15 +280,15 @@ namespace NotIfc.Ifc4 {
                 // IfcRoot
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 // IfcObject
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 // IfcProduct
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 // IfcCurtainWall
                 new Entry<IfcCurtainWallTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -312,15 +312,15 @@ namespace NotIfc.Ifc4 {
                 // IfcRoot
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 // IfcObject
                 _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 // IfcBuildingElementProxy
                 new Entry<IfcBuildingElementProxyTypeEnum>(DataEntry.Value, IfcBuildingElementProxyTypeEnum.USERDEFINED)
                 );
@@ -351,15 +351,15 @@ namespace NotIfc.Ifc4 {
                 // IfcRoot
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 // IfcObject
                 _PObjectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, _PObjectType).IfcId),
                 // IfcProduct
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 // IfcBuildingElementProxy
                 new Entry<IfcBuildingElementProxyTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc)
                 );
@@ -402,15 +402,15 @@ namespace NotIfc.Ifc4 {
                 // IfcRoot
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 // IfcObject
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 // IfcProduct
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 // IfcElement
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElement_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 // IfcPile
                 new Entry<IfcPileTypeEnum>((byte)_PPtVc == 0 ? DataEntry.Null : DataEntry.Value, _PPtVc),
                 new Entry<IfcPileConstructionEnum>((byte)_PCotvsc == 0 ? DataEntry.Null : DataEntry.Value, _PCotvsc)

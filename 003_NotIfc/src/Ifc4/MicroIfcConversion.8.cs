@@ -72,12 +72,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
 				objectType,
 				ctx.ObjectPlacement(guid),
 				ctx.Representation(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				predefinedType);
 		}
 		
@@ -137,12 +137,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
 				objectType,
 				ctx.ObjectPlacement(guid),
 				ctx.Representation(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				predefinedType);
 		}
 		
@@ -200,12 +200,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
 				objectType,
 				ctx.ObjectPlacement(guid),
 				ctx.Representation(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				predefinedType);
 		}
 		
@@ -258,12 +258,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
 				objectType,
 				ctx.ObjectPlacement(guid),
 				ctx.Representation(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				predefinedType);
 		}
 		
@@ -303,12 +303,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCObject_ObjectType)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
 				ctx.ObjectPlacement(guid),
 				ctx.Representation(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				predefinedType);
 		}
 		
@@ -342,12 +342,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCObject_ObjectType)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
 				ctx.ObjectPlacement(guid),
 				ctx.Representation(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				predefinedType);
 		}
 		
@@ -392,12 +392,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCObject_ObjectType)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
 				ctx.ObjectPlacement(guid),
 				ctx.Representation(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				predefinedType);
 		}
 		
@@ -432,12 +432,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCObject_ObjectType)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
 				ctx.ObjectPlacement(guid),
 				ctx.Representation(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				predefinedType);
 		}
 		
@@ -497,12 +497,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
 				objectType,
 				ctx.ObjectPlacement(guid),
 				ctx.Representation(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				predefinedType);
 		}
 		
@@ -566,12 +566,12 @@ namespace NotIfc.Ifc4
 				ctx.NextMaxIfcId,
 				guid,
 				ctx.OwnerHistory(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Name)),
-				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCRoot_Description)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+				ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
 				objectType,
 				ctx.ObjectPlacement(guid),
 				ctx.Representation(guid),
-				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IFCElement_Tag)),
+				ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
 				predefinedType);
 		}
 	}

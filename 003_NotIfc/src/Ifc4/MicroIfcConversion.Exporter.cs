@@ -29,13 +29,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Header_GlobalId)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedName)), //StringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Coll_Description)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //StringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //StringPropertyName
                 ctx.HasPropertySets(guid), // _unusedHasPropertySets
                 ctx.RepresentationMaps(guid), // _unusedRepresentationMaps
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Obj_Tag)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedCode)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), //StringPropertyName
                 new Entry<IfcReinforcingMeshTypeEnum>
                     (ele == 0 ? DataEntry.Null : DataEntry.Value, ele), // ReinforcingMeshTypeEnumPropertyName
                 ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.Prod_MeshLength)), // ConcreteLengthPropertyName
@@ -74,13 +74,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Header_GlobalId)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedName)), //StringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Coll_Description)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //StringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //StringPropertyName
                 ctx.HasPropertySets(guid), // _unusedHasPropertySets
                 ctx.RepresentationMaps(guid), // _unusedRepresentationMaps
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Obj_Tag)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedCode)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), //StringPropertyName
                 new Entry<IfcTendonAnchorTypeEnum>
                     (ele == 0 ? DataEntry.Null : DataEntry.Value, ele)); // TendonAnchorTypeEnumPropertyName
         }
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
 
             // The stored item code takes precedence as the object type name. It is read raw here
             // because it must be tested for null before the fallback name is chosen.
-            string? ele_userDefined = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedCode), out var s1) && s1.HasValue? s1.Value : null;
+            string? ele_userDefined = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var s1) && s1.HasValue? s1.Value : null;
             // Every arm of the switch above yields USERDEFINED, so the first test always holds and
             // only the other two decide. A stored item code wins, and a stored "USERDEFINED" adds
             // no generated name. For "DUCT" with no code the name becomes
@@ -130,12 +130,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Header_GlobalId)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedName)), //StringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Coll_Description)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //StringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //StringPropertyName
                 ctx.HasPropertySets(guid), // _unusedHasPropertySets
                 ctx.RepresentationMaps(guid), // _unusedRepresentationMaps
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Obj_Tag)), //CompactStringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //CompactStringPropertyName
                 ele_userDefined != null
                     ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ele_userDefined).IfcId)
                     : new Entry<IfcId>(DataEntry.Null, IfcId.Null), // ObjectTypeName
@@ -168,13 +168,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Header_GlobalId)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedName)), //StringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Coll_Description)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //StringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //StringPropertyName
                 ctx.HasPropertySets(guid), // _unusedHasPropertySets
                 ctx.RepresentationMaps(guid), // _unusedRepresentationMaps
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Obj_Tag)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedCode)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)), //StringPropertyName
                 new Entry<IfcTendonTypeEnum>
                     (ele == 0 ? DataEntry.Null : DataEntry.Value, ele), // TendonTypeEnumPropertyName
                 ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.Add_Ifc4x3Tc1NominalDiameter)), // ReinforcingBarDiameterPropertyName
@@ -202,7 +202,7 @@ namespace NotIfc.Ifc4
             };
 
             // The item code, when present, overrides any generated name.
-            string? ele_userDefined = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedCode), out var s1) && s1.HasValue? s1.Value : null;
+            string? ele_userDefined = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var s1) && s1.HasValue? s1.Value : null;
             // For "PICTORAL" with no item code the object type becomes
             // "Ifc4x3.IfcSignType.PICTORAL". The suffix is the stored text exactly as it appears,
             // spelling included.
@@ -216,12 +216,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Header_GlobalId)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedName)), //StringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Coll_Description)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //StringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //StringPropertyName
                 ctx.HasPropertySets(guid), // _unusedHasPropertySets
                 ctx.RepresentationMaps(guid), // _unusedRepresentationMaps
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Obj_Tag)), //CompactStringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //CompactStringPropertyName
                 ele_userDefined != null
                     ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ele_userDefined).IfcId)
                     : new Entry<IfcId>(DataEntry.Null, IfcId.Null), // ObjectTypeName
@@ -253,7 +253,7 @@ namespace NotIfc.Ifc4
             };
 
             // The item code, when present, overrides any generated name.
-            string? ele_userDefined = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedCode), out var s1) && s1.HasValue? s1.Value : null;
+            string? ele_userDefined = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var s1) && s1.HasValue? s1.Value : null;
             // For "VISCOUS" with no item code the object type becomes
             // "Ifc4x3.IfcVibrationDamperType.VISCOUS".
             if (ele == IfcBuildingElementProxyTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && ele_userDefined is null)
@@ -266,12 +266,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Header_GlobalId)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedName)), //StringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Coll_Description)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //StringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //StringPropertyName
                 ctx.HasPropertySets(guid), // _unusedHasPropertySets
                 ctx.RepresentationMaps(guid), // _unusedRepresentationMaps
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Obj_Tag)), //CompactStringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //CompactStringPropertyName
                 ele_userDefined != null
                     ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ele_userDefined).IfcId)
                     : new Entry<IfcId>(DataEntry.Null, IfcId.Null), // ObjectTypeName
@@ -300,7 +300,7 @@ namespace NotIfc.Ifc4
             };
 
             // The item code, when present, overrides any generated name.
-            string? ele_userDefined = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedCode), out var s1) && s1.HasValue? s1.Value : null;
+            string? ele_userDefined = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var s1) && s1.HasValue? s1.Value : null;
             // Here the first test can fail, because COMPRESSION, SPRING and NOTDEFINED keep their
             // own members. Only BASE reaches the generated-name branch, giving
             // "Ifc4x3.IfcVibrationIsolatorType.BASE" when no item code is stored.
@@ -315,12 +315,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Header_GlobalId)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedName)), //StringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Coll_Description)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //StringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //StringPropertyName
                 ctx.HasPropertySets(guid), // _unusedHasPropertySets
                 ctx.RepresentationMaps(guid), // _unusedRepresentationMaps
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Obj_Tag)), //CompactStringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //CompactStringPropertyName
                 ele_userDefined != null
                     ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ele_userDefined).IfcId)
                     : new Entry<IfcId>(DataEntry.Null, IfcId.Null), // ObjectTypeName
@@ -338,13 +338,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Header_GlobalId)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedName)), //StringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Coll_Description)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //StringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //StringPropertyName
                 ctx.HasPropertySets(guid), // _unusedHasPropertySets
                 ctx.RepresentationMaps(guid), // _unusedRepresentationMaps
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Obj_Tag)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedCode))); //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType))); //StringPropertyName
         }
 
         /// <summary>
@@ -384,7 +384,7 @@ namespace NotIfc.Ifc4
             };
 
             // The item code, when present, overrides any generated name.
-            string? ele_userDefined = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedCode), out var s2) && s2.HasValue? s2.Value : null;
+            string? ele_userDefined = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var s2) && s2.HasValue? s2.Value : null;
             // A stored "USERDEFINED" or an item code suppresses the generated name. Only
             // TECHNICALCABINET without a code yields "Ifc4x3.IfcFurnitureType.TECHNICALCABINET".
             if (ele2 == IfcFurnitureTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && ele_userDefined is null)
@@ -398,12 +398,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Header_GlobalId)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedName)), //StringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Coll_Description)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //StringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //StringPropertyName
                 ctx.HasPropertySets(guid), // _unusedHasPropertySets
                 ctx.RepresentationMaps(guid), // _unusedRepresentationMaps
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Obj_Tag)), //CompactStringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //CompactStringPropertyName
                 ele_userDefined != null
                     ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ele_userDefined).IfcId)
                     : new Entry<IfcId>(DataEntry.Null, IfcId.Null), // ObjectTypeName
@@ -432,7 +432,7 @@ namespace NotIfc.Ifc4
                 _ => IfcSystemFurnitureElementTypeEnum.NULL
             };
 
-            string? ele_userDefined = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedCode), out var s1) && s1.HasValue? s1.Value : null;
+            string? ele_userDefined = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var s1) && s1.HasValue? s1.Value : null;
             // The same precedence applies as in the other exporters: the item code first, then a
             // generated name, and none for "USERDEFINED" itself.
             if (ele == IfcSystemFurnitureElementTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && ele_userDefined is null)
@@ -445,12 +445,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Header_GlobalId)), //CompactStringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Item_GlobedName)), //StringPropertyName
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Coll_Description)), //StringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //CompactStringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //StringPropertyName
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //StringPropertyName
                 ctx.HasPropertySets(guid), // _unusedHasPropertySets
                 ctx.RepresentationMaps(guid), // _unusedRepresentationMaps
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Obj_Tag)), //CompactStringPropertyName
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //CompactStringPropertyName
                 ele_userDefined != null
                     ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ele_userDefined).IfcId)
                     : new Entry<IfcId>(DataEntry.Null, IfcId.Null), // ObjectTypeName

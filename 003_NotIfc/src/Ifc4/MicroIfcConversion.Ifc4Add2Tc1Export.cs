@@ -50,12 +50,12 @@ namespace NotIfc.Ifc4
                 ctx.Database, ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)79)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)33)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 objectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)230)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcCableCarrierFittingTypeEnum>((predefinedTypeEnum == 0) ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
             );
         }
@@ -98,12 +98,12 @@ namespace NotIfc.Ifc4
                 ctx.Database, ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)79)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)33)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 objectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)230)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 new Entry<IfcCableFittingTypeEnum>((predefinedTypeEnum == 0) ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
                 );
         }
@@ -135,12 +135,12 @@ namespace NotIfc.Ifc4
               ctx.Database, ctx.NextMaxIfcId,
               guid,
               ctx.OwnerHistory(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)79)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)33)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)85)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
               ctx.ObjectPlacement(guid),
               ctx.Representation(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)230)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
               new Entry<IfcDuctFittingTypeEnum>((predefinedTypeEnum == 0) ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
               );
         }
@@ -167,12 +167,12 @@ namespace NotIfc.Ifc4
               ctx.Database, ctx.NextMaxIfcId,
               guid,
               ctx.OwnerHistory(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)79)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)33)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)85)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
               ctx.ObjectPlacement(guid),
               ctx.Representation(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)230)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
               new Entry<IfcJunctionBoxTypeEnum>((predefinedTypeEnum == 0) ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
               );
         }
@@ -204,12 +204,12 @@ namespace NotIfc.Ifc4
               ctx.Database, ctx.NextMaxIfcId,
               guid,
               ctx.OwnerHistory(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)79)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)33)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)85)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
               ctx.ObjectPlacement(guid),
               ctx.Representation(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)230)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
               new Entry<IfcPipeFittingTypeEnum>((predefinedTypeEnum == 0) ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
             );
         }
@@ -229,12 +229,12 @@ namespace NotIfc.Ifc4
               ctx.Database, ctx.NextMaxIfcId,
               guid,
               ctx.OwnerHistory(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)79)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)33)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)85)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
               ctx.ObjectPlacement(guid),
               ctx.Representation(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)230))
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag))
             );
         }
 
@@ -271,12 +271,12 @@ namespace NotIfc.Ifc4
               ctx.Database, ctx.NextMaxIfcId,
               guid,
               ctx.OwnerHistory(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)79)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)33)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)85)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
               ctx.ObjectPlacement(guid),
               ctx.Representation(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)230)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
               new Entry<IfcCompressorTypeEnum>((predefinedTypeEnum == 0) ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
               );
         }
@@ -306,12 +306,12 @@ namespace NotIfc.Ifc4
               ctx.Database, ctx.NextMaxIfcId,
               guid,
               ctx.OwnerHistory(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)79)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)33)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)85)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
               ctx.ObjectPlacement(guid),
               ctx.Representation(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)230)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
               new Entry<IfcFanTypeEnum>((predefinedTypeEnum == 0) ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
               );
         }
@@ -341,12 +341,12 @@ namespace NotIfc.Ifc4
               ctx.Database, ctx.NextMaxIfcId,
               guid,
               ctx.OwnerHistory(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)79)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)33)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)85)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
               ctx.ObjectPlacement(guid),
               ctx.Representation(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)230)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
               new Entry<IfcPumpTypeEnum>((predefinedTypeEnum == 0) ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
               );
         }
@@ -363,12 +363,12 @@ namespace NotIfc.Ifc4
               ctx.Database, ctx.NextMaxIfcId,
               guid,
               ctx.OwnerHistory(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)79)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)33)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)85)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
               ctx.ObjectPlacement(guid),
               ctx.Representation(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)230))
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag))
             );
         }
 
@@ -406,12 +406,12 @@ namespace NotIfc.Ifc4
               ctx.Database, ctx.NextMaxIfcId,
               guid,
               ctx.OwnerHistory(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)79)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)33)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
               objectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId),
               ctx.ObjectPlacement(guid),
               ctx.Representation(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)230)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
               new Entry<IfcCableCarrierSegmentTypeEnum>((predefinedTypeEnum == 0) ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
               );
         }
@@ -453,12 +453,12 @@ namespace NotIfc.Ifc4
               ctx.Database, ctx.NextMaxIfcId,
               guid,
               ctx.OwnerHistory(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)79)),
-              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)33)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+              ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
               objectType == null ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId),
               ctx.ObjectPlacement(guid),
               ctx.Representation(guid),
-              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId((EntityPropertyPathEnum)230)),
+              ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
               new Entry<IfcCableSegmentTypeEnum>((predefinedTypeEnum == 0) ? DataEntry.Null : DataEntry.Value, predefinedTypeEnum)
               );
         }

@@ -1,4 +1,5 @@
 using Obtevia;
+using Obtevia.MicroIfc;
 
 namespace NotIfc.Ifc4
 {
@@ -41,12 +42,12 @@ namespace NotIfc.Ifc4
                     ctx.NextMaxIfcId,
                     guid, //guid
                     ctx.OwnerHistory(guid), //ownerhistory
-                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name)), //name
-                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description)), //description
-                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //name
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //description
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
                     ctx.HasPropertySets(guid), //hasPropertySets
                     ctx.RepresentationMaps(guid), //hasRepresentationMaps
-                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Tag)), //tag
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //tag
                     elementType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, elementType).IfcId) // elementType
                                         : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     new Entry<IfcGeographicElementTypeEnum>((predefinedTypeEnum == 0 /*NOTDEFINED*/ ? DataEntry.Null : DataEntry.Value), predefinedTypeEnum))  /*predefinedType*/;
@@ -83,12 +84,12 @@ namespace NotIfc.Ifc4
                     ctx.NextMaxIfcId,
                     guid, //guid
                     ctx.OwnerHistory(guid), //ownerhistory
-                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name)), //name
-                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description)), //description
-                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //name
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //description
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
                     ctx.HasPropertySets(guid), //hasPropertySets
                     ctx.RepresentationMaps(guid), //hasRepresentationMaps
-                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Tag)), //tag
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //tag
                     elementType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, elementType).IfcId) // elementType
                                         : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     new Entry<IfcTransportElementTypeEnum>((predefinedTypeEnum == 0 /*NOTDEFINED*/ ? DataEntry.Null : DataEntry.Value), predefinedTypeEnum))  /*predefinedType*/;
@@ -133,12 +134,12 @@ namespace NotIfc.Ifc4
                     ctx.NextMaxIfcId,
                     guid, //guid
                     ctx.OwnerHistory(guid), //ownerhistory
-                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name)), //name
-                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description)), //description
-                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //name
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //description
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
                     ctx.HasPropertySets(guid), //hasPropertySets
                     ctx.RepresentationMaps(guid), //hasRepresentationMaps
-                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Tag)), //tag
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //tag
                     elementType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, elementType).IfcId) // elementType
                                         : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     new Entry<IfcTransportElementTypeEnum>((predefinedTypeEnum == 0 /*NOTDEFINED*/ ? DataEntry.Null : DataEntry.Value), predefinedTypeEnum))  /*predefinedType*/;
@@ -176,16 +177,16 @@ namespace NotIfc.Ifc4
                     ctx.NextMaxIfcId,
                     guid, //guid
                     ctx.OwnerHistory(guid), //ownerhistory
-                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name)), //name
-                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description)), //description
-                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //name
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //description
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
                     ctx.HasPropertySets(guid), //hasPropertySets
                     ctx.RepresentationMaps(guid), //hasRepresentationMaps
-                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Tag)), //tag
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //tag
                     elementType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, elementType).IfcId) // elementType
                                         : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     new Entry<IfcSpaceTypeEnum>((predefinedTypeEnum == 0 /*NOTDEFINED*/ ? DataEntry.Null : DataEntry.Value), predefinedTypeEnum), //predefinedType
-                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.LongName)))  /*longName*/;
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.LongName)))  /*longName*/;
         }
         
         /// <summary>
@@ -223,16 +224,16 @@ namespace NotIfc.Ifc4
                     ctx.NextMaxIfcId,
                     guid, //guid
                     ctx.OwnerHistory(guid), //ownerhistory
-                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Name)), //name
-                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Description)), //description
-                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), //name
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), //description
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)), //applicableOccurrence
                     ctx.HasPropertySets(guid), //hasPropertySets
                     ctx.RepresentationMaps(guid), //hasRepresentationMaps
-                    ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.Tag)), //tag
+                    ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), //tag
                     elementType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, elementType).IfcId) // elementType
                                         : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                     new Entry<IfcSpatialZoneTypeEnum>((predefinedTypeEnum == 0 /*NOTDEFINED*/ ? DataEntry.Null : DataEntry.Value), predefinedTypeEnum), //predefinedType
-                    ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId(Obtevia.MicroIfc.EntityPropertyPathEnum.LongName)))  /*longName*/;
+                    ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.LongName)))  /*longName*/;
         }
         
         /// <summary>

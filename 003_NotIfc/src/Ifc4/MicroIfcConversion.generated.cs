@@ -40,12 +40,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.LongName)),
                 new Entry<IfcElementCompositionEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue),
                 ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingStorey__2_4_3_2_2_1_1__Elevation)));
         }
@@ -81,12 +81,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.LongName)),
                 new Entry<IfcElementCompositionEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue),
                 ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.Building__2_4_3_2_2_1_2__ElevationOfRefHeight)),
                 ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.Building__2_4_3_2_2_1_2__TerrainElevation)),
@@ -122,12 +122,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_5_ObjectType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.LongName)),
                 new Entry<IfcElementCompositionEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue),
                 ctx.CompoundPlaneAngleMeasureToArray(guid, new FullPropertyPathId(EntityPropertyPathEnum.Site__2_4_3_2_2_1_2__RefLatitude)),
                 ctx.CompoundPlaneAngleMeasureToArray(guid, new FullPropertyPathId(EntityPropertyPathEnum.Site__2_4_3_2_2_1_2__RefLongitude)),
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4
             }
             // Missing predefined text gives null, which falls to the default branch and becomes
             // NULL.
-            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.Space__2_4_3_2_2_1_2__PredefinedType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
+            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_SpaceType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
             IfcSpaceTypeEnum ifcEnumValue4;
             switch (Common_enumValue)
             {
@@ -215,12 +215,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 ownObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ownObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.LongName)),
                 new Entry<IfcElementCompositionEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue),
                 new Entry<IfcSpaceTypeEnum>(ifcEnumValue4 == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue4),
                 ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.Space__2_4_3_2_2_1_3__ElevationWithFlooring)));
@@ -232,7 +232,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1SpatialZone(QGuid guid, ExportContext ctx)
         {
-            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.SpatialZone__2_4_2_2_2_PredefinedType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
+            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_SpatialZoneType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
             IfcSpatialZoneTypeEnum ifcEnumValue;
             switch (Common_enumValue)
             {
@@ -295,12 +295,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
                 ownObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ownObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_1_7_Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.LongName)),
                 new Entry<IfcSpatialZoneTypeEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue));
         }
 
@@ -314,9 +314,9 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid));
         }
 
@@ -331,12 +331,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag)));
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)));
         }
 
         /// <summary>
@@ -358,12 +358,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 name != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, name).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 new Entry<IfcBuildingElementProxyTypeEnum>(DataEntry.Value, IfcBuildingElementProxyTypeEnum.USERDEFINED));
         }
@@ -374,7 +374,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1BeamType(QGuid guid, ExportContext ctx)
         {
-            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BeamType__2_4_3_2_2_2_3__PredefinedType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
+            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_BeamType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
             IfcBeamTypeEnum ifcEnumValue;
             switch (Common_enumValue)
             {
@@ -443,12 +443,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 ownObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ownObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 new Entry<IfcBeamTypeEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue));
         }
@@ -460,7 +460,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1BearingType(QGuid guid, ExportContext ctx)
         {
-            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BearingType__2_4_3_2_2_1_1__PredefinedType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
+            var Common_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_BearingType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
             IfcBuildingElementProxyTypeEnum ifcEnumValue;
             switch (Common_enumValue)
             {
@@ -517,12 +517,12 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
                 ownObjectType != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, ownObjectType).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
                 new Entry<IfcBuildingElementProxyTypeEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue));
         }
@@ -533,7 +533,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1BuildingElementProxyType(QGuid guid, ExportContext ctx)
         {
-            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__PredefinedType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
+            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_BuildingElementProxyType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
             IfcBuildingElementProxyTypeEnum ifcEnumValue;
             switch (conversionBasedUnit_enumValue)
             {
@@ -570,13 +570,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__ElementType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new Entry<IfcBuildingElementProxyTypeEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue));
         }
 
@@ -586,7 +586,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static IfcObjectDefinition ExportIfc4Add2Tc1ChimneyType(QGuid guid, ExportContext ctx)
         {
-            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ChimneyType__2_4_2_2_4__PredefinedType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
+            var conversionBasedUnit_enumValue = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_ChimneyType), out var predefinedType_prop) && predefinedType_prop.HasValue ? predefinedType_prop.Value : null;
             IfcChimneyTypeEnum ifcEnumValue;
             switch (conversionBasedUnit_enumValue)
             {
@@ -606,13 +606,13 @@ namespace NotIfc.Ifc4
                 ctx.NextMaxIfcId,
                 guid,
                 ctx.OwnerHistory(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_1_GlobalId)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_2_Name)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Object_2_3_2_1_6_Description)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
                 ctx.HasPropertySets(guid),
                 ctx.RepresentationMaps(guid),
-                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Product_2_3_2_2_2_8_Tag)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.BuildingElementProxyType__2_4_3_2_2_1_4__ElementType)),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
                 new Entry<IfcChimneyTypeEnum>(ifcEnumValue == default ? DataEntry.Null : DataEntry.Value, ifcEnumValue));
         }
     }

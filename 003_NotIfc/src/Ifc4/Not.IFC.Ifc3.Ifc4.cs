@@ -43,7 +43,7 @@ namespace NotIfc.Ifc4
             // depends on the mapped enum and on the raw string.
             string ElementType = ctx.Properties.StringProperties.TryGetValue(
                 guid,
-                new FullPropertyPathId(EntityPropertyPathEnum.ElementType),
+                new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                 out var elementTypeProp) &&
                 elementTypeProp.HasValue ? elementTypeProp.Value : null;
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4
         {
             string ElementType = ctx.Properties.StringProperties.TryGetValue(
                 guid,
-                new FullPropertyPathId(EntityPropertyPathEnum.ElementType),
+                new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                 out var elementTypeProp) &&
                 elementTypeProp.HasValue ? elementTypeProp.Value : null;
 
@@ -176,7 +176,7 @@ namespace NotIfc.Ifc4
 
             string ElementType = ctx.Properties.StringProperties.TryGetValue(
                 guid,
-                new FullPropertyPathId(EntityPropertyPathEnum.ElementType),
+                new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                 out var elementTypeProp) &&
                 elementTypeProp.HasValue ? elementTypeProp.Value : null;
 
@@ -230,7 +230,7 @@ namespace NotIfc.Ifc4
 
             string ElementType = ctx.Properties.StringProperties.TryGetValue(
                 guid,
-                new FullPropertyPathId(EntityPropertyPathEnum.ElementType),
+                new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                 out var elementTypeProp) &&
                 elementTypeProp.HasValue ? elementTypeProp.Value : null;
 
@@ -290,7 +290,7 @@ namespace NotIfc.Ifc4
                 ctx.OwnerHistory(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
                 ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
                 ctx.ObjectPlacement(guid),
                 ctx.Representation(guid),
                 ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
@@ -321,7 +321,7 @@ namespace NotIfc.Ifc4
 
             string ElementType = ctx.Properties.StringProperties.TryGetValue(
                 guid,
-                new FullPropertyPathId(EntityPropertyPathEnum.ElementType),
+                new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                 out var elementTypeProp) &&
                 elementTypeProp.HasValue ? elementTypeProp.Value : null;
 
@@ -389,7 +389,7 @@ namespace NotIfc.Ifc4
 
             string ElementType = ctx.Properties.StringProperties.TryGetValue(
                 guid,
-                new FullPropertyPathId(EntityPropertyPathEnum.ElementType),
+                new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                 out var elementTypeProp) &&
                 elementTypeProp.HasValue ? elementTypeProp.Value : null;
 
@@ -442,7 +442,7 @@ namespace NotIfc.Ifc4
 
             string ElementType = ctx.Properties.StringProperties.TryGetValue(
                 guid,
-                new FullPropertyPathId(EntityPropertyPathEnum.ElementType),
+                new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                 out var elementTypeProp) &&
                 elementTypeProp.HasValue ? elementTypeProp.Value : null;
 
@@ -494,7 +494,7 @@ namespace NotIfc.Ifc4
 
             string ElementType = ctx.Properties.StringProperties.TryGetValue(
                 guid,
-                new FullPropertyPathId(EntityPropertyPathEnum.ElementType),
+                new FullPropertyPathId(EntityPropertyPathEnum.ObjectType),
                 out var elementTypeProp) &&
                 elementTypeProp.HasValue ? elementTypeProp.Value : null;
 

@@ -58,12 +58,12 @@ namespace NotIfc.Ifc4 {
       // property directly, so a generated label is written only when one was built above.
       return new IfcCommunicationsApplianceType(ctx.Database, ctx.NextMaxIfcId, guid,
         ctx.OwnerHistory(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
         ctx.HasPropertySets(guid),
         ctx.RepresentationMaps(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProductRepresentation_Tag)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
         predefinedTypePropertyUserDefinedTypeValue != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, predefinedTypePropertyUserDefinedTypeValue).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
         new Entry<IfcCommunicationsApplianceTypeEnum>(predefinedTypeValue == default ? DataEntry.Null : DataEntry.Value, predefinedTypeValue)
       );
@@ -95,13 +95,13 @@ namespace NotIfc.Ifc4 {
       // The element type is passed straight through here, because no label is ever generated for
       // this category.
       return new IfcOutletType(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
         ctx.HasPropertySets(guid),
         ctx.RepresentationMaps(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProductRepresentation_Tag)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
         new Entry<IfcOutletTypeEnum>(predefinedTypeValue == default ? DataEntry.Null : DataEntry.Value, predefinedTypeValue)
       );
     }
@@ -133,13 +133,13 @@ namespace NotIfc.Ifc4 {
         } break;
       }
       return new IfcSanitaryTerminalType(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
         ctx.HasPropertySets(guid),
         ctx.RepresentationMaps(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProductRepresentation_Tag)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
         new Entry<IfcSanitaryTerminalTypeEnum>(predefinedTypeValue == default ? DataEntry.Null : DataEntry.Value, predefinedTypeValue)
       );
     }
@@ -181,12 +181,12 @@ namespace NotIfc.Ifc4 {
       // written as an explicit null.
       return new IfcAudioVisualApplianceType(ctx.Database, ctx.NextMaxIfcId, guid,
         ctx.OwnerHistory(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
         ctx.HasPropertySets(guid),
         ctx.RepresentationMaps(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProductRepresentation_Tag)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
         predefinedTypePropertyUserDefinedTypeValue != null ? new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(ctx.Database, predefinedTypePropertyUserDefinedTypeValue).IfcId) : new Entry<IfcId>(DataEntry.Null, IfcId.Null),
         new Entry<IfcAudioVisualApplianceTypeEnum>(predefinedTypeValue == default ? DataEntry.Null : DataEntry.Value, predefinedTypeValue)
       );
@@ -211,13 +211,13 @@ namespace NotIfc.Ifc4 {
         } break;
       }
       return new IfcSpaceHeaterType(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
         ctx.HasPropertySets(guid),
         ctx.RepresentationMaps(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProductRepresentation_Tag)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
         new Entry<IfcSpaceHeaterTypeEnum>(predefinedTypeValue == default ? DataEntry.Null : DataEntry.Value, predefinedTypeValue)
       );
     }
@@ -241,13 +241,13 @@ namespace NotIfc.Ifc4 {
         } break;
       }
       return new IfcStackTerminalType(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
         ctx.HasPropertySets(guid),
         ctx.RepresentationMaps(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProductRepresentation_Tag)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
         new Entry<IfcStackTerminalTypeEnum>(predefinedTypeValue == default ? DataEntry.Null : DataEntry.Value, predefinedTypeValue)
       );
     }
@@ -275,13 +275,13 @@ namespace NotIfc.Ifc4 {
         } break;
       }
       return new IfcWasteTerminalType(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
         ctx.HasPropertySets(guid),
         ctx.RepresentationMaps(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProductRepresentation_Tag)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
         new Entry<IfcWasteTerminalTypeEnum>(predefinedTypeValue == default ? DataEntry.Null : DataEntry.Value, predefinedTypeValue)
       );
     }
@@ -305,13 +305,13 @@ namespace NotIfc.Ifc4 {
         } break;
       }
       return new IfcDuctSilencerType(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
         ctx.HasPropertySets(guid),
         ctx.RepresentationMaps(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProductRepresentation_Tag)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
         new Entry<IfcDuctSilencerTypeEnum>(predefinedTypeValue == default ? DataEntry.Null : DataEntry.Value, predefinedTypeValue)
       );
     }
@@ -321,13 +321,13 @@ namespace NotIfc.Ifc4 {
       // generic distribution element type. No predefined type is exported, and any stored code is
       // ignored.
       return new IfcDistributionElementType(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
         ctx.HasPropertySets(guid),
         ctx.RepresentationMaps(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProductRepresentation_Tag)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType))
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType))
       );
     }
     //Type: IfcFilterType
@@ -354,13 +354,13 @@ namespace NotIfc.Ifc4 {
         } break;
       }
       return new IfcFilterType(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
         ctx.HasPropertySets(guid),
         ctx.RepresentationMaps(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProductRepresentation_Tag)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
         new Entry<IfcFilterTypeEnum>(predefinedTypeValue == default ? DataEntry.Null : DataEntry.Value, predefinedTypeValue)
       );
     }
@@ -385,13 +385,13 @@ namespace NotIfc.Ifc4 {
         } break;
       }
       return new IfcInterceptorType(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_GlobalId)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Description)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
         ctx.HasPropertySets(guid),
         ctx.RepresentationMaps(guid),
-        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcProductRepresentation_Tag)),
-        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType)),
+        ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+        ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
         new Entry<IfcInterceptorTypeEnum>(predefinedTypeValue == default ? DataEntry.Null : DataEntry.Value, predefinedTypeValue)
       );
     }
