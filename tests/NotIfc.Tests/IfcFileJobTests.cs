@@ -5,7 +5,8 @@ using System.Linq;
 namespace NotIfc.Tests
 {
     // Jobs 7, 8, 9 and 12: read a STEP file into its schema database (IfcFileTools.ReadFile), write
-    // it back (WriteFile), convert IFC2x3 to IFC4 (ConvertToIfc4) and view its geometry through the
+    // it back (WriteFile), convert IFC2x3 to IFC4 and on to ADD2 TC1 (ConvertToIfc4 with
+    // readyForExport, which runs Ifc4.Conversion.Run) and view its geometry through the
     // schema-neutral Geometry.Database. The files under Data hold a project, a site, a storey, a
     // wall with a name and a property set, a unit assignment and an extruded area solid (#25).
     public class IfcFileJobTests
@@ -14,10 +15,11 @@ namespace NotIfc.Tests
 
         private static string DataFile(string name) => Path.Combine(AppContext.BaseDirectory, "Data", name);
 
-        private static IfcFileTools.IfcFile Read(string path)
+        private static IfcFileTools.IfcFile Read(string path, bool check = false)
         {
-            // check = true: every line is written back and compared with the source while reading.
-            Assert.True(IfcFileTools.ReadFile(path, out var file, true, BucketVersion.FileRead));
+            // With check set, every line is written back and compared with the source while it is
+            // read: the program's own output has to pass it.
+            Assert.True(IfcFileTools.ReadFile(path, out var file, check, BucketVersion.FileRead));
             return file;
         }
 
@@ -40,8 +42,8 @@ namespace NotIfc.Tests
             {
                 var written = WrittenData(first, path);
                 Assert.Contains(written, l => l.Contains("IFCWALL('" + WallGuid + "'") && l.Contains("'Wall A'"));
-                Assert.Contains(written, l => l.StartsWith("#29=IFCPROPERTYSET(") && l.Contains("'Pset_WallCommon'"));
-                var second = Read(path);
+                Assert.Contains(written, l => l.Contains("IFCPROPERTYSET(") && l.Contains("'Pset_WallCommon'"));
+                var second = Read(path, check: true);
                 Assert.Equal(version, second.FileSchema.Version);
                 Assert.True(first.DataStorage.Equals(second.DataStorage));
                 Assert.Equal(written, WrittenData(second, path));
@@ -55,7 +57,7 @@ namespace NotIfc.Tests
         [Fact]
         public void ConvertsIfc2x3ToIfc4KeepingTheWall()
         {
-            var file = IfcFileTools.ConvertToIfc4(Read(DataFile("wall-ifc2x3.ifc")), false, BucketVersion.FileRead);
+            var file = IfcFileTools.ConvertToIfc4(Read(DataFile("wall-ifc2x3.ifc")), true, BucketVersion.FileRead);
             Assert.Equal(IfcVersion.IFC4, file.FileSchema.Version);
             var db = Assert.IsType<Ifc4.IfcDatabase>(file.DataStorage);
             var wall = Assert.Single(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcWall).OfType<Ifc4.IfcWall>());

@@ -212,7 +212,7 @@ namespace NotIfc.Ifc2x3
             if (_stairflight.NumberOfRiser != null)
             {
                 FullPropertyPathId FPRP_Pset_StairFlightCommon_NumberOfRiser =
-                    new FullPropertyPathId(PsetPropertyPathEnum.NumberOfRiser);
+                    new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfRiser);
                 Obtevia.MicroIfc.PropertyTable.IntegerProperty IP_NumberOfRiser =
                     new Obtevia.MicroIfc.PropertyTable.IntegerProperty(DefinedTypeEnum.IfcInteger, _stairflight.NumberOfRiser.Value,
                         unitTable.DefaultUnit(DefinedTypeEnum.IfcInteger));
@@ -225,7 +225,7 @@ namespace NotIfc.Ifc2x3
                     // An equal existing value is kept without a message. Only a differing value
                     // raises the warning, and the attribute value is then dropped.
                     if (!existingNumberOfRiser.Equals(IP_NumberOfRiser))
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,
                             $"Keeping pset property for {_stairflight.GlobalId.IfcGuid} {FPRP_Pset_StairFlightCommon_NumberOfRiser} and discarding attribute value.");
                 }
                 else
@@ -235,7 +235,7 @@ namespace NotIfc.Ifc2x3
             if (_stairflight.NumberOfTreads != null)
             {
                 FullPropertyPathId FPRP_Pset_StairFlightCommon_NumberOfTreads =
-                    new FullPropertyPathId(PsetPropertyPathEnum.NumberOfTreads);
+                    new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfTreads);
                 Obtevia.MicroIfc.PropertyTable.IntegerProperty IP_NumberOfTreads =
                     new Obtevia.MicroIfc.PropertyTable.IntegerProperty(DefinedTypeEnum.IfcInteger, _stairflight.NumberOfTreads.Value,
                         unitTable.DefaultUnit(DefinedTypeEnum.IfcInteger));
@@ -245,7 +245,7 @@ namespace NotIfc.Ifc2x3
                         out ModificationEnum treadsModification, out Obtevia.MicroIfc.PropertyTable.IntegerProperty existingNumberOfTreads) && existingNumberOfTreads.HasValue)
                 {
                     if (!existingNumberOfTreads.Equals(IP_NumberOfTreads))
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,
                                 $"Keeping pset property for {_stairflight.GlobalId.IfcGuid} {FPRP_Pset_StairFlightCommon_NumberOfTreads} and discarding attribute value.");
                 }
                 else
@@ -255,7 +255,7 @@ namespace NotIfc.Ifc2x3
             if (_stairflight.RiserHeight != null)
             {
                 FullPropertyPathId FPRP_Pset_StairFlightCommon_RiserHeight =
-                    new FullPropertyPathId(PsetPropertyPathEnum.RiserHeight);
+                    new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_RiserHeight);
                 Obtevia.MicroIfc.PropertyTable.DoubleProperty DP_RiserHeight =
                     new Obtevia.MicroIfc.PropertyTable.DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure,
                         _stairflight.RiserHeight.Value,
@@ -266,7 +266,7 @@ namespace NotIfc.Ifc2x3
                         out ModificationEnum riserHeightModification, out Obtevia.MicroIfc.PropertyTable.DoubleProperty existingRiserHeight) && existingRiserHeight.HasValue)
                 {
                     if (!existingRiserHeight.Equals(DP_RiserHeight))
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,
                             $"Keeping pset property for {_stairflight.GlobalId.IfcGuid} {FPRP_Pset_StairFlightCommon_RiserHeight} and discarding attribute value (the latter is often erroneously in ft).");
                 }
                 else
@@ -277,7 +277,7 @@ namespace NotIfc.Ifc2x3
             if (_stairflight.TreadLength != null)
             {
                 FullPropertyPathId FPRP_Pset_StairFlightCommon_TreadLength =
-                    new FullPropertyPathId(PsetPropertyPathEnum.TreadLength);
+                    new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_TreadLength);
                 Obtevia.MicroIfc.PropertyTable.DoubleProperty DP_TreadLength =
                     new Obtevia.MicroIfc.PropertyTable.DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure,
                         _stairflight.TreadLength.Value,
@@ -289,7 +289,7 @@ namespace NotIfc.Ifc2x3
                 {
                     if (!existingTreadLength.Equals(DP_TreadLength))
                     {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,
                             $"Keeping pset property for {_stairflight.GlobalId.IfcGuid} {FPRP_Pset_StairFlightCommon_TreadLength} and discarding attribute value (the latter is often erroneously in ft).");
                         // Leaves the method after the warning. Any stair flight value handled
                         // after this point would not be reached on this path.

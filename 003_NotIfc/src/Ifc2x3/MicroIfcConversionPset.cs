@@ -17,34 +17,34 @@ namespace NotIfc.Ifc2x3
 
 		private static void InsertPermeableCoveringProperties(PropertyTableModifications diff, IList<QGuid> guids, IfcPermeableCoveringProperties source, UnitTable unitTable)
 		{
-			FullPropertyPathId operationTypePath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringCommon_OperationType);
-			IfcPermeableCoveringOperationEnum operationType = source.OperationType ?? IfcPermeableCoveringOperationEnum.NULL;
+			FullPropertyPathId operationTypePath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_OperationType);
+			IfcPermeableCoveringOperationEnum operationType = (source.OperationType.HasValue ? source.OperationType.Value : IfcPermeableCoveringOperationEnum.NULL);
 			ulong operationTypeCode = (ulong)operationType;
 			string operationTypeStr = operationType.ToString();
 			// A zero enum code, which is also what an unset attribute becomes, is written as
 			// NoValue rather than left out. This clears any earlier value on these guids.
 			diff.StringDiffs.Import(guids, operationTypePath, operationTypeCode == 0 ? StringProperty.NoValue : StringProperty.Create(DefinedTypeEnum.IfcLabel, operationTypeStr));
 
-			FullPropertyPathId panelPositionPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringCommon_PanelPosition);
-			IfcWindowPanelPositionEnum panelPosition = source.PanelPosition ?? IfcWindowPanelPositionEnum.NULL;
+			FullPropertyPathId panelPositionPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_PanelPosition);
+			IfcWindowPanelPositionEnum panelPosition = (source.PanelPosition.HasValue ? source.PanelPosition.Value : IfcWindowPanelPositionEnum.NULL);
 			ulong panelPositionCode = (ulong)panelPosition;
 			string panelPositionStr = panelPosition.ToString();
 			diff.StringDiffs.Import(guids, panelPositionPath, panelPositionCode == 0 ? StringProperty.NoValue : StringProperty.Create(DefinedTypeEnum.IfcLabel, panelPositionStr));
 
-			FullPropertyPathId frameDepthPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringCommon_FrameDepth);
+			FullPropertyPathId frameDepthPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameDepth);
 			// Both frame values are stored as normalised ratios in the default unit for that
 			// measure. An unset value is written as NoValue.
 			diff.DoubleDiffs.Import(guids, frameDepthPath, source.FrameDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FrameDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
 
-			FullPropertyPathId frameThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringCommon_FrameThickness);
+			FullPropertyPathId frameThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameThickness);
 			diff.DoubleDiffs.Import(guids, frameThicknessPath, source.FrameThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FrameThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
 		}
 
 
 		private static void InsertPostalAddress(PropertyTableModifications diff, QGuid guid, IfcPostalAddress source, UnitTable unitTable)
 		{
-			FullPropertyPathId purposePath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_Purpose);
-			IfcAddressTypeEnum purpose = source.Purpose ?? IfcAddressTypeEnum.NULL;
+			FullPropertyPathId purposePath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Purpose);
+			IfcAddressTypeEnum purpose = (source.Purpose.HasValue ? source.Purpose.Value : IfcAddressTypeEnum.NULL);
 			ulong purposeCode = (ulong)purpose;
 			// Unlike the covering properties, the postal address skips unset fields entirely
 			// instead of writing NoValue, so existing values on the guid stay untouched.
@@ -54,22 +54,22 @@ namespace NotIfc.Ifc2x3
 				diff.StringDiffs.Import(guid, purposePath, StringProperty.Create(DefinedTypeEnum.IfcLabel, purposeStr));
 			}
 
-			FullPropertyPathId descriptionPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_Description);
+			FullPropertyPathId descriptionPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Description);
 			// A field counts as present only if the entry has a value and a non-null id. Otherwise
 			// no string is read.
 			string descriptionStr = source.Description.HasValue && !source.Description.Value.IsNull ? source.Database.GetString(source.Description.Value) : null;
 			// Description is typed as IfcText. The other text fields use IfcLabel.
 			if (descriptionStr != null) diff.StringDiffs.Import(guid, descriptionPath, new StringProperty(DefinedTypeEnum.IfcText, descriptionStr));
 
-			FullPropertyPathId userDefinedPurposePath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_UserDefinedPurpose);
+			FullPropertyPathId userDefinedPurposePath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_UserDefinedPurpose);
 			string userDefinedPurposeStr = source.UserDefinedPurpose.HasValue && !source.UserDefinedPurpose.Value.IsNull ? source.Database.GetString(source.UserDefinedPurpose.Value) : null;
 			if (userDefinedPurposeStr != null) diff.StringDiffs.Import(guid, userDefinedPurposePath, new StringProperty(DefinedTypeEnum.IfcLabel, userDefinedPurposeStr));
 
-			FullPropertyPathId internalLocationPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_InternalLocation);
+			FullPropertyPathId internalLocationPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_InternalLocation);
 			string internalLocationStr = source.InternalLocation.HasValue && !source.InternalLocation.Value.IsNull ? source.Database.GetString(source.InternalLocation.Value) : null;
 			if (internalLocationStr != null) diff.StringDiffs.Import(guid, internalLocationPath, new StringProperty(DefinedTypeEnum.IfcLabel, internalLocationStr));
 
-			FullPropertyPathId addressLinesPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_AddressLines);
+			FullPropertyPathId addressLinesPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_AddressLines);
 			if (source.AddressLines.HasValue && source.AddressLines.Value !=null)
 			{
 				// Line order is kept. A line whose string lookup returns null becomes NoValue, so
@@ -80,23 +80,23 @@ namespace NotIfc.Ifc2x3
 							source.AddressLines.Value.Select(id => source.Database.GetString(id)).Select(str => str==null ? StringProperty.NoValue : new StringProperty(DefinedTypeEnum.IfcLabel, str)).ToArray())));
 			}
 
-			FullPropertyPathId postalBoxPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_PostalBox);
+			FullPropertyPathId postalBoxPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_PostalBox);
 			string postalBoxStr = source.PostalBox.HasValue && !source.PostalBox.Value.IsNull ? source.Database.GetString(source.PostalBox.Value) : null;
 			if (postalBoxStr != null) diff.StringDiffs.Import(guid, postalBoxPath, new StringProperty(DefinedTypeEnum.IfcLabel, postalBoxStr));
 
-			FullPropertyPathId townPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_Town);
+			FullPropertyPathId townPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Town);
 			string townStr = source.Town.HasValue && !source.Town.Value.IsNull ? source.Database.GetString(source.Town.Value) : null;
 			if (townStr != null) diff.StringDiffs.Import(guid, townPath, new StringProperty(DefinedTypeEnum.IfcLabel, townStr));
 
-			FullPropertyPathId regionPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_Region);
+			FullPropertyPathId regionPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Region);
 			string regionStr = source.Region.HasValue && !source.Region.Value.IsNull ? source.Database.GetString(source.Region.Value) : null;
 			if (regionStr != null) diff.StringDiffs.Import(guid, regionPath, new StringProperty(DefinedTypeEnum.IfcLabel, regionStr));
 
-			FullPropertyPathId postalCodePath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_PostalCode);
+			FullPropertyPathId postalCodePath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_PostalCode);
 			string postalCodeStr = source.PostalCode.HasValue && !source.PostalCode.Value.IsNull ? source.Database.GetString(source.PostalCode.Value) : null;
 			if (postalCodeStr != null) diff.StringDiffs.Import(guid, postalCodePath, new StringProperty(DefinedTypeEnum.IfcLabel, postalCodeStr));
 
-			FullPropertyPathId countryPath = new FullPropertyPathId(PsetPropertyPathEnum.PostalAddressType_Country);
+			FullPropertyPathId countryPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_Address_Country);
 			string countryStr = source.Country.HasValue && !source.Country.Value.IsNull ? source.Database.GetString(source.Country.Value) : null;
 			if (countryStr != null) diff.StringDiffs.Import(guid, countryPath, new StringProperty(DefinedTypeEnum.IfcLabel, countryStr));
 		}
@@ -143,10 +143,10 @@ namespace NotIfc.Ifc2x3
 				case IfcSoundValue _:
 				case IfcServiceLifeFactor _:
 					// Known classes with no converter are reported and skipped.
-					QMessages.Handle(QMessages.Type.Warning, "Not implemented : " + pset.ToIfcString());
+					QMessages.Handle(QMessages.Type.WARNING, "Not implemented : " + pset.ToIfcString());
 					return null;
 				default:
-					QMessages.Handle(QMessages.Type.Warning, "Unknown IfcPropertySetDefinition type : " + pset.ClassId().ToString());
+					QMessages.Handle(QMessages.Type.WARNING, "Unknown IfcPropertySetDefinition type : " + pset.ClassId().ToString());
 					return null;
 			}
 		}
@@ -309,9 +309,9 @@ namespace NotIfc.Ifc2x3
 												if (!minMax.first.ContentEquals(minMax.second))
 												{
 													var direct = pset.direct ? "directly" : "indirectly";
-													QMessages.Handle(QMessages.Type.Warning, $"Multiple properties {psetName}, {propertyName} {direct} associated with {guid.IfcGuid}");
-													QMessages.Handle(QMessages.Type.Info, $"        Keeping {minMax.first.ToIfcString()}");
-													QMessages.Handle(QMessages.Type.Info, $"        Discarding {minMax.second.ToIfcString()}");
+													QMessages.Handle(QMessages.Type.WARNING, $"Multiple properties {psetName}, {propertyName} {direct} associated with {guid.IfcGuid}");
+													QMessages.Handle(QMessages.Type.INFO, $"        Keeping {minMax.first.ToIfcString()}");
+													QMessages.Handle(QMessages.Type.INFO, $"        Discarding {minMax.second.ToIfcString()}");
 												}
 											}
 										}
@@ -348,12 +348,12 @@ namespace NotIfc.Ifc2x3
 						if (directCount>0)
 						{
 							pset = psetsPerPsetName.Where(x => x.direct).OrderBy(x => x.psetDef.IfcId.Id).Select(x => x.psetDef).First();
-							if (directCount>1) QMessages.Handle(QMessages.Type.Info, $"Multiple {psetsPerPsetName.Key.Item2} directly associated with {guid.IfcGuid} : keeping {pset.IfcId}.");
+							if (directCount>1) QMessages.Handle(QMessages.Type.INFO, $"Multiple {psetsPerPsetName.Key.Item2} directly associated with {guid.IfcGuid} : keeping {pset.IfcId}.");
 						}
 						else
 						{
 							pset = psetsPerPsetName.OrderBy(x => x.psetDef.IfcId.Id).Select(x => x.psetDef).First();
-							if (psetsPerPsetName.Count()>1) QMessages.Handle(QMessages.Type.Info, $"Multiple {psetsPerPsetName.Key.Item2} indirectly associated with {guid.IfcGuid} : keeping {pset.IfcId}.");
+							if (psetsPerPsetName.Count()>1) QMessages.Handle(QMessages.Type.INFO, $"Multiple {psetsPerPsetName.Key.Item2} indirectly associated with {guid.IfcGuid} : keeping {pset.IfcId}.");
 						}
 			
 						// Keyed by the chosen entity, so one predefined set shared by many
@@ -380,7 +380,7 @@ namespace NotIfc.Ifc2x3
 			else if (psetDef is IfcPermeableCoveringProperties permeableCoveringProperties) InsertPermeableCoveringProperties(diff, guids, permeableCoveringProperties, ctx.UnitTable);
 			else if (psetDef is IfcWindowLiningProperties windowLiningProperties) InsertWindowLiningProperties(diff, guids, windowLiningProperties, ctx.UnitTable);
 			else if (psetDef is IfcWindowPanelProperties windowPanelProperties) InsertWindowPanelProperties(diff, guids, windowPanelProperties, ctx.UnitTable);
-			else QMessages.Handle(QMessages.Type.Warning, "Not implemented : " + psetDef.ToIfcString());
+			else QMessages.Handle(QMessages.Type.WARNING, "Not implemented : " + psetDef.ToIfcString());
 		}
 
 		private static PropertyTableModifications GeneratePropertyTableModifications(IfcDatabase db, Dictionary<QGuid, QGuid> instanceToType, Dictionary<QGuid, MicroIfcTools.FullCategoryInfo> categoryMap, Obtevia.Units.UnitContext ctx)
@@ -393,6 +393,23 @@ namespace NotIfc.Ifc2x3
 			RunEntityAttributes(resultDiff, db, instanceToType, categoryMap, ctx);
 
 			return resultDiff;
+		}
+
+		/// <summary>
+		/// Imports the entity attributes of every object definition that has a category through the
+		/// converter of its class (InsertAttributes), passing the object's type object when
+		/// instanceToType has one. Uncategorised definitions (controls, processes, resources, ...) are
+		/// skipped, as they are by the property sets.
+		/// </summary>
+		static void RunEntityAttributes(PropertyTableModifications diff, IfcDatabase db, Dictionary<QGuid, QGuid> instanceToType, Dictionary<QGuid, MicroIfcTools.FullCategoryInfo> categoryMap, Obtevia.Units.UnitContext ctx)
+		{
+			foreach (IfcObjectDefinition item in db.GetAllEntitiesOfType(IfcClassId.IfcObjectDefinition).Select(x => (IfcObjectDefinition)x))
+			{
+				if (!categoryMap.ContainsKey(item.GlobalId))
+					continue;
+				IfcTypeObject type = instanceToType.TryGetValue(item.GlobalId, out QGuid typeGuid) ? db.GetObject(typeGuid) as IfcTypeObject : null;
+				InsertAttributes(diff, item, type, ctx.UnitTable);
+			}
 		}
 
 

@@ -158,90 +158,90 @@ public IfcCostValue(IfcDatabase database, IfcId id,
       // A missing trailing field is read as "$" (unset). For example, a record with only 8 fields
       // leaves ArithmeticOperator and Components unset instead of failing on the list index.
       string stringData = (0 < data.Count) ? data[0] : "$";
-      Entry<IfcId> entryName_1 = null;
+      Entry<IfcId> entryName_1;
       if (!ImportIO.TryFromIfcString(stringData, out entryName_1))
       {
         done = false;
-        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         // After a parse failure the field falls back to a null entry and parsing goes on. Every
         // bad field is then reported, and a record is still built, with the returned flag set to
         // false.
         entryName_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (1 < data.Count) ? data[1] : "$";
-      Entry<IfcId> entryDescription_2 = null;
+      Entry<IfcId> entryDescription_2;
       if (!ImportIO.TryFromIfcString(stringData, out entryDescription_2))
       {
         done = false;
-        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         entryDescription_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (2 < data.Count) ? data[2] : "$";
-      Entry<IfcId> entryAppliedValue_3 = null;
+      Entry<IfcId> entryAppliedValue_3;
       // AppliedValue is a select type, so parsing it needs the database to resolve what the text
       // refers to.
       if (!ImportIO.TrySelectFromIfcString(stringData, database, out entryAppliedValue_3))
       {
         done = false;
-        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + stringData);
+        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + stringData);
         entryAppliedValue_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (3 < data.Count) ? data[3] : "$";
-      Entry<IfcId> entryUnitBasis_4 = null;
+      Entry<IfcId> entryUnitBasis_4;
       if (!ImportIO.TryFromIfcString(stringData, out entryUnitBasis_4))
       {
         done = false;
-        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         entryUnitBasis_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (4 < data.Count) ? data[4] : "$";
-      Entry<IfcId> entryApplicableDate_5 = null;
+      Entry<IfcId> entryApplicableDate_5;
       if (!ImportIO.TryFromIfcString(stringData, out entryApplicableDate_5))
       {
         done = false;
-        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         entryApplicableDate_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (5 < data.Count) ? data[5] : "$";
-      Entry<IfcId> entryFixedUntilDate_6 = null;
+      Entry<IfcId> entryFixedUntilDate_6;
       if (!ImportIO.TryFromIfcString(stringData, out entryFixedUntilDate_6))
       {
         done = false;
-        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         entryFixedUntilDate_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (6 < data.Count) ? data[6] : "$";
-      Entry<IfcId> entryCategory_7 = null;
+      Entry<IfcId> entryCategory_7;
       if (!ImportIO.TryFromIfcString(stringData, out entryCategory_7))
       {
         done = false;
-        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         entryCategory_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (7 < data.Count) ? data[7] : "$";
-      Entry<IfcId> entryCondition_8 = null;
+      Entry<IfcId> entryCondition_8;
       if (!ImportIO.TryFromIfcString(stringData, out entryCondition_8))
       {
         done = false;
-        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         entryCondition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (8 < data.Count) ? data[8] : "$";
-      Entry<IfcArithmeticOperatorEnum> entryArithmeticOperator_9 = null;
+      Entry<IfcArithmeticOperatorEnum> entryArithmeticOperator_9;
       if (!ImportIO.TryFromIfcString(stringData, out entryArithmeticOperator_9))
       {
         done = false;
-        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcArithmeticOperatorEnum> from " + stringData);
+        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcArithmeticOperatorEnum> from " + stringData);
         // The operator falls back to its NULL member because it is an enum entry rather than an
         // id.
         entryArithmeticOperator_9 = new Entry<IfcArithmeticOperatorEnum>(DataEntry.Null, IfcArithmeticOperatorEnum.NULL);
       }
       stringData = (9 < data.Count) ? data[9] : "$";
-      Entry<ReadOnlyCollection<IfcId>> entryComponents_10 = null;
+      Entry<ReadOnlyCollection<IfcId>> entryComponents_10;
       if (!ImportIO.TryFromIfcString(stringData, out entryComponents_10))
       {
         done = false;
-        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + stringData);
+        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + stringData);
         // Components falls back to an empty collection rather than null, so later content
         // comparison and hashing can still enumerate it.
         entryComponents_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> ownerHistory_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> name_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> description_4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> objectType_5))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> objectPlacement_6))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> representation_7))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> tag_8))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcDiscreteAccessoryTypeEnum> predefinedType_9))
             {
                 result = false;
-                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDiscreteAccessoryTypeEnum> from " + write);
+                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDiscreteAccessoryTypeEnum> from " + write);
                 predefinedType_9 = new Entry<IfcDiscreteAccessoryTypeEnum>(DataEntry.Null, IfcDiscreteAccessoryTypeEnum.NULL);
             }
 
@@ -314,7 +314,7 @@ namespace NotIfc.Ifc4
                         // A hash match alone is not enough: each candidate is checked deeply,
                         // including add-ons, in ascending id order, so the lowest matching id is
                         // always the one reused.
-                        if (DeepEquals(thisAddOns, ifc, targetAddOns))
+                        if (DeepEquals(thisAddOns, ifc, targetAddOns, false))
                         {
                             map.Add(IfcId, e);
                             return;
@@ -449,7 +449,7 @@ namespace NotIfc.Ifc4
 
             var subAddOns = addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> t) ? t : null;
 
-            h.Add(SharedDeepComparison.DeepHashExpressSet(Database, subAddOns, addOns));
+            h.Add(SharedDeepComparison.DeepHashExpressSet(Database, subAddOns, addOns, true));
             
             return h.Inverse;
         }
@@ -473,7 +473,7 @@ namespace NotIfc.Ifc4
             var subAddOns = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out List<IfcId> u) ? u : null;
             var thatAddOns = itemAddOns != null && itemAddOns.TryGetValue(that.IfcId, out List<IfcId> v) ? v : null;
 
-            return SharedDeepComparison.DeepEqualsExpressSet(Database, subAddOns, thisAddOns, that.Database, thatAddOns, itemAddOns);
+            return SharedDeepComparison.DeepEqualsExpressSet(Database, subAddOns, thisAddOns, that.Database, thatAddOns, itemAddOns, true);
         }
     }
 }

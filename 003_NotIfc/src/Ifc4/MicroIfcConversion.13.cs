@@ -14,7 +14,7 @@ namespace NotIfc.Ifc4
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
             // The raw predefined type is null when the property is missing or has no value. A null
             // string falls through the switch to the default case.
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)135), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)135), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcFireSuppressionTerminalTypeEnum predefinedTypeEnum;
             // Matching is exact and case-sensitive. NOTDEFINED, null and any unlisted string all
             // end up as NULL, and no ObjectType name is synthesized for them.
@@ -51,7 +51,7 @@ namespace NotIfc.Ifc4
                     break;
             }
             Obtevia.MicroIfc.PropertyTable.StringProperty objectTypeRaw = default;
-            string objectType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), ref objectTypeRaw) && objectTypeRaw.HasValue ? objectTypeRaw.Value : null;
+            string objectType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), out objectTypeRaw) && objectTypeRaw.HasValue ? objectTypeRaw.Value : null;
             // An explicit ObjectType always wins. Only when it is absent, and the raw value was
             // folded into USERDEFINED, is a name built from the raw value, so the original type
             // still reaches the output. For example, "FIREMONITOR" with no ObjectType becomes
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
             // The ObjectType argument is built here rather than read by the context helper, so
             // that the synthesized fallback name can be used. A null string becomes an absent
             // entry. The predefined type is written as absent whenever its enum value is zero.
-            return new IfcFireSuppressionTerminal(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)79)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)33)), objectType == null ? new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null) : new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)230)), new Entry<IfcFireSuppressionTerminalTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
+            return new IfcFireSuppressionTerminal(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), objectType == null ? new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null) : new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcFireSuppressionTerminalTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
         }
         /// <summary>
         /// Every listed value has a direct enum member here. No ObjectType fallback is needed, and
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1Lamp(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)144), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)144), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcLampTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
                     break;
             }
             // A predefined type whose enum value is zero is written as absent, not as a value.
-            return new IfcLamp(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)79)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)33)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)230)), new Entry<IfcLampTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
+            return new IfcLamp(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcLampTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
         }
         /// <summary>
         /// The mapping is direct: listed values map to their own members, and NOTDEFINED or unknown
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1LightFixture(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)145), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)145), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcLightFixtureTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -144,13 +144,13 @@ namespace NotIfc.Ifc4
                     predefinedTypeEnum = IfcLightFixtureTypeEnum.NULL;
                     break;
             }
-            return new IfcLightFixture(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)79)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)33)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)230)), new Entry<IfcLightFixtureTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
+            return new IfcLightFixture(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcLightFixtureTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
         }
         /// <summary>
         /// Exported as a generic flow terminal. No predefined type is read or written for this
         /// element.
         /// </summary>
-        private static IfcObjectDefinition ExportIfc4Add2Tc1LiquidTerminal(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx) => new IfcFlowTerminal(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)79)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)33)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)230)));
+        private static IfcObjectDefinition ExportIfc4Add2Tc1LiquidTerminal(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx) => new IfcFlowTerminal(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)));
         /// <summary>
         /// The mapping is direct, with no ObjectType fallback. Unknown values are dropped to NULL
         /// rather than kept.
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1MedicalDevice(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)298), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)298), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcMedicalDeviceTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4
                     predefinedTypeEnum = IfcMedicalDeviceTypeEnum.NULL;
                     break;
             }
-            return new IfcMedicalDevice(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)79)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)33)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)230)), new Entry<IfcMedicalDeviceTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
+            return new IfcMedicalDevice(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcMedicalDeviceTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
         }
         /// <summary>
         /// Exports a mobile telecommunications appliance as a communications appliance. The
@@ -196,7 +196,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1MobileTelecommunicationsAppliance(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)351), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)351), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcCommunicationsApplianceTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -253,14 +253,14 @@ namespace NotIfc.Ifc4
                     break;
             }
             Obtevia.MicroIfc.PropertyTable.StringProperty objectTypeRaw = default;
-            string objectType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), ref objectTypeRaw) && objectTypeRaw.HasValue ? objectTypeRaw.Value : null;
+            string objectType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), out objectTypeRaw) && objectTypeRaw.HasValue ? objectTypeRaw.Value : null;
             // Same rule as for fire-suppression terminals. A raw value such as "MASTERUNIT" with
             // no ObjectType becomes "Ifc4x3.IfcMobileTelecommunicationsAppliance.MASTERUNIT". An
             // ObjectType that is already present is never overwritten.
             if (predefinedTypeEnum == IfcCommunicationsApplianceTypeEnum.USERDEFINED && predefinedTypeRaw != "USERDEFINED" && objectType == null) objectType = "Ifc4x3.IfcMobileTelecommunicationsAppliance." + predefinedTypeRaw;
             // The element is written as a communications appliance. ObjectType is passed as an
             // explicit entry, so that the synthesized name built above is used.
-            return new IfcCommunicationsAppliance(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)79)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)33)), objectType == null ? new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null) : new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)230)), new Entry<IfcCommunicationsApplianceTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
+            return new IfcCommunicationsAppliance(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), objectType == null ? new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null) : new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcCommunicationsApplianceTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
         }
         /// <summary>
         /// The mapping is direct, with no ObjectType fallback. Unknown values are dropped to NULL
@@ -269,7 +269,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1Outlet(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)150), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)150), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcOutletTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -298,7 +298,7 @@ namespace NotIfc.Ifc4
                     predefinedTypeEnum = IfcOutletTypeEnum.NULL;
                     break;
             }
-            return new IfcOutlet(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)79)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)33)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)230)), new Entry<IfcOutletTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
+            return new IfcOutlet(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcOutletTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
         }
         /// <summary>
         /// The mapping is direct, with no ObjectType fallback. Unknown values are dropped to NULL
@@ -307,7 +307,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1SanitaryTerminal(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)165), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)165), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcSanitaryTerminalTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -351,7 +351,7 @@ namespace NotIfc.Ifc4
                     predefinedTypeEnum = IfcSanitaryTerminalTypeEnum.NULL;
                     break;
             }
-            return new IfcSanitaryTerminal(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)79)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)33)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)230)), new Entry<IfcSanitaryTerminalTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
+            return new IfcSanitaryTerminal(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcSanitaryTerminalTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
         }
         /// <summary>
         /// Exports a signal as an audio-visual appliance. The specific subtype is carried only in
@@ -360,7 +360,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1Signal(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)362), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)362), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcAudioVisualApplianceTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -386,13 +386,13 @@ namespace NotIfc.Ifc4
                     break;
             }
             Obtevia.MicroIfc.PropertyTable.StringProperty objectTypeRaw = default;
-            string objectType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), ref objectTypeRaw) && objectTypeRaw.HasValue ? objectTypeRaw.Value : null;
+            string objectType = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85), out objectTypeRaw) && objectTypeRaw.HasValue ? objectTypeRaw.Value : null;
             // Same rule again. "AUDIO", "MIXED" and "VISUAL" become "Ifc4x3.IfcSignal.<raw>" when
             // ObjectType is absent.
             if (predefinedTypeEnum == IfcAudioVisualApplianceTypeEnum.USERDEFINED && predefinedTypeRaw != "USERDEFINED" && objectType == null) objectType = "Ifc4x3.IfcSignal." + predefinedTypeRaw;
             // The element is written as an audio-visual appliance. ObjectType is passed as an
             // explicit entry, so that the synthesized name built above is used.
-            return new IfcAudioVisualAppliance(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)79)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)33)), objectType == null ? new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null) : new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)230)), new Entry<IfcAudioVisualApplianceTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
+            return new IfcAudioVisualAppliance(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), objectType == null ? new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null) : new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Value, ObteviaString.Spawn(ctx.Database, objectType).IfcId), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcAudioVisualApplianceTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
         }
         /// <summary>
         /// The mapping is direct, with no ObjectType fallback. Unknown values are dropped to NULL
@@ -401,7 +401,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1SpaceHeater(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)168), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)168), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcSpaceHeaterTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -421,7 +421,7 @@ namespace NotIfc.Ifc4
                     predefinedTypeEnum = IfcSpaceHeaterTypeEnum.NULL;
                     break;
             }
-            return new IfcSpaceHeater(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)79)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)33)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)230)), new Entry<IfcSpaceHeaterTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
+            return new IfcSpaceHeater(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcSpaceHeaterTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
         }
         /// <summary>
         /// The mapping is direct, with no ObjectType fallback. Unknown values are dropped to NULL
@@ -430,7 +430,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1StackTerminal(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)170), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)170), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcStackTerminalTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -453,7 +453,7 @@ namespace NotIfc.Ifc4
                     predefinedTypeEnum = IfcStackTerminalTypeEnum.NULL;
                     break;
             }
-            return new IfcStackTerminal(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)79)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)33)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)230)), new Entry<IfcStackTerminalTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
+            return new IfcStackTerminal(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcStackTerminalTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
         }
         /// <summary>
         /// The mapping is direct, with no ObjectType fallback. Unknown values are dropped to NULL
@@ -462,7 +462,7 @@ namespace NotIfc.Ifc4
         private static IfcObjectDefinition ExportIfc4Add2Tc1WasteTerminal(Obtevia.QGuid guid, MicroIfcConversion.ExportContext ctx)
         {
             Obtevia.MicroIfc.PropertyTable.StringProperty predefinedTypeProperty = default;
-            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)185), ref predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
+            string predefinedTypeRaw = ctx.Properties.StringProperties.TryGetValue(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)185), out predefinedTypeProperty) && predefinedTypeProperty.HasValue ? predefinedTypeProperty.Value : null;
             IfcWasteTerminalTypeEnum predefinedTypeEnum;
             switch (predefinedTypeRaw)
             {
@@ -497,7 +497,7 @@ namespace NotIfc.Ifc4
                     predefinedTypeEnum = IfcWasteTerminalTypeEnum.NULL;
                     break;
             }
-            return new IfcWasteTerminal(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)79)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)33)), ctx.StringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)85)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new Obtevia.MicroIfc.FullPropertyPathId((Obtevia.MicroIfc.EntityPropertyPathEnum)230)), new Entry<IfcWasteTerminalTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
+            return new IfcWasteTerminal(ctx.Database, ctx.NextMaxIfcId, guid, ctx.OwnerHistory(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)), ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)), ctx.ObjectPlacement(guid), ctx.Representation(guid), ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)), new Entry<IfcWasteTerminalTypeEnum>(predefinedTypeEnum == 0 ? NotIfc.DataEntry.Null : NotIfc.DataEntry.Value, predefinedTypeEnum));
         }
     }
 }

@@ -81,56 +81,56 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> ownerHistory_2))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> name_3))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> description_4))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> objectType_5))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> objectPlacement_6))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> representation_7))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> tag_8))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcAirToAirHeatRecoveryTypeEnum> predefinedType_9))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcAirToAirHeatRecoveryTypeEnum> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcAirToAirHeatRecoveryTypeEnum> from " + x);
 				predefinedType_9 = new Entry<IfcAirToAirHeatRecoveryTypeEnum>(DataEntry.Null, IfcAirToAirHeatRecoveryTypeEnum.NULL);
 			}
 			// The public constructor registers even a partially parsed item, so callers must check
@@ -253,7 +253,8 @@ namespace NotIfc.Ifc4x3Add2
 			crc32.AddDeepHash(Database, Tag, addOns);
 			crc32.Add((byte)PredefinedType.Data);
 			if (PredefinedType.Data == DataEntry.Value) crc32.Add((byte)PredefinedType.Value);
-			var thisAddOnsFound = addOns != null && addOns.TryGetValue(IfcId, out var thisAddOns);
+			List<IfcId> thisAddOns = null;
+			var thisAddOnsFound = addOns != null && addOns.TryGetValue(IfcId, out thisAddOns);
 			crc32.Add(SharedDeepComparison.DeepHashExpressSet(Database, thisAddOnsFound ? thisAddOns : null, addOns, true));
 			return crc32.Inverse;
 		}
@@ -273,8 +274,10 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportDeepComparison.DeepEquals(Database, Representation, thisAddOns, c.Database, c.Representation, itemAddOns)) return false;
 			if (!ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, c.Database, c.Tag, itemAddOns)) return false;
 			if (PredefinedType != c.PredefinedType) return false;
-			var thisAddOnsFound = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var thisAddOnsItems);
-			var itemAddOnsFound = itemAddOns != null && itemAddOns.TryGetValue(c.IfcId, out var itemAddOnsItems);
+			List<IfcId> thisAddOnsItems = null;
+			var thisAddOnsFound = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out thisAddOnsItems);
+			List<IfcId> itemAddOnsItems = null;
+			var itemAddOnsFound = itemAddOns != null && itemAddOns.TryGetValue(c.IfcId, out itemAddOnsItems);
 			return SharedDeepComparison.DeepEqualsExpressSet(Database, thisAddOnsFound ? thisAddOnsItems : null, thisAddOns, c.Database, itemAddOnsFound ? itemAddOnsItems : null, itemAddOns, true);
 		}
 	}

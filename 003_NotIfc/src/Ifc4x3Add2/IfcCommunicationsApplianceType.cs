@@ -47,23 +47,23 @@ namespace NotIfc.Ifc4x3Add2 {
       var result = true;
       
       var value2 = (1 < data.Count) ? data[1] : "$";
-      if (!ImportIO.TryFromIfcString(value2, out Entry<IfcId> ownerHistory_2)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value2); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value2, out Entry<IfcId> ownerHistory_2)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value2); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value3 = (2 < data.Count) ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(value3, out Entry<IfcId> name_3)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value3); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value3, out Entry<IfcId> name_3)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value3); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value4 = (3 < data.Count) ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(value4, out Entry<IfcId> description_4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value4); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value4, out Entry<IfcId> description_4)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value4); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value5 = (4 < data.Count) ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(value5, out Entry<IfcId> applicableOccurrence_5)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value5); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value5, out Entry<IfcId> applicableOccurrence_5)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value5); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value6 = (5 < data.Count) ? data[5] : "$";
-      if (!ImportIO.TryFromIfcString(value6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value6); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(value6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value6); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       var value7 = (6 < data.Count) ? data[6] : "$";
-      if (!ImportIO.TryFromIfcString(value7, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value7); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(value7, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value7); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       var value8 = (7 < data.Count) ? data[7] : "$";
-      if (!ImportIO.TryFromIfcString(value8, out Entry<IfcId> tag_8)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value8); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value8, out Entry<IfcId> tag_8)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value8); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value9 = (8 < data.Count) ? data[8] : "$";
-      if (!ImportIO.TryFromIfcString(value9, out Entry<IfcId> elementType_9)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value9); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value9, out Entry<IfcId> elementType_9)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value9); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value10 = (9 < data.Count) ? data[9] : "$";
-      if (!ImportIO.TryFromIfcString(value10, out Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_10)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCommunicationsApplianceTypeEnum> from " + value10); predefinedType_10 = new Entry<IfcCommunicationsApplianceTypeEnum>(DataEntry.Null, IfcCommunicationsApplianceTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(value10, out Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_10)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsApplianceType " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCommunicationsApplianceTypeEnum> from " + value10); predefinedType_10 = new Entry<IfcCommunicationsApplianceTypeEnum>(DataEntry.Null, IfcCommunicationsApplianceTypeEnum.NULL); }
       return (result, new IfcCommunicationsApplianceType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10)); 
     }
 
@@ -145,13 +145,13 @@ namespace NotIfc.Ifc4x3Add2 {
     /// </summary>
     public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn) {
       var result = new Crc32();
-      Database.AddDeepHash(result, Name, addOns);
-      Database.AddDeepHash(result, Description, addOns);
-      Database.AddDeepHash(result, ApplicableOccurrence, addOns);
-      Database.AddDeepHashExpressSet(result, HasPropertySets, addOns);
-      Database.AddDeepHash(RepresentationMaps, result, addOns);
-      Database.AddDeepHash(result, Tag, addOns);
-      Database.AddDeepHash(result, ElementType, addOns);
+      result.AddDeepHash(Database, Name, addOns);
+      result.AddDeepHash(Database, Description, addOns);
+      result.AddDeepHash(Database, ApplicableOccurrence, addOns);
+      result.AddDeepHashExpressSet(Database, HasPropertySets, addOns);
+      result.AddDeepHash(Database, RepresentationMaps, addOns);
+      result.AddDeepHash(Database, Tag, addOns);
+      result.AddDeepHash(Database, ElementType, addOns);
       result.Add((byte)(PredefinedType.Data)); if (PredefinedType.Data == DataEntry.Value) result.Add((byte)PredefinedType.Value);
       // Add-ons registered under this id join the hash as an unordered set.
       List<IfcId> moreAddOns = (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> morePossAddOns)) ? morePossAddOns : null; result.Add(SharedDeepComparison.DeepHashExpressSet(Database, moreAddOns, addOns, true));

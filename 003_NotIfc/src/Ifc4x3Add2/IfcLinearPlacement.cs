@@ -66,21 +66,21 @@ public sealed class IfcLinearPlacement : IfcObjectPlacement
 		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> placementRelTo))
 		{
 			ok = false;
-			Handle(Messages.Type.Error, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+			Handle(Messages.Type.ERROR, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 			placementRelTo = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
         s = 1 < data.Count ? data[1] : "$";
 		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relativePlacement))
 		{
 			ok = false;
-			Handle(Messages.Type.Error, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+			Handle(Messages.Type.ERROR, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 			relativePlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
         s = 2 < data.Count ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> cartesianPosition))
 		{
 			ok = false;
-			Handle(Messages.Type.Error, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+			Handle(Messages.Type.ERROR, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 			cartesianPosition = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		return (ok, new IfcLinearPlacement(database,id,placementRelTo,relativePlacement,cartesianPosition));
@@ -160,7 +160,7 @@ public sealed class IfcLinearPlacement : IfcObjectPlacement
 		crc.AddDeepHash(Database ,RelativePlacement, addOns);
 		crc.AddDeepHash(Database ,CartesianPosition, addOns);
         List<IfcId>? addOnsOwned = addOns != null && addOns.TryGetValue(IfcId, out var aoo) ? aoo : null;
-        crc.Add(Database.DeepHashExpressSet(addOnsOwned, addOns));
+        crc.Add(Database.DeepHashExpressSet(addOnsOwned, addOns, true));
         return crc.Inverse;
     }
 
@@ -178,7 +178,7 @@ public sealed class IfcLinearPlacement : IfcObjectPlacement
             return false;
     	List<IfcId>? thisAddOnsOwned = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var taoo) ? taoo : null;
     	List<IfcId>? itemAddOnsOwned = itemAddOns != null && itemAddOns.TryGetValue(i.IfcId, out var iaoo) ? iaoo : null;
-        return Database.DeepEqualsExpressSet(thisAddOnsOwned, thisAddOns, i.Database, itemAddOnsOwned, itemAddOns);
+        return Database.DeepEqualsExpressSet(thisAddOnsOwned, thisAddOns, i.Database, itemAddOnsOwned, itemAddOns, true);
 	}
 }
 }

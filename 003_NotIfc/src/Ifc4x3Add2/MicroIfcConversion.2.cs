@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
             // NumberOfRisers
             if (arg.NumberOfRisers.HasValue)
             {
-                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.StairFlightNumberOfRisers);
+                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfRiser);
                 // The count is stored as an IfcInteger with that type's default unit, so it
                 // compares against an existing pset integer of the same form.
                 var prop = new IntegerProperty(DefinedTypeEnum.IfcInteger, (arg.NumberOfRisers.Value), unitTable.DefaultUnit(DefinedTypeEnum.IfcInteger));
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
                     // Equal values stay silent; only a real conflict warns, and in both cases the
                     // attribute value is dropped rather than written.
                     if (!existing.Equals(prop))
-                        Messages.Handle(Messages.Type.Warning, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value.");
+                        Messages.Handle(Messages.Type.WARNING, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value.");
                 }
                 else
                 {
@@ -126,12 +126,12 @@ namespace NotIfc.Ifc4x3Add2
             // NumberOfTreads
             if (arg.NumberOfTreads.HasValue)
             {
-                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.StairFlightNumberOfTreads);
+                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfTreads);
                 var prop = new IntegerProperty(DefinedTypeEnum.IfcInteger, (arg.NumberOfTreads.Value), unitTable.DefaultUnit(DefinedTypeEnum.IfcInteger));
                 if (diff.IntegerDiffs.TryGetValue(arg.GlobalId, propertyPathId, out var _, out var existing) && existing.HasValue)
                 {
                     if (!existing.Equals(prop))
-                        Messages.Handle(Messages.Type.Warning, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value.");
+                        Messages.Handle(Messages.Type.WARNING, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value.");
                 }
                 else
                 {
@@ -141,14 +141,14 @@ namespace NotIfc.Ifc4x3Add2
             // RiserHeight
             if (arg.RiserHeight.HasValue)
             {
-                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.StairFlightRiserHeight);
+                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_RiserHeight);
                 var prop = new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, (arg.RiserHeight.Value), unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure));
                 // Same pset-first rule as the integer counts, applied to lengths in the default
                 // length unit.
                 if (diff.DoubleDiffs.TryGetValue(arg.GlobalId, propertyPathId, out var _, out var existing) && existing.HasValue)
                 {
                     if (!existing.Equals(prop))
-                        Messages.Handle(Messages.Type.Warning, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value (the latter is often erroneously in ft).");
+                        Messages.Handle(Messages.Type.WARNING, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value (the latter is often erroneously in ft).");
                 }
                 else
                 {
@@ -158,14 +158,14 @@ namespace NotIfc.Ifc4x3Add2
             // TreadLength
             if (arg.TreadLength.HasValue)
             {
-                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.StairFlightTreadLength);
+                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_TreadLength);
                 // Tread length follows the same pset-first rule and produces the same warning text
                 // as riser height.
                 var prop = new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure, (arg.TreadLength.Value), unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure));
                 if (diff.DoubleDiffs.TryGetValue(arg.GlobalId, propertyPathId, out var _, out var existing) && existing.HasValue)
                 {
                     if (!existing.Equals(prop))
-                        Messages.Handle(Messages.Type.Warning, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value (the latter is often erroneously in ft).");
+                        Messages.Handle(Messages.Type.WARNING, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value (the latter is often erroneously in ft).");
                 }
                 else
                 {
