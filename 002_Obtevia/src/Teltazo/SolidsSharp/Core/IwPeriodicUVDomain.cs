@@ -131,13 +131,13 @@ namespace Teltazo.SolidsSharp.Core
         /// Initializes a new instance of the <see cref="IwPeriodicUVDomain"/> struct from a 2D extent.
         /// </summary>
         /// <param name="original">The original 2D extent.</param>
-        public IwPeriodicUVDomain(in IwExtent2d original)
+        public IwPeriodicUVDomain(in IwExtent2d original, double? uPeriod = null, double? vPeriod = null)
         {
             IwVector2d min = original.Min;
             IwVector2d max = original.Max;
 
-            m_vUInterval = new IwPeriodicExtent1d(min.x, max.x);
-            m_vVInterval = new IwPeriodicExtent1d(min.y, max.y);
+            m_vUInterval = new IwPeriodicExtent1d(min.x, max.x, uPeriod);
+            m_vVInterval = new IwPeriodicExtent1d(min.y, max.y, vPeriod);
         }
 
         /// <summary>

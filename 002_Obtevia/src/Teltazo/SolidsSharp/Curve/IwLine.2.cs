@@ -71,5 +71,24 @@ namespace Teltazo.SolidsSharp.Curve
             m_vLineVector = speed / length;
             m_dScale = length;
         }
+
+        /// <summary>
+        /// The segment from start to end as a line over [0, 1] (the parameter runs at the
+        /// segment's length; a zero segment stays at its start).
+        /// </summary>
+        public static void CreateLineSegment(byte dimension, IwVector3d start, IwVector3d end, out IwLine line)
+        {
+            IwVector3d vector = end - start;
+            double length = vector.Length();
+            IwVector3d unit = length > 0.0 ? vector * (1.0 / length) : new IwVector3d(1.0, 0.0, 0.0);
+            line = new IwLine(start, unit, new IwExtent1d(0.0, 1.0), length, dimension);
+        }
+
+        /// <summary>The segment line of CreateLineSegment, in a checkout.</summary>
+        public static Obtevia.ManagedObjectPool.Checkout PooledCreateLineSegment(byte dimension, IwVector3d start, IwVector3d end, out IwLine line)
+        {
+            CreateLineSegment(dimension, start, end, out line);
+            return new Obtevia.ManagedObjectPool.Checkout { Object = line };
+        }
     }
 }

@@ -68,6 +68,12 @@ namespace Teltazo.SolidsSharp.Surface
 			}
 		}
 
+		/// <summary>
+		/// The reference frame the surface is evaluated in (its placement): points are built in
+		/// this frame's coordinates and mapped to space by it.
+		/// </summary>
+		public IwAxis2Placement RefPosition => m_vPosition;
+
 		public sealed override void Transform(IwAxis2Placement rotateNMove, IwVector3d? optScale)
 		{
 			using var editScoper = new EditScoper(this);

@@ -321,5 +321,59 @@ namespace Teltazo.SolidsSharp.Surface
             }
             return worst;
         }
+
+        /// <summary>
+        /// The surface of revolution of the generator about the axis through the origin by the
+        /// angle in degrees, counterclockwise about the axis (clockwise when bReverse) (The NURBS
+        /// Book A8.1): each generator control point sweeps the rational quadratic arc of its
+        /// distance from the axis (MakeNurbsCircle), weights multiplied. u runs around the axis
+        /// (knots in degrees from 0), v along the generator.
+        /// </summary>
+        internal static void CreateSurfOfRevolution(IwNurbsCurve generator, IwVector3d origin, IwVector3d axis, double angleDeg,
+            out IwNurbsSurface surface, bool bReverse)
+        {
+            surface = null;
+            if (generator == null || !(axis.Length() > 0.0) || angleDeg == 0.0)
+                return;
+            IwVector3d z = axis.Unit();
+            bool rational = generator.IsRational();
+            int numV = generator.NumberControlPoints;
+            IwVector4d[][] columns = null;
+            List<double> uKnots = null;
+            // A reference direction for control points on the axis.
+            IwVector3d fallbackX = Math.Abs(z.x) < 0.9 ? new IwVector3d(1, 0, 0).CrossProduct(z).Unit() : new IwVector3d(0, 1, 0).CrossProduct(z).Unit();
+            double sweep = Math.Abs(angleDeg);
+            for (int j = 0; j < numV; j++)
+            {
+                double w = rational ? generator.Weights[j] : 1.0;
+                IwVector3d p = w != 0.0 ? generator.ControlPoints[j] * (1.0 / w) : generator.ControlPoints[j];
+                IwVector3d onAxis = origin + z * (p - origin).Dot(z);
+                IwVector3d radial = p - onAxis;
+                double radius = radial.Length();
+                IwVector3d x = radius > 0.0 ? radial * (1.0 / radius) : fallbackX;
+                IwVector3d y = z.CrossProduct(x);
+                if (bReverse ^ (angleDeg < 0.0))
+                    y = -y;
+                var arc = new List<IwVector4d>();
+                var knots = new List<double>();
+                IwNurbsCurve.MakeNurbsCircle(onAxis, x, y, radius, 0.0, sweep, arc, knots, null);
+                if (columns == null)
+                {
+                    columns = new IwVector4d[arc.Count][];
+                    for (int i = 0; i < arc.Count; i++)
+                        columns[i] = new IwVector4d[numV];
+                    uKnots = knots;
+                }
+                for (int i = 0; i < arc.Count; i++)
+                {
+                    IwVector4d a = arc[i];
+                    double weight = a.w * w;
+                    // A point on the axis stays there along the whole arc.
+                    IwVector3d point = radius > 0.0 ? new IwVector3d(a.x, a.y, a.z) : onAxis;
+                    columns[i][j] = new IwVector4d(point.x * weight, point.y * weight, point.z * weight, weight);
+                }
+            }
+            surface = new IwNurbsSurface(uKnots, new List<double>(generator.KnotVector), 2, generator.Degree, columns);
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace Teltazo.SolidsSharp.Surface
     /// domain and a per-axis UV scale. A domain at the ±1234567 sentinel on every side is treated
     /// as unbounded by IsBounded.
     /// </summary>
-    public class IwPlane : IwAnalyticSurface
+    public partial class IwPlane : IwAnalyticSurface
     {
         private IwExtent2d m_vAnalUVDomain;
 
@@ -350,13 +350,13 @@ namespace Teltazo.SolidsSharp.Surface
             {
                 m_eSolutionType = IwSolutionType.SingleValue,
                 m_lNumObjects = 1,
-                m_apObjects = { [0] = this },
                 m_lNumVariables = 2,
                 m_vStart = {
           [0] = vecUV.x,
           [1] = vecUV.y
         }
             };
+            iwSolution.m_apObjects[0] = this;
             solutions.Add(iwSolution);
         }
 
@@ -373,9 +373,9 @@ namespace Teltazo.SolidsSharp.Surface
             {
                 m_eSolutionType = IwSolutionType.SingleValue,
                 m_lNumObjects = 1,
-                m_apObjects = { [0] = this },
                 m_lNumVariables = 2
             };
+            iwSolution.m_apObjects[0] = this;
             // Clamping to the domain gives the closest boundary point when the projection falls
             // outside it. This relies on the plane being flat, so the clamped point is nearest in
             // 3D.
@@ -410,7 +410,6 @@ namespace Teltazo.SolidsSharp.Surface
                     {
                         m_eSolutionType = IwSolutionType.SingleValue,
                         m_lNumObjects = 1,
-                        m_apObjects = { [0] = this },
                         m_lNumVariables = 2,
                         m_vStart = {
             [0] = corner.x,
@@ -419,6 +418,7 @@ namespace Teltazo.SolidsSharp.Surface
                                         m_dSolutionValue = dist
                 },
                     };
+                    iwSolution.m_apObjects[0] = this;
                     solutions.Add(iwSolution);
                     if (solutionRequested == IwSolutionRequestedType.SingleAnswerClosest)
                         break;
@@ -492,8 +492,6 @@ namespace Teltazo.SolidsSharp.Surface
                     {
                         m_eSolutionType = IwSolutionType.SingleValue,
                         m_lNumObjects = 1,
-                        m_apObjects = { [0] = this },
-                        m_apNodes = { [0] = null },
                         m_lNumVariables = 2,
                         m_vStart = {
             m_dSolutionValue = val,
@@ -501,6 +499,7 @@ namespace Teltazo.SolidsSharp.Surface
             [1] = rUV.y
           }
                     };
+                    iwSolution.m_apObjects[0] = this;
                     solutions.Add(iwSolution);
                     return true;
                 default:
@@ -618,8 +617,6 @@ namespace Teltazo.SolidsSharp.Surface
                         {
                             m_eSolutionType = IwSolutionType.SingleValue,
                             m_lNumObjects = 1,
-                            m_apObjects = { [0] = this },
-                            m_apNodes = { [0] = null },
                             m_lNumVariables = 1,
                             m_vStart = {
                 [0] = out_UCorners[out_memberIndices[index]].x,
@@ -627,6 +624,7 @@ namespace Teltazo.SolidsSharp.Surface
                 m_dSolutionValue = span[out_memberIndices[index]]
               }
                         };
+                        iwSolution.m_apObjects[0] = this;
                         solutions.Add(iwSolution);
                     }
                     break;
@@ -983,7 +981,7 @@ namespace Teltazo.SolidsSharp.Surface
             m_vAnalUVDomain = uvAnalDomain;
             UVScale = uvScale;
             // Placement is set with continuity recalculation turned off.
-            PooledInit(origin, xAxis, yAxis, recalculateContinuities: false);
+            PooledInit(origin, xAxis, yAxis, false);
         }
 
         /// <inheritdoc cref="IwPlane(IwVector3d, IwVector3d, IwExtent2d?)"/>
@@ -999,7 +997,7 @@ namespace Teltazo.SolidsSharp.Surface
 
             IwAssert.IsTrue(planeNormal.LengthSquared() > 1E-20);
             planeNormal.MakeUnitOrthoVectors(null, out IwVector3d _, out IwVector3d Xa, out IwVector3d Xb);
-            PooledInit(origin, Xa, Xb, recalculateContinuities: false);
+            PooledInit(origin, Xa, Xb, false);
         }
 
         /// <inheritdoc/>
