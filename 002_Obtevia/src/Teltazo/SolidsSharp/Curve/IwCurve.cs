@@ -3792,9 +3792,9 @@ public abstract partial class IwCurve : IwAObject
     /// <param name="pParameters">Receives the parameters.</param>
     /// <param name="pPoints">Receives the points.</param>
     /// <returns>0 on success, 1 on failure.</returns>
-    public int TessellateByBisection(IwExtent1d crInterval, IwSurface optSurface, IwSrfParamType surfaceIsoParameter, double isoParamValue,
+    public IwStatus TessellateByBisection(IwExtent1d crInterval, IwSurface optSurface, IwSrfParamType surfaceIsoParameter, double isoParamValue,
                  double dChordHeightTolerance, double dAngleToleranceDeg, double dMaximum3DDistance,
-                 bool fastestTessellation, List<double> pParameters, List<IwVector3d> pPoints)
+                 bool fastestTessellation, List<double> pParameters, List<IwVector3d> pPoints = null)
     {
         var crvIntv = NaturalInterval;
 
@@ -3869,7 +3869,7 @@ public abstract partial class IwCurve : IwAObject
                     pPoints.Add(pvB0);
                 }
 
-                return 0;
+                return IwStatus.Success;
             }
 
             // Smallest step is 1e-5 of the interval, which caps the output at about 100000 points.
@@ -4070,10 +4070,10 @@ public abstract partial class IwCurve : IwAObject
         }
         catch
         {
-            return 1;
+            return IwStatus.Error;
         }
 
-        return 0;
+        return IwStatus.Success;
     }
 
     /// <summary>

@@ -13,6 +13,9 @@ namespace Teltazo.SolidsSharp.Curve
     /// </summary>
     public partial class IwCurveCacheRef
     {
+        /// <summary>The curve the cache is built on.</summary>
+        public IwCurve Curve => m_crCurve;
+
         private const int MaxSpans = 100000;
 
         /// <summary>

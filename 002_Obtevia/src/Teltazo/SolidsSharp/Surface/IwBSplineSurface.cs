@@ -812,7 +812,7 @@ namespace Teltazo.SolidsSharp.Surface
           List<double> pIntersectionsWithRails,
           IwBSplineSurface[] pDerivSurf,
           out IwBSplineSurface rpNewBSplineSurface,
-          int? lOptDegree)
+          int? lOptDegree = null)
         {
             rpNewBSplineSurface = null;
             if (pRail1 != null && pRail2 != null && crCrossSectionCurves.Count >= 2)

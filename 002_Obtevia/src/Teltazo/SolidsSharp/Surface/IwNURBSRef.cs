@@ -2,6 +2,7 @@ namespace Teltazo.SolidsSharp.Surface;
 
 using Core;
 using System;
+using Obtevia.Utils;
 
 /// <summary>
 /// Scans every control point of the net, keeping the lNumToFind nearest and farthest by squared

@@ -261,7 +261,7 @@ namespace Teltazo.SolidsSharp.Surface
         }
 
         /// <inheritdoc/>   //simple code path doesn't work if not square.
-        public override void LiftCurve(
+        public override IwStatus LiftCurve(
           IwExtent2d uvDomain,
           IwCurve uvCurveToLift,
           IwExtent1d interval,
@@ -274,7 +274,7 @@ namespace Teltazo.SolidsSharp.Surface
             // the U and V scales are equal. Unequal scales fall back to the general lift.
             if (!IwMath.AreSame(UVScale.x, UVScale.y))
             {
-                base.LiftCurve(uvDomain, uvCurveToLift, interval, tol, out maxDistToSurf, out curve, skipContinuityChecks);
+                return base.LiftCurve(uvDomain, uvCurveToLift, interval, tol, out maxDistToSurf, out curve, skipContinuityChecks);
             }
             else
             {
@@ -294,6 +294,7 @@ namespace Teltazo.SolidsSharp.Surface
                 // The lifted curve lies in the plane exactly, so its distance to the surface is
                 // reported as zero.
                 maxDistToSurf = 0.0;
+                return IwStatus.Success;
             }
         }
 

@@ -124,10 +124,9 @@ namespace Teltazo.SolidsSharp.Surface
 				}
 			}
 
-			IwCurve pApproxCurve = null;
 			// The clipped knots (or the full knot list when there is no domain) become the Hermite
 			// break points, so each knot span is fitted separately.
-			isoSurfCurve.ApproximateCurve(IwApproxAlgorithmType.Hermite, rParameters, dNaturalLength, out _, out pApproxCurve, false);
+			isoSurfCurve.ApproximateCurve(IwApproxAlgorithmType.Hermite, rParameters, dNaturalLength, out _, out IwBSplineCurve pApproxCurve, false);
 			rpNewIsoCurve = pApproxCurve;
 		}
 
@@ -350,7 +349,7 @@ namespace Teltazo.SolidsSharp.Surface
 
 			// Both tolerances are read with .Value, so a null for either throws
 			// InvalidOperationException.
-			pSilhouettes.DoTrace(cpdOpt3DApproximationTol.Value, cpdOptAngleTolRadians.Value, pOpt3DSilhouetteCurves, pOptUVSilhouetteCurves);
+			pSilhouettes.DoTrace(cpdOpt3DApproximationTol.Value, cpdOptAngleTolRadians.Value, pOpt3DSilhouetteCurves, pOptUVSilhouetteCurves, null);
 
 			// Cut the silhouette curves where nodes are detected
 			if (!bPerspective && pOpt3DSilhouetteCurves != null)

@@ -214,7 +214,7 @@ namespace Teltazo.SolidsSharp.Surface
                       : 1.0e-6;
             // The pooled solution list is handed back when the using block ends, so no solution
             // may be kept past it.
-            using (ObjectPool.CheckoutList(4, out var solutions))
+            using (ObjectPool.CheckoutList<IwSolution>(4, out var solutions))
             {
                 // The search covers the whole natural domain and asks for a single minimum
                 // distance solution.

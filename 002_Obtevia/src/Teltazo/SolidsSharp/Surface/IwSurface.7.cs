@@ -181,7 +181,7 @@ public abstract partial class IwSurface : IwAObject
 
     public static IwVector2d my_get_uv_from_index(IwNurbsSurface pSur, int lUIndex, int lVIndex)
     {
-        IwExtent2d sNaturalUVDomain = new IwBSplineSurface(pSur, bControlRef: true).NaturalUVDomain;
+        IwExtent2d sNaturalUVDomain = new IwBSplineSurface(pSur, true).NaturalUVDomain;
         int lLastUIndex = pSur.NumUCtrlPts - 1;
         int lLastVIndex = pSur.NumVCtrlPts - 1;
         // Maps a control point index to a fraction of the natural domain. With 5 control points,
@@ -548,7 +548,7 @@ public abstract partial class IwSurface : IwAObject
         rbFoundSolution = false;
         rdDeviation = 0.0;
         rdTFound = 0.0;
-        using Checkout rhIsoCurve = IwIsoCurve.PooledCreate(crCurveSurface, eSurfParam, dIsoParameter, bCacheOk: true, out IwIsoCurve ppoHandle);
+        using Checkout rhIsoCurve = IwIsoCurve.PooledCreate(crCurveSurface, eSurfParam, dIsoParameter, true, out IwIsoCurve ppoHandle);
         // A degenerate iso curve has no usable direction, so no intersection is attempted.
         if (ppoHandle.IsDegenerate())
         {
@@ -571,9 +571,9 @@ public abstract partial class IwSurface : IwAObject
         if (rbFoundSolution)
         {
             Span<IwVector3d> sDer2 = stackalloc IwVector3d[2];
-            ppoHandle.Evaluate(rdTFound, 1, bFromLeft: true, sDer2);
+            ppoHandle.Evaluate(rdTFound, 1, true, sDer2);
             IwVector3d rNormal = default;
-            crSurface.EvaluateNormal(in rUVFound, bFromLeft: true, bConnectUDirFirst: true, out rNormal);
+            crSurface.EvaluateNormal(in rUVFound, true, true, out rNormal);
             sDer2[1].AngleBetweenInRadians(in rNormal, out var rdAngle);
             // The hit is flagged as a tangency when the curve tangent is within 0.01 radians of
             // perpendicular to the surface normal.

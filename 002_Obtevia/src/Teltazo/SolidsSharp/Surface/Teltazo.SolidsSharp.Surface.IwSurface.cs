@@ -130,14 +130,14 @@ namespace Teltazo.SolidsSharp.Surface
                     // the minimum but heading backwards belongs at the maximum, and vice versa.
                     var tvPermittedStart = oPeriodicUVDomain.NormalizePoint(in  tvStart);
 
-                    if (tvPermittedStart.x.AreSame(aCurrentDomain.Min.x, d2dUVTolerance) && oPeriodicUVDomain.IsPeriodicU)
+                    if (IwMath.AreSame(tvPermittedStart.x, aCurrentDomain.Min.x, d2dUVTolerance) && oPeriodicUVDomain.IsPeriodicU)
                     {
                         if (tvDeriv.x < -1e-10)
                         {
                             tvPermittedStart.x = aCurrentDomain.Max.x;
                         }
                     }
-                    else if (tvPermittedStart.x.AreSame(aCurrentDomain.Max.x, d2dUVTolerance) && oPeriodicUVDomain.IsPeriodicU)
+                    else if (IwMath.AreSame(tvPermittedStart.x, aCurrentDomain.Max.x, d2dUVTolerance) && oPeriodicUVDomain.IsPeriodicU)
                     {
                         if (tvDeriv.x > 1e-10)
                         {
@@ -145,14 +145,14 @@ namespace Teltazo.SolidsSharp.Surface
                         }
                     }
 
-                    if (tvPermittedStart.y.AreSame(aCurrentDomain.Min.y, d2dUVTolerance) && oPeriodicUVDomain.IsPeriodicV)
+                    if (IwMath.AreSame(tvPermittedStart.y, aCurrentDomain.Min.y, d2dUVTolerance) && oPeriodicUVDomain.IsPeriodicV)
                     {
                         if (tvDeriv.y < -1e-10)
                         {
                             tvPermittedStart.y = aCurrentDomain.Max.y;
                         }
                     }
-                    else if (tvPermittedStart.y.AreSame(aCurrentDomain.Max.y, d2dUVTolerance) && oPeriodicUVDomain.IsPeriodicV)
+                    else if (IwMath.AreSame(tvPermittedStart.y, aCurrentDomain.Max.y, d2dUVTolerance) && oPeriodicUVDomain.IsPeriodicV)
                     {
                         if (tvDeriv.y > 1e-10)
                         {
@@ -295,7 +295,7 @@ namespace Teltazo.SolidsSharp.Surface
                                 // A range that collapses to a single curve parameter is retyped as
                                 // a single value and reprocessed in the same slot. This works
                                 // because the index is decremented before continuing.
-                                if (dResultParam.AreSame(oSolution.m_vEnd[0], dTrueTolerance))
+                                if (IwMath.AreSame(dResultParam, oSolution.m_vEnd[0], dTrueTolerance))
                                 {
                                     oSolution.m_eSolutionType = IwSolutionType.SingleValue;
                                     aSolutions[lSolutionIndex] = oSolution;
@@ -943,7 +943,7 @@ namespace Teltazo.SolidsSharp.Surface
         {
             // Equal start and end U values draw a U iso-curve at that U. Any other input draws a V
             // iso-curve at the start V, and the end point is otherwise unused.
-            if (crUVStart.x.AreSame(crUVEnd.x))
+            if (IwMath.AreSame(crUVStart.x, crUVEnd.x))
             {
                 pSurface.CreateIsoParametricCurve(IwSrfParamType.UDirection, crUVStart.x, 0.0, out IwCurve crCurve);
                 crCurve.Draw();
