@@ -330,7 +330,7 @@ namespace Teltazo.SolidsSharp.Surface
             }
                        
             
-            IwBSplineCurve profilePointer = IwBSplineCurve.CreateCircleSegment(3, arcPosition, arcRadius, arcStartParam, arcEndParam);
+            IwBSplineCurve profilePointer = IwBSplineCurve.CreateCircleSegment(3, arcPosition, arcRadius, arcStartParam, arcEndParam, IwNurbCircleParam.Quadric);
             IwVector3d axis = m_vPosition.ZAxis;
             // The profile is revolved through the longitude end value, so the B-spline covers the
             // same longitude range as the sphere.
@@ -389,7 +389,7 @@ namespace Teltazo.SolidsSharp.Surface
             vBasis.SetCanonical(m_vPosition.Origin, yBasis, zBasis);
 
             //Create the Great Circle profile as a circle about the view direction in 3d
-            IwBSplineCurve pProfile = IwBSplineCurve.CreateCircleSegment(3, vBasis, Radius, 0, 360);
+            IwBSplineCurve pProfile = IwBSplineCurve.CreateCircleSegment(3, vBasis, Radius, 0, 360, IwNurbCircleParam.Quadric);
             IwAssert.NotNull(pProfile);
 
             //Trim and Clip the Great Circle silhouette curve, we dont care about its parameterization, we drop it down
@@ -562,8 +562,8 @@ namespace Teltazo.SolidsSharp.Surface
         {
             using var _ = new EditScoper(this);
             // As in TrimWithDomain, the period is placed on whichever axis holds the longitude.
-            var canUVDomain = SwapUVFlag ? new IwPeriodicUVDomain(crNewSTEPUVDomain, null, 360) : 
-                new IwPeriodicUVDomain(crNewSTEPUVDomain, 360, null);
+            var canUVDomain = SwapUVFlag ? new IwPeriodicUVDomain(crNewSTEPUVDomain.ConvertToExtent2d(), null, 360) : 
+                new IwPeriodicUVDomain(crNewSTEPUVDomain.ConvertToExtent2d(), 360, null);
             m_vAnalUVDomain = canUVDomain;
         }
 
