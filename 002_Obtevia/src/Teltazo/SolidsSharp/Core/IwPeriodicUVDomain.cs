@@ -128,6 +128,33 @@ namespace Teltazo.SolidsSharp.Core
         }
 
         /// <summary>
+        /// The domain with each direction's period defaulted (when it has none) to
+        /// defaultFullPeriodAsDiagonal, and a direction of zero length opened to
+        /// defaultMaxKnot above its minimum.
+        /// </summary>
+        public static IwPeriodicUVDomain WithDefaultPeriods(in IwPeriodicUVDomain domain, double defaultFullPeriodAsDiagonal, double defaultMaxKnot)
+            => new IwPeriodicUVDomain(my_with_defaults(domain.UInterval, defaultFullPeriodAsDiagonal, defaultMaxKnot),
+                                      my_with_defaults(domain.VInterval, defaultFullPeriodAsDiagonal, defaultMaxKnot));
+
+        /// <summary>The extent as a domain with the defaults of WithDefaultPeriods.</summary>
+        public static IwPeriodicUVDomain WithDefaultPeriods(in IwExtent2d domain, double defaultFullPeriodAsDiagonal, double defaultMaxKnot)
+            => WithDefaultPeriods(new IwPeriodicUVDomain(domain), defaultFullPeriodAsDiagonal, defaultMaxKnot);
+
+        /// <summary>The domain's intervals with the given periods.</summary>
+        public IwPeriodicUVDomain(in IwPeriodicUVDomain domain, double? uPeriod, double? vPeriod)
+        {
+            m_vUInterval = new IwPeriodicExtent1d(domain.UInterval.Min, domain.UInterval.Max, uPeriod);
+            m_vVInterval = new IwPeriodicExtent1d(domain.VInterval.Min, domain.VInterval.Max, vPeriod);
+        }
+
+        private static IwPeriodicExtent1d my_with_defaults(in IwPeriodicExtent1d interval, double defaultPeriod, double defaultMaxKnot)
+        {
+            double min = interval.Min;
+            double max = interval.Max > interval.Min ? interval.Max : interval.Min + defaultMaxKnot;
+            return new IwPeriodicExtent1d(min, max, interval.Period ?? defaultPeriod);
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="IwPeriodicUVDomain"/> struct from a 2D extent.
         /// </summary>
         /// <param name="original">The original 2D extent.</param>

@@ -175,4 +175,24 @@ public abstract partial class IwCurve
             return 0.0;
         return k;
     }
+
+    /// <summary>The point of the curve at the parameter.</summary>
+    public IwVector3d EvaluatePoint3d(double dParameter)
+    {
+        EvaluatePoint(dParameter, out IwVector3d point);
+        return point;
+    }
+
+    /// <summary>
+    /// The unit normal of the curve in the XY plane at the parameter: the tangent turned a
+    /// quarter turn counterclockwise about Z (the left side when looking down Z), or the zero
+    /// vector where the tangent has no XY part.
+    /// </summary>
+    public IwVector3d EvaluateNormalVector(double dParameter)
+    {
+        Evaluate1st(dParameter, false, out _, out IwVector3d tangent);
+        var normal = new IwVector3d(-tangent.y, tangent.x, 0.0);
+        double length = normal.Length();
+        return length > 1e-14 * (1.0 + tangent.Length()) ? normal * (1.0 / length) : IwVector3d.Zero;
+    }
 }

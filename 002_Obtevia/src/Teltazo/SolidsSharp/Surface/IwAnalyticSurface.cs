@@ -219,10 +219,10 @@ namespace Teltazo.SolidsSharp.Surface
 			double? pdOpt3DApproximationTol,
 			double? pdOptAngleTolRadians,
 			List<IwCurve>? pOpt3DCurves,
-			List<IwCurve>? pOptSurface1UVCurves,
-			List<IwCurve>? pOptSurface2UVCurves,
-			List<IwTsectCurveType>? pOptCurveTypes,
-			List<double>? pOptDeviations)
+			List<IwCurve>? pOptSurface1UVCurves = null,
+			List<IwCurve>? pOptSurface2UVCurves = null,
+			List<IwTsectCurveType>? pOptCurveTypes = null,
+			List<double>? pOptDeviations = null)
 		{
 			IwGlobalSurfaceIntersector.Intersect(
 				this,

@@ -1,7 +1,6 @@
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Obtevia;
-using Obtevia.CollectionPool.ExtensionMethods;
 using OblaVio.MathUtilities;
 using System;
 using System.Collections.Generic;
@@ -13,7 +12,7 @@ namespace Teltazo.SolidsSharp.Surface
     /// Class for a surface of revolution, swept by a profile curve. The revolving vector 
     /// is defined by origin, XAxis and YAxis
     /// </summary>
-    public class IwSurfOfRevolution : IwAnalyticSurface
+    public partial class IwSurfOfRevolution : IwAnalyticSurface
     {
         private IwCurve m_pGenCurve;
         private bool m_bPlanarGenerator;
@@ -195,7 +194,7 @@ namespace Teltazo.SolidsSharp.Surface
             {
                 // Each classified range becomes its own B-spline copy trimmed to that range, so
                 // the input curve is never changed.
-                var curveEnd = new IwBSplineCurve(curve);
+                var curveEnd = new IwBSplineCurve(curve.GetNURBS(true));
                 var tmpExt = new IwExtent1d(solution.m_vStart[0], solution.m_vEnd[0]);
 
                 curveEnd.Trim(ref tmpExt);

@@ -571,7 +571,7 @@ namespace Teltazo.SolidsSharp.Surface
         }
 
         public virtual void GlobalSurfaceIntersect(IwExtent2d crUVDomain, IwSurface crOtherSurface, IwExtent2d crOtherUVDomain, Span<bool> bUseSurfaceEdges, double? pdOpt3DApproximationTol, double? pdOptAngleTolRadians,
-            List<IwCurve>? pOpt3DCurves, List<IwCurve>? pOptSurface1UVCurves, List<IwCurve>? pOptSurface2UVCurves, List<IwTsectCurveType>? pOptCurveTypes, List<double>? pOptDeviations)
+            List<IwCurve>? pOpt3DCurves, List<IwCurve>? pOptSurface1UVCurves = null, List<IwCurve>? pOptSurface2UVCurves = null, List<IwTsectCurveType>? pOptCurveTypes = null, List<double>? pOptDeviations = null)
         {
             IwAdvSurfaceIntersection intersection = new IwAdvSurfaceIntersection(this, crUVDomain, crOtherSurface, crOtherUVDomain);
             // bUseSurfaceEdges must hold at least two entries: one for this surface, then one for

@@ -12,7 +12,7 @@ namespace Teltazo.SolidsSharp.Surface
   /// <summary>
   /// Represents a torus using canonical form.
   /// </summary>
-  public class IwTorus : IwAnalyticSurface
+  public partial class IwTorus : IwAnalyticSurface
   {
     #region Fields
     private double m_dMajorRadius;
@@ -60,7 +60,7 @@ namespace Teltazo.SolidsSharp.Surface
 
       // Angles are in degrees; when the given domain leaves the period or upper knot unspecified,
       // the full period defaults to 360 and the maximum knot to 360.
-      m_vAnalUVDomain = new IwPeriodicUVDomain(crAnalUVDomain, defaultFullPeriodAsDiagonal: 360, defaultMaxKnot: 360);
+      m_vAnalUVDomain = IwPeriodicUVDomain.WithDefaultPeriods(crAnalUVDomain, 360, 360);
       // The stored domain is kept in swapped order whenever SwapUVFlag is set, so readers of
       // m_vAnalUVDomain must already account for the swap.
       if (SwapUVFlag)
@@ -90,7 +90,7 @@ namespace Teltazo.SolidsSharp.Surface
 
       // The new domain is rebuilt with the same 360-degree defaults as the constructor, so a
       // trimmed torus keeps degree-based periodicity.
-      var newDomain = new IwPeriodicUVDomain(trimUVDomain, defaultFullPeriodAsDiagonal: 360, defaultMaxKnot: 360);
+      var newDomain = IwPeriodicUVDomain.WithDefaultPeriods(trimUVDomain, 360, 360);
 
       m_vAnalUVDomain = newDomain;
     }
@@ -109,8 +109,8 @@ namespace Teltazo.SolidsSharp.Surface
       double uMin = SwapUVFlag ? NaturalUVDomain.GetYInterval().Min : NaturalUVDomain.GetXInterval().Min;
       double vMin = !SwapUVFlag ? NaturalUVDomain.GetYInterval().Min : NaturalUVDomain.GetXInterval().Min;
       var uvDomain = new IwExtent2d(
-        minPoint: new IwVector2d(uMin, vMin),
-        maxPoint: new IwVector2d(360.0 + uMin, 360.0 + vMin));
+        new IwVector2d(uMin, vMin),
+        new IwVector2d(360.0 + uMin, 360.0 + vMin));
 
       // The extent is built in unswapped order and swapped back at the end, so it matches the
       // layout of NaturalUVDomain.
@@ -316,10 +316,10 @@ namespace Teltazo.SolidsSharp.Surface
     /// <returns>a new rotated torus</returns>
     public IwTorus RotationAboutAxisZ(double dAngleDeg)
     {
-      var rotAxis = new IwAxis2Placement(bDisableValidation: false);
+      var rotAxis = new IwAxis2Placement(false);
       rotAxis.RotateAboutAxisAtPointDegrees(dAngleDeg, m_vPosition.Origin, m_vPosition.ZAxis);
 
-      var newPos = new IwAxis2Placement(bDisableValidation: false);
+      var newPos = new IwAxis2Placement(false);
       m_vPosition.TransformAxis2Placement(rotAxis, ref newPos);
 
       var retVal = CreateCanonical(newPos, m_dMajorRadius, m_dMinorRadius);
@@ -451,7 +451,7 @@ namespace Teltazo.SolidsSharp.Surface
       foreach (var dir in basis.Enumerate())
         AddExtremaPoints(domain, dir, addPoint);
 
-      return builder.ToPseudoBox(Tolerance: 0.0);
+      return builder.ToPseudoBox(0.0);
     }
 
     /// <summary>
@@ -486,7 +486,7 @@ namespace Teltazo.SolidsSharp.Surface
     public override void AdjustSTEPUVDomain(IwPeriodicUVDomain crNewSTEPUVDomain)
     {
       using var scope = new EditScoper(this);
-      m_vAnalUVDomain = new IwPeriodicUVDomain(crNewSTEPUVDomain, defaultFullPeriodAsDiagonal: 360, defaultMaxKnot: 360);
+      m_vAnalUVDomain = IwPeriodicUVDomain.WithDefaultPeriods(crNewSTEPUVDomain, 360, 360);
     }
     /// <inheritdoc/>
     public override void AdjustSTEPUVDomain(IwExtent2d newSTEPUVDomain)
